@@ -1,0 +1,75 @@
+using UnityEngine;
+
+
+
+namespace OBDEZA
+{
+	#region Notification System
+
+	/// <summary>
+	/// Broadcast hub: observers register per notification index and are called in turn when it is
+	/// posted.
+	/// </summary>
+	public class MNotificationController
+	{
+		private static MNotificationController _instance;
+		
+		public static MNotificationController Instance()
+		{
+			if(_instance == null)
+			{
+                _instance = new MNotificationController();
+			}
+			return _instance;
+		}
+
+		private MArray<IMNotificationObserver>[] _observers;
+
+		protected MNotificationController()
+		{
+			// Fixed at 8 slots; an MNotificationIndex cast to 8 or more would index outside this
+			// array.
+			int notificationCount = 8;
+			_observers = new MArray<IMNotificationObserver>[notificationCount];
+			for(int i=0;i<notificationCount;i++)
+			{
+				_observers[i] = new MArray<IMNotificationObserver>();
+			}
+		}
+
+		public void RegisterObserver(IMNotificationObserver observer, MNotificationIndex notificationID)
+		{
+			_observers[(int)notificationID].AddObject(observer);
+        }
+		public void UnregisterObserver(IMNotificationObserver observer, MNotificationIndex notificationID)
+		{
+			_observers[(int)notificationID].RemoveObject(observer);
+		}
+
+		public void UnregisterObserver(IMNotificationObserver observer)
+		{
+			// Must match the slot count used in the constructor.
+			int notificationCount = 8;
+			for(int i=0;i<notificationCount;i++)
+			{
+				UnregisterObserver(observer, (MNotificationIndex)i);
+			}
+		}
+
+		/// <summary>
+		/// Observers are called synchronously on the posting thread, in the order the array holds
+		/// them.
+		/// </summary>
+		public void PostNotification(MNotificationIndex notificationID, object sender = null, object userInfo = null)
+		{
+			MArray<IMNotificationObserver> obsvArr = _observers[(int)notificationID];
+			for(int i=0;i<obsvArr.Length();i++)
+			{
+				IMNotificationObserver obsv = obsvArr[i];
+				obsv.HandleNotification(notificationID,sender,userInfo);
+			}
+		}
+	}
+    
+    #endregion
+}

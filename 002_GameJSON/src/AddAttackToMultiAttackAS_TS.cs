@@ -1,0 +1,32 @@
+public class AddAttackToMultiAttackAS_TS : PartySkill
+{
+    readonly float _attackRate;
+
+    public AddAttackToMultiAttackAS_TS(float attackRate)
+    {
+        _attackRate = attackRate;
+    }
+
+    protected override void _Activate()
+    {
+        // Multiplies by 2.5 the multi-hit skill of the first valid monster that has one, then
+        // stops at once, so at most one skill is boosted.
+        PlayerMonsterInstance[] validMonsters = GetValidPlayerMonster(_cardIDs, true, true);
+        for (int i = 0; i < validMonsters.Length; ++i)
+        {
+            for (int k = 0; k < validMonsters[i].overrideActiveSkills.Length; ++k)
+            {
+                if (validMonsters[i].overrideActiveSkills[k] is SingleMultipleDamageSkill)
+                {
+                    ((SingleMultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= 2.5f;
+                    return;
+                }
+                else if (validMonsters[i].overrideActiveSkills[k] is MultipleDamageSkill)
+                {
+                    ((SingleMultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= 2.5f;
+                    return;
+                }
+            }
+        }
+    }
+}

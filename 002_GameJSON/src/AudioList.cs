@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AudioList : MonoBehaviour
+{ 
+    public AudioClip[] audio_AudC;
+}

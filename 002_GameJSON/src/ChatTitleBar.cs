@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ChatTitleBar : iMonoBehaviour
+{
+	public TextContent title_TC;
+
+	public void SetTitle( string str )
+	{
+		title_TC.Text = str;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+/// <summary>
+/// A MonoBehaviour with no members, so attaching it to an object changes nothing.
+/// </summary>
+public class DebugController : MonoBehaviour
+{
+
+}

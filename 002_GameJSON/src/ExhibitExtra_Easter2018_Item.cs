@@ -1,0 +1,10 @@
+using UnityEngine;
+using Game;
+
+/// <summary>
+/// Inherits all behaviour from ExhibitBingoItem.
+/// </summary>
+public class ExhibitExtra_Easter2018_Item : ExhibitBingoItem 
+{
+    
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using ExhibitBoard;
+using Game;
+
+
+/// <summary>
+/// Uses ExhibitBingoItem behaviour unchanged under the robot exhibit's own type.
+/// </summary>
+public class ExhibitExtra_Robot_Item : ExhibitBingoItem { }

@@ -1,0 +1,10 @@
+using Game;
+using UnityEngine;
+
+/// <summary>
+/// Behaviour comes from ExhibitBingoItem; kept as its own type for the 2017 item prefab.
+/// </summary>
+public class ExhibitExtra_XMas_2017_Item : ExhibitBingoItem
+{
+
+}

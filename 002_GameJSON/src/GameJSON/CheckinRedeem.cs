@@ -1,0 +1,16 @@
+namespace GameJSON
+{
+	public class CheckinRedeem : BaseJson
+	{
+        public Data data;
+		public class Data: BaseData
+        {
+            public int[] cardIds;
+            public int[] stackableMonsterIds;
+            /// <summary>
+            /// An array despite the singular name; the reply must send a JSON array.
+            /// </summary>
+            public int[] extraStackableMonsterId;
+        }
+	} 
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members; behaviour comes entirely from View.
+/// </summary>
+public class MonsterSelectionTemplate : View {
+
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Holds two separate lists: the myEvent event and _delegates. Each Invoke overload uses only one
+/// of them.
+/// </summary>
+public class MySimpleEvent {
+	public event VoidDelegateObj myEvent;
+	private List<Delegate> _delegates=new List<Delegate>();
+
+	public MySimpleEvent(int initPoolSize=20){
+		_delegates.Capacity=initPoolSize;
+	}
+	
+	public void Invoke(object obj){
+		if(myEvent!=null) myEvent(obj);
+	}
+	public void Clear(){
+		myEvent=null;
+	}
+	public void Add(Delegate del){
+		_delegates.Add(del);
+	}
+	public void Remove(Delegate del){
+		// A delegate that is not in the list gives -1, which RemoveAt rejects with an exception.
+		int del2=_delegates.IndexOf(del);
+		_delegates.RemoveAt(del2);
+	}
+	public void Invoke(params object[] objs){
+		for(int delIndex=0; delIndex<_delegates.Count; delIndex++){
+			_delegates[delIndex].DynamicInvoke(objs);
+		}
+	}
+}

@@ -1,0 +1,91 @@
+using System.Collections;
+using UnityEngine;
+
+public class PunchAltAttack : GamePlayEffectBase
+{
+	public bool isAllAttack;
+
+	public Transform[] punchArray;
+
+	public Transform[] punchTargetArray;
+
+	public GameObject[] hieEffectArray_GO;
+
+	public override void EffectInit()
+	{
+		if (!isAllAttack)
+		{
+			base.transform.position = LabyrinthCamera.myT.position;
+			base.transform.Translate((-2f + _playerMonsterInstance.myT.position.x) * 0.75f, -0.5f, 0f);
+			Vector3 vector = _enemyInstance.effectPos;
+			Vector3 vector2 = base.transform.position;
+			float num = 0.20000002f;
+			// -1, 0 or 1: sets whether the x curve bows to one side, runs straight, or bows to the
+			// other side.
+			int num2 = Random.Range(-1, 2);
+			AniLib.Position_AniCurve(base.transform, new Keyframe[2]
+			{
+				new Keyframe(0f, vector2.x, 0f, 30 * num2),
+				new Keyframe(num, vector.x, -30 * num2, 0f)
+			}, new Keyframe[2]
+			{
+				new Keyframe(0f, vector2.y),
+				new Keyframe(num, vector.y)
+			}, new Keyframe[2]
+			{
+				new Keyframe(0f, vector2.z),
+				new Keyframe(num, vector.z)
+			}).CreateEnd(num, AniEndAction.Destroy, null);
+		}
+		else
+		{
+			// Parenting and then unparenting puts the effect at the effect anchor's world position
+			// while it stays free of that anchor.
+			base.transform.parent = BriviriaParticleBank.instance.EffectPos_T;
+			base.transform.localPosition = new Vector3(0f, 0f, 0f);
+			base.transform.parent = null;
+			base.transform.eulerAngles = BriviriaParticleBank.instance.EffectPos_T.eulerAngles;
+			StartCoroutine(AllAttackProcess());
+		}
+	}
+
+	private IEnumerator AllAttackProcess()
+	{
+		Animation animate = LabyrinthCamera.parent.GetComponent<Animation>();
+		// The camera shake is stopped first, then restarted after each punch lands, so every hit
+		// starts a new shake.
+		animate.Stop();
+		float aimFlyingTime = 0.20000002f;
+		for (int i = 0; i < punchArray.Length; i++)
+		{
+			// Punches are spaced one flight time (0.2 s) apart, so each one lands as the next is
+			// launched.
+			StartCoroutine(PunchProcess(i, aimFlyingTime));
+			yield return new WaitForSeconds(aimFlyingTime);
+			animate.Play();
+		}
+	}
+
+	private IEnumerator PunchProcess(int i, float aimFlyingTime)
+	{
+		punchArray[i].gameObject.SetActive(true);
+		AniLib.Position_AniCurve(punchArray[i], new Keyframe[2]
+		{
+			new Keyframe(0f, punchArray[i].position.x, 0f, 0f),
+			new Keyframe(aimFlyingTime, punchTargetArray[i].position.x, 0f, 0f)
+		}, new Keyframe[2]
+		{
+			new Keyframe(0f, punchArray[i].position.y),
+			new Keyframe(aimFlyingTime, punchTargetArray[i].position.y)
+		}, new Keyframe[2]
+		{
+			new Keyframe(0f, punchArray[i].position.z),
+			new Keyframe(aimFlyingTime, punchTargetArray[i].position.z)
+		}).CreateEnd(aimFlyingTime, AniEndAction.DestroyKeepAni, null);
+		// Waits for the flight to end before showing the hit effect; punchTargetArray and
+		// hieEffectArray_GO must have at least as many entries as punchArray.
+		yield return new WaitForSeconds(aimFlyingTime);
+		punchArray[i].gameObject.SetActive(false);
+		hieEffectArray_GO[i].SetActive(true);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using MediaGallery;
+
+/// <summary>
+/// Holds no members, so it exists only as a named type.
+/// </summary>
+public class RecordingController
+{
+}

@@ -1,0 +1,533 @@
+using System.Collections.Generic;
+using FastBufferReader;
+using OBDEZA;
+using MHUtils;
+
+/// <summary>
+/// Skill outcome that recolours gems the player drags across, with per-round and per-turn limits
+/// that are saved and loaded.
+/// </summary>
+public class SO_ChangeGemDuringMoveGem : SkillOutcome
+{
+	private MIntParam _e_areaStartX = new MIntParam(0);
+
+	private MIntParam _e_areaStartY = new MIntParam(0);
+
+	/// <summary>
+	/// The default area covers all 6 columns and rows up to 1000, which is limited to the board
+	/// height later.
+	/// </summary>
+	private MIntParam _e_areaEndX = new MIntParam(6);
+
+	private MIntParam _e_areaEndY = new MIntParam(1000);
+
+	private MIntParam[] _e_fromElement;
+
+	private MIntParam[] _e_actualFromElement;
+
+	private MIntParam _erandomNum = new MIntParam(0);
+
+	private MIntParam _e_toRace = new MIntParam();
+
+	private MIntParam _e_actualToElement = new MIntParam();
+
+	private MIntParam _e_toElement = new MIntParam();
+
+	private MIntParam _e_changeToLv2 = new MIntParam();
+
+	private MIntParam _e_fromElementReverse = new MIntParam();
+
+	private MIntParam _eround = new MIntParam();
+
+	private MIntParam _e_maxNumChangeGem = new MIntParam();
+
+	private MIntParam _e_numChangeGem = new MIntParam();
+
+	private bool[] _hasUsedSkillOutcomes;
+
+	private int _turnLastTurn;
+
+	private int _changeGemTurnLeft;
+
+	private bool _saveAtActivate;
+
+	private bool _showHint;
+
+	protected int _areaStartX
+	{
+		get
+		{
+			return _e_areaStartX.Value;
+		}
+		set
+		{
+			_e_areaStartX.Value = value;
+		}
+	}
+
+	protected int _areaStartY
+	{
+		get
+		{
+			return _e_areaStartY.Value;
+		}
+		set
+		{
+			_e_areaStartY.Value = value;
+		}
+	}
+
+	protected int _areaEndX
+	{
+		get
+		{
+			return _e_areaEndX.Value;
+		}
+		set
+		{
+			_e_areaEndX.Value = value;
+		}
+	}
+
+	protected int _areaEndY
+	{
+		get
+		{
+			return _e_areaEndY.Value;
+		}
+		set
+		{
+			_e_areaEndY.Value = value;
+		}
+	}
+
+	protected int randomNum
+	{
+		get
+		{
+			return _erandomNum.Value;
+		}
+		set
+		{
+			_erandomNum.Value = value;
+		}
+	}
+
+	private int[] _fromElement
+	{
+		get
+		{
+			return _e_fromElement.ToIntArray();
+		}
+		set
+		{
+			value.ToMHMIntParamArray(ref _e_fromElement);
+		}
+	}
+
+	private int[] _actualFromElement
+	{
+		get
+		{
+			return _e_actualFromElement.ToIntArray();
+		}
+		set
+		{
+			value.ToMHMIntParamArray(ref _e_actualFromElement);
+		}
+	}
+
+	private int _toRace
+	{
+		get
+		{
+			return _e_toRace.Value;
+		}
+		set
+		{
+			_e_toRace.Value = value;
+		}
+	}
+
+	private int _actualToElement
+	{
+		get
+		{
+			return _e_actualToElement.Value;
+		}
+		set
+		{
+			_e_actualToElement.Value = value;
+		}
+	}
+
+	private int _toElement
+	{
+		get
+		{
+			return _e_toElement.Value;
+		}
+		set
+		{
+			_e_toElement.Value = value;
+		}
+	}
+
+	private bool _changeToLv2
+	{
+		get
+		{
+			return _e_changeToLv2.Value != 0;
+		}
+		set
+		{
+			_e_changeToLv2.Value = (value ? 1 : 0);
+		}
+	}
+
+	private bool _fromElementReverse
+	{
+		get
+		{
+			return _e_fromElementReverse.Value != 0;
+		}
+		set
+		{
+			_e_fromElementReverse.Value = (value ? 1 : 0);
+		}
+	}
+
+	private int round
+	{
+		get
+		{
+			return _eround.Value;
+		}
+		set
+		{
+			_eround.Value = value;
+		}
+	}
+
+	private int _maxNumChangeGem
+	{
+		get
+		{
+			return _e_maxNumChangeGem.Value;
+		}
+		set
+		{
+			_e_maxNumChangeGem.Value = value;
+		}
+	}
+
+	private int _numChangeGem
+	{
+		get
+		{
+			return _e_numChangeGem.Value;
+		}
+		set
+		{
+			_e_numChangeGem.Value = value;
+		}
+	}
+
+	/// <summary>
+	/// maxNumChangeGem -1 means no per-round limit; toRace -1 leaves races as they are, 0 uses the
+	/// caster's race.
+	/// </summary>
+	public SO_ChangeGemDuringMoveGem(int[] fromElement, int toElement, bool changeToLv2 = false, int maxNumChangeGem = -1, int toRace = -1, int turn = 1, bool saveAtActivate = true, bool showHint = true)
+	{
+		Init(fromElement, toElement, changeToLv2, maxNumChangeGem, toRace, turn, saveAtActivate, showHint);
+	}
+
+	public void SetActualElement()
+	{
+		// Colour 0 stands for the caster's own colour.
+		_actualToElement = _toElement;
+		if (_actualToElement == 0)
+		{
+			_actualToElement = _caster.mData.mElement;
+		}
+		List<int> list = new List<int>();
+		for (int i = 0; i < _fromElement.Length; i++)
+		{
+			if (_fromElement[i] == 0)
+			{
+				// Writes into a copy made by the getter, so the stored array keeps its 0 entries.
+				_fromElement[i] = _caster.mData.mElement;
+			}
+		}
+		// Builds the colours 1 to 6 that trigger a change, turned into the complement when the
+		// reverse flag is set.
+		for (int j = 1; j <= 6; j++)
+		{
+			bool num = _fromElement.Contains(j);
+			if (_fromElementReverse)
+			{
+				num = !num;
+			}
+			if (num)
+			{
+				list.Add(j);
+			}
+		}
+		_actualFromElement = list.ToArray();
+	}
+
+	public virtual void SetUp(int startX, int startY, int width, int height)
+	{
+		if (width < 0)
+		{
+			width = 0;
+		}
+		if (height < 0)
+		{
+			height = 0;
+		}
+		_areaStartX = startX;
+		_areaStartY = startY;
+		_areaEndX = startX + width;
+		_areaEndY = startY + height;
+	}
+
+	protected virtual MIntArray GetPuzzleGemIndexBase()
+	{
+		int num = _areaStartX;
+		int num2 = _areaStartY;
+		int num3 = _areaEndY;
+		int num4 = _areaEndX;
+		if (num < 0)
+		{
+			num = 0;
+		}
+		if (num2 < 0)
+		{
+			num2 = 0;
+		}
+		if (num4 > 6)
+		{
+			num4 = 6;
+		}
+		if (num3 > Puzzle.vertLineCount)
+		{
+			num3 = Puzzle.vertLineCount;
+		}
+		if (num > num4)
+		{
+			num = num4;
+		}
+		if (num2 > num3)
+		{
+			num2 = num3;
+		}
+		MIntParam[] array = new MIntParam[(num4 - num) * (num3 - num2)];
+		int num5 = 0;
+		for (int i = num; i < num4; i++)
+		{
+			for (int j = num2; j < num3; j++)
+			{
+				array[num5++] = new MIntParam(j * 6 + i);
+			}
+		}
+		return new MIntArray(array);
+	}
+
+	protected MIntArray GetPuzzleGemIndex()
+	{
+		MIntArray puzzleGemIndexBase = GetPuzzleGemIndexBase();
+		int num = 0;
+		for (int i = 0; i < puzzleGemIndexBase.Length; i++)
+		{
+			if (Puzzle.instance.puzzleGems[puzzleGemIndexBase[i]].cannotBeChangedBySkill.isTrue)
+			{
+				num++;
+			}
+		}
+		MIntArray mIntArray = new MIntArray(puzzleGemIndexBase.Length - num);
+		num = 0;
+		for (int j = 0; j < puzzleGemIndexBase.Length; j++)
+		{
+			if (Puzzle.instance.puzzleGems[puzzleGemIndexBase[j]].cannotBeChangedBySkill.isFalse)
+			{
+				mIntArray[num++] = puzzleGemIndexBase[j];
+			}
+		}
+		return mIntArray;
+	}
+
+	protected MIntArray GetPuzzleGemIndex(MIntArray index_in)
+	{
+		return ArraySetLib.Intersection(index_in, GetPuzzleGemIndex());
+	}
+
+	protected bool _CheckCanUse(BoolDelegateGem del)
+	{
+		// True when any changeable gem in the area passes the check.
+		MIntArray puzzleGemIndex = GetPuzzleGemIndex();
+		for (int i = 0; i < puzzleGemIndex.Length; i++)
+		{
+			if (del(Puzzle.instance.puzzleGems[puzzleGemIndex[i]]))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public void Init(int[] fromElement, int toElement, bool changeToLv2 = false, int maxNumChangeGem = -1, int toRace = -1, int turn = 1, bool saveAtActivate = true, bool showHint = true)
+	{
+		_saveAtActivate = saveAtActivate;
+		_turnLastTurn = turn;
+		_changeGemTurnLeft = turn;
+		_fromElement = fromElement;
+		_toElement = toElement;
+		_changeToLv2 = changeToLv2;
+		_maxNumChangeGem = maxNumChangeGem;
+		_toRace = toRace;
+		_showHint = showHint;
+	}
+
+	protected override void _Activate()
+	{
+		_changeGemTurnLeft = _turnLastTurn;
+		SetActualElement();
+		// The counter starts full; the turn count resets too.
+		_numChangeGem = _maxNumChangeGem;
+		ActualActivate();
+		if (_saveAtActivate)
+		{
+			RestoreGameplay.SaveGame();
+		}
+	}
+
+	public void ActualActivate()
+	{
+		base.SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
+		base.SkillInstance.movingGemAfterMoveEvent += MovingGemFunc;
+		if (_changeGemTurnLeft > 0 && _showHint)
+		{
+			base.SkillInstance.DisplayPlayerFaceHint(_caster);
+		}
+	}
+
+	public void EndWholeRoundFunc()
+	{
+		// Only rounds in which the player moved use up a turn and refill the per-round count.
+		if (Puzzle.protectedData.haveMoved)
+		{
+			_numChangeGem = _maxNumChangeGem;
+			_changeGemTurnLeft--;
+			// At zero turns no more gems can change.
+			if (_changeGemTurnLeft == 0 && _showHint)
+			{
+				_numChangeGem = 0;
+				base.SkillInstance.UnDisplayPlayerFaceHint(_caster);
+			}
+			RestoreGameplay.SaveGame();
+		}
+	}
+
+	private void MovingGemFunc(int xIndex, int yIndex, ref bool instantStop)
+	{
+		// Board index from column and row, 6 columns wide.
+		int num = xIndex + yIndex * 6;
+		if (!_actualFromElement.Contains(Puzzle.protectedInstance.puzzleGems[num].element))
+		{
+			return;
+		}
+		if (Puzzle.protectedInstance.puzzleGems.Length < num - 1 || (_maxNumChangeGem != -1 && _numChangeGem <= 0))
+		{
+			return;
+		}
+		if (Puzzle.protectedInstance.puzzleGems[num].cannotBeErased.isFalse)
+		{
+			// -1 keeps the gem's own colour but still runs the change, e.g. to apply level 2.
+			if (_toElement == -1)
+			{
+				_actualToElement = Puzzle.protectedInstance.puzzleGems[num].element;
+			}
+			if (_actualToElement >= 0)
+			{
+				PuzzleGem puzzleGem = Puzzle.protectedInstance.puzzleGems[num];
+				if (puzzleGem.gemStatus != null)
+				{
+					for (int i = 0; i < puzzleGem.gemStatus.Count; i++)
+					{
+						if (puzzleGem.gemStatus[i] is WeakenGemStatus)
+						{
+							((WeakenGemStatus)puzzleGem.gemStatus[i]).SafeRemove();
+						}
+						else if (puzzleGem.gemStatus[i] is HurtByRecoveryStatus)
+						{
+							((HurtByRecoveryStatus)puzzleGem.gemStatus[i]).DeactiveateWithoutHurt();
+						}
+					}
+				}
+				Puzzle.SkillChangeElement(new int[1] { num }, _actualToElement, _changeToLv2, 1);
+			}
+			else
+			{
+				Puzzle.SkillChangeElement(new int[1] { num }, Puzzle.protectedInstance.puzzleGems[num].element, _changeToLv2, 1);
+			}
+			if (_toRace >= 0)
+			{
+				// The old race, weaken, hurt-by-recovery and bomb states are cleared before the
+				// new race status goes on.
+				GemStatus status = new RaceGemStatus((_toRace == 0) ? _caster.mData.race : _toRace);
+				if (Puzzle.protectedInstance.puzzleGems[num].HaveStatus<RaceGemStatus>())
+				{
+					GemStatus status2 = Puzzle.protectedInstance.puzzleGems[num].GetStatus<RaceGemStatus>();
+					status2.DeActivate();
+				}
+				if (Puzzle.protectedInstance.puzzleGems[num].HaveStatus<WeakenGemStatus>())
+				{
+					GemStatus status3 = Puzzle.protectedInstance.puzzleGems[num].GetStatus<WeakenGemStatus>();
+					((WeakenGemStatus)status3).SafeRemove();
+					((WeakenGemStatus)status3).DeActivate();
+				}
+				if (Puzzle.protectedInstance.puzzleGems[num].HaveStatus<HurtByRecoveryStatus>())
+				{
+					GemStatus status4 = Puzzle.protectedInstance.puzzleGems[num].GetStatus<HurtByRecoveryStatus>();
+					((HurtByRecoveryStatus)status4).DeactiveateWithoutHurt();
+					((HurtByRecoveryStatus)status4).DeActivate();
+				}
+				if (Puzzle.protectedInstance.puzzleGems[num].IsSuckDamageBombGem())
+				{
+					Puzzle.protectedInstance.puzzleGems[num].RemoveSuckDamageBombGem();
+				}
+				Puzzle.protectedInstance.puzzleGems[num].AddStatus(status);
+			}
+		}
+		// A gem the change passed over still uses up one of the round's count.
+		_numChangeGem--;
+	}
+
+	public override void Save(int[] saveArray, ref int saveArrayCounter)
+	{
+		if (saveArray != null)
+		{
+			// Save and Load must keep this order and this count of two entries.
+			saveArray[saveArrayCounter++] = _changeGemTurnLeft;
+			saveArray[saveArrayCounter++] = _numChangeGem;
+		}
+	}
+
+	public override void Load(int[] saveArray, ref int saveArrayCounter)
+	{
+		if (saveArray != null)
+		{
+			_changeGemTurnLeft = saveArray[saveArrayCounter++];
+			_numChangeGem = saveArray[saveArrayCounter++];
+		}
+	}
+
+	protected override void _DeActivate()
+	{
+		base.SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+		base.SkillInstance.movingGemAfterMoveEvent -= MovingGemFunc;
+		base.SkillInstance.UnDisplayPlayerFaceHint(_caster);
+		RestoreGameplay.SaveGame();
+	}
+}

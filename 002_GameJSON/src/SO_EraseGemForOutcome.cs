@@ -1,0 +1,37 @@
+using MH = MagicHash;
+
+/// <summary>
+/// Starts a remove-gem challenge on the labyrinth; that status applies the success or fail outcome,
+/// so there is nothing to undo here.
+/// </summary>
+public class SO_EraseGemForOutcome : SkillOutcome
+{
+    readonly SkillOutcome _success_SO;
+    readonly SkillOutcome _fail_SO;
+    readonly GemStatus _gemStatus;
+    readonly int _amountPerRound;
+    readonly int _type;
+    readonly int _numOfTurn;
+    readonly int _id;
+    public SO_EraseGemForOutcome(int numOfTurn, GemStatus gemStatus, int amountPerRound, int type, SkillOutcome success_SO, SkillOutcome fail_SO, int id)
+    {
+        _gemStatus = gemStatus;
+        _amountPerRound = amountPerRound;
+        _type = type;
+        _success_SO = success_SO;
+        _fail_SO = fail_SO;
+        _numOfTurn = numOfTurn;
+        _id = id;
+    }
+
+    protected override void _Activate()
+    {
+        AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useBasicActiveSkill), true, false);
+        Labyrinth.instance.AddStatus(new RemoveGem_Status(_caster, _numOfTurn, _id, _gemStatus, _amountPerRound, _type, _success_SO, _fail_SO), true);
+    }
+
+    protected override void _DeActivate()
+    {
+
+    }
+}
