@@ -1,0 +1,2 @@
+// Stands in for the Unity engine (namespace UnityEngine): placeholder until the engine stand-in grows.
+namespace UnityEngine { }
