@@ -7,5 +7,12 @@ public enum AniEndAction{
 	disableGO,
 	disableScript,
 	disableR,
-	doNothing
+	doNothing,
+	// Names 002 uses for the same actions (its AnimateEffect.cs declared them as an enum of its own).
+	Destroy = destroyGO,
+	destroy = destroyGO,
+	DestroyGO = destroyGO,
+	destroyScriptOnly = destroyScript,
+	setActiveFalse = disableGO,
+	setScriptFalse = disableScript
 }

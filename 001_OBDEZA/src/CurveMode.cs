@@ -6,5 +6,13 @@ public enum CurveMode {
 	linear,
 	normalCurve,
 	smoothDampY,
-	pulse
+	pulse,
+	// The modes of 002's own CurveMode (declared in its Animate_TKSpriteColor.cs): none jumps between
+	// colours, normal drifts toward the next entry and wraps, once drifts from the first entry to a
+	// later one each interval, double_ accelerates and then decelerates.
+	none,
+	normal,
+	double_,
+	lagAtEnd,
+	once
 }

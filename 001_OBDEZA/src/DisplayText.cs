@@ -78,7 +78,6 @@ public class DisplayText : MonoBehaviour {
 	}
 	public void ChangeText ( string text ) {
 		this.text = text;
-		Create ();
 	}
 	/// <summary>
 	/// Old letters must be destroyed before Create replaces letter_T, or they would stay parented
@@ -155,13 +154,13 @@ public class DisplayText : MonoBehaviour {
 							letterStartX [m + 1] - letterStartX [m],
 							1),
 						64).transform;
+					letter_T [n].parent = myT;
 					letter_T [n].localPosition = new Vector3 (
 						currentLetterWorldStartX,
 						0,
 						0
 					);
 					currentLetterWorldStartX += ((letterStartX [m + 1] - letterStartX [m]) * _internalScale * textureWidth) / 2;
-					letter_T [n].parent = myT;
 					letter_R [n] = CreateRect.tmpR;
 					letter_Mesh [n] = CreateRect.tmpMesh;
 				}

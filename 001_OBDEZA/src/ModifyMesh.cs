@@ -919,7 +919,7 @@ public class ModifyMesh : PluginMonoBehaviour
 			// Swapping the last two indices of each triple flips its winding, for example {0,1,2}
 			// becomes {0,2,1}. The array is changed in place and returned. Its length must be a
 			// multiple of 3.
-			UtilLib.Swap( ref triangle[i + 1], ref triangle[i + 2] );
+			ConsoleApplication1.UtilLib.Swap( ref triangle[i + 1], ref triangle[i + 2] );
 		}
 
 		return triangle;

@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// What endBehaviour and endBehavior do when an animation finishes.
-/// </summary>
-public enum AniEndAction {Destroy, destroyScriptOnly, setActiveFalse, setScriptFalse}
-/// <summary>
 /// Base for the animation scripts. Subclasses start disabled and are switched on by their init.
 /// </summary>
 public class AnimateEffect : JO {

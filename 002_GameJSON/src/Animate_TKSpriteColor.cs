@@ -3,15 +3,6 @@ using System.Collections;
 
 
 /// <summary>
-/// none jumps between colours. normal drifts toward the next entry and wraps. once drifts from the
-/// first entry to a later one each interval. double_ accelerates and then decelerates, as in
-/// Animate_RandomDirection.
-/// </summary>
-public enum CurveMode {
-
-	none, normal, double_, lagAtEnd, once
-}
-/// <summary>
 /// Applies the same colour cycle to a set of tk2d sprites.
 /// </summary>
 public class Animate_TKSpriteColor : AnimateEffect {

@@ -48,7 +48,6 @@ public delegate void VoidDelegateEIBoolRefFloat(EnemyInstance enemyInstance, ref
 public delegate void VoidDelegateGemInt(PuzzleGem gem, int type);
 public delegate void VoidDelegateGemRefInt(PuzzleGem gem, ref int returnResult);
 public delegate void VoidDelegateGetHurt2(EnemyInstance enemyInstance, float damage, int element);
-public delegate void VoidDelegateInt(int a);
 public delegate void VoidDelegateIntBool(int a, bool b);
 public delegate void VoidDelegateMIntArray(MIntArray a);
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public delegate void VoidDelegate();
-
 public class TestButton : MonoBehaviour
 {
     /// <summary>

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// The per-frame dispatcher: raises myEvent once a frame, so every AniLib animation advances from
+/// it. Several objects may carry one; the first to update in a frame raises the events.
+/// </summary>
+public class UpdateControl : MonoBehaviour
+{
+	public static event VoidDelegate myEvent;
+	/// <summary>
+	/// Raised every frame with the phase (0 to 1) of a two-second cycle.
+	/// </summary>
+	public static event System.Action<float> twoSecFlashEvent;
+	public static event VoidDelegateBool applicationPauseEvent;
+
+	private static int _lastFrame = -1;
+	private static float _twoSecTime;
+
+	void Update()
+	{
+		if (_lastFrame == Time.frameCount) return;
+		_lastFrame = Time.frameCount;
+		// A handler may remove itself (End) while the event is raised: the invocation list is
+		// taken before the call, so every handler subscribed at this point runs once.
+		VoidDelegate handlers = myEvent;
+		if (handlers != null) handlers();
+		_twoSecTime = (_twoSecTime + Time.deltaTime) % 2f;
+		System.Action<float> flash = twoSecFlashEvent;
+		if (flash != null) flash(_twoSecTime / 2f);
+	}
+
+	void OnApplicationPause(bool isPause)
+	{
+		VoidDelegateBool handlers = applicationPauseEvent;
+		if (handlers != null) handlers(isPause);
+	}
+}
