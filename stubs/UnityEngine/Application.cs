@@ -1,0 +1,116 @@
+// Stands in for the Unity engine: UnityEngine.Application and UnityEngine.SceneManagement.SceneManager
+// (scenes are not written: a scene is a builder that the host registers with EngineHost.RegisterScene).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16,
+		WebGLPlayer = 17
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
+	public partial class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+		public bool allowSceneActivation { get; set; } = true;
+	}
+
+	public partial class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static LogCallback s_LogCallbackThreaded;
+
+		internal static void DispatchLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback cb = s_LogCallbackThreaded;
+			if (cb != null) cb(condition, stackTrace, type);
+		}
+
+		[Obsolete("Application.RegisterLogCallbackThreaded is deprecated. Use Application.logMessageReceivedThreaded instead.")]
+		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallbackThreaded = handler; }
+
+		// The platform is the editor's (platform-only code stays off).
+		public static RuntimePlatform platform
+		{
+			get
+			{
+				if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsEditor;
+				if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXEditor;
+				return RuntimePlatform.LinuxEditor;
+			}
+		}
+
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
+		static string DataFolder(string sub)
+		{
+			string dir = Path.Combine(PlayerPrefs.Folder, sub);
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		public static string persistentDataPath { get { return DataFolder("persistent"); } }
+		public static string temporaryCachePath { get { return DataFolder("cache"); } }
+
+		// Opening a web page is left to the platform: nothing is shown here.
+		public static void OpenURL(string url) { }
+
+		public static void Quit()
+		{
+			EngineRuntime.CallOnAllAwoken("OnApplicationQuit", null, false);
+		}
+
+		[Obsolete("Use SceneManager.LoadScene")]
+		public static void LoadLevel(string name) { EngineRuntime.LoadScene(name); }
+		[Obsolete("Use SceneManager.LoadScene")]
+		public static void LoadLevel(int index) { EngineRuntime.LoadScene(EngineRuntime.SceneNameAt(index)); }
+		[Obsolete("Use SceneManager.LoadSceneAsync")]
+		public static AsyncOperation LoadLevelAsync(string levelName)
+		{
+			EngineRuntime.LoadScene(levelName);
+			return new AsyncOperation();
+		}
+		[Obsolete("Use SceneManager.GetActiveScene().name")]
+		public static string loadedLevelName { get { return EngineRuntime.s_ActiveScene; } }
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public partial struct Scene
+	{
+		internal string m_Name;
+		public string name { get { return m_Name; } }
+		public int buildIndex { get { return EngineRuntime.SceneIndexOf(m_Name); } }
+	}
+
+	public partial class SceneManager
+	{
+		public static void LoadScene(string sceneName) { EngineRuntime.LoadScene(sceneName); }
+		public static void LoadScene(int sceneBuildIndex) { EngineRuntime.LoadScene(EngineRuntime.SceneNameAt(sceneBuildIndex)); }
+		public static Scene GetActiveScene()
+		{
+			Scene s = new Scene();
+			s.m_Name = EngineRuntime.s_ActiveScene;
+			return s;
+		}
+	}
+}

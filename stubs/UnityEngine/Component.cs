@@ -1,0 +1,77 @@
+// Stands in for the Unity engine: UnityEngine.Component and UnityEngine.Behaviour.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Component : Object
+	{
+		internal GameObject m_GameObject;
+		internal bool m_Awoken;
+		internal bool m_EnableCalled;
+
+		internal override bool IsAlive() { return !m_Destroyed && (object)m_GameObject != null; }
+		internal override string GetName() { return (object)m_GameObject != null ? m_GameObject.name : base.GetName(); }
+		internal override void SetName(string value)
+		{
+			if ((object)m_GameObject != null) m_GameObject.name = value; else base.SetName(value);
+		}
+
+		public GameObject gameObject { get { return m_GameObject; } }
+		public Transform transform { get { return (object)m_GameObject != null ? m_GameObject.transform : null; } }
+		public string tag
+		{
+			get { return m_GameObject.tag; }
+			set { m_GameObject.tag = value; }
+		}
+		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+
+		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
+		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
+		public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t, false); }
+		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+		public void GetComponentsInChildren<T>(List<T> results) { m_GameObject.GetComponentsInChildren<T>(results); }
+		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+		public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(false); }
+		public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
+
+		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
+		public void SendMessageUpwards(string methodName) { m_GameObject.SendMessageUpwards(methodName); }
+		public void SendMessageUpwards(string methodName, object value) { m_GameObject.SendMessageUpwards(methodName, value); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, options); }
+	}
+
+	public partial class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value) return;
+				m_Enabled = value;
+				EngineRuntime.RefreshEnabled(this);
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return m_Enabled && IsAlive() && m_GameObject.activeInHierarchy; }
+		}
+	}
+}

@@ -1,0 +1,281 @@
+// Stands in for the Unity engine: UnityEngine.GameObject (components, active state, lookup by name).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class GameObject : Object
+	{
+		internal readonly List<Component> m_Components = new List<Component>();
+		internal Transform m_Transform;
+		internal bool m_ActiveSelf = true;
+		internal bool m_DontDestroyOnLoad;
+		string m_Tag = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+
+		public GameObject(string name)
+		{
+			SetName(name);
+			m_Transform = new Transform();
+			AttachRaw(m_Transform);
+			EngineRuntime.RegisterGameObject(this);
+		}
+
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+
+		// Used when copying: a game object with the given transform (already made by the caller).
+		internal GameObject(string name, Transform transform)
+		{
+			SetName(name);
+			m_Transform = transform;
+			AttachRaw(transform);
+			EngineRuntime.RegisterGameObject(this);
+		}
+
+		internal void AttachRaw(Component c)
+		{
+			c.m_GameObject = this;
+			m_Components.Add(c);
+		}
+
+		public Transform transform { get { return m_Transform; } }
+		public GameObject gameObject { get { return this; } }
+		public int layer { get; set; }
+		public string tag
+		{
+			get { return m_Tag; }
+			set { m_Tag = value ?? "Untagged"; }
+		}
+		public bool CompareTag(string tag) { return m_Tag == tag; }
+		public bool isStatic { get; set; }
+
+		public bool activeSelf { get { return m_ActiveSelf; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_Destroyed || !m_ActiveSelf) return false;
+				Transform p = m_Transform.m_Parent;
+				return (object)p == null || p.gameObject.activeInHierarchy;
+			}
+		}
+		[Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+		public bool active
+		{
+			get { return activeInHierarchy; }
+			set { SetActive(value); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_Destroyed || m_ActiveSelf == value) return;
+			m_ActiveSelf = value;
+			EngineRuntime.RefreshActivation(this);
+		}
+
+		[Obsolete("gameObject.SetActiveRecursively() is obsolete. Use GameObject.SetActive(), which is now inherited by children.")]
+		public void SetActiveRecursively(bool state)
+		{
+			m_ActiveSelf = state;
+			foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.SetActiveRecursively(state);
+			EngineRuntime.RefreshActivation(this);
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			return EngineRuntime.AddComponent(this, componentType);
+		}
+
+		public T GetComponent<T>()
+		{
+			foreach (Component c in m_Components)
+				if (c is T && c.IsAlive()) return (T)(object)c;
+			return default(T);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_Components)
+				if (type.IsInstanceOfType(c) && c.IsAlive()) return c;
+			return null;
+		}
+
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in m_Components)
+				if ((c.GetType().Name == type || c.GetType().FullName == type) && c.IsAlive()) return c;
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			List<T> result = new List<T>();
+			foreach (Component c in m_Components)
+				if (c is T && c.IsAlive()) result.Add((T)(object)c);
+			return result.ToArray();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			List<Component> result = new List<Component>();
+			foreach (Component c in m_Components)
+				if (type.IsInstanceOfType(c) && c.IsAlive()) result.Add(c);
+			return result.ToArray();
+		}
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return default(T);
+			T own = GetComponent<T>();
+			if (own != null) return own;
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+			{
+				T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+				if (found != null) return found;
+			}
+			return default(T);
+		}
+
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return null;
+			Component own = GetComponent(type);
+			if ((object)own != null) return own;
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+			{
+				Component found = child.gameObject.GetComponentInChildren(type, includeInactive);
+				if ((object)found != null) return found;
+			}
+			return null;
+		}
+
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> result = new List<T>();
+			CollectInChildren(result, includeInactive);
+			return result.ToArray();
+		}
+		public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); CollectInChildren(results, false); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); CollectInChildren(results, includeInactive); }
+
+		void CollectInChildren<T>(List<T> result, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return;
+			foreach (Component c in m_Components)
+				if (c is T && c.IsAlive()) result.Add((T)(object)c);
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+				child.gameObject.CollectInChildren(result, includeInactive);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				T found = t.gameObject.GetComponent<T>();
+				if (found != null) return found;
+			}
+			return default(T);
+		}
+
+		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+		public T[] GetComponentsInParent<T>(bool includeInactive)
+		{
+			List<T> result = new List<T>();
+			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+			{
+				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+				result.AddRange(t.gameObject.GetComponents<T>());
+			}
+			return result.ToArray();
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = EngineRuntime.SendMessageTo(this, methodName, value);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			bool received = BroadcastInner(methodName, parameter);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+		bool BroadcastInner(string methodName, object parameter)
+		{
+			if (!activeInHierarchy) return false;
+			bool received = EngineRuntime.SendMessageTo(this, methodName, parameter);
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+				received |= child.gameObject.BroadcastInner(methodName, parameter);
+			return received;
+		}
+
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+				received |= EngineRuntime.SendMessageTo(t.gameObject, methodName, value);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+		}
+
+		// Finds an active game object by name, or by path ("a/b/c"; a leading '/' means a root object).
+		public static GameObject Find(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			bool rootOnly = name.StartsWith("/");
+			string path = rootOnly ? name.Substring(1) : name;
+			int slash = path.IndexOf('/');
+			string first = slash < 0 ? path : path.Substring(0, slash);
+			string rest = slash < 0 ? null : path.Substring(slash + 1);
+			foreach (GameObject go in EngineRuntime.LiveGameObjects())
+			{
+				if (go.name != first || !go.activeInHierarchy) continue;
+				if (rootOnly && (object)go.m_Transform.m_Parent != null) continue;
+				if (rest == null) return go;
+				Transform t = go.m_Transform.Find(rest);
+				if ((object)t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+			}
+			return null;
+		}
+
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in EngineRuntime.LiveGameObjects())
+				if (go.m_Tag == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> result = new List<GameObject>();
+			foreach (GameObject go in EngineRuntime.LiveGameObjects())
+				if (go.m_Tag == tag && go.activeInHierarchy) result.Add(go);
+			return result.ToArray();
+		}
+	}
+
+}

@@ -1,2 +1,0 @@
-// Stands in for the Unity engine (namespace UnityEngine): placeholder until the engine stand-in grows.
-namespace UnityEngine { }

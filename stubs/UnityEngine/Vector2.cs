@@ -1,0 +1,90 @@
+// Stands in for the Unity engine: UnityEngine.Vector2.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public partial struct Vector2 : IEquatable<Vector2>
+	{
+		public float x;
+		public float y;
+		public const float kEpsilon = 0.00001f;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public float this[int index]
+		{
+			get { switch (index) { case 0: return x; case 1: return y; default: throw new IndexOutOfRangeException("Invalid Vector2 index!"); } }
+			set { switch (index) { case 0: x = value; break; case 1: y = value; break; default: throw new IndexOutOfRangeException("Invalid Vector2 index!"); } }
+		}
+
+		public void Set(float newX, float newY) { x = newX; y = newY; }
+		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
+		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
+		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
+		{
+			Vector2 a = target - current;
+			float magnitude = a.magnitude;
+			if (magnitude <= maxDistanceDelta || magnitude == 0f) return target;
+			return current + a / magnitude * maxDistanceDelta;
+		}
+		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+		public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
+		public void Normalize()
+		{
+			float mag = magnitude;
+			if (mag > kEpsilon) this = this / mag; else this = zero;
+		}
+		public Vector2 normalized { get { Vector2 v = new Vector2(x, y); v.Normalize(); return v; } }
+		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
+		public string ToString(string format) { return string.Format("({0}, {1})", x.ToString(format), y.ToString(format)); }
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+		public override bool Equals(object other) { return other is Vector2 && Equals((Vector2)other); }
+		public bool Equals(Vector2 other) { return x == other.x && y == other.y; }
+		public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
+		public static float Dot(Vector2 lhs, Vector2 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y; }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		public float sqrMagnitude { get { return x * x + y * y; } }
+		public static float Angle(Vector2 from, Vector2 to)
+		{
+			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (denominator < 1e-15f) return 0f;
+			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
+			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
+		}
+		public static float SignedAngle(Vector2 from, Vector2 to)
+		{
+			float unsigned = Angle(from, to);
+			float sign = Mathf.Sign(from.x * to.y - from.y * to.x);
+			return unsigned * sign;
+		}
+		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+		public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
+		{
+			if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
+			return vector;
+		}
+		public static Vector2 Min(Vector2 lhs, Vector2 rhs) { return new Vector2(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y)); }
+		public static Vector2 Max(Vector2 lhs, Vector2 rhs) { return new Vector2(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y)); }
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+		public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
+		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+		public static bool operator ==(Vector2 lhs, Vector2 rhs) { return (lhs - rhs).sqrMagnitude < kEpsilon * kEpsilon; }
+		public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+		public static Vector2 one { get { return new Vector2(1f, 1f); } }
+		public static Vector2 up { get { return new Vector2(0f, 1f); } }
+		public static Vector2 down { get { return new Vector2(0f, -1f); } }
+		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
+		public static Vector2 right { get { return new Vector2(1f, 0f); } }
+	}
+}

@@ -1,0 +1,173 @@
+// Stands in for the Unity engine: UnityEngine.Vector3.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public partial struct Vector3 : IEquatable<Vector3>
+	{
+		public const float kEpsilon = 0.00001f;
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+
+		public float this[int index]
+		{
+			get { switch (index) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+			set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+		}
+
+		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
+
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
+		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float ma = a.magnitude, mb = b.magnitude;
+			if (ma < kEpsilon || mb < kEpsilon) return Lerp(a, b, t);
+			Vector3 na = a / ma, nb = b / mb;
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			float theta = (float)Math.Acos(dot) * t;
+			Vector3 rel = nb - na * dot;
+			if (rel.sqrMagnitude < kEpsilon * kEpsilon)
+			{
+				if (dot > 0f) return Lerp(a, b, t);
+				rel = Cross(na, Math.Abs(na.x) < 0.9f ? right : up);
+			}
+			rel.Normalize();
+			Vector3 dir = na * (float)Math.Cos(theta) + rel * (float)Math.Sin(theta);
+			return dir * (ma + (mb - ma) * t);
+		}
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 a = target - current;
+			float magnitude = a.magnitude;
+			if (magnitude <= maxDistanceDelta || magnitude < float.Epsilon) return target;
+			return current + a / magnitude * maxDistanceDelta;
+		}
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			Vector3 r = new Vector3();
+			float vx = currentVelocity.x, vy = currentVelocity.y, vz = currentVelocity.z;
+			r.x = SmoothDampAxis(current.x, target.x, ref vx, smoothTime, maxSpeed, deltaTime);
+			r.y = SmoothDampAxis(current.y, target.y, ref vy, smoothTime, maxSpeed, deltaTime);
+			r.z = SmoothDampAxis(current.z, target.z, ref vz, smoothTime, maxSpeed, deltaTime);
+			currentVelocity = new Vector3(vx, vy, vz);
+			return r;
+		}
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
+		}
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+		}
+		static float SmoothDampAxis(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			smoothTime = Mathf.Max(0.0001f, smoothTime);
+			float omega = 2f / smoothTime;
+			float x = omega * deltaTime;
+			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+			float change = current - target;
+			float originalTo = target;
+			float maxChange = maxSpeed * smoothTime;
+			change = Mathf.Clamp(change, -maxChange, maxChange);
+			target = current - change;
+			float temp = (currentVelocity + omega * change) * deltaTime;
+			currentVelocity = (currentVelocity - omega * temp) * exp;
+			float output = target + (change + temp) * exp;
+			if (originalTo - current > 0f == output > originalTo)
+			{
+				output = originalTo;
+				currentVelocity = (output - originalTo) / deltaTime;
+			}
+			return output;
+		}
+
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
+		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+		{
+			return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
+		}
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+		public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
+		public bool Equals(Vector3 other) { return x == other.x && y == other.y && z == other.z; }
+		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
+		public static Vector3 Normalize(Vector3 value)
+		{
+			float mag = Magnitude(value);
+			if (mag > kEpsilon) return value / mag;
+			return zero;
+		}
+		public void Normalize()
+		{
+			float mag = Magnitude(this);
+			if (mag > kEpsilon) this = this / mag; else this = zero;
+		}
+		public Vector3 normalized { get { return Normalize(this); } }
+		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
+		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+		{
+			float sqrMag = Dot(onNormal, onNormal);
+			if (sqrMag < Mathf.Epsilon) return zero;
+			return onNormal * Dot(vector, onNormal) / sqrMag;
+		}
+		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (denominator < 1e-15f) return 0f;
+			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
+			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
+		}
+		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+		{
+			float unsignedAngle = Angle(from, to);
+			float sign = Mathf.Sign(Dot(axis, Cross(from, to)));
+			return unsignedAngle * sign;
+		}
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+		{
+			if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
+			return vector;
+		}
+		public static float Magnitude(Vector3 vector) { return (float)Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z); }
+		public float magnitude { get { return Magnitude(this); } }
+		public static float SqrMagnitude(Vector3 vector) { return vector.x * vector.x + vector.y * vector.y + vector.z * vector.z; }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public static Vector3 Min(Vector3 lhs, Vector3 rhs) { return new Vector3(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z)); }
+		public static Vector3 Max(Vector3 lhs, Vector3 rhs) { return new Vector3(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y), Mathf.Max(lhs.z, rhs.z)); }
+
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		public static bool operator ==(Vector3 lhs, Vector3 rhs)
+		{
+			float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
+			return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
+		}
+		public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
+
+		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+		public string ToString(string format) { return string.Format("({0}, {1}, {2})", x.ToString(format), y.ToString(format), z.ToString(format)); }
+	}
+}
