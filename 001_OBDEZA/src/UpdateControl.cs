@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The per-frame dispatcher: raises myEvent once a frame, so every AniLib animation advances from
-/// it. Several objects may carry one; the first to update in a frame raises the events.
+/// it. Several objects may carry one; only the first of them (while it lives) raises the events, so
+/// they are raised once per frame.
 /// </summary>
 public class UpdateControl : MonoBehaviour
 {
@@ -13,13 +14,13 @@ public class UpdateControl : MonoBehaviour
 	public static event System.Action<float> twoSecFlashEvent;
 	public static event VoidDelegateBool applicationPauseEvent;
 
-	private static int _lastFrame = -1;
+	private static UpdateControl _raiser;
 	private static float _twoSecTime;
 
 	void Update()
 	{
-		if (_lastFrame == Time.frameCount) return;
-		_lastFrame = Time.frameCount;
+		if (_raiser == null || !_raiser.isActiveAndEnabled) _raiser = this;
+		if (_raiser != this) return;
 		// A handler may remove itself (End) while the event is raised: the invocation list is
 		// taken before the call, so every handler subscribed at this point runs once.
 		VoidDelegate handlers = myEvent;

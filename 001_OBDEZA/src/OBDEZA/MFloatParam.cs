@@ -7,11 +7,11 @@ namespace OBDEZA
 	{
 		private MxByte4 _value;
 
-		public MFloatParam(float v = 0f)
+		public MFloatParam(float defaultValue = 0f)
 		{
 			_value = new MxByte4();
 			_value.Reset();
-			_value.setFloat(v);
+			_value.setFloat(defaultValue);
 		}
 
 		public float Value

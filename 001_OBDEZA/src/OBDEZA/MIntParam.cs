@@ -9,11 +9,11 @@ namespace OBDEZA
 	{
 		private MxByte4 _value;
 
-		public MIntParam(int v = 0)
+		public MIntParam(int defaultValue = 0)
 		{
 			_value = new MxByte4();
 			_value.Reset();
-			_value.setInt(v);
+			_value.setInt(defaultValue);
 		}
 
 		public int Value
