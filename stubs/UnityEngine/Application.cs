@@ -25,11 +25,12 @@ namespace UnityEngine
 		ReachableViaLocalAreaNetwork = 2
 	}
 
+	// A background operation: a coroutine that yields one waits until it is done.
 	public partial class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public bool allowSceneActivation { get; set; } = true;
+		internal virtual bool Done { get { return true; } }
+		public bool isDone { get { return Done; } }
+		public float progress { get { return Done ? 1f : 0f; } }
 	}
 
 	public partial class Application

@@ -3,11 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field, Inherited = true)]
 	public sealed partial class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field, Inherited = true)]
-	public sealed partial class HideInInspector : Attribute { }
+	public partial class HideInInspector : Attribute { }
 
 	// AddComponent adds the required components first.
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

@@ -580,7 +580,7 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- coroutines
 
-		const int kWaitNone = 0, kWaitFrame = 1, kWaitSeconds = 2, kWaitEndOfFrame = 3, kWaitCoroutine = 4;
+		const int kWaitNone = 0, kWaitFrame = 1, kWaitSeconds = 2, kWaitEndOfFrame = 3, kWaitCoroutine = 4, kWaitAsync = 5;
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -651,6 +651,13 @@ namespace UnityEngine
 					co.m_WaitFor = other;
 					return;
 				}
+				AsyncOperation op = y as AsyncOperation;
+				if (op != null)
+				{
+					co.m_WaitKind = kWaitAsync;
+					co.m_WaitAsync = op;
+					return;
+				}
 				IEnumerator nested = y as IEnumerator;
 				if (nested != null)
 				{
@@ -679,6 +686,7 @@ namespace UnityEngine
 						case kWaitFrame: ready = Time.frameCount > co.m_WaitFrame; break;
 						case kWaitSeconds: ready = Time.frameCount > co.m_WaitFrame && Time.s_Time + kTimeEpsilon >= co.m_WaitUntilTime; break;
 						case kWaitCoroutine: ready = co.m_WaitFor == null || co.m_WaitFor.m_Done; break;
+						case kWaitAsync: ready = Time.frameCount > co.m_WaitFrame && co.m_WaitAsync.isDone; break;
 						default: ready = false; break;
 					}
 				}
@@ -879,6 +887,7 @@ namespace UnityEngine
 			s_InFrame = false;
 			s_EndOfFramePhase = false;
 			Time.ResetClock();
+			Resources.Forget();
 			Input.ResetState();
 			PlayerPrefs.Reload();
 		}

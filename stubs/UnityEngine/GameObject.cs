@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
+		internal bool m_IsAsset;
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -36,6 +37,16 @@ namespace UnityEngine
 			EngineRuntime.RegisterGameObject(this);
 		}
 
+		// A loaded asset (a prefab): not in the scene, never active in the hierarchy; copies of it are.
+		internal GameObject(string name, bool asset)
+		{
+			SetName(name);
+			m_IsAsset = asset;
+			m_Transform = new Transform();
+			AttachRaw(m_Transform);
+			if (!asset) EngineRuntime.RegisterGameObject(this);
+		}
+
 		internal void AttachRaw(Component c)
 		{
 			c.m_GameObject = this;
@@ -58,7 +69,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Destroyed || !m_ActiveSelf) return false;
+				if (m_Destroyed || !m_ActiveSelf || m_IsAsset) return false;
 				Transform p = m_Transform.m_Parent;
 				return (object)p == null || p.gameObject.activeInHierarchy;
 			}

@@ -67,6 +67,7 @@ namespace UnityEngine
 		internal int m_WaitFrame;
 		internal double m_WaitUntilTime;
 		internal Coroutine m_WaitFor;
+		internal AsyncOperation m_WaitAsync;
 
 		internal Coroutine() { }
 	}

@@ -1,0 +1,163 @@
+// Stands in for the Unity engine: UnityEngine.ParticleSystem and Gradient. The settings given are kept; no particle
+// is emitted or drawn (Play/Stop only change the playing state).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public partial struct GradientColorKey
+	{
+		public Color color;
+		public float time;
+		public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+	}
+
+	[Serializable]
+	public partial struct GradientAlphaKey
+	{
+		public float alpha;
+		public float time;
+		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+	}
+
+	[Serializable]
+	public partial class Gradient
+	{
+		GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+		GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+		public Gradient() { }
+
+		public GradientColorKey[] colorKeys
+		{
+			get { return (GradientColorKey[])m_ColorKeys.Clone(); }
+			set { m_ColorKeys = Sorted(value, k => k.time); }
+		}
+
+		public GradientAlphaKey[] alphaKeys
+		{
+			get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
+			set { m_AlphaKeys = Sorted(value, k => k.time); }
+		}
+
+		static T[] Sorted<T>(T[] keys, Func<T, float> time)
+		{
+			List<T> list = new List<T>(keys ?? new T[0]);
+			list.Sort((a, b) => time(a).CompareTo(time(b)));
+			return list.ToArray();
+		}
+
+		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+		{
+			this.colorKeys = colorKeys;
+			this.alphaKeys = alphaKeys;
+		}
+
+		// Linear blend between the keys around the time (clamped at the ends).
+		public Color Evaluate(float time)
+		{
+			Color c = Color.white;
+			if (m_ColorKeys.Length > 0)
+			{
+				c = m_ColorKeys[0].color;
+				for (int i = 0; i < m_ColorKeys.Length; i++)
+				{
+					if (time <= m_ColorKeys[i].time)
+					{
+						if (i == 0) { c = m_ColorKeys[0].color; break; }
+						GradientColorKey a = m_ColorKeys[i - 1], b = m_ColorKeys[i];
+						float span = b.time - a.time;
+						c = Color.Lerp(a.color, b.color, span > 0f ? (time - a.time) / span : 1f);
+						break;
+					}
+					c = m_ColorKeys[i].color;
+				}
+			}
+			float alpha = 1f;
+			if (m_AlphaKeys.Length > 0)
+			{
+				alpha = m_AlphaKeys[0].alpha;
+				for (int i = 0; i < m_AlphaKeys.Length; i++)
+				{
+					if (time <= m_AlphaKeys[i].time)
+					{
+						if (i == 0) { alpha = m_AlphaKeys[0].alpha; break; }
+						GradientAlphaKey a = m_AlphaKeys[i - 1], b = m_AlphaKeys[i];
+						float span = b.time - a.time;
+						alpha = Mathf.Lerp(a.alpha, b.alpha, span > 0f ? (time - a.time) / span : 1f);
+						break;
+					}
+					alpha = m_AlphaKeys[i].alpha;
+				}
+			}
+			c.a = alpha;
+			return c;
+		}
+	}
+
+	public partial class ParticleSystem : Component
+	{
+		bool m_Playing;
+
+		public Color startColor { get; set; } = Color.white;
+		public float startSize { get; set; } = 1f;
+		public float startSpeed { get; set; } = 5f;
+		public float startLifetime { get; set; } = 5f;
+		public float startRotation { get; set; }
+		public bool loop { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		public float playbackSpeed { get; set; } = 1f;
+		public int maxParticles { get; set; } = 1000;
+
+		public bool isPlaying { get { return m_Playing; } }
+
+		public void Play() { Play(true); }
+		public void Play(bool withChildren)
+		{
+			foreach (ParticleSystem ps in Systems(withChildren)) ps.m_Playing = true;
+		}
+
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren)
+		{
+			foreach (ParticleSystem ps in Systems(withChildren)) ps.m_Playing = false;
+		}
+
+		// No particles are alive, so there is nothing to clear.
+		public void Clear() { }
+		public void Clear(bool withChildren) { }
+
+		IEnumerable<ParticleSystem> Systems(bool withChildren)
+		{
+			if (!withChildren) return new ParticleSystem[] { this };
+			return gameObject.GetComponentsInChildren<ParticleSystem>(true);
+		}
+
+		public int GetParticles(Particle[] particles) { return 0; }
+		public void SetParticles(Particle[] particles, int size) { }
+
+		public partial struct Particle
+		{
+			public Vector3 position { get; set; }
+			public Vector3 velocity { get; set; }
+			public float remainingLifetime { get; set; }
+			public float startLifetime { get; set; }
+			public float size { get; set; }
+			public Color32 color { get; set; }
+		}
+	}
+
+	public partial class Component
+	{
+		[Obsolete("Property particleSystem has been deprecated. Use GetComponent<ParticleSystem>() instead.")]
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public partial interface IAchievement
+	{
+	}
+}
