@@ -35,18 +35,20 @@ public class Part001Tests
 		AniLib.RotateX_AniCurve(rot, new[] { new Keyframe(0, 0), new Keyframe(0.5f, 90) }).CreateEnd(1f, AniEndAction.destroyGO, t => ended.Add("rot"));
 		AniLib.ColorOnce_ConstVelocity(color, 0f, 0.5f);
 		float selfValue = -1;
-		AniLib.Self_AniCurve((float v, ref bool stop) => selfValue = v, new[] { new Keyframe(0, 0), new Keyframe(1, 10) });
+		AniLib.Self_AniCurve((float v, ref bool stop) => selfValue = v, new[] { new Keyframe(0, 0), new Keyframe(0.5f, 10) });
 		AniLib.ScaleOnce_Spring(spring).CreateEnd(AniEndAction.disableR, t => ended.Add("spring"));
 		spring.gameObject.AddComponent<MeshRenderer>();
-		EngineHost.RunFrames(90);
+		EngineHost.RunFrames(45);
+		Near(90f, rot.eulerAngles.x, 0.01f);
 		Assert.Equal(new Vector3(3, 0, 0), pos.position);
 		Assert.Equal(new Vector3(2, 2, 2), scale.localScale);
 		Assert.False(scale.gameObject.activeSelf);
-		Assert.True(rot == null);
 		Assert.Equal(0f, color.GetComponent<Renderer>().material.color.a);
 		Assert.Equal(10f, selfValue);
 		Assert.False(spring.GetComponent<Renderer>().enabled);
-		Assert.Equal(new[] { "pos", "scale", "spring", "rot" }, ended.ToArray());
+		EngineHost.RunFrames(30);
+		Assert.True(rot == null);
+		Assert.Equal(new[] { "spring", "pos", "scale", "rot" }, ended.ToArray());
 	}
 
 	[Fact]
@@ -304,6 +306,8 @@ public class Part001Tests
 	[Fact]
 	public void DeepCloneReturnsAnEqualSeparateObject()
 	{
+		// The switch that EnableUnsafeBinaryFormatterSerialization sets in the program's runtime config.
+		System.AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
 		Save s = new Save { level = 3 };
 		s.items.Add("gem");
 		Save c = UnsortedLib.DeepClone(s);
