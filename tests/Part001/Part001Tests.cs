@@ -52,24 +52,24 @@ public class Part001Tests
 	}
 
 	[Fact]
-	public void AniPauseResumeAndCreateEndAfterSelfEnd()
+	public void SwapObjectShrinksTheOriginalShowsTheCopyAndSwapsBack()
 	{
 		Boot();
-		Transform t = NewT();
-		Ani ani = AniLib.PositionX_AniCurve(t, new[] { new Keyframe(0, 0), new Keyframe(1, 1) });
-		int finished = 0;
-		ani.CreateEnd(2f, AniEndAction.doNothing, x => finished++);
-		EngineHost.RunFrames(30);
-		ani.Pause();
-		float x0 = t.position.x;
-		EngineHost.RunFrames(30);
-		Assert.Equal(x0, t.position.x);
-		Assert.False(ani.isPlaying);
-		ani.Resume();
+		Transform ori = NewT("ori"), copy = CreateRect.Create(1f, 1f, new Material(Shader.Find("x")), (Float4)null).transform;
+		Animate_SwapObject swap = new Animate_SwapObject();
+		swap.Init(ori, copy);
+		Vector2[] uv = { Vector2.zero, Vector2.up, Vector2.one, Vector2.right };
+		swap.Play(uv);
+		EngineHost.RunFrames(60);
+		Assert.True(copy.gameObject.activeSelf);
+		Assert.Equal(0f, ori.localScale.x);
+		Assert.Equal(1f, copy.localScale.x);
+		Assert.Equal(uv, copy.GetComponent<MeshFilter>().sharedMesh.uv);
+		// Played again while running: the first swap is ended and a new one starts over.
+		swap.Play(uv);
 		EngineHost.RunFrames(200);
-		Assert.Equal(1f, t.position.x);
-		// Ended at aimTime by itself; the later CreateEnd timer does not end it twice.
-		Assert.Equal(1, finished);
+		Assert.False(copy.gameObject.activeSelf);
+		Near(1f, ori.localScale.x, 0.02f);
 	}
 
 	// A font strip of two glyphs, "0" 10 px and "1" 20 px wide, 30 x 10 px in a 100 x 100 texture.
@@ -315,6 +315,68 @@ public class Part001Tests
 		Assert.NotSame(s.items, c.items);
 		Assert.Equal(3, c.level);
 		Assert.Equal(s.items, c.items);
+	}
+
+	static void TouchAt(Vector2 pos, TouchPhase phase)
+	{
+		EngineHost.SetTouches(new Touch { position = pos, phase = phase });
+		EngineHost.Step(1f / 60f);
+	}
+
+	[Fact]
+	public void ButtonDetectionFiresDownAndUpOnARayHit()
+	{
+		EngineHost.Reset();
+		GameObject cam = new GameObject("cam");
+		cam.transform.position = new Vector3(0, 0, -10);
+		cam.AddComponent<Camera>().orthographic = true;
+		ButtonDetection detection = cam.AddComponent<ButtonDetection>();
+		GameObject button = new GameObject("button");
+		button.layer = 8;
+		button.AddComponent<BoxCollider>();
+		GUI_Button gui = button.AddComponent<GUI_Button>();
+		var log = new List<string>();
+		gui.buttonDownEvent += t => log.Add("down " + t.name);
+		gui.buttonDownWithFingerPosEvent += p => log.Add("pos " + p.x);
+		gui.buttonUpEvent += (t, i) => log.Add("up " + i);
+		detection.globalMouseUpEvent += () => log.Add("global up");
+		Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		TouchAt(center, TouchPhase.Began);
+		TouchAt(center, TouchPhase.Ended);
+		TouchAt(Vector2.zero, TouchPhase.Began);
+		detection.Disable("dialog");
+		TouchAt(center, TouchPhase.Began);
+		Assert.False(detection.enabled);
+		Assert.Equal(new[] { "down button", "pos 0", "global up", "up -1" }, log.ToArray());
+	}
+
+	class TestCam : CamControl
+	{
+		protected override void _Init() { width = 10; height = 20; wholeScreenWidth = 12; wholeScreenHeight = 20; widthInPixel = 500; }
+	}
+
+	[Fact]
+	public void CamControlMeasuresFromTheCameraAndSwitchesInput()
+	{
+		EngineHost.Reset();
+		GameObject go = new GameObject("cam");
+		go.AddComponent<Camera>();
+		ButtonDetection detection = go.AddComponent<ButtonDetection>();
+		TestCam cam = go.AddComponent<TestCam>();
+		go.transform.position = new Vector3(2, 3, -10);
+		cam.Init();
+		Assert.Equal(new[] { 13f, -7f, -3f, 7f, -4f, 0.02f }, new[] { cam.top, cam.bottom, cam.left, cam.right, cam.wholeScreenLeft, cam.pixelToWorldPos });
+		go.transform.position = new Vector3(0, 0, -10);
+		cam.Init();
+		Assert.Equal(10f, cam.top);
+		Assert.Same(detection, cam.buttonDetection);
+		CamControl.DisableAllInput("a");
+		CamControl.DisableAllInput("b");
+		CamControl.EnableAllInput("a");
+		Assert.False(detection.enabled);
+		CamControl.EnableAllInput("b");
+		Assert.True(detection.enabled);
+		cam.Destroy();
 	}
 }
 
