@@ -38,7 +38,14 @@ public class Part001Tests
 		AniLib.Self_AniCurve((float v, ref bool stop) => selfValue = v, new[] { new Keyframe(0, 0), new Keyframe(0.5f, 10) });
 		AniLib.ScaleOnce_Spring(spring).CreateEnd(AniEndAction.disableR, t => ended.Add("spring"));
 		spring.gameObject.AddComponent<MeshRenderer>();
-		EngineHost.RunFrames(45);
+		Transform uvT = CreateRect.Create(1f, 1f, new Material(Shader.Find("x")), (Float4)null).transform;
+		Vector2[] uv1 = { Vector2.zero, Vector2.zero, Vector2.zero, Vector2.zero }, uv2 = { Vector2.one, Vector2.one, Vector2.one, Vector2.one };
+		Ani uvAni = AniLib.UVCont(uvT, uv1, uv2, 0.5f);
+		EngineHost.Step(0.1f);
+		Assert.Equal(uv1, uvT.GetComponent<MeshFilter>().mesh.uv);
+		EngineHost.RunFrames(44);
+		Assert.Equal(uv2, uvT.GetComponent<MeshFilter>().mesh.uv);
+		uvAni.End();
 		Near(90f, rot.eulerAngles.x, 0.01f);
 		Assert.Equal(new Vector3(3, 0, 0), pos.position);
 		Assert.Equal(new Vector3(2, 2, 2), scale.localScale);

@@ -14,6 +14,8 @@ namespace OBDEZA
 
 		private List<T> _free;
 		private int _size;
+		// Objects counted in the pool but not made yet (when not pre-created).
+		private int _notCreated;
 		private System.Random _random = new System.Random();
 
 		/// <summary>
@@ -33,17 +35,7 @@ namespace OBDEZA
 			}
 			else
 			{
-				_lazy = initialSize;
-			}
-		}
-
-		private int _lazy;
-
-		public int size
-		{
-			get
-			{
-				return _size;
+				_notCreated = initialSize;
 			}
 		}
 
@@ -51,9 +43,9 @@ namespace OBDEZA
 		{
 			if (_free.Count == 0)
 			{
-				if (_lazy > 0)
+				if (_notCreated > 0)
 				{
-					_lazy--;
+					_notCreated--;
 					return new T();
 				}
 				if (!autoResize)
