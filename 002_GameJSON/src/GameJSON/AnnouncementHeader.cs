@@ -1,4 +1,3 @@
-using MoonZoo;
 
 namespace GameJSON
 {

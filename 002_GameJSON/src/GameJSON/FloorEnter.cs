@@ -59,6 +59,9 @@ namespace GameJSON
             public string floorTipsUrl = string.Empty;
             public string floorTipsImg = string.Empty;
             public string redeemUrl = string.Empty;
+            public int[] teamPassiveCards;
+            public int[] bannedMonsterIds;
+            public int? arenaShopId;
         }
     }
 }

@@ -1,4 +1,3 @@
-using MoonZoo;
 using UnityEngine;
 
 namespace GameJSON

@@ -1,4 +1,3 @@
-using GameAccount;
 using UnityEngine;
 
 namespace GameJSON

@@ -1,6 +1,4 @@
 using System;
-using GameAccount;
-using MoonZoo;
 
 namespace GameJSON
 {

@@ -1,6 +1,3 @@
-using GameAccount;
-using GameState;
-using MoonZoo;
 
 namespace GameJSON
 {

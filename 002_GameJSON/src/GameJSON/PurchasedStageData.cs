@@ -1,5 +1,3 @@
-using GameAccount;
-using MoonZoo;
 using UnityEngine;
 
 namespace GameJSON

@@ -1,4 +1,3 @@
-using GameUtils;
 
 namespace GameJSON
 {

@@ -1,5 +1,3 @@
-using GameUtils;
-using GameData;
 
 namespace GameJSON
 {

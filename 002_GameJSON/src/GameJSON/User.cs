@@ -1,0 +1,27 @@
+namespace GameJSON
+{
+    /// <summary>
+    /// The signed-in user as the server sends it in the user field of a reply.
+    /// </summary>
+    public class User : BaseUser
+    {
+        public int servertime;
+        public int coin;
+        public int diamond;
+        public int currentStamina;
+        public int currentMultiplayStamina;
+        public int inventoryCapacity;
+        public int runesInventoryCapacity;
+        public int teamRoom;
+        public int subNameId;
+        public int helperCardId;
+        public int helperCraftId;
+        public int rentHelperSpecialOfferAmount;
+        public KuJiDrawUser[] kujiDraw;
+        public ConsumeOptions consumeOptions;
+        /// <summary>
+        /// One entry per floor: "floorId|star1|star2|star3|achievementUnlock".
+        /// </summary>
+        public string[] userStars;
+    }
+}
