@@ -31,11 +31,12 @@ namespace JsonFx.Json
 
 		public static object Deserialize(string value, Type type)
 		{
-			return new JsonReader(value).Read(type == typeof(object) ? null : type);
+			return new JsonReader(value).Read(type);
 		}
 
 		private object Read(Type expected)
 		{
+			if (expected == typeof(object)) expected = null;
 			SkipWhitespace();
 			if (index >= source.Length)
 				return null;
