@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Game;
+using static Game;
 
 [System.Serializable]
 public class ExhibitExtra_Dragon_2016_LightList

@@ -3,7 +3,7 @@ using Common;
 using System;
 using System.Collections.Generic;
 using Dark;
-using Game;
+using static Game;
 
 /// <summary>
 /// Showroom item for the Easter 2017 panel; the icon's collider stays off until the guild has

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game;
+using static Game;
 
 /// <summary>
 /// Inherits all behaviour from ExhibitBingoItem.

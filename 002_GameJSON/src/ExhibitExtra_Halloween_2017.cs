@@ -2,7 +2,7 @@ using Debug = UnityEngine.Debug;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game;
+using static Game;
 using UnityEngine;
 
 /// <summary>

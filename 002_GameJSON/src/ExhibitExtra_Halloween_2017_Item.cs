@@ -1,5 +1,5 @@
 using Debug = UnityEngine.Debug;
-using Game;
+using static Game;
 using UnityEngine;
 using TOS;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Game;
+using static Game;
 using UI;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ExhibitBoard;
-using Game;
+using static Game;
 
 
 /// <summary>

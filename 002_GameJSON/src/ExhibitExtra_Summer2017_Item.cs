@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game;
+using static Game;
 
 /// <summary>
 /// Board cell type for the 2017 exhibit; all behaviour comes from ExhibitBingoItem.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TOS;
-using Game;
+using static Game;
 
 /// <summary>
 /// Five-by-five bingo board that shows one marker when every cell is bingo-completed and another

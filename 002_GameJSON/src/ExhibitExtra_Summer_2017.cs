@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using TOS;
-using Game;
+using static Game;
 
 /// <summary>
 /// Five-by-five bingo board that lights each completed row, column and diagonal, and shows a marker

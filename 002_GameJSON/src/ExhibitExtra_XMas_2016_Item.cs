@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Game;
+using static Game;
 using UnityEngine;
 using System;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game;
+using static Game;
 using System.Collections.Generic;
 using System;
 using System.Linq;

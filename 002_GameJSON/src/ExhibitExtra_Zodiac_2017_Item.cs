@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game;
+using static Game;
 
 /// <summary>
 /// Board cell type for the Zodiac board; all behaviour is inherited.

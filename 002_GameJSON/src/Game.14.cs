@@ -600,7 +600,6 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         /// is a no-op.
         /// </summary>
         public int[] guildMissionRewardMonsterIds = new int[0];
-        public class GuildMissionRewards{public int cleared; }
         public GuildMissionRewards guildMissionRewards = new GuildMissionRewards();
         #endregion
         #region Multiplay

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using TOSProfiler;
 using Prime31;
-using GameJSON = I2.TOS.GameJSON;
 
 public partial class Game : TOSProfiler.IProfilingDelegate
 {

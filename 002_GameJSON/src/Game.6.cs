@@ -14,7 +14,6 @@ using System.Linq;
 /// @brief Rock Galaxy 遊戲
 public partial class Game : IProfilingDelegate
 {
-	public static RuntimeData runtimeData; //!< 遊戲執行時所必須的資料
 
 	/// <summary>
 	/// Puts a rune into the given helper slot and, on success, refreshes the user and signals that

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using Array = TOS.Array;
-using Game = TOS.Game;
 using Locale = TOS.Locale;
 using Helper = TOS.Helper;
 using HttpManager = TOS.HttpManager;

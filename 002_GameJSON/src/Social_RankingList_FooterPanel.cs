@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game.Enum;
+using static Game.Enum;
 using System;
 using System.Collections.Generic;
 

@@ -1,8 +1,8 @@
 using UnityEngine;
-using Game;
+using static Game;
 using System.Collections.Generic;
 using System;
-using Game.StoryTimeLine;
+using static Game.StoryTimeLine;
 using System.Linq;
 
 /// <summary>
