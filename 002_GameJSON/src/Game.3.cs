@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core;
+using static Core;
 using Core.GenericExtensions;
 using GameJSON;
 using JsonFx.Json;

@@ -1,6 +1,6 @@
 using System;
 using ResourcesManager;
-using Core;
+using static Core;
 using UnityEngine;
 using TOS;
 

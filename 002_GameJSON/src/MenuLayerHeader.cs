@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using TOS;
-using Core;
+using static Core;
 using Types;
 using Holders;
 

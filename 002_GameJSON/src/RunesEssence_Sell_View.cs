@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TOS;
-using Core;
+using static Core;
 using ResourcesManager;
 using ScrollView;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Core;
+using static Core;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
