@@ -1,0 +1,202 @@
+// Stands in for the game's server: a plain local HTTP server on 127.0.0.1, for this machine only.
+// The client reaches it only through the GAME_SERVER_URL environment variable (Core.Config builds
+// its base URLs from it). It answers each request in the form the client parses:
+//   GET  /config/...        the settings reply (GameJSON.Config form: no envelope), api_url = <base>/api/
+//   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...}} - a new user per unknown deviceKey
+//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from SetData (empty when unset)
+//   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
+// Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+
+namespace GameServer
+{
+	public sealed class LocalGameServer : IDisposable
+	{
+		public const string UrlVariable = "GAME_SERVER_URL";
+
+		readonly HttpListener _listener = new HttpListener();
+		readonly Thread _thread;
+		readonly object _lock = new object();
+		readonly Dictionary<string, string[]> _data = new Dictionary<string, string[]>();
+		readonly Dictionary<string, int> _deviceUsers = new Dictionary<string, int>();
+		readonly Dictionary<int, Dictionary<string, object>> _users = new Dictionary<int, Dictionary<string, object>>();
+		readonly List<string> _requests = new List<string>();
+		int _nextUid = 1;
+
+		public string BaseURL { get; private set; }
+
+		LocalGameServer(int port)
+		{
+			BaseURL = "http://127.0.0.1:" + port;
+			_listener.Prefixes.Add(BaseURL + "/");
+			_listener.Start();
+			_thread = new Thread(Serve) { IsBackground = true, Name = "LocalGameServer" };
+			_thread.Start();
+		}
+
+		/// <summary>Starts on a free local port.</summary>
+		public static LocalGameServer Start()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return new LocalGameServer(port);
+		}
+
+		/// <summary>The lines served for the data download "tosapi/&lt;name&gt;".</summary>
+		public void SetData(string name, params string[] lines)
+		{
+			lock (_lock) _data[name] = lines;
+		}
+
+		/// <summary>Paths requested so far ("api/user/login", "tosapi/monsters", ...), in order.</summary>
+		public List<string> Requests
+		{
+			get { lock (_lock) return new List<string>(_requests); }
+		}
+
+		void Serve()
+		{
+			while (_listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = _listener.GetContext(); }
+				catch (Exception) { return; }
+				try { Answer(context); }
+				catch (Exception e)
+				{
+					try { Write(context.Response, 500, e.Message); } catch (Exception) { }
+				}
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			string path = context.Request.Url.AbsolutePath.Trim('/');
+			Dictionary<string, string> param = new Dictionary<string, string>();
+			foreach (string key in context.Request.QueryString.AllKeys)
+			{
+				if (key != null) param[key] = context.Request.QueryString[key];
+			}
+			if (context.Request.HasEntityBody)
+			{
+				string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+				ReadPost(body, param);
+			}
+
+			object reply;
+			lock (_lock)
+			{
+				_requests.Add(path);
+				reply = Reply(path, param);
+			}
+			if (reply == null)
+			{
+				Write(context.Response, 404, string.Empty);
+				return;
+			}
+			Write(context.Response, 200, JsonSerializer.Serialize(reply));
+		}
+
+		object Reply(string path, Dictionary<string, string> param)
+		{
+			if (path.StartsWith("config/") || path == "config")
+			{
+				return new Dictionary<string, object>() {
+					{ "api_url", BaseURL + "/api/" },
+					{ "patch_url_android", BaseURL + "/patch/" },
+				};
+			}
+			if (path.StartsWith("tosapi/"))
+			{
+				string name = path.Substring("tosapi/".Length);
+				string[] lines;
+				if (!_data.TryGetValue(name, out lines)) lines = new string[0];
+				return new Dictionary<string, object>() {
+					{ "respond", 1 },
+					{ "data", new Dictionary<string, object>() { { name, lines } } },
+				};
+			}
+			if (!path.StartsWith("api/")) return null;
+
+			Dictionary<string, object> user;
+			if (path == "api/user/login")
+			{
+				string device;
+				if (!param.TryGetValue("deviceKey", out device)) device = string.Empty;
+				int uid;
+				if (device.Length == 0 || !_deviceUsers.TryGetValue(device, out uid))
+				{
+					uid = _nextUid++;
+					if (device.Length > 0) _deviceUsers[device] = uid;
+					_users[uid] = new Dictionary<string, object>() {
+						{ "uid", uid },
+						{ "session", string.Empty },
+						{ "name", string.Empty },
+						{ "level", 1 },
+					};
+				}
+				user = _users[uid];
+				user["session"] = Guid.NewGuid().ToString("N");
+			}
+			else
+			{
+				string uidText, session;
+				int uid;
+				if (!param.TryGetValue("uid", out uidText) || !int.TryParse(uidText, out uid)
+					|| !_users.TryGetValue(uid, out user)
+					|| !param.TryGetValue("session", out session) || !Equals(user["session"], session))
+				{
+					return new Dictionary<string, object>() { { "respond", 0 } };
+				}
+			}
+			return new Dictionary<string, object>() {
+				{ "respond", 1 },
+				{ "user", user },
+			};
+		}
+
+		/// <summary>The client posts its post parameters as one JSON object.</summary>
+		static void ReadPost(string body, Dictionary<string, string> param)
+		{
+			if (string.IsNullOrWhiteSpace(body)) return;
+			try
+			{
+				using (JsonDocument doc = JsonDocument.Parse(body))
+				{
+					if (doc.RootElement.ValueKind != JsonValueKind.Object) return;
+					foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+					{
+						param[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
+					}
+				}
+			}
+			catch (JsonException) { }
+		}
+
+		static void Write(HttpListenerResponse response, int status, string body)
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			response.StatusCode = status;
+			response.ContentType = "application/json";
+			byte[] digest = System.Security.Cryptography.MD5.HashData(bytes);
+			response.AddHeader("HASH", Convert.ToHexString(digest).ToLowerInvariant());
+			response.ContentLength64 = bytes.Length;
+			response.OutputStream.Write(bytes, 0, bytes.Length);
+			response.OutputStream.Close();
+		}
+
+		public void Dispose()
+		{
+			try { _listener.Stop(); _listener.Close(); } catch (Exception) { }
+		}
+	}
+}
