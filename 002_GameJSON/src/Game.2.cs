@@ -11,7 +11,6 @@ using WWMCore;
 using GameJSON;
 using GameStructure;
 using Enum = System.Enum;
-using Timer = TOSUtils.Timer;
 using Monster = GameStructure.Monster;
 using UI = UnityEngine.UI;
 

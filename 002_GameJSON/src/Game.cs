@@ -3,19 +3,12 @@ using System.Runtime.InteropServices;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins.Core;
 
 using GameJSON;
 using TOSProfiler;
 
-using ICSharpCode.SharpZipLib.Core;
-using ICSharpCode.SharpZipLib.Zip;
 
-using RankingTable = Table<RankingRecord>;
 
 public partial class Game : IProfilingDelegate
 {
