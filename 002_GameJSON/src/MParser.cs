@@ -2,87 +2,84 @@ using System;
 using System.Globalization;
 
 /// <summary>
-/// Reads values out of the delimiter-separated strings that server data and saved state use.
-/// A missing index, an empty item or an unreadable number gives the default instead of throwing;
-/// a bool item is true for "1" or "true".
+/// Parses the comma/semicolon separated text fields of server data. A value that is missing or
+/// does not parse gives the default instead of throwing; the array items are read by index, an
+/// index past the end also giving the default.
 /// </summary>
 public class MParser
 {
-	public static int ParseToInt(ref string value)
+	public static int ParseToInt(ref string text, int defaultValue = 0)
 	{
-		int result;
-		return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
+		int value;
+		return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-	public static float ParseToFloat(ref string value)
+	public static float ParseToFloat(ref string text, float defaultValue = 0f)
 	{
-		float result;
-		return float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0f;
+		float value;
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-	public static bool ParseToBool(ref string value)
+	/// <summary>
+	/// "1"/"true" read as true, "0"/"false" as false (case ignored).
+	/// </summary>
+	public static bool ParseToBool(ref string text, bool defaultValue = false)
 	{
-		if (string.IsNullOrEmpty(value)) {
-			return false;
+		if (text == null) return defaultValue;
+		string t = text.Trim();
+		if (t == "1" || t.Equals("true", StringComparison.OrdinalIgnoreCase)) return true;
+		if (t == "0" || t.Equals("false", StringComparison.OrdinalIgnoreCase)) return false;
+		return defaultValue;
+	}
+
+	public static string[] ParseToStringArray(ref string text, char separator = ',')
+	{
+		if (text == null) return new string[0];
+		return text.Split(separator);
+	}
+
+	/// <summary>
+	/// Items that do not parse are read as 0; an empty text gives an empty array.
+	/// </summary>
+	public static int[] ParseToIntArray(ref string text, char separator)
+	{
+		if (string.IsNullOrEmpty(text)) return new int[0];
+		string[] items = text.Split(separator);
+		int[] values = new int[items.Length];
+		for (int i = 0; i < items.Length; i++)
+		{
+			values[i] = ParseToInt(ref items[i]);
 		}
-		string trimmed = value.Trim();
-		return trimmed == "1" || string.Equals(trimmed, "true", StringComparison.OrdinalIgnoreCase);
+		return values;
 	}
 
-	public static string[] ParseToStringArray(ref string value, char separator)
+	public static int ArrayItemParseToInt(ref string[] items, int index, int defaultValue = 0)
 	{
-		if (string.IsNullOrEmpty(value)) {
-			return new string[0];
-		}
-		return value.Split(separator);
+		if (items == null || index < 0 || index >= items.Length) return defaultValue;
+		return ParseToInt(ref items[index], defaultValue);
 	}
 
-	public static int[] ParseToIntArray(ref string value, char separator)
+	public static bool ArrayItemParseToBool(ref string[] items, int index, bool defaultValue = false)
 	{
-		string[] items = ParseToStringArray(ref value, separator);
-		int[] result = new int[items.Length];
-		for (int i = 0; i < items.Length; i++) {
-			result[i] = ParseToInt(ref items[i]);
-		}
-		return result;
+		if (items == null || index < 0 || index >= items.Length) return defaultValue;
+		return ParseToBool(ref items[index], defaultValue);
 	}
 
-	public static string ArrayItemParseToString(ref string[] array, int index, string defaultValue = "")
+	public static string ArrayItemParseToString(ref string[] items, int index, string defaultValue = "")
 	{
-		if (array == null || index < 0 || index >= array.Length || array[index] == null) {
-			return defaultValue;
-		}
-		return array[index];
+		if (items == null || index < 0 || index >= items.Length || items[index] == null) return defaultValue;
+		return items[index];
 	}
 
-	public static int ArrayItemParseToInt(ref string[] array, int index, int defaultValue = 0)
+	public static int[] ArrayItemParseToIntArray(ref string[] items, int index, char separator, int[] defaultValue = null)
 	{
-		int result;
-		string item = ArrayItemParseToString(ref array, index, null);
-		return int.TryParse(item, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
+		if (items == null || index < 0 || index >= items.Length || string.IsNullOrEmpty(items[index])) return defaultValue ?? new int[0];
+		return ParseToIntArray(ref items[index], separator);
 	}
 
-	public static bool ArrayItemParseToBool(ref string[] array, int index, bool defaultValue = false)
+	public static string[] ArrayItemParseToStringArray(ref string[] items, int index, char separator)
 	{
-		string item = ArrayItemParseToString(ref array, index, null);
-		if (string.IsNullOrEmpty(item)) {
-			return defaultValue;
-		}
-		return ParseToBool(ref item);
-	}
-
-	public static int[] ArrayItemParseToIntArray(ref string[] array, int index, char separator, int[] defaultValue = null)
-	{
-		string item = ArrayItemParseToString(ref array, index, null);
-		if (string.IsNullOrEmpty(item)) {
-			return defaultValue;
-		}
-		return ParseToIntArray(ref item, separator);
-	}
-
-	public static string[] ArrayItemParseToStringArray(ref string[] array, int index, char separator)
-	{
-		string item = ArrayItemParseToString(ref array, index, null);
-		return ParseToStringArray(ref item, separator);
+		if (items == null || index < 0 || index >= items.Length || items[index] == null) return new string[0];
+		return items[index].Split(separator);
 	}
 }

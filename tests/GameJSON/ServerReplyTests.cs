@@ -103,7 +103,7 @@ public class ServerReplyTests
 		GameJSON.Floor shortFloor = GameJSON.ObjectParser.ParseFloor("40|4|x");
 		Assert.Equal(40, shortFloor.floorId);
 		Assert.Equal(0, shortFloor.floorIndex); // unreadable and missing fields stay at defaults
-		Assert.Null(shortFloor.challengeMonsterIds);
+		Assert.Empty(shortFloor.challengeMonsterIds);
 		Assert.Equal(string.Empty, shortFloor.tutorialStep);
 	}
 }
