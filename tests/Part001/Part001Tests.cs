@@ -129,12 +129,13 @@ public class Part001Tests
 		js.jFont = new[] { Font(go) };
 		js.myT = go.transform;
 		js.letter_T = new Transform[0];
+		js.textAnchor = TextAnchor.MiddleCenter;
 		js.Init();
 		js.letterHalfHeight = 0.5f;
 		js.text = "10";
 		Assert.Equal(2, go.transform.childCount);
-		Near(0.3f, js.letter_T[0].localPosition.x);
-		Near(0.75f, js.letter_T[1].localPosition.x);
+		Near(-0.15f, js.letter_T[0].localPosition.x);
+		Near(0.3f, js.letter_T[1].localPosition.x);
 		Near(0.3f, js.letter_Mesh[0].vertices[2].x);
 		Near(0.15f, js.letter_Mesh[1].vertices[2].x);
 
@@ -146,12 +147,12 @@ public class Part001Tests
 		dt.letterStartX = new float[] { 0, 0.1f, 0.3f };
 		dt.letterHalfHeight = 0.5f;
 		dt.textMaterial = new Material(Shader.Find("x"));
-		dt.textAnchor = TextAnchor.MiddleCenter;
+		dt.textAnchor = TextAnchor.LowerLeft;
 		dt.letter_T = new Transform[0];
 		dt.ChangeText("10");
 		Assert.Equal(2, dgo.transform.childCount);
-		Near(-0.1f, dt.letter_T[0].localPosition.x);
-		Near(5.2f, dt.letter_T[1].position.x);
+		Near(0.2f, dt.letter_T[0].localPosition.x);
+		Near(5.5f, dt.letter_T[1].position.x);
 		Near(0.2f, dt.letter_Mesh[0].vertices[2].x);
 		Assert.Equal(new Vector2(0.3f, 1f), dt.letter_Mesh[0].uv[2]);
 	}
