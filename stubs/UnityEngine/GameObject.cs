@@ -81,6 +81,8 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
+		public bool GetActive() { return m_ActiveSelf; }
+
 		public void SetActive(bool value)
 		{
 			if (m_Destroyed || m_ActiveSelf == value) return;

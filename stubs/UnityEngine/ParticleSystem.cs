@@ -134,6 +134,68 @@ namespace UnityEngine
 			return gameObject.GetComponentsInChildren<ParticleSystem>(true);
 		}
 
+		public MainModule main { get { return new MainModule(this); } }
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+		public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
+
+		internal MinMaxCurve m_StartSizeX = 1f;
+		internal MinMaxCurve m_StartSizeY = 1f;
+		internal MinMaxGradient m_MainStartColor = new MinMaxGradient(Color.white);
+		internal float m_SimulationSpeed = 1f;
+		internal bool m_ColorOverLifetimeEnabled;
+		internal MinMaxGradient m_ColorOverLifetime = new MinMaxGradient(Color.white);
+
+		// The modules are views of their system: setting a property on one sets it on the system.
+		public partial struct MainModule
+		{
+			readonly ParticleSystem m_System;
+			internal MainModule(ParticleSystem system) { m_System = system; }
+			public MinMaxCurve startSizeX { get { return m_System.m_StartSizeX; } set { m_System.m_StartSizeX = value; } }
+			public MinMaxCurve startSizeY { get { return m_System.m_StartSizeY; } set { m_System.m_StartSizeY = value; } }
+			public MinMaxGradient startColor { get { return m_System.m_MainStartColor; } set { m_System.m_MainStartColor = value; m_System.startColor = value.color; } }
+			public float simulationSpeed { get { return m_System.m_SimulationSpeed; } set { m_System.m_SimulationSpeed = value; } }
+		}
+
+		public partial struct EmissionModule
+		{
+			readonly ParticleSystem m_System;
+			internal EmissionModule(ParticleSystem system) { m_System = system; }
+			public MinMaxCurve rateOverTime
+			{
+				get { return m_System.emissionRate; }
+				set { m_System.emissionRate = value.constant; }
+			}
+		}
+
+		public partial struct ColorOverLifetimeModule
+		{
+			readonly ParticleSystem m_System;
+			internal ColorOverLifetimeModule(ParticleSystem system) { m_System = system; }
+			public bool enabled { get { return m_System.m_ColorOverLifetimeEnabled; } set { m_System.m_ColorOverLifetimeEnabled = value; } }
+			public MinMaxGradient color { get { return m_System.m_ColorOverLifetime; } set { m_System.m_ColorOverLifetime = value; } }
+		}
+
+		public partial struct MinMaxCurve
+		{
+			public float constant { get; set; }
+			public MinMaxCurve(float constant) { this.constant = constant; }
+			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+		}
+
+		public partial struct MinMaxGradient
+		{
+			public Color color { get; set; }
+			public Gradient gradientMin { get; set; }
+			public Gradient gradientMax { get; set; }
+			public Gradient gradient { get; set; }
+
+			public MinMaxGradient(Color color) : this() { this.color = color; }
+			public MinMaxGradient(Gradient gradient) : this() { this.gradient = gradient; color = gradient.Evaluate(0f); }
+			public MinMaxGradient(Gradient min, Gradient max) : this() { gradientMin = min; gradientMax = max; color = min.Evaluate(0f); }
+			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+			public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }
+		}
+
 		public int GetParticles(Particle[] particles) { return 0; }
 		public void SetParticles(Particle[] particles, int size) { }
 

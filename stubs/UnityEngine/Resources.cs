@@ -8,11 +8,12 @@ namespace UnityEngine
 {
 	public partial class TextAsset : Object
 	{
-		string m_Text;
+		byte[] m_Bytes;
 		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Text = text ?? ""; }
-		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
+		public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
+		internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
+		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
 	}
 
 	public sealed partial class Resources
