@@ -314,8 +314,6 @@ public class Part001Tests
 	[Fact]
 	public void DeepCloneReturnsAnEqualSeparateObject()
 	{
-		// The switch that EnableUnsafeBinaryFormatterSerialization sets in the program's runtime config.
-		System.AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
 		Save s = new Save { level = 3 };
 		s.items.Add("gem");
 		Save c = UnsortedLib.DeepClone(s);
