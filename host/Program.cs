@@ -1,10 +1,63 @@
-// The host: does the engine's part for the game's scripts (see README).
+// The host: does the engine's part for the game's scripts (see README). It sets the engine stand-in going,
+// registers the scenes the program loads (built in code: scenes are not written), starts from the first
+// scene, runs frames and prints what the program does.
 using System;
+using UnityEngine;
 
-static class Program
+public static class Program
 {
-    static void Main(string[] args)
-    {
-        Console.WriteLine("host: engine stand-in not set going yet");
-    }
+	public static void Main(string[] args)
+	{
+		int frames = args.Length > 0 ? int.Parse(args[0]) : 120;
+		Boot();
+		Run(frames, Console.WriteLine);
+	}
+
+	// The first scene holds a Scene component, which loads BootLoader as it starts.
+	public static void Boot()
+	{
+		EngineHost.Reset();
+		EngineHost.RegisterScene("BootLoader", BuildBootLoaderScene);
+		new GameObject("Scene").AddComponent<Scene>();
+	}
+
+	// The objects of the BootLoader scene.
+	public static void BuildBootLoaderScene()
+	{
+		GameObject boot = new GameObject("BootLoader");
+		boot.AddComponent<BootLoader>();
+	}
+
+	// Runs frames and prints each change the program makes to what is shown: the scene loaded, the boot's
+	// progress, the root that keeps the managers.
+	public static void Run(int frames, Action<string> print)
+	{
+		string scene = null;
+		bool missionCompleted = false, gameEntered = false, root = false;
+		for (int frame = 1; frame <= frames; frame++)
+		{
+			EngineHost.Step(1f / 60f);
+			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene)
+			{
+				scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+				print("frame " + frame + ": scene " + scene);
+			}
+			if (!root && GameObject.Find("MainController") != null)
+			{
+				root = true;
+				print("frame " + frame + ": MainController root up");
+			}
+			if (BootLoader.missionCompleted != missionCompleted)
+			{
+				missionCompleted = BootLoader.missionCompleted;
+				print("frame " + frame + ": BootLoader.missionCompleted = " + missionCompleted);
+			}
+			if (BootLoader.gameEntered != gameEntered)
+			{
+				gameEntered = BootLoader.gameEntered;
+				print("frame " + frame + ": BootLoader.gameEntered = " + gameEntered);
+			}
+		}
+		print("ran " + frames + " frames");
+	}
 }
