@@ -21,10 +21,11 @@ public static class Program
 		new GameObject("Scene").AddComponent<Scene>();
 	}
 
-	// The objects of the BootLoader scene.
+	// The objects of the BootLoader scene: the boot, and the per-frame dispatcher of the animations (UpdateControl).
 	public static void BuildBootLoaderScene()
 	{
 		GameObject boot = new GameObject("BootLoader");
+		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
 	}
 
