@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using HutongGames.PlayMaker;
 using TOSProfiler;
 using Prime31;
 
