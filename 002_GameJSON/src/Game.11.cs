@@ -4,17 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 
-using Facebook.Unity;
-using Fir;
-using Fir.Modules;
 
-using Crashlytics;
 
-using BuildCzonXlsx;
-using MiniJSON;
-using Photon;
 using TOS;
-using TOSPayment;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 /// <summary>

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Gen5;
 using TOSProfiler;
-using TOSPerformanceData;
-using CompressionUtil;
 
 #region Runtime data structures
 

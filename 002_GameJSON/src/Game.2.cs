@@ -4,15 +4,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.U2D;
-using TOSTracker;
-using WWMCore;
 
 using GameJSON;
-using GameStructure;
 using Enum = System.Enum;
-using Monster = GameStructure.Monster;
-using UI = UnityEngine.UI;
 
 public partial class Game : TOSProfiler.IProfilingDelegate
 {

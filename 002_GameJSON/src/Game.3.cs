@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Core;
-using Core.GenericExtensions;
 using GameJSON;
 using JsonFx.Json;
 using Prime31;
-using TOSScoring.NumberModel;
 using UnityEngine;
-using RunLog = Core.Logger.RunLog;
 
 public partial class Game
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.IO;
-using MiniJsonExtensions;
 using JsonFx.Json;
-using ExitGames.Client.Photon.LoadBalancing;
 using System.Text;
-using CodeStage.AntiCheat.Detectors;
 
 public partial class Game : TOSProfiler.IProfilingDelegate
 {

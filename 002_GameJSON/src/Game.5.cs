@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameJSON;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 public partial class Game : TOSProfiler.IProfilingDelegate
 {

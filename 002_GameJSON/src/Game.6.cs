@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using GameJSON;
-using GameStruct;
-using GameEnum;
 using TOSProfiler;
 using System.Linq;
 

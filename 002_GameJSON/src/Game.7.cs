@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CallbackHooker;
-using FastCache;
-using GameEnum;
-using GameGlobal;
 using GameJSON;
-using GameLogic;
-using GameStruct;
 using Object = System.Object;
 
 public partial class Game : TOSProfiler.IProfilingDelegate

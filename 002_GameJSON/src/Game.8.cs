@@ -1,15 +1,11 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using Universal.Audio;
 
-using GameDB;
 using GameJSON;
-using GameTOS;
 
 public partial class Game : TOSProfiler.IProfilingDelegate
 {

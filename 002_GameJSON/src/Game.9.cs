@@ -10,12 +10,9 @@ using SimpleJSON;
 #endif
 
 #if (!UNITY_WINRT)
-using Facebook;
-using Facebook.MiniJSON;
 #endif
 
 using TOSProfiler;
-using SPSoundClip;
 
 public partial class Game : TOSProfiler.IProfilingDelegate
 {
