@@ -36,12 +36,6 @@ namespace UnityEngine
 			set { m_StartTime = Time.s_Time - (speed != 0f ? value / speed : 0f); }
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		internal bool Running
 		{
 			get

@@ -89,8 +89,6 @@ namespace UnityEngine
 			EngineRuntime.LoadScene(levelName);
 			return new AsyncOperation();
 		}
-		[Obsolete("Use SceneManager.GetActiveScene().name")]
-		public static string loadedLevelName { get { return EngineRuntime.s_ActiveScene; } }
 	}
 }
 
@@ -100,7 +98,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal string m_Name;
 		public string name { get { return m_Name; } }
-		public int buildIndex { get { return EngineRuntime.SceneIndexOf(m_Name); } }
 	}
 
 	public partial class SceneManager

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-		public float maxColorComponent { get { return Mathf.Max(Mathf.Max(r, g), b); } }
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -55,41 +54,6 @@ namespace UnityEngine
 		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
 		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
 		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
-
-		public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-		{
-			float max = Mathf.Max(rgbColor.r, rgbColor.g, rgbColor.b);
-			float min = Mathf.Min(rgbColor.r, rgbColor.g, rgbColor.b);
-			float d = max - min;
-			V = max;
-			S = max > 0f ? d / max : 0f;
-			if (d <= 0f) { H = 0f; return; }
-			float h;
-			if (max == rgbColor.r) h = (rgbColor.g - rgbColor.b) / d;
-			else if (max == rgbColor.g) h = 2f + (rgbColor.b - rgbColor.r) / d;
-			else h = 4f + (rgbColor.r - rgbColor.g) / d;
-			h /= 6f;
-			if (h < 0f) h += 1f;
-			H = h;
-		}
-
-		public static Color HSVToRGB(float H, float S, float V)
-		{
-			if (S == 0f) return new Color(V, V, V, 1f);
-			float h = (H - Mathf.Floor(H)) * 6f;
-			int i = (int)Math.Floor(h);
-			float f = h - i;
-			float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-			switch (i)
-			{
-				case 0: return new Color(V, t, p, 1f);
-				case 1: return new Color(q, V, p, 1f);
-				case 2: return new Color(p, V, t, 1f);
-				case 3: return new Color(p, q, V, 1f);
-				case 4: return new Color(t, p, V, 1f);
-				default: return new Color(V, p, q, 1f);
-			}
-		}
 
 		public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
 		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
@@ -114,10 +78,6 @@ namespace UnityEngine
 		public static Color32 Lerp(Color32 a, Color32 b, float t)
 		{
 			t = Mathf.Clamp01(t);
-			return new Color32((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
-		}
-		public static Color32 LerpUnclamped(Color32 a, Color32 b, float t)
-		{
 			return new Color32((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
 		}
 		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }

@@ -418,7 +418,9 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> pair in map)
 			{
 				Component from = pair.Key as Component;
-				if ((object)from != null) CopyFields(from, (Component)pair.Value, map);
+				if ((object)from == null) continue;
+				CopyFields(from, (Component)pair.Value, map);
+				((Component)pair.Value).AfterCopy();
 			}
 			clone.name = srcGo.name + "(Clone)";
 

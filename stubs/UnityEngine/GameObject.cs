@@ -90,14 +90,6 @@ namespace UnityEngine
 			EngineRuntime.RefreshActivation(this);
 		}
 
-		[Obsolete("gameObject.SetActiveRecursively() is obsolete. Use GameObject.SetActive(), which is now inherited by children.")]
-		public void SetActiveRecursively(bool state)
-		{
-			m_ActiveSelf = state;
-			foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.SetActiveRecursively(state);
-			EngineRuntime.RefreshActivation(this);
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -134,14 +126,6 @@ namespace UnityEngine
 			List<T> result = new List<T>();
 			foreach (Component c in m_Components)
 				if (c is T && c.IsAlive()) result.Add((T)(object)c);
-			return result.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			foreach (Component c in m_Components)
-				if (type.IsInstanceOfType(c) && c.IsAlive()) result.Add(c);
 			return result.ToArray();
 		}
 
@@ -192,17 +176,6 @@ namespace UnityEngine
 				child.gameObject.CollectInChildren(result, includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				if (!t.gameObject.activeInHierarchy) continue;
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
-
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive)
 		{
@@ -225,36 +198,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = BroadcastInner(methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		bool BroadcastInner(string methodName, object parameter)
-		{
-			if (!activeInHierarchy) return false;
-			bool received = EngineRuntime.SendMessageTo(this, methodName, parameter);
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-				received |= child.gameObject.BroadcastInner(methodName, parameter);
-			return received;
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-				received |= EngineRuntime.SendMessageTo(t.gameObject, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-		}
-
 		// Finds an active game object by name, or by path ("a/b/c"; a leading '/' means a root object).
 		public static GameObject Find(string name)
 		{
@@ -273,21 +216,6 @@ namespace UnityEngine
 				if ((object)t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineRuntime.LiveGameObjects())
-				if (go.m_Tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in EngineRuntime.LiveGameObjects())
-				if (go.m_Tag == tag && go.activeInHierarchy) result.Add(go);
-			return result.ToArray();
 		}
 	}
 

@@ -115,6 +115,8 @@ namespace UnityEngine
 		Mesh m_Mesh;
 		bool m_Owned;
 
+		internal override void AfterCopy() { m_Owned = false; }
+
 		public Mesh sharedMesh
 		{
 			get { return m_Mesh; }

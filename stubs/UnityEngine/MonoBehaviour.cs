@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		internal bool m_Started;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -31,9 +29,6 @@ namespace UnityEngine
 			return EngineRuntime.StartCoroutine(this, routine, methodName);
 		}
 
-		[Obsolete("StartCoroutine_Auto has been deprecated. Use StartCoroutine instead.")]
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
 		public void StopCoroutine(IEnumerator routine) { EngineRuntime.StopCoroutines(this, routine, null, null); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) EngineRuntime.StopCoroutines(this, null, routine, null); }
 		public void StopCoroutine(string methodName) { EngineRuntime.StopCoroutines(this, null, null, methodName); }
@@ -47,8 +42,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { EngineRuntime.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineRuntime.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return EngineRuntime.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineRuntime.IsInvoking(this, methodName); }
 	}
 
 	public partial class YieldInstruction
@@ -83,11 +76,6 @@ namespace UnityEngine
 		public WaitForEndOfFrame() { }
 	}
 
-	public sealed partial class WaitForFixedUpdate : YieldInstruction
-	{
-		public WaitForFixedUpdate() { }
-	}
-
 	public abstract partial class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -96,24 +84,4 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed partial class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_WaitUntil;
-		public WaitForSecondsRealtime(float time) { m_WaitUntil = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_WaitUntil; } }
-	}
-
-	public sealed partial class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed partial class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
 }

@@ -20,9 +20,8 @@ namespace UnityEngine
 		public string error;
 		public byte[] bytes = new byte[0];
 		public long status;
-		public Dictionary<string, string> headers = new Dictionary<string, string>();
 
-		public HttpJob(string method, string url, byte[] body, string contentType, Dictionary<string, string> requestHeaders)
+		public HttpJob(string method, string url, byte[] body, string contentType)
 		{
 			Task.Run(async () =>
 			{
@@ -34,23 +33,9 @@ namespace UnityEngine
 						req.Content = new ByteArrayContent(body);
 						if (contentType != null) req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
 					}
-					if (requestHeaders != null)
-					{
-						foreach (KeyValuePair<string, string> kv in requestHeaders)
-						{
-							if (string.Equals(kv.Key, "Content-Type", StringComparison.OrdinalIgnoreCase) && req.Content != null)
-							{
-								req.Content.Headers.Remove("Content-Type");
-								req.Content.Headers.TryAddWithoutValidation("Content-Type", kv.Value);
-							}
-							else req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
-						}
-					}
 					using (HttpResponseMessage resp = await s_Client.SendAsync(req))
 					{
 						status = (long)resp.StatusCode;
-						foreach (var h in resp.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-						foreach (var h in resp.Content.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 						bytes = await resp.Content.ReadAsByteArrayAsync();
 						if (!resp.IsSuccessStatusCode) httpError = status + " " + resp.ReasonPhrase;
 					}
@@ -106,11 +91,6 @@ namespace UnityEngine
 			get { return m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded"; }
 		}
 
-		public Dictionary<string, string> headers
-		{
-			get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = contentType; return h; }
-		}
-
 		// The body: url-encoded fields, or multipart when binary data was added.
 		public byte[] data
 		{
@@ -156,30 +136,10 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			m_Url = url;
-			m_Job = new HttpJob("GET", url, null, null, null);
+			m_Job = new HttpJob("GET", url, null, null);
 		}
 
-		public WWW(string url, WWWForm form)
-		{
-			m_Url = url;
-			m_Job = new HttpJob("POST", url, form.data, form.contentType, null);
-		}
-
-		public WWW(string url, byte[] postData)
-		{
-			m_Url = url;
-			m_Job = postData == null ? new HttpJob("GET", url, null, null, null) : new HttpJob("POST", url, postData, "application/x-www-form-urlencoded", null);
-		}
-
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-		{
-			m_Url = url;
-			m_Job = postData == null ? new HttpJob("GET", url, null, null, headers) : new HttpJob("POST", url, postData, "application/x-www-form-urlencoded", headers);
-		}
-
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Job.done; } }
-		public float progress { get { return m_Job.done ? 1f : 0f; } }
 		public override bool keepWaiting { get { return !m_Job.done; } }
 
 		public string error
@@ -192,8 +152,6 @@ namespace UnityEngine
 		}
 
 		public byte[] bytes { get { return m_Job.done ? m_Job.bytes : new byte[0]; } }
-		public string text { get { return m_Job.done ? Encoding.UTF8.GetString(m_Job.bytes) : ""; } }
-		public Dictionary<string, string> responseHeaders { get { return m_Job.done ? new Dictionary<string, string>(m_Job.headers) : new Dictionary<string, string>(); } }
 
 		// The downloaded image as a texture (its size read from the image header; pixels are not decoded).
 		public Texture2D texture
@@ -223,11 +181,6 @@ namespace UnityEngine
 				else sb.Append('%').Append(((int)b).ToString("x2"));
 			}
 			return sb.ToString();
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' '));
 		}
 	}
 
@@ -282,14 +235,6 @@ namespace UnityEngine.Networking
 	{
 		internal byte[] m_Data;
 		public string contentType { get; set; }
-		public byte[] data { get { return m_Data; } }
-	}
-
-	public partial class DownloadHandler
-	{
-		internal HttpJob m_Job;
-		public byte[] data { get { return m_Job != null && m_Job.done ? m_Job.bytes : null; } }
-		public string text { get { return m_Job != null && m_Job.done ? Encoding.UTF8.GetString(m_Job.bytes) : null; } }
 	}
 
 	public partial class UnityWebRequestAsyncOperation : AsyncOperation
@@ -301,23 +246,17 @@ namespace UnityEngine.Networking
 	public partial class UnityWebRequest : IDisposable
 	{
 		HttpJob m_Job;
-		readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
+		readonly string m_Url;
+		readonly string m_Method;
 
 		public UnityWebRequest(string url, string method)
 		{
-			this.url = url;
-			this.method = method;
-			downloadHandler = new DownloadHandler();
+			m_Url = url;
+			m_Method = method;
 		}
 
-		public string url { get; set; }
-		public string method { get; set; }
 		public UploadHandler uploadHandler { get; set; }
-		public DownloadHandler downloadHandler { get; set; }
 		public bool useHttpContinue { get; set; } = true;
-		public int timeout { get; set; }
-
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
 
 		public static UnityWebRequest Post(string uri, WWWForm formData)
 		{
@@ -328,23 +267,17 @@ namespace UnityEngine.Networking
 			return r;
 		}
 
-		public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
-
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			byte[] body = uploadHandler != null ? uploadHandler.m_Data : null;
 			string type = uploadHandler != null ? uploadHandler.contentType : null;
-			m_Job = new HttpJob(method, url, body, type, m_Headers);
-			if (downloadHandler != null) downloadHandler.m_Job = m_Job;
+			m_Job = new HttpJob(m_Method, m_Url, body, type);
 			UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
 			op.m_Request = this;
 			return op;
 		}
 
 		public bool isDone { get { return m_Job != null && m_Job.done; } }
-		public long responseCode { get { return isDone ? m_Job.status : -1; } }
-		public bool isNetworkError { get { return isDone && m_Job.error != null; } }
-		public bool isHttpError { get { return isDone && m_Job.error == null && m_Job.status >= 400; } }
 		public string error
 		{
 			get
@@ -352,12 +285,6 @@ namespace UnityEngine.Networking
 				if (!isDone) return null;
 				return m_Job.error ?? m_Job.httpError;
 			}
-		}
-
-		public string GetResponseHeader(string name)
-		{
-			string v;
-			return isDone && m_Job.headers.TryGetValue(name.ToUpperInvariant(), out v) ? v : null;
 		}
 
 		public void Dispose() { }

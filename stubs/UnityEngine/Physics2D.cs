@@ -70,7 +70,7 @@ namespace UnityEngine
 			if (OverlapPoint(origin)) return true;
 			if (dir.sqrMagnitude < 1e-12f) return false;
 			Vector2 o = Local(origin);
-			Vector3 d3 = transform.InverseTransformVector(new Vector3(dir.x, dir.y, 0f));
+			Vector3 d3 = transform.worldToLocalMatrix.MultiplyVector(new Vector3(dir.x, dir.y, 0f));
 			Vector2 d = new Vector2(d3.x, d3.y), lo = Min, hi = Max;
 			float tmin = 0f, tmax = float.PositiveInfinity;
 			for (int a = 0; a < 2; a++)

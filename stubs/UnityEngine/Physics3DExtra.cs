@@ -66,7 +66,6 @@ namespace UnityEngine
 
 		public bool IsSleeping() { return m_Sleeping; }
 		public void WakeUp() { m_Sleeping = false; }
-		public void Sleep() { m_Sleeping = true; }
 	}
 
 	public partial struct Plane

@@ -12,6 +12,8 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
+		internal override void AfterCopy() { m_Instanced = false; }
+
 		public Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }

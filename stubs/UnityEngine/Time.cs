@@ -15,13 +15,9 @@ namespace UnityEngine
 
 		public static float time { get { return (float)s_Time; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
-		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
-		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 		public static float fixedDeltaTime
 		{
 			get { return s_FixedDeltaTime; }

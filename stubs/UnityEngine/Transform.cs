@@ -16,22 +16,20 @@ namespace UnityEngine
 
 		protected internal Transform() { }
 
-		public bool hasChanged { get; set; }
-
 		public Vector3 localPosition
 		{
 			get { return m_LocalPosition; }
-			set { m_LocalPosition = value; hasChanged = true; }
+			set { m_LocalPosition = value; }
 		}
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = Quaternion.Normalize(value); hasChanged = true; }
+			set { m_LocalRotation = Quaternion.Normalize(value); }
 		}
 		public Vector3 localScale
 		{
 			get { return m_LocalScale; }
-			set { m_LocalScale = value; hasChanged = true; }
+			set { m_LocalScale = value; }
 		}
 
 		public Matrix4x4 localToWorldMatrix
@@ -135,7 +133,6 @@ namespace UnityEngine
 					ps.y != 0f ? worldScale.y / ps.y : worldScale.y,
 					ps.z != 0f ? worldScale.z / ps.z : worldScale.z);
 			}
-			hasChanged = true;
 			if ((object)m_GameObject != null) EngineRuntime.RefreshActivation(m_GameObject);
 		}
 
@@ -178,29 +175,6 @@ namespace UnityEngine
 			foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
 		}
 
-		public int GetSiblingIndex()
-		{
-			return (object)m_Parent == null ? EngineRuntime.RootIndex(this) : m_Parent.m_Children.IndexOf(this);
-		}
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)m_Parent == null) return;
-			List<Transform> list = m_Parent.m_Children;
-			list.Remove(this);
-			if (index < 0) index = 0;
-			if (index > list.Count) index = list.Count;
-			list.Insert(index, this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_Parent)
-				if ((object)t == (object)parent) return true;
-			return false;
-		}
-
 		// Finds a child by name, or by a path of names separated by '/'.
 		public Transform Find(string n)
 		{
@@ -219,8 +193,6 @@ namespace UnityEngine
 			}
 			return current;
 		}
-		[Obsolete("FindChild has been deprecated. Use Find instead.")]
-		public Transform FindChild(string n) { return Find(n); }
 
 		public Vector3 TransformPoint(Vector3 position) { return localToWorldMatrix.MultiplyPoint3x4(position); }
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
@@ -228,10 +200,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-		public Vector3 TransformVector(Vector3 vector) { return localToWorldMatrix.MultiplyVector(vector); }
-		public Vector3 InverseTransformVector(Vector3 vector) { return worldToLocalMatrix.MultiplyVector(vector); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
