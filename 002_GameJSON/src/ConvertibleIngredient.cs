@@ -1,0 +1,5 @@
+/// <summary>
+/// An ingredient that can be converted into another.
+/// </summary>
+public class ConvertibleIngredient {
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// A monster's active skill as the game keeps it (database.normalSkills), built from the server's
+/// GameJSON.NormalSkill.
+/// </summary>
+public class NormalSkill {
+	public int skillId;
+	public int maxLevel;
+
+	public NormalSkill(GameJSON.NormalSkill data) {
+		this.skillId = data.skillId;
+		this.maxLevel = data.maxLevel;
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// The stage bonuses on offer (runtimeData.stageBonusList).
+/// </summary>
+public class StageBonusList {
+}
