@@ -17,6 +17,8 @@ public partial class Card {
 		this.skillLevel = other.skillLevel;
 		this.skillExp = other.skillExp;
 		this.refineLevel = other.refineLevel;
+		this.soul = other.soul;
+		this.bonus = other.bonus;
 		this.skinId = other.skinId;
 		this.skinId2 = other.skinId2;
 		this.created = other.created;
@@ -85,6 +87,15 @@ public partial class Card {
 				return Max.NONE;
 			}
 			return refineLevel >= m.maxRefineLevel ? Max.ALL : Max.DUAL;
+		}
+	}
+
+	/// <summary>
+	/// Below its monster's highest refine level, so soul can still be charged into it.
+	/// </summary>
+	public bool canRefine {
+		get {
+			return refineLevel < monster.maxRefineLevel;
 		}
 	}
 

@@ -3,16 +3,20 @@
 /// </summary>
 public partial class Monster {
 	/// <summary>
-	/// A copy of the monster kept in the database under this id; an unknown id throws
-	/// KeyNotFoundException.
+	/// A copy of the monster kept in the database under this id. For an id the database does not
+	/// hold, only monsterId is set (no versionRelease, star 0, race NONE).
 	/// </summary>
 	public Monster(int monsterId) {
-		Monster source = Game.database.monsters[monsterId];
-		this.monsterId = source.monsterId;
+		this.monsterId = monsterId;
+		Monster source;
+		if (Game.database.monsters == null || !Game.database.monsters.TryGetValue(monsterId, out source)) {
+			return;
+		}
 		this.attribute = source.attribute;
 		this.racialType = source.racialType;
 		this.ingredientType = source.ingredientType;
 		this.star = source.star;
+		this.stackableType = source.stackableType;
 		this.maxLevel = source.maxLevel;
 		this.maxRefineLevel = source.maxRefineLevel;
 		this.normalSkillId = source.normalSkillId;

@@ -25,6 +25,11 @@ public partial class User : BaseUser {
 	public void SetInfo(GameJSON.User user) {
 		base.SetInfo(user);
 		this.teamRoom = user.teamRoom;
+		this.coin = user.coin;
+		this.diamond = user.diamond;
+		this.currentStamina = user.currentStamina;
+		this.inventoryCapacity = user.inventoryCapacity;
+		this.runesInventoryCapacity = user.runesInventoryCapacity;
 		this.helperCardId = user.helperCardId;
 		this.helperCraftId = user.helperCraftId;
 	}

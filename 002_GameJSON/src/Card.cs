@@ -24,6 +24,8 @@ public partial class Card {
 	public int skillLevel = 1;
 	public int skillExp;
 	public int refineLevel;
+	// Soul charged towards the next refine level (the server's refineExp).
+	public int soul;
 	public int skinId;
 	public int skinId2;
 	public int created;
@@ -41,6 +43,7 @@ public partial class Card {
 		this.skillLevel = data.skillLevel;
 		this.skillExp = data.skillExp;
 		this.refineLevel = data.refineLevel;
+		this.soul = data.refineExp;
 		this.skinId = data.skinId;
 		this.skinId2 = data.skinId2;
 		this.created = data.created;

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// A guild as the game keeps it (the user's guild, runtimeData.guildList).
+/// A guild as the game keeps it (the user's guild, runtimeData.guildList), built from the
+/// server's GameJSON.Guild. Whether it is the signed-in user's guild is in Guild.Game.cs.
 /// </summary>
-public class Guild {
+public partial class Guild {
 	/// <summary>
 	/// The settings of one guild level (database.guildLevelSettings, keyed by level).
 	/// </summary>
@@ -14,4 +17,16 @@ public class Guild {
 	public bool isWorldGuild;
 
 	public int guildId;
+	public int leaderUid;
+	public int creatorUid;
+	public List<int> committeeUids = new List<int>();
+	// null while the server has sent no power committee.
+	public List<int> powerCommitteeUids;
+	// When the signed-in user joined (timestamp).
+	public int joinTime;
+	public int totalRequests;
+
+	public Guild(GameJSON.Guild data) {
+		this.totalRequests = data.totalRequests;
+	}
 }

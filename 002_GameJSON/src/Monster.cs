@@ -45,6 +45,8 @@ public partial class Monster {
 	public RacialType racialType;
 	public IngredientType ingredientType;
 	public int star;
+	// Non-zero for a monster kept as a stack of ingredients rather than as cards.
+	public int stackableType;
 	public int maxLevel;
 	public int maxRefineLevel;
 	public int normalSkillId;
@@ -63,6 +65,7 @@ public partial class Monster {
 		this.racialType = (RacialType)data.racialType;
 		this.ingredientType = (IngredientType)data.ingredientType;
 		this.star = data.star;
+		this.stackableType = data.stackableType;
 		this.maxLevel = data.maxLevel;
 		this.maxRefineLevel = data.maxRefineLevel;
 		this.normalSkillId = data.normalSkillId;

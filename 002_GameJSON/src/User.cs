@@ -21,4 +21,16 @@ public partial class User {
 	public string session = string.Empty;
 	// Number of teams the user can keep.
 	public int teamRoom;
+
+	public int coin;
+	public int diamond;
+	public int friendPoint;
+	public int soul;
+	public int currentStamina;
+	public int inventoryCapacity;
+	public int runesInventoryCapacity;
+	public int runesEssenceInventoryCapacity;
+	// Friends added since the user last opened the friend list.
+	public int newFriend;
+	public List<int> collectedMonsterIds = new List<int>();
 }
