@@ -197,7 +197,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
             // Commits the runtime state before the stage scene is reset and the bundles are
             // preloaded, and commits it fully only after onSuccess has run.
-            Game.GameStateManager.Commit(Game.GameStateManager.CommitLevel.RUNTIME);
+            GameStateManager.Commit(GameStateManager.CommitLevel.RUNTIME);
 
             runtimeData.lastFloorHash = string.Empty;
 
@@ -226,8 +226,8 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
             Game.RunAction(onSuccess, floorEnter.data);
             // Clears the stored floor-enter data so a later resume does not restore from it.
-            Game.GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_ENTER_DATA", string.Empty);
-            Game.GameStateManager.Commit(Game.GameStateManager.CommitLevel.FULL);
+            GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_ENTER_DATA", string.Empty);
+            GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
         }
         else
         {
@@ -820,8 +820,8 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
                 // Saves the floor-enter data in full and commits before onSuccess runs, so a
                 // resume can restore the arena battle.
-                Game.GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_ENTER_DATA", MiniJSON.Json.Serialize(Game.runtimeData.currentFloorEnterData));
-                Game.GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
+                GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_ENTER_DATA", MiniJSON.Json.Serialize(Game.runtimeData.currentFloorEnterData));
+                GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
                 RunAction(onSuccess, json.data);
             });
         });
