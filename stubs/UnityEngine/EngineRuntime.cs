@@ -844,7 +844,15 @@ namespace UnityEngine
 			{
 				Time.BeginFrame(deltaTime);
 				RunPendingStarts();
-				for (int i = 0; i < 10 && Time.StepFixed(); i++) CallOnAll("FixedUpdate");
+				Time.s_InFixedStep = true;
+				try
+				{
+					for (int i = 0; i < 10 && Time.StepFixed(); i++) CallOnAll("FixedUpdate");
+				}
+				finally
+				{
+					Time.s_InFixedStep = false;
+				}
 				CallOnAll("Update");
 				RunInvokes();
 				RunCoroutines(false);

@@ -14,7 +14,10 @@ namespace UnityEngine
 		static float s_FixedDeltaTime = 0.02f;
 
 		public static float time { get { return (float)s_Time; } }
-		public static float deltaTime { get { return s_DeltaTime; } }
+		internal static bool s_InFixedStep;
+
+		// Inside FixedUpdate it is the fixed step, as in the engine.
+		public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
