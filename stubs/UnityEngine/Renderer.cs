@@ -169,6 +169,10 @@ namespace UnityEngine
 		}
 
 		public bool isSupported { get { return true; } }
+
+		static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
+
+		public static void SetGlobalTexture(string name, Texture value) { s_GlobalTextures[name] = value; }
 	}
 
 	public sealed partial class SystemInfo

@@ -25,6 +25,10 @@ namespace UnityEngine
 		{
 			this.format = format;
 		}
+
+		// Nothing is rendered into it, so there is nothing on the graphics card to drop.
+		public void DiscardContents() { }
+		public void Release() { }
 	}
 
 	public partial class LineRenderer : Renderer

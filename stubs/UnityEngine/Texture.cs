@@ -112,6 +112,45 @@ namespace UnityEngine
 		// Uploading to the graphics card: nothing to do here.
 		public void Apply() { }
 
+		// Packs the textures into this one (rows of textures, tallest first, at most 2048 wide), which is resized to
+		// hold them; answers where each one went, in texture coordinates.
+		public Rect[] PackTextures(Texture2D[] textures, int padding)
+		{
+			const int maxSize = 2048;
+			int n = textures.Length;
+			int[] order = new int[n];
+			for (int i = 0; i < n; i++) order[i] = i;
+			Array.Sort(order, (a, b) => textures[b].height.CompareTo(textures[a].height));
+			int[] px = new int[n], py = new int[n];
+			int x = 0, y = 0, rowHeight = 0, width = 0;
+			foreach (int i in order)
+			{
+				Texture2D t = textures[i];
+				if (x > 0 && x + t.width > maxSize) { x = 0; y += rowHeight + padding; rowHeight = 0; }
+				px[i] = x; py[i] = y;
+				x += t.width + padding;
+				rowHeight = Math.Max(rowHeight, t.height);
+				width = Math.Max(width, px[i] + t.width);
+			}
+			int height = y + rowHeight;
+			int w = 1, h = 1;
+			while (w < width) w <<= 1;
+			while (h < height) h <<= 1;
+			m_Width = w;
+			m_Height = h;
+			m_Pixels = new Color[w * h];
+			Rect[] rects = new Rect[n];
+			for (int i = 0; i < n; i++)
+			{
+				Texture2D t = textures[i];
+				for (int ty = 0; ty < t.height; ty++)
+					for (int tx = 0; tx < t.width; tx++)
+						m_Pixels[(py[i] + ty) * w + px[i] + tx] = t.m_Pixels[ty * t.width + tx];
+				rects[i] = new Rect((float)px[i] / w, (float)py[i] / h, (float)t.width / w, (float)t.height / h);
+			}
+			return rects;
+		}
+
 		// Copies screen pixels into the texture at (destX, destY). Nothing is rendered here, so the screen is blank.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
