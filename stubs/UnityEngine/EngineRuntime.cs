@@ -611,7 +611,12 @@ namespace UnityEngine
 		{
 			while (!co.m_Done)
 			{
-				if (co.m_Stack.Count == 0) { Finish(co); return; }
+				if (co.m_Stack.Count == 0)
+				{
+					Finish(co);
+					ResumeWaitingOn(co);
+					return;
+				}
 				IEnumerator top = co.m_Stack[co.m_Stack.Count - 1];
 				bool moved;
 				try
@@ -668,6 +673,19 @@ namespace UnityEngine
 				}
 				co.m_WaitKind = kWaitFrame;
 				return;
+			}
+		}
+
+		// A coroutine that yielded another one goes on as soon as that one has run to its end.
+		static void ResumeWaitingOn(Coroutine finished)
+		{
+			foreach (Coroutine co in s_Coroutines.ToArray())
+			{
+				if (co.m_Done || co.m_WaitKind != kWaitCoroutine || co.m_WaitFor != finished) continue;
+				MonoBehaviour owner = co.m_Owner;
+				if (!owner.IsAlive() || !owner.gameObject.activeInHierarchy) continue;
+				co.m_WaitKind = kWaitNone;
+				Advance(co);
 			}
 		}
 
