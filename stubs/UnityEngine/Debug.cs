@@ -19,7 +19,8 @@ namespace UnityEngine
 		static void Write(LogType type, string message, string stackTrace)
 		{
 			if (type == LogType.Log) Console.WriteLine(message);
-			else Console.Error.WriteLine((type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : "Error: ") + message);
+			else if (type == LogType.Exception) Console.Error.WriteLine("Exception: " + message + "\n" + stackTrace);
+			else Console.Error.WriteLine((type == LogType.Warning ? "Warning: " : "Error: ") + message);
 			Application.DispatchLog(message, stackTrace ?? "", type);
 		}
 
