@@ -418,7 +418,9 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> pair in map)
 			{
 				Component from = pair.Key as Component;
-				if ((object)from != null) CopyFields(from, (Component)pair.Value, map);
+				if ((object)from == null) continue;
+				CopyFields(from, (Component)pair.Value, map);
+				((Component)pair.Value).AfterCopy();
 			}
 			clone.name = srcGo.name + "(Clone)";
 
@@ -609,7 +611,12 @@ namespace UnityEngine
 		{
 			while (!co.m_Done)
 			{
-				if (co.m_Stack.Count == 0) { Finish(co); return; }
+				if (co.m_Stack.Count == 0)
+				{
+					Finish(co);
+					ResumeWaitingOn(co);
+					return;
+				}
 				IEnumerator top = co.m_Stack[co.m_Stack.Count - 1];
 				bool moved;
 				try
@@ -666,6 +673,19 @@ namespace UnityEngine
 				}
 				co.m_WaitKind = kWaitFrame;
 				return;
+			}
+		}
+
+		// A coroutine that yielded another one goes on as soon as that one has run to its end.
+		static void ResumeWaitingOn(Coroutine finished)
+		{
+			foreach (Coroutine co in s_Coroutines.ToArray())
+			{
+				if (co.m_Done || co.m_WaitKind != kWaitCoroutine || co.m_WaitFor != finished) continue;
+				MonoBehaviour owner = co.m_Owner;
+				if (!owner.IsAlive() || !owner.gameObject.activeInHierarchy) continue;
+				co.m_WaitKind = kWaitNone;
+				Advance(co);
 			}
 		}
 
@@ -842,7 +862,15 @@ namespace UnityEngine
 			{
 				Time.BeginFrame(deltaTime);
 				RunPendingStarts();
-				for (int i = 0; i < 10 && Time.StepFixed(); i++) CallOnAll("FixedUpdate");
+				Time.s_InFixedStep = true;
+				try
+				{
+					for (int i = 0; i < 10 && Time.StepFixed(); i++) CallOnAll("FixedUpdate");
+				}
+				finally
+				{
+					Time.s_InFixedStep = false;
+				}
 				CallOnAll("Update");
 				RunInvokes();
 				RunCoroutines(false);

@@ -12,6 +12,8 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
+		internal override void AfterCopy() { m_Instanced = false; }
+
 		public Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
@@ -167,6 +169,10 @@ namespace UnityEngine
 		}
 
 		public bool isSupported { get { return true; } }
+
+		static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
+
+		public static void SetGlobalTexture(string name, Texture value) { s_GlobalTextures[name] = value; }
 	}
 
 	public sealed partial class SystemInfo
