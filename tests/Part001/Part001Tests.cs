@@ -35,39 +35,48 @@ public class Part001Tests
 		AniLib.RotateX_AniCurve(rot, new[] { new Keyframe(0, 0), new Keyframe(0.5f, 90) }).CreateEnd(1f, AniEndAction.destroyGO, t => ended.Add("rot"));
 		AniLib.ColorOnce_ConstVelocity(color, 0f, 0.5f);
 		float selfValue = -1;
-		AniLib.Self_AniCurve((float v, ref bool stop) => selfValue = v, new[] { new Keyframe(0, 0), new Keyframe(1, 10) });
+		AniLib.Self_AniCurve((float v, ref bool stop) => selfValue = v, new[] { new Keyframe(0, 0), new Keyframe(0.5f, 10) });
 		AniLib.ScaleOnce_Spring(spring).CreateEnd(AniEndAction.disableR, t => ended.Add("spring"));
 		spring.gameObject.AddComponent<MeshRenderer>();
-		EngineHost.RunFrames(90);
+		Transform uvT = CreateRect.Create(1f, 1f, new Material(Shader.Find("x")), (Float4)null).transform;
+		Vector2[] uv1 = { Vector2.zero, Vector2.zero, Vector2.zero, Vector2.zero }, uv2 = { Vector2.one, Vector2.one, Vector2.one, Vector2.one };
+		Ani uvAni = AniLib.UVCont(uvT, uv1, uv2, 0.5f);
+		EngineHost.Step(0.1f);
+		Assert.Equal(uv1, uvT.GetComponent<MeshFilter>().mesh.uv);
+		EngineHost.RunFrames(44);
+		Assert.Equal(uv2, uvT.GetComponent<MeshFilter>().mesh.uv);
+		uvAni.End();
+		Near(90f, rot.eulerAngles.x, 0.01f);
 		Assert.Equal(new Vector3(3, 0, 0), pos.position);
 		Assert.Equal(new Vector3(2, 2, 2), scale.localScale);
 		Assert.False(scale.gameObject.activeSelf);
-		Assert.True(rot == null);
 		Assert.Equal(0f, color.GetComponent<Renderer>().material.color.a);
 		Assert.Equal(10f, selfValue);
 		Assert.False(spring.GetComponent<Renderer>().enabled);
-		Assert.Equal(new[] { "pos", "scale", "spring", "rot" }, ended.ToArray());
+		EngineHost.RunFrames(30);
+		Assert.True(rot == null);
+		Assert.Equal(new[] { "spring", "pos", "scale", "rot" }, ended.ToArray());
 	}
 
 	[Fact]
-	public void AniPauseResumeAndCreateEndAfterSelfEnd()
+	public void SwapObjectShrinksTheOriginalShowsTheCopyAndSwapsBack()
 	{
 		Boot();
-		Transform t = NewT();
-		Ani ani = AniLib.PositionX_AniCurve(t, new[] { new Keyframe(0, 0), new Keyframe(1, 1) });
-		int finished = 0;
-		ani.CreateEnd(2f, AniEndAction.doNothing, x => finished++);
-		EngineHost.RunFrames(30);
-		ani.Pause();
-		float x0 = t.position.x;
-		EngineHost.RunFrames(30);
-		Assert.Equal(x0, t.position.x);
-		Assert.False(ani.isPlaying);
-		ani.Resume();
+		Transform ori = NewT("ori"), copy = CreateRect.Create(1f, 1f, new Material(Shader.Find("x")), (Float4)null).transform;
+		Animate_SwapObject swap = new Animate_SwapObject();
+		swap.Init(ori, copy);
+		Vector2[] uv = { Vector2.zero, Vector2.up, Vector2.one, Vector2.right };
+		swap.Play(uv);
+		EngineHost.RunFrames(60);
+		Assert.True(copy.gameObject.activeSelf);
+		Assert.Equal(0f, ori.localScale.x);
+		Assert.Equal(1f, copy.localScale.x);
+		Assert.Equal(uv, copy.GetComponent<MeshFilter>().sharedMesh.uv);
+		// Played again while running: the first swap is ended and a new one starts over.
+		swap.Play(uv);
 		EngineHost.RunFrames(200);
-		Assert.Equal(1f, t.position.x);
-		// Ended at aimTime by itself; the later CreateEnd timer does not end it twice.
-		Assert.Equal(1, finished);
+		Assert.False(copy.gameObject.activeSelf);
+		Near(1f, ori.localScale.x, 0.02f);
 	}
 
 	// A font strip of two glyphs, "0" 10 px and "1" 20 px wide, 30 x 10 px in a 100 x 100 texture.
@@ -120,12 +129,13 @@ public class Part001Tests
 		js.jFont = new[] { Font(go) };
 		js.myT = go.transform;
 		js.letter_T = new Transform[0];
+		js.textAnchor = TextAnchor.MiddleCenter;
 		js.Init();
 		js.letterHalfHeight = 0.5f;
 		js.text = "10";
 		Assert.Equal(2, go.transform.childCount);
-		Near(0.3f, js.letter_T[0].localPosition.x);
-		Near(0.75f, js.letter_T[1].localPosition.x);
+		Near(-0.15f, js.letter_T[0].localPosition.x);
+		Near(0.3f, js.letter_T[1].localPosition.x);
 		Near(0.3f, js.letter_Mesh[0].vertices[2].x);
 		Near(0.15f, js.letter_Mesh[1].vertices[2].x);
 
@@ -137,12 +147,12 @@ public class Part001Tests
 		dt.letterStartX = new float[] { 0, 0.1f, 0.3f };
 		dt.letterHalfHeight = 0.5f;
 		dt.textMaterial = new Material(Shader.Find("x"));
-		dt.textAnchor = TextAnchor.MiddleCenter;
+		dt.textAnchor = TextAnchor.LowerLeft;
 		dt.letter_T = new Transform[0];
 		dt.ChangeText("10");
 		Assert.Equal(2, dgo.transform.childCount);
-		Near(-0.1f, dt.letter_T[0].localPosition.x);
-		Near(5.2f, dt.letter_T[1].position.x);
+		Near(0.2f, dt.letter_T[0].localPosition.x);
+		Near(5.5f, dt.letter_T[1].position.x);
 		Near(0.2f, dt.letter_Mesh[0].vertices[2].x);
 		Assert.Equal(new Vector2(0.3f, 1f), dt.letter_Mesh[0].uv[2]);
 	}
@@ -304,6 +314,8 @@ public class Part001Tests
 	[Fact]
 	public void DeepCloneReturnsAnEqualSeparateObject()
 	{
+		// The switch that EnableUnsafeBinaryFormatterSerialization sets in the program's runtime config.
+		System.AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
 		Save s = new Save { level = 3 };
 		s.items.Add("gem");
 		Save c = UnsortedLib.DeepClone(s);
@@ -311,6 +323,68 @@ public class Part001Tests
 		Assert.NotSame(s.items, c.items);
 		Assert.Equal(3, c.level);
 		Assert.Equal(s.items, c.items);
+	}
+
+	static void TouchAt(Vector2 pos, TouchPhase phase)
+	{
+		EngineHost.SetTouches(new Touch { position = pos, phase = phase });
+		EngineHost.Step(1f / 60f);
+	}
+
+	[Fact]
+	public void ButtonDetectionFiresDownAndUpOnARayHit()
+	{
+		EngineHost.Reset();
+		GameObject cam = new GameObject("cam");
+		cam.transform.position = new Vector3(0, 0, -10);
+		cam.AddComponent<Camera>().orthographic = true;
+		ButtonDetection detection = cam.AddComponent<ButtonDetection>();
+		GameObject button = new GameObject("button");
+		button.layer = 8;
+		button.AddComponent<BoxCollider>();
+		GUI_Button gui = button.AddComponent<GUI_Button>();
+		var log = new List<string>();
+		gui.buttonDownEvent += t => log.Add("down " + t.name);
+		gui.buttonDownWithFingerPosEvent += p => log.Add("pos " + p.x);
+		gui.buttonUpEvent += (t, i) => log.Add("up " + i);
+		detection.globalMouseUpEvent += () => log.Add("global up");
+		Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		TouchAt(center, TouchPhase.Began);
+		TouchAt(center, TouchPhase.Ended);
+		TouchAt(Vector2.zero, TouchPhase.Began);
+		detection.Disable("dialog");
+		TouchAt(center, TouchPhase.Began);
+		Assert.False(detection.enabled);
+		Assert.Equal(new[] { "down button", "pos 0", "global up", "up -1" }, log.ToArray());
+	}
+
+	class TestCam : CamControl
+	{
+		protected override void _Init() { width = 10; height = 20; wholeScreenWidth = 12; wholeScreenHeight = 20; widthInPixel = 500; }
+	}
+
+	[Fact]
+	public void CamControlMeasuresFromTheCameraAndSwitchesInput()
+	{
+		EngineHost.Reset();
+		GameObject go = new GameObject("cam");
+		go.AddComponent<Camera>();
+		ButtonDetection detection = go.AddComponent<ButtonDetection>();
+		TestCam cam = go.AddComponent<TestCam>();
+		go.transform.position = new Vector3(2, 3, -10);
+		cam.Init();
+		Assert.Equal(new[] { 13f, -7f, -3f, 7f, -4f, 0.02f }, new[] { cam.top, cam.bottom, cam.left, cam.right, cam.wholeScreenLeft, cam.pixelToWorldPos });
+		go.transform.position = new Vector3(0, 0, -10);
+		cam.Init();
+		Assert.Equal(10f, cam.top);
+		Assert.Same(detection, cam.buttonDetection);
+		CamControl.DisableAllInput("a");
+		CamControl.DisableAllInput("b");
+		CamControl.EnableAllInput("a");
+		Assert.False(detection.enabled);
+		CamControl.EnableAllInput("b");
+		Assert.True(detection.enabled);
+		cam.Destroy();
 	}
 }
 
