@@ -25,11 +25,12 @@ namespace UnityEngine
 		ReachableViaLocalAreaNetwork = 2
 	}
 
+	// A background operation: a coroutine that yields one waits until it is done.
 	public partial class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public bool allowSceneActivation { get; set; } = true;
+		internal virtual bool Done { get { return true; } }
+		public bool isDone { get { return Done; } }
+		public float progress { get { return Done ? 1f : 0f; } }
 	}
 
 	public partial class Application
@@ -88,8 +89,6 @@ namespace UnityEngine
 			EngineRuntime.LoadScene(levelName);
 			return new AsyncOperation();
 		}
-		[Obsolete("Use SceneManager.GetActiveScene().name")]
-		public static string loadedLevelName { get { return EngineRuntime.s_ActiveScene; } }
 	}
 }
 
@@ -99,7 +98,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal string m_Name;
 		public string name { get { return m_Name; } }
-		public int buildIndex { get { return EngineRuntime.SceneIndexOf(m_Name); } }
 	}
 
 	public partial class SceneManager
