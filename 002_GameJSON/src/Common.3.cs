@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using configData;
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
-using SimpleJSON;
 using System.Linq;
 
 public static partial class Common {

@@ -1,6 +1,50 @@
-// Stands in for 2D Toolkit's tk2dSpriteCollectionData (a sprite atlas description); named as a type only.
+// Stands in for 2D Toolkit's tk2dSpriteCollectionData (a sprite atlas: the list of sprite definitions and
+// their materials). The art is not loaded: a name the collection does not know yet is added as a blank
+// definition (missing art is a blank placeholder), so ids and names stay consistent both ways.
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class tk2dSpriteCollectionData : MonoBehaviour
 {
+	public string spriteCollectionName;
+	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
+	public Material[] materials = new Material[0];
+
+	public int Count { get { return spriteDefinitions.Length; } }
+
+	public int GetSpriteIdByName(string name)
+	{
+		for (int i = 0; i < spriteDefinitions.Length; i++)
+		{
+			if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
+				return i;
+		}
+		List<tk2dSpriteDefinition> defs = new List<tk2dSpriteDefinition>(spriteDefinitions);
+		tk2dSpriteDefinition def = new tk2dSpriteDefinition();
+		def.name = name;
+		def.material = materials.Length > 0 ? materials[0] : null;
+		defs.Add(def);
+		spriteDefinitions = defs.ToArray();
+		return spriteDefinitions.Length - 1;
+	}
+
+	public bool IsValidSpriteId(int id)
+	{
+		return id >= 0 && id < spriteDefinitions.Length;
+	}
+}
+
+// Stands in for 2D Toolkit's tk2dSpriteDefinition: one sprite of a collection (name, material, local bounds).
+public partial class tk2dSpriteDefinition
+{
+	public string name;
+	public Material material;
+	public Vector2 texelSize = Vector2.one;
+	// center and size of the sprite mesh in local space (blank art: zero size)
+	public Vector3[] boundsData = new Vector3[] { Vector3.zero, Vector3.zero };
+
+	public Bounds GetBounds()
+	{
+		return new Bounds(boundsData[0], boundsData[1]);
+	}
 }

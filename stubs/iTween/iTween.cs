@@ -1,0 +1,756 @@
+// Stands in for iTween (the tweening library): each call puts an iTween component on the target, which
+// animates the transform, colour, volume or a plain value over the frames of the engine's loop, with the named
+// easing, delay and loop type, and calls the onstart/onupdate/oncomplete callbacks (a method name sent as a
+// message, or an Action<object>). At the end the animated value is exactly the one asked for.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class iTween : MonoBehaviour
+{
+	public enum EaseType
+	{
+		easeInQuad,
+		easeOutQuad,
+		easeInOutQuad,
+		easeInCubic,
+		easeOutCubic,
+		easeInOutCubic,
+		easeInQuart,
+		easeOutQuart,
+		easeInOutQuart,
+		easeInQuint,
+		easeOutQuint,
+		easeInOutQuint,
+		easeInSine,
+		easeOutSine,
+		easeInOutSine,
+		easeInExpo,
+		easeOutExpo,
+		easeInOutExpo,
+		easeInCirc,
+		easeOutCirc,
+		easeInOutCirc,
+		linear,
+		spring,
+		easeInBounce,
+		easeOutBounce,
+		easeInOutBounce,
+		easeInBack,
+		easeOutBack,
+		easeInOutBack,
+		easeInElastic,
+		easeOutElastic,
+		easeInOutElastic,
+	}
+
+	public enum LoopType
+	{
+		none,
+		loop,
+		pingPong,
+	}
+
+	const float DefaultTime = 1f;
+	const EaseType DefaultEase = EaseType.easeOutExpo;
+
+	public string type;
+	public string method;
+	public string _name;
+	public bool isRunning;
+	public bool isPaused;
+
+	Hashtable tweenArguments;
+	float time;
+	float delay;
+	float delayLeft;
+	float runningTime;
+	float percentage;
+	bool reverse;
+	bool started;
+	bool isLocal;
+	bool disposed;
+	EaseType easeType;
+	LoopType loopType;
+
+	// start, end and (for relative moves) the last applied value of whatever is animated
+	Vector3[] vector3s;
+	Color[] colors;
+	float[] floats;
+	Rect[] rects;
+	object valueKind;
+	AudioSource audioSource;
+	Renderer[] renderers;
+
+	// ---- launching ----
+
+	public static Hashtable Hash(params object[] args)
+	{
+		Hashtable hashTable = new Hashtable(args.Length / 2);
+		if (args.Length % 2 != 0)
+		{
+			Debug.LogError("Tween Error: Hash requires an even number of arguments!");
+			return null;
+		}
+		for (int i = 0; i < args.Length - 1; i += 2)
+			hashTable.Add(args[i], args[i + 1]);
+		return hashTable;
+	}
+
+	static void Launch(GameObject target, Hashtable args, string type, string method)
+	{
+		Hashtable clean = new Hashtable(args.Count);
+		foreach (DictionaryEntry item in args)
+		{
+			object v = item.Value;
+			if (v is int) v = (float)(int)v;
+			else if (v is double) v = (float)(double)v;
+			clean[item.Key.ToString().ToLower()] = v;
+		}
+		iTween tween = target.AddComponent<iTween>();
+		tween.Setup(clean, type, method);
+	}
+
+	public static void ValueTo(GameObject target, Hashtable args)
+	{
+		if (!args.Contains("onupdate") || !args.Contains("from") || !args.Contains("to"))
+		{
+			Debug.LogError("iTween Error: ValueTo() requires an 'onupdate' callback function and a 'from' and 'to' property.");
+			return;
+		}
+		Launch(target, args, "value", "to");
+	}
+
+	public static void MoveTo(GameObject target, Vector3 position, float time)
+	{
+		MoveTo(target, Hash("position", position, "time", time));
+	}
+
+	public static void MoveTo(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "move", "to");
+	}
+
+	public static void MoveFrom(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "move", "from");
+	}
+
+	public static void MoveBy(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "move", "by");
+	}
+
+	public static void ScaleTo(GameObject target, Vector3 scale, float time)
+	{
+		ScaleTo(target, Hash("scale", scale, "time", time));
+	}
+
+	public static void ScaleTo(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "scale", "to");
+	}
+
+	public static void ScaleFrom(GameObject target, Vector3 scale, float time)
+	{
+		Launch(target, Hash("scale", scale, "time", time), "scale", "from");
+	}
+
+	public static void RotateTo(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "rotate", "to");
+	}
+
+	public static void RotateAdd(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "rotate", "add");
+	}
+
+	public static void RotateBy(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "rotate", "by");
+	}
+
+	public static void ColorTo(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "color", "to");
+	}
+
+	public static void FadeTo(GameObject target, float alpha, float time)
+	{
+		FadeTo(target, Hash("alpha", alpha, "time", time));
+	}
+
+	public static void FadeTo(GameObject target, Hashtable args)
+	{
+		Launch(target, FadeArgs(args), "color", "to");
+	}
+
+	public static void FadeFrom(GameObject target, Hashtable args)
+	{
+		Launch(target, FadeArgs(args), "color", "from");
+	}
+
+	static Hashtable FadeArgs(Hashtable args)
+	{
+		Hashtable copy = new Hashtable(args);
+		foreach (object key in args.Keys)
+		{
+			string k = key.ToString().ToLower();
+			if (k == "alpha" || k == "amount")
+			{
+				copy.Remove(key);
+				copy["a"] = args[key];
+			}
+		}
+		return copy;
+	}
+
+	public static void ShakePosition(GameObject target, Vector3 amount, float time)
+	{
+		ShakePosition(target, Hash("amount", amount, "time", time));
+	}
+
+	public static void ShakePosition(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "shake", "position");
+	}
+
+	public static void AudioTo(GameObject target, Hashtable args)
+	{
+		Launch(target, args, "audio", "to");
+	}
+
+	// ---- control ----
+
+	public static void Stop()
+	{
+		foreach (iTween item in FindObjectsOfType<iTween>())
+			item.Dispose();
+	}
+
+	public static void Stop(GameObject target)
+	{
+		foreach (iTween item in target.GetComponents<iTween>())
+			item.Dispose();
+	}
+
+	public static void Stop(GameObject target, bool includechildren)
+	{
+		Stop(target);
+		if (includechildren)
+		{
+			foreach (Transform child in target.transform)
+				Stop(child.gameObject, true);
+		}
+	}
+
+	public static void StopByName(string name)
+	{
+		foreach (iTween item in FindObjectsOfType<iTween>())
+		{
+			if (item._name == name)
+				item.Dispose();
+		}
+	}
+
+	public static void Pause(GameObject target)
+	{
+		foreach (iTween item in target.GetComponents<iTween>())
+			item.isPaused = true;
+	}
+
+	public static void Resume(GameObject target)
+	{
+		foreach (iTween item in target.GetComponents<iTween>())
+			item.isPaused = false;
+	}
+
+	public static int Count(GameObject target)
+	{
+		return target.GetComponents<iTween>().Length;
+	}
+
+	// ---- paths (Catmull-Rom through the points, ends extrapolated) ----
+
+	public static Vector3 PointOnPath(Vector3[] path, float percent)
+	{
+		return Interp(PathControlPointGenerator(path), percent);
+	}
+
+	public static void PutOnPath(GameObject target, Vector3[] path, float percent)
+	{
+		target.transform.position = PointOnPath(path, percent);
+	}
+
+	static Vector3[] PathControlPointGenerator(Vector3[] path)
+	{
+		Vector3[] vs = new Vector3[path.Length + 2];
+		Array.Copy(path, 0, vs, 1, path.Length);
+		vs[0] = vs[1] + (vs[1] - vs[2]);
+		vs[vs.Length - 1] = vs[vs.Length - 2] + (vs[vs.Length - 2] - vs[vs.Length - 3]);
+		if (vs[1] == vs[vs.Length - 2])
+		{
+			// closed path: the ends continue into the other end
+			Vector3[] loop = new Vector3[vs.Length];
+			Array.Copy(vs, loop, vs.Length);
+			loop[0] = loop[loop.Length - 3];
+			loop[loop.Length - 1] = loop[2];
+			vs = loop;
+		}
+		return vs;
+	}
+
+	static Vector3 Interp(Vector3[] pts, float t)
+	{
+		int numSections = pts.Length - 3;
+		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
+		float u = t * numSections - currPt;
+		Vector3 a = pts[currPt];
+		Vector3 b = pts[currPt + 1];
+		Vector3 c = pts[currPt + 2];
+		Vector3 d = pts[currPt + 3];
+		return .5f * ((-a + 3f * b - 3f * c + d) * (u * u * u) + (2f * a - 5f * b + 4f * c - d) * (u * u) + (-a + c) * u + 2f * b);
+	}
+
+	// ---- the running tween ----
+
+	void Setup(Hashtable args, string type, string method)
+	{
+		tweenArguments = args;
+		this.type = type;
+		this.method = method;
+		_name = args.Contains("name") ? (string)args["name"] : null;
+		time = args.Contains("time") ? (float)args["time"] : DefaultTime;
+		delay = args.Contains("delay") ? (float)args["delay"] : 0f;
+		delayLeft = delay;
+		isLocal = args.Contains("islocal") && (bool)args["islocal"];
+		easeType = DefaultEase;
+		if (args.Contains("easetype"))
+		{
+			object e = args["easetype"];
+			easeType = e is EaseType ? (EaseType)e : (EaseType)Enum.Parse(typeof(EaseType), e.ToString(), true);
+		}
+		loopType = LoopType.none;
+		if (args.Contains("looptype"))
+		{
+			object l = args["looptype"];
+			loopType = l is LoopType ? (LoopType)l : (LoopType)Enum.Parse(typeof(LoopType), l.ToString(), true);
+		}
+	}
+
+	void Update()
+	{
+		if (tweenArguments == null || disposed || isPaused)
+			return;
+		if (!isRunning)
+		{
+			delayLeft -= Time.deltaTime;
+			if (delayLeft > 0f)
+				return;
+			if (!started)
+				TweenStart();
+			isRunning = true;
+		}
+		if (!reverse ? percentage < 1f : percentage > 0f)
+			TweenUpdate();
+		else
+			TweenComplete();
+	}
+
+	void TweenStart()
+	{
+		started = true;
+		CallBack("onstart");
+		ConflictCheck();
+		GenerateTargets();
+		if (tweenArguments.Contains("speed"))
+		{
+			float distance = TweenDistance();
+			time = distance / (float)tweenArguments["speed"];
+		}
+	}
+
+	// A newer tween of the same kind on the same object takes over from an older one.
+	void ConflictCheck()
+	{
+		if (type == "value")
+			return;
+		foreach (iTween item in GetComponents<iTween>())
+		{
+			if (item != this && item.started && !item.disposed && item.type == type)
+				item.Dispose();
+		}
+	}
+
+	void TweenUpdate()
+	{
+		Apply();
+		CallBack("onupdate");
+		runningTime += Time.deltaTime;
+		float p = time > 0f ? runningTime / time : 1f;
+		percentage = reverse ? 1f - p : p;
+	}
+
+	void TweenComplete()
+	{
+		isRunning = false;
+		percentage = percentage > .5f ? 1f : 0f;
+		Apply();
+		if (type == "value")
+			CallBack("onupdate");
+		if (loopType == LoopType.none)
+			Dispose();
+		else
+			TweenLoop();
+		CallBack("oncomplete");
+	}
+
+	void TweenLoop()
+	{
+		runningTime = 0f;
+		if (loopType == LoopType.loop)
+		{
+			percentage = 0f;
+			Apply();
+		}
+		else
+		{
+			reverse = !reverse;
+		}
+		delayLeft = delay;
+	}
+
+	void Dispose()
+	{
+		disposed = true;
+		isRunning = false;
+		Destroy(this);
+	}
+
+	void CallBack(string callbackType)
+	{
+		if (!tweenArguments.Contains(callbackType))
+			return;
+		object callback = tweenArguments[callbackType];
+		object param = tweenArguments[callbackType + "params"];
+		Action<object> action = callback as Action<object>;
+		if (action != null)
+		{
+			action(param);
+			return;
+		}
+		GameObject target = tweenArguments.Contains(callbackType + "target") ? (GameObject)tweenArguments[callbackType + "target"] : gameObject;
+		target.SendMessage((string)callback, param, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// ---- start and end values ----
+
+	Vector3 ArgVector(string key, Vector3 current)
+	{
+		Vector3 v = current;
+		if (tweenArguments.Contains(key))
+		{
+			object o = tweenArguments[key];
+			if (o is Transform)
+			{
+				Transform t = (Transform)o;
+				v = key == "position" ? (isLocal ? t.localPosition : t.position) : key == "scale" ? t.localScale : (isLocal ? t.localEulerAngles : t.eulerAngles);
+			}
+			else
+			{
+				v = (Vector3)o;
+			}
+		}
+		if (tweenArguments.Contains("x")) v.x = (float)tweenArguments["x"];
+		if (tweenArguments.Contains("y")) v.y = (float)tweenArguments["y"];
+		if (tweenArguments.Contains("z")) v.z = (float)tweenArguments["z"];
+		return v;
+	}
+
+	Vector3 Position
+	{
+		get { return isLocal ? transform.localPosition : transform.position; }
+		set { if (isLocal) transform.localPosition = value; else transform.position = value; }
+	}
+
+	Vector3 Euler
+	{
+		get { return isLocal ? transform.localEulerAngles : transform.eulerAngles; }
+		set { if (isLocal) transform.localEulerAngles = value; else transform.eulerAngles = value; }
+	}
+
+	void GenerateTargets()
+	{
+		vector3s = new Vector3[3];
+		switch (type)
+		{
+		case "value":
+			GenerateValueTargets();
+			break;
+		case "move":
+			if (method == "to")
+			{
+				vector3s[0] = Position;
+				vector3s[1] = ArgVector("position", vector3s[0]);
+			}
+			else if (method == "from")
+			{
+				vector3s[1] = Position;
+				vector3s[0] = ArgVector("position", vector3s[1]);
+				Position = vector3s[0];
+			}
+			else
+			{
+				vector3s[1] = ArgVector("amount", Vector3.zero);
+			}
+			break;
+		case "scale":
+			vector3s[0] = transform.localScale;
+			vector3s[1] = ArgVector("scale", vector3s[0]);
+			if (method == "from")
+			{
+				Vector3 t = vector3s[0];
+				vector3s[0] = vector3s[1];
+				vector3s[1] = t;
+				transform.localScale = vector3s[0];
+			}
+			break;
+		case "rotate":
+			if (method == "to")
+			{
+				vector3s[0] = Euler;
+				vector3s[1] = ArgVector("rotation", vector3s[0]);
+				// turn the shorter way round
+				for (int i = 0; i < 3; i++)
+					vector3s[1][i] = vector3s[0][i] + Mathf.DeltaAngle(vector3s[0][i], vector3s[1][i]);
+			}
+			else
+			{
+				vector3s[1] = ArgVector("amount", Vector3.zero);
+				if (method == "by")
+					vector3s[1] *= 360f;
+			}
+			break;
+		case "shake":
+			vector3s[0] = Position;
+			vector3s[1] = ArgVector("amount", Vector3.zero);
+			break;
+		case "color":
+			GenerateColorTargets();
+			break;
+		case "audio":
+			audioSource = tweenArguments.Contains("audiosource") ? (AudioSource)tweenArguments["audiosource"] : GetComponent<AudioSource>();
+			vector3s[0] = new Vector3(audioSource.volume, audioSource.pitch, 0f);
+			vector3s[1] = vector3s[0];
+			if (tweenArguments.Contains("volume")) vector3s[1].x = (float)tweenArguments["volume"];
+			if (tweenArguments.Contains("pitch")) vector3s[1].y = (float)tweenArguments["pitch"];
+			break;
+		}
+	}
+
+	void GenerateValueTargets()
+	{
+		object from = tweenArguments["from"];
+		object to = tweenArguments["to"];
+		valueKind = from;
+		if (from is float)
+		{
+			floats = new float[] { (float)from, (float)to, 0f };
+		}
+		else if (from is Vector2)
+		{
+			vector3s[0] = (Vector2)from;
+			vector3s[1] = (Vector2)to;
+		}
+		else if (from is Vector3)
+		{
+			vector3s[0] = (Vector3)from;
+			vector3s[1] = (Vector3)to;
+		}
+		else if (from is Color)
+		{
+			colors = new Color[] { (Color)from, (Color)to, (Color)from };
+		}
+		else if (from is Rect)
+		{
+			rects = new Rect[] { (Rect)from, (Rect)to, (Rect)from };
+		}
+	}
+
+	void GenerateColorTargets()
+	{
+		bool includeChildren = !tweenArguments.Contains("includechildren") || (bool)tweenArguments["includechildren"];
+		renderers = includeChildren ? GetComponentsInChildren<Renderer>() : GetComponents<Renderer>();
+		Color start = renderers.Length > 0 ? renderers[0].material.color : Color.white;
+		Color end = tweenArguments.Contains("color") ? (Color)tweenArguments["color"] : start;
+		if (tweenArguments.Contains("r")) end.r = (float)tweenArguments["r"];
+		if (tweenArguments.Contains("g")) end.g = (float)tweenArguments["g"];
+		if (tweenArguments.Contains("b")) end.b = (float)tweenArguments["b"];
+		if (tweenArguments.Contains("a")) end.a = (float)tweenArguments["a"];
+		colors = method == "from" ? new Color[] { end, start } : new Color[] { start, end };
+		SetColor(colors[0]);
+	}
+
+	float TweenDistance()
+	{
+		if (floats != null)
+			return Math.Abs(floats[1] - floats[0]);
+		if (type == "move" && method == "by")
+			return vector3s[1].magnitude;
+		return Vector3.Distance(vector3s[0], vector3s[1]);
+	}
+
+	// ---- applying the eased value ----
+
+	void Apply()
+	{
+		float t = Ease(easeType, percentage);
+		switch (type)
+		{
+		case "value":
+			tweenArguments["onupdateparams"] = CurrentValue(t);
+			break;
+		case "move":
+			if (method == "by")
+			{
+				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
+				transform.Translate(now - vector3s[2], isLocal ? Space.Self : Space.World);
+				vector3s[2] = now;
+			}
+			else
+			{
+				Position = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
+			}
+			break;
+		case "scale":
+			transform.localScale = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
+			break;
+		case "rotate":
+			if (method == "to")
+			{
+				Euler = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
+			}
+			else
+			{
+				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
+				transform.Rotate(now - vector3s[2], isLocal ? Space.Self : Space.World);
+				vector3s[2] = now;
+			}
+			break;
+		case "shake":
+			float diminishing = 1f - percentage;
+			Vector3 a = vector3s[1] * diminishing;
+			Position = vector3s[0] + new Vector3(UnityEngine.Random.Range(-a.x, a.x), UnityEngine.Random.Range(-a.y, a.y), UnityEngine.Random.Range(-a.z, a.z));
+			break;
+		case "color":
+			SetColor(Color.LerpUnclamped(colors[0], colors[1], t));
+			break;
+		case "audio":
+			Vector3 va = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
+			audioSource.volume = va.x;
+			audioSource.pitch = va.y;
+			break;
+		}
+	}
+
+	object CurrentValue(float t)
+	{
+		if (valueKind is float)
+			return floats[0] + (floats[1] - floats[0]) * t;
+		if (valueKind is Vector2)
+			return (Vector2)Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
+		if (valueKind is Vector3)
+			return Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
+		if (valueKind is Color)
+			return Color.LerpUnclamped(colors[0], colors[1], t);
+		Rect r0 = rects[0], r1 = rects[1];
+		return new Rect(r0.x + (r1.x - r0.x) * t, r0.y + (r1.y - r0.y) * t, r0.width + (r1.width - r0.width) * t, r0.height + (r1.height - r0.height) * t);
+	}
+
+	void SetColor(Color c)
+	{
+		foreach (Renderer r in renderers)
+			r.material.color = c;
+	}
+
+	// ---- easing: the share of the way done at a given share of the time (Penner's curves) ----
+
+	static float Ease(EaseType ease, float v)
+	{
+		switch (ease)
+		{
+		case EaseType.easeInQuad: return v * v;
+		case EaseType.easeOutQuad: return -v * (v - 2f);
+		case EaseType.easeInOutQuad: v *= 2f; if (v < 1f) return 0.5f * v * v; v--; return -0.5f * (v * (v - 2f) - 1f);
+		case EaseType.easeInCubic: return v * v * v;
+		case EaseType.easeOutCubic: v--; return v * v * v + 1f;
+		case EaseType.easeInOutCubic: v *= 2f; if (v < 1f) return 0.5f * v * v * v; v -= 2f; return 0.5f * (v * v * v + 2f);
+		case EaseType.easeInQuart: return v * v * v * v;
+		case EaseType.easeOutQuart: v--; return -(v * v * v * v - 1f);
+		case EaseType.easeInOutQuart: v *= 2f; if (v < 1f) return 0.5f * v * v * v * v; v -= 2f; return -0.5f * (v * v * v * v - 2f);
+		case EaseType.easeInQuint: return v * v * v * v * v;
+		case EaseType.easeOutQuint: v--; return v * v * v * v * v + 1f;
+		case EaseType.easeInOutQuint: v *= 2f; if (v < 1f) return 0.5f * v * v * v * v * v; v -= 2f; return 0.5f * (v * v * v * v * v + 2f);
+		case EaseType.easeInSine: return -Mathf.Cos(v * (Mathf.PI * 0.5f)) + 1f;
+		case EaseType.easeOutSine: return Mathf.Sin(v * (Mathf.PI * 0.5f));
+		case EaseType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * v) - 1f);
+		case EaseType.easeInExpo: return Mathf.Pow(2f, 10f * (v - 1f));
+		case EaseType.easeOutExpo: return -Mathf.Pow(2f, -10f * v) + 1f;
+		case EaseType.easeInOutExpo: v *= 2f; if (v < 1f) return 0.5f * Mathf.Pow(2f, 10f * (v - 1f)); v--; return 0.5f * (-Mathf.Pow(2f, -10f * v) + 2f);
+		case EaseType.easeInCirc: return -(Mathf.Sqrt(1f - v * v) - 1f);
+		case EaseType.easeOutCirc: v--; return Mathf.Sqrt(1f - v * v);
+		case EaseType.easeInOutCirc: v *= 2f; if (v < 1f) return -0.5f * (Mathf.Sqrt(1f - v * v) - 1f); v -= 2f; return 0.5f * (Mathf.Sqrt(1f - v * v) + 1f);
+		case EaseType.spring:
+			v = Mathf.Clamp01(v);
+			return (Mathf.Sin(v * Mathf.PI * (0.2f + 2.5f * v * v * v)) * Mathf.Pow(1f - v, 2.2f) + v) * (1f + (1.2f * (1f - v)));
+		case EaseType.easeInBounce: return 1f - Bounce(1f - v);
+		case EaseType.easeOutBounce: return Bounce(v);
+		case EaseType.easeInOutBounce: return v < 0.5f ? (1f - Bounce(1f - v * 2f)) * 0.5f : Bounce(v * 2f - 1f) * 0.5f + 0.5f;
+		case EaseType.easeInBack: { const float s = 1.70158f; return v * v * ((s + 1f) * v - s); }
+		case EaseType.easeOutBack: { const float s = 1.70158f; v--; return v * v * ((s + 1f) * v + s) + 1f; }
+		case EaseType.easeInOutBack:
+			{
+				float s = 1.70158f * 1.525f;
+				v *= 2f;
+				if (v < 1f) return 0.5f * (v * v * ((s + 1f) * v - s));
+				v -= 2f;
+				return 0.5f * (v * v * ((s + 1f) * v + s) + 2f);
+			}
+		case EaseType.easeInElastic: return Elastic(v, 0);
+		case EaseType.easeOutElastic: return Elastic(v, 1);
+		case EaseType.easeInOutElastic: return Elastic(v, 2);
+		default: return v;
+		}
+	}
+
+	static float Bounce(float v)
+	{
+		if (v < 1f / 2.75f) return 7.5625f * v * v;
+		if (v < 2f / 2.75f) { v -= 1.5f / 2.75f; return 7.5625f * v * v + .75f; }
+		if (v < 2.5f / 2.75f) { v -= 2.25f / 2.75f; return 7.5625f * v * v + .9375f; }
+		v -= 2.625f / 2.75f;
+		return 7.5625f * v * v + .984375f;
+	}
+
+	// mode 0: in, 1: out, 2: in and out
+	static float Elastic(float v, int mode)
+	{
+		if (v <= 0f) return 0f;
+		if (v >= 1f) return 1f;
+		float p = mode == 2 ? 0.3f * 1.5f : 0.3f;
+		float s = p / 4f;
+		if (mode == 0)
+		{
+			v -= 1f;
+			return -(Mathf.Pow(2f, 10f * v) * Mathf.Sin((v - s) * (2f * Mathf.PI) / p));
+		}
+		if (mode == 1)
+			return Mathf.Pow(2f, -10f * v) * Mathf.Sin((v - s) * (2f * Mathf.PI) / p) + 1f;
+		v = v * 2f - 1f;
+		if (v < 0f)
+			return -0.5f * (Mathf.Pow(2f, 10f * v) * Mathf.Sin((v - s) * (2f * Mathf.PI) / p));
+		return Mathf.Pow(2f, -10f * v) * Mathf.Sin((v - s) * (2f * Mathf.PI) / p) * 0.5f + 1f;
+	}
+}
