@@ -1,7 +1,6 @@
 using UnityEngine;
 using TOS;
 using GameJSON;
-using SmartLocalization;
 
 /// <summary>
 /// Lists the players of one arena ranking entry, read from the view data, and shows a team dialog

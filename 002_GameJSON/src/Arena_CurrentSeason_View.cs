@@ -1,7 +1,6 @@
 using UnityEngine;
 using TOS;
 using GameJSON;
-using SmartLocalization;
 
 /// <summary>
 /// Current season screen: rank group, player rank, score and the list of season rewards.

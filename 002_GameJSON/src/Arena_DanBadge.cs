@@ -114,7 +114,7 @@ public class Arena_DanBadge : MonoBehaviour
         int currentDan = ArenaManager.GetInstance().isLoggined ? ArenaManager.GetInstance().arenaUser.danLevel : 0;
 
         danDetailList_GO.SetActive(true);
-        danListDialog_TC.Text = SmartLocalization.Locale.t("ARENA_DAN_" + thisBadgeDan);
+        danListDialog_TC.Text = Locale.t("ARENA_DAN_" + thisBadgeDan);
         // The player's own dan gets a particle effect, an extra label line and a looping arrow
         // fade between full and half alpha every 0.6 seconds.
         if(currentDan == thisBadgeDan)
@@ -122,7 +122,7 @@ public class Arena_DanBadge : MonoBehaviour
             danListDialog_PS.gameObject.SetActive(true);
             danListDialog_PS.Play();
             danListDialog_TC.renderer.material.color = this.currentDan;
-            danListDialog_TC.Text += "\n" + SmartLocalization.Locale.t("LABEL_1575");
+            danListDialog_TC.Text += "\n" + Locale.t("LABEL_1575");
 
             iTween.ValueTo(arrow.gameObject, iTween.Hash(
                                                 "from", 1f,

@@ -1,5 +1,4 @@
 using GameJSON;
-using SmartLocalization;
 using System;
 using UnityEngine;
 
