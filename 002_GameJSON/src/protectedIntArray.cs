@@ -1,14 +1,9 @@
-using System;
-using System.Collections.Generic;
-
 /// <summary>
-/// A growable int array kept for anti-tamper counters (e.g. the enemies index record); the
-/// constructor's number is the starting length, every slot 0.
+/// The program's protected int array: an OBDEZA.MIntArray (each element held in its own
+/// MIntParam) under the name the game code uses. The number given is the starting length, every
+/// element 0.
 /// </summary>
-public class protectedIntArray {
-	private int[] _values;
-
-	public protectedIntArray(int length) {
-		_values = new int[length];
+public class protectedIntArray : OBDEZA.MIntArray {
+	public protectedIntArray(int length) : base(length) {
 	}
 }
