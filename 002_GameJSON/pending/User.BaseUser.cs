@@ -30,6 +30,21 @@ public partial class User : BaseUser {
 		this.currentStamina = user.currentStamina;
 		this.inventoryCapacity = user.inventoryCapacity;
 		this.runesInventoryCapacity = user.runesInventoryCapacity;
+
+		this.userStars.Clear();
+		if (user.userStars != null) {
+			foreach (string entry in user.userStars) {
+				string text = entry;
+				string[] fields = MParser.ParseToStringArray(ref text, '|');
+				this.userStars.Add(new GameJSON.UserStars() {
+					floorId = MParser.ArrayItemParseToInt(ref fields, 0),
+					haveStar1 = MParser.ArrayItemParseToBool(ref fields, 1),
+					haveStar2 = MParser.ArrayItemParseToBool(ref fields, 2),
+					haveStar3 = MParser.ArrayItemParseToBool(ref fields, 3),
+					achievementUnlock = MParser.ArrayItemParseToBool(ref fields, 4),
+				});
+			}
+		}
 		this.helperCardId = user.helperCardId;
 		this.helperCraftId = user.helperCraftId;
 	}

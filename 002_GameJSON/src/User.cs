@@ -33,4 +33,10 @@ public partial class User {
 	// Friends added since the user last opened the friend list.
 	public int newFriend;
 	public List<int> collectedMonsterIds = new List<int>();
+	public List<int> completedFloorIds = new List<int>();
+	public List<int> completedStageIds = new List<int>();
+	// Stages opened by a condition met (not by clearing the stage before).
+	public List<int> conditionUnlockStages = new List<int>();
+	// Stars won per floor, from the server's "floorId|star1|star2|star3|achievementUnlock" entries.
+	public List<GameJSON.UserStars> userStars = new List<GameJSON.UserStars>();
 }

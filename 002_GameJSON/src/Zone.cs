@@ -1,5 +1,25 @@
 /// <summary>
-/// A zone of the map (runtimeData.currentZone, database.zones).
+/// A zone of the map (runtimeData.currentZone, database.zones). Its type picks the scene of its
+/// stages (Stage.scene) and the mode it belongs to.
 /// </summary>
 public class Zone {
+	public enum Type {
+		NONE,
+		WATER,
+		FIRE,
+		EARTH,
+		LIGHT,
+		DARK,
+		TOWER,
+		SPECIAL,
+		STORY,
+		ARENA,
+		GUILD,
+		BUDO_BATTLE,
+		PARTY_MODE,
+		SINGLE_PLAYER_PVE,
+		STAGE_PURCHASE,
+	}
+
+	public Type type = Type.NONE;
 }
