@@ -96,6 +96,7 @@ namespace UnityEngine
 		}
 	}
 
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public partial class ParticleSystem : Component
 	{
 		bool m_Playing;

@@ -33,6 +33,7 @@ namespace UnityEngine
 	{
 	}
 
+	[RequireComponent(typeof(MeshRenderer))]
 	public sealed partial class TextMesh : Component
 	{
 		public string text { get; set; } = "";
