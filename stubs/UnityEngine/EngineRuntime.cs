@@ -25,7 +25,7 @@ namespace UnityEngine
 		internal static bool s_EndOfFramePhase;
 		const double kTimeEpsilon = 1e-5;
 
-		sealed class InvokeEntry
+		sealed partial class InvokeEntry
 		{
 			public MonoBehaviour owner;
 			public string method;
@@ -35,7 +35,7 @@ namespace UnityEngine
 			public int lastFrame = -1;
 		}
 
-		struct PendingDestroy
+		partial struct PendingDestroy
 		{
 			public Object obj;
 			public double time;

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
 	// One HTTP exchange running in the background.
-	internal sealed class HttpJob
+	internal sealed partial class HttpJob
 	{
 		static readonly HttpClient s_Client = new HttpClient();
 
