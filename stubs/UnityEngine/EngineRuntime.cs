@@ -523,6 +523,7 @@ namespace UnityEngine
 			return v;
 		}
 
+#pragma warning disable SYSLIB0050 // [NonSerialized] and [Serializable] are what the engine's serializer reads
 		// The fields the engine serializes (and so copies): public or [SerializeField], not [NonSerialized],
 		// not readonly, of a serializable type.
 		static bool IsSerializedField(FieldInfo f)
@@ -545,6 +546,8 @@ namespace UnityEngine
 			if (t.IsInterface || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t)) return false;
 			return t.IsSerializable;
 		}
+
+#pragma warning restore SYSLIB0050
 
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
