@@ -1,4 +1,3 @@
-using NodeCanvas.Tasks.Actions;
 using System. Collections;
 using System. Collections.Generic;
 using UnityEngine;
