@@ -475,6 +475,12 @@ public partial class iTween : MonoBehaviour
 		set { if (isLocal) transform.localPosition = value; else transform.position = value; }
 	}
 
+	// relative moves and turns (MoveBy, RotateAdd, RotateBy) go in the object's own axes unless "space" says otherwise
+	Space RelativeSpace
+	{
+		get { return tweenArguments.Contains("space") ? (Space)tweenArguments["space"] : Space.Self; }
+	}
+
 	Vector3 Euler
 	{
 		get { return isLocal ? transform.localEulerAngles : transform.eulerAngles; }
@@ -606,7 +612,8 @@ public partial class iTween : MonoBehaviour
 
 	void Apply()
 	{
-		float t = Ease(easeType, percentage);
+		// dialled in at the end: every curve ends exactly on the target (easeOutExpo alone would stop short)
+		float t = percentage >= 1f ? 1f : Ease(easeType, percentage);
 		switch (type)
 		{
 		case "value":
@@ -616,7 +623,7 @@ public partial class iTween : MonoBehaviour
 			if (method == "by")
 			{
 				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
-				transform.Translate(now - vector3s[2], isLocal ? Space.Self : Space.World);
+				transform.Translate(now - vector3s[2], RelativeSpace);
 				vector3s[2] = now;
 			}
 			else
@@ -635,7 +642,7 @@ public partial class iTween : MonoBehaviour
 			else
 			{
 				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
-				transform.Rotate(now - vector3s[2], isLocal ? Space.Self : Space.World);
+				transform.Rotate(now - vector3s[2], RelativeSpace);
 				vector3s[2] = now;
 			}
 			break;
