@@ -1,23 +1,9 @@
 // Stands in for 2D Toolkit's tk2dBaseSprite / tk2dSprite: a sprite drawn from a sprite collection. Nothing is
-// drawn; the sprite keeps its collection, sprite id (and so its name), colour and scale, and reports bounds
-// from its definition.
+// drawn; the sprite keeps its collection, sprite id (and so its name), colour and scale.
 using UnityEngine;
 
 public partial class tk2dBaseSprite : MonoBehaviour
 {
-	public enum Anchor
-	{
-		LowerLeft,
-		LowerCenter,
-		LowerRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-	}
-
 	[SerializeField] tk2dSpriteCollectionData collection;
 	[SerializeField] int _spriteId;
 	[SerializeField] Color _color = Color.white;
@@ -72,11 +58,6 @@ public partial class tk2dBaseSprite : MonoBehaviour
 		get { return Collection.IsValidSpriteId(_spriteId) ? Collection.spriteDefinitions[_spriteId] : null; }
 	}
 
-	public int GetSpriteIdByName(string name)
-	{
-		return Collection.GetSpriteIdByName(name);
-	}
-
 	public void SetSprite(int newSpriteId)
 	{
 		spriteId = newSpriteId;
@@ -103,16 +84,6 @@ public partial class tk2dBaseSprite : MonoBehaviour
 		return SetSprite(spriteName);
 	}
 
-	// Local-space bounds of the sprite mesh: the definition's bounds under the sprite's scale.
-	public virtual Bounds GetBounds()
-	{
-		tk2dSpriteDefinition def = CurrentSprite;
-		if (def == null)
-			return new Bounds(Vector3.zero, Vector3.zero);
-		Bounds b = def.GetBounds();
-		return new Bounds(Vector3.Scale(b.center, _scale), Vector3.Scale(b.size, _scale));
-	}
-
 	// Rebuilds the mesh in tk2d; the material of the current sprite is put on the renderer, nothing drawn.
 	public virtual void Build()
 	{
@@ -125,11 +96,6 @@ public partial class tk2dBaseSprite : MonoBehaviour
 	public void ForceBuild()
 	{
 		Build();
-	}
-
-	// Pushes the colour to the mesh's vertex colours in tk2d; nothing is drawn here.
-	public void ForceUpdateColor()
-	{
 	}
 }
 

@@ -6,11 +6,8 @@ using UnityEngine;
 
 public partial class tk2dSpriteCollectionData : MonoBehaviour
 {
-	public string spriteCollectionName;
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 	public Material[] materials = new Material[0];
-
-	public int Count { get { return spriteDefinitions.Length; } }
 
 	public int GetSpriteIdByName(string name)
 	{
@@ -34,17 +31,9 @@ public partial class tk2dSpriteCollectionData : MonoBehaviour
 	}
 }
 
-// Stands in for 2D Toolkit's tk2dSpriteDefinition: one sprite of a collection (name, material, local bounds).
+// Stands in for 2D Toolkit's tk2dSpriteDefinition: one sprite of a collection (name, material).
 public partial class tk2dSpriteDefinition
 {
 	public string name;
 	public Material material;
-	public Vector2 texelSize = Vector2.one;
-	// center and size of the sprite mesh in local space (blank art: zero size)
-	public Vector3[] boundsData = new Vector3[] { Vector3.zero, Vector3.zero };
-
-	public Bounds GetBounds()
-	{
-		return new Bounds(boundsData[0], boundsData[1]);
-	}
 }
