@@ -1,5 +1,5 @@
 // Stands in for iTween (the tweening library): each call puts an iTween component on the target, which
-// animates the transform, colour, volume or a plain value over the frames of the engine's loop, with the named
+// animates the transform, colour or a plain value over the frames of the engine's loop, with the named
 // easing, delay and loop type, and calls the onstart/onupdate/oncomplete callbacks (a method name sent as a
 // message, or an Action<object>). At the end the animated value is exactly the one asked for.
 using System;
@@ -59,7 +59,6 @@ public partial class iTween : MonoBehaviour
 	public string method;
 	public string _name;
 	public bool isRunning;
-	public bool isPaused;
 
 	Hashtable tweenArguments;
 	float time;
@@ -80,7 +79,6 @@ public partial class iTween : MonoBehaviour
 	float[] floats;
 	Rect[] rects;
 	object valueKind;
-	AudioSource audioSource;
 	Renderer[] renderers;
 
 	// ---- launching ----
@@ -217,11 +215,6 @@ public partial class iTween : MonoBehaviour
 		Launch(target, args, "shake", "position");
 	}
 
-	public static void AudioTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "audio", "to");
-	}
-
 	// ---- control ----
 
 	public static void Stop()
@@ -244,74 +237,6 @@ public partial class iTween : MonoBehaviour
 			foreach (Transform child in target.transform)
 				Stop(child.gameObject, true);
 		}
-	}
-
-	public static void StopByName(string name)
-	{
-		foreach (iTween item in FindObjectsOfType<iTween>())
-		{
-			if (item._name == name)
-				item.Dispose();
-		}
-	}
-
-	public static void Pause(GameObject target)
-	{
-		foreach (iTween item in target.GetComponents<iTween>())
-			item.isPaused = true;
-	}
-
-	public static void Resume(GameObject target)
-	{
-		foreach (iTween item in target.GetComponents<iTween>())
-			item.isPaused = false;
-	}
-
-	public static int Count(GameObject target)
-	{
-		return target.GetComponents<iTween>().Length;
-	}
-
-	// ---- paths (Catmull-Rom through the points, ends extrapolated) ----
-
-	public static Vector3 PointOnPath(Vector3[] path, float percent)
-	{
-		return Interp(PathControlPointGenerator(path), percent);
-	}
-
-	public static void PutOnPath(GameObject target, Vector3[] path, float percent)
-	{
-		target.transform.position = PointOnPath(path, percent);
-	}
-
-	static Vector3[] PathControlPointGenerator(Vector3[] path)
-	{
-		Vector3[] vs = new Vector3[path.Length + 2];
-		Array.Copy(path, 0, vs, 1, path.Length);
-		vs[0] = vs[1] + (vs[1] - vs[2]);
-		vs[vs.Length - 1] = vs[vs.Length - 2] + (vs[vs.Length - 2] - vs[vs.Length - 3]);
-		if (vs[1] == vs[vs.Length - 2])
-		{
-			// closed path: the ends continue into the other end
-			Vector3[] loop = new Vector3[vs.Length];
-			Array.Copy(vs, loop, vs.Length);
-			loop[0] = loop[loop.Length - 3];
-			loop[loop.Length - 1] = loop[2];
-			vs = loop;
-		}
-		return vs;
-	}
-
-	static Vector3 Interp(Vector3[] pts, float t)
-	{
-		int numSections = pts.Length - 3;
-		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
-		float u = t * numSections - currPt;
-		Vector3 a = pts[currPt];
-		Vector3 b = pts[currPt + 1];
-		Vector3 c = pts[currPt + 2];
-		Vector3 d = pts[currPt + 3];
-		return .5f * ((-a + 3f * b - 3f * c + d) * (u * u * u) + (2f * a - 5f * b + 4f * c - d) * (u * u) + (-a + c) * u + 2f * b);
 	}
 
 	// ---- the running tween ----
@@ -342,7 +267,7 @@ public partial class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (tweenArguments == null || disposed || isPaused)
+		if (tweenArguments == null || disposed)
 			return;
 		if (!isRunning)
 		{
@@ -546,13 +471,6 @@ public partial class iTween : MonoBehaviour
 		case "color":
 			GenerateColorTargets();
 			break;
-		case "audio":
-			audioSource = tweenArguments.Contains("audiosource") ? (AudioSource)tweenArguments["audiosource"] : GetComponent<AudioSource>();
-			vector3s[0] = new Vector3(audioSource.volume, audioSource.pitch, 0f);
-			vector3s[1] = vector3s[0];
-			if (tweenArguments.Contains("volume")) vector3s[1].x = (float)tweenArguments["volume"];
-			if (tweenArguments.Contains("pitch")) vector3s[1].y = (float)tweenArguments["pitch"];
-			break;
 		}
 	}
 
@@ -653,11 +571,6 @@ public partial class iTween : MonoBehaviour
 			break;
 		case "color":
 			SetColor(Color.LerpUnclamped(colors[0], colors[1], t));
-			break;
-		case "audio":
-			Vector3 va = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
-			audioSource.volume = va.x;
-			audioSource.pitch = va.y;
 			break;
 		}
 	}
