@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Holoville.HOTween;
-using Json;
 
 public class MenuLayerGuildHeader : iMonoBehaviour{
 	static MenuLayerGuildHeader _instance;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Json;
-using TalesOfChaos;
 using UnityEngine;
 
 public class View : iMonoBehaviour {
