@@ -3,10 +3,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using GameJSON;
-using Firebase;
-using Firebase.Messaging;
 using Native;
-using Facebook.Unity;
 
 public class API {
 	public static bool instantDialog = false;

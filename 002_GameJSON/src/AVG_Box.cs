@@ -1,5 +1,4 @@
 using UnityEngine;
-using Google.MiniJSON;
 using TOS;
 
 /// <summary>

@@ -9,7 +9,6 @@ using GameStats;
 using GameDataEditor;
 using GameEnum;
 using TOS;
-using Coffee.UIExtensions;
 
 
 /// <summary>

@@ -7,7 +7,6 @@ using GameStats;
 using GameDataEditor;
 using GameEnum;
 using TOS;
-using Coffee.UIExtensions;
 using GameJSON;
  
 

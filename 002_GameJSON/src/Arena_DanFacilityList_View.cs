@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using GameJSON;
-using SimpleJSON;
 
 public class Arena_DanFacilityList_View : Arena_ListPrefab_View
 {

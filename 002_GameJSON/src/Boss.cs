@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using SMashLanguageXML;
-using EpicToonFX;
 using OBDEZA;
 
 public class RemoveAllPlayerSkillEA : NewEnemyAttribute

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using System.Linq;
 using GameJSON;
-using iBoxDB.LocalServer;
 using TOS;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using GameJSON;
-using iBoxDB.LocalServer;
 using TOS;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 
 public class ChangeAttackElementAndSingleAttackUp:PlayerStatusActiveSkill{

@@ -1,7 +1,5 @@
 using UnityEngine;
 using TOS;
-using SimpleJSON;
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PhysicEngine;
-using FullInspector;
 
 public abstract partial class EnemyAttribute
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Adds nothing of its own; all behaviour is inherited from ExhibitBingoItem.

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using static Game;
-using TouchScript.SampleHelpers;
-using TMPro;
 
 public class ExhibitExtra_Halloween_Animated_Sprite : Button {
 

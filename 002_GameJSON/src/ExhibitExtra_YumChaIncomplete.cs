@@ -1,5 +1,4 @@
 using UnityEngine;
-using I2;
 using System;
 using FastBuf;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Facebook.Unity;
 
 /// <summary>
 /// Static helpers that send analytics events through the Facebook SDK; every public method reports

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using SimpleJSON;
 
 public abstract partial class PassiveSkill2 : SkillInstance
 {

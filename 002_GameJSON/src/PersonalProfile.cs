@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameStruct;
-using MovementEffects;
 
 /// <summary>
 /// Renders a profile card from a '#'-separated string held in passedObject; the field order must

@@ -1,6 +1,5 @@
 using OBDEZA;
 using GameT;
-using HighlightPlus;
 
 public class PlayerData
 {

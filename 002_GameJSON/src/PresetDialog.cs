@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Facebook.Unity;
 
 /// <summary>
 /// 預設對話框的呼叫方式。

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MovementEffects;
 
 /// <summary>
 /// One poll answer row: the option text, a radio-style selection and, once results exist, its vote

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MediaGallery;
 
 /// <summary>
 /// Holds no members, so it exists only as a named type.

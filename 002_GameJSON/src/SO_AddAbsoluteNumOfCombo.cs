@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyJsonLib;
 
 [AutoJSON]
 public partial class SO_AddAbsoluteNumOfCombo : SkillOutcome

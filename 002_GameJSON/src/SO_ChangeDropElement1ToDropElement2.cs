@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 
 /// <summary>
 /// Makes every drop of element1 come out as element2. Mode 0 applies from activation; mode 1

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
 using UnityEngine;
 
 /// <summary>

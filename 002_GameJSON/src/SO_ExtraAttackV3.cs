@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TinyJsonLib;
 using System.Linq;
 
 [AutoJSON]

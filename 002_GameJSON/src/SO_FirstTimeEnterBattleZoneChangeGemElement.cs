@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TinyJsonLib;
 using System.Linq;
 
 [AutoJSON]

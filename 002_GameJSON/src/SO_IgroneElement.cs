@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 
 /// <summary>
 /// While active, every damage the player deals to enemies skips the elemental modifier.

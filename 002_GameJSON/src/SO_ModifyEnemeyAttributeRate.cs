@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 
 /// <summary>
 /// Shifts an enemy attribute rate by a fixed amount, either globally or per chosen player monster.

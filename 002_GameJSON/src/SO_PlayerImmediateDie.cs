@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Kills the player outright, either on activation or, if configured, on deactivation.

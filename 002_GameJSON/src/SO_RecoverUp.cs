@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 
 /// <summary>
 /// Adds extra healing at (rate - 1) times the base amount; rate 1.5 adds 50%.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Springroll;
 using System;
 
 public class SoulSkillPropertyController : IManager, OBDEZA.IMNotificationObserver {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Skill that pays a share of current HP to damage every enemy, then may add a status that blocks

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using Facebook.Unity;
 
 using GameStruct;
 using GameJSON;

@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TOS;
-using DragonBones;
-using DG.Tweening;
-using MiniJSON;
 using TOSProfiler;
 
 public class WorldMap_PlayConfirm_View : View, TOSProfiler.IProfilingDelegate

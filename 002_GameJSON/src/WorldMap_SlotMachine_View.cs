@@ -1,5 +1,4 @@
 using System;
-using MiniJSON;
 using UnityEngine;
 using TOS;
 

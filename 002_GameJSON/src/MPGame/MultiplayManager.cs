@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon;
 using System.Runtime.InteropServices;
 
 namespace MPGame
