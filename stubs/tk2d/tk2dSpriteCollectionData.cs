@@ -1,5 +1,4 @@
-// Stands in for 2D Toolkit's tk2dSpriteCollectionData (a sprite atlas: the list of sprite definitions and
-// their materials). The art is not loaded: a name the collection does not know yet is added as a blank
+// Stands in for 2D Toolkit's tk2dSpriteCollectionData (a sprite atlas: the list of sprite definitions). The art is not loaded: a name the collection does not know yet is added as a blank
 // definition (missing art is a blank placeholder), so ids and names stay consistent both ways.
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,7 +6,6 @@ using UnityEngine;
 public partial class tk2dSpriteCollectionData : MonoBehaviour
 {
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
-	public Material[] materials = new Material[0];
 
 	public int GetSpriteIdByName(string name)
 	{
@@ -19,7 +17,6 @@ public partial class tk2dSpriteCollectionData : MonoBehaviour
 		List<tk2dSpriteDefinition> defs = new List<tk2dSpriteDefinition>(spriteDefinitions);
 		tk2dSpriteDefinition def = new tk2dSpriteDefinition();
 		def.name = name;
-		def.material = materials.Length > 0 ? materials[0] : null;
 		defs.Add(def);
 		spriteDefinitions = defs.ToArray();
 		return spriteDefinitions.Length - 1;
@@ -31,9 +28,8 @@ public partial class tk2dSpriteCollectionData : MonoBehaviour
 	}
 }
 
-// Stands in for 2D Toolkit's tk2dSpriteDefinition: one sprite of a collection (name, material).
+// Stands in for 2D Toolkit's tk2dSpriteDefinition: one sprite of a collection, known by its name.
 public partial class tk2dSpriteDefinition
 {
 	public string name;
-	public Material material;
 }
