@@ -1,18 +1,6 @@
 // Stands in for the engine (UnityEngine): members the SDK stand-ins (iTween) need that the engine stand-in lacks.
 namespace UnityEngine
 {
-	public partial struct Mathf
-	{
-		// The shortest signed difference from one angle to another, in degrees (-180..180].
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-				delta -= 360f;
-			return delta;
-		}
-	}
-
 	public partial struct Vector3
 	{
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)

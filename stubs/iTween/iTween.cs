@@ -1,5 +1,5 @@
 // Stands in for iTween (the tweening library): each call puts an iTween component on the target, which
-// animates the transform, colour or a plain value over the frames of the engine's loop, with the named
+// animates its scale, rotation or position (shake), or a plain value over the frames of the engine's loop, with the named
 // easing, delay and loop type, and calls the onstart/onupdate/oncomplete callbacks (a method name sent as a
 // message, or an Action<object>). At the end the animated value is exactly the one asked for.
 using System;
@@ -79,7 +79,6 @@ public partial class iTween : MonoBehaviour
 	float[] floats;
 	Rect[] rects;
 	object valueKind;
-	Renderer[] renderers;
 
 	// ---- launching ----
 
@@ -120,26 +119,6 @@ public partial class iTween : MonoBehaviour
 		Launch(target, args, "value", "to");
 	}
 
-	public static void MoveTo(GameObject target, Vector3 position, float time)
-	{
-		MoveTo(target, Hash("position", position, "time", time));
-	}
-
-	public static void MoveTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "move", "to");
-	}
-
-	public static void MoveFrom(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "move", "from");
-	}
-
-	public static void MoveBy(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "move", "by");
-	}
-
 	public static void ScaleTo(GameObject target, Vector3 scale, float time)
 	{
 		ScaleTo(target, Hash("scale", scale, "time", time));
@@ -150,16 +129,6 @@ public partial class iTween : MonoBehaviour
 		Launch(target, args, "scale", "to");
 	}
 
-	public static void ScaleFrom(GameObject target, Vector3 scale, float time)
-	{
-		Launch(target, Hash("scale", scale, "time", time), "scale", "from");
-	}
-
-	public static void RotateTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "rotate", "to");
-	}
-
 	public static void RotateAdd(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "rotate", "add");
@@ -168,41 +137,6 @@ public partial class iTween : MonoBehaviour
 	public static void RotateBy(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "rotate", "by");
-	}
-
-	public static void ColorTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "color", "to");
-	}
-
-	public static void FadeTo(GameObject target, float alpha, float time)
-	{
-		FadeTo(target, Hash("alpha", alpha, "time", time));
-	}
-
-	public static void FadeTo(GameObject target, Hashtable args)
-	{
-		Launch(target, FadeArgs(args), "color", "to");
-	}
-
-	public static void FadeFrom(GameObject target, Hashtable args)
-	{
-		Launch(target, FadeArgs(args), "color", "from");
-	}
-
-	static Hashtable FadeArgs(Hashtable args)
-	{
-		Hashtable copy = new Hashtable(args);
-		foreach (object key in args.Keys)
-		{
-			string k = key.ToString().ToLower();
-			if (k == "alpha" || k == "amount")
-			{
-				copy.Remove(key);
-				copy["a"] = args[key];
-			}
-		}
-		return copy;
 	}
 
 	public static void ShakePosition(GameObject target, Vector3 amount, float time)
@@ -227,16 +161,6 @@ public partial class iTween : MonoBehaviour
 	{
 		foreach (iTween item in target.GetComponents<iTween>())
 			item.Dispose();
-	}
-
-	public static void Stop(GameObject target, bool includechildren)
-	{
-		Stop(target);
-		if (includechildren)
-		{
-			foreach (Transform child in target.transform)
-				Stop(child.gameObject, true);
-		}
 	}
 
 	// ---- the running tween ----
@@ -381,7 +305,7 @@ public partial class iTween : MonoBehaviour
 			if (o is Transform)
 			{
 				Transform t = (Transform)o;
-				v = key == "position" ? (isLocal ? t.localPosition : t.position) : key == "scale" ? t.localScale : (isLocal ? t.localEulerAngles : t.eulerAngles);
+				v = t.localScale;
 			}
 			else
 			{
@@ -400,16 +324,10 @@ public partial class iTween : MonoBehaviour
 		set { if (isLocal) transform.localPosition = value; else transform.position = value; }
 	}
 
-	// relative moves and turns (MoveBy, RotateAdd, RotateBy) go in the object's own axes unless "space" says otherwise
+	// relative turns (RotateAdd, RotateBy) go in the object's own axes unless "space" says otherwise
 	Space RelativeSpace
 	{
 		get { return tweenArguments.Contains("space") ? (Space)tweenArguments["space"] : Space.Self; }
-	}
-
-	Vector3 Euler
-	{
-		get { return isLocal ? transform.localEulerAngles : transform.eulerAngles; }
-		set { if (isLocal) transform.localEulerAngles = value; else transform.eulerAngles = value; }
 	}
 
 	void GenerateTargets()
@@ -420,56 +338,18 @@ public partial class iTween : MonoBehaviour
 		case "value":
 			GenerateValueTargets();
 			break;
-		case "move":
-			if (method == "to")
-			{
-				vector3s[0] = Position;
-				vector3s[1] = ArgVector("position", vector3s[0]);
-			}
-			else if (method == "from")
-			{
-				vector3s[1] = Position;
-				vector3s[0] = ArgVector("position", vector3s[1]);
-				Position = vector3s[0];
-			}
-			else
-			{
-				vector3s[1] = ArgVector("amount", Vector3.zero);
-			}
-			break;
 		case "scale":
 			vector3s[0] = transform.localScale;
 			vector3s[1] = ArgVector("scale", vector3s[0]);
-			if (method == "from")
-			{
-				Vector3 t = vector3s[0];
-				vector3s[0] = vector3s[1];
-				vector3s[1] = t;
-				transform.localScale = vector3s[0];
-			}
 			break;
 		case "rotate":
-			if (method == "to")
-			{
-				vector3s[0] = Euler;
-				vector3s[1] = ArgVector("rotation", vector3s[0]);
-				// turn the shorter way round
-				for (int i = 0; i < 3; i++)
-					vector3s[1][i] = vector3s[0][i] + Mathf.DeltaAngle(vector3s[0][i], vector3s[1][i]);
-			}
-			else
-			{
-				vector3s[1] = ArgVector("amount", Vector3.zero);
-				if (method == "by")
-					vector3s[1] *= 360f;
-			}
+			vector3s[1] = ArgVector("amount", Vector3.zero);
+			if (method == "by")
+				vector3s[1] *= 360f;
 			break;
 		case "shake":
 			vector3s[0] = Position;
 			vector3s[1] = ArgVector("amount", Vector3.zero);
-			break;
-		case "color":
-			GenerateColorTargets();
 			break;
 		}
 	}
@@ -503,25 +383,11 @@ public partial class iTween : MonoBehaviour
 		}
 	}
 
-	void GenerateColorTargets()
-	{
-		bool includeChildren = !tweenArguments.Contains("includechildren") || (bool)tweenArguments["includechildren"];
-		renderers = includeChildren ? GetComponentsInChildren<Renderer>() : GetComponents<Renderer>();
-		Color start = renderers.Length > 0 ? renderers[0].material.color : Color.white;
-		Color end = tweenArguments.Contains("color") ? (Color)tweenArguments["color"] : start;
-		if (tweenArguments.Contains("r")) end.r = (float)tweenArguments["r"];
-		if (tweenArguments.Contains("g")) end.g = (float)tweenArguments["g"];
-		if (tweenArguments.Contains("b")) end.b = (float)tweenArguments["b"];
-		if (tweenArguments.Contains("a")) end.a = (float)tweenArguments["a"];
-		colors = method == "from" ? new Color[] { end, start } : new Color[] { start, end };
-		SetColor(colors[0]);
-	}
-
 	float TweenDistance()
 	{
 		if (floats != null)
 			return Math.Abs(floats[1] - floats[0]);
-		if (type == "move" && method == "by")
+		if (type == "rotate")
 			return vector3s[1].magnitude;
 		return Vector3.Distance(vector3s[0], vector3s[1]);
 	}
@@ -537,40 +403,18 @@ public partial class iTween : MonoBehaviour
 		case "value":
 			tweenArguments["onupdateparams"] = CurrentValue(t);
 			break;
-		case "move":
-			if (method == "by")
-			{
-				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
-				transform.Translate(now - vector3s[2], RelativeSpace);
-				vector3s[2] = now;
-			}
-			else
-			{
-				Position = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
-			}
-			break;
 		case "scale":
 			transform.localScale = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
 			break;
 		case "rotate":
-			if (method == "to")
-			{
-				Euler = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
-			}
-			else
-			{
-				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
-				transform.Rotate(now - vector3s[2], RelativeSpace);
-				vector3s[2] = now;
-			}
+			Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
+			transform.Rotate(now - vector3s[2], RelativeSpace);
+			vector3s[2] = now;
 			break;
 		case "shake":
 			float diminishing = 1f - percentage;
 			Vector3 a = vector3s[1] * diminishing;
 			Position = vector3s[0] + new Vector3(UnityEngine.Random.Range(-a.x, a.x), UnityEngine.Random.Range(-a.y, a.y), UnityEngine.Random.Range(-a.z, a.z));
-			break;
-		case "color":
-			SetColor(Color.LerpUnclamped(colors[0], colors[1], t));
 			break;
 		}
 	}
@@ -587,12 +431,6 @@ public partial class iTween : MonoBehaviour
 			return Color.LerpUnclamped(colors[0], colors[1], t);
 		Rect r0 = rects[0], r1 = rects[1];
 		return new Rect(r0.x + (r1.x - r0.x) * t, r0.y + (r1.y - r0.y) * t, r0.width + (r1.width - r0.width) * t, r0.height + (r1.height - r0.height) * t);
-	}
-
-	void SetColor(Color c)
-	{
-		foreach (Renderer r in renderers)
-			r.material.color = c;
 	}
 
 	// ---- easing: the share of the way done at a given share of the time (Penner's curves) ----
