@@ -1,5 +1,5 @@
 // Stands in for iTween (the tweening library): each call puts an iTween component on the target, which
-// animates the transform, colour, volume or a plain value over the frames of the engine's loop, with the named
+// animates its scale, rotation or position (shake), or a plain value over the frames of the engine's loop, with the named
 // easing, delay and loop type, and calls the onstart/onupdate/oncomplete callbacks (a method name sent as a
 // message, or an Action<object>). At the end the animated value is exactly the one asked for.
 using System;
@@ -59,7 +59,6 @@ public partial class iTween : MonoBehaviour
 	public string method;
 	public string _name;
 	public bool isRunning;
-	public bool isPaused;
 
 	Hashtable tweenArguments;
 	float time;
@@ -80,8 +79,6 @@ public partial class iTween : MonoBehaviour
 	float[] floats;
 	Rect[] rects;
 	object valueKind;
-	AudioSource audioSource;
-	Renderer[] renderers;
 
 	// ---- launching ----
 
@@ -122,26 +119,6 @@ public partial class iTween : MonoBehaviour
 		Launch(target, args, "value", "to");
 	}
 
-	public static void MoveTo(GameObject target, Vector3 position, float time)
-	{
-		MoveTo(target, Hash("position", position, "time", time));
-	}
-
-	public static void MoveTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "move", "to");
-	}
-
-	public static void MoveFrom(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "move", "from");
-	}
-
-	public static void MoveBy(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "move", "by");
-	}
-
 	public static void ScaleTo(GameObject target, Vector3 scale, float time)
 	{
 		ScaleTo(target, Hash("scale", scale, "time", time));
@@ -150,16 +127,6 @@ public partial class iTween : MonoBehaviour
 	public static void ScaleTo(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "scale", "to");
-	}
-
-	public static void ScaleFrom(GameObject target, Vector3 scale, float time)
-	{
-		Launch(target, Hash("scale", scale, "time", time), "scale", "from");
-	}
-
-	public static void RotateTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "rotate", "to");
 	}
 
 	public static void RotateAdd(GameObject target, Hashtable args)
@@ -172,41 +139,6 @@ public partial class iTween : MonoBehaviour
 		Launch(target, args, "rotate", "by");
 	}
 
-	public static void ColorTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "color", "to");
-	}
-
-	public static void FadeTo(GameObject target, float alpha, float time)
-	{
-		FadeTo(target, Hash("alpha", alpha, "time", time));
-	}
-
-	public static void FadeTo(GameObject target, Hashtable args)
-	{
-		Launch(target, FadeArgs(args), "color", "to");
-	}
-
-	public static void FadeFrom(GameObject target, Hashtable args)
-	{
-		Launch(target, FadeArgs(args), "color", "from");
-	}
-
-	static Hashtable FadeArgs(Hashtable args)
-	{
-		Hashtable copy = new Hashtable(args);
-		foreach (object key in args.Keys)
-		{
-			string k = key.ToString().ToLower();
-			if (k == "alpha" || k == "amount")
-			{
-				copy.Remove(key);
-				copy["a"] = args[key];
-			}
-		}
-		return copy;
-	}
-
 	public static void ShakePosition(GameObject target, Vector3 amount, float time)
 	{
 		ShakePosition(target, Hash("amount", amount, "time", time));
@@ -215,11 +147,6 @@ public partial class iTween : MonoBehaviour
 	public static void ShakePosition(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "shake", "position");
-	}
-
-	public static void AudioTo(GameObject target, Hashtable args)
-	{
-		Launch(target, args, "audio", "to");
 	}
 
 	// ---- control ----
@@ -234,84 +161,6 @@ public partial class iTween : MonoBehaviour
 	{
 		foreach (iTween item in target.GetComponents<iTween>())
 			item.Dispose();
-	}
-
-	public static void Stop(GameObject target, bool includechildren)
-	{
-		Stop(target);
-		if (includechildren)
-		{
-			foreach (Transform child in target.transform)
-				Stop(child.gameObject, true);
-		}
-	}
-
-	public static void StopByName(string name)
-	{
-		foreach (iTween item in FindObjectsOfType<iTween>())
-		{
-			if (item._name == name)
-				item.Dispose();
-		}
-	}
-
-	public static void Pause(GameObject target)
-	{
-		foreach (iTween item in target.GetComponents<iTween>())
-			item.isPaused = true;
-	}
-
-	public static void Resume(GameObject target)
-	{
-		foreach (iTween item in target.GetComponents<iTween>())
-			item.isPaused = false;
-	}
-
-	public static int Count(GameObject target)
-	{
-		return target.GetComponents<iTween>().Length;
-	}
-
-	// ---- paths (Catmull-Rom through the points, ends extrapolated) ----
-
-	public static Vector3 PointOnPath(Vector3[] path, float percent)
-	{
-		return Interp(PathControlPointGenerator(path), percent);
-	}
-
-	public static void PutOnPath(GameObject target, Vector3[] path, float percent)
-	{
-		target.transform.position = PointOnPath(path, percent);
-	}
-
-	static Vector3[] PathControlPointGenerator(Vector3[] path)
-	{
-		Vector3[] vs = new Vector3[path.Length + 2];
-		Array.Copy(path, 0, vs, 1, path.Length);
-		vs[0] = vs[1] + (vs[1] - vs[2]);
-		vs[vs.Length - 1] = vs[vs.Length - 2] + (vs[vs.Length - 2] - vs[vs.Length - 3]);
-		if (vs[1] == vs[vs.Length - 2])
-		{
-			// closed path: the ends continue into the other end
-			Vector3[] loop = new Vector3[vs.Length];
-			Array.Copy(vs, loop, vs.Length);
-			loop[0] = loop[loop.Length - 3];
-			loop[loop.Length - 1] = loop[2];
-			vs = loop;
-		}
-		return vs;
-	}
-
-	static Vector3 Interp(Vector3[] pts, float t)
-	{
-		int numSections = pts.Length - 3;
-		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
-		float u = t * numSections - currPt;
-		Vector3 a = pts[currPt];
-		Vector3 b = pts[currPt + 1];
-		Vector3 c = pts[currPt + 2];
-		Vector3 d = pts[currPt + 3];
-		return .5f * ((-a + 3f * b - 3f * c + d) * (u * u * u) + (2f * a - 5f * b + 4f * c - d) * (u * u) + (-a + c) * u + 2f * b);
 	}
 
 	// ---- the running tween ----
@@ -342,7 +191,7 @@ public partial class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (tweenArguments == null || disposed || isPaused)
+		if (tweenArguments == null || disposed)
 			return;
 		if (!isRunning)
 		{
@@ -456,7 +305,7 @@ public partial class iTween : MonoBehaviour
 			if (o is Transform)
 			{
 				Transform t = (Transform)o;
-				v = key == "position" ? (isLocal ? t.localPosition : t.position) : key == "scale" ? t.localScale : (isLocal ? t.localEulerAngles : t.eulerAngles);
+				v = t.localScale;
 			}
 			else
 			{
@@ -475,10 +324,10 @@ public partial class iTween : MonoBehaviour
 		set { if (isLocal) transform.localPosition = value; else transform.position = value; }
 	}
 
-	Vector3 Euler
+	// relative turns (RotateAdd, RotateBy) go in the object's own axes unless "space" says otherwise
+	Space RelativeSpace
 	{
-		get { return isLocal ? transform.localEulerAngles : transform.eulerAngles; }
-		set { if (isLocal) transform.localEulerAngles = value; else transform.eulerAngles = value; }
+		get { return tweenArguments.Contains("space") ? (Space)tweenArguments["space"] : Space.Self; }
 	}
 
 	void GenerateTargets()
@@ -489,63 +338,18 @@ public partial class iTween : MonoBehaviour
 		case "value":
 			GenerateValueTargets();
 			break;
-		case "move":
-			if (method == "to")
-			{
-				vector3s[0] = Position;
-				vector3s[1] = ArgVector("position", vector3s[0]);
-			}
-			else if (method == "from")
-			{
-				vector3s[1] = Position;
-				vector3s[0] = ArgVector("position", vector3s[1]);
-				Position = vector3s[0];
-			}
-			else
-			{
-				vector3s[1] = ArgVector("amount", Vector3.zero);
-			}
-			break;
 		case "scale":
 			vector3s[0] = transform.localScale;
 			vector3s[1] = ArgVector("scale", vector3s[0]);
-			if (method == "from")
-			{
-				Vector3 t = vector3s[0];
-				vector3s[0] = vector3s[1];
-				vector3s[1] = t;
-				transform.localScale = vector3s[0];
-			}
 			break;
 		case "rotate":
-			if (method == "to")
-			{
-				vector3s[0] = Euler;
-				vector3s[1] = ArgVector("rotation", vector3s[0]);
-				// turn the shorter way round
-				for (int i = 0; i < 3; i++)
-					vector3s[1][i] = vector3s[0][i] + Mathf.DeltaAngle(vector3s[0][i], vector3s[1][i]);
-			}
-			else
-			{
-				vector3s[1] = ArgVector("amount", Vector3.zero);
-				if (method == "by")
-					vector3s[1] *= 360f;
-			}
+			vector3s[1] = ArgVector("amount", Vector3.zero);
+			if (method == "by")
+				vector3s[1] *= 360f;
 			break;
 		case "shake":
 			vector3s[0] = Position;
 			vector3s[1] = ArgVector("amount", Vector3.zero);
-			break;
-		case "color":
-			GenerateColorTargets();
-			break;
-		case "audio":
-			audioSource = tweenArguments.Contains("audiosource") ? (AudioSource)tweenArguments["audiosource"] : GetComponent<AudioSource>();
-			vector3s[0] = new Vector3(audioSource.volume, audioSource.pitch, 0f);
-			vector3s[1] = vector3s[0];
-			if (tweenArguments.Contains("volume")) vector3s[1].x = (float)tweenArguments["volume"];
-			if (tweenArguments.Contains("pitch")) vector3s[1].y = (float)tweenArguments["pitch"];
 			break;
 		}
 	}
@@ -579,25 +383,11 @@ public partial class iTween : MonoBehaviour
 		}
 	}
 
-	void GenerateColorTargets()
-	{
-		bool includeChildren = !tweenArguments.Contains("includechildren") || (bool)tweenArguments["includechildren"];
-		renderers = includeChildren ? GetComponentsInChildren<Renderer>() : GetComponents<Renderer>();
-		Color start = renderers.Length > 0 ? renderers[0].material.color : Color.white;
-		Color end = tweenArguments.Contains("color") ? (Color)tweenArguments["color"] : start;
-		if (tweenArguments.Contains("r")) end.r = (float)tweenArguments["r"];
-		if (tweenArguments.Contains("g")) end.g = (float)tweenArguments["g"];
-		if (tweenArguments.Contains("b")) end.b = (float)tweenArguments["b"];
-		if (tweenArguments.Contains("a")) end.a = (float)tweenArguments["a"];
-		colors = method == "from" ? new Color[] { end, start } : new Color[] { start, end };
-		SetColor(colors[0]);
-	}
-
 	float TweenDistance()
 	{
 		if (floats != null)
 			return Math.Abs(floats[1] - floats[0]);
-		if (type == "move" && method == "by")
+		if (type == "rotate")
 			return vector3s[1].magnitude;
 		return Vector3.Distance(vector3s[0], vector3s[1]);
 	}
@@ -606,51 +396,25 @@ public partial class iTween : MonoBehaviour
 
 	void Apply()
 	{
-		float t = Ease(easeType, percentage);
+		// dialled in at the end: every curve ends exactly on the target (easeOutExpo alone would stop short)
+		float t = percentage >= 1f ? 1f : Ease(easeType, percentage);
 		switch (type)
 		{
 		case "value":
 			tweenArguments["onupdateparams"] = CurrentValue(t);
 			break;
-		case "move":
-			if (method == "by")
-			{
-				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
-				transform.Translate(now - vector3s[2], isLocal ? Space.Self : Space.World);
-				vector3s[2] = now;
-			}
-			else
-			{
-				Position = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
-			}
-			break;
 		case "scale":
 			transform.localScale = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
 			break;
 		case "rotate":
-			if (method == "to")
-			{
-				Euler = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
-			}
-			else
-			{
-				Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
-				transform.Rotate(now - vector3s[2], isLocal ? Space.Self : Space.World);
-				vector3s[2] = now;
-			}
+			Vector3 now = Vector3.LerpUnclamped(Vector3.zero, vector3s[1], t);
+			transform.Rotate(now - vector3s[2], RelativeSpace);
+			vector3s[2] = now;
 			break;
 		case "shake":
 			float diminishing = 1f - percentage;
 			Vector3 a = vector3s[1] * diminishing;
 			Position = vector3s[0] + new Vector3(UnityEngine.Random.Range(-a.x, a.x), UnityEngine.Random.Range(-a.y, a.y), UnityEngine.Random.Range(-a.z, a.z));
-			break;
-		case "color":
-			SetColor(Color.LerpUnclamped(colors[0], colors[1], t));
-			break;
-		case "audio":
-			Vector3 va = Vector3.LerpUnclamped(vector3s[0], vector3s[1], t);
-			audioSource.volume = va.x;
-			audioSource.pitch = va.y;
 			break;
 		}
 	}
@@ -667,12 +431,6 @@ public partial class iTween : MonoBehaviour
 			return Color.LerpUnclamped(colors[0], colors[1], t);
 		Rect r0 = rects[0], r1 = rects[1];
 		return new Rect(r0.x + (r1.x - r0.x) * t, r0.y + (r1.y - r0.y) * t, r0.width + (r1.width - r0.width) * t, r0.height + (r1.height - r0.height) * t);
-	}
-
-	void SetColor(Color c)
-	{
-		foreach (Renderer r in renderers)
-			r.material.color = c;
 	}
 
 	// ---- easing: the share of the way done at a given share of the time (Penner's curves) ----
