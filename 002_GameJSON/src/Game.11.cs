@@ -8,6 +8,7 @@ using System.Security.Cryptography.X509Certificates;
 
 using TOS;
 using UnityEngine;
+using GameJSON;
 using UnityEngine.SceneManagement;
 /// <summary>
 /// Singleton object for functions or resources that can by global use by whole lifecycle of the application

@@ -1,10 +1,6 @@
 using UnityEngine;
-using GameDatabase;
 using System;
 using GameJSON;
-using ActionCode;
-using Cryptography;
-using Cnd;
 
 public class FloorBonus
 {

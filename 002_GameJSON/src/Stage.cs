@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameJSON;
 using System.Linq;
 using System;
 using System.Collections.Generic;
