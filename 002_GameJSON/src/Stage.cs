@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameJSON;
 using System.Linq;
 using System;
 using System.Collections.Generic;
