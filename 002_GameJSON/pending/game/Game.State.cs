@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Setters of the runtime state that GameStateManager caches. Each takes the value and, unless it
+/// is being restored from the cache (restoring), writes it to its cache key in the form
+/// GameStateManager.Restore reads back: id lists as "1,2,3", ids as their number.
+/// </summary>
+public partial class Game
+{
+	public partial class RuntimeData
+	{
+		public Helper currentSelectedHelper;
+		public int currentTeamIndex;
+		public bool isMultiplayCoopMode;
+		public string lastFloorHash = string.Empty;
+		public List<int> userStickyCards = new List<int>();
+		public int userSubNameAquired;
+		public bool progressMissionCompleted;
+		public bool inGamePlay;
+
+		public string gamePlayDecreaseCD
+		{
+			get { return _gamePlayDecreaseCD; }
+			set { _gamePlayDecreaseCD = value; }
+		}
+
+		public int currentWaveIndex
+		{
+			get { return _currentWaveIndex.Value; }
+			set { _currentWaveIndex.Value = value; }
+		}
+	}
+
+	static List<int> _IdList(int[] ids)
+	{
+		return ids == null ? new List<int>() : ids.ToList();
+	}
+
+	static void _WriteIds(string key, List<int> ids, bool restoring)
+	{
+		if (!restoring)
+		{
+			GameStateManager.Write(key, GameStateManager.IntListToString(ids));
+		}
+	}
+
+	public static void SetCompletedStage(int[] ids, bool restoring = false)
+	{
+		runtimeData.completedStageIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_COMPLETED_STAGES", runtimeData.completedStageIds, restoring);
+	}
+
+	public static void SetUnlockedStage(int[] ids, bool restoring = false)
+	{
+		runtimeData.unlockedStageIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_UNLOCKED_STAGES", runtimeData.unlockedStageIds, restoring);
+	}
+
+	public static void SetCompletedFloor(int[] ids, bool restoring = false)
+	{
+		runtimeData.completedFloorIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_COMPLETED_FLOORS", runtimeData.completedFloorIds, restoring);
+	}
+
+	public static void SetPlayedFloor(int[] ids, bool restoring = false)
+	{
+		runtimeData.playedFloorIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_PLAYED_FLOORS", runtimeData.playedFloorIds, restoring);
+	}
+
+	public static void SetLockedFloor(int[] ids, bool restoring = false)
+	{
+		runtimeData.lockedFloorIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_LOCKED_FLOORS", runtimeData.lockedFloorIds, restoring);
+	}
+
+	public static void SetCollectedMonster(int[] ids, bool restoring = false)
+	{
+		runtimeData.collectedMonsterIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_COLLECTED_MONSTER_IDS", runtimeData.collectedMonsterIds, restoring);
+	}
+
+	public static void SetAppearedMonster(int[] ids, bool restoring = false)
+	{
+		runtimeData.appearedMonsterIds = _IdList(ids);
+		_WriteIds("RUNTIME_USER_APPEARED_MONSTER_IDS", runtimeData.appearedMonsterIds, restoring);
+	}
+
+	/// <summary>
+	/// Not cached: its key is not among GameStateManager's keys, so nothing is written.
+	/// </summary>
+	public static void SetAppeaeredRune(int[] ids, bool restoring = false)
+	{
+		runtimeData.appearedRuneIds = _IdList(ids);
+	}
+
+	public static void SetCurrentWorld(int worldId, bool restoring = false)
+	{
+		runtimeData.currentWorld = database.worlds.ContainsKey(worldId) ? database.worlds[worldId] : null;
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_WORLD", worldId.ToString());
+		}
+	}
+
+	public static void SetCurrentZone(int zoneId, bool restoring = false)
+	{
+		runtimeData.currentZone = database.zones.ContainsKey(zoneId) ? database.zones[zoneId] : null;
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_ZONE", zoneId.ToString());
+		}
+	}
+
+	public static void SetCurrentStory(int storyId, bool restoring = false)
+	{
+		runtimeData.currentStory = database.stories.ContainsKey(storyId) ? database.stories[storyId] : null;
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_STORY", storyId.ToString());
+		}
+	}
+
+	/// <summary>
+	/// The stage is kept by its id (FindStageById finds it again on restore).
+	/// </summary>
+	public static void SetCurrentStage(Stage stage, bool restoring = false)
+	{
+		runtimeData.currentStage = stage;
+		if (!restoring && stage != null)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_STAGE", stage.stageId.ToString());
+		}
+	}
+
+	/// <summary>
+	/// The floor is kept by its id; FindFloorById looks in the current stage, which is restored
+	/// before it.
+	/// </summary>
+	public static void SetCurrentFloor(Floor floor, bool restoring = false)
+	{
+		runtimeData.currentFloor = floor;
+		if (!restoring && floor != null)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR", floor.floorId.ToString());
+		}
+	}
+
+	public static void SetFloorHash(string hash, bool restoring = false)
+	{
+		runtimeData.currentFloorHash = hash;
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_HASH", hash);
+		}
+	}
+
+	public static void SetCurrentTeamIndex(int index, bool restoring = false)
+	{
+		runtimeData.currentTeamIndex = index;
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_TEAM_INDEX", index.ToString());
+		}
+	}
+
+	public static void SetCurrentWaveIndex(int index, bool restoring = false)
+	{
+		runtimeData.currentWaveIndex = index;
+		if (!restoring)
+		{
+			GameStateManager.Write("GAMEPLAY_DATA_CURRENT_WAVE", index.ToString());
+		}
+	}
+
+	public static void SetGamePlayData(string data, bool restoring = false)
+	{
+		runtimeData.gamePlayData = data;
+		if (!restoring)
+		{
+			GameStateManager.Write("GAMEPLAY_DATA_ALL", data);
+		}
+	}
+
+	/// <summary>
+	/// "max|min|increment", as the floor-enter reply joins them (e.g. "30|5|5").
+	/// </summary>
+	public static void SetMultiplayRetryTimeInfo(string info, bool restoring = false)
+	{
+		string[] parts = info.Split('|');
+		if (parts.Length == 3)
+		{
+			runtimeData.multiplayRetryMaxSec = int.Parse(parts[0]);
+			runtimeData.multiplayRetryMinSec = int.Parse(parts[1]);
+			runtimeData.multiplayRetryIncrement = int.Parse(parts[2]);
+		}
+		if (!restoring)
+		{
+			GameStateManager.Write("GAMEPLAY_DATA_RETRY_TIME", info);
+		}
+	}
+
+	public static void SetGamePlayDungeonTagData(List<string> tags, bool restoring = false)
+	{
+		runtimeData.gamePlayDungeonTagData = tags;
+		if (!restoring)
+		{
+			GameStateManager.Write("GAMEPLAY_DATA_DUNGEON_TAG", string.Join(",", tags.ToArray()));
+		}
+	}
+
+	public static void SetGamePlayOverrideData(string data, bool restoring = false)
+	{
+		runtimeData.gamePlayOverrideData = data;
+		if (!restoring)
+		{
+			GameStateManager.Write("GAMEPLAY_DATA_OVERRIDE", data);
+		}
+	}
+}
