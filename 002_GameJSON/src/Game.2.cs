@@ -90,7 +90,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 	/// Only requests that allow retry get a dialog; otherwise the failure is only logged. The retry
 	/// dialog appears after a fixed delay, with the loading dialog optionally shown meanwhile.
 	/// </summary>
-	public static void NetworkFailed <T> (URLRequest request, string code = null)
+	public static void NetworkFailed (URLRequest request, string code = null)
 	{
 		Watchdog.Log("** Network Failed **");
 
@@ -110,10 +110,10 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 					if (request.RetryShowTips)
 					{
 						Game.ShowHints ();
-						request.Send <T> ();
+						request.Send ();
 					}
 					else
-						request.Send <T> ();
+						request.Send ();
 				}, code).Show ();
 			}).Run ();
 		}
@@ -124,16 +124,16 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 	/// Retrying while still unreachable reopens this same dialog instead of sending, so the user
 	/// can keep retrying until a connection exists.
 	/// </summary>
-	public static void NetworkNotavailable <T> (URLRequest request)
+	public static void NetworkNotavailable (URLRequest request)
 	{
 		Watchdog.Log("** Network Not Available **");
 
 		PresetDialog.Create.
 		Network_Unavailable (() => {
 			if (Application.internetReachability == NetworkReachability.NotReachable)
-				Game.NetworkNotavailable <T> (request);
+				Game.NetworkNotavailable (request);
 			else
-				request.Send <T> ();
+				request.Send ();
 		}).Show ();
 	}
 
@@ -274,7 +274,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 	/// </summary>
 	static List <StoryTimeLine.MonsterStoryInfo> _GetFilteredResults <T>(List <StoryTimeLine.MonsterStoryInfo> input, InventoryFilter.FilterType filterType)
 	{
-		if (filterType == InventoryFilter.FilterType.NONE)
+		if (filterType == InventoryFilter.FilterType.None)
 			return input;
 
 		var filtersElement = _GetFilterElements(filterType);
@@ -348,7 +348,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 	/// </summary>
 	static List <Helper> _GetFilteredResults <T>(List <Helper> input, InventoryFilter.FilterType filterType) where T : BaseUser
 	{
-		if (filterType == InventoryFilter.FilterType.NONE)
+		if (filterType == InventoryFilter.FilterType.None)
 			return input;
 
 		var filtersElement = _GetFilterElements(filterType);
@@ -431,7 +431,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
 	static List <Ingredient> _GetFilteredResults <T>(List <Ingredient> input, InventoryFilter.FilterType filterType) where T : Ingredient
 	{
-		if (filterType == InventoryFilter.FilterType.NONE)
+		if (filterType == InventoryFilter.FilterType.None)
 			return input;
 
 		var filterIngredients = _GetFilterIngredients(filterType);
@@ -453,7 +453,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 	/// </summary>
 	static List <Card> _GetFilteredResults <T>(List <Card> input, InventoryFilter.FilterType filterType) where T : Monster
 	{
-		if (filterType == InventoryFilter.FilterType.NONE)
+		if (filterType == InventoryFilter.FilterType.None)
 			return input;
 
 		var filtersElement = _GetFilterElements(filterType);

@@ -19,6 +19,7 @@ public partial class Game
 		public int userSubNameAquired;
 		public bool progressMissionCompleted;
 		public bool inGamePlay;
+		public GameJSON.FloorEnter.Data currentFloorEnterData;
 
 		public string gamePlayDecreaseCD
 		{
@@ -218,5 +219,34 @@ public partial class Game
 		{
 			GameStateManager.Write("GAMEPLAY_DATA_OVERRIDE", data);
 		}
+	}
+
+	/// <summary>
+	/// Kept as JSON; Write puts the game data's fingerprints in front of it, which Restore skips.
+	/// </summary>
+	public static void SetFloorEnterData(GameJSON.FloorEnter.Data data, bool restoring = false)
+	{
+		runtimeData.currentFloorEnterData = data;
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_ENTER_DATA", JsonFx.Json.JsonWriter.Serialize(data));
+		}
+	}
+
+	/// <summary>
+	/// The current floor's waves, as FindWaveById reads them.
+	/// </summary>
+	public static void SetCurrentFloorWaves(GameJSON.Wave[] waves, bool restoring = false)
+	{
+		runtimeData.currentFloor.waves = waves == null ? new List<GameJSON.Wave>() : waves.ToList();
+		if (!restoring)
+		{
+			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_WAVES", JsonFx.Json.JsonWriter.Serialize(waves));
+		}
+	}
+
+	public static void ResetCurrentFloorWaves()
+	{
+		runtimeData.currentFloor.waves = new List<GameJSON.Wave>();
 	}
 }
