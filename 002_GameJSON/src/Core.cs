@@ -64,5 +64,31 @@ public static partial class Core
 		public static bool isForceTurnRemote = false;
 
 		public static int MAX_MONSTER_UPGRADE_SACRIFIES = 5;
+
+		/// <summary>
+		/// Server-side switches over the player's animation settings (Game.Config).
+		/// </summary>
+		public static bool showUpgradeAnimation = true;
+		public static bool showEvoAnimation = true;
+
+		/// <summary>
+		/// Social sharing, off until the server's settings turn it on (Game.SetConfig).
+		/// </summary>
+		public static bool enableOpenGraph = false;
+		public static bool enableFeedPublishing = false;
+
+		/// <summary>
+		/// Sign-in keys of the social plugins; none is held here, so those sign-ins stay off.
+		/// </summary>
+		public static string TW_ConsumerKey = string.Empty;
+		public static string TW_ConsumerSecret = string.Empty;
+		public static string WB_AppId = string.Empty;
+		public static string WB_AppSecret = string.Empty;
+		public static string WB_Redirect_Uri = string.Empty;
+
+		/// <summary>
+		/// URL scheme sent with the picture-share request.
+		/// </summary>
+		public static string IM_PicScheme = string.Empty;
 	}
 }

@@ -13,6 +13,15 @@ public partial class Game
 
 		private static bool _chatOn;
 
+		private static bool _isMyFavChanged;
+		private static bool _isMyStickyChanged;
+		private static bool _isMyFavChanged_Rune;
+		private static bool _isMyStickyChanged_Rune;
+		private static bool _isMyFavChanged_Essence;
+		private static bool _isMyStickyChanged_Essence;
+		private static bool _isSkinChanged;
+		private static bool _isRunesUpdated;
+
 		/// <summary>
 		/// Saved like the other switches (on unless turned off); read from the preferences once,
 		/// then kept until it is set again.

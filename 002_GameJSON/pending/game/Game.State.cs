@@ -34,6 +34,11 @@ public partial class Game
 		}
 	}
 
+	/// <summary>
+	/// Copied to Core.Config.isForceTurnRemote when a floor is entered.
+	/// </summary>
+	static bool isF5ForceTurn;
+
 	static List<int> _IdList(int[] ids)
 	{
 		return ids == null ? new List<int>() : ids.ToList();
@@ -248,5 +253,19 @@ public partial class Game
 	public static void ResetCurrentFloorWaves()
 	{
 		runtimeData.currentFloor.waves = new List<GameJSON.Wave>();
+	}
+
+	/// <summary>
+	/// The settings reply: its sharing switches turn Core.Config's on or off, and it is kept in
+	/// the cache as JSON.
+	/// </summary>
+	public static void SetConfig(GameJSON.Config config, bool restoring = false)
+	{
+		Core.Config.enableOpenGraph = config.showOpenGraph == 1;
+		Core.Config.enableFeedPublishing = config.showFeedPublish == 1;
+		if (!restoring)
+		{
+			GameStateManager.Write("API_CONFIG_JSON", JsonFx.Json.JsonWriter.Serialize(config));
+		}
 	}
 }
