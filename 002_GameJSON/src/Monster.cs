@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A monster's fixed data as the game keeps it (database.monsters), built from the server's
-/// GameJSON.Monster. Cards (Card) read their element, race, star and growth from it.
+/// GameJSON.Monster. Cards (Card) read their element, race, star and growth from it. The lookup
+/// by id is in 002_GameJSON/pending/Monster.Lookup.cs.
 /// </summary>
 public partial class Monster {
 	// Race ids as the server sends them in racialType, in the order of their label ids
@@ -45,6 +46,8 @@ public partial class Monster {
 	public RacialType racialType;
 	public IngredientType ingredientType;
 	public int star;
+	// Non-zero for a monster kept as a stack of ingredients rather than as cards.
+	public int stackableType;
 	public int maxLevel;
 	public int maxRefineLevel;
 	public int normalSkillId;
@@ -63,6 +66,7 @@ public partial class Monster {
 		this.racialType = (RacialType)data.racialType;
 		this.ingredientType = (IngredientType)data.ingredientType;
 		this.star = data.star;
+		this.stackableType = data.stackableType;
 		this.maxLevel = data.maxLevel;
 		this.maxRefineLevel = data.maxRefineLevel;
 		this.normalSkillId = data.normalSkillId;
