@@ -15,11 +15,67 @@ public partial class Game
 		public int currentTeamIndex;
 		public bool isMultiplayCoopMode;
 		public string lastFloorHash = string.Empty;
-		public List<int> userStickyCards = new List<int>();
 		public int userSubNameAquired;
 		public bool progressMissionCompleted;
 		public bool inGamePlay;
 		public GameJSON.FloorEnter.Data currentFloorEnterData;
+
+		/// <summary>
+		/// The bookmarked and sticky id lists, each empty until ids are added.
+		/// </summary>
+		public List<int> userBookmarkCards
+		{
+			get
+			{
+				if (_userBookmarkCards == null) _userBookmarkCards = new List<int>();
+				return _userBookmarkCards;
+			}
+		}
+
+		public List<int> userStickyCards
+		{
+			get
+			{
+				if (_userStickyCards == null) _userStickyCards = new List<int>();
+				return _userStickyCards;
+			}
+		}
+
+		public List<int> userBookmarkRunes
+		{
+			get
+			{
+				if (_userBookmarkRunes == null) _userBookmarkRunes = new List<int>();
+				return _userBookmarkRunes;
+			}
+		}
+
+		public List<int> userStickyRunes
+		{
+			get
+			{
+				if (_userStickyRunes == null) _userStickyRunes = new List<int>();
+				return _userStickyRunes;
+			}
+		}
+
+		public List<int> userBookmarkEssences
+		{
+			get
+			{
+				if (_userBookmarkEssences == null) _userBookmarkEssences = new List<int>();
+				return _userBookmarkEssences;
+			}
+		}
+
+		public List<int> userStickyEssences
+		{
+			get
+			{
+				if (_userStickyEssences == null) _userStickyEssences = new List<int>();
+				return _userStickyEssences;
+			}
+		}
 
 		public string gamePlayDecreaseCD
 		{
