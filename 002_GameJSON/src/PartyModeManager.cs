@@ -2,11 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameStateMachine;
 using GameJSON;
 
-using QuickLayoutNamespace;
-using LayoutAppearanceTypeNamespace;
 
 /// <summary>
 /// Singleton MonoBehaviour for the party event. It holds event config, team list and per-wave
