@@ -15,19 +15,11 @@ namespace UnityEngine
 
 	public sealed partial class Screen
 	{
-		static int s_Width = 640;
-		static int s_Height = 960;
-
-		public static int width { get { return s_Width; } }
-		public static int height { get { return s_Height; } }
-		public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
+		// The screen of the device the game was made for (640 x 960, portrait).
+		public static int width { get { return 640; } }
+		public static int height { get { return 960; } }
+		public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
 		public static int sleepTimeout { get; set; } = -2;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			s_Width = width;
-			s_Height = height;
-		}
 	}
 
 	public sealed partial class Camera : Behaviour
