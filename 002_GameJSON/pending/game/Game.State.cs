@@ -324,4 +324,12 @@ public partial class Game
 			GameStateManager.Write("API_CONFIG_JSON", JsonFx.Json.JsonWriter.Serialize(config));
 		}
 	}
+
+	/// <summary>
+	/// True when the user has fewer diamonds than the cost (one unless given).
+	/// </summary>
+	public static bool CheckUserOutOfDiamond(int cost = 1)
+	{
+		return runtimeData.user.diamond < cost;
+	}
 }
