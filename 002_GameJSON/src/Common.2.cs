@@ -1,4 +1,3 @@
-using z2w2Matching;
 
 public static partial class Common
 {

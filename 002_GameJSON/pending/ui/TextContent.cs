@@ -34,8 +34,7 @@ public class TextContent : iMonoBehaviour {
 	private Renderer _textmeshRenderer;
 	private TextContent _shadowText;
 	private bool _hasShadow;
-	private Vector3 _baseScale;
-	private bool _baseScaleKept;
+	private float _fitFactor = 1f;
 	private Material _originalSharedMaterial;
 	private bool _sharedMaterialSet;
 
@@ -150,11 +149,15 @@ public class TextContent : iMonoBehaviour {
 	/// Width of the widest line shown, in the parent's units (the object's scale applied).
 	/// </summary>
 	public float GetTextWidth() {
+		return _WidestLine() * transform.localScale.x;
+	}
+
+	float _WidestLine() {
 		float widest = 0f;
 		foreach (string line in textmesh.text.Split('\n')) {
 			widest = Mathf.Max(widest, _Measure(line));
 		}
-		return widest * transform.localScale.x;
+		return widest;
 	}
 
 	/// <summary>
@@ -204,18 +207,18 @@ public class TextContent : iMonoBehaviour {
 	/// Shrinks the text evenly so its widest line fits scaleInside; text that fits keeps its own scale.
 	/// </summary>
 	void _FitInside() {
-		if (!_baseScaleKept) {
-			_baseScale = transform.localScale;
-			_baseScaleKept = true;
+		Vector3 scale = transform.localScale;
+		Vector3 own = new Vector3(scale.x / _fitFactor, scale.y / _fitFactor, scale.z);
+		float factor = 1f;
+		if (scaleInside > 0f) {
+			float textWidth = _WidestLine() * own.x;
+			if (textWidth > scaleInside) {
+				factor = scaleInside / textWidth;
+			}
 		}
-		transform.localScale = _baseScale;
-		if (scaleInside <= 0f) {
-			return;
-		}
-		float textWidth = GetTextWidth();
-		if (textWidth > scaleInside) {
-			float factor = scaleInside / textWidth;
-			transform.localScale = new Vector3(_baseScale.x * factor, _baseScale.y * factor, _baseScale.z);
+		if (factor != _fitFactor) {
+			transform.localScale = new Vector3(own.x * factor, own.y * factor, own.z);
+			_fitFactor = factor;
 		}
 	}
 
