@@ -126,7 +126,15 @@ public class Button : iMonoBehaviour {
 		onTap = null;
 	}
 
+	public void CleanLongTap() {
+		onLongTap = null;
+	}
+
 	public void CleanFingerMove() {
 		onFingerMove = null;
+	}
+
+	public void CleanFingerUp() {
+		onFingerUp = null;
 	}
 }
