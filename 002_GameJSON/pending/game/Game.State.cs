@@ -15,11 +15,67 @@ public partial class Game
 		public int currentTeamIndex;
 		public bool isMultiplayCoopMode;
 		public string lastFloorHash = string.Empty;
-		public List<int> userStickyCards = new List<int>();
 		public int userSubNameAquired;
 		public bool progressMissionCompleted;
 		public bool inGamePlay;
 		public GameJSON.FloorEnter.Data currentFloorEnterData;
+
+		/// <summary>
+		/// The bookmarked and sticky id lists, each empty until ids are added.
+		/// </summary>
+		public List<int> userBookmarkCards
+		{
+			get
+			{
+				if (_userBookmarkCards == null) _userBookmarkCards = new List<int>();
+				return _userBookmarkCards;
+			}
+		}
+
+		public List<int> userStickyCards
+		{
+			get
+			{
+				if (_userStickyCards == null) _userStickyCards = new List<int>();
+				return _userStickyCards;
+			}
+		}
+
+		public List<int> userBookmarkRunes
+		{
+			get
+			{
+				if (_userBookmarkRunes == null) _userBookmarkRunes = new List<int>();
+				return _userBookmarkRunes;
+			}
+		}
+
+		public List<int> userStickyRunes
+		{
+			get
+			{
+				if (_userStickyRunes == null) _userStickyRunes = new List<int>();
+				return _userStickyRunes;
+			}
+		}
+
+		public List<int> userBookmarkEssences
+		{
+			get
+			{
+				if (_userBookmarkEssences == null) _userBookmarkEssences = new List<int>();
+				return _userBookmarkEssences;
+			}
+		}
+
+		public List<int> userStickyEssences
+		{
+			get
+			{
+				if (_userStickyEssences == null) _userStickyEssences = new List<int>();
+				return _userStickyEssences;
+			}
+		}
 
 		public string gamePlayDecreaseCD
 		{
@@ -33,6 +89,11 @@ public partial class Game
 			set { _currentWaveIndex.Value = value; }
 		}
 	}
+
+	/// <summary>
+	/// Copied to Core.Config.isForceTurnRemote when a floor is entered.
+	/// </summary>
+	static bool isF5ForceTurn;
 
 	static List<int> _IdList(int[] ids)
 	{
@@ -248,5 +309,27 @@ public partial class Game
 	public static void ResetCurrentFloorWaves()
 	{
 		runtimeData.currentFloor.waves = new List<GameJSON.Wave>();
+	}
+
+	/// <summary>
+	/// The settings reply: its sharing switches turn Core.Config's on or off, and it is kept in
+	/// the cache as JSON.
+	/// </summary>
+	public static void SetConfig(GameJSON.Config config, bool restoring = false)
+	{
+		Core.Config.enableOpenGraph = config.showOpenGraph == 1;
+		Core.Config.enableFeedPublishing = config.showFeedPublish == 1;
+		if (!restoring)
+		{
+			GameStateManager.Write("API_CONFIG_JSON", JsonFx.Json.JsonWriter.Serialize(config));
+		}
+	}
+
+	/// <summary>
+	/// True when the user has fewer diamonds than the cost (one unless given).
+	/// </summary>
+	public static bool CheckUserOutOfDiamond(int cost = 1)
+	{
+		return runtimeData.user.diamond < cost;
 	}
 }
