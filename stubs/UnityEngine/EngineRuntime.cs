@@ -455,7 +455,6 @@ namespace UnityEngine
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.layer = src.layer;
 			go.tag = src.tag;
-			go.isStatic = src.isStatic;
 			go.hideFlags = src.hideFlags;
 			map[src] = go;
 			map[srcT] = newT;

@@ -62,7 +62,6 @@ namespace UnityEngine
 			set { m_Tag = value ?? "Untagged"; }
 		}
 		public bool CompareTag(string tag) { return m_Tag == tag; }
-		public bool isStatic { get; set; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy

@@ -13,8 +13,6 @@ namespace UnityEngine
 
 	public partial class PhysicsMaterial2D : Object
 	{
-		public float friction { get; set; } = 0.4f;
-		public float bounciness { get; set; }
 	}
 
 	public partial class Collider2D : Behaviour

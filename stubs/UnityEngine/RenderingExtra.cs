@@ -59,8 +59,6 @@ namespace UnityEngine
 			m_Positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
 		public void SetPositions(Vector3[] positions)
 		{
 			int n = Math.Min(positions.Length, m_Positions.Length);
