@@ -12,7 +12,7 @@ public class BootLoader : MonoBehaviour
 	public static bool missionCompleted = false;
 
 	/// <summary>
-	/// Set when the first view has been entered; the daily update waits for it.
+	/// True once the first view has been entered; the daily update waits for it.
 	/// </summary>
 	public static bool gameEntered = false;
 
