@@ -6,27 +6,6 @@ using UnityEngine;
 /// user's state (teams, helper, bookmarks).
 /// </summary>
 public partial class Card {
-	/// <summary>
-	/// A copy of another card, e.g. to change it without touching the original.
-	/// </summary>
-	public Card(Card other) {
-		this.cardId = other.cardId;
-		this.monsterId = other.monsterId;
-		this.exp = other.exp;
-		this.level = other.level;
-		this.skillLevel = other.skillLevel;
-		this.skillExp = other.skillExp;
-		this.refineLevel = other.refineLevel;
-		this.soul = other.soul;
-		this.bonus = other.bonus;
-		this.skinId = other.skinId;
-		this.skinId2 = other.skinId2;
-		this.created = other.created;
-		this.isIngredient = other.isIngredient;
-		this.uid = other.uid;
-		this._attribute = other._attribute;
-	}
-
 	public Monster monster {
 		get {
 			return Game.database.monsters[monsterId];
@@ -34,7 +13,6 @@ public partial class Card {
 	}
 
 	// A skill may change the card's element; until then it is its monster's.
-	private int? _attribute;
 	public int attribute {
 		get {
 			return _attribute ?? monster.attribute;
@@ -59,6 +37,19 @@ public partial class Card {
 	public int star {
 		get {
 			return monster.star;
+		}
+	}
+
+	// The team cost of the card.
+	public int size {
+		get {
+			return monster.size;
+		}
+	}
+
+	public int seriesId {
+		get {
+			return monster.seriesId;
 		}
 	}
 

@@ -12,10 +12,12 @@ public partial class Monster {
 		if (Game.database.monsters == null || !Game.database.monsters.TryGetValue(monsterId, out source)) {
 			return;
 		}
+		this.seriesId = source.seriesId;
 		this.attribute = source.attribute;
 		this.racialType = source.racialType;
 		this.ingredientType = source.ingredientType;
 		this.star = source.star;
+		this.size = source.size;
 		this.stackableType = source.stackableType;
 		this.maxLevel = source.maxLevel;
 		this.maxRefineLevel = source.maxRefineLevel;

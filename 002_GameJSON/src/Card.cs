@@ -34,6 +34,10 @@ public partial class Card {
 	public int bonus;
 	// The owner's uid, for a card that came with another user's data.
 	public int uid;
+	// Picked to be used up in an evolve or upgrade, so it is offered no more.
+	public bool isUpgradeSacrifice;
+	// An element a skill gave the card in place of its monster's (Card.Monster.cs: attribute).
+	private int? _attribute;
 
 	public Card(GameJSON.Card data) {
 		this.cardId = data.cardId;
@@ -50,11 +54,49 @@ public partial class Card {
 	}
 
 	/// <summary>
+	/// A card of a suggested (given) team: the card and its growth, no skin.
+	/// </summary>
+	public Card(GameJSON.SuggestedTeamInfo data) {
+		this.cardId = data.cardId;
+		this.monsterId = data.monsterId;
+		this.exp = data.exp;
+		this.level = data.level;
+		this.skillLevel = data.skillLevel;
+		this.refineLevel = data.refineLevel;
+	}
+
+	/// <summary>
+	/// A copy of another card, e.g. to change it without touching the original.
+	/// </summary>
+	public Card(Card other) {
+		this.cardId = other.cardId;
+		this.monsterId = other.monsterId;
+		this.exp = other.exp;
+		this.level = other.level;
+		this.skillLevel = other.skillLevel;
+		this.skillExp = other.skillExp;
+		this.refineLevel = other.refineLevel;
+		this.soul = other.soul;
+		this.bonus = other.bonus;
+		this.skinId = other.skinId;
+		this.skinId2 = other.skinId2;
+		this.created = other.created;
+		this.isIngredient = other.isIngredient;
+		this.isUpgradeSacrifice = other.isUpgradeSacrifice;
+		this.uid = other.uid;
+		this._attribute = other._attribute;
+	}
+
+	public Card getCopy() {
+		return new Card(this);
+	}
+
+	/// <summary>
 	/// A card of no user (cardId 0) from a monster id and its growth, in the order of GameJSON.Card:
 	/// level, skill level, exp, refine level, skin, skill exp, then whether it is an ingredient and
 	/// the second skin.
 	/// </summary>
-	public Card(int monsterId, int level, int skillLevel, int exp, int refineLevel, int skinId = 0, int skillExp = 0, bool isIngredient = false, int skinId2 = 0) {
+	public Card(int monsterId, int level, int skillLevel, int exp = 0, int refineLevel = 0, int skinId = 0, int skillExp = 0, bool isIngredient = false, int skinId2 = 0) {
 		this.monsterId = monsterId;
 		this.level = level;
 		this.skillLevel = skillLevel;

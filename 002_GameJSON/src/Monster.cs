@@ -41,11 +41,14 @@ public partial class Monster {
 	public const int DUMMYID = -1;
 
 	public int monsterId;
+	public int seriesId;
 	// element id (Element.ID)
 	public int attribute;
 	public RacialType racialType;
 	public IngredientType ingredientType;
 	public int star;
+	// The team cost of a card of this monster.
+	public int size;
 	// Non-zero for a monster kept as a stack of ingredients rather than as cards.
 	public int stackableType;
 	public int maxLevel;
@@ -62,10 +65,12 @@ public partial class Monster {
 
 	public void SetInfo(GameJSON.Monster data) {
 		this.monsterId = data.monsterId;
+		this.seriesId = data.seriesId;
 		this.attribute = data.attribute;
 		this.racialType = (RacialType)data.racialType;
 		this.ingredientType = (IngredientType)data.ingredientType;
 		this.star = data.star;
+		this.size = data.size;
 		this.stackableType = data.stackableType;
 		this.maxLevel = data.maxLevel;
 		this.maxRefineLevel = data.maxRefineLevel;

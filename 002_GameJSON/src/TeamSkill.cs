@@ -1,11 +1,20 @@
 /// <summary>
 /// A team skill as the game keeps it (database.teamSkills), built from the server's
-/// GameJSON.TeamSkill.
+/// GameJSON.TeamSkill, or a stage's special event skill (GameJSON.SpecialEventSkill) shown as one.
 /// </summary>
 public class TeamSkill {
 	public int skillId;
+	public int skillType;
+	// A skill of a special event, which works only on its stage (specialEventSkillStageId).
+	public bool isSpecialEventSkill;
+	public int specialEventSkillStageId;
 
 	public TeamSkill(GameJSON.TeamSkill data) {
 		this.skillId = data.skillId;
+		this.skillType = data.skillType;
+	}
+
+	public TeamSkill(GameJSON.SpecialEventSkill data) {
+		this.specialEventSkillStageId = data.stageId;
 	}
 }

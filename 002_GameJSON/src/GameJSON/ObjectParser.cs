@@ -25,6 +25,26 @@ namespace GameJSON
 			return card;
 		}
 
+		/// <summary>
+		/// The form Team.ToString writes: the index, then one comma-separated entry per slot, each
+		/// a card as ParseCard reads it, an empty entry for an empty slot (null card).
+		/// </summary>
+		public static Team ParseTeam(string data)
+		{
+			string[] fields = MParser.ParseToStringArray(ref data, ',');
+			Team team = new Team();
+			team.index = MParser.ArrayItemParseToInt(ref fields, 0);
+			team.cards = new Card[fields.Length - 1];
+			for (int i = 1; i < fields.Length; i++)
+			{
+				if (fields[i] != string.Empty)
+				{
+					team.cards[i - 1] = ParseCard(fields[i]);
+				}
+			}
+			return team;
+		}
+
 		public static Floor ParseFloor(string data)
 		{
 			return ParseFloor(data, '|');
