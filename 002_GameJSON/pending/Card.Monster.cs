@@ -82,6 +82,13 @@ public partial class Card {
 	}
 
 	/// <summary>
+	/// Level and skill level at their maximum (DUAL or ALL) and refined to level 4 or above.
+	/// </summary>
+	public bool isDualMaxAndRefineLv4() {
+		return max != Max.NONE && refineLevel >= 4;
+	}
+
+	/// <summary>
 	/// Below its monster's highest refine level, so soul can still be charged into it.
 	/// </summary>
 	public bool canRefine {

@@ -1,7 +1,14 @@
 /// <summary>
-/// The part of Monster that reads the game's database (Game.database.monsters).
+/// The part of Monster that reads the game's database (Game.database.monsters) and names its
+/// element (Element).
 /// </summary>
 public partial class Monster {
+	public Element.ID element {
+		get {
+			return (Element.ID)attribute;
+		}
+	}
+
 	/// <summary>
 	/// A copy of the monster kept in the database under this id. For an id the database does not
 	/// hold, only monsterId is set (no versionRelease, star 0, race NONE).

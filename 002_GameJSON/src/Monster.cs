@@ -63,6 +63,13 @@ public partial class Monster {
 		SetInfo(data);
 	}
 
+	/// <summary>
+	/// A stand-in monster for an id the database does not hold: DUMMYID, nothing else set.
+	/// </summary>
+	public static Monster CreateDummy() {
+		return new Monster(new GameJSON.Monster() { monsterId = DUMMYID });
+	}
+
 	public void SetInfo(GameJSON.Monster data) {
 		this.monsterId = data.monsterId;
 		this.seriesId = data.seriesId;
