@@ -22,6 +22,18 @@ public partial class User : BaseUser {
 		}
 	}
 
+	/// <summary>
+	/// The inventory card set as the user's helper (helperCardId); null when the inventory holds
+	/// no card of that id.
+	/// </summary>
+	public Card helperCard {
+		get {
+			Card card;
+			inventory.cards.TryGetValue(helperCardId, out card);
+			return card;
+		}
+	}
+
 	public void SetInfo(GameJSON.User user) {
 		base.SetInfo(user);
 		this.teamRoom = user.teamRoom;
