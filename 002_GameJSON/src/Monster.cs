@@ -41,11 +41,14 @@ public partial class Monster {
 	public const int DUMMYID = -1;
 
 	public int monsterId;
+	public int seriesId;
 	// element id (Element.ID)
 	public int attribute;
 	public RacialType racialType;
 	public IngredientType ingredientType;
 	public int star;
+	// The team cost of a card of this monster.
+	public int size;
 	// Non-zero for a monster kept as a stack of ingredients rather than as cards.
 	public int stackableType;
 	public int maxLevel;
@@ -60,12 +63,21 @@ public partial class Monster {
 		SetInfo(data);
 	}
 
+	/// <summary>
+	/// A stand-in monster for an id the database does not hold: DUMMYID, nothing else set.
+	/// </summary>
+	public static Monster CreateDummy() {
+		return new Monster(new GameJSON.Monster() { monsterId = DUMMYID });
+	}
+
 	public void SetInfo(GameJSON.Monster data) {
 		this.monsterId = data.monsterId;
+		this.seriesId = data.seriesId;
 		this.attribute = data.attribute;
 		this.racialType = (RacialType)data.racialType;
 		this.ingredientType = (IngredientType)data.ingredientType;
 		this.star = data.star;
+		this.size = data.size;
 		this.stackableType = data.stackableType;
 		this.maxLevel = data.maxLevel;
 		this.maxRefineLevel = data.maxRefineLevel;
