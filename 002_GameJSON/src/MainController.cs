@@ -40,7 +40,8 @@ public class MainController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A manager already kept is not added or initialised again.
+	/// Keeps a manager once; its caller has already initialised it (each manager's GetInstance calls Init
+	/// just before AddLogic).
 	/// </summary>
 	public void AddLogic(IManager manager)
 	{
@@ -48,7 +49,6 @@ public class MainController : MonoBehaviour
 			return;
 		}
 		_managers.Add(manager);
-		manager.Init();
 	}
 
 	void Update()

@@ -25,9 +25,9 @@ public class StartTests
 	class Manager : IManager
 	{
 		public MainController.Flag flag;
-		public int inits, saves, loads;
+		public int saves, loads;
 		public List<float> updates = new List<float>();
-		public void Init() { inits++; }
+		public void Init() { }
 		public void MUpdate(float deltaTime) { updates.Add(deltaTime); }
 		public void SaveAllToDisk() { saves++; }
 		public void LoadAllFromDisk() { loads++; }
@@ -44,7 +44,6 @@ public class StartTests
 		MainController.GetInstance().AddLogic(looped);
 		MainController.GetInstance().AddLogic(looped);
 		MainController.GetInstance().AddLogic(idle);
-		Assert.Equal(1, looped.inits);
 
 		EngineHost.RunFrames(3, 0.02f);
 		Assert.Equal(new[] { 0.02f, 0.02f, 0.02f }, looped.updates);
