@@ -268,7 +268,7 @@ public class AniLib
         return new AniOnceColor_AniCurve().Init(textMesh, keyFrameAlpha);
     }
 
-    public static Ani Self_AniCurve( VoidDelegateFloatRefBool del,Keyframe[] keyFrame)
+    public static Ani Self_AniCurve( VoidDelegateFloatRefBool del,params Keyframe[] keyFrame)
     {
         return new Self_AniCurve().Init(del, keyFrame);
     }
