@@ -63,7 +63,7 @@ namespace ResourcesManager
 
         private static string _GetResourcesName(CsvId csvId, bool isBundle = false)
         {
-            return TOS.Common.GetPath.CsvScripts(csvId, isBundle);
+            return Common.GetPath.CsvScripts(csvId, isBundle);
         }
     }
 }

@@ -146,7 +146,8 @@ namespace TOS
 		LevelSetting,
 		ActualFeverSkillType,
 		ArenaLevelSetting,
-		SpinePos
+		SpinePos,
+		MASTER_DATA
 	}
 
 	public enum DisplayIconType
