@@ -280,7 +280,7 @@ namespace ResourcesManager
                         Save(encryptedName, hash, request.RespondByteArray);
                         if (Game.runtimeData != null)
                         {
-                            int remainPatchDownloadSize = TOS.Common.EstimagePatchDownloadRemainSize();
+                            int remainPatchDownloadSize = Common.EstimagePatchDownloadRemainSize();
                             Game.runtimeData.targetPatchDownloadTime = remainPatchDownloadSize / (int)((1.0f / request.DownloadTime) * request.BytesDownloaded) + Game.runtimeData.bundleDownloadRemain;
                         }
                         if (onSuccess != null) onSuccess();

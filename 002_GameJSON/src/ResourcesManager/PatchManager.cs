@@ -3,8 +3,8 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using JsonFx.Json;
-using BundleManager;
-using Core;
+using static ResourcesManager.BundleManager;
+using static Core;
 
 namespace ResourcesManager
 {
