@@ -14,7 +14,7 @@ namespace ResourcesManager
             {
                 if (_instance == null && Core.expansionLoaded)
                 {
-                    _instance = TOS.Common.CreateObject<CachedCardIconManager>("[ResourcesManager.CachedCardIconManager]");
+                    _instance = Common.CreateObject<CachedCardIconManager>("[ResourcesManager.CachedCardIconManager]");
                     _instance._Init();
                 }
                 return _instance;

@@ -16,7 +16,7 @@ namespace ResourcesManager
             {
                 if (_instance == null && Core.expansionLoaded)
                 {
-                    _instance = TOS.Common.CreateObject<CutInTextureLoader>("[ResourcesManager.CutInTextureLoader]");
+                    _instance = Common.CreateObject<CutInTextureLoader>("[ResourcesManager.CutInTextureLoader]");
                     _instance._Init();
                 }
                 return _instance;
@@ -87,7 +87,7 @@ namespace ResourcesManager
 
         static string _GetResourcesName(int id, bool isHorizontal, bool isBundle = false)
         {
-            return TOS.Common.GetPath.CutInTexture(id, isHorizontal, isBundle);
+            return Common.GetPath.CutInTexture(id, isHorizontal, isBundle);
         }
 
         #endregion

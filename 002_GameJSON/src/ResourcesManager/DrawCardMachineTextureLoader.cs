@@ -20,7 +20,7 @@ namespace ResourcesManager
                 // so Load and Reset will throw on the null instance.
                 if (_instance == null && Core.expansionLoaded)
                 {
-                    _instance = TOS.Common.CreateObject<DrawCardMachineTextureLoader>("[ResourcesManager.SceneTextureLoader]");
+                    _instance = Common.CreateObject<DrawCardMachineTextureLoader>("[ResourcesManager.SceneTextureLoader]");
                     _instance._Init();
                 }
 

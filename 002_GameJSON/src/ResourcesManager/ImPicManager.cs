@@ -17,7 +17,7 @@ namespace ResourcesManager
             {
                 if (_instance == null)
                 {
-					_instance = TOS.Common.CreateObject<ImPicManager>("[ResourcesManager.ImPicManager]");
+					_instance = Common.CreateObject<ImPicManager>("[ResourcesManager.ImPicManager]");
                     _instance._Init();
                 }
 

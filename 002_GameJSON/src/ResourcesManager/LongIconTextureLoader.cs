@@ -23,7 +23,7 @@ namespace ResourcesManager
             {
                 if (_instance == null)
                 {
-                    _instance = TOS.Common.CreateObject<LongIconTextureLoader>("[ResourcesManager.LongIconTextureLoader]");
+                    _instance = Common.CreateObject<LongIconTextureLoader>("[ResourcesManager.LongIconTextureLoader]");
                     _instance._Init();
                 }
 

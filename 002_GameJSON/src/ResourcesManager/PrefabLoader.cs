@@ -595,7 +595,7 @@ namespace ResourcesManager {
 					// The object is created once and cached in _instance. If it is later
 					// destroyed, Unity's overloaded == makes _instance compare equal to null, so
 					// the next access creates a fresh one.
-					_instance = TOS.Common.CreateObject<PrefabLoader>( "[ResourcesManager.PrefabLoader]" );
+					_instance = Common.CreateObject<PrefabLoader>( "[ResourcesManager.PrefabLoader]" );
 				}
 				return( _instance );
 			}

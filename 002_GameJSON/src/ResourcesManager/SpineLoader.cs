@@ -115,7 +115,7 @@ namespace ResourcesManager {
 			get {
 
 				if (_instance == null && Core.expansionLoaded) {
-					_instance = TOS.Common.CreateObject<SpineLoader>( "[ResourcesManager.SpineLoader]" );
+					_instance = Common.CreateObject<SpineLoader>( "[ResourcesManager.SpineLoader]" );
 					_instance._Init();
 				}
 
@@ -220,7 +220,7 @@ namespace ResourcesManager {
 
 		static string _GetResourcesName( int monsterId, bool isBundle = false )
 		{
-			return TOS.Common.GetPath.MonsterSpine(monsterId, isBundle);
+			return Common.GetPath.MonsterSpine(monsterId, isBundle);
 		}
 
 		/// <summary>
@@ -288,11 +288,11 @@ namespace ResourcesManager {
 				return loadedDict [textureName];
 			}
 
-			var path  = TOS.Common.GetPath.UITexture (textureName, true);
+			var path  = Common.GetPath.UITexture (textureName, true);
 			var sprite  = BundleManager.LoadMainAsset<Texture2D> (path);
 
 			if (sprite == null) {
-				sprite = Resources.Load (TOS.Common.GetPath.UITexture (textureName), typeof(Texture2D)) as Texture2D;
+				sprite = Resources.Load (Common.GetPath.UITexture (textureName), typeof(Texture2D)) as Texture2D;
 			}
 
 			if (sprite != null && loadedDict != null) {

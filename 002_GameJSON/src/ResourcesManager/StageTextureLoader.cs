@@ -106,7 +106,7 @@ namespace ResourcesManager {
         static StageTextureLoader instance {
             get {
                 if (_instance == null && Core.expansionLoaded) {
-                    _instance = TOS.Common.CreateObject<StageTextureLoader>("[ResourcesManager.SceneTextureLoader]");
+                    _instance = Common.CreateObject<StageTextureLoader>("[ResourcesManager.SceneTextureLoader]");
                     _instance._Init();
                 }
 
@@ -196,7 +196,7 @@ namespace ResourcesManager {
             Texture2D texture;
 
             if (extra) {
-                texture = BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.AVGBGTexture(fileName+"_EXTRA", true));
+                texture = BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.AVGBGTexture(fileName+"_EXTRA", true));
 
                 if (texture != null) {
 
@@ -205,14 +205,14 @@ namespace ResourcesManager {
             }
 
             // NOTE: texture 를 에셋 번들에서 불러옴.
-            texture = BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.AVGBGTexture(fileName, true));
+            texture = BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.AVGBGTexture(fileName, true));
 
             if (texture != null) {
 
                 return _AddToCache( 0, texture );
             }
 
-            texture = Resources.Load(TOS.Common.GetPath.AVGBGTexture(fileName), typeof(Texture2D)) as Texture2D;
+            texture = Resources.Load(Common.GetPath.AVGBGTexture(fileName), typeof(Texture2D)) as Texture2D;
 
             if (texture != null) {
 
@@ -225,14 +225,14 @@ namespace ResourcesManager {
         public Texture2D _LoadAVGChar(string fileName) {
 
             // NOTE: texture 를 에셋 번들에서 불러옴
-            Texture2D texture = BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.AVGCharTexture(fileName, true));
+            Texture2D texture = BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.AVGCharTexture(fileName, true));
 
             if (texture != null) {
 
                 return _AddToCache( 0, texture );
             }
 
-            texture = Resources.Load(TOS.Common.GetPath.AVGCharTexture(fileName), typeof(Texture2D)) as Texture2D;
+            texture = Resources.Load(Common.GetPath.AVGCharTexture(fileName), typeof(Texture2D)) as Texture2D;
 
             if (texture != null) {
 
@@ -259,15 +259,15 @@ namespace ResourcesManager {
 		{
 
 			if ( fileName != string.Empty ) {
-                return TOS.Common.GetPath.SceneTexture(stage_name[id], fileName, isBundle);
+                return Common.GetPath.SceneTexture(stage_name[id], fileName, isBundle);
             }
 
 			if ( isSpecial ) {
 
-				return TOS.Common.GetPath.SceneSpecialTexture(stage_name[id], _isRGB, isBundle);
+				return Common.GetPath.SceneSpecialTexture(stage_name[id], _isRGB, isBundle);
 			}
 
-			return TOS.Common.GetPath.SceneTexture(stage_name[id], _isRGB, isBundle);
+			return Common.GetPath.SceneTexture(stage_name[id], _isRGB, isBundle);
 		}
 
 		/// <summary>

@@ -108,7 +108,7 @@ namespace ResourcesManager
                 // throw.
                 if (_instance == null && Core.expansionLoaded)
                 {
-                    _instance = TOS.Common.CreateObject<TextureLoader>("[ResourcesManager.TextureLoader]");
+                    _instance = Common.CreateObject<TextureLoader>("[ResourcesManager.TextureLoader]");
                     _instance._Init();
                 }
                 return _instance;
@@ -155,10 +155,10 @@ namespace ResourcesManager
 
         public static Texture2D LoadMiscTexture(string name)
         {
-            Texture2D loadTexture = BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.MiscBundleTexture(name, false));
+            Texture2D loadTexture = BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.MiscBundleTexture(name, false));
             if (loadTexture == null)
             {
-                string assetPath = TOS.Common.GetPath.MiscBundleTexture(name,false);
+                string assetPath = Common.GetPath.MiscBundleTexture(name,false);
                 loadTexture = Resources.Load(assetPath, typeof(Texture2D)) as Texture2D;
             }
 
@@ -325,12 +325,12 @@ namespace ResourcesManager
 
         public Texture2D _LoadRuneTextureFromBundle(string runeFileName)
         {
-            return BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.RuneTexture(runeFileName, true));
+            return BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.RuneTexture(runeFileName, true));
         }
 
         public Texture2D _LoadRuneTextureFromResources(string runeFileName)
         {
-            string assetPath = TOS.Common.GetPath.RuneTexture(runeFileName, false);
+            string assetPath = Common.GetPath.RuneTexture(runeFileName, false);
             return Resources.Load(assetPath, typeof(Texture2D)) as Texture2D;
         }
 
@@ -366,34 +366,34 @@ namespace ResourcesManager
 
         public Texture2D _LoadRuneEssenceTextureFromBundle(string runeEssenceFileName)
         {
-            return BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.RuneEssenceTexture(runeEssenceFileName, true));
+            return BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.RuneEssenceTexture(runeEssenceFileName, true));
         }
 
         public Texture2D _LoadRuneEssenceTextureFromResources(string runeEssenceFileName)
         {
-            string assetPath = TOS.Common.GetPath.RuneEssenceTexture(runeEssenceFileName, false);
+            string assetPath = Common.GetPath.RuneEssenceTexture(runeEssenceFileName, false);
             return Resources.Load(assetPath, typeof(Texture2D)) as Texture2D;
         }
 
         public Texture2D _LoadRuneEquipmentTextureFromBundle(string equipFileName)
         {
-            return BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.RuneEquipmentTexture(equipFileName, true));
+            return BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.RuneEquipmentTexture(equipFileName, true));
         }
 
         public Texture2D _LoadRuneEquipmentTextureFromResources(string equipFileName)
         {
-            string assetPath = TOS.Common.GetPath.RuneEquipmentTexture(equipFileName, false);
+            string assetPath = Common.GetPath.RuneEquipmentTexture(equipFileName, false);
             return Resources.Load(assetPath, typeof(Texture2D)) as Texture2D;
         }
 
         public Texture2D _LoadRuneMaterialTextureFromBundle(string equipFileName)
         {
-            return BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.RuneMaterialTexture(equipFileName, true));
+            return BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.RuneMaterialTexture(equipFileName, true));
         }
 
         public Texture2D _LoadRuneMaterialTextureFromResources(string equipFileName)
         {
-            string assetPath = TOS.Common.GetPath.RuneMaterialTexture(equipFileName, false);
+            string assetPath = Common.GetPath.RuneMaterialTexture(equipFileName, false);
             return Resources.Load(assetPath, typeof(Texture2D)) as Texture2D;
         }
 
@@ -491,7 +491,7 @@ namespace ResourcesManager
 
         private static string _GetResourcesName(int monsterId, bool isBundle = false)
         {
-            return TOS.Common.GetPath.MonsterTexture(monsterId, isBundle);
+            return Common.GetPath.MonsterTexture(monsterId, isBundle);
         }
 
         public Texture2D _AddToCache(int id, Texture2D texture)
@@ -536,7 +536,7 @@ namespace ResourcesManager
                 return loadedCardIcons[textureName];
             }
 
-            Texture2D loadTexture = BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.MonsterIcons(textureName, true));
+            Texture2D loadTexture = BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.MonsterIcons(textureName, true));
             if (loadTexture != null)
             {
                 // Only bundle textures are tried here; there is no fallback to built-in resources.
@@ -675,10 +675,10 @@ namespace ResourcesManager
                 return loadedDict[textureName];
             }
 
-            Texture2D loadTexture = BundleManager.LoadMainAsset<Texture2D>(TOS.Common.GetPath.UITexture(textureName, true));
+            Texture2D loadTexture = BundleManager.LoadMainAsset<Texture2D>(Common.GetPath.UITexture(textureName, true));
             if (loadTexture == null)
             {
-                loadTexture = Resources.Load(TOS.Common.GetPath.UITexture(textureName,false), typeof(Texture2D)) as Texture2D;
+                loadTexture = Resources.Load(Common.GetPath.UITexture(textureName,false), typeof(Texture2D)) as Texture2D;
             }
             if(loadTexture != null && loadedDict != null)
                 loadedDict.Add(textureName, loadTexture);
