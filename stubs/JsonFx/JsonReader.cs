@@ -4,24 +4,26 @@
 // (numbers, bools, strings, enums by name or number, arrays, List<T>, Dictionary<string, T>); an
 // untyped object becomes Dictionary<string, object>. Empty input gives null; text after the first
 // value is not read. Malformed JSON throws JsonDeserializationException.
+// The text is parsed by Newtonsoft.Json; the rules above are its contract resolver and converters.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Numerics;
 using System.Reflection;
-using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace JsonFx.Json
 {
 	public partial class JsonReader
 	{
-		private readonly string source;
-		private int index;
-
-		private JsonReader(string input)
+		internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
 		{
-			source = input ?? string.Empty;
-		}
+			ContractResolver = new JsonFxContractResolver(),
+			DateParseHandling = DateParseHandling.None,
+			MaxDepth = null
+		});
 
 		public static T Deserialize<T>(string value)
 		{
@@ -31,271 +33,27 @@ namespace JsonFx.Json
 
 		public static object Deserialize(string value, Type type)
 		{
-			return new JsonReader(value).Read(type);
-		}
-
-		private object Read(Type expected)
-		{
-			if (expected == typeof(object)) expected = null;
-			SkipWhitespace();
-			if (index >= source.Length)
+			if (string.IsNullOrWhiteSpace(value))
 				return null;
-			char c = source[index];
-			switch (c)
+			using (JsonTextReader reader = new JsonTextReader(new StringReader(value)))
 			{
-				case '{': return ReadObject(expected);
-				case '[': return ReadArray(expected);
-				case '"':
-				case '\'': return Coerce(expected, ReadString());
-			}
-			if (c == '-' || (c >= '0' && c <= '9'))
-				return ReadNumber(expected);
-			if (Match("true")) return Coerce(expected, true);
-			if (Match("false")) return Coerce(expected, false);
-			if (Match("null")) return null;
-			throw Error("Illegal JSON sequence");
-		}
-
-		private object ReadObject(Type expected)
-		{
-			index++; // '{'
-			IDictionary dictionary = null;
-			Type valueType = null;
-			object result;
-			Dictionary<string, MemberInfo> members = null;
-			if (expected == null || expected == typeof(object) || typeof(IDictionary).IsAssignableFrom(expected))
-			{
-				if (expected != null && expected.IsGenericType && expected.GetGenericArguments().Length == 2)
+				try
 				{
-					dictionary = (IDictionary)Activator.CreateInstance(expected);
-					valueType = expected.GetGenericArguments()[1];
+					return Serializer.Deserialize(reader, type ?? typeof(object));
 				}
-				else
+				catch (JsonException e)
 				{
-					dictionary = new Dictionary<string, object>();
-				}
-				result = dictionary;
-			}
-			else
-			{
-				if (expected.IsPrimitive || expected.IsEnum || expected.IsArray || expected == typeof(string) || expected == typeof(decimal))
-					throw Error("Cannot coerce a JSON object to " + expected.FullName);
-				result = Activator.CreateInstance(expected, true);
-				members = MemberMap(expected);
-			}
-			SkipWhitespace();
-			if (Peek() == '}') { index++; return result; }
-			while (true)
-			{
-				SkipWhitespace();
-				if (index >= source.Length) throw Error("Unterminated JSON object");
-				string key;
-				if (Peek() == '"' || Peek() == '\'') key = ReadString();
-				else key = ReadUnquotedName();
-				SkipWhitespace();
-				if (Peek() != ':') throw Error("Illegal JSON object: missing ':'");
-				index++;
-				if (dictionary != null)
-				{
-					dictionary[key] = Read(valueType);
-				}
-				else
-				{
-					MemberInfo member;
-					members.TryGetValue(key, out member);
-					FieldInfo field = member as FieldInfo;
-					PropertyInfo property = member as PropertyInfo;
-					Type memberType = field != null ? field.FieldType : property != null ? property.PropertyType : null;
-					object value = Read(memberType);
-					if (field != null) field.SetValue(result, value);
-					else if (property != null) property.SetValue(result, value, null);
-				}
-				SkipWhitespace();
-				char c = Peek();
-				index++;
-				if (c == ',') continue;
-				if (c == '}') return result;
-				throw Error("Unterminated JSON object");
-			}
-		}
-
-		private object ReadArray(Type expected)
-		{
-			index++; // '['
-			Type elementType = null;
-			if (expected != null && expected.IsArray) elementType = expected.GetElementType();
-			else if (expected != null && expected.IsGenericType) elementType = expected.GetGenericArguments()[0];
-			List<object> items = new List<object>();
-			SkipWhitespace();
-			if (Peek() == ']') index++;
-			else
-			{
-				while (true)
-				{
-					items.Add(Read(elementType));
-					SkipWhitespace();
-					if (index >= source.Length) throw Error("Unterminated JSON array");
-					char c = source[index++];
-					if (c == ',') continue;
-					if (c == ']') break;
-					throw Error("Illegal JSON array: missing ','");
+					int lineStart = 0;
+					for (int line = 1; line < reader.LineNumber; line++)
+						lineStart = value.IndexOf('\n', lineStart) + 1;
+					throw new JsonDeserializationException(e.Message, e, lineStart + reader.LinePosition);
 				}
 			}
-			if (expected != null && !expected.IsArray && typeof(IList).IsAssignableFrom(expected))
-			{
-				IList list = (IList)Activator.CreateInstance(expected);
-				foreach (object item in items) list.Add(item);
-				return list;
-			}
-			if (elementType == null)
-			{
-				// untyped: an array of the items' common type, else object[]
-				Type common = null;
-				foreach (object item in items)
-				{
-					Type t = item == null ? null : item.GetType();
-					if (common == null) common = t;
-					else if (t != common) { common = typeof(object); break; }
-				}
-				elementType = common ?? typeof(object);
-			}
-			Array array = Array.CreateInstance(elementType, items.Count);
-			for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-			if (expected != null && !expected.IsAssignableFrom(array.GetType()))
-				throw Error("Cannot coerce a JSON array to " + expected.FullName);
-			return array;
-		}
-
-		private object ReadNumber(Type expected)
-		{
-			int start = index;
-			bool floating = false;
-			if (source[index] == '-') index++;
-			while (index < source.Length)
-			{
-				char c = source[index];
-				if (c >= '0' && c <= '9') index++;
-				else if (c == '.' || c == 'e' || c == 'E' || ((c == '+' || c == '-') && (source[index - 1] == 'e' || source[index - 1] == 'E'))) { floating = true; index++; }
-				else break;
-			}
-			string text = source.Substring(start, index - start);
-			try
-			{
-				if (!floating && text.Length < 19)
-				{
-					decimal number = decimal.Parse(text, NumberStyles.Integer, NumberFormatInfo.InvariantInfo);
-					if (expected != null) return Coerce(expected, number);
-					if (number >= int.MinValue && number <= int.MaxValue) return (int)number;
-					if (number >= long.MinValue && number <= long.MaxValue) return (long)number;
-					return number;
-				}
-				if (expected == typeof(decimal)) return decimal.Parse(text, NumberStyles.Float, NumberFormatInfo.InvariantInfo);
-				double real = double.Parse(text, NumberStyles.Float, NumberFormatInfo.InvariantInfo);
-				return expected != null ? Coerce(expected, real) : real;
-			}
-			catch (FormatException)
-			{
-				throw Error("Illegal JSON number");
-			}
-		}
-
-		private string ReadString()
-		{
-			char quote = source[index++];
-			StringBuilder builder = new StringBuilder();
-			while (true)
-			{
-				if (index >= source.Length) throw Error("Unterminated JSON string");
-				char c = source[index++];
-				if (c == quote) return builder.ToString();
-				if (c != '\\') { builder.Append(c); continue; }
-				if (index >= source.Length) throw Error("Unterminated JSON string");
-				c = source[index++];
-				switch (c)
-				{
-					case 'b': builder.Append('\b'); break;
-					case 'f': builder.Append('\f'); break;
-					case 'n': builder.Append('\n'); break;
-					case 'r': builder.Append('\r'); break;
-					case 't': builder.Append('\t'); break;
-					case 'u':
-						int code;
-						if (index + 4 > source.Length || !int.TryParse(source.Substring(index, 4), NumberStyles.HexNumber, NumberFormatInfo.InvariantInfo, out code))
-							throw Error("Illegal JSON string escape");
-						builder.Append((char)code);
-						index += 4;
-						break;
-					default: builder.Append(c); break;
-				}
-			}
-		}
-
-		private string ReadUnquotedName()
-		{
-			int start = index;
-			while (index < source.Length && (char.IsLetterOrDigit(source[index]) || source[index] == '_' || source[index] == '$')) index++;
-			if (index == start) throw Error("Illegal JSON object: expected a member name");
-			return source.Substring(start, index - start);
-		}
-
-		private static object Coerce(Type target, object value)
-		{
-			if (target == null || value == null || target.IsInstanceOfType(value)) return value;
-			Type underlying = Nullable.GetUnderlyingType(target) ?? target;
-			try
-			{
-				if (underlying.IsEnum)
-				{
-					if (value is string) return Enum.Parse(underlying, (string)value, true);
-					return Enum.ToObject(underlying, Convert.ChangeType(value, Enum.GetUnderlyingType(underlying), CultureInfo.InvariantCulture));
-				}
-				return Convert.ChangeType(value, underlying, CultureInfo.InvariantCulture);
-			}
-			catch (Exception e)
-			{
-				throw new JsonDeserializationException("Cannot coerce " + value.GetType().Name + " '" + value + "' to " + target.FullName, e, -1);
-			}
-		}
-
-		private static Dictionary<string, MemberInfo> MemberMap(Type type)
-		{
-			Dictionary<string, MemberInfo> map = new Dictionary<string, MemberInfo>();
-			foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0) map[property.Name] = property;
-			}
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (!field.IsInitOnly) map[field.Name] = field;
-			}
-			return map;
-		}
-
-		private bool Match(string literal)
-		{
-			if (string.CompareOrdinal(source, index, literal, 0, literal.Length) != 0) return false;
-			index += literal.Length;
-			return true;
-		}
-
-		private char Peek()
-		{
-			return index < source.Length ? source[index] : '\0';
-		}
-
-		private void SkipWhitespace()
-		{
-			while (index < source.Length && char.IsWhiteSpace(source[index])) index++;
-		}
-
-		private JsonDeserializationException Error(string message)
-		{
-			return new JsonDeserializationException(message, null, index);
 		}
 	}
 
 	/// <summary>The JSON text could not be read into the requested type.</summary>
-	public class JsonDeserializationException : InvalidOperationException
+	public partial class JsonDeserializationException : InvalidOperationException
 	{
 		public readonly int Index;
 
@@ -303,6 +61,160 @@ namespace JsonFx.Json
 			: base(index >= 0 ? message + " (at " + index + ")" : message, inner)
 		{
 			Index = index;
+		}
+	}
+
+	/// <summary>The JsonFx value rules, as converters on Newtonsoft's contracts.</summary>
+	internal partial class JsonFxContractResolver : DefaultContractResolver
+	{
+		protected override JsonContract CreateContract(Type type)
+		{
+			if (type == typeof(byte[]))
+				return CreateArrayContract(type); // an array of numbers, not base64
+			JsonContract contract = base.CreateContract(type);
+			Type underlying = Nullable.GetUnderlyingType(type) ?? type;
+			if (type == typeof(object))
+				contract.Converter = new UntypedConverter();
+			else if (underlying.IsPrimitive || underlying.IsEnum || underlying == typeof(string) || underlying == typeof(decimal) || underlying == typeof(DateTime))
+				contract.Converter = new ScalarConverter();
+			else if (contract is JsonObjectContract)
+				contract.Converter = new MemberConverter(underlying);
+			return contract;
+		}
+
+		/// <summary>A JSON null for a value type gives its default, as setting null by reflection does.</summary>
+		private static object Empty(Type type)
+		{
+			return type.IsValueType ? Activator.CreateInstance(type) : null;
+		}
+
+		/// <summary>Integers as int where they fit, else long (past long, double); floats as double.</summary>
+		private static object Plain(object value)
+		{
+			if (value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue) return (int)(long)value;
+			if (value is BigInteger) return double.Parse(value.ToString(), CultureInfo.InvariantCulture);
+			return value;
+		}
+
+		/// <summary>Objects: public read/write properties, then public fields, written in that order; read
+		/// by exact name (where a name repeats, the last such member), other keys skipped. Members with no
+		/// key keep their declared values.</summary>
+		private partial class MemberConverter : JsonConverter
+		{
+			private readonly Type type;
+			private readonly List<MemberInfo> members = new List<MemberInfo>();
+			private readonly Dictionary<string, MemberInfo> writable = new Dictionary<string, MemberInfo>();
+
+			public MemberConverter(Type type)
+			{
+				this.type = type;
+				foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+				{
+					if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0) members.Add(property);
+				}
+				members.AddRange(type.GetFields(BindingFlags.Public | BindingFlags.Instance));
+				foreach (MemberInfo member in members)
+				{
+					if (!(member is FieldInfo) || !((FieldInfo)member).IsInitOnly) writable[member.Name] = member;
+				}
+			}
+
+			public override bool CanConvert(Type objectType) { return objectType == type; }
+
+			public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType == JsonToken.Null)
+					return Empty(objectType);
+				if (reader.TokenType != JsonToken.StartObject)
+					throw new JsonSerializationException("Cannot coerce a JSON " + reader.TokenType + " to " + objectType.FullName);
+				object result = Activator.CreateInstance(type, true);
+				while (true)
+				{
+					if (!reader.Read())
+						throw new JsonSerializationException("Unterminated JSON object");
+					if (reader.TokenType == JsonToken.EndObject)
+						return result;
+					MemberInfo member;
+					writable.TryGetValue((string)reader.Value, out member);
+					reader.Read();
+					FieldInfo field = member as FieldInfo;
+					PropertyInfo property = member as PropertyInfo;
+					if (field != null) field.SetValue(result, serializer.Deserialize(reader, field.FieldType));
+					else if (property != null) property.SetValue(result, serializer.Deserialize(reader, property.PropertyType), null);
+					else reader.Skip();
+				}
+			}
+
+			public override void WriteJson(Newtonsoft.Json.JsonWriter writer, object value, JsonSerializer serializer)
+			{
+				writer.WriteStartObject();
+				foreach (MemberInfo member in members)
+				{
+					writer.WritePropertyName(member.Name);
+					serializer.Serialize(writer, member is FieldInfo ? ((FieldInfo)member).GetValue(value) : ((PropertyInfo)member).GetValue(value, null));
+				}
+				writer.WriteEndObject();
+			}
+		}
+
+		/// <summary>An untyped value: an object becomes Dictionary&lt;string, object&gt;, an array one of its
+		/// items' common type (else object[]), a number int, long or double.</summary>
+		private partial class UntypedConverter : JsonConverter
+		{
+			public override bool CanWrite { get { return false; } }
+
+			public override bool CanConvert(Type objectType) { return objectType == typeof(object); }
+
+			public override void WriteJson(Newtonsoft.Json.JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+
+			public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType == JsonToken.StartObject)
+					return serializer.Deserialize<Dictionary<string, object>>(reader);
+				if (reader.TokenType != JsonToken.StartArray)
+					return Plain(reader.Value);
+				List<object> items = serializer.Deserialize<List<object>>(reader);
+				Type common = null;
+				foreach (object item in items)
+				{
+					Type t = item == null ? null : item.GetType();
+					if (common == null) common = t;
+					else if (t != common) { common = typeof(object); break; }
+				}
+				Array array = Array.CreateInstance(common ?? typeof(object), items.Count);
+				for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+				return array;
+			}
+		}
+
+		/// <summary>Numbers, bools, strings, enums (by name or number) and dates, coerced to the type
+		/// asked for; written by JsonWriter's rules.</summary>
+		private partial class ScalarConverter : JsonConverter
+		{
+			public override bool CanConvert(Type objectType) { return true; }
+
+			public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType == JsonToken.StartObject || reader.TokenType == JsonToken.StartArray)
+					throw new JsonSerializationException("Cannot coerce a JSON " + reader.TokenType + " to " + objectType.FullName);
+				object value = Plain(reader.Value);
+				if (value == null) return Empty(objectType);
+				if (objectType.IsInstanceOfType(value)) return value;
+				Type underlying = Nullable.GetUnderlyingType(objectType) ?? objectType;
+				try
+				{
+					if (underlying.IsEnum)
+					{
+						if (value is string) return Enum.Parse(underlying, (string)value, true);
+						return Enum.ToObject(underlying, Convert.ChangeType(value, Enum.GetUnderlyingType(underlying), CultureInfo.InvariantCulture));
+					}
+					return Convert.ChangeType(value, underlying, CultureInfo.InvariantCulture);
+				}
+				catch (Exception e)
+				{
+					throw new JsonDeserializationException("Cannot coerce " + value.GetType().Name + " '" + value + "' to " + objectType.FullName, e, -1);
+				}
+			}
 		}
 	}
 }
