@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The part of User that stands on BaseUser, Team and GuildMission (out of the build until they
+/// are in).
+/// </summary>
+public partial class User : BaseUser {
+	public Team[] teams = new Team[0];
+	public GuildMission selectedGuildMission;
+
+	/// <summary>
+	/// The team picked in runtimeData (currentTeamIndex); -1, none picked, gives null.
+	/// </summary>
+	public Team currentTeam {
+		get {
+			int index = Game.runtimeData.currentTeamIndex;
+			if (index < 0 || index >= teams.Length) {
+				return null;
+			}
+			return teams[index];
+		}
+	}
+
+	public void SetInfo(GameJSON.User user) {
+		base.SetInfo(user);
+		this.teamRoom = user.teamRoom;
+		this.coin = user.coin;
+		this.diamond = user.diamond;
+		this.currentStamina = user.currentStamina;
+		this.inventoryCapacity = user.inventoryCapacity;
+		this.runesInventoryCapacity = user.runesInventoryCapacity;
+
+		this.userStars.Clear();
+		if (user.userStars != null) {
+			foreach (string entry in user.userStars) {
+				string text = entry;
+				string[] fields = MParser.ParseToStringArray(ref text, '|');
+				this.userStars.Add(new GameJSON.UserStars() {
+					floorId = MParser.ArrayItemParseToInt(ref fields, 0),
+					haveStar1 = MParser.ArrayItemParseToBool(ref fields, 1),
+					haveStar2 = MParser.ArrayItemParseToBool(ref fields, 2),
+					haveStar3 = MParser.ArrayItemParseToBool(ref fields, 3),
+					achievementUnlock = MParser.ArrayItemParseToBool(ref fields, 4),
+				});
+			}
+		}
+		this.helperCardId = user.helperCardId;
+		this.helperCraftId = user.helperCraftId;
+	}
+}
