@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using FastBuf;
 
 /// <summary>
 /// Seasonal backdrop that shakes two ornaments on staggered loops and drops a spider on a bouncing

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using FastBuf;
 
 /// <summary>
 /// Unfinished YumCha backdrop: a shuttling cart, a blinking title and four skulls rising from below
