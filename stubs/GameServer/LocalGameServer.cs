@@ -19,7 +19,6 @@ namespace GameServer
 {
 	public sealed class LocalGameServer : IDisposable
 	{
-		public const string UrlVariable = "GAME_SERVER_URL";
 
 		readonly HttpListener _listener = new HttpListener();
 		readonly Thread _thread;
@@ -49,18 +48,6 @@ namespace GameServer
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			return new LocalGameServer(port);
-		}
-
-		/// <summary>The lines served for the data download "tosapi/&lt;name&gt;".</summary>
-		public void SetData(string name, params string[] lines)
-		{
-			lock (_lock) _data[name] = lines;
-		}
-
-		/// <summary>Paths requested so far ("api/user/login", "tosapi/monsters", ...), in order.</summary>
-		public List<string> Requests
-		{
-			get { lock (_lock) return new List<string>(_requests); }
 		}
 
 		void Serve()

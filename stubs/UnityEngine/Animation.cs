@@ -54,7 +54,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public bool playAutomatically { get; set; } = true;
 
 		// The state of that name (a blank clip stands in for missing art).
 		public AnimationState this[string name] { get { return State(name); } }
@@ -77,15 +76,6 @@ namespace UnityEngine
 			return s;
 		}
 
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			foreach (AnimationState s in m_States)
-			{
-				if (s.name == newName) { s.clip = clip; return; }
-			}
-			AddState(clip, newName);
-		}
-
 		public bool isPlaying
 		{
 			get
@@ -93,12 +83,6 @@ namespace UnityEngine
 				foreach (AnimationState s in m_States) if (s.Running) return true;
 				return false;
 			}
-		}
-
-		public bool IsPlaying(string name)
-		{
-			foreach (AnimationState s in m_States) if (s.name == name) return s.Running;
-			return false;
 		}
 
 		public bool Play()
@@ -118,21 +102,6 @@ namespace UnityEngine
 		}
 
 		// Starts the state when the ones playing now would end.
-		public AnimationState PlayQueued(string animation)
-		{
-			double end = Time.s_Time;
-			foreach (AnimationState s in m_States)
-			{
-				if (!s.Running) continue;
-				double sEnd = s.m_StartTime + (s.speed != 0f ? s.length / Math.Abs(s.speed) : 0f);
-				if (sEnd > end) end = sEnd;
-			}
-			AnimationState target = State(animation);
-			target.m_Playing = true;
-			target.enabled = true;
-			target.m_StartTime = end;
-			return target;
-		}
 
 		public void Stop()
 		{
@@ -151,8 +120,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
-		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		public bool GetBool(string name) { bool b; return m_Bools.TryGetValue(name, out b) && b; }
 	}
 
 	public partial class Component

@@ -18,13 +18,6 @@ namespace UnityEngine
 		WebGLPlayer = 17
 	}
 
-	public enum NetworkReachability
-	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
-	}
-
 	// A background operation: a coroutine that yields one waits until it is done.
 	public partial class AsyncOperation : YieldInstruction
 	{
@@ -59,8 +52,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-
 		static string DataFolder(string sub)
 		{
 			string dir = Path.Combine(PlayerPrefs.Folder, sub);
@@ -68,11 +59,7 @@ namespace UnityEngine
 			return dir;
 		}
 
-		public static string persistentDataPath { get { return DataFolder("persistent"); } }
-		public static string temporaryCachePath { get { return DataFolder("cache"); } }
-
 		// Opening a web page is left to the platform: nothing is shown here.
-		public static void OpenURL(string url) { }
 
 		public static void Quit()
 		{

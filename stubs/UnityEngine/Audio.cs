@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public int priority { get; set; } = 128;
 
@@ -42,7 +40,6 @@ namespace UnityEngine
 		}
 
 		public float time { get { return clip == null || clip.length <= 0f ? 0f : (float)(Elapsed % clip.length); } }
-		public int timeSamples { get { return (int)(time * 44100f); } }
 
 		public void Play()
 		{
@@ -52,7 +49,5 @@ namespace UnityEngine
 		}
 		public void Pause() { m_Playing = false; }
 		public void Stop() { m_Playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void SetScheduledEndTime(double time) { m_EndTime = time; }
 	}
 }

@@ -80,8 +80,6 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
-		public bool GetActive() { return m_ActiveSelf; }
-
 		public void SetActive(bool value)
 		{
 			if (m_Destroyed || m_ActiveSelf == value) return;

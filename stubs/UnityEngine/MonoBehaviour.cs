@@ -29,17 +29,9 @@ namespace UnityEngine
 			return EngineRuntime.StartCoroutine(this, routine, methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine) { EngineRuntime.StopCoroutines(this, routine, null, null); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) EngineRuntime.StopCoroutines(this, null, routine, null); }
-		public void StopCoroutine(string methodName) { EngineRuntime.StopCoroutines(this, null, null, methodName); }
 		public void StopAllCoroutines() { EngineRuntime.StopAllCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { EngineRuntime.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			if (repeatRate <= 0.00001f && repeatRate != 0f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F");
-			EngineRuntime.AddInvoke(this, methodName, time, repeatRate);
-		}
 		public void CancelInvoke() { EngineRuntime.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineRuntime.CancelInvoke(this, methodName); }
 	}

@@ -169,19 +169,6 @@ namespace UnityEngine
 
 		public void Dispose() { }
 
-		public static string EscapeURL(string s)
-		{
-			if (s == null) return null;
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in Encoding.UTF8.GetBytes(s))
-			{
-				char c = (char)b;
-				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
-				else if (c == ' ') sb.Append('+');
-				else sb.Append('%').Append(((int)b).ToString("x2"));
-			}
-			return sb.ToString();
-		}
 	}
 
 	public sealed partial class Texture2D

@@ -18,8 +18,6 @@ namespace UnityEngine
 			m_InstanceID = s_NextInstanceID++;
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		// Whether the engine side of the object is alive (a destroyed object, or a component never attached
 		// to a game object, compares equal to null, as in the engine).
 		internal virtual bool IsAlive() { return !m_Destroyed; }
@@ -67,8 +65,6 @@ namespace UnityEngine
 			EngineRuntime.ScheduleDestroy(obj, t);
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 		public static void DestroyImmediate(Object obj)
 		{

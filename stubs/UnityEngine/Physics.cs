@@ -30,7 +30,6 @@ namespace UnityEngine
 	public partial class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 
 		// The collider's world box.
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public partial class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public PhysicsMaterial2D sharedMaterial { get; set; }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -105,97 +104,6 @@ namespace UnityEngine
 		public float distance { get { return m_Distance; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
-	}
-
-	public partial class Physics2D
-	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-
-		static List<Collider2D> Colliders(int layerMask)
-		{
-			List<Collider2D> list = new List<Collider2D>();
-			foreach (Object o in EngineRuntime.FindObjects(typeof(Collider2D), false))
-			{
-				Collider2D c = (Collider2D)o;
-				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0) list.Add(c);
-			}
-			return list;
-		}
-
-		static List<RaycastHit2D> CastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
-		{
-			Vector2 dir = direction.normalized;
-			List<RaycastHit2D> hits = new List<RaycastHit2D>();
-			foreach (Collider2D c in Colliders(layerMask))
-			{
-				float d;
-				if (!c.Raycast(origin, dir, distance, out d)) continue;
-				RaycastHit2D hit = new RaycastHit2D();
-				hit.m_Collider = c;
-				hit.m_Distance = d;
-				hit.m_Point = origin + dir * d;
-				hits.Add(hit);
-			}
-			hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
-			return hits;
-		}
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-		{
-			List<RaycastHit2D> hits = CastAll(origin, direction, distance, layerMask);
-			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
-		}
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-
-		// A box swept along the direction: each collider's box is grown by the half size of the cast box.
-		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
-		{
-			Vector2 dir = direction.normalized;
-			List<RaycastHit2D> hits = new List<RaycastHit2D>();
-			foreach (Collider2D c in Colliders(layerMask))
-			{
-				Bounds b = c.bounds;
-				Vector2 lo = new Vector2(b.min.x - size.x * 0.5f, b.min.y - size.y * 0.5f);
-				Vector2 hi = new Vector2(b.max.x + size.x * 0.5f, b.max.y + size.y * 0.5f);
-				float tmin = 0f, tmax = float.PositiveInfinity;
-				bool miss = false;
-				for (int a = 0; a < 2 && !miss; a++)
-				{
-					if (Math.Abs(dir[a]) < 1e-12f) { if (origin[a] < lo[a] || origin[a] > hi[a]) miss = true; continue; }
-					float t1 = (lo[a] - origin[a]) / dir[a], t2 = (hi[a] - origin[a]) / dir[a];
-					if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-					tmin = Math.Max(tmin, t1);
-					tmax = Math.Min(tmax, t2);
-					if (tmin > tmax) miss = true;
-				}
-				if (miss || tmin > distance) continue;
-				RaycastHit2D hit = new RaycastHit2D();
-				hit.m_Collider = c;
-				hit.m_Distance = tmin;
-				hit.m_Point = origin + dir * tmin;
-				hits.Add(hit);
-			}
-			hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
-			return hits.ToArray();
-		}
-
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask)
-		{
-			Vector2 min = Vector2.Min(pointA, pointB), max = Vector2.Max(pointA, pointB);
-			return Colliders(layerMask).FindAll(c => c.OverlapBox(min, max)).ToArray();
-		}
-
-		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask)
-		{
-			Collider2D[] all = OverlapAreaAll(pointA, pointB, layerMask);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-		{
-			return Colliders(layerMask).FindAll(c => c.OverlapCircle(point, radius)).ToArray();
-		}
 	}
 
 	public partial class Rigidbody2D : Component

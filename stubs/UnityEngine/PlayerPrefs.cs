@@ -70,10 +70,6 @@ namespace UnityEngine
 			File.WriteAllText(FilePath, sb.ToString());
 		}
 
-		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
-		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
@@ -95,8 +91,5 @@ namespace UnityEngine
 		}
 		public static string GetString(string key) { return GetString(key, ""); }
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 	}
 }

@@ -21,14 +21,6 @@ namespace UnityEngine
 		Right = 2
 	}
 
-	public enum FontStyle
-	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3
-	}
-
 	public sealed partial class Font : Object
 	{
 	}
@@ -39,12 +31,8 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
 		public Font font { get; set; }
-		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public TextAnchor anchor { get; set; }
 		public TextAlignment alignment { get; set; }
-		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
-		public bool richText { get; set; } = true;
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		// Inside FixedUpdate it is the fixed step, as in the engine.
 		public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float fixedDeltaTime
 		{

@@ -151,28 +151,11 @@ namespace UnityEngine
 			m_LocalScale = other.m_LocalScale;
 		}
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
-			return m_Children[index];
-		}
 
 		public IEnumerator GetEnumerator()
 		{
 			return m_Children.ToArray().GetEnumerator();
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
 		}
 
 		// Finds a child by name, or by a path of names separated by '/'.

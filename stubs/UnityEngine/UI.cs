@@ -91,9 +91,6 @@ namespace UnityEngine.UI
 		float m_Min;
 		float m_Max = 1f;
 
-		public float minValue { get { return m_Min; } set { m_Min = value; this.value = m_Value; } }
-		public float maxValue { get { return m_Max; } set { m_Max = value; this.value = m_Value; } }
-
 		// Kept between minValue and maxValue.
 		public float value
 		{

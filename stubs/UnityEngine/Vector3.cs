@@ -33,7 +33,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
 		public bool Equals(Vector3 other) { return x == other.x && y == other.y && z == other.z; }
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float mag = Magnitude(value);
@@ -47,13 +46,6 @@ namespace UnityEngine
 		}
 		public Vector3 normalized { get { return Normalize(this); } }
 		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < 1e-15f) return 0f;
-			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-		}
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Magnitude(Vector3 vector) { return (float)Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z); }
 		public float magnitude { get { return Magnitude(this); } }

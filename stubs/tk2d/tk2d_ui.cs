@@ -2,9 +2,4 @@
 // hover sprites.
 public partial class tk2dBaseSprite
 {
-	public int spriteId
-	{
-		get { return _spriteId; }
-		set { _spriteId = value; }
-	}
 }
