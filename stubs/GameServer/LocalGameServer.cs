@@ -3,7 +3,7 @@
 // its base URLs from it). It answers each request in the form the client parses:
 //   GET  /config/...        the settings reply (GameJSON.Config form: no envelope), api_url = <base>/api/
 //   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...}} - a new user per unknown deviceKey
-//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from SetData (empty when unset)
+//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[]}} (no lines are held)
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
 using System;
@@ -23,10 +23,8 @@ namespace GameServer
 		readonly HttpListener _listener = new HttpListener();
 		readonly Thread _thread;
 		readonly object _lock = new object();
-		readonly Dictionary<string, string[]> _data = new Dictionary<string, string[]>();
 		readonly Dictionary<string, int> _deviceUsers = new Dictionary<string, int>();
 		readonly Dictionary<int, Dictionary<string, object>> _users = new Dictionary<int, Dictionary<string, object>>();
-		readonly List<string> _requests = new List<string>();
 		int _nextUid = 1;
 
 		public string BaseURL { get; private set; }
@@ -82,7 +80,6 @@ namespace GameServer
 			object reply;
 			lock (_lock)
 			{
-				_requests.Add(path);
 				reply = Reply(path, param);
 			}
 			if (reply == null)
@@ -105,11 +102,9 @@ namespace GameServer
 			if (path.StartsWith("tosapi/"))
 			{
 				string name = path.Substring("tosapi/".Length);
-				string[] lines;
-				if (!_data.TryGetValue(name, out lines)) lines = new string[0];
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
-					{ "data", new Dictionary<string, object>() { { name, lines } } },
+					{ "data", new Dictionary<string, object>() { { name, new string[0] } } },
 				};
 			}
 			if (!path.StartsWith("api/")) return null;

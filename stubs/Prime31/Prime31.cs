@@ -1,11 +1,6 @@
-// Stands in for the Prime31 plugins (Google In-App Billing, Twitter): the data classes they hand back,
-// and the Twitter calls the game makes. Billing reports nothing bought; Twitter sign-in never
-// signs anyone in (no token, no login event is ever raised).
-using System;
-
+// Stands in for the Prime31 Google In-App Billing plugin: the product data class it hands back.
 namespace Prime31
 {
-
 	/// <summary>A product as Google Play lists it.</summary>
 	public partial class GoogleSkuInfo
 	{
@@ -16,5 +11,4 @@ namespace Prime31
 		public string productId;
 		public string priceCurrencyCode;
 	}
-
 }

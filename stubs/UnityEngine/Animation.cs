@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the legacy Animation component, AnimationState, AnimationClip, Animator. Nothing is
+// Stands in for the Unity engine: the legacy Animation component, AnimationState, AnimationClip. Nothing is
 // animated: a state counts as playing while its clip would still run (the art is missing, so clips are blank and
 // have no length; a looping state plays until stopped).
 using System;
@@ -101,8 +101,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Starts the state when the ones playing now would end.
-
 		public void Stop()
 		{
 			foreach (AnimationState s in m_States) { s.m_Playing = false; s.enabled = false; }
@@ -114,12 +112,6 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
-	}
-
-	public partial class Animator : Behaviour
-	{
-		readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-
 	}
 
 	public partial class Component

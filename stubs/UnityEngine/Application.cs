@@ -52,15 +52,6 @@ namespace UnityEngine
 			}
 		}
 
-		static string DataFolder(string sub)
-		{
-			string dir = Path.Combine(PlayerPrefs.Folder, sub);
-			Directory.CreateDirectory(dir);
-			return dir;
-		}
-
-		// Opening a web page is left to the platform: nothing is shown here.
-
 		public static void Quit()
 		{
 			EngineRuntime.CallOnAllAwoken("OnApplicationQuit", null, false);

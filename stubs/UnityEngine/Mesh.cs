@@ -7,8 +7,6 @@ namespace UnityEngine
 	public sealed partial class Mesh : Object
 	{
 		Vector3[] m_Vertices = new Vector3[0];
-		Vector3[] m_Normals = new Vector3[0];
-		Vector4[] m_Tangents = new Vector4[0];
 		Vector2[] m_UV = new Vector2[0];
 		Color[] m_Colors = new Color[0];
 		int[] m_Triangles = new int[0];
@@ -23,8 +21,6 @@ namespace UnityEngine
 			get { return Copy(m_Vertices); }
 			set { m_Vertices = Copy(value); RecalculateBounds(); }
 		}
-		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
-		public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
 		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
 		public Color32[] colors32
@@ -76,8 +72,6 @@ namespace UnityEngine
 		public void Clear(bool keepVertexLayout)
 		{
 			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_Tangents = new Vector4[0];
 			m_UV = new Vector2[0];
 			m_Colors = new Color[0];
 			m_Triangles = new int[0];
@@ -88,8 +82,6 @@ namespace UnityEngine
 		{
 			Mesh copy = (Mesh)base.CloneObject();
 			copy.m_Vertices = Copy(m_Vertices);
-			copy.m_Normals = Copy(m_Normals);
-			copy.m_Tangents = Copy(m_Tangents);
 			copy.m_UV = Copy(m_UV);
 			copy.m_Colors = Copy(m_Colors);
 			copy.m_Triangles = Copy(m_Triangles);

@@ -68,12 +68,4 @@ namespace UnityEngine
 		public WaitForEndOfFrame() { }
 	}
 
-	public abstract partial class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-
 }

@@ -115,10 +115,7 @@ namespace UnityEngine
 
 		public MainModule main { get { return new MainModule(this); } }
 
-		internal MinMaxCurve m_StartSizeX = 1f;
-		internal MinMaxCurve m_StartSizeY = 1f;
 		internal MinMaxGradient m_MainStartColor = new MinMaxGradient(Color.white);
-		internal float m_SimulationSpeed = 1f;
 		internal bool m_ColorOverLifetimeEnabled;
 		internal MinMaxGradient m_ColorOverLifetime = new MinMaxGradient(Color.white);
 

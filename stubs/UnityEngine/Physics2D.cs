@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: 2D colliders, Physics2D queries against the box colliders in the scene (in the
-// XY plane, each box in its own transform), Rigidbody2D, HingeJoint2D. No simulation runs.
+// Stands in for the Unity engine: 2D colliders (a box in the XY plane, in its own transform), RaycastHit2D,
+// Rigidbody2D, HingeJoint2D. No simulation runs.
 using System;
 using System.Collections.Generic;
 
@@ -20,11 +20,6 @@ namespace UnityEngine
 		public PhysicsMaterial2D sharedMaterial { get; set; }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
-		internal virtual bool OverlapPoint(Vector2 p) { return false; }
-		internal virtual bool OverlapBox(Vector2 min, Vector2 max) { return false; }
-		internal virtual bool OverlapCircle(Vector2 c, float r) { return false; }
-		internal virtual bool Raycast(Vector2 origin, Vector2 dir, float distance, out float hitDistance) { hitDistance = 0f; return false; }
 	}
 
 	public partial class BoxCollider2D : Collider2D
@@ -32,65 +27,10 @@ namespace UnityEngine
 		public Vector2 size { get; set; } = Vector2.one;
 		public Vector2 offset { get; set; } = Vector2.zero;
 
-		Vector2 Local(Vector2 world) { return transform.InverseTransformPoint(new Vector3(world.x, world.y, transform.position.z)); }
-		Vector2 Min { get { return offset - size * 0.5f; } }
-		Vector2 Max { get { return offset + size * 0.5f; } }
-
 		public override Bounds bounds
 		{
 			get { return Bounds.Transformed(new Bounds(new Vector3(offset.x, offset.y, 0f), new Vector3(size.x, size.y, 0f)), transform.localToWorldMatrix); }
 		}
-
-		internal override bool OverlapPoint(Vector2 p)
-		{
-			Vector2 l = Local(p), lo = Min, hi = Max;
-			return l.x >= lo.x && l.x <= hi.x && l.y >= lo.y && l.y <= hi.y;
-		}
-
-		internal override bool OverlapBox(Vector2 min, Vector2 max)
-		{
-			Bounds b = bounds;
-			return b.min.x <= max.x && b.max.x >= min.x && b.min.y <= max.y && b.max.y >= min.y;
-		}
-
-		internal override bool OverlapCircle(Vector2 c, float r)
-		{
-			Vector2 l = Local(c), lo = Min, hi = Max;
-			Vector2 closest = new Vector2(Mathf.Clamp(l.x, lo.x, hi.x), Mathf.Clamp(l.y, lo.y, hi.y));
-			Vector3 w = transform.TransformPoint(new Vector3(closest.x, closest.y, 0f));
-			return (new Vector2(w.x, w.y) - c).sqrMagnitude <= r * r;
-		}
-
-		internal override bool Raycast(Vector2 origin, Vector2 dir, float distance, out float hitDistance)
-		{
-			hitDistance = 0f;
-			if (OverlapPoint(origin)) return true;
-			if (dir.sqrMagnitude < 1e-12f) return false;
-			Vector2 o = Local(origin);
-			Vector3 d3 = transform.worldToLocalMatrix.MultiplyVector(new Vector3(dir.x, dir.y, 0f));
-			Vector2 d = new Vector2(d3.x, d3.y), lo = Min, hi = Max;
-			float tmin = 0f, tmax = float.PositiveInfinity;
-			for (int a = 0; a < 2; a++)
-			{
-				if (Math.Abs(d[a]) < 1e-12f)
-				{
-					if (o[a] < lo[a] || o[a] > hi[a]) return false;
-					continue;
-				}
-				float t1 = (lo[a] - o[a]) / d[a], t2 = (hi[a] - o[a]) / d[a];
-				if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-				tmin = Math.Max(tmin, t1);
-				tmax = Math.Min(tmax, t2);
-				if (tmin > tmax) return false;
-			}
-			Vector3 hit = transform.TransformPoint(new Vector3(o.x + d.x * tmin, o.y + d.y * tmin, 0f));
-			hitDistance = (new Vector2(hit.x, hit.y) - origin).magnitude;
-			return hitDistance <= distance;
-		}
-	}
-
-	public partial class PolygonCollider2D : Collider2D
-	{
 	}
 
 	public partial struct RaycastHit2D

@@ -126,8 +126,6 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
 		public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
-
-		// A property the material holds: one set on it, or the main colour and texture every shader here has.
 	}
 
 	public sealed partial class Shader : Object
@@ -151,9 +149,6 @@ namespace UnityEngine
 		}
 
 		public bool isSupported { get { return true; } }
-
-		static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
-
 	}
 
 	public sealed partial class SystemInfo

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the other renderers, lights, render settings, legacy particles and GUI elements.
+// Stands in for the Unity engine: the other renderers, lights, legacy particles and GUI.
 // They keep what they are given and draw nothing.
 using System;
 
@@ -54,17 +54,6 @@ namespace UnityEngine
 		public void Clear() { }
 	}
 
-	public partial class SpriteRenderer : Renderer
-	{
-		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
-	}
-
-	public partial class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh { get; set; }
-	}
-
 	public partial class ParticleSystemRenderer : Renderer
 	{
 	}
@@ -78,10 +67,6 @@ namespace UnityEngine
 	{
 		[Obsolete("Property light has been deprecated. Use GetComponent<Light>() instead.")]
 		public Light light { get { return GetComponent<Light>(); } }
-	}
-
-	public sealed partial class RenderSettings : Object
-	{
 	}
 
 	public partial struct Particle
@@ -105,19 +90,10 @@ namespace UnityEngine
 
 	}
 
-	public partial class GUIElement : Behaviour { }
-	public sealed partial class GUIText : GUIElement { }
-	public sealed partial class GUITexture : GUIElement { }
-
 	// Immediate-mode GUI: nothing is drawn and no button is ever pressed.
 	public partial class GUI
 	{
 		public static bool Button(Rect position, string text) { return false; }
-	}
-
-	public sealed partial class Font
-	{
-		// No glyphs are rendered here, so no character is in the font texture.
 	}
 
 	public enum TouchScreenKeyboardType
@@ -157,9 +133,6 @@ namespace UnityEngine
 		Object m_MainAsset;
 		bool m_Unloaded;
 
-		// A bundle file as it stands: its main asset is a text asset holding the file's bytes (no engine asset
-		// format is read here). A missing file gives null, as in the engine.
-
 		public Object mainAsset { get { return m_Unloaded ? null : m_MainAsset; } }
 		public void Unload(bool unloadAllLoadedObjects) { m_Unloaded = true; }
 	}
@@ -167,15 +140,8 @@ namespace UnityEngine
 
 namespace UnityEngine.U2D
 {
-	public partial class SpriteAtlas : Object { }
 }
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
-	public partial class FormerlySerializedAsAttribute : Attribute
-	{
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-		public string oldName { get; }
-	}
 }

@@ -55,8 +55,6 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-		// Every object of the type: scene objects (active or not) and loaded assets.
 	}
 
 	public partial class ScriptableObject : Object

@@ -14,13 +14,6 @@ namespace UnityEngine
 		LowerRight = 8
 	}
 
-	public enum TextAlignment
-	{
-		Left = 0,
-		Center = 1,
-		Right = 2
-	}
-
 	public sealed partial class Font : Object
 	{
 	}
@@ -32,7 +25,6 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public Font font { get; set; }
 		public TextAnchor anchor { get; set; }
-		public TextAlignment alignment { get; set; }
 		public float lineSpacing { get; set; } = 1f;
 	}
 }

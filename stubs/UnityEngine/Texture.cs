@@ -109,41 +109,5 @@ namespace UnityEngine
 		// Uploading to the graphics card: nothing to do here.
 		public void Apply() { }
 
-		// Packs the textures into this one (rows of textures, tallest first, at most 2048 wide), which is resized to
-		// hold them; answers where each one went, in texture coordinates.
-
-		// Copies screen pixels into the texture at (destX, destY). Nothing is rendered here, so the screen is blank.
-
-		// The pixels as a PNG file (8-bit RGBA, no filtering, zlib-compressed).
-
-		static void BigEndian(byte[] b, int at, int v)
-		{
-			b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-		}
-
-		static void Chunk(Stream s, string type, byte[] data)
-		{
-			byte[] len = new byte[4];
-			BigEndian(len, 0, data.Length);
-			s.Write(len, 0, 4);
-			byte[] td = new byte[4 + data.Length];
-			Encoding.ASCII.GetBytes(type).CopyTo(td, 0);
-			data.CopyTo(td, 4);
-			s.Write(td, 0, td.Length);
-			byte[] crc = new byte[4];
-			BigEndian(crc, 0, (int)Crc32(td));
-			s.Write(crc, 0, 4);
-		}
-
-		static uint Crc32(byte[] data)
-		{
-			uint crc = 0xFFFFFFFFu;
-			foreach (byte b in data)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
-			}
-			return crc ^ 0xFFFFFFFFu;
-		}
 	}
 }

@@ -49,17 +49,6 @@ namespace UnityEngine
 
 namespace UnityEngine.EventSystems
 {
-	public partial interface IEventSystemHandler { }
-	public partial interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public partial interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public partial interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-
-	public partial class AbstractEventData { }
-	public partial class BaseEventData : AbstractEventData { }
-	public partial class PointerEventData : BaseEventData
-	{
-		public Vector2 position { get; set; }
-	}
 
 	public abstract partial class UIBehaviour : MonoBehaviour { }
 }
@@ -83,19 +72,4 @@ namespace UnityEngine.UI
 		public Sprite sprite { get; set; }
 	}
 
-	public partial class Selectable : UnityEngine.EventSystems.UIBehaviour { }
-
-	public partial class Slider : Selectable
-	{
-		float m_Value;
-		float m_Min;
-		float m_Max = 1f;
-
-		// Kept between minValue and maxValue.
-		public float value
-		{
-			get { return m_Value; }
-			set { m_Value = Mathf.Clamp(value, m_Min, m_Max); }
-		}
-	}
 }
