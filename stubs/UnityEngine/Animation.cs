@@ -26,7 +26,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float speed { get; set; } = 1f;
 		public bool enabled { get; set; }
-		public float weight { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -56,8 +55,6 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 
 		// The state of that name (a blank clip stands in for missing art).
-		public AnimationState this[string name] { get { return State(name); } }
-
 		AnimationState State(string name)
 		{
 			foreach (AnimationState s in m_States) if (s.name == name) return s;
@@ -74,15 +71,6 @@ namespace UnityEngine
 			s.wrapMode = wrapMode;
 			m_States.Add(s);
 			return s;
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in m_States) if (s.Running) return true;
-				return false;
-			}
 		}
 
 		public bool Play()

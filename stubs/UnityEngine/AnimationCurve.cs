@@ -62,7 +62,6 @@ namespace UnityEngine
 		}
 
 		public int length { get { return m_Keys.Length; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		static float Wrap(float time, float start, float end, WrapMode mode)
 		{

@@ -5,25 +5,12 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
-	}
 
 	// A background operation: a coroutine that yields one waits until it is done.
 	public partial class AsyncOperation : YieldInstruction
 	{
 		internal virtual bool Done { get { return true; } }
 		public bool isDone { get { return Done; } }
-		public float progress { get { return Done ? 1f : 0f; } }
 	}
 
 	public partial class Application
@@ -40,17 +27,6 @@ namespace UnityEngine
 
 		[Obsolete("Application.RegisterLogCallbackThreaded is deprecated. Use Application.logMessageReceivedThreaded instead.")]
 		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallbackThreaded = handler; }
-
-		// The platform is the editor's (platform-only code stays off).
-		public static RuntimePlatform platform
-		{
-			get
-			{
-				if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsEditor;
-				if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXEditor;
-				return RuntimePlatform.LinuxEditor;
-			}
-		}
 
 		public static void Quit()
 		{

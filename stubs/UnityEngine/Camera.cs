@@ -22,20 +22,6 @@ namespace UnityEngine
 		public float depth { get; set; }
 		public RenderTexture targetTexture { get; set; }
 
-		// The first enabled camera tagged "MainCamera".
-		public static Camera main
-		{
-			get
-			{
-				foreach (Object o in EngineRuntime.FindObjects(typeof(Camera), false))
-				{
-					Camera c = (Camera)o;
-					if (c.enabled && c.gameObject.CompareTag("MainCamera")) return c;
-				}
-				return null;
-			}
-		}
-
 		public Rect pixelRect
 		{
 			get

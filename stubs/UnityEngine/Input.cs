@@ -35,8 +35,6 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }
 
-		public static Vector3 acceleration { get { return Vector3.zero; } }
-
 		internal static void SetMouse(Vector3 position, bool button0)
 		{
 			s_MousePosition = position;

@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		internal bool m_Started;
 
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");

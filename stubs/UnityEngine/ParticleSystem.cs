@@ -89,8 +89,6 @@ namespace UnityEngine
 		public float startLifetime { get; set; } = 5f;
 		public bool loop { get; set; } = true;
 
-		public bool isPlaying { get { return m_Playing; } }
-
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
@@ -112,8 +110,6 @@ namespace UnityEngine
 			if (!withChildren) return new ParticleSystem[] { this };
 			return gameObject.GetComponentsInChildren<ParticleSystem>(true);
 		}
-
-		public MainModule main { get { return new MainModule(this); } }
 
 		internal MinMaxGradient m_MainStartColor = new MinMaxGradient(Color.white);
 		internal bool m_ColorOverLifetimeEnabled;
@@ -166,7 +162,6 @@ namespace UnityEngine
 		{
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
-			public float startLifetime { get; set; }
 			public float size { get; set; }
 			public Color32 color { get; set; }
 		}

@@ -11,13 +11,8 @@ namespace UnityEngine
 		Impulse = 1
 	}
 
-	public partial class PhysicsMaterial2D : Object
-	{
-	}
-
 	public partial class Collider2D : Behaviour
 	{
-		public PhysicsMaterial2D sharedMaterial { get; set; }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}

@@ -18,9 +18,6 @@ namespace UnityEngine
 		{
 			this.format = format;
 		}
-
-		// Nothing is rendered into it, so there is nothing on the graphics card to drop.
-		public void Release() { }
 	}
 
 	public partial class LineRenderer : Renderer
@@ -134,7 +131,6 @@ namespace UnityEngine
 		bool m_Unloaded;
 
 		public Object mainAsset { get { return m_Unloaded ? null : m_MainAsset; } }
-		public void Unload(bool unloadAllLoadedObjects) { m_Unloaded = true; }
 	}
 }
 

@@ -23,8 +23,5 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
-		public Font font { get; set; }
-		public TextAnchor anchor { get; set; }
-		public float lineSpacing { get; set; } = 1f;
 	}
 }

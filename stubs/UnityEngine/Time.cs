@@ -25,11 +25,6 @@ namespace UnityEngine
 			get { return s_FixedDeltaTime; }
 			set { s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
 		}
-		public static float timeScale
-		{
-			get { return s_TimeScale; }
-			set { s_TimeScale = value < 0f ? 0f : value; }
-		}
 
 		internal static void BeginFrame(float unscaledDelta)
 		{

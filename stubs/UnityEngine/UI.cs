@@ -69,7 +69,6 @@ namespace UnityEngine.UI
 
 	public partial class Image : MaskableGraphic
 	{
-		public Sprite sprite { get; set; }
 	}
 
 }
