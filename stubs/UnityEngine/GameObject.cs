@@ -111,13 +111,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if ((c.GetType().Name == type || c.GetType().FullName == type) && c.IsAlive()) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
@@ -161,8 +154,6 @@ namespace UnityEngine
 			CollectInChildren(result, includeInactive);
 			return result.ToArray();
 		}
-		public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); CollectInChildren(results, false); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); CollectInChildren(results, includeInactive); }
 
 		void CollectInChildren<T>(List<T> result, bool includeInactive)
 		{

@@ -65,7 +65,6 @@ namespace UnityEngine
 			EngineRuntime.ScheduleDestroy(obj, t);
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 		public static void DestroyImmediate(Object obj)
 		{
 			if ((object)obj == null) return;
@@ -94,10 +93,6 @@ namespace UnityEngine
 		{
 			return EngineRuntime.Instantiate(original, null, false, position, rotation, true);
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return EngineRuntime.Instantiate(original, parent, true, position, rotation, true);
-		}
 		public static Object Instantiate(Object original, Transform parent)
 		{
 			return EngineRuntime.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false);
@@ -113,10 +108,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
@@ -145,10 +136,6 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			return EngineRuntime.FindObjects(type, false);
-		}
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
