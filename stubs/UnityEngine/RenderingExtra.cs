@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
-		Depth = 1
 	}
 
 	public partial class RenderTexture : Texture
@@ -95,14 +93,7 @@ namespace UnityEngine
 
 	public enum TouchScreenKeyboardType
 	{
-		Default = 0,
-		ASCIICapable = 1,
-		NumbersAndPunctuation = 2,
-		URL = 3,
-		NumberPad = 4,
-		PhonePad = 5,
-		NamePhonePad = 6,
-		EmailAddress = 7
+		Default = 0
 	}
 
 	// The on-screen keyboard: no player types here; it holds its text until closed.

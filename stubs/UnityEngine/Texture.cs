@@ -9,25 +9,7 @@ namespace UnityEngine
 	public enum TextureFormat
 	{
 		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7,
-		DXT1 = 10,
-		DXT5 = 12,
-		RGBA4444 = 13,
-		BGRA32 = 14,
-		PVRTC_RGB2 = 30,
-		PVRTC_RGBA2 = 31,
-		PVRTC_RGB4 = 32,
-		PVRTC_RGBA4 = 33,
-		ETC_RGB4 = 34,
-		ATC_RGB4 = 35,
-		ATC_RGBA8 = 36,
-		ETC2_RGB = 45,
-		ETC2_RGBA1 = 46,
-		ETC2_RGBA8 = 47
+		RGBA32 = 4
 	}
 
 	public partial class Texture : Object
