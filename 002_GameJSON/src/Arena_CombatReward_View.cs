@@ -5,9 +5,6 @@ using System.Linq;
 
 using UnityEngine.UI; //Required when Using UI elements.
 
-using GameStats;
-using GameDataEditor;
-using GameEnum;
 using TOS;
 
 

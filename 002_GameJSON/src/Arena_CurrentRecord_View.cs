@@ -3,9 +3,6 @@ using UnityEngine;
  
 using UnityEngine.UI; //Required when Using UI elements.
 
-using GameStats;
-using GameDataEditor;
-using GameEnum;
 using TOS;
 using GameJSON;
  

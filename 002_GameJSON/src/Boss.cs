@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using SMashLanguageXML;
 using OBDEZA;
 
 public class RemoveAllPlayerSkillEA : NewEnemyAttribute

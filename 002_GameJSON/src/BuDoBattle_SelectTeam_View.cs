@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ext;
-using ExtDiamondCheck;
-using ExtPresetDialog;
 using GameJSON;
 using ResourcesManager;
 using TOS;
 using UnityEngine;
-using TOS_IAP;
 
 public class BuDoBattle_SelectTeam_View : View
 {

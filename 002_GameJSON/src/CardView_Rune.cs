@@ -4,7 +4,6 @@ using CardViewController = CardViewController_Rune;
 using RuneOptionType = RuneOptionViewController.OptionType;
 using System.Collections.Generic;
 using System.Linq;
-using GARDAVAN;
 
 /// <summary>
 /// Shows one rune card: Setup builds it hidden, then PopUp or CardGet reveals it and PopDown

@@ -1,4 +1,4 @@
-using DialogBuilder;
+using static DialogBuilder;
 using System;
 using System.Collections;
 using System.Collections.Generic;

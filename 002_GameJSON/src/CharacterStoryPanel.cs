@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using DialogBuilder;
+using static DialogBuilder;
 
 /// <summary>
 /// Backstory popup: a name, scrolling story text and the card art at 20% alpha, over a dimmed

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TOS;
 
-using Cross;
 
 /// <summary>
 /// Room-setting panel for a co-op host. It shows the chosen floor and its per-player stamina cost,

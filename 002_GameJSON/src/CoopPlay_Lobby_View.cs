@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using OBDEZA;
-using Cutscene;
 using TOS;
 
 public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewListener, IMPWaitingRoomListener

@@ -1,5 +1,4 @@
 using ResourcesManager;
-using ResourcesManager.data;
 
 /// <summary>
 /// Top-level co-op menu with four entries: create room, search room, emoji setting and ranking.

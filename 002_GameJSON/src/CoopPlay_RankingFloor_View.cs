@@ -1,5 +1,4 @@
 using ResourcesManager;
-using ResourcesManager.data;
 
 /// <summary>
 /// Lists the floors of the stage group chosen in the grouped-stage view, read from

@@ -1,7 +1,6 @@
 using System.Linq;
 
 using ResourcesManager;
-using ResourcesManager.data;
 
 /// <summary>
 /// First ranking screen: one button per stage group from multiplayFloorCoopList.

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using TOS;
-using Cross;
 
 public class CustomSingleButton : SingleButton {
     public string _notmal_name = "dialog_short_btn";

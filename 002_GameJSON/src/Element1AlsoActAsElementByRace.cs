@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameStat;
 using UnityEngine;
 
 /// <summary>

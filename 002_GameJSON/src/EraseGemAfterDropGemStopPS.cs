@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MonsterProperty;
 
 /// <summary>
 /// Passive skill that, each time falling gems settle, erases matching gems, refills them and raises

@@ -1,8 +1,7 @@
 using UnityEngine;
-using Common;
+using static Common;
 using System;
 using System.Collections.Generic;
-using Dark;
 using static Game;
 
 /// <summary>

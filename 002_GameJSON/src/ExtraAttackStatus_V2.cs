@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using EnumString;
 
 /// <summary>
 /// Status giving the monsters chosen by _type/_args, or by _getPlayersObj, _frequency extra attacks

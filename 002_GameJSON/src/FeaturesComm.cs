@@ -1,5 +1,4 @@
 using UnityEngine;
-using GARDAVAN;
 using LoadPrefabName = ResourcesManager.PrefabLoader.ID;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Xml.XPath;
 using UnityEngine;
-using Re;
 using G = Gem;
 using OBDEZA;
 

@@ -6,20 +6,13 @@ using System.Linq;
 #if UNITY_IOS || UNITY_WEBGL || UNITY_ANDROID
 using Firebase.Messaging;
 #endif
-using GameStateMachineHelper;
-using Parameter;
 using GameState;
-using Util;
-using Dbg;
-using SubState;
-using SubSystem;
 using ResourcesManager;
-using GameplayData;
-using PresetDialog;
+using static PresetDialog;
 using PresetAnimation;
 using TOSProfiler;
 using GamePlay;
-using GameJSON.FloorEnter;
+using static GameJSON.FloorEnter;
 
 public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProfilingDelegate
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using TOS;
-using Gateway;
 
 public class Guild_Main_View : View
 {

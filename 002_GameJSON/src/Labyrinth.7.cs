@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TOSProfiler;
-using Utilities.Algorithms;
 using OBDEZA;
 using System;
 using System.IO;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnumString;
 
 /// <summary>
 /// Status that scales team attack, or healing when _isIncreaseRecover is set, by a multiplier that

@@ -1,4 +1,3 @@
-using iT;
 using System;
 using System.Collections.Generic;
 using System.Linq;

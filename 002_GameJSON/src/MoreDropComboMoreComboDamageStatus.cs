@@ -1,5 +1,4 @@
 using UnityEngine;
-using GeneralMassiveRPGStuff;
 
 //例如 有更多火 增加火傷害
 public class MoreDropComboMoreComboDamageStatus : PlayerStatus {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GameDataEditor;
-using GameStructure;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameStructure;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TOS_VIEW;
 using UnityEngine;
 
 /// <summary>

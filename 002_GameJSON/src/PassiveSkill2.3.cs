@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ProgressIndicator;
 using System.Linq;
 using OBDEZA;
-using MH.DataTransfer;
 
 public class IncreaseSpecificRaceDamage : PassiveSkill2
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Observers;
 using UnityEngine;
 using OBDEZA;
-using A;
 
 public abstract partial class PassiveSkill2 : SkillInstance
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GameJSON.Config;
+using static GameJSON.Config;
 
 /// <summary>
 /// Node in the settings menu tree; each child built from a MenuItem points back to it through

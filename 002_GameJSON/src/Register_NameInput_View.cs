@@ -2,7 +2,6 @@ using UnityEngine;
 using GameJSON;
 using GameStruct;
 using System;
-using Asset;
 using TOS;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameResource;
 
 /// <summary>
 /// Room settings panel used for creating, searching and editing a room; every choice is written

@@ -1,5 +1,4 @@
 using OBDEZA;
-using MHUtils;
 
 /// <summary>
 /// Skill outcome that raises attack, recovery and HP of the chosen allies while active and takes it

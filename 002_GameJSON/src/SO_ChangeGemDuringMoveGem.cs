@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using FastBufferReader;
 using OBDEZA;
-using MHUtils;
 
 /// <summary>
 /// Skill outcome that recolours gems the player drags across, with per-round and per-turn limits

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using FastBufferReader;
-using MHUtils;
 
 /// <summary>
 /// Skill outcome that changes gem colours at the end of a whole round, with optional race filter,

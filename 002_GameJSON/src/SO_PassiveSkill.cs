@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerStatusDefine;
 
 public class SO_PassiveSkill : SkillOutcome
 {

@@ -7,7 +7,6 @@ using Helper = TOS.Helper;
 using HttpManager = TOS.HttpManager;
 using Splash = TOS.Splash;
 using User = TOS.User;
-using HTTP;
 using LitJson;
 public class ScrollMenuOptionExpress : ScrollMenuOption
 {

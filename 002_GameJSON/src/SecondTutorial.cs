@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameStructure;
 using Object = UnityEngine.Object;
 
 /// <summary>

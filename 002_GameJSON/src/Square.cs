@@ -1,5 +1,4 @@
 using UnityEngine;
-using LoadingMinigame;
 
 public class Square : MonoBehaviour
 {

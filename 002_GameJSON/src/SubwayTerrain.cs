@@ -1,4 +1,3 @@
-using LabyrinthLib;
 using Native;
 using ResourcesManager;
 using System.Collections;

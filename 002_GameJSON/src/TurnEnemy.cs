@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.XPath;
 using UnityEngine;
-using Re;
 using G = Gem;
 using OBDEZA;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.XPath;
 using UnityEngine;
-using Re;
 using G = Gem;
 
 public class UseHPToDamageSkill_V3 : ActiveSkill

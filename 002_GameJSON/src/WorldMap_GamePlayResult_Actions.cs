@@ -9,7 +9,6 @@ using System.IO;
 using GameStruct;
 using TOSProfiler;
 using GameJSON;
-using Glow;
 
 /// <summary>
 /// This class contains

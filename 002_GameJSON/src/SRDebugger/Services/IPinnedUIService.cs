@@ -1,7 +1,6 @@
 namespace SRDebugger.Services
 {
     using System;
-    using Internal;
 
     // ReSharper disable once InconsistentNaming
     public interface IPinnedUIService

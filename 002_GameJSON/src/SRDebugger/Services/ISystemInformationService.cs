@@ -1,7 +1,6 @@
 namespace SRDebugger.Services
 {
     using System.Collections.Generic;
-    using Internal;
 
     public interface ISystemInformationService
     {
