@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CardViewController = CardViewController_Rune;
 using RuneOptionType = RuneOptionViewController.OptionType;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +16,7 @@ public class CardView_Rune : iMonoBehaviour {
 	public GameObject runeEssenceContainer;
 	List<CardView_RuneEssenceObject> listOfRuneEssenceObject;
 
-	public CardViewController.Flow flow = new CardViewController.Flow (false);
+	public CardViewController_Rune.Flow flow = new CardViewController_Rune.Flow (false);
 
 	public List<int> runeEssenceInitialLocalAngularPosition;
 	public int runeEssenceOrbitRadius = 5;
@@ -185,7 +184,7 @@ public class CardView_Rune : iMonoBehaviour {
 	}
 
 	public void PopDown( Vector3 startCenter ) {
-		CardViewController.FadeOutOverlay (0.6f);
+		CardViewController_Rune.FadeOutOverlay (0.6f);
 		ShowEffect(false);
 		// baseCenter is read at the current position, so the tween moves from there back to
 		// startCenter while shrinking.
@@ -207,11 +206,11 @@ public class CardView_Rune : iMonoBehaviour {
 	/*
 	 * Pop View up 
 	 */ 
-	public void PopUp (Vector3 startCenter, CardViewController.Flow flow, bool noDelay = false) {
+	public void PopUp (Vector3 startCenter, CardViewController_Rune.Flow flow, bool noDelay = false) {
 		PopUp (startCenter, startCenter, flow, noDelay);
 	}
 
-	public void PopUp (Vector3 startCenter, Vector3 endCenter, CardViewController.Flow flow, bool noDelay = false) {
+	public void PopUp (Vector3 startCenter, Vector3 endCenter, CardViewController_Rune.Flow flow, bool noDelay = false) {
 		this.flow = flow;
 
 		// Captured before the card moves to startCenter, so this is where the card ends up.
@@ -225,7 +224,7 @@ public class CardView_Rune : iMonoBehaviour {
 
 		flow.Prompt();
 
-		CardViewController.FadeInOverlay (0.3f);
+		CardViewController_Rune.FadeInOverlay (0.3f);
 
 		foregroundBlock_Sprite.color = new Color (0, 0, 0, 0.8f);
 		foregroundBlock_Sprite.gameObject.SetActive( true );
@@ -255,12 +254,12 @@ public class CardView_Rune : iMonoBehaviour {
 	/*
 	 * Pop View up when user get new rune 
 	 */ 
-	public void CardGet(Vector3 startCenter, CardViewController.Flow flow, bool forceShowAnimation) {
+	public void CardGet(Vector3 startCenter, CardViewController_Rune.Flow flow, bool forceShowAnimation) {
 		invertoryButtonCenter = startCenter;
 		CardGet(flow,forceShowAnimation);
 	}
 
-	public void CardGet(CardViewController.Flow flow, bool forceShowAnimation) {
+	public void CardGet(CardViewController_Rune.Flow flow, bool forceShowAnimation) {
 		// Runes of 3 stars or fewer use the plain pop-up unless the full animation is forced.
 		if ( _rune.star <= 3 && ! forceShowAnimation) {
 			flow.onPrompt += delegate{

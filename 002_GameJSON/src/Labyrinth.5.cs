@@ -3,8 +3,6 @@ using System.Collections;
 using static Crypto;
 using System.Collections.Generic;
 using ProtoBuf;
-using CurveMode = Animate_Color.CurveMode;
-using AniEndAction = Animate_Color.AniEndAction;
 using TOSProfiler;
 
 public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
