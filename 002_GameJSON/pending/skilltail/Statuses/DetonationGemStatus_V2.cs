@@ -1,0 +1,10 @@
+/// <summary>
+/// The second detonation-gem mark. It behaves as DetonationGemStatus; being its own type lets
+/// the skills count or test V2 marks separately (HaveStatus&lt;DetonationGemStatus_V2&gt;()).
+/// </summary>
+public class DetonationGemStatus_V2 : DetonationGemStatus
+{
+	public DetonationGemStatus_V2(float damagePercent) : base(damagePercent)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The card-id members get their recovery raised; the factor depends on how many were activated.
+/// </summary>
+public class AddIDRecoverTeamSkill : AddIDAbilityByCountTeamSkill
+{
+	public AddIDRecoverTeamSkill(float percent1, float percent2, float percent3, float percent4, float percent5)
+		: base(Ability.Recover, percent1, percent2, percent3, percent4, percent5)
+	{
+	}
+}
