@@ -47,12 +47,12 @@ public class AddExtraFullAttack_V2TS : PartySkill
 
 	protected override void _Activate()
 	{
-		base.SkillInstance.finishDamageEnemyEvent += new VoidDelegateRefFloat(this._functionCalledAfterPlayerAttack);
+		SkillInstance.finishDamageEnemyEvent += new VoidDelegateRefFloat(this._functionCalledAfterPlayerAttack);
 	}
 
 	public override void DeActivate()
 	{
-		base.SkillInstance.finishDamageEnemyEvent -= new VoidDelegateRefFloat(this._functionCalledAfterPlayerAttack);
+		SkillInstance.finishDamageEnemyEvent -= new VoidDelegateRefFloat(this._functionCalledAfterPlayerAttack);
 	}
 
 	private void _functionCalledAfterPlayerAttack(ref float delayTime)

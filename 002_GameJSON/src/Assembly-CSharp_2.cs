@@ -201,7 +201,7 @@ public class OneMaxAttackMultipleTimeForRaceAS : PlayerStatusActiveSkill
 	public override void Activate(PlayerMonsterInstance playerMonsterInstance)
 	{
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useBasicActiveSkill), true, false);
-		base.SkillInstance.lab.AddStatus(new OneMaxAttackMultipleTimeForRaceStatus(this._id, playerMonsterInstance, this._race, this._damagePercent, this._numOfTurn, this._attackCount, this._extraAttackElement, this._skillConditionToDisableThis), true);
+		SkillInstance.lab.AddStatus(new OneMaxAttackMultipleTimeForRaceStatus(this._id, playerMonsterInstance, this._race, this._damagePercent, this._numOfTurn, this._attackCount, this._extraAttackElement, this._skillConditionToDisableThis), true);
 	}
 }
 public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
@@ -296,8 +296,8 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 				this._skillConditionToDisableThis[j].Activate(this._playerMonsterInstance);
 			}
 		}
-		base.SkillInstance.performPlayerAttack2Event += new VoidDelegate(this.PerformPlayerAttack2Func);
-		base.SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndRoundCheck);
+		SkillInstance.performPlayerAttack2Event += new VoidDelegate(this.PerformPlayerAttack2Func);
+		SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndRoundCheck);
 	}
 
 	private void BeforeEndRoundCheck()
@@ -330,8 +330,8 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 				this._skillConditionToDisableThis[i].DeActivate();
 			}
 		}
-		base.SkillInstance.performPlayerAttack2Event -= new VoidDelegate(this.PerformPlayerAttack2Func);
-		base.SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndRoundCheck);
+		SkillInstance.performPlayerAttack2Event -= new VoidDelegate(this.PerformPlayerAttack2Func);
+		SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndRoundCheck);
 	}
 
 	/// <summary>
@@ -370,7 +370,7 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 		if (this._targetIndex != -1 && Labyrinth.LevelPlayerMonster[this._targetIndex] != null)
 		{
 			Labyrinth.LevelPlayerMonster[this._targetIndex].haveExtraAttack.SetTrue(this);
-			base.SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
+			SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
 			for (int i = 0; i < this._attackCount; i++)
 			{
 				int mElement = (this._extraAttackElement == 0) ? Labyrinth.LevelPlayerMonster[this._targetIndex].mData.mElement : this._extraAttackElement;
@@ -388,7 +388,7 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 	{
 		if (this._targetIndex != -1 && Labyrinth.LevelPlayerMonster[this._targetIndex] != null)
 		{
-			base.SkillInstance.UnDisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
+			SkillInstance.UnDisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
 			Labyrinth.LevelPlayerMonster[this._targetIndex].haveExtraAttack.SetFalse(this);
 			for (int i = 0; i < this._attackCount; i++)
 			{
@@ -476,7 +476,7 @@ public class ChangeDropElement1ToDropElement2AS : PlayerStatusActiveSkill
 		if (this._skillConditionToActivate == null || this._skillConditionToActivate.IsValid())
 		{
 			AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useBasicActiveSkill), true, false);
-			base.SkillInstance.lab.AddStatus(new ChangeDropElement1ToDropElement2Status(playerMonsterInstance, this._element1, this._element2, this._numOfTurn, this._id, (int[])this._grouping, this.skillConditionForSO, this.skillOutcome, this._skillConditionToRemoveStatus, this._elements2), true);
+			SkillInstance.lab.AddStatus(new ChangeDropElement1ToDropElement2Status(playerMonsterInstance, this._element1, this._element2, this._numOfTurn, this._id, (int[])this._grouping, this.skillConditionForSO, this.skillOutcome, this._skillConditionToRemoveStatus, this._elements2), true);
 		}
 	}
 }
@@ -586,7 +586,7 @@ public class ChangeDropElement1ToDropElement2Status : PlayerStatus
 		// _element1 indexes iconIndexRef, so once a 0 is resolved it must be in the range 0 to 6.
 		this.iconIndex = this.iconIndexRef[this._element1];
 		this.grouping = this._grouping;
-		base.SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndWholeRoundFunc);
+		SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndWholeRoundFunc);
 		if (this._skillConditionToRemoveStatus != null)
 		{
 			this._skillConditionToRemoveStatus.Activate(this._playerMonsterInstance);
@@ -609,7 +609,7 @@ public class ChangeDropElement1ToDropElement2Status : PlayerStatus
 
 	public override void DeActivate()
 	{
-		base.SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndWholeRoundFunc);
+		SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndWholeRoundFunc);
 		Puzzle.DeActivateChangeDropChanceSkill(this.changeDropChanceObject);
 		if (this.skillOutcome != null)
 		{

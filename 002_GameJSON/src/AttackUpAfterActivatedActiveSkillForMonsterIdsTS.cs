@@ -21,10 +21,10 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 
 	protected override void _Activate()
 	{
-		base.SkillInstance.beforeUseActiveSkillEvent += new VoidDelegateBeforeUseActiveSkill(this.BeforeUseActiveSkillFunc);
-		base.SkillInstance.afterSkillCancelEvent += new VoidDelegate(this.AfterSkillCancelEvent);
-		base.SkillInstance.performPlayerAttackEvent += new VoidDelegate(this.PerformPlayerAttackFunc);
-		base.SkillInstance.endWholeRoundEvent += new VoidDelegate(this.EndWholeRoundFunc);
+		SkillInstance.beforeUseActiveSkillEvent += new VoidDelegateBeforeUseActiveSkill(this.BeforeUseActiveSkillFunc);
+		SkillInstance.afterSkillCancelEvent += new VoidDelegate(this.AfterSkillCancelEvent);
+		SkillInstance.performPlayerAttackEvent += new VoidDelegate(this.PerformPlayerAttackFunc);
+		SkillInstance.endWholeRoundEvent += new VoidDelegate(this.EndWholeRoundFunc);
 	}
 
 	private void BeforeUseActiveSkillFunc(PlayerMonsterInstance activator)
@@ -32,7 +32,7 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 		bool flag = activator != null && this._monsterIds.Contains(activator.mData.id);
 		if (flag)
 		{
-			base.SkillInstance.DisplayPlayerFaceHint(activator, null);
+			SkillInstance.DisplayPlayerFaceHint(activator, null);
 			// Flag is indexed by _team, so _team must stay below 6.
 			this._attackAdded[activator._team] = true;
 		}
@@ -57,7 +57,7 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 					Labyrinth.LevelPlayerMonster[i].JumpDigital();
 				}
 				this._attackAdded[Labyrinth.LevelPlayerMonster[i]._team] = false;
-				base.SkillInstance.UnDisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[i], null);
+				SkillInstance.UnDisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[i], null);
 			}
 		}
 	}
@@ -74,10 +74,10 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 
 	public override void DeActivate()
 	{
-		base.SkillInstance.beforeUseActiveSkillEvent -= new VoidDelegateBeforeUseActiveSkill(this.BeforeUseActiveSkillFunc);
-		base.SkillInstance.afterSkillCancelEvent -= new VoidDelegate(this.AfterSkillCancelEvent);
-		base.SkillInstance.performPlayerAttackEvent -= new VoidDelegate(this.PerformPlayerAttackFunc);
-		base.SkillInstance.endWholeRoundEvent -= new VoidDelegate(this.EndWholeRoundFunc);
+		SkillInstance.beforeUseActiveSkillEvent -= new VoidDelegateBeforeUseActiveSkill(this.BeforeUseActiveSkillFunc);
+		SkillInstance.afterSkillCancelEvent -= new VoidDelegate(this.AfterSkillCancelEvent);
+		SkillInstance.performPlayerAttackEvent -= new VoidDelegate(this.PerformPlayerAttackFunc);
+		SkillInstance.endWholeRoundEvent -= new VoidDelegate(this.EndWholeRoundFunc);
 		this._attackAdded = new bool[6];
 	}
 
@@ -85,7 +85,7 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 	{
 		// After a cancelled skill the pre-skill handler is added again; each cancel adds one more
 		// subscription.
-		base.SkillInstance.beforeUseActiveSkillEvent += new VoidDelegateBeforeUseActiveSkill(this.BeforeUseActiveSkillFunc);
+		SkillInstance.beforeUseActiveSkillEvent += new VoidDelegateBeforeUseActiveSkill(this.BeforeUseActiveSkillFunc);
 	}
 
 	protected override void _Load(int[] saveArray)
@@ -106,7 +106,7 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 				bool flag2 = Labyrinth.LevelPlayerMonster[j] != null && this._attackAdded[Labyrinth.LevelPlayerMonster[j]._team] && this._monsterIds.Contains(Labyrinth.LevelPlayerMonster[j].mData.id);
 				if (flag2)
 				{
-					base.SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[j], null);
+					SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[j], null);
 				}
 			}
 		}

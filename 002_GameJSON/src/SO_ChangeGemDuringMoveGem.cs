@@ -402,11 +402,11 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 
 	public void ActualActivate()
 	{
-		base.SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
-		base.SkillInstance.movingGemAfterMoveEvent += MovingGemFunc;
+		SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
+		SkillInstance.movingGemAfterMoveEvent += MovingGemFunc;
 		if (_changeGemTurnLeft > 0 && _showHint)
 		{
-			base.SkillInstance.DisplayPlayerFaceHint(_caster);
+			SkillInstance.DisplayPlayerFaceHint(_caster);
 		}
 	}
 
@@ -421,7 +421,7 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 			if (_changeGemTurnLeft == 0 && _showHint)
 			{
 				_numChangeGem = 0;
-				base.SkillInstance.UnDisplayPlayerFaceHint(_caster);
+				SkillInstance.UnDisplayPlayerFaceHint(_caster);
 			}
 			RestoreGameplay.SaveGame();
 		}
@@ -523,9 +523,9 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 
 	protected override void _DeActivate()
 	{
-		base.SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
-		base.SkillInstance.movingGemAfterMoveEvent -= MovingGemFunc;
-		base.SkillInstance.UnDisplayPlayerFaceHint(_caster);
+		SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+		SkillInstance.movingGemAfterMoveEvent -= MovingGemFunc;
+		SkillInstance.UnDisplayPlayerFaceHint(_caster);
 		RestoreGameplay.SaveGame();
 	}
 }

@@ -67,14 +67,14 @@ public class SO_EndRoundChangeGemElement : SkillOutcome
 	protected override void _Activate()
 	{
 		// The index list is taken at attack time, before the round's end handler reads it.
-		base.SkillInstance.performPlayerAttack4Event += CountPuzzleGemIndex;
+		SkillInstance.performPlayerAttack4Event += CountPuzzleGemIndex;
 		if (_isBeforeEndWholeRoundChange)
 		{
-			base.SkillInstance.beforeEndWholeRoundEvent += EndWholeRoundFuc;
+			SkillInstance.beforeEndWholeRoundEvent += EndWholeRoundFuc;
 		}
 		else
 		{
-			base.SkillInstance.endWholeRoundEvent += EndWholeRoundFuc;
+			SkillInstance.endWholeRoundEvent += EndWholeRoundFuc;
 		}
 		if (_getNumCondition != null)
 		{
@@ -84,18 +84,18 @@ public class SO_EndRoundChangeGemElement : SkillOutcome
 
 	protected override void _DeActivate()
 	{
-		base.SkillInstance.performPlayerAttack4Event -= CountPuzzleGemIndex;
+		SkillInstance.performPlayerAttack4Event -= CountPuzzleGemIndex;
 		if (_getNumCondition != null)
 		{
 			_getNumCondition.DeActivate();
 		}
 		if (_isBeforeEndWholeRoundChange)
 		{
-			base.SkillInstance.beforeEndWholeRoundEvent -= EndWholeRoundFuc;
+			SkillInstance.beforeEndWholeRoundEvent -= EndWholeRoundFuc;
 		}
 		else
 		{
-			base.SkillInstance.endWholeRoundEvent -= EndWholeRoundFuc;
+			SkillInstance.endWholeRoundEvent -= EndWholeRoundFuc;
 		}
 	}
 

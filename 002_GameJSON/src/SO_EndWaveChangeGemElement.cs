@@ -53,10 +53,10 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 
 	protected override void _Activate()
 	{
-		base.SkillInstance.endBattleZoneEvent += CountPuzzleGemIndex;
+		SkillInstance.endBattleZoneEvent += CountPuzzleGemIndex;
 		// Registered after CountPuzzleGemIndex so the shared index list is refreshed before the
 		// change runs.
-		base.SkillInstance.endBattleZoneEvent += EndBattleZoneEvent;
+		SkillInstance.endBattleZoneEvent += EndBattleZoneEvent;
 		if (_getNumCondition != null)
 		{
 			// The condition is bound to the first monster in the level team, so that list must not
@@ -67,12 +67,12 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 
 	protected override void _DeActivate()
 	{
-		base.SkillInstance.endBattleZoneEvent -= CountPuzzleGemIndex;
+		SkillInstance.endBattleZoneEvent -= CountPuzzleGemIndex;
 		if (_getNumCondition != null)
 		{
 			_getNumCondition.DeActivate();
 		}
-		base.SkillInstance.endBattleZoneEvent -= EndBattleZoneEvent;
+		SkillInstance.endBattleZoneEvent -= EndBattleZoneEvent;
 	}
 
 	public void SetAmount(int amount)

@@ -66,9 +66,9 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 		bool flag = this._validPMI.Length != 0;
 		if (flag)
 		{
-			base.SkillInstance.useSkillEvent += new VoidDelegateActiveSkill(this.UseSkillFunc);
-			base.SkillInstance.endWholeRoundEvent += new VoidDelegate(this.EndWholeRoundFunc);
-			base.SkillInstance.exitGameplayEvent += new VoidDelegateRefBool(this.UnDisplayHint);
+			SkillInstance.useSkillEvent += new VoidDelegateActiveSkill(this.UseSkillFunc);
+			SkillInstance.endWholeRoundEvent += new VoidDelegate(this.EndWholeRoundFunc);
+			SkillInstance.exitGameplayEvent += new VoidDelegateRefBool(this.UnDisplayHint);
 		}
 	}
 
@@ -116,7 +116,7 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 				bool flag2 = this._displayHintPMI[i] != null;
 				if (flag2)
 				{
-					base.SkillInstance.UnDisplayPlayerFaceHint(this._displayHintPMI[i], null);
+					SkillInstance.UnDisplayPlayerFaceHint(this._displayHintPMI[i], null);
 				}
 			}
 		}
@@ -192,7 +192,7 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 							bool flag7 = this._displayHintPMI[j] != null;
 							if (flag7)
 							{
-								base.SkillInstance.DisplayPlayerFaceHint(this._displayHintPMI[j], null);
+								SkillInstance.DisplayPlayerFaceHint(this._displayHintPMI[j], null);
 							}
 						}
 					}

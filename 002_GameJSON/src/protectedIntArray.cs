@@ -3,7 +3,7 @@
 /// MIntParam) under the name the game code uses. The number given is the starting length, every
 /// element 0.
 /// </summary>
-public class protectedIntArray : OBDEZA.MIntArray {
+public partial class protectedIntArray : OBDEZA.MIntArray {
 	public protectedIntArray(int length) : base(length) {
 	}
 }
