@@ -1,0 +1,42 @@
+/// <summary>
+/// Base of the soul skills: an effect a monster (owner) carries from its soul property, reacting
+/// to active skills used in battle. Activate hooks EndUseSkillFunc on the end of every active
+/// skill use; DeActivate unhooks it.
+/// </summary>
+public abstract class SoulSkill
+{
+	public readonly SoulSkillProperty property;
+	public readonly PlayerMonsterInstance owner;
+	bool _activated;
+
+	protected SoulSkill(SoulSkillProperty property, PlayerMonsterInstance owner)
+	{
+		this.property = property;
+		this.owner = owner;
+	}
+
+	public void Activate()
+	{
+		if (_activated)
+		{
+			return;
+		}
+		_activated = true;
+		SkillInstance.endUseSkillEvent += EndUseSkillFunc;
+	}
+
+	public void DeActivate()
+	{
+		if (!_activated)
+		{
+			return;
+		}
+		_activated = false;
+		SkillInstance.endUseSkillEvent -= EndUseSkillFunc;
+	}
+
+	/// <summary>Runs after any active skill of the team was used, with the skill and its caster.</summary>
+	public virtual void EndUseSkillFunc(ActiveSkill activeSkill, PlayerMonsterInstance caster)
+	{
+	}
+}
