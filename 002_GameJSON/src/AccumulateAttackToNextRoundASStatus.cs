@@ -29,13 +29,13 @@ public class AccumulateAttackToNextRoundASStatus : PlayerStatus
     {
         this.iconIndex = IconIndex.ICON021;
         this.grouping = new int[] { 24 };
-        this.SkillInstance.performPlayerAttack1Event += PerformPlayerAttack1Func;
-        this.SkillInstance.performPlayerAttack3Event += PerformPlayerAttack3Func;
+        SkillInstance.performPlayerAttack1Event += PerformPlayerAttack1Func;
+        SkillInstance.performPlayerAttack3Event += PerformPlayerAttack3Func;
     }
     public override void DeActivate()
     {
-        this.SkillInstance.performPlayerAttack1Event -= PerformPlayerAttack1Func;
-        this.SkillInstance.performPlayerAttack3Event -= PerformPlayerAttack3Func;
+        SkillInstance.performPlayerAttack1Event -= PerformPlayerAttack1Func;
+        SkillInstance.performPlayerAttack3Event -= PerformPlayerAttack3Func;
     }
     public void PerformPlayerAttack1Func()
     {

@@ -104,6 +104,12 @@ public abstract class OnOffActiveSkill : ActiveSkill
 		return blockCount == 0 && base.CheckCanUse();
 	}
 
+	/// <summary>True when a skill of the group is on.</summary>
+	public static bool Contains(OnOffASGroup group)
+	{
+		return activatedGroup.Contains(group);
+	}
+
 	/// <summary>True when a skill of this skill's group is on.</summary>
 	public bool isSameTypeActive()
 	{
