@@ -53,6 +53,8 @@ public abstract class OnOffActiveSkill : ActiveSkill
 	public int _cdReduceAmount;
 	public PlayerMonsterGetType _type;
 	public int[] _args;
+	/// <summary>Status grouping numbers of the skill's effect.</summary>
+	public int[] grouping;
 	public PlayerMonsterInstance[] availablePlayerMonsterInstance;
 	public PlayerMonsterInstance[] oriAvailablePlayerMonsterInstance;
 
@@ -235,6 +237,16 @@ public abstract class OnOffActiveSkill : ActiveSkill
 		}
 	}
 
+	/// <summary>
+	/// Creates the skill's "on" icon on the monster, hidden until the skill is switched on.
+	/// </summary>
+	public void CreateIcon(PlayerMonsterInstance playerMonster)
+	{
+		playerMonster.onOffActiveSkillT = Icon.Create(playerMonster.myT, onIconIndex, IconAnchor.MiddleCenter).transform;
+		playerMonster.onOffActiveSkillT.localPosition = new Vector3(0.2f, 0.18f, GUILib.getLayerZPos(GUIDepthLayer.textLayer) - playerMonster.myT.position.z);
+		playerMonster.onOffActiveSkillT.GetComponent<Icon>().SetVisibility(false);
+	}
+
 	/// <summary>Shows the "on" icon on the monster that switched the skill on.</summary>
 	public void DisplayOnIcon()
 	{
@@ -245,7 +257,7 @@ public abstract class OnOffActiveSkill : ActiveSkill
 		}
 		if (player.onOffActiveSkillT == null)
 		{
-			player.onOffActiveSkillT = Icon.Create(player.myT, onIconIndex, IconAnchor.MiddleCenter).transform;
+			CreateIcon(player);
 		}
 		player.onOffActiveSkillT.GetComponent<Icon>().SetVisibility(true);
 	}

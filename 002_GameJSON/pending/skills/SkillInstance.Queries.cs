@@ -129,7 +129,7 @@ public abstract partial class SkillInstance
 				break;
 			case PlayerMonsterGetType.BASE_ON_RACE_WITH_MIN_CD:
 				{
-					PlayerMonsterInstance best = pool.Where(m => a.Contains(m.mData.race)).OrderBy(m => m.mData.mReadyRound).FirstOrDefault();
+					PlayerMonsterInstance best = pool.Where(m => a.Contains(m.mData.race)).OrderBy(m => CurrentCD(m)).FirstOrDefault();
 					if (best != null) result.Add(best);
 				}
 				break;
@@ -145,6 +145,13 @@ public abstract partial class SkillInstance
 		return result.ToArray();
 	}
 
+	/// <summary>Rounds left before the monster's first active skill can be used.</summary>
+	static int CurrentCD(PlayerMonsterInstance monster)
+	{
+		int[] cd = monster.mData.overrideActiveSkillCD;
+		return cd != null && cd.Length > 0 ? cd[0] : int.MaxValue;
+	}
+
 	public static PlayerMonsterInstance GetPlayerWithUniqueID(int uniqueID)
 	{
 		if (Labyrinth.LevelPlayerMonster == null)
@@ -155,8 +162,8 @@ public abstract partial class SkillInstance
 	}
 
 	/// <summary>
-	/// Every race number (1 to 10); with exclude true, every race except the given ones, else the
-	/// given ones joined with... only the given ones.
+	/// Race numbers (1 to 10): all of them with no races given; with exclude true every race except
+	/// the given ones, else only the given ones.
 	/// </summary>
 	public static int[] GetAllRaceInIntArray(int[] races, bool exclude = false)
 	{
@@ -331,7 +338,26 @@ public abstract partial class SkillInstance
 
 	public static bool CheckGemHasStatus(PuzzleGem gem, GemStatusType statusType)
 	{
-		return gem != null && gem.gemStatus != null && gem.gemStatus.Any(s => s != null && s.gemStatusType == statusType);
+		if (gem == null)
+		{
+			return false;
+		}
+		switch (statusType)
+		{
+			case GemStatusType.POWER_GEM_STATUS: return gem.HaveStatus<PowerGemStatus>();
+			case GemStatusType.POWER_GEM_STATUS_2: return gem.HaveStatus<PowerGemStatus2>();
+			case GemStatusType.POWER_GEM_STATUS_3: return gem.HaveStatus<PowerGemStatus3>();
+			case GemStatusType.ROCK_GEM_STATUS: return gem.HaveStatus<RockGemStatus>();
+			case GemStatusType.FREEZE_GEM_STATUS: return gem.HaveStatus<FreezeGemStatus>();
+			case GemStatusType.ELECTRIC_GEM_STATUS: return gem.HaveStatus<ElectricGemStatus>();
+			case GemStatusType.DETONATION_GEM_STATUS: return gem.HaveStatus<DetonationGemStatus>();
+			case GemStatusType.HURT_BY_RECOVERY_STATUS: return gem.HaveStatus<HurtByRecoveryStatus>();
+			case GemStatusType.WEAKEN_GEM_STATUS: return gem.HaveStatus<WeakenGemStatus>();
+			case GemStatusType.RACE_GEM_STATUS: return gem.HaveStatus<RaceGemStatus>();
+			case GemStatusType.DETONATION_GEM_STATUS_V2: return gem.HaveStatus<DetonationGemStatus_V2>();
+			case GemStatusType.FOSSIL_GEM_STATUS: return gem.HaveStatus<FossilGemStatus>();
+		}
+		return false;
 	}
 
 	/// <summary>
