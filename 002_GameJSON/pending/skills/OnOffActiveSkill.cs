@@ -49,7 +49,7 @@ public abstract class OnOffActiveSkill : ActiveSkill
 	public bool canOffAnyTime;
 	/// <summary>Skill run when the player switches this one off.</summary>
 	public ActiveSkill _offActiveSkill;
-	/// <summary>Cooldown given back when the skill is switched off.</summary>
+	/// <summary>Rounds of cooldown taken off the monster when the player switches the skill off.</summary>
 	public int _cdReduceAmount;
 	public PlayerMonsterGetType _type;
 	public int[] _args;
@@ -101,6 +101,7 @@ public abstract class OnOffActiveSkill : ActiveSkill
 		get { return blockCount > 0; }
 	}
 
+	/// <summary>Not while on/off skills are blocked.</summary>
 	public override bool CheckCanUse()
 	{
 		return blockCount == 0 && base.CheckCanUse();
@@ -152,11 +153,16 @@ public abstract class OnOffActiveSkill : ActiveSkill
 			int holder = activatedSkillPlayerIndex[index];
 			if (holder == playerArrayIndex && _isOn)
 			{
+				PlayerMonsterInstance player = Labyrinth.LevelPlayerMonster[playerArrayIndex];
 				ForceActivateToOff();
 				ActivateToOffAction();
 				if (_offActiveSkill != null)
 				{
-					_offActiveSkill.Activate(Labyrinth.LevelPlayerMonster[playerArrayIndex]);
+					_offActiveSkill.Activate(player);
+				}
+				if (_cdReduceAmount > 0)
+				{
+					player.ReduceCD(_cdReduceAmount);
 				}
 				return;
 			}
