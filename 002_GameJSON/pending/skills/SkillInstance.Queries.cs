@@ -48,19 +48,25 @@ public abstract partial class SkillInstance
 				result.AddRange(pool.Where(p => a.Contains(p.mData.mElement)));
 				break;
 			case PlayerMonsterGetType.BASE_ON_ELEMENT_OR_RACE:
-				result.AddRange(pool.Where(p => a.Contains(p.mData.mElement) || a.Contains(p.mData.race)));
-				break;
 			case PlayerMonsterGetType.BASE_ON_ELEMENT_AND_RACE:
-				// args: elements first, then races, split in half.
+				// args: the elements in the first half, the races in the second ({element, race}).
 				{
 					int half = a.Length / 2;
 					int[] elements = a.Take(half).ToArray();
 					int[] races = a.Skip(half).ToArray();
-					result.AddRange(pool.Where(p => elements.Contains(p.mData.mElement) && races.Contains(p.mData.race)));
+					bool both = type == PlayerMonsterGetType.BASE_ON_ELEMENT_AND_RACE;
+					result.AddRange(pool.Where(p => both
+						? elements.Contains(p.mData.mElement) && races.Contains(p.mData.race)
+						: elements.Contains(p.mData.mElement) || races.Contains(p.mData.race)));
 				}
 				break;
 			case PlayerMonsterGetType.SPECIFIC_MONSTER_COLUNM:
 			case PlayerMonsterGetType.BASE_ON_POSITION:
+				// The team slots given; with none given, the slot of self.
+				if (args == null && self != null)
+				{
+					a = new int[] { team.IndexOf(self) };
+				}
 				for (int i = 0; i < team.Count; i++)
 				{
 					if (a.Contains(i) && pool.Contains(team[i])) result.Add(team[i]);
@@ -97,11 +103,11 @@ public abstract partial class SkillInstance
 				break;
 			case PlayerMonsterGetType.LEFT_MOST_SPECIFIC_MONSTER_ID_OF_COUNT:
 			case PlayerMonsterGetType.SPECIFIC_MONSTER_IDS_WITH_AMOUNT_FROM_LEFT:
-				// args[0] is how many, the rest the monster ids.
-				if (a.Length > 0)
+				// The monster ids, then how many of them to take from the left.
+				if (a.Length > 1)
 				{
-					int[] ids = a.Skip(1).ToArray();
-					result.AddRange(pool.Where(m => ids.Contains(m.mData.id)).Take(a[0]));
+					int[] ids = a.Take(a.Length - 1).ToArray();
+					result.AddRange(pool.Where(m => ids.Contains(m.mData.id)).Take(a[a.Length - 1]));
 				}
 				break;
 			case PlayerMonsterGetType.LEFT_AND_RIGHT:
@@ -133,8 +139,13 @@ public abstract partial class SkillInstance
 					if (best != null) result.Add(best);
 				}
 				break;
+			case PlayerMonsterGetType.BASE_ON_CARD_STAR:
+				result.AddRange(pool.Where(p => a.Contains(p.mData.mData.star)));
+				break;
+			case PlayerMonsterGetType.ON_OFF_SKILL_IS_ON:
+				result.AddRange(pool.Where(p => p.GetOnOffSkill() != null && p.GetOnOffSkill().isOn));
+				break;
 			default:
-				// Types that need data this query has no view of select the whole pool.
 				result.AddRange(pool);
 				break;
 		}
