@@ -102,12 +102,17 @@ public abstract class SkillOutcome
 		_Start(null, null, enemyInstance, null, false);
 	}
 
-	public void Activate(SkillCondition skillCondition, PlayerMonsterInstance caster = null, bool isPassiveSkill = false)
+	public void Activate(SkillCondition skillCondition, PlayerMonsterInstance caster = null)
+	{
+		_Start(skillCondition, caster, null, null, false);
+	}
+
+	public void Activate(SkillCondition skillCondition, PlayerMonsterInstance caster, bool isPassiveSkill)
 	{
 		_Start(skillCondition, caster, null, null, isPassiveSkill);
 	}
 
-	public void Activate(SkillCondition skillCondition, EnemyInstance enemyInstance, EnemyAttribute enemyAttribute)
+	public void Activate(SkillCondition skillCondition, EnemyInstance enemyInstance, EnemyAttribute enemyAttribute = null)
 	{
 		_Start(skillCondition, null, enemyInstance, enemyAttribute, false);
 	}
