@@ -24,9 +24,4 @@ public class SkillEffect : MonoBehaviour
 		lastLargeEffectElement2 = element2;
 		largeEffectCount++;
 	}
-
-	public void largeEffect(Element element1, Element element2)
-	{
-		largeEffect((int)element1, (int)element2);
-	}
 }
