@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Crypto;
 using System.Collections.Generic;
-using MG.AntiCheating.Obscured;
-using MG.AntiCheating.Speed;
 using ProtoBuf;
-using CurveMode = Animate_Color.CurveMode;
-using AniEndAction = Animate_Color.AniEndAction;
 using TOSProfiler;
 
 public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate

@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TOSProfiler;
-using Utilities.Algorithms;
 using OBDEZA;
 using System;
 using System.IO;
-using MiniJSON;
 
 public partial class Labyrinth : MonoBehaviour, IProfilingDelegate {
 

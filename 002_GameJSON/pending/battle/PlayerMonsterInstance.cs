@@ -1,0 +1,676 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One team member in battle (a component Labyrinth adds per member, Labyrinth.LevelPlayerMonster): its
+/// numbers (mData), where it sits on the team (_team, arrayIndex), its icon, its active skills and their
+/// cooldowns, the power it gathers and shows, its attack state, the blocks and statuses enemies and skills put
+/// on it.
+/// </summary>
+public class PlayerMonsterInstance : MonoBehaviour
+{
+	/// <summary>
+	/// Kinds of trouble a player can carry, named where no other id fits.
+	/// </summary>
+	public static class Attribute
+	{
+		public const int UnKnown = 99;
+	}
+
+	/// <summary>
+	/// Columns on the battle field (team slots 0-4 and the helper's 5).
+	/// </summary>
+	public const int TEAM_COLUMNS = 6;
+
+	/// <summary>
+	/// Size of a monster icon, in pixels of the battle layout, per column it takes.
+	/// </summary>
+	public const int MONSTER_PIC_SIZE = 106;
+
+	public static GamePlay gamePlay;
+
+	private static int _uniqueIDCounter;
+
+	public PlayerMonsterData mData;
+
+	/// <summary>
+	/// The first team column the monster stands on (a wide monster takes the next ones too).
+	/// </summary>
+	public int _team;
+
+	/// <summary>
+	/// Its place in Labyrinth.LevelPlayerMonster.
+	/// </summary>
+	public int arrayIndex;
+
+	/// <summary>
+	/// A number no other monster of this run has (used as a key by skills).
+	/// </summary>
+	public int uniqueID;
+
+	public int monsterPicSize;
+
+	/// <summary>
+	/// Height of the point enemies aim at, over the icon's centre.
+	/// </summary>
+	public int aimFaceHeight;
+
+	public Transform myT;
+
+	public Renderer playerMonsterR;
+
+	public CardIcon cardIcon;
+
+	/// <summary>
+	/// The power digits over the icon.
+	/// </summary>
+	public JText mText;
+
+	public ParticleSystem attackEffect;
+
+	public ActiveSkill[] overrideActiveSkills = new ActiveSkill[0];
+
+	public PassiveSkill2 overrideAwakeningPassiveSkill;
+
+	public PassiveSkill2[] overrideFeverSpecialCraftPassiveSkills;
+
+	public GameObject SpecialDragonCraftIcon;
+
+	public Transform onOffActiveSkillT;
+
+	public PlayerStatus singlePlayerStatus;
+
+	public Transform singlePlayerStatusT;
+
+	/// <summary>
+	/// While true the cooldowns do not count down.
+	/// </summary>
+	public ManagedBool freezeCDCountDown = new ManagedBool(false);
+
+	public ManagedBool playerCanUseSkill = new ManagedBool(true);
+
+	public ManagedBool haveExtraAttack = new ManagedBool(false);
+
+	public ManagedBool considerEnemyDefence = new ManagedBool(true);
+
+	/// <summary>
+	/// The extra attacks the monster makes after its own this round.
+	/// </summary>
+	public List<ExtraAttackData> extraAttackElement = new List<ExtraAttackData>();
+
+	public bool blockAttackThisRound;
+
+	public bool isAlwaysFullAttack;
+
+	/// <summary>
+	/// True when the monster chooses one of its skills instead of switching between them.
+	/// </summary>
+	public bool isChooseSkillType;
+
+	public float healHPByEatGemThisRound;
+
+	/// <summary>
+	/// Called for this monster when the gems it works on are eaten (see EatComboFunc).
+	/// </summary>
+	public VoidDelegateIntIntIntV3 eatComboEvent;
+
+	/// <summary>
+	/// Called when the first detection of the round that concerns this monster is done.
+	/// </summary>
+	public VoidDelegate finishFirstDetectionEvent;
+
+	private bool _hadAttack;
+
+	private int _blockRound;
+
+	private bool _blockShowEffect;
+
+	private MonsterEffectProperty _overrideEffectProperty;
+
+	private readonly Dictionary<EnemyAttributeType, float> _blockEARates = new Dictionary<EnemyAttributeType, float>();
+
+	private GameObject[] _overrideSkillHintObjs = new GameObject[0];
+
+	private bool _overrideSkillEffectEnabled;
+
+	private bool _skillReadyShown;
+
+	private bool _mpSkillReadyShown;
+
+	/// <summary>
+	/// Sets the monster up from its data at team slot index; deltaSlotCorrection is how many columns the
+	/// wide monsters before it added. Returns how many more columns this one takes.
+	/// </summary>
+	public int Init(PlayerMonsterData data, int index, int deltaSlotCorrection)
+	{
+		mData = data;
+		uniqueID = ++_uniqueIDCounter;
+		int width = data.widthPortion < 1 ? 1 : data.widthPortion;
+		_team = Mathf.Min(index + deltaSlotCorrection, TEAM_COLUMNS - width);
+		monsterPicSize = MONSTER_PIC_SIZE * width;
+		aimFaceHeight = monsterPicSize / 2;
+		myT = CreateGameplayMonsterIcon(data.mData);
+		myT.parent = transform;
+		myT.localPosition = new Vector3((_team + (width - 1) * 0.5f - (TEAM_COLUMNS - 1) * 0.5f) * MONSTER_PIC_SIZE / 100f, 0f, 0f);
+		playerMonsterR = myT.GetComponent<Renderer>();
+		GameObject textGO = new GameObject("Power");
+		textGO.transform.parent = myT;
+		mText = textGO.AddComponent<JText>();
+		mText.fixedColor = data.mElement;
+		GameObject effectGO = new GameObject("AttackEffect");
+		effectGO.transform.parent = myT;
+		attackEffect = effectGO.AddComponent<ParticleSystem>();
+		return width - 1;
+	}
+
+	/// <summary>
+	/// The icon of a card as the battle shows it (a unit quad the caller scales).
+	/// </summary>
+	public static Transform CreateGameplayMonsterIcon(Card card)
+	{
+		GameObject go = new GameObject("GameplayMonsterIcon_" + card.monsterId);
+		go.AddComponent<MeshFilter>();
+		go.AddComponent<MeshRenderer>();
+		return go.transform;
+	}
+
+	/// <summary>
+	/// The team columns the monster stands on.
+	/// </summary>
+	public int[] PositionsAtTeam()
+	{
+		int width = mData.widthPortion < 1 ? 1 : mData.widthPortion;
+		int[] positions = new int[width];
+		for (int i = 0; i < width; i++)
+		{
+			positions[i] = _team + i;
+		}
+		return positions;
+	}
+
+	#region attack
+
+	public MonsterEffectProperty GetMonsterEffectProperty()
+	{
+		if (_overrideEffectProperty != null)
+		{
+			return _overrideEffectProperty;
+		}
+		return MonsterEffectPropertyManager.GetInstance().GetMonsterEffectProperty(mData.id);
+	}
+
+	/// <summary>
+	/// Makes the monster attack with another look (null or its own property: back to its own).
+	/// </summary>
+	public void OverrideEffectProperty(MonsterEffectProperty property)
+	{
+		_overrideEffectProperty = property;
+		PlayerAttackEffectManager.GetInstance().LoedEffect(GetMonsterEffectProperty().GetAttackEffectType());
+	}
+
+	public PlayerAttackEffect GetPlayerAttackEffect()
+	{
+		MonsterAttackEffectType type = GetMonsterEffectProperty().GetAttackEffectType();
+		PlayerAttackEffectManager.GetInstance().LoedEffect(type);
+		return PlayerAttackEffectManager.GetInstance().GetPlayerAttackEffect(type);
+	}
+
+	public void SetHadAttack(bool hadAttack)
+	{
+		_hadAttack = hadAttack;
+	}
+
+	public bool HadAttack()
+	{
+		return _hadAttack;
+	}
+
+	/// <summary>
+	/// The attack's hits are over: the power it used is spent.
+	/// </summary>
+	public void EndAttack()
+	{
+		mData.mAimPower = 0f;
+		JumpDigital();
+	}
+
+	/// <summary>
+	/// A magic ball brought power to the monster.
+	/// </summary>
+	public void GainPower(float power)
+	{
+		mData.mAimPower += power;
+		JumpDigital();
+	}
+
+	/// <summary>
+	/// Shows the power the monster holds now over its icon (nothing when it holds none).
+	/// </summary>
+	public void JumpDigital()
+	{
+		if (mText == null)
+		{
+			return;
+		}
+		int power = Mathf.RoundToInt(mData.mAimPower);
+		mText.text = power > 0 ? power.ToString() : string.Empty;
+	}
+
+	/// <summary>
+	/// The monster's passive skill worked this round: its power display is refreshed to show it.
+	/// </summary>
+	public void UsePassiveSkill()
+	{
+		JumpDigital();
+	}
+
+	/// <summary>
+	/// Shows the monster in the colour of this element.
+	/// </summary>
+	public void SetBorder(int element)
+	{
+		if (mText != null)
+		{
+			mText.fixedColor = element;
+		}
+	}
+
+	/// <summary>
+	/// The gems this monster works on were eaten.
+	/// </summary>
+	public void EatComboFunc(int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent, ref float additonalPercentToMagnitude)
+	{
+		if (eatComboEvent != null)
+		{
+			eatComboEvent(numEaten, numEatenLv2, element, pos, eatenGem, ref percent, ref additonalPercentToMagnitude);
+		}
+	}
+
+	public void FinishFirstDetectionFunc()
+	{
+		if (finishFirstDetectionEvent != null)
+		{
+			finishFirstDetectionEvent();
+		}
+	}
+
+	#endregion
+
+	#region active skill cooldown
+
+	private bool HasSkills
+	{
+		get { return mData != null && mData.overrideActiveSkillCD != null && mData.overrideActiveSkillCD.Length > 0; }
+	}
+
+	/// <summary>
+	/// Brings each skill's cooldown down by round (never under 0, never over its total). Nothing changes
+	/// while the cooldowns are frozen unless ignoreFreeze; with maxCdEqualOrAbove above 0 only skills whose
+	/// total cooldown is at least that are charged.
+	/// </summary>
+	public void ReduceCD(int round, bool showEffect = true, bool ignoreFreeze = false, int maxCdEqualOrAbove = -1)
+	{
+		if (!HasSkills)
+		{
+			return;
+		}
+		if (freezeCDCountDown.isTrue && !ignoreFreeze)
+		{
+			round = 0;
+		}
+		bool becameReady = false;
+		for (int i = 0; i < mData.overrideActiveSkillCD.Length; i++)
+		{
+			if (maxCdEqualOrAbove > 0 && mData.overrideActiveSkillTotalCD[i] < maxCdEqualOrAbove)
+			{
+				continue;
+			}
+			int before = mData.overrideActiveSkillCD[i];
+			int after = Mathf.Clamp(before - round, 0, Mathf.Max(0, mData.overrideActiveSkillTotalCD[i]));
+			mData.overrideActiveSkillCD[i] = after;
+			if (before > 0 && after == 0)
+			{
+				becameReady = true;
+			}
+		}
+		if (becameReady && showEffect)
+		{
+			_skillReadyShown = false;
+		}
+		ResetSkillDisplay();
+	}
+
+	/// <summary>
+	/// Shortens every skill's full cooldown by round (to at least 1).
+	/// </summary>
+	public void ReduceTotalCD(int round)
+	{
+		if (!HasSkills)
+		{
+			return;
+		}
+		for (int i = 0; i < mData.overrideActiveSkillTotalCD.Length; i++)
+		{
+			mData.overrideActiveSkillTotalCD[i] = Mathf.Max(1, mData.overrideActiveSkillTotalCD[i] - round);
+		}
+	}
+
+	/// <summary>
+	/// Every skill ready at once, with the charge shown.
+	/// </summary>
+	public void MakeCDZeroWithEffect()
+	{
+		if (!HasSkills)
+		{
+			return;
+		}
+		for (int i = 0; i < mData.overrideActiveSkillCD.Length; i++)
+		{
+			mData.overrideActiveSkillCD[i] = 0;
+		}
+		_skillReadyShown = false;
+		ResetSkillDisplay();
+	}
+
+	public bool IsAllCDZero()
+	{
+		if (!HasSkills)
+		{
+			return true;
+		}
+		for (int i = 0; i < mData.overrideActiveSkillCD.Length; i++)
+		{
+			if (mData.overrideActiveSkillCD[i] > 0)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	public bool IsAnyCDZero()
+	{
+		if (!HasSkills)
+		{
+			return false;
+		}
+		for (int i = 0; i < mData.overrideActiveSkillCD.Length; i++)
+		{
+			if (mData.overrideActiveSkillCD[i] <= 0)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True when every skill the monster has is charged (none left to fill).
+	/// </summary>
+	public bool IsAllCDFull()
+	{
+		if (!HasSkills)
+		{
+			return true;
+		}
+		for (int i = 0; i < mData.overrideActiveSkillCD.Length; i++)
+		{
+			if (overrideActiveSkills != null && i < overrideActiveSkills.Length && overrideActiveSkills[i] == null)
+			{
+				continue;
+			}
+			if (mData.overrideActiveSkillCD[i] > 0)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The skills lost their charge: every cooldown starts again from its total.
+	/// </summary>
+	public void ResetSkillLogic()
+	{
+		if (!HasSkills)
+		{
+			return;
+		}
+		for (int i = 0; i < mData.overrideActiveSkillCD.Length; i++)
+		{
+			mData.overrideActiveSkillCD[i] = mData.overrideActiveSkillTotalCD[i];
+		}
+		if (mData.isMPSystem)
+		{
+			mData.mMP = 0;
+		}
+	}
+
+	/// <summary>
+	/// Shows whether a skill can be used now (a ready skill glows once).
+	/// </summary>
+	public void ResetSkillDisplay()
+	{
+		bool ready = CanUseAnySkill();
+		if (!ready)
+		{
+			_skillReadyShown = false;
+		}
+		else if (!_skillReadyShown)
+		{
+			_skillReadyShown = true;
+		}
+		if (onOffActiveSkillT != null)
+		{
+			onOffActiveSkillT.gameObject.SetActive(ready);
+		}
+	}
+
+	public void ResetMPSkillDisplay()
+	{
+		bool ready = mData.isMPSystem && mData.mTotalMP > 0 && mData.mMP >= mData.mTotalMP;
+		_mpSkillReadyShown = ready;
+	}
+
+	private bool CanUseAnySkill()
+	{
+		if (_blockRound > 0 || playerCanUseSkill.isFalse || !HasSkills)
+		{
+			return false;
+		}
+		if (mData.isMPSystem)
+		{
+			return mData.mTotalMP > 0 && mData.mMP >= mData.mTotalMP;
+		}
+		return IsAnyCDZero();
+	}
+
+	public void AddMP(int mp)
+	{
+		mData.mMP = Mathf.Clamp(mData.mMP + mp, 0, Mathf.Max(mData.mMP, mData.mTotalMP));
+		ResetMPSkillDisplay();
+	}
+
+	/// <summary>
+	/// The on/off skill among the monster's skills, or null.
+	/// </summary>
+	public OnOffActiveSkill GetOnOffSkill()
+	{
+		if (overrideActiveSkills == null)
+		{
+			return null;
+		}
+		for (int i = 0; i < overrideActiveSkills.Length; i++)
+		{
+			OnOffActiveSkill onOff = overrideActiveSkills[i] as OnOffActiveSkill;
+			if (onOff != null)
+			{
+				return onOff;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Marks that the monster has skillCount skills to switch between.
+	/// </summary>
+	public void AddOverrideSkillHintObj(int skillCount)
+	{
+		for (int i = 0; i < _overrideSkillHintObjs.Length; i++)
+		{
+			if (_overrideSkillHintObjs[i] != null)
+			{
+				Destroy(_overrideSkillHintObjs[i]);
+			}
+		}
+		_overrideSkillHintObjs = new GameObject[skillCount];
+		for (int i = 0; i < skillCount; i++)
+		{
+			_overrideSkillHintObjs[i] = new GameObject("OverrideSkillHint" + i);
+			_overrideSkillHintObjs[i].transform.parent = myT;
+		}
+	}
+
+	public void EnableOverrideSkillEffect()
+	{
+		_overrideSkillEffectEnabled = true;
+		for (int i = 0; i < _overrideSkillHintObjs.Length; i++)
+		{
+			if (_overrideSkillHintObjs[i] != null)
+			{
+				_overrideSkillHintObjs[i].SetActive(_overrideSkillEffectEnabled);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Uses the skill at activeSkillIndex by itself (a co-op partner's turn), once it is ready.
+	/// </summary>
+	public IEnumerator AuToActiveSkill(Transform from, int activeSkillIndex)
+	{
+		if (overrideActiveSkills == null || activeSkillIndex < 0 || activeSkillIndex >= overrideActiveSkills.Length || overrideActiveSkills[activeSkillIndex] == null)
+		{
+			yield break;
+		}
+		yield return new WaitForSeconds(0.3f);
+		ActiveSkill skill = overrideActiveSkills[activeSkillIndex];
+		skill.Activate(this);
+		if (HasSkills && activeSkillIndex < mData.overrideActiveSkillCD.Length)
+		{
+			mData.overrideActiveSkillCD[activeSkillIndex] = mData.overrideActiveSkillTotalCD[activeSkillIndex];
+		}
+		ResetSkillDisplay();
+	}
+
+	/// <summary>
+	/// In arena play the skills the arena forbids cannot be used: the monster then cannot use skills.
+	/// </summary>
+	public void Arena_ActiveSkillChecking()
+	{
+		if (overrideActiveSkills == null)
+		{
+			return;
+		}
+		for (int i = 0; i < overrideActiveSkills.Length; i++)
+		{
+			if (overrideActiveSkills[i] != null && !overrideActiveSkills[i].CheckCanUse())
+			{
+				playerCanUseSkill.SetFalse(this);
+				return;
+			}
+		}
+	}
+
+	#endregion
+
+	#region blocks and statuses
+
+	/// <summary>
+	/// The monster cannot use its skills for round more rounds (the longer block wins).
+	/// </summary>
+	public void AddBlock(int round, bool showEffect = true)
+	{
+		if (round > _blockRound)
+		{
+			_blockRound = round;
+		}
+		_blockShowEffect = showEffect;
+		playerCanUseSkill.SetFalse(this);
+		ResetSkillDisplay();
+	}
+
+	/// <summary>
+	/// A round passed for the block on the monster's skills; at 0 the skills are free again.
+	/// </summary>
+	public void CountDownBlock()
+	{
+		if (_blockRound <= 0)
+		{
+			return;
+		}
+		_blockRound--;
+		if (_blockRound == 0)
+		{
+			playerCanUseSkill.SetTrue(this);
+			_blockShowEffect = false;
+			ResetSkillDisplay();
+		}
+	}
+
+	/// <summary>
+	/// Shields the monster from an enemy attribute of this type at this rate (1 = fully).
+	/// </summary>
+	public void AddBlockEARateToList(EnemyAttributeType type, float rate)
+	{
+		_blockEARates[type] = rate;
+	}
+
+	public void RemoveBlockEARateToList(EnemyAttributeType type)
+	{
+		_blockEARates.Remove(type);
+	}
+
+	/// <summary>
+	/// True when the monster is shielded from this enemy attribute (a chance roll at its rate).
+	/// </summary>
+	public bool HaveBlockThisEAType(EnemyAttributeType type)
+	{
+		float rate;
+		if (!_blockEARates.TryGetValue(type, out rate))
+		{
+			return false;
+		}
+		return rate >= 1f || UnityEngine.Random.value < rate;
+	}
+
+	/// <summary>
+	/// A status on this monster alone (one at a time; a new one replaces the old).
+	/// </summary>
+	public void AddStatus(PlayerStatus status)
+	{
+		if (singlePlayerStatus != null && singlePlayerStatus != status)
+		{
+			DeActivateSinglePlayerStatus();
+		}
+		singlePlayerStatus = status;
+	}
+
+	public void DeActivateSinglePlayerStatus()
+	{
+		if (singlePlayerStatus == null)
+		{
+			return;
+		}
+		PlayerStatus status = singlePlayerStatus;
+		singlePlayerStatus = null;
+		status.DeActivate();
+		if (singlePlayerStatusT != null)
+		{
+			Destroy(singlePlayerStatusT.gameObject);
+			singlePlayerStatusT = null;
+		}
+	}
+
+	#endregion
+}
