@@ -193,7 +193,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         }
       }
       GUI3DLib.changeDepth(4.5f);
-      this.InitBattleZoneEnemyPredict();
+      InitBattleZoneEnemyPredict();
     }
     // Restore events are freed after the enemies are formed and before the appear events fire.
     if (RestoreGameplay.isRestoring)
@@ -322,7 +322,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             this._isPlayingSpecialBGM = false;
           }
         }
-        this.CalculateDisplayKiller();
+        CalculateDisplayKiller();
       }
       if (Game.Config.CurrentVisualEffectLevel == VisualEffectLevel.HIGH)
         this.EnabledWaveEffect();
@@ -378,11 +378,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       {
         yield return (object) CoroutineControl.wait0;
         AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.bossAppear), true, false);
-        Labyrinth.LabyrinthCamera.parent.GetComponent<Animation>().Play();
+        LabyrinthCamera.parent.GetComponent<Animation>().Play();
         if (Game.runtimeData.currentFloor.stage.scene == Stage.Scene.POMPEIICITYB)
-          UnityEngine.Object.Instantiate<GameObject>(BriviriaParticleBank.instance.ApperBossEffect2_Prefab, new Vector3(BriviriaParticleBank.instance.EffectPos_T.position.x, BriviriaParticleBank.instance.EffectPos_T.position.y + 0.54f, BriviriaParticleBank.instance.EffectPos_T.position.z), Labyrinth.LabyrinthCamera.myT.rotation);
+          UnityEngine.Object.Instantiate<GameObject>(BriviriaParticleBank.instance.ApperBossEffect2_Prefab, new Vector3(BriviriaParticleBank.instance.EffectPos_T.position.x, BriviriaParticleBank.instance.EffectPos_T.position.y + 0.54f, BriviriaParticleBank.instance.EffectPos_T.position.z), LabyrinthCamera.myT.rotation);
         else
-          UnityEngine.Object.Instantiate<GameObject>(BriviriaParticleBank.instance.ApperBossEffect_Prefab, new Vector3(BriviriaParticleBank.instance.EffectPos_T.position.x, BriviriaParticleBank.instance.EffectPos_T.position.y + 0.54f, BriviriaParticleBank.instance.EffectPos_T.position.z), Labyrinth.LabyrinthCamera.myT.rotation);
+          UnityEngine.Object.Instantiate<GameObject>(BriviriaParticleBank.instance.ApperBossEffect_Prefab, new Vector3(BriviriaParticleBank.instance.EffectPos_T.position.x, BriviriaParticleBank.instance.EffectPos_T.position.y + 0.54f, BriviriaParticleBank.instance.EffectPos_T.position.z), LabyrinthCamera.myT.rotation);
         yield return (object) new WaitForSeconds(1.35f);
       }
       AudioController.bgm.ResumeAudio();

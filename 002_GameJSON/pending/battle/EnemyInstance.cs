@@ -143,6 +143,14 @@ public class EnemyInstance : MonoBehaviour
 	private Color _oriColor = Color.white;
 
 	/// <summary>
+	/// The enemy on that object (null for none): a wave skill is started with no enemy as (GameObject)null.
+	/// </summary>
+	public static implicit operator EnemyInstance(GameObject go)
+	{
+		return go == null ? null : go.GetComponent<EnemyInstance>();
+	}
+
+	/// <summary>
 	/// Where hit effects appear: the middle of the picture.
 	/// </summary>
 	public Vector3 effectPos
@@ -519,6 +527,10 @@ public class EnemyInstance : MonoBehaviour
 				mData.mCurrentHP = 0f;
 			}
 		}
+		if (mData.mCurrentHP <= 0f && !cannotDie && !isDead)
+		{
+			waitingToDie = true;
+		}
 		predictHP = Mathf.RoundToInt(mData.mCurrentHP);
 		if (enemyHPBar != null)
 		{
@@ -553,11 +565,15 @@ public class EnemyInstance : MonoBehaviour
 	#region death
 
 	/// <summary>
-	/// When the HP is gone the enemy dies after delay (unless it cannot die or already dies).
+	/// After delay: when the HP is gone (and no HP bar is left) the enemy dies, unless it cannot die.
 	/// </summary>
 	public IEnumerator CheckDie(float delay)
 	{
-		if (mData == null || isDead || waitingToDie || cannotDie)
+		if (delay > 0f)
+		{
+			yield return new WaitForSeconds(delay);
+		}
+		if (mData == null || isDead || cannotDie)
 		{
 			yield break;
 		}
@@ -565,13 +581,21 @@ public class EnemyInstance : MonoBehaviour
 		{
 			yield break;
 		}
-		waitingToDie = true;
-		yield return Die(delay);
+		yield return Die(0f);
 	}
 
+	/// <summary>
+	/// The enemy dies now (the returned routine has nothing left to do; callers may also run it).
+	/// </summary>
 	public IEnumerator Die()
 	{
-		return Die(0f);
+		DieNow();
+		return NothingLeft();
+	}
+
+	private static IEnumerator NothingLeft()
+	{
+		yield break;
 	}
 
 	/// <summary>
@@ -585,13 +609,19 @@ public class EnemyInstance : MonoBehaviour
 		{
 			yield return new WaitForSeconds(delay);
 		}
-		if (isDead)
+		DieNow();
+	}
+
+	private void DieNow()
+	{
+		if (isDead || mData == null)
 		{
-			yield break;
+			return;
 		}
 		isDead = true;
 		waitingToDie = false;
 		mData.mCurrentHP = 0f;
+		predictHP = 0;
 		DeActivateAllStatus();
 		UnDisplayBossIcon();
 		DieEvent();

@@ -209,6 +209,14 @@ public class PlayerMonsterInstance : MonoBehaviour
 		PlayerAttackEffectManager.GetInstance().LoedEffect(GetMonsterEffectProperty().GetAttackEffectType());
 	}
 
+	/// <summary>
+	/// Makes the monster attack with the look the table gives this id (another monster's, or a special one).
+	/// </summary>
+	public void OverrideEffectProperty(int effectPropertyId)
+	{
+		OverrideEffectProperty(MonsterEffectPropertyManager.GetInstance().GetMonsterEffectProperty(effectPropertyId));
+	}
+
 	public PlayerAttackEffect GetPlayerAttackEffect()
 	{
 		MonsterAttackEffectType type = GetMonsterEffectProperty().GetAttackEffectType();

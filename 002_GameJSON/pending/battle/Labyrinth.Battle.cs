@@ -1,0 +1,634 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The Labyrinth members its pieces and the skills call and no piece declares: the damage prediction the
+/// single-target choice works from, the "killer" marks, forced and locked attacks, gems eaten, the player's
+/// round, enemies appearing, waves and extra waves, victory, game over and retry, and the battle screen's
+/// effects.
+/// </summary>
+public partial class Labyrinth
+{
+	/// <summary>
+	/// While above 0, the fire boss skills do no damage (skills add and take away 1).
+	/// </summary>
+	public int preventFireBossSkillDamage;
+
+	private bool _victoryShown;
+
+	#region damage prediction
+
+	/// <summary>
+	/// Every enemy starts the round with the HP it has now as its predicted HP.
+	/// </summary>
+	public static void InitBattleZoneEnemyPredict()
+	{
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			if (BattleZoneEnemy[i] != null && BattleZoneEnemy[i].mData != null)
+			{
+				BattleZoneEnemy[i].predictHP = Mathf.CeilToInt(BattleZoneEnemy[i].mData.mCurrentHP);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A hit of damage on its way to target: its predicted HP goes down by it (no target: nothing).
+	/// </summary>
+	public static void DoSingleAttackPredit(float damage, EnemyInstance target)
+	{
+		if (target == null || damage <= 0f)
+		{
+			return;
+		}
+		target.predictHP -= Mathf.CeilToInt(damage);
+	}
+
+	/// <summary>
+	/// A hit of damage on every living enemy, each as its defence and element make it.
+	/// </summary>
+	public void DoFullAttackPredit(float damage, int element, PlayerMonsterInstance attacker, bool canZero, bool considerDefence, int attackType = 8)
+	{
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			EnemyInstance enemy = BattleZoneEnemy[i];
+			if (enemy == null || enemy.isDead || enemy.hided)
+			{
+				continue;
+			}
+			float finalDamage = damage;
+			CalculateDamage(enemy, attacker, ref finalDamage, element, canZero, !considerDefence, false, attackType);
+			DoSingleAttackPredit(finalDamage, enemy);
+		}
+	}
+
+	/// <summary>
+	/// The damage damage does to enemy: the element bonus (unless ignoreElement), less its defence (unless
+	/// skipDefence or the attacker ignores defences), at least 1 (0 when canZero).
+	/// </summary>
+	public void CalculateDamage(EnemyInstance enemy, PlayerMonsterInstance attacker, ref float damage, int element, bool canZero, bool skipDefence, bool ignoreElement, int attackType)
+	{
+		if (!ignoreElement)
+		{
+			damage = Element.CountElementEffectDamage(damage, element, enemy.mData.mElement);
+		}
+		bool considerDefence = !skipDefence && (attacker == null || attacker.considerEnemyDefence.isTrue) && !AttackType.IsAttackType(DamageOption.Option_IncreaseDamageIgnorePassiveSkill, attackType);
+		if (considerDefence)
+		{
+			damage -= enemy.mData.mDefence;
+		}
+		if (damage < 1f)
+		{
+			damage = canZero ? Mathf.Max(0f, damage) : 1f;
+		}
+	}
+
+	/// <summary>
+	/// Marks the enemies whose attack next round would finish the player (enemyInstance: only that one).
+	/// </summary>
+	public static void CalculateDisplayKiller(EnemyInstance enemyInstance = null)
+	{
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			EnemyInstance enemy = BattleZoneEnemy[i];
+			if (enemy == null || (enemyInstance != null && enemy != enemyInstance) || enemy.killerIconT == null)
+			{
+				continue;
+			}
+			bool killer = !enemy.isDead && !enemy.hided && enemy.mData != null && enemy.mData.mReadyRound <= 1 && enemy.mData.mAttack >= PlayerData.mCurrentHP;
+			enemy.killerIconT.gameObject.SetActive(killer);
+		}
+	}
+
+	#endregion
+
+	#region attacks
+
+	/// <summary>
+	/// attacker hits aimEnemy with its own element; the damage never goes to 0.
+	/// </summary>
+	public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence)
+	{
+		PlayerMonsterAttack(aimEnemy, attacker, damage, considerDefence, false);
+	}
+
+	/// <summary>
+	/// The player's HP was set directly: it is shown and checked as after any change (a change of 0).
+	/// </summary>
+	public void ApplyEffectToPlayer()
+	{
+		ApplyEffectToPlayer(0f);
+	}
+
+	/// <summary>
+	/// attacker hits target now, whoever is selected; with predict the hit also counts in the predicted HP
+	/// (later single-target choices pass over an enemy it finishes).
+	/// </summary>
+	public void ForceLockedAttackTarget(EnemyInstance target, PlayerMonsterInstance attacker, float damage, int element, bool predict = true, bool ignoreDefence = false, bool ignoreElement = false, int attackType = 8)
+	{
+		if (target == null || target.isDead)
+		{
+			return;
+		}
+		if (predict)
+		{
+			float finalDamage = damage;
+			CalculateDamage(target, attacker, ref finalDamage, element, false, ignoreDefence, ignoreElement, attackType);
+			DoSingleAttackPredit(finalDamage, target);
+		}
+		PlayerMonsterAttack(target, attacker, damage, !ignoreDefence, false, ignoreElement, element, attackType);
+	}
+
+	/// <summary>
+	/// The enemy the player locked (selected) if the hit may still go there, else the single-target choice.
+	/// With checkDie, an enemy predicted to die already is not kept.
+	/// </summary>
+	public EnemyInstance GetLockedAttackTarget(EnemyInstance lockedTarget, PlayerMonsterInstance attacker, float damage, int element, bool checkDie, bool explodeHPBar, bool decreaseBaseHurt, int attackType)
+	{
+		return LockedOrChosenTarget(lockedTarget, attacker, damage, element, true, false, checkDie, attackType);
+	}
+
+	/// <summary>
+	/// As above, the defence and element rules given; ignoreAimPower: the attack's own power, not the power
+	/// gathered, is what the target is chosen with.
+	/// </summary>
+	public EnemyInstance GetLockedAttackTarget(EnemyInstance lockedTarget, PlayerMonsterInstance attacker, float damage, int element, bool considerDefence, bool ignoreElement, bool ignoreAimPower, int attackType, bool checkDie = true)
+	{
+		float power = ignoreAimPower || attacker == null ? damage : Mathf.Max(damage, attacker.mData.mAimPower);
+		return LockedOrChosenTarget(lockedTarget, attacker, power, element, considerDefence, ignoreElement, checkDie, attackType);
+	}
+
+	private EnemyInstance LockedOrChosenTarget(EnemyInstance lockedTarget, PlayerMonsterInstance attacker, float damage, int element, bool considerDefence, bool ignoreElement, bool checkDie, int attackType)
+	{
+		if (lockedTarget != null && !lockedTarget.isDead && !lockedTarget.hided && (!checkDie || lockedTarget.predictHP > 0))
+		{
+			float finalDamage = damage;
+			CalculateDamage(lockedTarget, attacker, ref finalDamage, element, false, !considerDefence, ignoreElement, attackType);
+			DoSingleAttackPredit(finalDamage, lockedTarget);
+			return lockedTarget;
+		}
+		return GetPlayerMonsterSingleAttackTagert(attacker, damage, element, false, considerDefence, ignoreElement, attackType);
+	}
+
+	/// <summary>
+	/// The hit effect of an element's attack.
+	/// </summary>
+	public GameObject GetEffect2(int element)
+	{
+		return EffectOf(BriviriaParticleBank.instance.effects2, element);
+	}
+
+	/// <summary>
+	/// The small hit effect of an element (isSmall false: the middle one).
+	/// </summary>
+	public GameObject GetSmallEffect(int element, bool isSmall, bool isInGround = false)
+	{
+		return EffectOf(isSmall ? BriviriaParticleBank.instance.smallEffects : BriviriaParticleBank.instance.middleEffects, element);
+	}
+
+	private static GameObject EffectOf(GameObject[] effects, int element)
+	{
+		if (effects == null || effects.Length == 0)
+		{
+			return null;
+		}
+		return effects[Mathf.Clamp(element, 0, effects.Length - 1)];
+	}
+
+	#endregion
+
+	#region gems
+
+	/// <summary>
+	/// A gem a skill put in place (its element and level set) counts as a forced drop, so the drop rules of
+	/// the round leave it as it is.
+	/// </summary>
+	public static void AmendDropGem(PuzzleGem puzzleGem)
+	{
+		if (puzzleGem == null)
+		{
+			return;
+		}
+		SkillInstance.SetSupposeDropGemToMustDrop(puzzleGem);
+	}
+
+	/// <summary>
+	/// A combo of numEaten gems (numEatenLv2 of them strong) of element was eaten at pos: each monster of that
+	/// element is charged with power by a magic ball (hearts heal the player instead). percent scales the
+	/// power; more than 4 gems give the full-attack bonus.
+	/// </summary>
+	public void EatGem(int numEaten, int numEatenLv2, int element, Vector3 pos, bool moreThan4, float percent, float additonalPercentToMagnitude, bool countAsActualErased = true, int[] numOfRaceGems = null)
+	{
+		if (numEaten <= 0)
+		{
+			return;
+		}
+		float magnitude = (1f + (numEaten - 3) * 0.25f + numEatenLv2 * 0.15f) * percent + additonalPercentToMagnitude;
+		if (moreThan4)
+		{
+			magnitude *= 1.25f;
+		}
+		if (element == Element.HEART)
+		{
+			HealPlayer(PlayerData.mFinalHeal * magnitude);
+			return;
+		}
+		for (int i = 0; i < LevelPlayerMonster.Count; i++)
+		{
+			PlayerMonsterInstance monster = LevelPlayerMonster[i];
+			if (monster == null || monster.mData.mElement != element)
+			{
+				continue;
+			}
+			float power = monster.mData.mAttack * magnitude;
+			if (numOfRaceGems != null && monster.mData.race >= 0 && monster.mData.race < numOfRaceGems.Length)
+			{
+				power *= 1f + numOfRaceGems[monster.mData.race] * 0.1f;
+			}
+			BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(monster.myT.position, pos, power, monster);
+		}
+	}
+
+	/// <summary>
+	/// As EatGem, for gems that count as another element (attackElement) and were pushed into the combo; the
+	/// gems at pushedGemIndexes count as eaten too.
+	/// </summary>
+	public void EatGem2(int numEaten, int numEatenLv2, int element, Vector3 pos, bool moreThan4, float percent, float additonalPercentToMagnitude, int attackElement, List<int> pushedGemIndexes, bool countAsActualErased)
+	{
+		int total = numEaten + (pushedGemIndexes == null ? 0 : pushedGemIndexes.Count);
+		EatGem(total, numEatenLv2, attackElement, pos, moreThan4 || total > 4, percent, additonalPercentToMagnitude, countAsActualErased);
+	}
+
+	/// <summary>
+	/// While any key holds it, the player may move gems freely within the move time.
+	/// </summary>
+	public void SetFreeToMoveWithinTime(object key, bool free)
+	{
+		if (free)
+		{
+			if (!freeToMoveWithinTimeKeyList.Contains(key))
+			{
+				freeToMoveWithinTimeKeyList.Add(key);
+			}
+		}
+		else
+		{
+			freeToMoveWithinTimeKeyList.Remove(key);
+		}
+	}
+
+	#endregion
+
+	#region rounds
+
+	/// <summary>
+	/// The player's round is over: the team attacks with the power it gathered, then the enemies count down
+	/// and those at 0 attack.
+	/// </summary>
+	public void ProcessPlayerRound()
+	{
+		StartCoroutine(PlayerRound());
+	}
+
+	private IEnumerator PlayerRound()
+	{
+		InitBattleZoneEnemyPredict();
+		for (int i = 0; i < LevelPlayerMonster.Count; i++)
+		{
+			PlayerMonsterInstance monster = LevelPlayerMonster[i];
+			if (monster == null || monster.blockAttackThisRound || monster.mData.mAimPower <= 0.1f)
+			{
+				continue;
+			}
+			if (monster.isAlwaysFullAttack)
+			{
+				PlayerMonsterFullAttack(monster, AttackType.normalAttack);
+			}
+			else
+			{
+				EnemyInstance target = currentSelectedTarget != null && !currentSelectedTarget.isDead ? currentSelectedTarget : GetPlayerMonsterSingleAttackTagert(monster, monster.mData.mAimPower, monster.mData.mElement);
+				if (target != null)
+				{
+					PlayerMonsterAttack(target, monster, monster.mData.mAimPower, true, false);
+				}
+			}
+			yield return new WaitForSeconds(0.15f);
+		}
+		yield return new WaitForSeconds(0.5f);
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			EnemyInstance enemy = BattleZoneEnemy[i];
+			if (enemy == null || enemy.isDead || enemy.waitingToDie || enemy.hided)
+			{
+				continue;
+			}
+			enemy.mData.mReadyRound--;
+			if (enemy.mData.mReadyRound <= 0)
+			{
+				EnemyStartAttack(enemy, enemy.mData.mAttack);
+				enemy.mData.mReadyRound = enemy.mData.mTotalReadyRound;
+			}
+			enemy.UpdateRoundDisplay();
+		}
+		CalculateDisplayKiller();
+		CheckEndBattleZone();
+	}
+
+	/// <summary>
+	/// The enemies of the wave come into view one after another; then the skills hear they appeared.
+	/// </summary>
+	public IEnumerator ProcessEnemyAppear()
+	{
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			if (BattleZoneEnemy[i] != null && !BattleZoneEnemy[i].isDead)
+			{
+				yield return BattleZoneEnemy[i].ShowMonster();
+			}
+		}
+		SkillInstance.EnemyAppearedEvent(0.5f);
+	}
+
+	/// <summary>
+	/// Each frame: an enemy's count-down shows red when it attacks next round.
+	/// </summary>
+	public void UpdateRoundTextColor()
+	{
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			EnemyInstance enemy = BattleZoneEnemy[i];
+			if (enemy == null || enemy.mData == null || enemy.roundLeft_JText == null || enemy.roundLeft_JText.myR == null)
+			{
+				continue;
+			}
+			enemy.roundLeft_JText.myR.material.color = enemy.mData.mReadyRound <= 1 ? Color.red : Color.white;
+		}
+	}
+
+	#endregion
+
+	#region waves
+
+	/// <summary>
+	/// The music of the enemies on the field that bring their own (0: none).
+	/// </summary>
+	public int CheckEnemyMonsterBGM()
+	{
+		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		{
+			EnemyInstance enemy = BattleZoneEnemy[i];
+			if (enemy != null && !enemy.isDead && enemy.mData != null && enemy.mData.mData.monsterBgmId != 0)
+			{
+				return enemy.mData.mData.monsterBgmId;
+			}
+		}
+		return 0;
+	}
+
+	public void EnabledWaveEffect()
+	{
+		SetWaveEffect(true);
+	}
+
+	public void DisabledWaveEffect()
+	{
+		SetWaveEffect(false);
+	}
+
+	/// <summary>
+	/// The effect of the current wave (its effect number) on or off; the others off.
+	/// </summary>
+	private void SetWaveEffect(bool on)
+	{
+		int effect = (on && Game.runtimeData.currentWave != null) ? Game.runtimeData.currentWave.effect : -1;
+		if (waveEffect_GO != null)
+		{
+			waveEffect_GO.SetActive(effect > 0);
+		}
+		if (waveEffects == null)
+		{
+			return;
+		}
+		for (int i = 0; i < waveEffects.Length; i++)
+		{
+			if (waveEffects[i] != null)
+			{
+				waveEffects[i].SetActive(i == effect);
+			}
+		}
+	}
+
+	/// <summary>
+	/// When the next wave is an extra one and the player was not asked yet, it is announced and entered after
+	/// the announcement (isExtraWave: the extra wave is being handled, the caller stops).
+	/// </summary>
+	public bool HaveExtraWave(bool askedForExtra, ref bool isExtraWave)
+	{
+		isExtraWave = false;
+		if (askedForExtra || Game.runtimeData.currentWave == null || !Game.runtimeData.currentWave.isExtra)
+		{
+			return false;
+		}
+		isExtraWave = true;
+		StartCoroutine(EnterExtraWave());
+		return true;
+	}
+
+	private IEnumerator EnterExtraWave()
+	{
+		if (extraEffect != null)
+		{
+			Destroy(Instantiate(extraEffect), 2f);
+		}
+		yield return new WaitForSeconds(1.5f);
+		NextBattleZone(true);
+	}
+
+	/// <summary>
+	/// The team walks to the next battle zone, which then begins.
+	/// </summary>
+	public void NextBattleZone2()
+	{
+		StartCoroutine(WalkToNextBattleZone());
+	}
+
+	private IEnumerator WalkToNextBattleZone()
+	{
+		yield return new WaitForSeconds(0.5f);
+		EnterBattleZone();
+	}
+
+	#endregion
+
+	#region end of the battle
+
+	/// <summary>
+	/// Every wave is cleared: the battle is won (once).
+	/// </summary>
+	public void Victory()
+	{
+		if (_victoryShown)
+		{
+			return;
+		}
+		_victoryShown = true;
+		RestoreGameplay.gameState = 1;
+		isDuringBattlePhase = false;
+		UpdateControl.myEvent -= UpdateRoundTextColor;
+		DisabledWaveEffect();
+		GUILibObject.DisableGUIButton();
+		RestoreGameplay.SaveGame(false);
+		StartCoroutine(VictoryAfter(1.5f));
+	}
+
+	private IEnumerator VictoryAfter(float time)
+	{
+		yield return new WaitForSeconds(time);
+		Victory2();
+	}
+
+	/// <summary>
+	/// The battle ends in victory: the result is shown and the battle goes away.
+	/// </summary>
+	public void Victory2()
+	{
+		RestoreGameplay.gameState = 1;
+		LeaveBattle();
+	}
+
+	/// <summary>
+	/// The player fell: the battle stops and, after a moment, a retry is offered.
+	/// </summary>
+	public IEnumerator GameOver()
+	{
+		if (RestoreGameplay.gameState != 3)
+		{
+			RestoreGameplay.gameState = 2;
+		}
+		isDuringBattlePhase = false;
+		GUILibObject.DisableGUIButton();
+		RestoreGameplay.SaveGame(false);
+		yield return new WaitForSeconds(1f);
+		AskRetry();
+	}
+
+	/// <summary>
+	/// The player gives up after falling: the floor is lost and the result is shown.
+	/// </summary>
+	public void GiveUpRetry()
+	{
+		RestoreGameplay.gameState = 2;
+		isDuringBattlePhase = false;
+		UpdateControl.myEvent -= UpdateRoundTextColor;
+		LeaveBattle();
+	}
+
+	/// <summary>
+	/// The retry went through: the player is back with full HP and no bad statuses, and the battle goes on.
+	/// </summary>
+	public void RetrySuccess()
+	{
+		RestoreGameplay.gameState = 0;
+		FloorAttribute.cannotRetry = false;
+		enabled = true;
+		DeActivateAllBadStatus();
+		OverwriteCurrentHP(PlayerData.mMaxHP);
+		isDuringBattlePhase = BattleZoneEnemy.Count > 0;
+		GUILibObject.EnableGUIButton();
+		RestoreGameplay.SaveGame(false);
+		CheckEndBattleZoneFromRetry();
+	}
+
+	private void LeaveBattle()
+	{
+		GUILibObject.DisableGUIButton();
+		WorldMap_GamePlayResult_Actions result = new GameObject("GamePlayResult").AddComponent<WorldMap_GamePlayResult_Actions>();
+		result.Init();
+		Destroy(gameObject);
+	}
+
+	#endregion
+
+	#region screen
+
+	/// <summary>
+	/// Where the player's HP bar heart is (heal particles fly there).
+	/// </summary>
+	public Vector3 HpIconPos()
+	{
+		if (newHPBar != null && newHPBar.heartIconT != null)
+		{
+			return newHPBar.heartIconT.position;
+		}
+		return HPRecoverEffect != null ? HPRecoverEffect.transform.position : Vector3.zero;
+	}
+
+	public void HpERcoverEffectPlay()
+	{
+		PlayIfSet(HPRecoverEffect, true);
+		PlayIfSet(HPRecoverEffect1, true);
+		PlayIfSet(HPRecoverEffect2, true);
+	}
+
+	public void HpERcoverEffectStop()
+	{
+		PlayIfSet(HPRecoverEffect, false);
+		PlayIfSet(HPRecoverEffect1, false);
+		PlayIfSet(HPRecoverEffect2, false);
+	}
+
+	private static void PlayIfSet(ParticleSystem effect, bool play)
+	{
+		if (effect == null)
+		{
+			return;
+		}
+		if (play)
+		{
+			effect.Play();
+		}
+		else
+		{
+			effect.Stop();
+		}
+	}
+
+	/// <summary>
+	/// The status icons at the top left come back when no key holds them away any more.
+	/// </summary>
+	public void ActivateTopLeftIcons(object key)
+	{
+		isTopLeftIconDisable.SetFalse(key);
+		SetTopLeftIconsActive(isTopLeftIconDisable.isFalse);
+	}
+
+	/// <summary>
+	/// The status icons at the top left go away while key holds them away.
+	/// </summary>
+	public void DeActivateTopLeftIcons(object key)
+	{
+		isTopLeftIconDisable.SetTrue(key);
+		SetTopLeftIconsActive(false);
+	}
+
+	private static void SetTopLeftIconsActive(bool active)
+	{
+		for (int i = 0; i < _statusIconGO.Length; i++)
+		{
+			if (_statusIconGO[i] != null)
+			{
+				_statusIconGO[i].SetActive(active && i < statusCounter);
+			}
+		}
+		for (int i = 0; i < _statusBadIconGO.Length; i++)
+		{
+			if (_statusBadIconGO[i] != null)
+			{
+				_statusBadIconGO[i].SetActive(active && i < statusBadCounter);
+			}
+		}
+	}
+
+	#endregion
+}
