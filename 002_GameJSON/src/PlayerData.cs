@@ -1,7 +1,7 @@
 using OBDEZA;
 using GameT;
 
-public class PlayerData
+public partial class PlayerData
 {
     public enum ManagedAttributeChangePriority
     {

@@ -55,12 +55,13 @@ public class CardController : MonoBehaviour
 		{
 			if (Labyrinth.itemArray.Count == 1)
 			{
-				if (RestoreGameplay.gameState == Gamestate.BATTLE)
+				// As EndBattleZone: 0 is the battle going on, 2 a game over waiting for a retry.
+				if (RestoreGameplay.gameState == 0)
 				{
 					RestoreGameplay.useNewEnemy = true;
 					Labyrinth.instance.NextBattleZone(false);
 				}
-				else if (RestoreGameplay.gameState == Gamestate.RETRY_BATTLE)
+				else if (RestoreGameplay.gameState == 2)
 				{
 					Labyrinth.moveToNextWaveAfterRetry = true;
 				}

@@ -185,7 +185,7 @@ public class Enemy
 		star = monster.star;
 		width = monster.width;
 		height = monster.height;
-		shadowType = monster.size < 1 ? 1 : monster.size;
+		shadowType = monster.shadowType < 1 ? 1 : monster.shadowType;
 		shadowOffsetX = monster.shadowOffsetX;
 		shadowOffsetY = monster.shadowOffsetY;
 		monsterBgmId = monster.sceneBGMId;

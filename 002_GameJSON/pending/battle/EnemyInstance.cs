@@ -790,17 +790,19 @@ public class EnemyInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The status with this id lasts its whole time again (round: the new number of rounds).
+	/// The status with this id ended early (its rounds set to 0): it leaves the enemy and the count-down
+	/// shows the enemy's own rounds again.
 	/// </summary>
 	public void ResetStatusRoundNum(int id)
 	{
-		for (int i = 0; i < myStatusCounter; i++)
+		for (int i = myStatusCounter - 1; i >= 0; i--)
 		{
-			if (myStatus[i] != null && myStatus[i].id == id)
+			if (myStatus[i] != null && myStatus[i].id == id && myStatus[i].turnLeft <= 0)
 			{
-				myStatus[i].turnLeft = myStatus[i].numOfTurn;
+				RemoveStatus(myStatus[i]);
 			}
 		}
+		UpdateRoundDisplay();
 	}
 
 	/// <summary>

@@ -107,7 +107,7 @@ public class PlayerMonsterData
 		mHPMultiplierManager = new ManagedFloat(1f);
 		mPassiveSkill = card.leaderSkill;
 		List<NormalSkill> skills = new List<NormalSkill>();
-		int count = card.normalSkillCount();
+		int count = card.monster.GetNormalSkillCount();
 		for (int i = 0; i < count; i++)
 		{
 			NormalSkill skill = card.normalSkillWithIndex(i);
@@ -124,6 +124,10 @@ public class PlayerMonsterData
 			overrideActiveSkillTotalCD[i] = overrideNormalSkills[i].cooldown;
 			overrideActiveSkillCD[i] = overrideActiveSkillTotalCD[i];
 		}
+		isMPSystem = card.isMPSystem;
+		mTotalMP = (isMPSystem && overrideNormalSkills.Length > 0) ? overrideNormalSkills[0].mpCost : 0;
+		mMPChargeType = card.monster.mpChargeType;
+		mMPChargeValues = new int[0];
 	}
 
 	public float mAttack
