@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using static Crypto;
 using System.Collections.Generic;
 using ProtoBuf;
 using TOSProfiler;

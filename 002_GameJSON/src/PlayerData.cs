@@ -1,5 +1,4 @@
 using OBDEZA;
-using GameT;
 
 public partial class PlayerData
 {
