@@ -51,12 +51,12 @@ public class EnemyData
 	/// <summary>
 	/// Screen width one column of monster picture takes (75 of 640 pixels).
 	/// </summary>
-	public const float COLUMN_WIDTH = 75f / 640f;
+	internal const float COLUMN_WIDTH = 75f / 640f;
 
 	/// <summary>
 	/// Pixels of one picture column in the monster textures.
 	/// </summary>
-	public const float TEXTURE_COLUMN_PIXELS = 85f;
+	private const float TEXTURE_COLUMN_PIXELS = 85f;
 
 	public Enemy mData;
 
@@ -128,13 +128,13 @@ public class EnemyData
 	/// </summary>
 	public Queue<PersonalDialog> personalDialogsTriggerQueue = new Queue<PersonalDialog>();
 
-	private EnemyInstance _enemyInstance;
-
+	/// <summary>
+	/// enemyInstance: the field enemy the data is for (null for a picture only); the data keeps no link to it.
+	/// </summary>
 	public EnemyData(int monsterIndex, Enemy enemy, EnemyInstance enemyInstance)
 	{
 		this.monsterIndex = monsterIndex;
 		mData = enemy;
-		_enemyInstance = enemyInstance;
 		Monster monster = (Game.database != null && Game.database.monsters != null && Game.database.monsters.ContainsKey(enemy.monsterId)) ? Game.database.monsters[enemy.monsterId] : null;
 		mElement = monster != null ? monster.attribute : 0;
 		mOriElement = mElement;

@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class EnemyInstance : MonoBehaviour
 {
-	public const int MAX_STATUS = 16;
+	private const int MAX_STATUS = 16;
 
 	/// <summary>
 	/// Set while an enemy evolves during this update, so nobody takes the wave as cleared.
@@ -137,8 +137,6 @@ public class EnemyInstance : MonoBehaviour
 	public IconIndex[] lastBossIconUsed = new IconIndex[0];
 
 	private readonly List<GameObject> _bossIcons = new List<GameObject>();
-
-	private int _attackHintElement = -1;
 
 	private Color _oriColor = Color.white;
 
@@ -344,6 +342,7 @@ public class EnemyInstance : MonoBehaviour
 			return;
 		}
 		_roundAddedThisRound = true;
+		SkillInstance.endWholeRoundEvent += ResetRoundAdded;
 		mData.mReadyRound++;
 		if (updateDisplay)
 		{
@@ -354,11 +353,12 @@ public class EnemyInstance : MonoBehaviour
 	private bool _roundAddedThisRound;
 
 	/// <summary>
-	/// A new round starts: a round may be added again.
+	/// The whole round is over: a round may be added again.
 	/// </summary>
-	public void ResetRoundAdded()
+	private void ResetRoundAdded()
 	{
 		_roundAddedThisRound = false;
+		SkillInstance.endWholeRoundEvent -= ResetRoundAdded;
 	}
 
 	/// <summary>
@@ -366,7 +366,6 @@ public class EnemyInstance : MonoBehaviour
 	/// </summary>
 	public void DisplayAttackHint(int element)
 	{
-		_attackHintElement = element;
 		if (myR != null && Element.IsBetterThan(element, mData.mElement))
 		{
 			myR.material.color = Color.Lerp(_oriColor, Color.red, 0.3f);
@@ -375,7 +374,6 @@ public class EnemyInstance : MonoBehaviour
 
 	public void UnDisplayAttackHint()
 	{
-		_attackHintElement = -1;
 		if (myR != null)
 		{
 			myR.material.color = _oriColor;

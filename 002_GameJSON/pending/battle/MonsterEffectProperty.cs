@@ -41,11 +41,6 @@ public class MonsterEffectProperty
 		_direction = direction;
 	}
 
-	public bool HaveCutIn()
-	{
-		return _haveCutIn;
-	}
-
 	public MonsterAttackEffectType GetAttackEffectType()
 	{
 		return _attackEffectType;
@@ -54,10 +49,5 @@ public class MonsterEffectProperty
 	public void SetAttackEffectType(MonsterAttackEffectType attackEffectType)
 	{
 		_attackEffectType = attackEffectType;
-	}
-
-	public Direction GetDirection()
-	{
-		return _direction;
 	}
 }

@@ -21,12 +21,12 @@ public class PlayerMonsterInstance : MonoBehaviour
 	/// <summary>
 	/// Columns on the battle field (team slots 0-4 and the helper's 5).
 	/// </summary>
-	public const int TEAM_COLUMNS = 6;
+	private const int TEAM_COLUMNS = 6;
 
 	/// <summary>
 	/// Size of a monster icon, in pixels of the battle layout, per column it takes.
 	/// </summary>
-	public const int MONSTER_PIC_SIZE = 106;
+	private const int MONSTER_PIC_SIZE = 106;
 
 	public static GamePlay gamePlay;
 
@@ -110,21 +110,9 @@ public class PlayerMonsterInstance : MonoBehaviour
 
 	public float healHPByEatGemThisRound;
 
-	/// <summary>
-	/// Called for this monster when the gems it works on are eaten (see EatComboFunc).
-	/// </summary>
-	public VoidDelegateIntIntIntV3 eatComboEvent;
-
-	/// <summary>
-	/// Called when the first detection of the round that concerns this monster is done.
-	/// </summary>
-	public VoidDelegate finishFirstDetectionEvent;
-
 	private bool _hadAttack;
 
 	private int _blockRound;
-
-	private bool _blockShowEffect;
 
 	private MonsterEffectProperty _overrideEffectProperty;
 
@@ -135,8 +123,6 @@ public class PlayerMonsterInstance : MonoBehaviour
 	private bool _overrideSkillEffectEnabled;
 
 	private bool _skillReadyShown;
-
-	private bool _mpSkillReadyShown;
 
 	/// <summary>
 	/// Sets the monster up from its data at team slot index; deltaSlotCorrection is how many columns the
@@ -285,22 +271,26 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The gems this monster works on were eaten.
+	/// A combo of numEaten gems (numEatenLv2 strong ones) of element was eaten over this monster's column: a
+	/// magic ball brings this monster the power, as Labyrinth.EatGem does for the monsters of the element.
 	/// </summary>
 	public void EatComboFunc(int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent, ref float additonalPercentToMagnitude)
 	{
-		if (eatComboEvent != null)
+		if (numEaten <= 0)
 		{
-			eatComboEvent(numEaten, numEatenLv2, element, pos, eatenGem, ref percent, ref additonalPercentToMagnitude);
+			return;
 		}
+		float magnitude = (1f + (numEaten - 3) * 0.25f + numEatenLv2 * 0.15f) * percent + additonalPercentToMagnitude;
+		BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(myT.position, pos, mData.mAttack * magnitude, this);
 	}
 
+	/// <summary>
+	/// The first look at the board this round found a shape over this monster: its skill state is shown
+	/// again.
+	/// </summary>
 	public void FinishFirstDetectionFunc()
 	{
-		if (finishFirstDetectionEvent != null)
-		{
-			finishFirstDetectionEvent();
-		}
+		ResetSkillDisplay();
 	}
 
 	#endregion
@@ -475,10 +465,12 @@ public class PlayerMonsterInstance : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows whether the MP skill can be used now (MP full).
+	/// </summary>
 	public void ResetMPSkillDisplay()
 	{
-		bool ready = mData.isMPSystem && mData.mTotalMP > 0 && mData.mMP >= mData.mTotalMP;
-		_mpSkillReadyShown = ready;
+		ResetSkillDisplay();
 	}
 
 	private bool CanUseAnySkill()
@@ -595,33 +587,36 @@ public class PlayerMonsterInstance : MonoBehaviour
 	#region blocks and statuses
 
 	/// <summary>
-	/// The monster cannot use its skills for round more rounds (the longer block wins).
+	/// The monster cannot use its skills for round more whole rounds (the longer block wins); showEffect: the
+	/// block is shown as it comes (nothing is drawn).
 	/// </summary>
 	public void AddBlock(int round, bool showEffect = true)
 	{
+		if (_blockRound <= 0 && round > 0)
+		{
+			SkillInstance.endWholeRoundEvent += CountDownBlock;
+		}
 		if (round > _blockRound)
 		{
 			_blockRound = round;
 		}
-		_blockShowEffect = showEffect;
 		playerCanUseSkill.SetFalse(this);
 		ResetSkillDisplay();
 	}
 
 	/// <summary>
-	/// A round passed for the block on the monster's skills; at 0 the skills are free again.
+	/// A whole round passed for the block on the monster's skills; at 0 the skills are free again.
 	/// </summary>
-	public void CountDownBlock()
+	private void CountDownBlock()
 	{
-		if (_blockRound <= 0)
+		if (_blockRound > 0)
 		{
-			return;
+			_blockRound--;
 		}
-		_blockRound--;
 		if (_blockRound == 0)
 		{
+			SkillInstance.endWholeRoundEvent -= CountDownBlock;
 			playerCanUseSkill.SetTrue(this);
-			_blockShowEffect = false;
 			ResetSkillDisplay();
 		}
 	}
