@@ -218,6 +218,16 @@ public class EnemyInstance : MonoBehaviour
 		}
 		roundLeft_JText.transform.parent = monsterT;
 		rd_JText.transform.parent = monsterT;
+		if (additionalHPBar != null)
+		{
+			for (int i = 0; i < additionalHPBar.Length; i++)
+			{
+				if (additionalHPBar[i] != null)
+				{
+					Destroy(additionalHPBar[i].gameObject);
+				}
+			}
+		}
 		additionalHPBar = new GamePlayBar[data.additionalEnemy.Count];
 		for (int i = 0; i < additionalHPBar.Length; i++)
 		{
