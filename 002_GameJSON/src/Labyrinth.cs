@@ -544,7 +544,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         SubDialogObject.AddGO(array, 5f);
         SubDialogObject.AddYSpace(10f);
         DialogBuilder dialogBuilder = new DialogBuilder();
-        dialogBuilder.AddLinearSubView_V(SubDialogObject.GetResultAndClear().gameObject);
+        dialogBuilder.AddLinearSubView_V(SubDialogObject.GetResultAndClear(isUseOnTexture: false).gameObject);
         dialogBuilder.AddButton(Locale.t("LABEL_OK"), ChangeTeamFromButton);
         dialogBuilder.AddButton(Locale.t("LABEL_CANCEL"));
         dialogBuilder.Show();

@@ -97,7 +97,10 @@ public class Enemy
 
 	public int shadowOffsetY;
 
-	public int monsterBgmId;
+	/// <summary>
+	/// The music the monster brings to the battle (NONE: none).
+	/// </summary>
+	public TOS.BgmId monsterBgmId;
 
 	public Enemy(int monsterId, int level)
 	{
@@ -188,6 +191,6 @@ public class Enemy
 		shadowType = monster.shadowType < 1 ? 1 : monster.shadowType;
 		shadowOffsetX = monster.shadowOffsetX;
 		shadowOffsetY = monster.shadowOffsetY;
-		monsterBgmId = monster.sceneBGMId;
+		monsterBgmId = (TOS.BgmId)monster.sceneBGMId;
 	}
 }

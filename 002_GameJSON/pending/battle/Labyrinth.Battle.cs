@@ -371,19 +371,19 @@ public partial class Labyrinth
 	#region waves
 
 	/// <summary>
-	/// The music of the enemies on the field that bring their own (0: none).
+	/// The music of the enemies on the field that bring their own (NONE: none).
 	/// </summary>
-	public int CheckEnemyMonsterBGM()
+	public TOS.BgmId CheckEnemyMonsterBGM()
 	{
 		for (int i = 0; i < BattleZoneEnemy.Count; i++)
 		{
 			EnemyInstance enemy = BattleZoneEnemy[i];
-			if (enemy != null && !enemy.isDead && enemy.mData != null && enemy.mData.mData.monsterBgmId != 0)
+			if (enemy != null && !enemy.isDead && enemy.mData != null && enemy.mData.mData.monsterBgmId != TOS.BgmId.NONE)
 			{
 				return enemy.mData.mData.monsterBgmId;
 			}
 		}
-		return 0;
+		return TOS.BgmId.NONE;
 	}
 
 	public void EnabledWaveEffect()
