@@ -139,7 +139,8 @@ public class PlayerMonsterInstance : MonoBehaviour
 		myT = CreateGameplayMonsterIcon(data.mData);
 		myT.parent = transform;
 		myT.localPosition = new Vector3((_team + (width - 1) * 0.5f - (TEAM_COLUMNS - 1) * 0.5f) * MONSTER_PIC_SIZE / 100f, 0f, 0f);
-		playerMonsterR = myT.GetComponent<Renderer>();
+		cardIcon = myT.GetComponent<CardIcon>();
+		playerMonsterR = myT.GetComponentInChildren<Renderer>();
 		GameObject textGO = new GameObject("Power");
 		textGO.transform.parent = myT;
 		mText = textGO.AddComponent<JText>();
@@ -151,14 +152,13 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The icon of a card as the battle shows it (a unit quad the caller scales).
+	/// The icon of a card as the battle shows it (its CardIcon; the caller scales and places it).
 	/// </summary>
 	public static Transform CreateGameplayMonsterIcon(Card card)
 	{
-		GameObject go = new GameObject("GameplayMonsterIcon_" + card.monsterId);
-		go.AddComponent<MeshFilter>();
-		go.AddComponent<MeshRenderer>();
-		return go.transform;
+		CardIcon icon = CardIcon.Create(card, null);
+		icon.name = "GameplayMonsterIcon_" + card.monsterId;
+		return icon.transform;
 	}
 
 	/// <summary>
@@ -622,7 +622,8 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shields the monster from an enemy attribute of this type at this rate (1 = fully).
+	/// Lifts an enemy attribute of this type from the monster at this rate (the share lifted; 1 = all), as
+	/// EnemyAttribute.AddModifyEnemeyAttributeRate does for the whole team.
 	/// </summary>
 	public void AddBlockEARateToList(EnemyAttributeType type, float rate)
 	{
@@ -635,16 +636,12 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True when the monster is shielded from this enemy attribute (a chance roll at its rate).
+	/// True when some share of this enemy attribute is lifted from the monster.
 	/// </summary>
 	public bool HaveBlockThisEAType(EnemyAttributeType type)
 	{
 		float rate;
-		if (!_blockEARates.TryGetValue(type, out rate))
-		{
-			return false;
-		}
-		return rate >= 1f || UnityEngine.Random.value < rate;
+		return _blockEARates.TryGetValue(type, out rate) && rate > 0f;
 	}
 
 	/// <summary>
