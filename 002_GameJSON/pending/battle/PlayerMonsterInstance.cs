@@ -645,7 +645,8 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A status on this monster alone (one at a time; a new one replaces the old).
+	/// A status on this monster alone (one at a time; a new one replaces the old), started and shown over
+	/// the icon; Labyrinth ends it when its rounds are over.
 	/// </summary>
 	public void AddStatus(PlayerStatus status)
 	{
@@ -654,6 +655,13 @@ public class PlayerMonsterInstance : MonoBehaviour
 			DeActivateSinglePlayerStatus();
 		}
 		singlePlayerStatus = status;
+		status.Activate();
+		if (singlePlayerStatusT == null)
+		{
+			singlePlayerStatusT = new GameObject("SinglePlayerStatusIcon").transform;
+			singlePlayerStatusT.parent = myT;
+			singlePlayerStatusT.localPosition = new Vector3(0f, 0.4f, -0.1f);
+		}
 	}
 
 	public void DeActivateSinglePlayerStatus()
