@@ -189,6 +189,7 @@ public class EnemyInstance : MonoBehaviour
 		overrideDamage = -1f;
 		myStatusCounter = 0;
 		blockStatusCounter = 0;
+		SkillInstance.endWholeRoundEvent -= StatusEndWholeRound;
 		for (int i = 0; i < myStatus.Length; i++)
 		{
 			myStatus[i] = null;
@@ -722,8 +723,47 @@ public class EnemyInstance : MonoBehaviour
 		{
 			return;
 		}
+		if (myStatusCounter == 0)
+		{
+			SkillInstance.endWholeRoundEvent += StatusEndWholeRound;
+		}
 		myStatus[myStatusCounter++] = status;
 		status.Activate(this);
+	}
+
+	/// <summary>
+	/// The whole round is over: each status counts it; the ones that say they are over leave the enemy.
+	/// </summary>
+	private void StatusEndWholeRound()
+	{
+		for (int i = myStatusCounter - 1; i >= 0; i--)
+		{
+			EnemyStatus status = myStatus[i];
+			if (status != null && status.FunctionCalledEachEndRound(this))
+			{
+				RemoveStatus(status);
+			}
+		}
+		if (myStatusCounter == 0)
+		{
+			SkillInstance.endWholeRoundEvent -= StatusEndWholeRound;
+		}
+	}
+
+	/// <summary>
+	/// The enemies' turn comes for this enemy: each status acts; returns how long their effects take.
+	/// </summary>
+	internal float StatusEnemyRound()
+	{
+		float delayTime = 0f;
+		for (int i = 0; i < myStatusCounter; i++)
+		{
+			if (myStatus[i] != null)
+			{
+				myStatus[i].FunctionCalledEachEnemyRound(this, ref delayTime);
+			}
+		}
+		return delayTime;
 	}
 
 	/// <summary>
@@ -841,6 +881,7 @@ public class EnemyInstance : MonoBehaviour
 			}
 		}
 		myStatusCounter = 0;
+		SkillInstance.endWholeRoundEvent -= StatusEndWholeRound;
 	}
 
 	#endregion

@@ -323,6 +323,15 @@ public partial class Labyrinth
 			{
 				continue;
 			}
+			float statusDelay = enemy.StatusEnemyRound();
+			if (statusDelay > 0f)
+			{
+				yield return new WaitForSeconds(statusDelay);
+			}
+			if (enemy.isDead || enemy.waitingToDie)
+			{
+				continue;
+			}
 			enemy.mData.mReadyRound--;
 			if (enemy.mData.mReadyRound <= 0)
 			{
