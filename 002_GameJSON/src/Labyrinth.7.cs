@@ -5,7 +5,6 @@ using TOSProfiler;
 using OBDEZA;
 using System;
 using System.IO;
-using MiniJSON;
 
 public partial class Labyrinth : MonoBehaviour, IProfilingDelegate {
 

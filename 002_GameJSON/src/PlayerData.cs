@@ -1,6 +1,6 @@
 using OBDEZA;
 
-public class PlayerData
+public partial class PlayerData
 {
     public enum ManagedAttributeChangePriority
     {
