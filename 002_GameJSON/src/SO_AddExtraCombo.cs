@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MH = MagicHash;
+using MH = OBDEZA;
 
 /// <summary>
 /// Adds up to a limit of extra combos when gems of chosen elements are cleared, each roll passing

@@ -1,4 +1,4 @@
-using MH = MagicHash;
+using MH = OBDEZA;
 
 /// <summary>
 /// Lowers the gems needed to clear an element, and caps the gems needed for a group, and undoes

@@ -1,4 +1,4 @@
-using MH = MagicHash;
+using MH = OBDEZA;
 
 /// <summary>
 /// Starts a remove-gem challenge on the labyrinth; that status applies the success or fail outcome,

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MH = MagicHash;
+using MH = OBDEZA;
 /// <summary>
 /// Tags gems above the visible board with a race status as they start to fall, each with a set
 /// chance.
