@@ -57,8 +57,8 @@ public class AddXBaseOnEnemyKillPlayerStatus : PlayerStatus
 	public override void Activate()
 	{
 		ActualOutcome();
-		base.SkillInstance.dieEvent += DieFunc_CountDie;
-		base.SkillInstance.beforeEndWholeRoundEvent += BeforeEndWholeRoundFunc;
+		SkillInstance.dieEvent += DieFunc_CountDie;
+		SkillInstance.beforeEndWholeRoundEvent += BeforeEndWholeRoundFunc;
 	}
 
 	/// <summary>
@@ -66,8 +66,8 @@ public class AddXBaseOnEnemyKillPlayerStatus : PlayerStatus
 	/// </summary>
 	public override void DeActivate()
 	{
-		base.SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
-		base.SkillInstance.dieEvent -= DieFunc_CountDie;
+		SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
+		SkillInstance.dieEvent -= DieFunc_CountDie;
 		if (so_addAttack != null)
 		{
 			so_addAttack.DeActivate();
@@ -117,8 +117,8 @@ public class AddXBaseOnEnemyKillPlayerStatus : PlayerStatus
 		if (Puzzle.protectedData.haveMoved && activated == 0)
 		{
 			turnLeft += numEnemyDied;
-			base.SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
-			base.SkillInstance.dieEvent -= DieFunc_CountDie;
+			SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
+			SkillInstance.dieEvent -= DieFunc_CountDie;
 			activated = 1;
 		}
 	}

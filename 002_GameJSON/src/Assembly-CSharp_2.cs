@@ -296,8 +296,8 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 				this._skillConditionToDisableThis[j].Activate(this._playerMonsterInstance);
 			}
 		}
-		base.SkillInstance.performPlayerAttack2Event += new VoidDelegate(this.PerformPlayerAttack2Func);
-		base.SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndRoundCheck);
+		SkillInstance.performPlayerAttack2Event += new VoidDelegate(this.PerformPlayerAttack2Func);
+		SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndRoundCheck);
 	}
 
 	private void BeforeEndRoundCheck()
@@ -330,8 +330,8 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 				this._skillConditionToDisableThis[i].DeActivate();
 			}
 		}
-		base.SkillInstance.performPlayerAttack2Event -= new VoidDelegate(this.PerformPlayerAttack2Func);
-		base.SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndRoundCheck);
+		SkillInstance.performPlayerAttack2Event -= new VoidDelegate(this.PerformPlayerAttack2Func);
+		SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndRoundCheck);
 	}
 
 	/// <summary>
@@ -370,7 +370,7 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 		if (this._targetIndex != -1 && Labyrinth.LevelPlayerMonster[this._targetIndex] != null)
 		{
 			Labyrinth.LevelPlayerMonster[this._targetIndex].haveExtraAttack.SetTrue(this);
-			base.SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
+			SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
 			for (int i = 0; i < this._attackCount; i++)
 			{
 				int mElement = (this._extraAttackElement == 0) ? Labyrinth.LevelPlayerMonster[this._targetIndex].mData.mElement : this._extraAttackElement;
@@ -388,7 +388,7 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 	{
 		if (this._targetIndex != -1 && Labyrinth.LevelPlayerMonster[this._targetIndex] != null)
 		{
-			base.SkillInstance.UnDisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
+			SkillInstance.UnDisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[this._targetIndex], null);
 			Labyrinth.LevelPlayerMonster[this._targetIndex].haveExtraAttack.SetFalse(this);
 			for (int i = 0; i < this._attackCount; i++)
 			{
@@ -586,7 +586,7 @@ public class ChangeDropElement1ToDropElement2Status : PlayerStatus
 		// _element1 indexes iconIndexRef, so once a 0 is resolved it must be in the range 0 to 6.
 		this.iconIndex = this.iconIndexRef[this._element1];
 		this.grouping = this._grouping;
-		base.SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndWholeRoundFunc);
+		SkillInstance.beforeEndWholeRoundEvent += new VoidDelegate(this.BeforeEndWholeRoundFunc);
 		if (this._skillConditionToRemoveStatus != null)
 		{
 			this._skillConditionToRemoveStatus.Activate(this._playerMonsterInstance);
@@ -609,7 +609,7 @@ public class ChangeDropElement1ToDropElement2Status : PlayerStatus
 
 	public override void DeActivate()
 	{
-		base.SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndWholeRoundFunc);
+		SkillInstance.beforeEndWholeRoundEvent -= new VoidDelegate(this.BeforeEndWholeRoundFunc);
 		Puzzle.DeActivateChangeDropChanceSkill(this.changeDropChanceObject);
 		if (this.skillOutcome != null)
 		{

@@ -87,7 +87,7 @@ public class IncreaseType3PassiveSkillMaxAttackV2Status : PlayerStatus
 			validHelperPassiveSkill._resetAttackRateIfBelowThisEatGem += 2;
 			validHelperPassiveSkill.isCheckAlternativeRound = false;
 		}
-		base.SkillInstance.beforeEndWholeRoundEvent += BeforeEndWholeRoundFunc;
+		SkillInstance.beforeEndWholeRoundEvent += BeforeEndWholeRoundFunc;
 		// One cooldown freeze each for leader and helper, kept so DeActivate can release them.
 		SO_FreezeReduceCD sO_FreezeReduceCD = new SO_FreezeReduceCD(PlayerMonsterGetType.SELF, null);
 		sO_FreezeReduceCD.Activate(null, Labyrinth.playerLeader);
@@ -114,7 +114,7 @@ public class IncreaseType3PassiveSkillMaxAttackV2Status : PlayerStatus
 			validHelperPassiveSkill._resetAttackRateIfBelowThisEatGem -= 2;
 			validHelperPassiveSkill.isCheckAlternativeRound = true;
 		}
-		base.SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
+		SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
 		for (int i = 0; i < sos.Count; i++)
 		{
 			sos[i].DeActivate();
