@@ -14,11 +14,9 @@ using Dbg;
 using SubState;
 using SubSystem;
 using ResourcesManager;
-using GameplayData;
 using PresetDialog;
 using PresetAnimation;
 using TOSProfiler;
-using GamePlay;
 using GameJSON.FloorEnter;
 
 public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProfilingDelegate

@@ -1,5 +1,5 @@
 /// <summary>
 /// A waypoint on the dungeon grid (runtimeData.gamePlayDungeonWaypointData).
 /// </summary>
-public class Int3 {
+public partial class Int3 {
 }

@@ -690,6 +690,11 @@ public class Puzzle : MonoBehaviour
 		}
 	}
 
+	public static void UnHide(PuzzleGem[] gems)
+	{
+		ChangeToHide(gems, false);
+	}
+
 	/// <summary>From now on hidden gems count the rounds they stay hidden.</summary>
 	public static void EnableHideGemProcessWithCount()
 	{

@@ -126,20 +126,16 @@ public class PuzzleGem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes a random element for a new drop: forceElement when given (>= 0), else one from
-	/// dropElement (with dropLv/dropRace at the same index) when given, else one from the board's
-	/// drop pool, never notThisElement.
+	/// Takes a random element for a new drop: one from dropElement (with dropLv/dropRace at the
+	/// same index) when given, else one from the board's drop pool, never notThisElement. An
+	/// extraSeed of 0 or more draws with that seed (so the pick repeats in a replay).
 	/// </summary>
-	public void changeRandomElement(int appearance, int notThisElement = -1, int forceElement = -1, int[] dropElement = null, int[] dropLv = null, bool checkFloor = true, int[] dropRace = null)
+	public void changeRandomElement(int appearance, int notThisElement = -1, int extraSeed = -1, int[] dropElement = null, int[] dropLv = null, bool checkFloor = true, int[] dropRace = null)
 	{
 		gemLv = 1;
-		if (forceElement >= 0)
+		if (dropElement != null && dropElement.Length > 0)
 		{
-			element = forceElement;
-		}
-		else if (dropElement != null && dropElement.Length > 0)
-		{
-			int index = RandLib.Range(0, dropElement.Length, 4);
+			int index = extraSeed >= 0 ? RandLib.RangeWithOverrideSeed(0, dropElement.Length, extraSeed) : RandLib.Range(0, dropElement.Length, 4);
 			element = dropElement[index];
 			if (dropLv != null && index < dropLv.Length)
 			{
@@ -152,9 +148,40 @@ public class PuzzleGem : MonoBehaviour
 		}
 		else
 		{
-			element = notThisElement > 0 ? Puzzle.randomElementExcept(notThisElement, checkFloor) : Puzzle.randomElement(checkFloor);
+			int[] pool = checkFloor ? Puzzle.protectedData.CanOnlyHaveThisElementWithFloorChecking : Puzzle.protectedData.canOnlyHaveThisElement.GetArray();
+			List<int> allowed = new List<int>();
+			for (int i = 0; i < pool.Length; i++)
+			{
+				if (pool[i] != notThisElement)
+				{
+					allowed.Add(pool[i]);
+				}
+			}
+			if (allowed.Count == 0)
+			{
+				allowed.AddRange(pool);
+			}
+			if (allowed.Count > 0)
+			{
+				int index = extraSeed >= 0 ? RandLib.RangeWithOverrideSeed(0, allowed.Count, extraSeed) : RandLib.Range(0, allowed.Count, 4);
+				element = allowed[index];
+			}
 		}
 		UpdateAppearance(appearance);
+	}
+
+	/// <summary>As changeRandomElement, as a level-2 gem.</summary>
+	public void changeRandomElementLv2(int appearance, bool checkFloor, int extraSeed)
+	{
+		changeRandomElement(appearance, -1, extraSeed, null, null, checkFloor, null);
+		gemLv = 2;
+		UpdateAppearance(appearance);
+	}
+
+	/// <summary>Shows or hides the gem's object.</summary>
+	public void SetActive(bool active)
+	{
+		gameObject.SetActive(active);
 	}
 
 	/// <summary>Takes a random level: lv2 with the given percent chance.</summary>
