@@ -1,10 +1,8 @@
-using Language = mLanguageV5;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using SMashLanguageXML;
 using OBDEZA;
 
 public class RemoveAllPlayerSkillEA : NewEnemyAttribute

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PhysicEngine;
 
 public abstract partial class EnemyAttribute
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using AssetLoader;
 
 /// <summary>
 /// Countdown for a timed floor; when the elapsed time reaches the limit, it forces a game over,

@@ -1,6 +1,5 @@
 #region
 
-using FULLINCLUDE;
 using UnityEngine;
 
 #endregion

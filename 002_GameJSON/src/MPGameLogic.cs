@@ -4,10 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TOS;
 using OBDEZA;
-using ServerAPI;
-using WebAPIRequest;
-using MsgPacker;
-using MPGameJSON;
 
 /*
  * MPGameLogic

@@ -1,5 +1,4 @@
 using OBDEZA;
-using GameT;
 
 public class PlayerData
 {

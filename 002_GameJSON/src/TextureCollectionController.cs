@@ -1,6 +1,5 @@
 using UnityEngine;
 using ResourcesManager;
-using Supernova.RO.DataTableData;
 
 /// <summary>
 /// Survives scene loads and fills the materials of tk2d collections with textures loaded at
