@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using MG.AntiCheating.Obscured;
 using MG.AntiCheating.Speed;
 using ProtoBuf;
-using CurveMode = Animate_Color.CurveMode;
-using AniEndAction = Animate_Color.AniEndAction;
 using TOSProfiler;
 
 public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate

@@ -10,7 +10,7 @@ using UnityEngine;
 /// table that skills change), and the per-round flags the skills read (which elements were erased,
 /// whether the player moved ...). The values the anti-cheat store keeps are in protectedData.
 /// </summary>
-public class Puzzle : MonoBehaviour
+public class Puzzle : JO
 {
 	/// <summary>
 	/// Element ids, for callers that pass an element as this type; same values as the Element
@@ -138,6 +138,22 @@ public class Puzzle : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
+		puzzle = this;
+	}
+
+	/// <summary>
+	/// Builds the board when none was given, and makes the time bar end the move when it runs out.
+	/// </summary>
+	private void Start()
+	{
+		if (puzzleGems == null || puzzleGems.Length == 0)
+		{
+			InitBoard(vertLineCount);
+		}
+		if (timeBar != null)
+		{
+			timeBar.init(endPlayerRoundFromTimeBar, true);
+		}
 	}
 
 	private void OnDestroy()
@@ -145,6 +161,7 @@ public class Puzzle : MonoBehaviour
 		if (instance == this)
 		{
 			instance = null;
+			puzzle = null;
 		}
 	}
 
