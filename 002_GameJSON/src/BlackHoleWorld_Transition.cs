@@ -81,7 +81,7 @@ public class BlackHoleWorld_Transition : MonoBehaviour {
 		// A second call while a transition exists is ignored, so the sound and prefab are not
 		// duplicated.
 		if (transition == null) {
-			AudioController.sfx.Play(TOS.Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.MIST_FLYBY), true, false);
+			AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.MIST_FLYBY), true, false);
 			transition = ResourcesManager.PrefabLoader.Load<BlackHoleWorld_Transition>(ResourcesManager.PrefabLoader.ID.BlackHoleWorld_Transition_Prefab, tf);
 			transition.gameObject.transform.localScale = new Vector3(200, 200, 1);
 			transition.gameObject.transform.localPosition = new Vector3(265, -420, -50);

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using TOS;
-using Event;
 
 /// <summary>
 /// Pick one element and one race. The OK button stays disabled until both are chosen.
