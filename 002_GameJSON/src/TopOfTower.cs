@@ -419,7 +419,7 @@ RepeatTerrain
 			// In guild war, an enemy-specific BGM takes priority, and the flag records which music
 			// is playing.
 			if( GuildWarfareManager.GetInstance().isGuildWarfareGamePlay 
-			&& Labyrinth.instance.CheckEnemyMonsterBGM() != RaidBoss.GUILDWAR_PLAY_BGM_TYPE.NONE ) {
+			&& Labyrinth.instance.CheckEnemyMonsterBGM() != Sound1.EnemyMonsterBGM.None ) {
 				AudioController.bgm.Play( Labyrinth.instance.CheckEnemyMonsterBGM(), true );
 				Labyrinth.instance._isPlayingSpecialBGM = true;
 			}

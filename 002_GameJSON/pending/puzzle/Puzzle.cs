@@ -933,6 +933,7 @@ public class Puzzle : JO
 		{
 			return;
 		}
+		StartNewRound();
 		currentGem = gem;
 		startGemPos = cell;
 		lastPos = cell;
@@ -1283,8 +1284,9 @@ public class Puzzle : JO
 	}
 
 	/// <summary>
-	/// The whole round is over: the board stops being checked and the per-round flags go back to
-	/// their start (force: the battle zone ended, whatever was running).
+	/// The whole round is over (force: the battle zone ended, whatever was running): the board is
+	/// no longer checked and the move flags drop. The round's results (combos, erased elements,
+	/// full charges, haveMoved) stay readable until the next move starts.
 	/// </summary>
 	public static void endWholeRound(bool force)
 	{
@@ -1301,6 +1303,11 @@ public class Puzzle : JO
 		{
 			_hideProcessCount++;
 		}
+	}
+
+	/// <summary>A new move starts: the last round's results are cleared.</summary>
+	private static void StartNewRound()
+	{
 		protectedData.comboTextCounter = 0;
 		protectedData.comboTextDisplayNum = 0;
 		protectedData.haveMoved = false;
