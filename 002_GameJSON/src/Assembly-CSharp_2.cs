@@ -201,7 +201,7 @@ public class OneMaxAttackMultipleTimeForRaceAS : PlayerStatusActiveSkill
 	public override void Activate(PlayerMonsterInstance playerMonsterInstance)
 	{
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useBasicActiveSkill), true, false);
-		base.SkillInstance.lab.AddStatus(new OneMaxAttackMultipleTimeForRaceStatus(this._id, playerMonsterInstance, this._race, this._damagePercent, this._numOfTurn, this._attackCount, this._extraAttackElement, this._skillConditionToDisableThis), true);
+		SkillInstance.lab.AddStatus(new OneMaxAttackMultipleTimeForRaceStatus(this._id, playerMonsterInstance, this._race, this._damagePercent, this._numOfTurn, this._attackCount, this._extraAttackElement, this._skillConditionToDisableThis), true);
 	}
 }
 public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
@@ -476,7 +476,7 @@ public class ChangeDropElement1ToDropElement2AS : PlayerStatusActiveSkill
 		if (this._skillConditionToActivate == null || this._skillConditionToActivate.IsValid())
 		{
 			AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useBasicActiveSkill), true, false);
-			base.SkillInstance.lab.AddStatus(new ChangeDropElement1ToDropElement2Status(playerMonsterInstance, this._element1, this._element2, this._numOfTurn, this._id, (int[])this._grouping, this.skillConditionForSO, this.skillOutcome, this._skillConditionToRemoveStatus, this._elements2), true);
+			SkillInstance.lab.AddStatus(new ChangeDropElement1ToDropElement2Status(playerMonsterInstance, this._element1, this._element2, this._numOfTurn, this._id, (int[])this._grouping, this.skillConditionForSO, this.skillOutcome, this._skillConditionToRemoveStatus, this._elements2), true);
 		}
 	}
 }

@@ -6,18 +6,12 @@ using System.Linq;
 #if UNITY_IOS || UNITY_WEBGL || UNITY_ANDROID
 using Firebase.Messaging;
 #endif
-using GameStateMachineHelper;
-using Parameter;
 using GameState;
-using Util;
-using Dbg;
-using SubState;
-using SubSystem;
 using ResourcesManager;
-using PresetDialog;
+using static PresetDialog;
 using PresetAnimation;
 using TOSProfiler;
-using GameJSON.FloorEnter;
+using static GameJSON.FloorEnter;
 
 public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProfilingDelegate
 {
