@@ -150,10 +150,54 @@ public class Puzzle : JO
 		{
 			InitBoard(vertLineCount);
 		}
-		if (timeBar != null)
+		if (boardT_Renderer == null)
 		{
-			timeBar.init(endPlayerRoundFromTimeBar, true);
+			GameObject boardGO = CreateRect.Create(puzzleWorldWidth * NumOfCol / 2f, puzzleWorldWidth * vertLineCount / 2f, MaterialLib.puzzleMat);
+			boardGO.name = "PuzzleBoard";
+			boardGO.transform.parent = transform;
+			boardGO.transform.position = new Vector3(puzzleWorldWidth * NumOfCol / 2f, -puzzleUpperPartWorldHeight - puzzleWorldWidth * vertLineCount / 2f, 1f);
+			boardT_Renderer = boardGO.GetComponent<Renderer>();
 		}
+		if (timeBar == null)
+		{
+			GameObject barGO = CreateRect.Create(puzzleWorldWidth * NumOfCol / 2f, 0.1f, MaterialLib.puzzleMat);
+			barGO.name = "TimeBar";
+			barGO.transform.parent = transform;
+			GameObject innerGO = CreateRect.Create(puzzleWorldWidth * NumOfCol / 2f, 0.1f, MaterialLib.puzzleMat);
+			innerGO.name = "TimeBarInner";
+			innerGO.transform.parent = barGO.transform;
+			timeBar = barGO.AddComponent<TimeBar>();
+		}
+		timeBar.init(endPlayerRoundFromTimeBar, true);
+		if (fakeCurrentGem == null)
+		{
+			fakeCurrentGem = CreateFakeGem("FakeCurrentGem");
+		}
+		if (gemAnimationFake1 == null)
+		{
+			gemAnimationFake1 = CreateFakeGem("GemAnimationFake1");
+		}
+		if (puzzleStartDetectButtonGO == null)
+		{
+			puzzleStartDetectButtonGO = new GameObject("PuzzleStartDetectButton");
+			puzzleStartDetectButtonGO.transform.parent = transform;
+			BoxCollider box = puzzleStartDetectButtonGO.AddComponent<BoxCollider>();
+			box.size = new Vector3(puzzleWorldWidth * NumOfCol, puzzleWorldWidth * vertLineCount, 1f);
+			box.center = new Vector3(puzzleWorldWidth * NumOfCol / 2f, -puzzleUpperPartWorldHeight - puzzleWorldWidth * vertLineCount / 2f, 0f);
+			puzzleStartDetectButtonGO.AddComponent<GUI_Button>().buttonDownEvent += buttonDownFunction;
+			puzzleStartDetectButtonT = puzzleStartDetectButtonGO.transform;
+		}
+	}
+
+	/// <summary>A gem-sized copy drawn over the board while a gem is held or animated.</summary>
+	private FakePuzzleGem CreateFakeGem(string name)
+	{
+		GameObject fakeGO = CreateRect.Create(puzzleWorldWidth / 2f, MaterialLib.puzzleMat, (Vector2[])null);
+		fakeGO.name = name;
+		fakeGO.transform.parent = transform;
+		FakePuzzleGem fake = fakeGO.AddComponent<FakePuzzleGem>();
+		fake.init(PuzzleGem.positions);
+		return fake;
 	}
 
 	private void OnDestroy()
@@ -208,7 +252,8 @@ public class Puzzle : JO
 		puzzleGems = new PuzzleGem[numOfPuzzleGem];
 		for (int i = 0; i < numOfPuzzleGem; i++)
 		{
-			GameObject gemGO = new GameObject("PuzzleGem" + i);
+			GameObject gemGO = CreateRect.Create(puzzleWorldWidth / 2f, MaterialLib.puzzleMat, (Vector2[])null);
+			gemGO.name = "PuzzleGem" + i;
 			gemGO.transform.parent = transform;
 			PuzzleGem gem = gemGO.AddComponent<PuzzleGem>();
 			gem.Init(i, NextDropElement(i % NumOfCol, -1));

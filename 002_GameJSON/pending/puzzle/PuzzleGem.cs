@@ -86,6 +86,14 @@ public class PuzzleGem : MonoBehaviour
 		{
 			myR = GetComponent<Renderer>();
 		}
+		if (mesh == null)
+		{
+			MeshFilter filter = GetComponent<MeshFilter>();
+			if (filter != null)
+			{
+				mesh = filter.sharedMesh;
+			}
+		}
 		pos = position;
 		lastPos = position;
 		posBeforeAte = position;
