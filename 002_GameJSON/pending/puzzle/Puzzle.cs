@@ -956,11 +956,24 @@ public class Puzzle : JO
 		{
 			return;
 		}
+		bool instantStop = false;
+		if (SkillInstance.movingGemEvent != null)
+		{
+			SkillInstance.movingGemEvent(x, y, ref instantStop);
+		}
 		SwapGems(currentGem.pos, target);
 		lastPos = currentGem.pos;
 		if (!blockHaveMoved)
 		{
 			protectedData.haveMoved = true;
+		}
+		if (SkillInstance.movingGemAfterMoveEvent != null)
+		{
+			SkillInstance.movingGemAfterMoveEvent(x, y, ref instantStop);
+		}
+		if (instantStop)
+		{
+			endPlayerRound();
 		}
 	}
 
@@ -991,6 +1004,14 @@ public class Puzzle : JO
 		}
 		duringMoveGem = true;
 		duringPlayerRound = true;
+		if (SkillInstance.startMoveGemEvent != null)
+		{
+			SkillInstance.startMoveGemEvent();
+		}
+		if (SkillInstance.fingerDownEvent != null)
+		{
+			SkillInstance.fingerDownEvent(cell % NumOfCol, cell / NumOfCol);
+		}
 		ApplyChangePuzzleTimeFuncs();
 		if (!protectedData.isFreeToMoveWithinTime)
 		{
@@ -1052,6 +1073,14 @@ public class Puzzle : JO
 		duringPlayerRound = false;
 		endGemPos = currentGem != null ? currentGem.pos : lastPos;
 		EndNewTimeBar();
+		if (SkillInstance.fingerUpEvent != null)
+		{
+			SkillInstance.fingerUpEvent();
+		}
+		if (SkillInstance.actualFingerUpEvent != null)
+		{
+			SkillInstance.actualFingerUpEvent(endGemPos);
+		}
 	}
 	#endregion
 
@@ -1071,8 +1100,17 @@ public class Puzzle : JO
 		duringPuzzleRound = true;
 		duringPuzzleRoundBeforeCheckDie = true;
 		int safety = 100;
+		bool firstDetection = true;
 		while (blockEraseGemBool == 0 && EraseMatches() && --safety > 0)
 		{
+			if (firstDetection)
+			{
+				firstDetection = false;
+				if (SkillInstance.finishFirstDetectionEvent != null)
+				{
+					SkillInstance.finishFirstDetectionEvent();
+				}
+			}
 			MoveGemDown();
 		}
 		duringPuzzleRoundBeforeCheckDie = false;
@@ -1210,6 +1248,23 @@ public class Puzzle : JO
 		protectedData.comboTextCounter = protectedData.comboTextCounter + 1;
 		protectedData.comboTextDisplayNum = protectedData.comboTextDisplayNum + 1;
 		protectedData.numGemAteCounter = protectedData.numGemAteCounter + group.Count;
+		if (SkillInstance.eatComboEvent != null)
+		{
+			int numLv2 = 0;
+			Vector3 center = Vector3.zero;
+			for (int i = 0; i < group.Count; i++)
+			{
+				if (group[i].gemLv >= 2)
+				{
+					numLv2++;
+				}
+				center += group[i].pos < PuzzleGem.positions.Length ? PuzzleGem.positions[group[i].pos] : Vector3.zero;
+			}
+			center /= group.Count;
+			float percent = 1f;
+			float additionalPercentToMagnitude = 0f;
+			SkillInstance.eatComboEvent(group.Count, numLv2, element, center, group.ToArray(), ref percent, ref additionalPercentToMagnitude);
+		}
 	}
 
 	/// <summary>Counts the race gems among the first numEaten erased gems, by race.</summary>
@@ -1240,6 +1295,14 @@ public class Puzzle : JO
 		if (instance == null)
 		{
 			return;
+		}
+		if (SkillInstance.eventCalledBeforeNewGemMoveDown != null)
+		{
+			SkillInstance.eventCalledBeforeNewGemMoveDown();
+		}
+		if (SkillInstance.startDropGemEvent != null)
+		{
+			SkillInstance.startDropGemEvent();
 		}
 		PuzzleGem[] gems = instance.puzzleGems;
 		int rows = gems.Length / NumOfCol;
@@ -1277,6 +1340,10 @@ public class Puzzle : JO
 				DropNewElement(gem, c);
 				PlaceGem(gems, gem, row * NumOfCol + c);
 			}
+		}
+		if (SkillInstance.afterStartDropGemEvent != null)
+		{
+			SkillInstance.afterStartDropGemEvent();
 		}
 	}
 
@@ -1348,6 +1415,11 @@ public class Puzzle : JO
 		{
 			_hideProcessCount++;
 		}
+		if (SkillInstance.beforeEndWholeRoundEvent != null)
+		{
+			SkillInstance.beforeEndWholeRoundEvent();
+		}
+		SkillInstance.EndWholeRoundEvent();
 	}
 
 	/// <summary>A new move starts: the last round's results are cleared.</summary>
