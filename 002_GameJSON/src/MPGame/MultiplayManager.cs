@@ -153,7 +153,8 @@ namespace MPGame
         WaitingFloorData,
         GettingFloorData,
         WaitingToStart,
-        Started = 7
+        Started = 7,
+        NoGame
     }
 
     /// <summary>
