@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ScrollView;
 using TOS;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -4,7 +4,6 @@ using System.Linq;
 using TOS;
 using static Core;
 using ResourcesManager;
-using ScrollView;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

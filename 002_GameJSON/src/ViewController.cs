@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.Runtime.InteropServices;
-public class ViewController : MonoBehaviour
+public partial class ViewController : MonoBehaviour
 {
     private static ViewController _instance;
 

@@ -10,6 +10,17 @@ namespace OBDEZA
 		Multiplay_Connected,
 		Multiplay_Disconnected,
 		CardIcon_SkinChange,
+		// Posted by the menus, multiplayer and social code (named where they register and post).
+		AVG_CARD_INFO,
+		GET_SOCIAL_IM_PIC,
+		UPDATE_INGREDIENTS_DESPOSIBLE,
+		CardListDidModify,
+		GAME_OVER,
+		RETRY_SUCCESS,
+		HelperCardChanged,
+		LOAD_USER_IM_PIC_SUCCESS,
+		LoadUserIconComplete,
+		SNP_GETUSERINFO_DONE,
 
 		/// <summary>
 		/// COUNT equals the number of entries above, so it must stay last.
