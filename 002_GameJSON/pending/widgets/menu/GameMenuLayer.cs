@@ -1,0 +1,49 @@
+using System;
+
+/// <summary>
+/// The battle's menu overlay: Show opens the in-game main menu (and remembers what to do when it closes), Hide
+/// closes it (and does that once), PromptDiamond opens the diamond menu and AfterDiamond comes back from it: on a
+/// purchase to the action given, otherwise back to the main menu when the menu was open.
+/// </summary>
+public static class GameMenuLayer {
+
+	static Action _onClose;
+	static Action _afterPurchase;
+	static bool _isShowing;
+
+	public static bool isShowing {
+		get { return _isShowing; }
+	}
+
+	public static void Show(Action onClose) {
+		_onClose = onClose;
+		_isShowing = true;
+		ViewController.SwitchView(ViewIndex.OVERLAY_GAMEPLAY_MAINMENU);
+	}
+
+	public static void Hide() {
+		_isShowing = false;
+		ViewController.SwitchView(ViewIndex.EMPTY_VIEW);
+		Action a = _onClose;
+		_onClose = null;
+		if (a != null) {
+			a();
+		}
+	}
+
+	/// <summary>Opens the diamond menu; after a purchase, onPurchased runs.</summary>
+	public static void PromptDiamond(Action onPurchased) {
+		_afterPurchase = onPurchased;
+		ViewController.SwitchView(ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU);
+	}
+
+	public static void AfterDiamond(bool purchased) {
+		Action a = _afterPurchase;
+		_afterPurchase = null;
+		if (purchased && a != null) {
+			a();
+		} else if (_isShowing) {
+			ViewController.SwitchView(ViewIndex.OVERLAY_GAMEPLAY_MAINMENU);
+		}
+	}
+}
