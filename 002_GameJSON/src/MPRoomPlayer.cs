@@ -1,6 +1,6 @@
 /// <summary>
 /// A player in a multiplayer room, as passed to the room listeners (IMPWaitingRoomListener).
 /// </summary>
-public class MPRoomPlayer
+public partial class MPRoomPlayer
 {
 }

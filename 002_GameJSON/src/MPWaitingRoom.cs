@@ -1,6 +1,6 @@
 /// <summary>
 /// A multiplayer waiting room, as passed to the room listeners (IMPWaitingRoomListener).
 /// </summary>
-public class MPWaitingRoom
+public partial class MPWaitingRoom
 {
 }

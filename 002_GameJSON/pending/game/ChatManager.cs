@@ -1,16 +1,73 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// The chat connection's events, as Game attaches to them: connected, not available,
-/// disconnected, and each message that arrives. ResetEvents drops every handler, so that handlers
-/// attached again are not stacked.
+/// The guild chat connection: its events as Game attaches to them (connected, not available,
+/// disconnected, and each message that arrives), whether it is online and who is, and sending.
+/// ResetEvents drops every handler, so that handlers attached again are not stacked.
+/// There is no chat server here: the channel is this program's, so a message sent while online
+/// comes back through onMessage as the server would echo it to the guild.
 /// </summary>
 public class ChatManager
 {
+	/// <summary>
+	/// What a chat line is: a member's own text (NORMAL), a shared game event, a guild event,
+	/// the guild announcement, or an online notice.
+	/// </summary>
+	public enum MessageType
+	{
+		NORMAL = 0,
+		ANNOUNCEMENT,
+		ONLINE_ALERT,
+		// shared game events
+		NEW_CARD,
+		SHARE_CARD,
+		HELPER_WANTS,
+		LEVEL_UP,
+		STAGE_CLEAR,
+		EXTRA_CLEAR,
+		ELITE_CLEAR,
+		CARD_LV_CD_MAX,
+		SHARE_TEAM,
+		SHARE_UID,
+		SHARE_MP_PERSONAL_INFO,
+		SHARE_MP_ROOM,
+		EXTRA_CLEAR_WITH_ACHIEVEMENT,
+		HARD_CLEAR_WITH_ACHIEVEMENT,
+		STAGE_CLEAR_WITH_ALL_ACHIEVEMENT,
+		FLOOR_COMPLETE_SEND_MESSAGE_TO_GUILD,
+		PVE_CLEAR,
+		ZERO_RETRY,
+		SHARE_USER_INFO,
+		SHARE_QUESTION,
+		UNLIMITED_LOOP_FLOOR_COMPLETE,
+		FLOOR_RANK,
+		KILL_MONSTER_GAIN_SCORE,
+		// guild events
+		DONATE_COIN,
+		FINISH_MISSION,
+		GUILD_LEVEL_UP,
+		GUILD_MISSION_COMPLETE,
+		MEMBER_JOIN,
+		MEMBER_LEAVE,
+		A_PRESIDENT_ASSIGN,
+		A_PRESIDENT_RETIRE,
+		LEADER_PURCHASED_STAGE,
+		LEADER_RENT_HELPER,
+		GUILD_NAME_CHANGE,
+	}
+
+	// The most recent messages kept for a chat screen opened later.
+	public const int MAX_HISTORY = 100;
+
 	public static Action onConnected;
 	public static Action onChatNotAvailable;
 	public static Action onDisconnected;
 	public static Action<IncomingMessage> onMessage;
+
+	private static bool _isOnline;
+	private static readonly List<string> _onlineUids = new List<string>();
+	private static readonly List<IncomingMessage> _history = new List<IncomingMessage>();
 
 	public static void ResetEvents()
 	{
@@ -20,16 +77,150 @@ public class ChatManager
 		onMessage = null;
 	}
 
-	public class BaseMessage
+	public static bool isOnline
 	{
-		public string sender = string.Empty;
-		public string text = string.Empty;
-		public DateTime time;
-		public bool isBufferMessage;
+		get { return _isOnline; }
 	}
 
 	/// <summary>
-	/// A message received from the chat server.
+	/// The uids (as text) of the guild members online in the chat.
+	/// </summary>
+	public static List<string> onlineUids
+	{
+		get { return _onlineUids; }
+	}
+
+	public static IList<IncomingMessage> history
+	{
+		get { return _history.AsReadOnly(); }
+	}
+
+	private static string _selfUid
+	{
+		get
+		{
+			return Game.runtimeData != null && Game.runtimeData.user != null ? Game.runtimeData.user.uid.ToString() : string.Empty;
+		}
+	}
+
+	/// <summary>
+	/// Joins the guild chat now. Without a guild the chat is not available.
+	/// </summary>
+	public static void InstantConnect()
+	{
+		if (_isOnline)
+		{
+			return;
+		}
+		string uid = _selfUid;
+		if (string.IsNullOrEmpty(uid) || Game.runtimeData.user.guild == null)
+		{
+			if (onChatNotAvailable != null)
+			{
+				onChatNotAvailable();
+			}
+			return;
+		}
+		_isOnline = true;
+		if (!_onlineUids.Contains(uid))
+		{
+			_onlineUids.Add(uid);
+		}
+		if (onConnected != null)
+		{
+			onConnected();
+		}
+	}
+
+	public static void InstantDisconnect()
+	{
+		if (!_isOnline)
+		{
+			return;
+		}
+		_isOnline = false;
+		_onlineUids.Remove(_selfUid);
+		if (onDisconnected != null)
+		{
+			onDisconnected();
+		}
+	}
+
+	/// <summary>
+	/// Sends a line of this type to the guild; content is its text (a shared room, floor or
+	/// other object in its string form) and extra any additional field. Nothing is sent offline.
+	/// </summary>
+	public static void SendIrcMessage(MessageType type, object content, string extra)
+	{
+		if (!_isOnline)
+		{
+			return;
+		}
+		IncomingMessage message = new IncomingMessage();
+		message.type = type;
+		message.sender = _selfUid;
+		message.text = content != null ? content.ToString() : string.Empty;
+		message.extra = extra ?? string.Empty;
+		message.time = DateTime.Now;
+		Receive(message);
+	}
+
+	public static void SendIrcMessage(MessageType type, MPRoomInfo_GuildChat room)
+	{
+		SendIrcMessage(type, room, string.Empty);
+	}
+
+	/// <summary>
+	/// A message arrived on the channel: kept in the history and handed to onMessage.
+	/// </summary>
+	public static void Receive(IncomingMessage message)
+	{
+		if (message == null)
+		{
+			return;
+		}
+		_history.Add(message);
+		if (_history.Count > MAX_HISTORY)
+		{
+			_history.RemoveAt(0);
+		}
+		if (!string.IsNullOrEmpty(message.sender) && !_onlineUids.Contains(message.sender))
+		{
+			_onlineUids.Add(message.sender);
+		}
+		if (onMessage != null)
+		{
+			onMessage(message);
+		}
+	}
+
+	public class BaseMessage
+	{
+		/// <summary>
+		/// The kinds of line by who wrote them: USER is a member's own text.
+		/// </summary>
+		public static class Type
+		{
+			public const MessageType USER = MessageType.NORMAL;
+		}
+
+		public MessageType type = MessageType.NORMAL;
+		// The sender's uid as text.
+		public string sender = string.Empty;
+		public string text = string.Empty;
+		public string extra = string.Empty;
+		public DateTime time;
+		// A message replayed from the server's buffer on connecting (not pushed again).
+		public bool isBufferMessage;
+
+		public string dateTimeString
+		{
+			get { return time.ToString("yyyy/MM/dd HH:mm"); }
+		}
+	}
+
+	/// <summary>
+	/// A message received from the chat channel.
 	/// </summary>
 	public class IncomingMessage : BaseMessage
 	{
