@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TOS;
+using GameJSON;
 
 /// <summary>
 /// Map screen for team warfare: builds one floor marker per entry of the warfare floor list,

@@ -1,7 +1,7 @@
 namespace GameJSON
 {
 	// Token: 0x020045B8 RID: 17848
-	public class GuildWarfareDetail
+	public partial class GuildWarfareDetail
 	{
 		// Token: 0x04017F73 RID: 98419
 		public string displayName = string.Empty;
