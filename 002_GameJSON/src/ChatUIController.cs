@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using TOS;
-using ChatUI;
 
 #if UNITY_EDITOR
 using UnityEditor;

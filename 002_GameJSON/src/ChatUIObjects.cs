@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using TOS;
-using ChatUI;
 
 /// <summary>
 /// Drives the three chat sub-panels (chat, settings, online) and their slide transitions. Only one

@@ -1,0 +1,26 @@
+using System;
+using System.Collections;
+
+/// <summary>
+/// One step of the game-play result sequence (WorldMap_GamePlayResult_Actions): the coroutine
+/// that plays it, whether it waits for a tap before starting, and the coroutine a tap runs to
+/// skip through it (none: the step cannot be skipped).
+/// </summary>
+public class StepAction
+{
+	public readonly bool _isPressToStart;
+	public readonly Func<IEnumerator> _autoPlayAction;
+	public readonly Func<IEnumerator> _pressSkipAction;
+
+	public StepAction(bool isPressToStart, Func<IEnumerator> autoPlayAction)
+		: this(isPressToStart, autoPlayAction, null)
+	{
+	}
+
+	public StepAction(bool isPressToStart, Func<IEnumerator> autoPlayAction, Func<IEnumerator> pressSkipAction)
+	{
+		_isPressToStart = isPressToStart;
+		_autoPlayAction = autoPlayAction;
+		_pressSkipAction = pressSkipAction;
+	}
+}
