@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using GameJSON;
 using Native;
 
-public class API {
+public partial class API {
 	public static bool instantDialog = false;
     public static bool forceShowWaiting = false;
 

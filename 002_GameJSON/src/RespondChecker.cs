@@ -6,7 +6,7 @@ using GameJSON;
 using Native;
 using JsonFx.Json;
 
-public class RespondChecker {
+public partial class RespondChecker {
 	public RespondChecker() {
 	}
 	

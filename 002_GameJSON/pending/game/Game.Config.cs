@@ -47,3 +47,80 @@ public partial class Game
 		}
 	}
 }
+
+public partial class Game
+{
+	public partial class Config
+	{
+		/// <summary>
+		/// The arena reward page last shown (1 or 2).
+		/// </summary>
+		public static int arenaAwardViewIndex
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_arenaAwardViewIndex", 1); }
+			set { IMPlayerPrefManager.SetInt("UserConfig_arenaAwardViewIndex", value); }
+		}
+
+		/// <summary>
+		/// Music and sound volumes, 0 to 1.
+		/// </summary>
+		public static float bgmVolume
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_bgmVolume", 100) / 100f; }
+			set
+			{
+				IMPlayerPrefManager.SetInt("UserConfig_bgmVolume", (int)Math.Round(Math.Max(0f, Math.Min(1f, value)) * 100f));
+				Game.RunAction(onGameConfigChanged);
+			}
+		}
+
+		public static float sfxVolume
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_sfxVolume", 100) / 100f; }
+			set
+			{
+				IMPlayerPrefManager.SetInt("UserConfig_sfxVolume", (int)Math.Round(Math.Max(0f, Math.Min(1f, value)) * 100f));
+				Game.RunAction(onGameConfigChanged);
+			}
+		}
+
+		public static bool chatFilterOn
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_chatFilterOn", 1) == 1; }
+			set
+			{
+				IMPlayerPrefManager.SetInt("UserConfig_chatFilterOn", value ? 1 : 0);
+				Game.RunAction(onGameConfigChanged);
+			}
+		}
+
+		public static bool chatPushOn
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_chatPushOn", 1) == 1; }
+			set
+			{
+				IMPlayerPrefManager.SetInt("UserConfig_chatPushOn", value ? 1 : 0);
+				Game.RunAction(onGameConfigChanged);
+			}
+		}
+
+		/// <summary>
+		/// Until this time (timestamp) the player may not report another chat picture.
+		/// </summary>
+		public static int ReportIMPicTimeStamp
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_ReportIMPicTimeStamp", 0); }
+			set { IMPlayerPrefManager.SetInt("UserConfig_ReportIMPicTimeStamp", value); }
+		}
+
+		public static bool cardRewardAnimationOn
+		{
+			get { return IMPlayerPrefManager.GetInt("UserConfig_cardRewardAnimationOn", 1) == 1; }
+			set
+			{
+				IMPlayerPrefManager.SetInt("UserConfig_cardRewardAnimationOn", value ? 1 : 0);
+				Game.RunAction(onGameConfigChanged);
+			}
+		}
+	}
+}

@@ -11,13 +11,41 @@ public partial class Game
 {
 	public partial class RuntimeData
 	{
-		public Helper currentSelectedHelper;
-		public int currentTeamIndex;
+		public Helper currentSelectedHelper
+		{
+			get { return _currentSelectedHelper; }
+			set { _currentSelectedHelper = value; }
+		}
+
+		/// <summary>
+		/// -1 until a team is picked.
+		/// </summary>
+		public int currentTeamIndex
+		{
+			get { return _currentTeamIndex; }
+			set { _currentTeamIndex = value; }
+		}
+
 		public bool isMultiplayCoopMode;
 		public string lastFloorHash = string.Empty;
-		public int userSubNameAquired;
-		public bool progressMissionCompleted;
-		public bool inGamePlay;
+
+		public int userSubNameAquired
+		{
+			get { return _userSubNameAquired; }
+			set { _userSubNameAquired = value; }
+		}
+
+		public bool progressMissionCompleted
+		{
+			get { return _progressMissionCompleted; }
+			set { _progressMissionCompleted = value; }
+		}
+
+		public bool inGamePlay
+		{
+			get { return _inGamePlay; }
+			set { _inGamePlay = value; }
+		}
 		public GameJSON.FloorEnter.Data currentFloorEnterData;
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace Native {
 	/// <summary>
 	/// Facts about the device the client runs on, sent with every API request.
 	/// </summary>
-	public class SystemInformation {
+	public partial class SystemInformation {
 
 		/// <summary>Language tag of the device, e.g. "zh-TW".</summary>
 		public static string Locale {
