@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public class LoadingDialogImageManager : MonoBehaviour
+public partial class LoadingDialogImageManager : MonoBehaviour
 {
     public class LoadingDialogImageInfo
     {

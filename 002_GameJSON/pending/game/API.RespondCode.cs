@@ -11,6 +11,7 @@ public partial class API {
 		public enum QuestionnaireRespond { SUCCESS = 1 }
 		public enum RechallengeRecordRespond { SUCCESS = 1 }
 		public enum DailyCheckinRespond { SUCCESS = 1 }
+		public enum DailyCheckinV13Respond { SUCCESS = 1 }
 		public enum CheckinRedeemRespond { SUCCESS = 1 }
 		public enum FloorCloseUnlimitedLoopRespond { SUCCESS = 1 }
 		public enum EventStageScoreGetRespond { SUCCESS = 1 }

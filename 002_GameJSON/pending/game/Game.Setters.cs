@@ -23,13 +23,11 @@ public partial class Game
 		public GameJSON.GuildWarfareDetail guildWarfareDetail;
 		public GameJSON.GuildWarfareInfo guildWarfareInfo;
 		public GameJSON.GuildWarfareFloorDetails guildWarfareFloorDetails;
-		public GameJSON.GuildShowRoom guildShowRoom;
 		public GameJSON.PlayerMissionProgress missionProgress;
 		public List<string> repeatChallengeData = new List<string>();
 		public List<Merchandise> stagePurchaseList = new List<Merchandise>();
 		public List<Merchandise> guildStagePurchaseList = new List<Merchandise>();
 		public GameJSON.PartyModeBasic partyModeBasic;
-		public GameJSON.StoryTimeLine storyTimeLineJson;
 	}
 
 	#region User
@@ -416,9 +414,22 @@ public partial class Game
 		runtimeData.guildWarfareFloorDetails = json;
 	}
 
-	public static void SetGuildShowRoom(GameJSON.GuildShowRoom json)
+	/// <summary>
+	/// The guild's show rooms, one entry per room of the reply.
+	/// </summary>
+	public static void SetGuildShowRoom(GuildShowRoom json)
 	{
-		runtimeData.guildShowRoom = json;
+		guildShowRoomList = new List<GuildShowRoom>();
+		if (json == null || json.data == null || json.data.showRoom == null) return;
+		foreach (GameJSON.GuildShowRoomData room in json.data.showRoom)
+		{
+			guildShowRoomList.Add(new GuildShowRoom() {
+				roomId = room.roomId,
+				roomName = room.roomName ?? string.Empty,
+				roomDesc = room.roomDesc ?? string.Empty,
+				items = room.itemData ?? new GameJSON.GuildShowRoomItemData[0],
+			});
+		}
 	}
 
 	#endregion
@@ -445,9 +456,9 @@ public partial class Game
 		runtimeData.guildStagePurchaseList = _Merchandises(json == null || json.data == null ? null : json.data.stagePurchaseList);
 	}
 
-	public static void SetStoryLineData(GameJSON.StoryTimeLine json)
+	public static void SetStoryLineData(StoryTimeLine json)
 	{
-		runtimeData.storyTimeLineJson = json;
+		runtimeData.storyTimeLine = json;
 	}
 
 	public static void SetUserRepeatChallengeData(string[] records)

@@ -1,13 +1,13 @@
 namespace GameJSON
 {
 	// Token: 0x0200462C RID: 17964
-	public class GameData : BaseJson
+	public partial class GameData : BaseJson
 	{
 		// Token: 0x04018279 RID: 98937
 		public GameData.Data data;
 
 		// Token: 0x02008960 RID: 35168
-		public class Data : BaseData
+		public partial class Data : BaseData
 		{
 			// Token: 0x0400C355 RID: 50005
 			public string[] monsters;

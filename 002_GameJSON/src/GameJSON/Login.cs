@@ -4,9 +4,9 @@ namespace GameJSON
     /// Login reply: the BaseJson envelope (user, cards, …) with the login data under data.
     /// Register replies share this shape.
     /// </summary>
-    public class Login : BaseJson
+    public partial class Login : BaseJson
     {
-        public class Data : BaseData
+        public partial class Data : BaseData
         {
             public class Limitations
             {

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Native;
+
+/// <summary>
+/// Login and the data download after it, and logout. Login sends "user/login" with the device's
+/// key; the reply (GameJSON.Login) becomes the runtime user (SetUser, with the session) and its
+/// data (SetData and the progress lists), then each game-data table is downloaded in turn
+/// ("&lt;server&gt;/tosapi/&lt;table&gt;", GameJSON.GameData) and handed to its setter; finally the
+/// state is committed to the cache so a restart can restore it (GameStateManager.Restore).
+/// </summary>
+public partial class Game
+{
+	const string DEVICE_KEY_PREF = "GAME_DEVICE_KEY";
+	const string LOCAL_USER_PREF = "GAME_LOCAL_USER";
+
+	/// <summary>
+	/// The key this device logs in with: made once and kept in the preferences, so the server
+	/// gives back the same user.
+	/// </summary>
+	public static string deviceKey
+	{
+		get
+		{
+			string key = IMPlayerPrefManager.GetString(DEVICE_KEY_PREF, string.Empty);
+			if (string.IsNullOrEmpty(key))
+			{
+				key = Guid.NewGuid().ToString("N");
+				IMPlayerPrefManager.SetString(DEVICE_KEY_PREF, key);
+			}
+			return key;
+		}
+	}
+
+	/// <summary>
+	/// True while a login (with its data download) is on its way.
+	/// </summary>
+	public static bool loginInProgress { get; private set; }
+
+	public static void Login(Action onSuccess)
+	{
+		loginInProgress = true;
+		Dictionary<string, object> param = new Dictionary<string, object>() {
+			{ "deviceKey", deviceKey },
+			{ "loginType", (int)LoginType.Device },
+			{ "deviceName", SystemInformation.DeviceModel },
+		};
+
+		API.Request("user/login", param, (URLRequest request) => {
+			RespondChecker.Validate<GameJSON.Login>(request, (int respondCode, GameJSON.Login json) => {
+				if (respondCode != ResponseCode.OK)
+				{
+					loginInProgress = false;
+					return;
+				}
+				ApplyLogin(json);
+				DownloadGameData(() => {
+					GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
+					restoreOnResume = true;
+					loginInProgress = false;
+					RunAction(onSuccess);
+				});
+			});
+		}, API.Mode.NORMAL);
+	}
+
+	/// <summary>
+	/// A new runtime user from the login reply: the envelope (with the session), the login data
+	/// and the progress lists it carries.
+	/// </summary>
+	public static void ApplyLogin(GameJSON.Login json)
+	{
+		runtimeData.user = new User();
+		runtimeData.userJson = new GameJSON.BaseJson() { respond = 1, errorMessage = string.Empty };
+		SetUser(json);
+		IMPlayerPrefManager.SetInt(LOCAL_USER_PREF, runtimeData.user.uid);
+
+		GameJSON.Login.Data data = json.data ?? new GameJSON.Login.Data();
+		SetData(data);
+		SetLimitations(data.limitations);
+		if (data.completedStageIds != null) SetCompletedStage(data.completedStageIds);
+		if (data.unlockedStageIds != null) SetUnlockedStage(data.unlockedStageIds);
+		if (data.completedFloorIds != null) SetCompletedFloor(data.completedFloorIds);
+		if (data.playedFloorIds != null) SetPlayedFloor(data.playedFloorIds);
+		if (data.lockedFloorIds != null) SetLockedFloor(data.lockedFloorIds);
+		if (data.collectedMonsterIds != null) SetCollectedMonster(data.collectedMonsterIds);
+		if (data.appearedMonsterIds != null) SetAppearedMonster(data.appearedMonsterIds);
+		if (data.guildMembers != null) SetUserGuildMembers(data.guildMembers);
+		if (!string.IsNullOrEmpty(data.dailyMessage)) runtimeData.dailyMessage = data.dailyMessage;
+		runtimeData.serverTimeOffset = data.serverTimeOffset;
+	}
+
+	/// <summary>
+	/// The game-data tables in download order (stages before floors, which are filed under them)
+	/// and the setter each reply goes to.
+	/// </summary>
+	public static readonly KeyValuePair<string, Action<GameJSON.GameData.Data>>[] gameDataTables = new KeyValuePair<string, Action<GameJSON.GameData.Data>>[] {
+		_Table("normalSkills", d => SetNormalSkillsData(d.normalSkills)),
+		_Table("monsters", d => SetMonstersData(d.monsters)),
+		_Table("refineSkills", d => SetRefineLevelData(d.refineSkills)),
+		_Table("combineSkills", d => SetCombineNormalSkillsData(d.combineSkills)),
+		_Table("teamSkills", d => SetTeamSkillData(d.teamSkills)),
+		_Table("specialEventSkills", d => SetSpecialEventStageData(d.specialEventSkills)),
+		_Table("stories", d => SetStoriesData(d.stories)),
+		_Table("stages", d => SetStagesData(d.stages)),
+		_Table("floors", d => SetFloorsData(d.floors)),
+		_Table("worlds", d => SetWorldsData(d.worlds)),
+		_Table("multiplayRankFloors", d => SetMultiplayRankFloor(d.multiplayRankFloors)),
+		_Table("dragonList", d => SetFeverData(d.dragonList)),
+		_Table("monsterSkins", d => SetMonsterSkinData(d.monsterSkins)),
+		_Table("guildLevels", d => SetGuildLevelData(d.guildLevels)),
+		_Table("inventoryMove", d => SetGameData(new GameJSON.GameData() { respond = 1, data = d })),
+	};
+
+	static KeyValuePair<string, Action<GameJSON.GameData.Data>> _Table(string name, Action<GameJSON.GameData.Data> apply)
+	{
+		return new KeyValuePair<string, Action<GameJSON.GameData.Data>>(name, apply);
+	}
+
+	/// <summary>
+	/// Downloads every table in turn; onDone runs after the last one was applied. A failed
+	/// table stops the chain (RespondChecker has shown the error).
+	/// </summary>
+	public static void DownloadGameData(Action onDone)
+	{
+		_DownloadTable(0, onDone);
+	}
+
+	static void _DownloadTable(int index, Action onDone)
+	{
+		if (index >= gameDataTables.Length)
+		{
+			RunAction(onDone);
+			return;
+		}
+		KeyValuePair<string, Action<GameJSON.GameData.Data>> table = gameDataTables[index];
+		API.DataRequest(table.Key, (URLRequest request) => {
+			RespondChecker.Validate<GameJSON.GameData>(request, (int respondCode, GameJSON.GameData json) => {
+				if (respondCode != ResponseCode.OK) return;
+				table.Value(json.data ?? new GameJSON.GameData.Data());
+				_DownloadTable(index + 1, onDone);
+			});
+		});
+	}
+
+	/// <summary>
+	/// Forgets the signed-in user: the cached state is cleared, nothing is restored on resume,
+	/// and the runtime data starts empty (the next start logs in again).
+	/// </summary>
+	public static void Logout()
+	{
+		GameStateManager.RemoveAllCache();
+		restoreOnResume = false;
+		IMPlayerPrefManager.SetInt(LOCAL_USER_PREF, 0);
+		runtimeData = new RuntimeData();
+		API.last_request_url = string.Empty;
+	}
+}

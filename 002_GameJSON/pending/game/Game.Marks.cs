@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The player's favourite (star/bookmark) and locked (sticky) marks on cards, runes and
+/// essences, saved on the device as "id,id,..." and sent to the server with the next request
+/// (API posts them while the matching Config flag is set); and the server-sent images and
+/// notifications.
+/// </summary>
+public partial class Game
+{
+	static string _Ids(List<int> ids)
+	{
+		return string.Join(",", ids.Select(i => i.ToString()).ToArray());
+	}
+
+	public static void SetSticky()
+	{
+		IMPlayerPrefManager.SetString("USER_STICKY", _Ids(runtimeData.userStickyCards));
+		Config.isMyStickyChanged = true;
+	}
+
+	public static void SetStar_Rune()
+	{
+		IMPlayerPrefManager.SetString("USER_BOOKMARK_RUNE", _Ids(runtimeData.userBookmarkRunes));
+		Config.isMyFavChanged_Rune = true;
+	}
+
+	public static void SetSticky_Rune()
+	{
+		IMPlayerPrefManager.SetString("USER_STICKY_RUNE", _Ids(runtimeData.userStickyRunes));
+		Config.isMyStickyChanged_Rune = true;
+	}
+
+	public static void SetStar_Essence()
+	{
+		IMPlayerPrefManager.SetString("USER_BOOKMARK_ESSENCE", _Ids(runtimeData.userBookmarkEssences));
+		Config.isMyFavChanged_Essence = true;
+	}
+
+	public static void SetSticky_Essence()
+	{
+		IMPlayerPrefManager.SetString("USER_STICKY_ESSENCE", _Ids(runtimeData.userStickyEssences));
+		Config.isMyStickyChanged_Essence = true;
+	}
+
+	/// <summary>
+	/// The maintenance images a reply listed ("link|image URL"), for the loading dialog.
+	/// </summary>
+	public static void SetMaintanceDownloadImage(string[] urls)
+	{
+		if (urls == null || urls.Length == 0) return;
+		LoadingDialogImageManager.GetInstance().ImportLoadingImageList(urls);
+	}
+
+	/// <summary>
+	/// Schedules the server's general notifications that are still ahead, when the player has
+	/// notifications on.
+	/// </summary>
+	public static void SetGeneralNotifications(GameJSON.Notification[] notifications)
+	{
+		runtimeData.generalNotification = notifications;
+		if (notifications == null || !Config.notificationOn) return;
+		DateTime now = DateTime.UtcNow;
+		foreach (GameJSON.Notification each in notifications)
+		{
+			if (each == null || string.IsNullOrEmpty(each.message)) continue;
+			DateTime time = Watchdog.GetDateTime(each.timestamp);
+			if (time > now)
+			{
+				Native.Notification.ScheduleLocalNotification(each.message, time, false);
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+namespace GameJSON
+{
+    /// <summary>
+    /// The login reply's data: the user's progress lists and the account limits; the session is
+    /// in the reply's user (User.session).
+    /// </summary>
+    public partial class Login
+    {
+        public partial class Data
+        {
+            public int[] completedStageIds;
+            public int[] unlockedStageIds;
+            public int[] completedFloorIds;
+            public int[] playedFloorIds;
+            public int[] lockedFloorIds;
+            public int[] collectedMonsterIds;
+            public int[] appearedMonsterIds;
+            public string[] guildMembers;
+            public Limitations limitations;
+            public string dailyMessage;
+            public int serverTimeOffset;
+        }
+    }
+}
