@@ -1,0 +1,130 @@
+// Stands in for the Unity engine (UnityEngine): members the game's files use that the engine stand-in lacked:
+// Animator.Play (the state asked for is kept), Animation.GetClip, Rigidbody2D constraints and kinematic flag,
+// Rigidbody.AddForce (changes the velocity), the active RenderTexture, a font's material.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Animator
+	{
+		string m_State;
+		float m_NormalizedTime;
+
+		// Goes to the state of that name (nothing is animated; the state is kept and read back).
+		public void Play(string stateName)
+		{
+			Play(stateName, -1, 0f);
+		}
+
+		public void Play(string stateName, int layer)
+		{
+			Play(stateName, layer, 0f);
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			m_State = stateName;
+			m_NormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+		}
+
+		// Whether the state last played has that name.
+		public bool IsInState(string stateName)
+		{
+			return m_State == stateName;
+		}
+	}
+
+	public sealed partial class Animation
+	{
+		// The clip of the state of that name, or null when the component has none by that name.
+		public AnimationClip GetClip(string name)
+		{
+			foreach (AnimationState s in m_States)
+				if (s.name == name)
+					return s.clip;
+			return null;
+		}
+	}
+
+	public enum RigidbodyConstraints2D
+	{
+		None = 0,
+		FreezePositionX = 1,
+		FreezePositionY = 2,
+		FreezePosition = 3,
+		FreezeRotation = 4,
+		FreezeAll = 7,
+	}
+
+	public partial class Rigidbody2D
+	{
+		RigidbodyConstraints2D m_Constraints;
+
+		public RigidbodyConstraints2D constraints
+		{
+			get { return m_Constraints; }
+			set
+			{
+				m_Constraints = value;
+				// a frozen axis stops moving
+				Vector2 v = velocity;
+				if ((value & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
+				if ((value & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0f;
+				velocity = v;
+			}
+		}
+
+		// Moved only by the code, not by forces.
+		public bool isKinematic { get; set; }
+	}
+
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5,
+	}
+
+	public partial class Rigidbody
+	{
+		public Vector3 velocity { get; set; }
+		public float mass { get; set; } = 1f;
+
+		public void AddForce(Vector3 force)
+		{
+			AddForce(force, ForceMode.Force);
+		}
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic)
+				return;
+			m_Sleeping = false;
+			switch (mode)
+			{
+			case ForceMode.Impulse: velocity += force / mass; break;
+			case ForceMode.VelocityChange: velocity += force; break;
+			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+			default: velocity += force / mass * Time.fixedDeltaTime; break;
+			}
+		}
+
+		public void AddForce(float x, float y, float z)
+		{
+			AddForce(new Vector3(x, y, z));
+		}
+	}
+
+	public partial class RenderTexture
+	{
+		// The texture drawn into (null: the screen).
+		public static RenderTexture active { get; set; }
+	}
+
+	public sealed partial class Font
+	{
+		// The material that draws the font's texture.
+		public Material material { get; set; }
+	}
+}
