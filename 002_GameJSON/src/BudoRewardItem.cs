@@ -1,7 +1,7 @@
 using GameJSON;
 using TOS;
 
-public class BudoRewardItem : Merchandise
+public partial class BudoRewardItem : Merchandise
 {
 	public BudoRewardItem(GameJSON.BudoRewardItem json, MerchantType merchantType = MerchantType.MERCHANT) : base(json, merchantType)
 	{

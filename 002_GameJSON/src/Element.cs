@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Element ids and the strength, weakness and damage rules between them.
 /// </summary>
-public class Element {
+public partial class Element {
     /// <summary>
     /// Negative values are targeting rules, not real elements; 1..5 are elements and 6 is heart.
     /// </summary>

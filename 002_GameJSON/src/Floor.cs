@@ -5,7 +5,7 @@ using UnityEngine;
 using GameJSON;
 
 [Serializable]
-public class Floor
+public partial class Floor
 {
 	public enum Difficulty
 	{

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// One item offered by a merchant (shop, arena, guild, budo, stage purchase), built from the
 /// server's GameJSON.Merchandise.
 /// </summary>
-public class Merchandise {
+public partial class Merchandise {
 	public enum MerchantType {
 		MERCHANT,
 		ARENA,

@@ -85,7 +85,11 @@ public partial class Monster {
 		this.baseMergeExp = data.baseMergeExp;
 		this.incMergeExp = data.incMergeExp;
 		this.versionRelease = data.versionRelease;
+		SetInfoMore(data);
 	}
+
+	// The rest of the server's fields, kept by the parts of Monster outside src/.
+	partial void SetInfoMore(GameJSON.Monster data);
 
 	/// <summary>
 	/// Experience a card of this monster gives when merged at the given level: the base amount

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// (rewardValue) and how many (rewardQuantity). Built empty and filled by the caller, or from the
 /// server's GameJSON.Reward.
 /// </summary>
-public class Reward {
+public partial class Reward {
 	public string rewardId = string.Empty;
 	public TOS.RewardType rewardType;
 	public int rewardValue;

@@ -7,7 +7,7 @@ using GameJSON;
 /// Equippable rune built on a Fever record; master-data fields come from Game.database.fevers via
 /// GetInfoInDB, user-owned state from runtimeData.
 /// </summary>
-public class Rune : Fever {
+public partial class Rune : Fever {
   public int uid;
   public bool inDeck {
     get {

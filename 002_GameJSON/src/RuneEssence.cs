@@ -6,7 +6,7 @@ using System;
 /// Essence that can be embedded into a rune, with its own bookmark and lock flags keyed by
 /// runeEssenceId.
 /// </summary>
-public class RuneEssence : RuneEssenceGenus {
+public partial class RuneEssence : RuneEssenceGenus {
 
   OBDEZA.MIntParam _runeEssenceId = new OBDEZA.MIntParam(0);
   public int runeEssenceId {

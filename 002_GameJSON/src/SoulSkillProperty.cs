@@ -1,7 +1,7 @@
 /// <summary>
 /// One soul skill's values, kept by SoulSkillPropertyController under its index.
 /// </summary>
-public class SoulSkillProperty
+public partial class SoulSkillProperty
 {
 	public int index;
 

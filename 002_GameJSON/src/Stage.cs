@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 
 [System.Serializable]
-public class Stage
+public partial class Stage
 {
 	public enum DisplayType
 	{

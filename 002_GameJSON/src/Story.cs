@@ -1,5 +1,5 @@
 /// <summary>
 /// A story of a zone (runtimeData.currentStory, database.stories).
 /// </summary>
-public class Story {
+public partial class Story {
 }

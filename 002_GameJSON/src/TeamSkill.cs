@@ -2,7 +2,7 @@
 /// A team skill as the game keeps it (database.teamSkills), built from the server's
 /// GameJSON.TeamSkill, or a stage's special event skill (GameJSON.SpecialEventSkill) shown as one.
 /// </summary>
-public class TeamSkill {
+public partial class TeamSkill {
 	public int skillId;
 	public int skillType;
 	// A skill of a special event, which works only on its stage (specialEventSkillStageId).
@@ -12,7 +12,11 @@ public class TeamSkill {
 	public TeamSkill(GameJSON.TeamSkill data) {
 		this.skillId = data.skillId;
 		this.skillType = data.skillType;
+		SetMore(data);
 	}
+
+	// The rest of the server's fields, kept by the parts of TeamSkill outside src/.
+	partial void SetMore(GameJSON.TeamSkill data);
 
 	public TeamSkill(GameJSON.SpecialEventSkill data) {
 		this.specialEventSkillStageId = data.stageId;

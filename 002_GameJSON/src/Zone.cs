@@ -2,7 +2,7 @@
 /// A zone of the map (runtimeData.currentZone, database.zones). Its type picks the scene of its
 /// stages (Stage.scene) and the mode it belongs to.
 /// </summary>
-public class Zone {
+public partial class Zone {
 	public enum Type {
 		NONE,
 		WATER,
