@@ -8,7 +8,7 @@ public partial class Guild {
 	/// <summary>
 	/// The settings of one guild level (database.guildLevelSettings, keyed by level).
 	/// </summary>
-	public class GuildLevelSettings {
+	public partial class GuildLevelSettings {
 	}
 
 	/// <summary>

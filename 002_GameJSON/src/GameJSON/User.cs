@@ -3,7 +3,7 @@ namespace GameJSON
     /// <summary>
     /// The signed-in user as the server sends it in the user field of a reply.
     /// </summary>
-    public class User : BaseUser
+    public partial class User : BaseUser
     {
         public int servertime;
         public int coin;
