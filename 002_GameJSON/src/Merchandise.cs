@@ -39,5 +39,9 @@ public partial class Merchandise {
 		this.remaining = json.remaining;
 		this.startTime = json.startTime;
 		this.endTime = json.endTime;
+		ParseMore(json);
 	}
+
+	// The rest of the server's fields, kept by the parts of Merchandise outside src/.
+	partial void ParseMore(GameJSON.Merchandise json);
 }

@@ -21,5 +21,9 @@ public partial class Reward {
 		this.rewardType = (TOS.RewardType)json.rewardType;
 		int.TryParse(json.rewardValue, out this.rewardValue);
 		this.rewardQuantity = json.rewardQuantity;
+		ParseMore(json);
 	}
+
+	// The rest of the server's fields, kept by the parts of Reward outside src/.
+	partial void ParseMore(GameJSON.Reward json);
 }
