@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Array helpers. Every method that changes an array returns a new one and leaves its input as it
 /// was; elements are compared with EqualityComparer&lt;T&gt;.Default.
 /// </summary>
-public static class ArrayLib
+public static partial class ArrayLib
 {
 	public static T[] Add<T>(T[] array, T item)
 	{

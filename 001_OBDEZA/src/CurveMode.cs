@@ -14,5 +14,19 @@ public enum CurveMode {
 	normal,
 	double_,
 	lagAtEnd,
-	once
+	once,
+	// Other curves 002 callers name: curve1 steps from each value to the next and wraps, curve4 runs
+	// from the first value to each later one; a sine wave, a zigzag, a square, a rise, ease in and
+	// out, 0 to 1 and back, one way only, and a wave that reverses and ends on a whole wave.
+	curve1,
+	curve4,
+	SinCurve,
+	ZigZag,
+	Quadratic,
+	Increase,
+	SlowInSlowOut,
+	LINEAR_0_1_0,
+	MONOTONE,
+	AutoReversedWithWaveEnd,
+	Linear = linear
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Curve : MonoBehaviour
+public partial class Curve : MonoBehaviour
 {
 	void Start ()
 	{

@@ -19,7 +19,7 @@ public static partial class Common
 	/// <summary>
 	/// The first index of value in the array, or -1.
 	/// </summary>
-	public static int GetIndexOf(int[] array, int value)
+	public static int GetIndexOf(this int[] array, int value)
 	{
 		return Array.IndexOf(array, value);
 	}

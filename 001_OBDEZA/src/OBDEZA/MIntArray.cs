@@ -6,7 +6,7 @@ namespace OBDEZA
 	/// <summary>
 	/// List of ints where each element is held in its own MIntParam, the int twin of MFloatArray.
 	/// </summary>
-	public class MIntArray : IEnumerable<int>
+	public partial class MIntArray : IEnumerable<int>
 	{
 		List<MIntParam> myArr;
 
