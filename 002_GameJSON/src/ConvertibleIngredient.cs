@@ -1,5 +1,5 @@
 /// <summary>
 /// An ingredient that can be converted into another.
 /// </summary>
-public class ConvertibleIngredient {
+public partial class ConvertibleIngredient {
 }

@@ -890,6 +890,14 @@ public class Loot
 		SOUL,
 		GEM,
 		STACKABLEMONSTER,
+		// Loots callers also name: a speed gauge refill, a rune, a rune essence, gold, a monster
+		// skin, a guild battle ticket.
+		SPEED_GAUGE,
+		RUNE,
+		RUNE_ESSENCE_GENUS,
+		GOLD,
+		NORMAL_MONSTER_SKIN,
+		GUILD_PVE_BATTLE_TICKET,
 	}
 
 	private static Dictionary<string, int> ggd;

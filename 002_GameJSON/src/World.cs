@@ -1,5 +1,5 @@
 /// <summary>
 /// A world of the map (runtimeData.currentWorld, database.worlds).
 /// </summary>
-public class World {
+public partial class World {
 }

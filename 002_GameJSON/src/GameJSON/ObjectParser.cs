@@ -5,7 +5,7 @@ namespace GameJSON
 	/// items, ingredients): one object per string, fields separated by a delimiter ('|' unless
 	/// given) in a fixed order. Missing or unreadable fields stay at their defaults.
 	/// </summary>
-	public class ObjectParser
+	public partial class ObjectParser
 	{
 		/// <summary>
 		/// "cardId|monsterId|exp|level|skillLevel|created", the order in which the client sends a
