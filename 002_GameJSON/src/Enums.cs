@@ -155,6 +155,9 @@ public enum GUIDepthLayer : int
 	additionalHelperIcon = 12,
 	dialogBoxLayer = 27,
 	blackBorder = 12,
+	// Names the tutorial uses: the fake gems' layer, and the plain GUI layer (0) it goes back to.
+	FakePuzzleGem = fakePuzzleGem,
+	GUILayer = scaledTextLayer,
 }
 
 /// <summary>

@@ -663,6 +663,8 @@ public class FeverSkillObject
 		DEFEND = 1 << 1,
 		SPECIAL = 1 << 2,
 		CHANGE = 1 << 3,
+		// A skill whose kind is not one of the above (the name callers check against).
+		UNKNOWN = NONE,
 	}
 }
 

@@ -28,6 +28,7 @@ public class StageBonus {
 	public BonusType bonusType;
 	public string title = string.Empty;
 	public string secondTitle = string.Empty;
+	public string description = string.Empty;
 	// Unix timestamps (seconds) of the bonus period.
 	public int startTime;
 	public int endTime;
@@ -37,6 +38,7 @@ public class StageBonus {
 		this.bonusType = (BonusType)data.bonusType;
 		this.title = data.title;
 		this.secondTitle = data.secondTitle;
+		this.description = data.description;
 		this.startTime = data.startTime;
 		this.endTime = data.endTime;
 	}

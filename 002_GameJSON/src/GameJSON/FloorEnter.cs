@@ -13,6 +13,8 @@ namespace GameJSON
         public class Data : BaseData
         {
             public Wave[] waves;
+            // The enemy team's guardian on an arena floor (null on other floors).
+            public object enemyGuardian;
             /// <summary>
             /// -1 when absent, as are process, ilChecking, defaultWaves and guildWarResumeSkill.
             /// </summary>

@@ -24,7 +24,7 @@ namespace GameJSON
         public string floorLimitation;
     }
 
-    public class GuildSharedMission
+    public partial class GuildSharedMission
     {
         public string title;
         public string message;
