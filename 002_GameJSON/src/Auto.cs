@@ -816,7 +816,7 @@ public class AutoMoveGemController : MonoBehaviour
 
 }
 
-public class Dir
+public partial class Dir
 {
     public const int blocked = -10;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class MFont
+public partial class MFont
 {
 					public Dictionary<char,int> keys;
 					

@@ -19,7 +19,9 @@ namespace TOSProfiler
 			Clear_Game_Tip_box,
 			Result_Panel,
 			Enter_Battle,
-			Boss_Battle
+			Boss_Battle,
+			// No scenario running.
+			None = -1
 		}
 	}
 }
