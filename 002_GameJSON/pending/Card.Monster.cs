@@ -89,11 +89,12 @@ public partial class Card {
 	}
 
 	/// <summary>
-	/// Below its monster's highest refine level, so soul can still be charged into it.
+	/// Below its monster's highest refine level with its soul full (soul == soulCapacity, as
+	/// Overlay_CardOptions_Refine.SoulInformation.canRefine), so the refine can be done now.
 	/// </summary>
 	public bool canRefine {
 		get {
-			return refineLevel < monster.maxRefineLevel;
+			return refineLevel < monster.maxRefineLevel && soulCapacity > 0 && soul >= soulCapacity;
 		}
 	}
 
