@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// (rewardValue) and how many (rewardQuantity). Built empty and filled by the caller, or from the
 /// server's GameJSON.Reward.
 /// </summary>
-public class Reward {
+public partial class Reward {
 	public string rewardId = string.Empty;
 	public TOS.RewardType rewardType;
 	public int rewardValue;
@@ -21,5 +21,9 @@ public class Reward {
 		this.rewardType = (TOS.RewardType)json.rewardType;
 		int.TryParse(json.rewardValue, out this.rewardValue);
 		this.rewardQuantity = json.rewardQuantity;
+		ParseMore(json);
 	}
+
+	// The rest of the server's fields, kept by the parts of Reward outside src/.
+	partial void ParseMore(GameJSON.Reward json);
 }
