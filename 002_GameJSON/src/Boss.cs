@@ -1,4 +1,3 @@
-using Language = mLanguageV5;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using ResourcesManager;
 using static PresetDialog;
 using PresetAnimation;
 using TOSProfiler;
-using GamePlay;
 using static GameJSON.FloorEnter;
 
 public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProfilingDelegate

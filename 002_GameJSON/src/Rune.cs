@@ -663,6 +663,8 @@ public class FeverSkillObject
 		DEFEND = 1 << 1,
 		SPECIAL = 1 << 2,
 		CHANGE = 1 << 3,
+		// A skill whose kind is not one of the above (the name callers check against).
+		UNKNOWN = NONE,
 	}
 }
 
@@ -890,6 +892,14 @@ public class Loot
 		SOUL,
 		GEM,
 		STACKABLEMONSTER,
+		// Loots callers also name: a speed gauge refill, a rune, a rune essence, gold, a monster
+		// skin, a guild battle ticket.
+		SPEED_GAUGE,
+		RUNE,
+		RUNE_ESSENCE_GENUS,
+		GOLD,
+		NORMAL_MONSTER_SKIN,
+		GUILD_PVE_BATTLE_TICKET,
 	}
 
 	private static Dictionary<string, int> ggd;
