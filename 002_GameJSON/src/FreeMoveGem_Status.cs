@@ -1,3 +1,4 @@
+using OBDEZA;
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using OBDEZA;
 /// <summary>
 /// Skill that puts one IncreaseAttackIfAttackEnemyStatus on every enemy.
 /// </summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MH = MiniHelper;
+using MH = OBDEZA;
 using TD = TableData;
 
 public class SO_RetributeOne : SkillOutcome

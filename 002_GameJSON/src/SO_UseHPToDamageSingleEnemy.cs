@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 
-using MH = MiniHelper;
+using MH = OBDEZA;
 
 public class SO_UseHPToDamageSingleEnemy : SkillOutcome
 {

@@ -9,14 +9,7 @@ public class SO_UnHideGem : SkillOutcome
 
 	protected override void _Activate()
 	{
-		PuzzleGem[] gems = Puzzle.instance.puzzleGems;
-		for (int i = 0; i < gems.Length; i++)
-		{
-			if (gems[i] != null && gems[i].isHided)
-			{
-				PuzzleGem.UnHide(gems[i]);
-			}
-		}
+		Puzzle.UnHide(Puzzle.protectedInstance.puzzleGems);
 	}
 
 	protected override void _DeActivate()

@@ -2,29 +2,62 @@ using UnityEngine;
 
 /// <summary>
 /// Team skill shown as an add-on on the craft button of the chosen member (by position etc.): at
-/// the end of each whole round where the player moved, it fires with the given chance; it then
+/// the end of each whole round where the player moved, it fires with the chance atOnce (1 =
+/// every round); it then
 /// activates its outcomes with that member as caster, plays the caster effect and shows the add-on
-/// as active. The add-on prefab is loaded from addonPath. skillId names the skill for its texts.
+/// as active. The add-on prefab is loaded from addonPath. effectId names the skill for its texts;
+/// modelId is the monster whose model the effect belongs to (0 = none).
 /// </summary>
 public class DragonCraftBtnAS_PS : PartySkill
 {
 	/// <summary>
-	/// Effect played on the caster when the skill fires; the base one shows the face hint.
+	/// Effect played on the caster when the skill fires: the prefab at casterEffectPath (if any)
+	/// is placed at the caster plus offset, its particles played when useParticle, and removed
+	/// after lifeTime seconds; the caster's face hint is shown.
 	/// </summary>
 	public class CasterEffect
 	{
+		public string casterEffectPath;
+		public Vector3 offset;
+		public bool useParticle;
+		public float lifeTime = 2f;
+
 		public virtual void Play(PlayerMonsterInstance caster)
 		{
-			if (caster != null)
+			if (caster == null)
 			{
-				SkillInstance.DisplayPlayerFaceHint(caster, null);
+				return;
 			}
+			SkillInstance.DisplayPlayerFaceHint(caster, null);
+			if (string.IsNullOrEmpty(casterEffectPath))
+			{
+				return;
+			}
+			GameObject prefab = Resources.Load(casterEffectPath) as GameObject;
+			if (prefab == null)
+			{
+				return;
+			}
+			GameObject go = Object.Instantiate(prefab, caster.myT.position + offset, Quaternion.identity) as GameObject;
+			if (go == null)
+			{
+				return;
+			}
+			if (useParticle)
+			{
+				foreach (ParticleSystem part in go.GetComponentsInChildren<ParticleSystem>())
+				{
+					part.Play();
+				}
+			}
+			Object.Destroy(go, lifeTime);
 		}
 	}
 
 	readonly SkillOutcome[] _skillOutcomes;
 	readonly float _chance;
-	public readonly int _skillId;
+	public readonly int _effectId;
+	public readonly int _modelId;
 	readonly GetPlayersObj _getPlayersObj;
 	readonly string _addonPath;
 	readonly CasterEffect _casterEffect;
@@ -32,11 +65,12 @@ public class DragonCraftBtnAS_PS : PartySkill
 	PlayerMonsterInstance _caster;
 	bool _outcomesActive;
 
-	public DragonCraftBtnAS_PS(SkillOutcome[] skillOutcomes, float chance, int skillId, PlayerMonsterGetType type, int[] values, string addonPath, CasterEffect casterEffect = null)
+	public DragonCraftBtnAS_PS(SkillOutcome[] skillOutcomes, float atOnce, int effectId, PlayerMonsterGetType type, int[] values, string addonPath, CasterEffect casterEffect = null, int modelId = 0)
 	{
 		_skillOutcomes = skillOutcomes ?? new SkillOutcome[0];
-		_chance = chance;
-		_skillId = skillId;
+		_chance = atOnce;
+		_effectId = effectId;
+		_modelId = modelId;
 		_getPlayersObj = new GetPlayersObj(type, values);
 		_addonPath = addonPath;
 		_casterEffect = casterEffect ?? new CasterEffect();

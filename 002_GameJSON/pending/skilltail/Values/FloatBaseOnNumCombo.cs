@@ -1,22 +1,33 @@
 using UnityEngine;
 
 /// <summary>
-/// The value is rates[number of combos made this round] (the last entry past the end); the count
-/// resets at round end. isCountFirstDetect / isCountDropCombo choose which combos count.
+/// The value is rates[number of combos made this round] (the last entry past the end), or base +
+/// multiplier x combos without a table; the count resets at round end (kept with accumed).
+/// isCountFirstDetect / isCountDropCombo choose which combos count. With delayUntilEndRound the
+/// value only changes once the round has ended (it reads the count of the last round).
 /// </summary>
 public class FloatBaseOnNumCombo : FloatInterface
 {
 	readonly bool _isCountFirstDetect;
 	readonly bool _isCountDropCombo;
 	readonly float[] _rates;
+	readonly float _baseValue;
+	readonly float _multiplier;
+	readonly bool _accumed;
+	readonly bool _delayUntilEndRound;
 	bool _isDuringFirstDetect = true;
 	int _comboCount;
+	int _lastRoundCount;
 
-	public FloatBaseOnNumCombo(bool isCountFirstDetect, bool isCountDropCombo, float[] rates)
+	public FloatBaseOnNumCombo(bool isCountFirstDetect, bool isCountDropCombo, float[] rates, float baseValue = 1f, float multiplier = 0f, bool accumed = false, bool delayUntilEndRound = false)
 	{
 		_isCountFirstDetect = isCountFirstDetect;
 		_isCountDropCombo = isCountDropCombo;
 		_rates = rates;
+		_baseValue = baseValue;
+		_multiplier = multiplier;
+		_accumed = accumed;
+		_delayUntilEndRound = delayUntilEndRound;
 	}
 
 	protected override void _Activate()
@@ -38,7 +49,11 @@ public class FloatBaseOnNumCombo : FloatInterface
 	void EndWholeRoundFunc()
 	{
 		_isDuringFirstDetect = true;
-		_comboCount = 0;
+		_lastRoundCount = _comboCount;
+		if (!_accumed)
+		{
+			_comboCount = 0;
+		}
 	}
 
 	void FirstGemMoveDownFunc()
@@ -56,6 +71,10 @@ public class FloatBaseOnNumCombo : FloatInterface
 
 	public override float Value
 	{
-		get { return FloatRateHelper.Rate(_comboCount, _rates, 1f, 0f, 1f); }
+		get
+		{
+			int count = _delayUntilEndRound ? _lastRoundCount : _comboCount;
+			return FloatRateHelper.Rate(count, _rates, _baseValue, _multiplier, float.MaxValue);
+		}
 	}
 }
