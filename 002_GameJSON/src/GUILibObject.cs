@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GUILibObject : GUILibObjectPlugin
+public partial class GUILibObject : GUILibObjectPlugin
 {
 	public static float currentFontBoundSizeOffsetY;
 	public const int maxNumOfWordForAutoAlignText = 35; //in ChatBubble

@@ -9,7 +9,7 @@ using Firebase.Messaging;
 using GameState;
 using ResourcesManager;
 using static PresetDialog;
-using PresetAnimation;
+using static PresetAnimation;
 using TOSProfiler;
 using GamePlay;
 using static GameJSON.FloorEnter;

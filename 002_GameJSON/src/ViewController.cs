@@ -842,8 +842,8 @@ public partial class ViewController : MonoBehaviour
 				}
                 MoveViewToCamera(currentView);
 
-                MenuLayer.ShowAnnouncemPopUp(this.currentView.viewIdentifier == ViewIndex.BLACKHOLE_MAP || 
-                    (this.currentView.viewIdentifier == ViewIndex.WORLDMAP_WORLD_MAP &&
+                MenuLayer.ShowAnnouncemPopUp(currentView.viewIdentifier == ViewIndex.BLACKHOLE_MAP || 
+                    (currentView.viewIdentifier == ViewIndex.WORLDMAP_WORLD_MAP &&
                     Game.runtimeData.worldMap_currentMapIndex != 4 && Game.runtimeData.worldMap_currentMapIndex != 0
                     ), Game.tutorialMode);
 

@@ -113,6 +113,20 @@ public class Button : iMonoBehaviour {
 		}
 	}
 
+	/// <summary>Does what a tap on the button does (the tap handler), when the button takes touches.</summary>
+	public void Tap() {
+		if (enable && onTap != null) {
+			onTap();
+		}
+	}
+
+	/// <summary>Does what a long tap does (the long-tap handler), when the button takes long taps.</summary>
+	public void LongTap() {
+		if (enable && enableLongTap && onLongTap != null) {
+			onLongTap();
+		}
+	}
+
 	public void CleanEvents() {
 		onFingerDown = null;
 		onFingerMove = null;

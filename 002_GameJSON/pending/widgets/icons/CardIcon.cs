@@ -149,13 +149,6 @@ public class CardIcon : Button {
 		_setupSpriteDone = true;
 	}
 
-	/// <summary>What a tap does: the tap handler, when the icon takes touches.</summary>
-	public void Tap() {
-		if (enable && onTap != null) {
-			onTap();
-		}
-	}
-
 	public bool IsActive() {
 		return gameObject.activeSelf;
 	}
