@@ -105,15 +105,22 @@ public class GridPrefab : iMonoBehaviour {
 			dragDetectionLayer = go.AddComponent<Button>();
 			dragDetectionLayer.passThrough = true;
 		}
-		dragDetectionLayer.onFingerDown = p => { _dragging = true; _lastFingerPos = p; };
+		// The finger's world position is taken into the grid's own units before it moves the items.
+		dragDetectionLayer.onFingerDown = p => { _dragging = true; _lastFingerPos = ToLocal(p); };
 		dragDetectionLayer.onFingerMove = p => {
 			if (_dragging) {
-				ScrollBy(p.y - _lastFingerPos.y);
-				_lastFingerPos = p;
+				Vector2 local = ToLocal(p);
+				ScrollBy(local.y - _lastFingerPos.y);
+				_lastFingerPos = local;
 			}
 		};
 		dragDetectionLayer.onFingerUp = p => { _dragging = false; };
 		LayoutDragLayer();
+	}
+
+	Vector2 ToLocal(Vector2 world) {
+		Vector3 l = transform.InverseTransformPoint(new Vector3(world.x, world.y, transform.position.z));
+		return new Vector2(l.x, l.y);
 	}
 
 	void LayoutDragLayer() {
@@ -305,7 +312,13 @@ public class GridPrefab : iMonoBehaviour {
 
 	/// <summary>Gives the items back to the pool (or destroys them) and the grid itself.</summary>
 	public void flushOut() {
+		if (_flushed) {
+			return;
+		}
+		_flushed = true;
 		ReleaseItems();
 		Destroy(gameObject);
 	}
+
+	bool _flushed;
 }

@@ -131,7 +131,10 @@ public class CardIcon : Button {
 			};
 		}
 		SetIconSprite(false);
-		ResourcesManager.TextureLoader.AddCardIcon(this);
+		// The texture loader exists once the expansion is loaded; icons made before that are not reloaded.
+		if (Core.expansionLoaded) {
+			ResourcesManager.TextureLoader.AddCardIcon(this);
+		}
 		_baseColor = Color.white;
 		ApplyColor(_baseColor);
 	}

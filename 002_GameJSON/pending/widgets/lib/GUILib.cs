@@ -394,7 +394,12 @@ public class GUILib : GUILibObject {
 		}
 		tmpJText = jt;
 		Place(jt.myGO, AnchorPoint(c, ww, wh, anchor));
-		jt.text = text;
+		if (jt.jFont != null && jt.jFont.Length > 0) {
+			jt.text = text;
+		} else {
+			// No font to build letters from (no prefab): the text is kept, and drawn once a font is given.
+			jt._text = text;
+		}
 	}
 
 	static string Localization(string key) {
