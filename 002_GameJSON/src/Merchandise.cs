@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// One item offered by a merchant (shop, arena, guild, budo, stage purchase), built from the
 /// server's GameJSON.Merchandise.
 /// </summary>
-public class Merchandise {
+public partial class Merchandise {
 	public enum MerchantType {
 		MERCHANT,
 		ARENA,
@@ -39,5 +39,9 @@ public class Merchandise {
 		this.remaining = json.remaining;
 		this.startTime = json.startTime;
 		this.endTime = json.endTime;
+		ParseMore(json);
 	}
+
+	// The rest of the server's fields, kept by the parts of Merchandise outside src/.
+	partial void ParseMore(GameJSON.Merchandise json);
 }
