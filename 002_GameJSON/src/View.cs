@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class View : iMonoBehaviour {
+public partial class View : iMonoBehaviour {
     public enum ViewType {
         NORMAL,
         GUILD,

@@ -6,16 +6,11 @@ using UnityEngine;
 /// given back (flushOut) when the view has left; a tap on an item comes to OnItemTapped; _RefreshList rebuilds
 /// the grid (after sorting or filtering, _ShowFilter says whether the filter shows), _CreateSortingOptions gives
 /// the sort menu. The view's data (viewData) is also reached as fgf, currentViewData and selectionViewData, as the
-/// grid views name it, and backViewIndex is its back view (None when there is none).
+/// grid views name it (fgf and backViewIndex come from View).
 /// </summary>
 public abstract class GridView : View {
 
 	public GridPrefab gridPrefab;
-
-	public View.ViewData fgf {
-		get { return viewData; }
-		set { viewData = value; }
-	}
 
 	public View.ViewData currentViewData {
 		get { return viewData; }
@@ -25,10 +20,6 @@ public abstract class GridView : View {
 	public View.ViewData selectionViewData {
 		get { return viewData; }
 		set { viewData = value; }
-	}
-
-	public ViewIndex backViewIndex {
-		get { return viewData != null ? viewData.backViewIndex : ViewIndex.None; }
 	}
 
 	/// <summary>A tap on an item of the grid.</summary>

@@ -21,6 +21,10 @@ public abstract class Inventory_BaseGrid_View : GridView {
 	protected Rect _scrollAreaRect = new Rect(15f, 210f, 625f, 550f);
 	protected bool _multipleSelect;
 
+	/// <summary>The two-button switch bar some card grids put over the grid (in multiButtonTopMenuBarContainer_T).</summary>
+	public Transform multiButtonTopMenuBarContainer_T;
+	protected Inventory_SwitchButton multiButtonTopMenuBar;
+
 	protected Inventory_BaseGrid_View() : base() { }
 
 	public abstract void OnItemInit(DataCardIcon data, GridViewDataCardIcon prefab);

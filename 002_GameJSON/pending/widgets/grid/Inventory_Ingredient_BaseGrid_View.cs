@@ -20,6 +20,15 @@ public abstract class Inventory_Ingredient_BaseGrid_View : GridView {
 	protected Rect _scrollAreaRect = new Rect(15f, 210f, 625f, 550f);
 	protected float GapBetweenRow = 0f;
 
+	/// <summary>The two-button switch bar over the grid (in multiButtonTopMenuBarContainer_T).</summary>
+	public Transform multiButtonTopMenuBarContainer_T;
+	protected Inventory_SwitchButton multiButtonTopMenuBar;
+
+	/// <summary>The grid, as the titled grid it is here.</summary>
+	protected GridPrefabWithMovingTitle gridPrefabWithTitle {
+		get { return gridPrefab as GridPrefabWithMovingTitle; }
+	}
+
 	public abstract void OnItemInit(DataCardIcon data, GridViewDataCardIcon prefab);
 
 	public abstract void OnIconTapped(DataCardIcon data, GridViewDataCardIcon prefab);
@@ -65,6 +74,12 @@ public abstract class Inventory_Ingredient_BaseGrid_View : GridView {
 		grid.scrollAreaRect = _scrollAreaRect;
 		grid.Setup(adapter, ResourcesManager.PrefabLoader.ID.GridViewDataCardIcon_Prefab, LayoutGrid.COLUMN,
 		           GetStoredPosition(), GapBetweenRow, Game.runtimeData.inventoryCardsPool);
+		if (multiButtonTopMenuBar == null && multiButtonTopMenuBarContainer_T != null) {
+			multiButtonTopMenuBar = ResourcesManager.PrefabLoader.Load<Inventory_SwitchButton>(ResourcesManager.PrefabLoader.ID.Inventory_SwitchButton_Prefab, multiButtonTopMenuBarContainer_T);
+		}
+		if (multiButtonTopMenuBar != null) {
+			multiButtonTopMenuBar.Setup(TopButtonOnTapAction, new bool[] { TopButtonBarLeftStatus, TopButtonBarRightStatus }, false);
+		}
 		base.WillEnter();
 	}
 
