@@ -6,7 +6,7 @@ using System.Linq;
 #if UNITY_IOS || UNITY_WEBGL || UNITY_ANDROID
 using Firebase.Messaging;
 #endif
-using GameState;
+using static GameState;
 using ResourcesManager;
 using static PresetDialog;
 using static PresetAnimation;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameStruct;
 
 /// <summary>
 /// Renders a profile card from a '#'-separated string held in passedObject; the field order must

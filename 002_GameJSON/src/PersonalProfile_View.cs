@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameStruct;
 
 /// <summary>
 /// Profile screen for the local player: builds the card, lets the player pick a collected

@@ -5,7 +5,7 @@ using UnityEngine;
 /// 預設對話框的呼叫方式。
 /// 註：自定義的對話框無太大困難，參考 DialogBuilder 類別。
 /// </summary>
-public class PresetDialog
+public partial class PresetDialog
 {
 	/// <summary>
 	/// This wait is passed to the confirm buttons of guild actions such as dismiss, kick, promote,
@@ -18,7 +18,7 @@ public class PresetDialog
 	/// Methods that return a DialogBuilder leave showing it to the caller. The void methods build
 	/// the dialog and show it at once.
 	/// </summary>
-	public class Create{
+	public partial class Create{
 		public enum ShopExtendOption
 		{
 			NONE			= 0,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameJSON;
-using GameStruct;
 using System;
 using TOS;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TOS;
+using Dialog = DialogBuilder;
 
 public class Shop_Merchant_Soul_Exchange_View : GridView {
     [SerializeField]

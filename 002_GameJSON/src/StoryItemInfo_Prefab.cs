@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using GameStruct;
 
 /// <summary>
 /// One timeline entry: era icon, time, title, background and sub-stories, with an animated expand

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 
-using GameStruct;
 using GameJSON;
 
 public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfiler.IProfilingDelegate
@@ -1573,7 +1572,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             // defaulting to 1. Example: "12@3" gives the monster's name followed by " x 3".
             string[] monsterAndNum = name.Split('|');
 
-            GameStruct.Reward rw = new Reward();
+            Reward rw = new Reward();
             if (monsterAndNum.Count() > 0 && !string.IsNullOrEmpty(name))
             {
                 foreach (string item in monsterAndNum)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TOS;
 using TOSProfiler;
+using Dialog = DialogBuilder;
 
 public class WorldMap_PlayConfirm_View : View, TOSProfiler.IProfilingDelegate
 {
