@@ -1,0 +1,31 @@
+/// <summary>
+/// The preferences' music choice (PREFERENCES_BGMSELECTION_MENU): the main theme for day and for night, kept in
+/// the player's preferences under dayBGMKey / nightBGMKey (AudioController reads them). Choosing one stores it;
+/// back goes to the preferences menu.
+/// </summary>
+public class BGMSelection_Menu_View : View {
+
+	public const string dayBGMKey = "BGM_SELECTION_DAY";
+	public const string nightBGMKey = "BGM_SELECTION_NIGHT";
+
+	public static string dayBGM {
+		get { return IMPlayerPrefManager.GetString(dayBGMKey, "MAIN_THEME_DAY"); }
+	}
+
+	public static string nightBGM {
+		get { return IMPlayerPrefManager.GetString(nightBGMKey, "MAIN_THEME_NIGHT"); }
+	}
+
+	public static void SelectDayBGM(string fileName) {
+		IMPlayerPrefManager.SetString(dayBGMKey, fileName);
+	}
+
+	public static void SelectNightBGM(string fileName) {
+		IMPlayerPrefManager.SetString(nightBGMKey, fileName);
+	}
+
+	public override void BackPressed() {
+		ViewController.SwitchView(ViewIndex.PREFERENCES_MAINMENU);
+		base.BackPressed();
+	}
+}
