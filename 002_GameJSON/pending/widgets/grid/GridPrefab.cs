@@ -160,6 +160,12 @@ public class GridPrefab : iMonoBehaviour {
 			Action action = _adapter.GetAction(i);
 			option.data = data;
 			option.Init(data);
+			// A card icon's own set-up (the owner's OnItemInit) runs once the icon shows its data.
+			DataCardIcon dci = data as DataCardIcon;
+			GridViewDataCardIcon cardOption = option as GridViewDataCardIcon;
+			if (dci != null && cardOption != null && dci.initAction != null) {
+				dci.initAction(dci, cardOption);
+			}
 			option.onTap = () => {
 				if (action != null) {
 					action();
