@@ -5,6 +5,7 @@ using RuneOptionType = RuneOptionViewController.OptionType;
 using System.Collections.Generic;
 using System.Linq;
 using GARDAVAN;
+using TOS;
 
 /// <summary>
 /// Shows one rune card: Setup builds it hidden, then PopUp or CardGet reveals it and PopDown

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DialogBuilder;
+using TOS;
 
 /// <summary>
 /// Backstory popup: a name, scrolling story text and the card art at 20% alpha, over a dimmed

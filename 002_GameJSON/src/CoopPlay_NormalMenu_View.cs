@@ -1,5 +1,5 @@
 using ResourcesManager;
-using ResourcesManager.data;
+using TOS;
 
 /// <summary>
 /// Top-level co-op menu with four entries: create room, search room, emoji setting and ranking.

@@ -1,7 +1,6 @@
 using System;
 
 using ResourcesManager;
-using ResourcesManager.data;
 using UnityEngine;
 
 /// <summary>

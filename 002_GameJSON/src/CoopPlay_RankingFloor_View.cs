@@ -1,5 +1,5 @@
 using ResourcesManager;
-using ResourcesManager.data;
+using TOS;
 
 /// <summary>
 /// Lists the floors of the stage group chosen in the grouped-stage view, read from

@@ -1,7 +1,7 @@
 using System.Linq;
 
 using ResourcesManager;
-using ResourcesManager.data;
+using TOS;
 
 /// <summary>
 /// First ranking screen: one button per stage group from multiplayFloorCoopList.

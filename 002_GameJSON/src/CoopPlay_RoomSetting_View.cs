@@ -3,7 +3,6 @@ using UnityEngine;
 using TOS;
 
 using ResourcesManager;
-using ResourcesManager.data;
 
 /// <summary>
 /// Room create/search form; the viewType parameter picks the title and must be present in the view

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using TOS_VIEW;
 using UnityEngine;
+using TOS;
 
 /// <summary>
 /// Gameplay overlay listing screen-recording actions: start or stop a recording, and preview the

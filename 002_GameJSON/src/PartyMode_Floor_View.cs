@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using TOS_VIEW;
 using UnityEngine;
+using TOS;
 
 /// <summary>
 /// Party-mode floor list; leaving the list falls back to the world map.

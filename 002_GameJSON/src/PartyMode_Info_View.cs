@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using TOS_VIEW;
 using UnityEngine;
+using TOS;
 
 /// <summary>
 /// Party-mode ranking info: a sorted member list plus a horizontally paged detail area.
