@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// A group of particle effects shown and hidden together (the soul core states of the refine
+/// panel): Init gathers the group's particle systems, SetActive shows it playing or hides it
+/// stopped.
+/// </summary>
+public class ParticleSystemSet : MonoBehaviour
+{
+	public ParticleSystem[] particleSystems = new ParticleSystem[0];
+
+	private bool _active;
+
+	public bool isActive
+	{
+		get { return _active; }
+	}
+
+	public void Init()
+	{
+		if (particleSystems == null || particleSystems.Length == 0)
+		{
+			particleSystems = GetComponentsInChildren<ParticleSystem>(true);
+		}
+		_active = gameObject.activeSelf;
+	}
+
+	public void SetActive(bool active)
+	{
+		_active = active;
+		gameObject.SetActive(active);
+		foreach (ParticleSystem particle in particleSystems)
+		{
+			if (particle == null)
+			{
+				continue;
+			}
+			if (active)
+			{
+				particle.Play();
+			}
+			else
+			{
+				particle.Stop();
+			}
+		}
+	}
+}
