@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Array = TOS.Array;
+using Array = System.Array;
 
 public class ScrollMenuOptionClaimPackage : ScrollMenuOption
 {

@@ -1,13 +1,10 @@
 using System;
 using Newtonsoft.Json;
 using UnityEngine;
-using Array = TOS.Array;
-using Locale = TOS.Locale;
-using Helper = TOS.Helper;
-using HttpManager = TOS.HttpManager;
-using Splash = TOS.Splash;
-using User = TOS.User;
-using HTTP;
+using Array = System.Array;
+using Locale = global::Locale;
+using Helper = global::Helper;
+using User = global::User;
 using LitJson;
 public class ScrollMenuOptionExpress : ScrollMenuOption
 {
