@@ -8,7 +8,6 @@ using GameJSON;
 using ResourcesManager;
 using TOS;
 using UnityEngine;
-using TOS_IAP;
 
 public class BuDoBattle_SelectTeam_View : View
 {

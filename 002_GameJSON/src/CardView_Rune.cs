@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using CardViewController = CardViewController_Rune;
-using RuneOptionType = RuneOptionViewController.OptionType;
 using System.Collections.Generic;
 using System.Linq;
 using GARDAVAN;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExhibitBoard;
 using static Game;
 
 

@@ -7,12 +7,8 @@ using System.Linq;
 using Firebase.Messaging;
 #endif
 using GameStateMachineHelper;
-using Parameter;
 using GameState;
-using Util;
 using Dbg;
-using SubState;
-using SubSystem;
 using ResourcesManager;
 using GameplayData;
 using PresetDialog;

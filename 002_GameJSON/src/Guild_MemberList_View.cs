@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TechTree;
 using TOS;
 
 public class Guild_MemberList_View : ListView

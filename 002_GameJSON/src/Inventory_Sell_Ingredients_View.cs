@@ -6,7 +6,7 @@ using System.Linq;
 /// Sell screen for stacked ingredients; shares the global selection state with the card sell screen
 /// so a mixed selection survives switching between them.
 /// </summary>
-public class Inventory_Sell_Ingredients_View : Inventory_Ingredient_Selection_View
+public partial class Inventory_Sell_Ingredients_View : Inventory_Ingredient_Selection_View
 { 
     public TextContent sellCount_TC;
     public TextContent sellPrice_TC;

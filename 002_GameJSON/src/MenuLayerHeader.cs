@@ -3,7 +3,6 @@ using UnityEngine;
 
 using TOS;
 using static Core;
-using Types;
 using Holders;
 
 public class MenuLayerHeader: iMonoBehaviour

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MH = ObneDex;
+using MH = OBDEZA;
 using System;
 
 public class MenuLayerMultiPlayHeader : iMonoBehaviour, MH.IMNotificationObserver

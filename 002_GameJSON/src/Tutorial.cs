@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NetworkFive;
 
 public abstract class Tutorial : JO {
 	public static int startX = 0, startY = 0, xWidth = 0, yWidth = 0;

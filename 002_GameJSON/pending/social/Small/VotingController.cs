@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The world map header's voting (poll) entry (the header keeps a reference; nothing else drives
+/// it): shown while a poll is open.
+/// </summary>
+public class VotingController : MonoBehaviour
+{
+	private bool _isOpen;
+
+	public bool isOpen
+	{
+		get { return _isOpen; }
+	}
+
+	public void SetOpen(bool open)
+	{
+		_isOpen = open;
+		gameObject.SetActive(open);
+	}
+}

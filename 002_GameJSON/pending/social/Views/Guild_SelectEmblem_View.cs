@@ -1,0 +1,59 @@
+/// <summary>
+/// Base of the guild emblem pickers: the emblem being composed (background, pattern, icon and
+/// its colour), changed part by part, and handed to the subclass when chosen
+/// (OnSelectedCompleted); back goes to GetBackViewIndex. The list position is the subclass's.
+/// </summary>
+public abstract class Guild_SelectEmblem_View : View
+{
+	protected GuildEmblem _emblem = new GuildEmblem();
+
+	public GuildEmblem emblem
+	{
+		get { return _emblem; }
+	}
+
+	public abstract void SetStoredPosition(float position);
+
+	public abstract float GetStoredPosition();
+
+	public abstract void OnSelectedCompleted(GuildEmblem data);
+
+	public abstract ViewIndex GetBackViewIndex();
+
+	public override void Setup(View.ViewData data)
+	{
+		GuildEmblem stored = Game.runtimeData != null ? Game.runtimeData.guildStoredEmblem : null;
+		_emblem = stored != null
+			? new GuildEmblem(stored.backgroundIndex, stored.patternIndex, stored.iconIndex, stored.iconColorIndex, stored.isLighten)
+			: new GuildEmblem();
+		base.Setup(data);
+	}
+
+	public void SetBackground(int index)
+	{
+		_emblem = new GuildEmblem(index, _emblem.patternIndex, _emblem.iconIndex, _emblem.iconColorIndex, _emblem.isLighten);
+	}
+
+	public void SetPattern(int index)
+	{
+		_emblem = new GuildEmblem(_emblem.backgroundIndex, index, _emblem.iconIndex, _emblem.iconColorIndex, _emblem.isLighten);
+	}
+
+	public void SetIcon(int index, int colorIndex)
+	{
+		_emblem = new GuildEmblem(_emblem.backgroundIndex, _emblem.patternIndex, index, colorIndex, _emblem.isLighten);
+	}
+
+	/// <summary>
+	/// The emblem as composed is chosen.
+	/// </summary>
+	public void Confirm()
+	{
+		OnSelectedCompleted(_emblem);
+	}
+
+	public override void BackPressed()
+	{
+		ViewController.SwitchView(GetBackViewIndex());
+	}
+}
