@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using RuneOptionType = RuneOptionViewController.OptionType;
 using System.Collections.Generic;
 using System.Linq;
+using TOS;
 
 /// <summary>
 /// Shows one rune card: Setup builds it hidden, then PopUp or CardGet reveals it and PopDown
