@@ -25,11 +25,11 @@ public partial class Game
 	/// <summary>
 	/// Entries of runtimeData.specificMaterialMergeLists / specificMaterialMergeOverrideLists.
 	/// </summary>
-	public class SpecificMaterialMergeInfo
+	public partial class SpecificMaterialMergeInfo
 	{
 	}
 
-	public class SpecificMaterialMergeOverrideInfo
+	public partial class SpecificMaterialMergeOverrideInfo
 	{
 	}
 }
