@@ -88,7 +88,6 @@ public partial class Game
 		if (data.appearedMonsterIds != null) SetAppearedMonster(data.appearedMonsterIds);
 		if (data.guildMembers != null) SetUserGuildMembers(data.guildMembers);
 		if (!string.IsNullOrEmpty(data.dailyMessage)) runtimeData.dailyMessage = data.dailyMessage;
-		runtimeData.serverTimeOffset = data.serverTimeOffset;
 	}
 
 	/// <summary>

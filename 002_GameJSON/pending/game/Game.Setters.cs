@@ -66,7 +66,11 @@ public partial class Game
 			{
 				user.session = json.user.session;
 			}
-			runtimeData.serverTime = json.user.servertime;
+			if (json.user.servertime > 0)
+			{
+				// How far the server's clock is ahead of this device's.
+				runtimeData.serverTimeOffset = json.user.servertime - Watchdog.GetTimeStamp();
+			}
 		}
 		user.inventory.SetCapacity(user.inventoryCapacity);
 		user.runesInventory.SetCapacity(user.runesInventoryCapacity);

@@ -18,7 +18,6 @@ namespace GameJSON
             public string[] guildMembers;
             public Limitations limitations;
             public string dailyMessage;
-            public int serverTimeOffset;
         }
     }
 }
