@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using FastBufferReader;
 using OBDEZA;
-using MHUtils;
 
 /// <summary>
 /// Skill outcome that recolours gems the player drags across, with per-round and per-turn limits
@@ -404,11 +402,11 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 
 	public void ActualActivate()
 	{
-		base.SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
-		base.SkillInstance.movingGemAfterMoveEvent += MovingGemFunc;
+		SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
+		SkillInstance.movingGemAfterMoveEvent += MovingGemFunc;
 		if (_changeGemTurnLeft > 0 && _showHint)
 		{
-			base.SkillInstance.DisplayPlayerFaceHint(_caster);
+			SkillInstance.DisplayPlayerFaceHint(_caster);
 		}
 	}
 
@@ -423,7 +421,7 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 			if (_changeGemTurnLeft == 0 && _showHint)
 			{
 				_numChangeGem = 0;
-				base.SkillInstance.UnDisplayPlayerFaceHint(_caster);
+				SkillInstance.UnDisplayPlayerFaceHint(_caster);
 			}
 			RestoreGameplay.SaveGame();
 		}
@@ -525,9 +523,9 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 
 	protected override void _DeActivate()
 	{
-		base.SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
-		base.SkillInstance.movingGemAfterMoveEvent -= MovingGemFunc;
-		base.SkillInstance.UnDisplayPlayerFaceHint(_caster);
+		SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+		SkillInstance.movingGemAfterMoveEvent -= MovingGemFunc;
+		SkillInstance.UnDisplayPlayerFaceHint(_caster);
 		RestoreGameplay.SaveGame();
 	}
 }

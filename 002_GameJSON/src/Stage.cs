@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 
 [System.Serializable]
-public class Stage
+public partial class Stage
 {
 	public enum DisplayType
 	{
@@ -113,7 +113,73 @@ public class Stage
 		FAIRYTAIL_GUILD,
 		FAIRYTAIL_FORESTA,
 		FAIRYTAIL_FORESTB,
-		OLYMPOS
+		OLYMPOS,
+		// The same scenes by the names the stage texture loader uses (StageTextureLoader.stage_name).
+		Water = WATER,
+		Fire = FIRE,
+		Earth = EARTH,
+		Light = LIGHT,
+		Dark = DARK,
+		Tower = TOWER,
+		Dungeon = DUNGEON,
+		Greek = GREEK,
+		Bermuda = BDUCK,
+		TowerTop = TOWERTOP,
+		FengShen = FENGSHEN,
+		Disney = DISNEY,
+		BigBang = BIGBANG,
+		Laboratory = LABORATORY,
+		Hyakki = HYAKKI,
+		HyakkiInside = HYAKKIINSIDE,
+		Chrismas = CHRISMAS,
+		XYSword = XYSWORD,
+		TowerFloor1st = TOWERFLOOR1ST,
+		TowerFloor2nd = TOWERFLOOR2ND,
+		TowerFloor3rd = TOWERFLOOR3RT,
+		TowerFloor4th = TOWERFLOOR4TH,
+		TowerFloor5th = TOWERFLOOR5TH,
+		Grass = EARTH_NIGHT,
+		PinballShrine = PINBALLSHRINE,
+		Paladin = PALADIN,
+		IcePlace = ICEPLACE,
+		COM = NINTHFLOOR1ST,
+		COM_Trap = NINTHFLOOR2ND,
+		COM_Skill = NINTHFLOOR3RD,
+		Dice = DICE,
+		NewStory = NEWSTORY,
+		Arena = ARENA,
+		SenGoKu = SENGOKU,
+		CrashFever = CRASHFEVER,
+		Pili = PILI,
+		PiliSecond = PILISECOND,
+		OldeLondon = OLDELONDON,
+		GuildBattle_1 = GuildBattle_A,
+		GuildBattle_2 = GuildBattle_B,
+		GuildBattle_3 = GuildBattle_C,
+		GuildBattle_4 = GuildBattle_N,
+		CrashFeverV2 = CRASHFEVERV2,
+		HeavenArena = HEAVENARENA,
+		EastGorteau = EASTGORTEAU,
+		EastGorteau_Passage = EASTGORTEAUV2,
+		DarkTournament = DARKTOURNAMENT_A,
+		DarkTournament_Hell = DARKTOURNAMENT_B,
+		YuYuCave = YUYUCAVE,
+		DemonWorld = DEMONWORLD,
+		KillingCave = KILLINGCAVE,
+		SacrificialRuin = SACRIFICIALRUIN,
+		EternalPrison = ETERNALPRISON,
+		PompeiiCity = POMPEIICITYA,
+		PompeiiCity_Zanbato = POMPEIICITYB,
+		KonoSuba_Ligne = KONOSUBA_PRAIRIE,
+		KonoSuba_Girls = KONOSUBA_GATE,
+		KonoSuba_Diablo = KONOSUBA_GATE_CLOUDY,
+		Water_Underground = KONOSUBA_WATER,
+		Desert = DESERT,
+		MartialConference = MARTIALCONFERENCE,
+		GuildBaseFairyTail = FAIRYTAIL_GUILD,
+		FairyTailForest = FAIRYTAIL_FORESTA,
+		FairyTailForestBoss = FAIRYTAIL_FORESTB,
+		Olympos = OLYMPOS
 	}
 	
 	public enum StoneType
