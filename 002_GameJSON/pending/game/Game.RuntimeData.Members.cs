@@ -33,7 +33,7 @@ public partial class Game
 		/// The wave being played on the current floor; null before a floor is entered or past its
 		/// last wave.
 		/// </summary>
-		public GameJSON.Wave currentWave
+		public Wave currentWave
 		{
 			get
 			{
