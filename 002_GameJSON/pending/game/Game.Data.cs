@@ -190,10 +190,58 @@ public partial class Game
 		_WriteJson("API_DATA_STORY_JSON", lines ?? new string[0], restoring);
 	}
 
+	const string ZONE_LINES_PREF = "API_DATA_ZONE_LINES";
+
+	/// <summary>
+	/// The zones, lines "zoneId|type|isBlackHoleZone". They have no key of GameStateManager's, so
+	/// they are kept in the preferences, where SetStagesData finds them again on a restore.
+	/// </summary>
+	public static void SetZonesData(string[] lines, bool restoring = false)
+	{
+		database.zones = new Dictionary<int, Zone>();
+		if (lines != null)
+		{
+			foreach (string line in lines)
+			{
+				if (string.IsNullOrEmpty(line)) continue;
+				string text = line;
+				string[] fields = MParser.ParseToStringArray(ref text, '|');
+				Zone zone = new Zone();
+				zone.zoneId = MParser.ArrayItemParseToInt(ref fields, 0);
+				zone.type = (Zone.Type)MParser.ArrayItemParseToInt(ref fields, 1);
+				zone.isBlackHoleZone = MParser.ArrayItemParseToBool(ref fields, 2);
+				database.zones[zone.zoneId] = zone;
+			}
+		}
+		if (!restoring)
+		{
+			IMPlayerPrefManager.SetString(ZONE_LINES_PREF, JsonFx.Json.JsonWriter.Serialize(lines ?? new string[0]));
+		}
+	}
+
+	/// <summary>
+	/// Stages read their zone when built, so the zones come first: those kept from the last
+	/// download when none are loaded, and a plain zone for any id no zone line named.
+	/// </summary>
 	public static void SetStagesData(string[] lines, bool restoring = false)
 	{
+		if (database.zones == null)
+		{
+			string kept = IMPlayerPrefManager.GetString(ZONE_LINES_PREF, string.Empty);
+			SetZonesData(string.IsNullOrEmpty(kept) ? null : JsonFx.Json.JsonReader.Deserialize<string[]>(kept), true);
+		}
+		List<GameJSON.Stage> records = _ParseLines<GameJSON.Stage>(lines).ToList();
+		foreach (GameJSON.Stage each in records)
+		{
+			if (!database.zones.ContainsKey(each.zone))
+			{
+				Zone zone = new Zone();
+				zone.zoneId = each.zone;
+				database.zones[each.zone] = zone;
+			}
+		}
 		database.stages = new Dictionary<int, Stage>();
-		foreach (GameJSON.Stage each in _ParseLines<GameJSON.Stage>(lines))
+		foreach (GameJSON.Stage each in records)
 		{
 			database.stages[each.stageId] = new Stage(each);
 		}

@@ -102,6 +102,7 @@ public partial class Game
 		_Table("teamSkills", d => SetTeamSkillData(d.teamSkills)),
 		_Table("specialEventSkills", d => SetSpecialEventStageData(d.specialEventSkills)),
 		_Table("stories", d => SetStoriesData(d.stories)),
+		_Table("zones", d => SetZonesData(d.zones)),
 		_Table("stages", d => SetStagesData(d.stages)),
 		_Table("floors", d => SetFloorsData(d.floors)),
 		_Table("worlds", d => SetWorldsData(d.worlds)),

@@ -188,7 +188,7 @@ public partial class Game
 
 	public static void SetCurrentWorld(int worldId, bool restoring = false)
 	{
-		runtimeData.currentWorld = database.worlds.ContainsKey(worldId) ? database.worlds[worldId] : null;
+		runtimeData.currentWorld = database.worlds != null && database.worlds.ContainsKey(worldId) ? database.worlds[worldId] : null;
 		if (!restoring)
 		{
 			GameStateManager.Write("RUNTIME_DATA_CURRENT_WORLD", worldId.ToString());
@@ -197,7 +197,7 @@ public partial class Game
 
 	public static void SetCurrentZone(int zoneId, bool restoring = false)
 	{
-		runtimeData.currentZone = database.zones.ContainsKey(zoneId) ? database.zones[zoneId] : null;
+		runtimeData.currentZone = database.zones != null && database.zones.ContainsKey(zoneId) ? database.zones[zoneId] : null;
 		if (!restoring)
 		{
 			GameStateManager.Write("RUNTIME_DATA_CURRENT_ZONE", zoneId.ToString());
@@ -206,7 +206,7 @@ public partial class Game
 
 	public static void SetCurrentStory(int storyId, bool restoring = false)
 	{
-		runtimeData.currentStory = database.stories.ContainsKey(storyId) ? database.stories[storyId] : null;
+		runtimeData.currentStory = database.stories != null && database.stories.ContainsKey(storyId) ? database.stories[storyId] : null;
 		if (!restoring)
 		{
 			GameStateManager.Write("RUNTIME_DATA_CURRENT_STORY", storyId.ToString());

@@ -13,6 +13,7 @@ namespace GameJSON
             public string[] combineSkills;
             public string[] teamSkills;
             public string[] specialEventSkills;
+            public string[] zones;
             public string[] stories;
             public string[] stages;
             public string[] floors;
