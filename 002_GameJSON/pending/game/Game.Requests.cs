@@ -197,7 +197,7 @@ public partial class Game
 	/// One draw on the option's machine; onSuccess gets the cards and stackable monsters gained
 	/// (and the extra ones), onInsufficient runs when the user cannot pay.
 	/// </summary>
-	public static void LuckyDraw(LuckydrawOption option, Action<int[], int, int[], int> onSuccess, Action onInsufficient)
+	public static void LuckyDraw(LuckydrawOption option, Action<List<int>, int, List<int>, int> onSuccess, Action onInsufficient)
 	{
 		API.Request("user/luckydraw", new Dictionary<string, object>() {
 			{ "luckyDrawId", option.id }, { "type", (int)option.type } }, (URLRequest request) => {
@@ -213,7 +213,7 @@ public partial class Game
 				UpdateIsNewCard(cardIds);
 				UpdateIsNewStackableMonsters(stackable);
 				if (json.data != null) runtimeData.drawMachineEffectType = json.data.machineEffectType;
-				RunAction(onSuccess, cardIds, json.data == null ? 0 : json.data.extraCardId, stackable, json.data == null ? 0 : json.data.extraStackableMonsterId);
+				RunAction(onSuccess, cardIds.ToList(), json.data == null ? 0 : json.data.extraCardId, stackable.ToList(), json.data == null ? 0 : json.data.extraStackableMonsterId);
 			});
 		});
 	}
