@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Repeatable random numbers read from a fixed table. Each sequence constant indexes a cursor in
 /// _additionalSeed, so streams differ only in where their cursor stands.
 /// </summary>
-public class RandLib {
+public partial class RandLib {
 	/// <summary>
 	/// Sequence ids double as indexes into _additionalSeed and must stay below its length of 9.
 	/// </summary>
