@@ -24,7 +24,7 @@ public class KOFTapCardEasterEgg : MonoBehaviour {
 	int[] evenMove = new int[]{0,-1,1,0};
 	int[] oddMove = new int[]{-1,4,1,0};
 
-	public Animation characterAnim;
+	public UnityEngine.Animation characterAnim;
 	public GameObject characterMove;
 	float buffer = 50f;
 	float cameraDistance = 5000f;
