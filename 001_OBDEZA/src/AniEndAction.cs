@@ -53,6 +53,7 @@ public enum AniEndAction{
 	localPosition = doNothing,
 	FALLINTOHUB = doNothing,
 	clearUpAndNext = doNothing,
+	ENDING_END = doNothing,
 	Invoke = invokeDelegate,
 	Call = invokeDelegate,
 	INVOKE_DELEGATE = invokeDelegate,

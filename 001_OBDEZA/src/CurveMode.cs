@@ -28,5 +28,6 @@ public enum CurveMode {
 	LINEAR_0_1_0,
 	MONOTONE,
 	AutoReversedWithWaveEnd,
-	Linear = linear
+	Linear = linear,
+	SIN = SinCurve
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// A five-slot team; slots 0 to 4 always exist as keys and empty slots hold null. Slot 0 is the
 /// leader.
 /// </summary>
-public class Team
+public partial class Team
 {
 	public bool availableToSetup;
 	public int index;

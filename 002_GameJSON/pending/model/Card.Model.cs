@@ -174,6 +174,30 @@ public partial class Card {
 		}
 	}
 
+	public int monsterBgmId {
+		get {
+			return monster.monsterBgmId;
+		}
+	}
+
+	// Coins a merge costs per sacrifice, for this card as the target: its sell value.
+	public int mergeCoin {
+		get {
+			return sellCoin;
+		}
+	}
+
+	// The upgrade result of the card has been shared already (offered once).
+	public bool alreadyShared;
+
+	public int normalSkillCount() {
+		return monster.GetNormalSkillCount();
+	}
+
+	public int findNormalSkillIndexBySkillID(int skillId) {
+		return monster.findNormalSkillIndexBySkillID(skillId);
+	}
+
 	public int bgmId {
 		get {
 			return monster.sceneBGMId;

@@ -96,6 +96,14 @@ public partial class Monster {
 	public int[] normalSkillId2 = new int[0];
 	public int baseSellCoin;
 	public int incSellCoin;
+	// As an enemy: stats and coins dropped at level 1, and their increase per level.
+	public int attackDuration;
+	public int minEnemyHP, incEnemyHP;
+	public int minEnemyAttack, incEnemyAttack;
+	public int minEnemyDefense, incEnemyDefense;
+	public int baseKillCoin, incKillCoin;
+	// The monster's own music (the server's BGM_ID as a number; 0: none).
+	public int monsterBgmId;
 	public int evolveCoin;
 	public int minCardHP, maxCardHP;
 	public int minCardAttack, maxCardAttack;
@@ -142,6 +150,16 @@ public partial class Monster {
 		this.normalSkillId2 = data.normalSkillId2 ?? new int[0];
 		this.baseSellCoin = data.baseSellCoin;
 		this.incSellCoin = data.incSellCoin;
+		this.attackDuration = data.attackDuration;
+		this.minEnemyHP = data.minEnemyHP;
+		this.incEnemyHP = data.incEnemyHP;
+		this.minEnemyAttack = data.minEnemyAttack;
+		this.incEnemyAttack = data.incEnemyAttack;
+		this.minEnemyDefense = data.minEnemyDefense;
+		this.incEnemyDefense = data.incEnemyDefense;
+		this.baseKillCoin = data.baseKillCoin;
+		this.incKillCoin = data.incKillCoin;
+		int.TryParse(data.BGM_ID, out this.monsterBgmId);
 		this.evolveCoin = data.evolveCoin;
 		this.minCardHP = data.minCardHP;
 		this.maxCardHP = data.maxCardHP;
@@ -203,6 +221,16 @@ public partial class Monster {
 			int id;
 			return int.TryParse(monsterLabel, out id) ? id : 0;
 		}
+	}
+
+	// The index of the skill among the monster's (0 the first), or -1.
+	public int findNormalSkillIndexBySkillID(int skillId) {
+		for (int i = 0; i < GetNormalSkillCount(); i++) {
+			if (GetNormalSkillIDAtIndex(i) == skillId) {
+				return i;
+			}
+		}
+		return -1;
 	}
 
 	public int GetNormalSkillCount() {

@@ -9,6 +9,21 @@ public partial class SoulSkillProperty {
 		}
 	}
 
+	public SoulSkillType SkillType() {
+		return _type;
+	}
+
+	// The skill's numbers by place: 0 damage, 1 time, 2 value1, 3 value2 (0 past them).
+	public int GetValue(int index) {
+		switch (index) {
+		case 0: return _damage;
+		case 1: return _time;
+		case 2: return _value1;
+		case 3: return _value2;
+		default: return 0;
+		}
+	}
+
 	public string Name() {
 		return Locale.t("SOUL_SKILL_" + (int)_type);
 	}

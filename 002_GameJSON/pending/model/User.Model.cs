@@ -38,6 +38,7 @@ public partial class User {
 	public class MultiplayRecordData {
 		public int scores;
 		public int wins;
+		public int currentStreak;
 	}
 
 	// Total experience the user has.
@@ -46,7 +47,16 @@ public partial class User {
 	public int timeZone;
 	public int currentMultiplayStamina;
 	public int maxMultiplayStamina = 5;
-	public int currentStreak;
+	public int currentStreak {
+		get {
+			return multiplayRecordData.currentStreak;
+		}
+		set {
+			multiplayRecordData.currentStreak = value;
+		}
+	}
+	// The battle point the user's team fights with (arena floors set it from floorBpMin).
+	public int battlePoint;
 	public MultiplayRecordData multiplayRecordData = new MultiplayRecordData();
 	// The invite code shown to the user and sent with the offline record.
 	public string authCode = string.Empty;

@@ -142,7 +142,7 @@ namespace GameJSON{
 		public string BGM_ID = string.Empty;
 	}
 
-	public class Card{
+	public partial class Card{
 		public int cardId;
 		public int created;
 		public int monsterId;

@@ -190,6 +190,16 @@ public partial class tk2dTextMesh
 		set { _font = value; }
 	}
 
+	// Where the text sits on its origin; the most characters the mesh would draw (the text itself is kept whole).
+	public TextAnchor anchor = TextAnchor.UpperLeft;
+	int _maxChars = 16;
+
+	public int maxChars
+	{
+		get { return _maxChars; }
+		set { _maxChars = value < 0 ? 0 : value; }
+	}
+
 	// In tk2d, rebuilds the mesh now; nothing is drawn here.
 	public void ForceBuild()
 	{
