@@ -41,12 +41,21 @@ public static partial class ArrayLib {
 	}
 
 	// Puts the values into target (a new array of their length).
-	public static void ToMHMFloatParamArray(float[] array, ref MFloatParam[] target) {
+	public static void ToMHMFloatParamArray(this float[] array, ref MFloatParam[] target) {
 		target = ToMHMFloatParamArray(array);
 	}
 
-	public static void ToMHMIntParamArray(int[] array, ref MIntParam[] target) {
+	public static void ToMHMIntParamArray(this int[] array, ref MIntParam[] target) {
 		target = ToMHMIntParamArray(array);
+	}
+
+	public static void ToIntArray(this MIntParam[] array, ref int[] target) {
+		target = ToIntArray(array);
+	}
+
+	// numOfItem items of the list in a random order from the sequence (RandLib.Shuffle).
+	public static E[] Shuffle<E>(this List<E> fromArray, int numOfItem, int whichSequence) {
+		return RandLib.Shuffle(fromArray, numOfItem, whichSequence);
 	}
 
 	// The values in their first order, each once.

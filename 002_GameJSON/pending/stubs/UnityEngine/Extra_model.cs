@@ -1,6 +1,7 @@
 // Stands in for the Unity engine (UnityEngine): members the game's files use that the engine stand-in lacked:
 // Animator.Play (the state asked for is kept), Animation.GetClip, Rigidbody2D constraints and kinematic flag,
-// Rigidbody.AddForce (changes the velocity), the active RenderTexture, a font's material.
+// Rigidbody.AddForce (changes the velocity), the active RenderTexture, a font's material, ParticleSystem.startDelay
+// (kept), Mesh.uv2 (kept).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -126,5 +127,23 @@ namespace UnityEngine
 	{
 		// The material that draws the font's texture.
 		public Material material { get; set; }
+	}
+
+	public partial class ParticleSystem
+	{
+		// Seconds the system waits before emitting (kept; no particle is simulated).
+		public float startDelay { get; set; }
+	}
+
+	public sealed partial class Mesh
+	{
+		Vector2[] m_UV2 = new Vector2[0];
+
+		// The second texture coordinates, kept as given (a copy in, a copy out, as uv).
+		public Vector2[] uv2
+		{
+			get { return (Vector2[])m_UV2.Clone(); }
+			set { m_UV2 = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
+		}
 	}
 }
