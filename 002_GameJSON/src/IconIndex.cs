@@ -402,4 +402,7 @@ public enum IconIndex : int
 	/// Equals the number of ICON entries plus one for NONE. Use it for array sizes and loop bounds.
 	/// </summary>
 	COUNT,
+	// Other names callers use for no icon.
+	None = NONE,
+	ZERO = NONE,
 }
