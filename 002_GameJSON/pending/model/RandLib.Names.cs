@@ -37,3 +37,16 @@ public partial class RandLib {
 		return Shuffle(fromArray, fromArray.Length, numOfItem, misc);
 	}
 }
+
+/// <summary>
+/// The draws callers make with the sequence named weightIndex, and RandArray without a sequence (misc).
+/// </summary>
+public partial class RandLib {
+	public static int Range(int min, int maxExclusive, int? weightIndex) {
+		return Range(min, maxExclusive, weightIndex ?? misc);
+	}
+
+	public static E[] RandArray<E>(E[] inputArray, int outputArrayLength) {
+		return RandArray(inputArray, outputArrayLength, misc);
+	}
+}
