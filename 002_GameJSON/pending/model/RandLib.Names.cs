@@ -39,11 +39,15 @@ public partial class RandLib {
 }
 
 /// <summary>
-/// The draws callers make with the sequence named weightIndex, and RandArray without a sequence (misc).
+/// The draws callers make with the sequence named weightIndex, and Bool / RandArray without a sequence (misc).
 /// </summary>
 public partial class RandLib {
 	public static int Range(int min, int maxExclusive, int? weightIndex) {
 		return Range(min, maxExclusive, weightIndex ?? misc);
+	}
+
+	public static bool Bool() {
+		return Bool(misc);
 	}
 
 	public static E[] RandArray<E>(E[] inputArray, int outputArrayLength) {
