@@ -21,6 +21,8 @@ namespace OBDEZA
 		LOAD_USER_IM_PIC_SUCCESS,
 		LoadUserIconComplete,
 		SNP_GETUSERINFO_DONE,
+		// Posted when a user's picture has been downloaded (ImPicManager).
+		IM_DOWNLOAD_FINISH,
 
 		/// <summary>
 		/// COUNT equals the number of entries above, so it must stay last.
