@@ -118,7 +118,7 @@ public class RandLib {
 	/// When the input is no longer than outputArrayLength, the same array instance comes back
 	/// unchanged and no cursor moves.
 	/// </summary>
-	public static E[] RandArray<E>(E [] inputArray, int outputArrayLength, int whichSequence)
+	public static E[] RandArray<E>(E [] inputArray, int outputArrayLength, int whichSequence = misc)
 	{
 		OverrideCurrentSequence(ref whichSequence);
 		
@@ -213,7 +213,7 @@ public class RandLib {
 		return output;
 	}
 	
-	public static E[] Shuffle<E> (List<E> fromArray, int numOfItem, int whichSequence)
+	public static E[] Shuffle<E> (List<E> fromArray, int numOfItem, int whichSequence = misc)
 	{
 		// Zero or less returns before any cursor moves.
 		if (numOfItem <= 0)
@@ -286,8 +286,9 @@ public class RandLib {
 	}
 	#endregion
 	#region Range
-	public static int Range(int min, int maxExclusive, int whichSequence)
+	public static int Range(int min, int maxExclusive, int whichSequence = misc, int weightIndex = -1)
 	{
+		if (weightIndex >= 0) whichSequence = weightIndex; // the board-line pickers name their stream by its cursor index
 		OverrideCurrentSequence(ref whichSequence);
 		
 		// Advances before reading, so the first value after seeding comes from cursor + 1; past
@@ -310,7 +311,7 @@ public class RandLib {
 		return new OBDEZA.MIntParam(retInt);
 	}
 	
-	public static float Range(float minExclusive, float maxExclusive, int whichSequence)
+	public static float Range(float minExclusive, float maxExclusive, int whichSequence = misc)
 	{
 		OverrideCurrentSequence(ref whichSequence);
 		
@@ -342,7 +343,7 @@ public class RandLib {
 	#endregion
 	
 	
-	public static bool Bool(int whichSequence)
+	public static bool Bool(int whichSequence = misc)
 	{
 		OverrideCurrentSequence(ref whichSequence);
 		

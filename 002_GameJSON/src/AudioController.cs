@@ -8,7 +8,7 @@ using UnityEngine;
 /// Singleton holding one music channel and three effect channels. Each channel has its own child
 /// AudioSource.
 /// </summary>
-public class AudioController : iMonoBehaviour {
+public partial class AudioController : iMonoBehaviour {
 
     /// <summary>
     /// _GetSource runs inside this base constructor, before any subclass constructor body.
@@ -367,7 +367,7 @@ public class AudioController : iMonoBehaviour {
         }
     }
 
-    public class SFX : Channel
+    public partial class SFX : Channel
     {
         AudioClip               _lastClip;
         float                   _lastClipTime;
@@ -420,7 +420,7 @@ public class AudioController : iMonoBehaviour {
             Play(AudioLoader.SFX.Load(audioId));
         }
 
-        public void Play(AudioClip audioClip, bool oneShot = true, bool loop = false)
+        public void Play(AudioClip audioClip, bool oneShot = true, bool loop = false, bool needBasicSettingTemp = false, bool stopAllSameAudio = false)
         {
             if (!enabled)
                 return;
@@ -428,6 +428,16 @@ public class AudioController : iMonoBehaviour {
             // The same clip requested twice in one frame (Time.time unchanged) plays only once.
             if (audioClip == _lastClip && _lastClipTime == Time.time)
                 return;
+
+            // needBasicSettingTemp: this clip plays at the channel's basic volume and pitch, not at
+            // what an earlier PlayPitch/fade left. stopAllSameAudio: the clip cuts its own copy still playing.
+            if (needBasicSettingTemp)
+            {
+                _audioSource.volume = _defaultVolume;
+                _audioSource.pitch = 1;
+            }
+            if (stopAllSameAudio && _audioSource.isPlaying && _lastClip == audioClip)
+                _audioSource.Stop();
 
             _lastClipTime = Time.time;
             _lastClip = audioClip;

@@ -461,8 +461,13 @@ public class DialogBuilder
     /// dialog never holds a null callback. in_CD defaults to 500.
     /// </summary>
     public void AddButton(string in_label = null, Action in_action = null, bool in_isLighten = false, bool in_shouldHide = true,
-        float in_CD = 500f, bool in_isCounting = false, int in_counter = 0, bool in_isBlock = false, bool in_isOneShot = false, string alterName = "")
+        float in_CD = 500f, bool in_isCounting = false, int in_counter = 0, bool in_isBlock = false, bool in_isOneShot = false, string alterName = "",
+        bool? close = null, bool forceDisable = false)
     {
+        // close, when named, says whether a tap closes the dialog; forceDisable adds the button blocked.
+        if (close.HasValue) in_shouldHide = close.Value;
+        if (forceDisable) in_isBlock = true;
+
         if (_buttons.Count >= _maxButtonCount)
         {
             Watchdog.Log("You can't add more than " + _maxButtonCount + " buttons");

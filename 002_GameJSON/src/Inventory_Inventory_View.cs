@@ -697,7 +697,7 @@ public class Inventory_Inventory_View : Inventory_BaseGrid_View, OBDEZA.IMNotifi
 				});
 			});
 		}, false, true);
-		db.AddButton (Locale.t ("LABEL_CANCEL"), false, true);
+		db.AddButton (Locale.t ("LABEL_CANCEL"), null, false, true);
 		db.Show ();
 	}
 
@@ -810,7 +810,7 @@ public class Inventory_Inventory_View : Inventory_BaseGrid_View, OBDEZA.IMNotifi
 				RuneTutorialController.StartTutorial();
 				ViewController.SwitchView (ViewIndex.RUNES_TAB_LIST);
 			}, false, true);
-			db.AddButton(Locale.t("LABEL_CANCEL"), false, true);
+			db.AddButton(Locale.t("LABEL_CANCEL"), null, false, true);
 			db.Show ();
 		}
 

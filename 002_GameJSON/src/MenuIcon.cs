@@ -9,7 +9,7 @@ using System;
 /// sprite from a given collection. It also wires shop merchandise to an icon and a long-press
 /// popup.
 /// </summary>
-public class MenuIcon : Button
+public partial class MenuIcon : Button
 {
 	/// <summary>
 	/// Each member's name is used as the sprite name (value.ToString()), so renaming a member
