@@ -82,7 +82,7 @@ public class AniLib
         return function;
     }
 
-    public static Ani PositionX_AniCurve(Transform t, Keyframe[] keyframe)
+    public static Ani PositionX_AniCurve(Transform t, params Keyframe[] keyframe)
     {
         AniOnce_AniCurve function = new AniOnce_AniCurve();
         function.curveX = new AnimationCurve(keyframe);
@@ -175,7 +175,7 @@ public class AniLib
         return function;
     }
 
-    public static Ani RotateX_AniCurve(Transform t, Keyframe[] keyframe)
+    public static Ani RotateX_AniCurve(Transform t, params Keyframe[] keyframe)
     {
         AniOnce_AniCurve function = new AniOnce_AniCurve();
         function.curveX = new AnimationCurve(keyframe);
@@ -258,12 +258,12 @@ public class AniLib
         return function;
     }
 
-    public static Ani Alpha_AniCurve(Material mat, Keyframe[] keyFrameAlpha)
+    public static Ani Alpha_AniCurve(Material mat, params Keyframe[] keyFrameAlpha)
     {
         return new AniOnceColor_AniCurve().Init(mat, keyFrameAlpha);
     }
 
-    public static Ani Alpha_AniCurve(TextMesh textMesh,Keyframe[] keyFrameAlpha)
+    public static Ani Alpha_AniCurve(TextMesh textMesh,params Keyframe[] keyFrameAlpha)
     {
         return new AniOnceColor_AniCurve().Init(textMesh, keyFrameAlpha);
     }

@@ -8,13 +8,13 @@ public class AreaDamageAndHealSkill : ActiveSkill
 {
     float _damagePercent;
     float _healPercent;
-    Element _element;
+    int _element;
     bool _considerDefence;
     bool _isPercentageDamage;
     bool _isPercentageHeal;
     bool _doesNotNeedAttacker;
 
-    public AreaDamageAndHealSkill(Element element, float damagePercent, float healPercent, bool considerDefence = true, bool isPercentageDamage = true, bool isPercentageHeal = true, bool doesNotNeedAttacker = false)
+    public AreaDamageAndHealSkill(int element, float damagePercent, float healPercent, bool considerDefence = true, bool isPercentageDamage = true, bool isPercentageHeal = true, bool doesNotNeedAttacker = false)
     {
         _doesNotNeedAttacker = doesNotNeedAttacker;
         _damagePercent = damagePercent;

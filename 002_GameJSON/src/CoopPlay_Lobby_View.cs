@@ -552,11 +552,11 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 		viewData.backViewIndex = ViewIndex.COOPPLAY_LOBBY;
 		if (this._playerMonsterIndex[index] == this.GetSelf().coopPlayerIndex && index < 5 && this.GetSelf().playerStatusDetails == MPGame.PlayerStatus.NotReady)
 		{
-			ViewController.SwitchView(ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI, viewData, null);
+			ViewController.SwitchView(ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI, null, viewData);
 		}
 		else if (this._playerMonsterIndex[index] == this.GetSelf().coopPlayerIndex && this.GetSelf().playerStatusDetails == MPGame.PlayerStatus.NotReady)
 		{
-			ViewController.SwitchView(ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI, viewData, null);
+			ViewController.SwitchView(ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI, null, viewData);
 		}
 	}
 
@@ -1522,7 +1522,7 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 				this.shouldSaveTeam = false;
 				new InventoryRequire(delegate
 				{
-					ViewController.SwitchView(this.viewIdentifier, this.viewData, null);
+					ViewController.SwitchView(this.viewIdentifier, null, this.viewData);
 				});
 			}
 			return false;
@@ -1540,7 +1540,7 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 			{
 				new InventoryRequire(delegate
 				{
-					ViewController.SwitchView(this.viewIdentifier, this.viewData, null);
+					ViewController.SwitchView(this.viewIdentifier, null, this.viewData);
 				});
 			}
 			return false;
@@ -1567,12 +1567,12 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 					{
 						CutsceneAnimationController.Create.MultiPlayStaminaRecovery(false, delegate
 						{
-							ViewController.SwitchView(this.viewIdentifier, this.viewData, null);
+							ViewController.SwitchView(this.viewIdentifier, null, this.viewData);
 						}, false);
 						ViewController.waiting = false;
 					}, delegate
 					{
-						ViewController.SwitchView(this.viewIdentifier, this.viewData, null);
+						ViewController.SwitchView(this.viewIdentifier, null, this.viewData);
 					});
 				});
 			}

@@ -536,7 +536,7 @@ public class ReduceTotalCDSpecificId : PartySkill
         this._overrideReduceValue = null;
     }
 
-    public ReduceTotalCDSpecificId(PlayerMonsterGetType getType, int[] args, int reduceValue, SkillCondition skillcondition = null)
+    public ReduceTotalCDSpecificId(PlayerMonsterGetType getType, int[] args, int reduceValue = 1, SkillCondition skillcondition = null)
     {
         this._reduceValue = reduceValue;
         this._getType = getType;

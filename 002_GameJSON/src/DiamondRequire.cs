@@ -30,9 +30,9 @@ public class DiamondRequire
 		else
 		{
 			DialogBuilder _dialogBuilder = new DialogBuilder();
-			_dialogBuilder.SetTitle(Locale.t("DIALOG_80", null), 0f, 0f);
-			_dialogBuilder.AddButton(Locale.t("LABEL_OK", null), new Action(this._Pay), false, true, 500f, false, 0, false, false, "");
-			_dialogBuilder.AddButton(Locale.t("LABEL_CANCEL", null), new Action(this.Back), false, true, 500f, false, 0, false, false, "");
+			_dialogBuilder.SetTitle(Locale.t("DIALOG_80"), 0f, 0f);
+			_dialogBuilder.AddButton(Locale.t("LABEL_OK"), new Action(this._Pay), false, true, 500f, false, 0, false, false, "");
+			_dialogBuilder.AddButton(Locale.t("LABEL_CANCEL"), new Action(this.Back), false, true, 500f, false, 0, false, false, "");
 			_dialogBuilder.Show(false, null, false, false, null);
 		}
 	}
@@ -53,6 +53,6 @@ public class DiamondRequire
 			return;
 		}
 		// With no back action supplied, the world map is the fallback screen.
-		ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP, null, null, false, null, true, false);
+		ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP, null, null);
 	}
 }

@@ -72,7 +72,7 @@ public class Element1AlsoActAsElement2_TS : PartySkill
     MFloatParam _e_extraElementPercent = new MFloatParam();
     SkillCondition _skillCondition;
 
-    public Element1AlsoActAsElement2_TS(int[] element, int[] element2, float extraElementPercent, SkillCondition skillCondition = null)
+    public Element1AlsoActAsElement2_TS(int[] element, int[] element2, float extraElementPercent = 1f, SkillCondition skillCondition = null)
     {
         _element = element;
         _element2 = element2;

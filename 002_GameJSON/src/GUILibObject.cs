@@ -153,7 +153,7 @@ public class GUILibObject : GUILibObjectPlugin
 	}
 
 	//will check allEnemyDead()
-	public static IEnumerator EnableGUIButtonWithCheck(float time){
+	public static IEnumerator EnableGUIButtonWithCheck(float time = 1f){
 		yield return new WaitForSeconds(time);
 		yield return CoroutineControl.wait0;
 

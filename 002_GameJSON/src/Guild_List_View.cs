@@ -36,7 +36,7 @@ public class Guild_List_View : ListView
 
         listPrefab.Setup(adapter,
             ResourcesManager.PrefabLoader.ID.ScrollMenuOptionGuild_Prefab, _storedPosition,
-            spaceBetweenOption: 35);
+            overrideItemInitPosX: 35);
     }
 
     public override void BackPressed()

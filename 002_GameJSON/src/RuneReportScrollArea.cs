@@ -58,11 +58,11 @@ public class RuneReportScrollArea : MonoBehaviour
             }
 
             scroll = new iScroll(
-                tileObject: content,    // item 所在的父节点
-                contentH: yBound + 10f,  // 实际使用的高度
-                viewH: yMaxBound,       // 显示的高度
-                onMove: null,
-                onTap: null
+                content,    // item 所在的父节点
+                yBound + 10f,  // 实际使用的高度
+                yMaxBound,       // 显示的高度
+                null,
+                null
             );
             button.onFingerDown += _OnFingerDown;
             iTouch.onGlobalFingerMove += _OnFingerMove;

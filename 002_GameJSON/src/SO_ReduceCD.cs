@@ -19,7 +19,7 @@ public class SO_ReduceCD : SkillOutcome
     private FloatInterface _numReducedFloatInterface;
     private SkillActiviateTime _overrideTiggerTime;
 
-    public SO_ReduceCD(int numReduced, PlayerMonsterGetType type, int[] arg, bool isEndRoundAdd = false, SkillCondition[] skillCondition = null, bool checkPuzzleHaveMoved=false, bool saveSC=false, 
+    public SO_ReduceCD(int numReduced, PlayerMonsterGetType type = PlayerMonsterGetType.SELF, int[] arg = null, bool isEndRoundAdd = false, SkillCondition[] skillCondition = null, bool checkPuzzleHaveMoved=false, bool saveSC=false, 
         SkillActiviateTime overrideTiggerTime=SkillActiviateTime.None)
     {
         _numReduced = numReduced;

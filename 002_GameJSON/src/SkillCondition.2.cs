@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-public class SC_NumGemAte : SkillCondition
+public partial class SC_NumGemAte : SkillCondition
 {
 	private int _num;
 

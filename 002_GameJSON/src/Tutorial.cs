@@ -245,9 +245,11 @@ public abstract class Tutorial : JO {
 		StartCoroutine(NextStep(0));
 	}
 	
-	protected IEnumerator NextStep(float time, bool enableControl = false) {
+	protected IEnumerator NextStep(float time, bool enableControl = false, bool KeepStep = false) {
 		yield return new WaitForSeconds(time);
-		NextStep();
+		// KeepStep: only the wait (and the control release) happen; the step stays where it is.
+		if (!KeepStep)
+			NextStep();
 		if( enableControl )
 			GUILibObject.blockControlMaskC.enabled = false;
 	}

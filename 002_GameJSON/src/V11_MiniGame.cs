@@ -629,7 +629,7 @@ public class V11_MiniGame : CommonSpecialMiniGame
                 splittedPieces_Mesh[i] = splittedPieces_GO[i].GetComponent<MeshFilter>().mesh;
             }
             spitAnimate = AniLib.
-                Animate2DExplodeInit(splittedPieces_T, sideTime: 2f, lifeTime: 0.33f);
+                Animate2DExplodeInit(splittedPieces_T, 2f, 0.33f);
         }
 
         public void Split()

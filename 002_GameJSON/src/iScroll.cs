@@ -24,7 +24,7 @@ public class iScroll {
  private bool _asClick;
  private float _tapTime;
 
- public iScroll(GameObject scrollContainer, float scrollContainerHeight, float canvasHeight, Action onPositionChange, Action asClickAction = null) {
+ public iScroll(GameObject scrollContainer, float scrollContainerHeight, float canvasHeight, Action onPositionChange = null, Action asClickAction = null) {
   _scrollContainer = scrollContainer;
   _scrollContainer_T = scrollContainer.transform;
   _scrollContainerHeight = scrollContainerHeight;

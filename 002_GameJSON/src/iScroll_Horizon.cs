@@ -66,7 +66,7 @@ public class iScroll_Horizon {
   }
  }
 
- public iScroll_Horizon(GameObject scrollContainer, float scrollContainerWidth, float canvasWidth,  Action onPositionChange) {
+ public iScroll_Horizon(GameObject scrollContainer, float scrollContainerWidth, float canvasWidth,  Action onPositionChange = null) {
   _scrollContainer = scrollContainer;
   _scrollContainer_T = scrollContainer.transform;
   _scrollContainerWidth = scrollContainerWidth;
