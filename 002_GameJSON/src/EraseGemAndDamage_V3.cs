@@ -481,7 +481,7 @@ public class EraseGemAndDamage_V3 : EraseGemBase {
 		if (_willAttack) {
 			ActiveSkillControl.instance.StartCoroutine(StartAttack());
 		} else if (_willRecover) {
-			ActiveSkillControl.instance.StartCoroutine(StartRecover(_damagePercent, _defaultPlayerMonsterInstance));
+			ActiveSkillControl.instance.StartCoroutine(StartRecover());
 		} else {
 			ActiveSkillControl.instance.StartCoroutine(StartMoveGemDown());
 		}
@@ -648,7 +648,7 @@ public class EraseGemAndDamage_V3 : EraseGemBase {
 		}
 
 		if (_willRecover) {
-			ActiveSkillControl.instance.StartCoroutine(StartRecover(_damagePercent, _defaultPlayerMonsterInstance));
+			ActiveSkillControl.instance.StartCoroutine(StartRecover());
 		} else {
 			ActiveSkillControl.instance.StartCoroutine(StartMoveGemDown());
 		}

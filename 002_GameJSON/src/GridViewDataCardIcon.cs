@@ -907,7 +907,7 @@ public class GridViewDataCardIcon : GridOption
         addOn.selectedAura_Sprite.SetSprite(_dci.collectionData, "iconSelectedAura");
 
         addOn.race_Sprite.SetSprite(_dci.collectionData, Common.Race2SpriteWithoutBg(m.type));
-        addOn.element_Sprite.SetSprite(_dci.collectionData, Common.Element2SpriteColorOnly((int)m.element));
+        addOn.element_Sprite.SetSprite(_dci.collectionData, Common.Element2SpriteColorOnly((Element.ID)m.element));
 
         // Rebuilds the list of selection slots holding this ingredient, so the quantity pickers
         // count from the current selection instead of an older one.
@@ -1106,7 +1106,7 @@ public class GridViewDataCardIcon : GridOption
         addOn.selectedAura_Sprite.SetSprite(_dci.collectionData, "iconSelectedAura");
 
         addOn.race_Sprite.SetSprite(_dci.collectionData, Common.Race2SpriteWithoutBg(card.type));
-        addOn.element_Sprite.SetSprite(_dci.collectionData, Common.Element2SpriteColorOnly((int)card.element));
+        addOn.element_Sprite.SetSprite(_dci.collectionData, Common.Element2SpriteColorOnly((Element.ID)card.element));
 
         if (_viewsWhiteList.Contains(ViewController.currentViewIndex))
         {
@@ -1742,7 +1742,7 @@ public class GridViewDataCardIcon : GridOption
     /// <summary>
     /// Transparency and dimming also hide the rare effect, but only when a card icon exists.
     /// </summary>
-    public void Transparent(bool isTransparent)
+    public void Transparent(bool isTransparent = true)
     {
         if (_cardIcon != null)
         {
@@ -1771,7 +1771,7 @@ public class GridViewDataCardIcon : GridOption
         }
     }
 
-    public void Dim(bool isDim)
+    public void Dim(bool isDim = true)
     {
         if (_cardIcon != null)
         {

@@ -21,7 +21,7 @@ public class SelectionGridView {
     /// In multi-select both arrays always have length max; longer inputs are truncated and shorter
     /// ones padded with empty slots. Input of exactly max length is kept by reference, not copied.
     /// </summary>
-    public SelectionGridView (bool isMultiSelect, int max = 0, bool isShiftItems = false, int[] selectedIds = null, Ingredient[] selectedIngredients = null) {
+    public SelectionGridView (bool isMultiSelect = false, int max = 0, bool isShiftItems = false, int[] selectedIds = null, Ingredient[] selectedIngredients = null) {
         this.isMultiSelect = isMultiSelect;
         if (isMultiSelect) {
             this.max = max;

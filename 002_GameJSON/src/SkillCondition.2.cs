@@ -117,7 +117,7 @@ public partial class SC_NumGemAte : SkillCondition
 					Game.runtimeData.isCoopMode && 
 					(_element.ToIntArray()).Any(
 						ele => 
-						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, getNumAsForCondition:false, isNormalGem:!_countDropCombo, isAboveValid:true)))
+						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, firstDetectOnly:!_countDropCombo, canMore:true)))
 				{
 					return _reversed ? false : true;
 				}
@@ -137,7 +137,7 @@ public partial class SC_NumGemAte : SkillCondition
 				if ( _isCountForCoopMode && _num>0 && Game.runtimeData.isCoopMode && 
 					(_element.ToIntArray()).Any(
 						ele =>
-						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, getNumAsForCondition:false, isNormalGem:!_countDropCombo, isAboveValid:false)) 
+						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, firstDetectOnly:!_countDropCombo, canMore:false)) 
 						)
 				{
 					return _reversed ? false : true;
@@ -146,7 +146,7 @@ public partial class SC_NumGemAte : SkillCondition
 				if ( _isCountForCoopMode && _num==0 && Game.runtimeData.isCoopMode && 
 					!((_element.ToIntArray()).Any(
 						ele =>
-						CoopModeController.instance.OnePlayerGemAmountMatch(ele, 1, getNumAsForCondition:false, isNormalGem:!_countDropCombo, isAboveValid:true)) 
+						CoopModeController.instance.OnePlayerGemAmountMatch(ele, 1, firstDetectOnly:!_countDropCombo, canMore:true)) 
 						))
 				{
 					return _reversed ? false : true;
@@ -369,7 +369,7 @@ public class SC_NumGemAteCombo : SkillCondition
 		_hintType = hintType;
 	}
 
-	public SC_NumGemAteCombo(int num, bool isAboveValid, int[] element, bool displayHint, int hintType, int getIntMax = 9999, int getIntMultipler = 1)
+	public SC_NumGemAteCombo(int num, bool isAboveValid, int[] element, bool displayHint = false, int hintType = 0, int getIntMax = 9999, int getIntMultipler = 1)
 	{
 		_getIntMultipler = getIntMultipler;
 		_getIntMax = getIntMax;

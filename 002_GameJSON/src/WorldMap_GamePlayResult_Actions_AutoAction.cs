@@ -1303,7 +1303,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 				
 				AddAction(new StepAction(false, _AutoAction_LevelUp));
 			});
-			dialogBuilder.Show(isBlocking: true);
+			dialogBuilder.Show(in_withOverlay: true);
 
 			TutorialController.Continue();
 			yield break;

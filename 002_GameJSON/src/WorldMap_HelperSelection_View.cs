@@ -541,7 +541,7 @@ public class WorldMap_HelperSelection_View : ListView, IMPViewListener, IMPWaiti
 					Arrow.instance2.PlayAnimation();
 				}).Show(isShowBossCharacter: true);
 			});
-			dialogBuilder.Show(isShowBossCharacter: true);
+			dialogBuilder.Show(isCharacter: true);
 			// Removes the tutorial mask and releases the view-switch wait when the player leaves.
 			onSwitchingView += delegate
 			{
@@ -578,7 +578,7 @@ public class WorldMap_HelperSelection_View : ListView, IMPViewListener, IMPWaiti
 				Arrow.instance.PlayAnimation();
 				Arrow.instance2.PlayAnimation();
 			});
-			dialogBuilder.Show(isShowBossCharacter: true);
+			dialogBuilder.Show(isCharacter: true);
 			onSwitchingView += delegate
 			{
 				MenuLayer.KillTutorMask();

@@ -20,7 +20,7 @@ public class WorldMap_PlayConfirm_View : View, TOSProfiler.IProfilingDelegate
         }
         public GuildWarBattleInfo battleInfo;
         public Type type;
-        public MyViewObject(GuildWarBattleInfo battleInfo, bool newFloor)
+        public MyViewObject(GuildWarBattleInfo battleInfo, bool newFloor = false)
         {
             this.battleInfo = battleInfo;
             this.type = newFloor ? Type.New : Type.Join;
