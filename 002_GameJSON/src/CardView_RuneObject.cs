@@ -35,7 +35,7 @@ public class CardView_RuneObject : iMonoBehaviour {
     /// Orbiting setup. centerPivot must be set before _Setup, because _SetupTexture reads it to
     /// decide whether to shift the mesh pivots.
     /// </summary>
-    public void Setup(Rune rune, int orbitalRadius, int angularPosition, float revolution, float scaleForDistanceIllusion, bool centerPivot) {
+    public void Setup(Rune rune, int orbitalRadius, int angularPosition, float revolution, float scaleForDistanceIllusion, bool centerPivot = false) {
         this.centerPivot = centerPivot;
         _Setup(rune);
         shouldRevolution = true;

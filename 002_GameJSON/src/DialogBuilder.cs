@@ -312,7 +312,7 @@ public class DialogBuilder
     /// A zero font scale or line spacing means keep the current field value, so 0 can never be set
     /// through these setters.
     /// </summary>
-    public void SetTitle(string title, float fontScale_title = 0f, float lineSpacing_title = 0f)
+    public void SetTitle(string title = null, float fontScale_title = 0f, float lineSpacing_title = 0f)
     {
         _title = title;
 

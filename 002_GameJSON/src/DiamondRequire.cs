@@ -46,7 +46,7 @@ public class DiamondRequire
 
 	public void Back()
 	{
-		ViewController.DestoryNextView(true, null);
+		ViewController.DestoryNextView();
 		if (this._backAction != null)
 		{
 			this._backAction();

@@ -89,7 +89,7 @@ public class Element1AlsoActAsElement2_TS : PartySkill
     {
         if (_skillCondition != null)
         {
-            _skillCondition.Activate();
+            _skillCondition.Activate(0);
         }
 
         HashSet<int> elements = new HashSet<int> ();

@@ -35,7 +35,7 @@ public class ElementGetType
     /// The default enemy is not taken here; call SetDefaultEnemy before reading Value if
     /// ENEMY_ELEMENT or ENEMY_ELEMENT_AMOUNT_AND_OTHER_AMOUNT should use one enemy.
     /// </summary>
-    public ElementGetType(Type type, int[] args, GetPlayersObj getPlayersObj, bool reverse = false, PlayerMonsterInstance playerMonster = null)
+    public ElementGetType(Type type, int[] args = null, GetPlayersObj getPlayersObj = null, bool reverse = false, PlayerMonsterInstance playerMonster = null)
     {
         _type = type;
         _args = args;

@@ -701,7 +701,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
     Watchdog.ReadTimer("SortRuneGallery Start - " + _sortGalleryType);
   }
 
-  public static void SortMerchandise(SortType type, bool forceSort)
+  public static void SortMerchandise(SortType type, bool forceSort = false)
   {
     // Cache on type only. Call with forceSort after merchandises is refilled.
     if(_sortMerchandiseType == type && forceSort == false)

@@ -513,7 +513,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         }, API.Mode.NORMAL);
     }
 
-    public static void ClaimAllReawrd(Action<string> onSuccess, Action onFail, int rewardType, int rewardCategory)
+    public static void ClaimAllReawrd(Action<string> onSuccess, Action onFail, int rewardType, int rewardCategory = 0)
     {
         var arguments = new Dictionary<string, object>()
         {

@@ -111,7 +111,7 @@ public class Inventory_MultiSelection_FooterPanel : FooterInfoPanel {
 		prefab.transform.localScale = Vector3.one;
 	}
 
-    public void ReloadRunes(int[] runeIds, Action<int> onItemTap) {
+    public void ReloadRunes(int[] runeIds, Action<int> onItemTap = null) {
         Rune[] runes = _GetRunes(runeIds);
         for (int i = 0; i < _runeIcons.Length; i++) {
             _SetupItem(i, runes[i], onItemTap);

@@ -917,7 +917,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 		}
 	}
 
-	public void CompensateStamina(bool showDialog, Action onComplete)
+	public void CompensateStamina(bool showDialog, Action onComplete = null)
 	{
 		string roomHash;
 		int version;

@@ -63,7 +63,7 @@ public class MagicBall : MonoBehaviour
     /// <summary>
     /// Returns null, unlike the other Init methods, so the result cannot be chained.
     /// </summary>
-    public MagicBall InitEnemyAttackEnemy(Vector3 aimPos, Vector3 startPos, float power, int element, EnemyInstance aimEnemy, PlayerMonsterInstance fromMonster, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int attackType = 8)
+    public MagicBall InitEnemyAttackEnemy(Vector3 aimPos, Vector3 startPos, float power, int element, EnemyInstance aimEnemy, PlayerMonsterInstance fromMonster = null, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int attackType = 8)
     {
         _attackType = attackType;
         this.canZero = canZero;

@@ -180,7 +180,7 @@ public class MenuButton_Prefab : Button {
     /// Any running tween is stopped and the button is snapped to its start point, so a new slide
     /// always begins off-screen. Only x is animated. The return value is the slide time in seconds.
     /// </summary>
-    public float OnEnter(float delay) {
+    public float OnEnter(float delay = 0f) {
         title_TC.Text = presetTitle;
 
         iTween.Stop(this.gameObject);

@@ -430,7 +430,7 @@ public class MenuTitleBar : iMonoBehaviour {
 		mainTitle.Text = title;
 	}
 
-	public float OnEnter(float delay)
+	public float OnEnter(float delay = 0f)
 	{
 		// onstart snaps to START_POSITION when the delayed tween begins, so the slide always
 		// starts from off-screen. The return value is the tween time, for callers that need to

@@ -74,7 +74,7 @@ public class MenuTitleBarBackButton : Button
     /// Refreshes the per-view sprites, then stops any running tween and snaps off-screen before
     /// sliding in, so an interrupted exit cannot leave it partway.
     /// </summary>
-    public float OnEnter(float delay)
+    public float OnEnter(float delay = 0f)
 	{
         if (ViewController.currentView != null)
         {

@@ -30,7 +30,7 @@ public class OverlayObject : iMonoBehaviour
 		this.renderer.material.color = color;
 	}
 	
-	public void FadeTo(float alpha, float time, float delay, System.Action onComplete = null)
+	public void FadeTo(float alpha, float time, float delay = 0f, System.Action onComplete = null)
 	{
 		// The oncomplete action is wrapped so a null callback is simply ignored when the fade
 		// ends.

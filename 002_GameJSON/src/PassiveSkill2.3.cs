@@ -412,7 +412,7 @@ public class ReduceTotalCD_PS : PassiveSkill2
 
     MIntParam _e_reduceValue = new MIntParam();
 
-    public ReduceTotalCD_PS(int reduceValue, PlayerMonsterGetType type, int[] args)
+    public ReduceTotalCD_PS(int reduceValue, PlayerMonsterGetType type, int[] args = null)
     {   
         _reduceValue = reduceValue;
         _args = args;

@@ -158,7 +158,7 @@ public class PopUpDialog : MonoBehaviour
     /// instance. Otherwise it becomes readyDialog and replaces any earlier readyDialog, so at most
     /// one dialog waits at a time.
     /// </summary>
-    public static PopUpDialog Create(DialogBuilder in_db, DialogType d_Type)
+    public static PopUpDialog Create(DialogBuilder in_db, DialogType d_Type = DialogType.NORMAL)
     {
         if (Game.restoreOnResume == false)
         {

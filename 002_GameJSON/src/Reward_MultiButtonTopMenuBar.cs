@@ -32,14 +32,14 @@ public class Reward_MultiButtonTopMenuBar : iMonoBehaviour {
 	/// Stops any running tween and jumps to the start y first, so repeated calls do not stack
 	/// moves. Returns the 0.3 s duration so callers can chain.
 	/// </summary>
-	public float OnEnter(float delay)
+	public float OnEnter(float delay = 0f)
 	{
 		iTween.Stop(gameObject);
 		this.transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);
 		iTween.MoveTo(gameObject, iTween.Hash("y", targetPositionY, "islocal",true, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic, "delay", delay));
 		return 0.3f;
 	}
-	public void OnExit(float delay)
+	public void OnExit(float delay = 0f)
 	{
 		iTween.Stop(gameObject);
 		this.transform.localPosition = new Vector3(transform.localPosition.x, targetPositionY, transform.localPosition.z);

@@ -279,7 +279,7 @@ public class UpgradeInformation_Prefab : ContainerObject
 /// Snapshot of a card's level, exp and stats, used as a fixed "before" state while the live card
 /// changes.
 /// </summary>
-public class UpgradeCardInformation
+public partial class UpgradeCardInformation
 {
 	public Card card;
 	public int maxLevel;

@@ -266,7 +266,7 @@ public class ViewController : MonoBehaviour
     /// 
     /// </summary>
     /// <param name="action">what will happen after press back,if the view controller was initialzed</param>
-    public static void SetDialogBackPress(Action action)
+    public static void SetDialogBackPress(Action action = null)
     {
         if (_instance != null)
         {
