@@ -100,7 +100,7 @@ public class AreaDamageAndHealSkill : ActiveSkill
         _cachedDamage = 0;
     }
 
-    void AlterEnemyDamage(PlayerMonsterInstance attacker, EnemyInstance enemyInstance, float damage, Element element, AttackType attackType)
+    void AlterEnemyDamage(PlayerMonsterInstance attacker, EnemyInstance enemyInstance, float damage, int element, int attackType)
     {
         _cachedDamage = damage;
         if (attacker != null)

@@ -312,7 +312,7 @@ public class DialogBuilder
     /// A zero font scale or line spacing means keep the current field value, so 0 can never be set
     /// through these setters.
     /// </summary>
-    public void SetTitle(string title = null, float fontScale_title = 0f, float lineSpacing_title = 0f)
+    public DialogBuilder SetTitle(string title = null, float fontScale_title = 0f, float lineSpacing_title = 0f)
     {
         _title = title;
 
@@ -325,18 +325,19 @@ public class DialogBuilder
         {
             this.lineSpacing_title = lineSpacing_title;
         }
+        return this;
     }
 
     /// <summary>
     /// Message and scroll text are mutually exclusive: if scroll text is already set, the call is
     /// logged and ignored. The _Force variants skip this check.
     /// </summary>
-    public void SetMessage(string message, float fontScale_message = 0f, float lineSpacing_message = 0f)
+    public DialogBuilder SetMessage(string message, float fontScale_message = 0f, float lineSpacing_message = 0f)
     {
         if (_scrollText != null)
         {
             Watchdog.Log("You can't use normal message with scroll text");
-            return;
+            return this;
         }
 
         _message = message;
@@ -350,6 +351,7 @@ public class DialogBuilder
         {
             this.lineSpacing_message = lineSpacing_message;
         }
+        return this;
     }
 
     public void SetSubMessage(string subMessage, float fontScale_subMessage = 0f, float lineSpacing_subMessage = 0f)
@@ -460,7 +462,7 @@ public class DialogBuilder
     /// A null label becomes the localized OK text and a null action an empty delegate, so the
     /// dialog never holds a null callback. in_CD defaults to 500.
     /// </summary>
-    public void AddButton(string in_label = null, Action in_action = null, bool in_isLighten = false, bool in_shouldHide = true,
+    public DialogBuilder AddButton(string in_label = null, Action in_action = null, bool in_isLighten = false, bool in_shouldHide = true,
         float in_CD = 500f, bool in_isCounting = false, int in_counter = 0, bool in_isBlock = false, bool in_isOneShot = false, string alterName = "",
         bool? close = null, bool forceDisable = false)
     {
@@ -471,7 +473,7 @@ public class DialogBuilder
         if (_buttons.Count >= _maxButtonCount)
         {
             Watchdog.Log("You can't add more than " + _maxButtonCount + " buttons");
-            return;
+            return this;
         }
 
         in_label = (in_label == null) ? Locale.t("LABEL_OK") : in_label;
@@ -490,6 +492,7 @@ public class DialogBuilder
             isOneShot = in_isOneShot,
             alternativeButtonName = alterName
         });
+        return this;
     }
 
     public void AddWholeScreenButton(System.Action onConfirm)

@@ -131,7 +131,7 @@ public class EraseColumnAmendDropGemPS_V3 : PassiveSkill2
         SetOri(caster);
         // When another skill of the same group is present and this caster is the leader, the
         // first-bottom-gem amendment is turned off.
-        if (PassiveSkill2.isHaveSameGroupId(_playerMonsterInstance, this)) {
+        if (isHaveSameGroupId(_playerMonsterInstance, this)) {
             _isHaveSameGroupID = true;
             if (_playerMonsterInstance == Labyrinth.playerLeader) {
                 _isAmend1stBottomGem = false;

@@ -292,7 +292,7 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
                                             int count = 1;
                                             // One random gem of the target element is swapped with
                                             // this one, so colour counts stay the same.
-                                            PuzzleGem[] randomGem = _dropGemsList[element].Shuffle(count, 7);
+                                            PuzzleGem[] randomGem = RandLib.Shuffle(_dropGemsList[element], count, 7);
                                             if (randomGem.Length == count)
                                             {
                                                 PuzzleGem puzzleGem = randomGem[0];

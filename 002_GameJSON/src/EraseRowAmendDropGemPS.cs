@@ -115,7 +115,7 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
         Set(caster);
         SetOri(caster);
 
-        if (PassiveSkill2.isHaveSameGroupId(_playerMonsterInstance, this)) {
+        if (isHaveSameGroupId(_playerMonsterInstance, this)) {
             _isHaveSameGroupID = true;
             if (_playerMonsterInstance == Labyrinth.playerLeader) {
                 _isAmend1stBottomGem = false;

@@ -33,7 +33,7 @@ public class FifthTutorial : Tutorial {
 		case 2:
 			Owl.instance.Kill();
 			setTargetGem(0,2,false);
-			GUILibObject.currentGUILayer = GUIDepthLayer.FakePuzzleGem;
+			GUILibObject.currentGUILayer = (int)GUIDepthLayer.FakePuzzleGem;
 			CreateArrow(1, Arrow.direction.RIGHT, 3);
 			GUILibObject.blockControlMaskC.enabled = false;
 			break;
@@ -51,7 +51,7 @@ public class FifthTutorial : Tutorial {
 		case 6:
 			Owl.instance.Kill();
 			GUILibObject.blockControlMaskC.enabled = false;
-			GUILibObject.currentGUILayer = GUIDepthLayer.GUILayer;
+			GUILibObject.currentGUILayer = (int)GUIDepthLayer.GUILayer;
 			// Darkens everything except the skill button; the arrow below points at it, and
 			// NextStep fires when the skill is used.
 			maskGO = GUILib.DrawMask(5/30f, 0.294f, 1/6f, 1/6f*GUILibObject.widthToHeight, alpha: 0.1f).gameObject;

@@ -508,7 +508,7 @@ public partial class Game : IProfilingDelegate
         //!--- EventStageScore ---!//
         public int eventStageScoreTime;
         //upadteTime00:00:00+nextTime's random value  
-        public int nextUpdateStageScore;
+        public long nextUpdateStageScore;
 
         /// <summary>
         /// 0: DiamondDraw，1:FriendDraw，2:EventDraw

@@ -108,7 +108,7 @@ public class RecoverAndCanSurviveWhenHPOverStatus : PlayerStatus
         Labyrinth.playerHealingDisplayHandler.EndDisplay(0.7f);
     }
 
-    void _functionCalledWhenPlayerTakeDamage(ref float damage, EnemyInstance enemyInstance, Element element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
+    void _functionCalledWhenPlayerTakeDamage(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
     {
         // Damage flagged to skip side effects never triggers survival and leaves the first-hit
         // flag unchanged.

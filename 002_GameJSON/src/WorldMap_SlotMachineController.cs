@@ -249,7 +249,7 @@ public class WorldMap_SlotMachineController : iMonoBehaviour
 
                     StartCoroutine(Activate());
                 }, delegate() {
-                    PresetDialog pd = PresetDialog.Create.Network_Failed(delegate() {
+                    DialogBuilder pd = PresetDialog.Create.Network_Failed(delegate() {
                     }, null);
                     pd.Show();
                 });
