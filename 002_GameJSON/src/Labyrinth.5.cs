@@ -13,14 +13,16 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     /// Does nothing when the target has no data or is hidden. An element of -1 means the attacker's
     /// own element.
     /// </summary>
-    public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence, bool canZero, bool ignoreElement = false, int element = -1, int attackType = 8) {
+    public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int element = -1, int attackType = 8, bool useAnimation = true) {
         if (aimEnemy.mData == null || aimEnemy.hided) {
             return;
         }
         if (element == -1) {
             element = attacker.mData.mElement;
         }
-        attacker.attackEffect.Play(false);
+        // useAnimation false: the hit is dealt without the attacker's own attack animation.
+        if (useAnimation)
+            attacker.attackEffect.Play(false);
         attacker.SetHadAttack(true);
 
         if (attacker.GetMonsterEffectProperty().GetAttackEffectType() != MonsterEffectProperty.AttackEffectType.SIMPLE) {
