@@ -445,7 +445,7 @@ public class CardOptions_View : MonoBehaviour, OBDEZA.IMNotificationObserver
 		_instance._PromptRuneInfo(rune, options, extraOption);
 	}
 
-	public static void PromptEssenceInfo(RuneEssence essence, List<Option> options, ExtraOption extraOption)
+	public static void PromptEssenceInfo(RuneEssence essence, List<Option> options, ExtraOption extraOption = null)
 	{
 		_instance._PromptEssenceInfo(essence, options, extraOption);
 	}

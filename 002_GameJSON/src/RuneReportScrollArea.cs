@@ -41,8 +41,7 @@ public class RuneReportScrollArea : MonoBehaviour
                 this.gameObject,
                 (yMaxBound - 94f),
                 yBound,
-                isHorizontal: false, // 是否横向滑动
-                hideWhenAllWontScroll: false // 不能滑动时候自动隐藏
+                in_alwaysShow: true // 不能滑动时候自动隐藏 (not hidden: always shown)
             );
             scrollBar.gameObject.transform.parent = center;
             // A ScrollBarX of zero means unset and places the bar just right of centre at half the

@@ -874,10 +874,10 @@ public class Runes_Furnace_New_View : View
 			{
 			case RunesFurnaceViewMaterialType.UNDEFINED:
 			case RunesFurnaceViewMaterialType.RUNE:
-				ViewController.SwitchView(ViewIndex.RUNES_UPGRADE_SELECTION_MULTI_VIEW, this.fgf, null);
+				ViewController.SwitchView(ViewIndex.RUNES_UPGRADE_SELECTION_MULTI_VIEW, null, this.fgf);
 				break;
 			case RunesFurnaceViewMaterialType.RUNE_ESSENCE:
-				ViewController.SwitchView(ViewIndex.RUNES_ESSENCE_UPGRADE_SELECTION_MULTI_VIEW, this.fgf, null);
+				ViewController.SwitchView(ViewIndex.RUNES_ESSENCE_UPGRADE_SELECTION_MULTI_VIEW, null, this.fgf);
 				break;
 			}
 		}

@@ -193,7 +193,7 @@ public abstract class Runes_Selection_View : Runes_BaseGrid_View
         if (!Game.tutorialMode || viewIdentifier != ViewIndex.INVENTORY_HELPERSELECTION)
             options.Add(new CardOptions_View.Option(Locale.t("MENU_40"), () => { }, false));
 
-        CardOptions_View.Prompt(rune: rune, options: options, cancelText: Locale.t("LABEL_CANCEL"));
+        CardOptions_View.Prompt(Game.runtimeData.user, rune, options, Locale.t("LABEL_CANCEL"));
     }
 
     protected override List<SortingOptions.Option> _CreateSortingOptions()

@@ -539,7 +539,7 @@ public class WorldMap_HelperSelection_View : ListView, IMPViewListener, IMPWaiti
 					Arrow.instance2 = Arrow.Create(MenuLayer.dialogLayer_T.position + new Vector3(300f, -590f, -200f));
 					Arrow.instance.PlayAnimation();
 					Arrow.instance2.PlayAnimation();
-				}).Show(isShowBossCharacter: true);
+				}).Show(isCharacter: true);
 			});
 			dialogBuilder.Show(isCharacter: true);
 			// Removes the tutorial mask and releases the view-switch wait when the player leaves.

@@ -655,7 +655,7 @@ namespace ResourcesManager
         public Dictionary<string, Texture2D> loadedPersistent = new Dictionary<string, Texture2D>();
         public Dictionary<string, Texture2D> loadedArena = new Dictionary<string, Texture2D>();
 
-        public static Texture2D LoadUITextureSprite(string textureName, TextureClass textureClass, bool isForceUpdate = false)
+        public static Texture2D LoadUITextureSprite(string textureName, TextureClass textureClass = TextureClass.None, bool isForceUpdate = false)
         {
             return instance._LoadUITextureSprite(textureName, textureClass, isForceUpdate);
         }
