@@ -568,7 +568,7 @@ public class DialogBuilder
     /// When overrideMaxSubView is set, the OR still admits views up to 20, so the override can only
     /// raise the cap above 20, never lower it. The log text says 10 but the shown limit is 20.
     /// </summary>
-    public void AddSubView(GameObject go)
+    public DialogBuilder AddSubView(GameObject go)
     {
         if ((overrideMaxSubView != 0 && _prefabs.Count < overrideMaxSubView) || _prefabs.Count < 20)
         {
@@ -578,6 +578,7 @@ public class DialogBuilder
         {
             Watchdog.Log("Max 10 prefab is allowed");
         }
+        return this;
     }
 
     public void AddTopSubView(GameObject go)

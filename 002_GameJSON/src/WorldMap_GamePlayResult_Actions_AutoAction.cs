@@ -1595,7 +1595,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             }
 
             ResourcesManager.PrefabLoader.ID lootPrefabID;
-            switch (_floorClearData.data.completeBonus.type)
+            switch ((Loot.Type)_floorClearData.data.completeBonus.type)
             {
                 case Loot.Type.RUNE:
                     lootPrefabID = ResourcesManager.PrefabLoader.ID.CA_Rune_Prefab;
