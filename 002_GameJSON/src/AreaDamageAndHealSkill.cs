@@ -8,13 +8,13 @@ public class AreaDamageAndHealSkill : ActiveSkill
 {
     float _damagePercent;
     float _healPercent;
-    Element _element;
+    int _element;
     bool _considerDefence;
     bool _isPercentageDamage;
     bool _isPercentageHeal;
     bool _doesNotNeedAttacker;
 
-    public AreaDamageAndHealSkill(Element element, float damagePercent, float healPercent, bool considerDefence = true, bool isPercentageDamage = true, bool isPercentageHeal = true, bool doesNotNeedAttacker = false)
+    public AreaDamageAndHealSkill(int element, float damagePercent, float healPercent, bool considerDefence = true, bool isPercentageDamage = true, bool isPercentageHeal = true, bool doesNotNeedAttacker = false)
     {
         _doesNotNeedAttacker = doesNotNeedAttacker;
         _damagePercent = damagePercent;
@@ -100,7 +100,7 @@ public class AreaDamageAndHealSkill : ActiveSkill
         _cachedDamage = 0;
     }
 
-    void AlterEnemyDamage(PlayerMonsterInstance attacker, EnemyInstance enemyInstance, float damage, Element element, AttackType attackType)
+    void AlterEnemyDamage(PlayerMonsterInstance attacker, EnemyInstance enemyInstance, float damage, int element, int attackType)
     {
         _cachedDamage = damage;
         if (attacker != null)

@@ -77,12 +77,12 @@ public abstract partial class PassiveSkill2 : SkillInstance
                 return new GenericPS(new SO_ReduceCD(2, PlayerMonsterGetType.SELF, null, true, new SkillCondition[] { new SC_NumOfElementTypeAte(new int[] { 1, 2, 3, 4, 5, 6 }, 4, true) }, true), PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default, false);
             case 10008:
                 return new GenericPS(
-                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{3,4,1,4,4,2},3),
+                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{3,4,1,4,4,2},3,3),
                     new SO_FirstTimeEnterBattleZoneChangeGemElement(new[] { 1, 2, 3, 4, 5, 6 }, new[] { 3, 4, 1, 4, 4, 2 }, 3, 3),
                     PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default, false);
             case 10009:
                 return new GenericPS(
-                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{1,4,3,4,4,2},1),
+                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{1,4,3,4,4,2},1,3),
                     new SO_FirstTimeEnterBattleZoneChangeGemElement(new[] { 1, 2, 3, 4, 5, 6 }, new[] { 1, 4, 3, 4, 4, 2 }, 1, 3),
                     PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default, false);
             case 10010:
@@ -140,7 +140,7 @@ public abstract partial class PassiveSkill2 : SkillInstance
                 // its AnyEnemyDie activation time.
                 return new GenericPS(new SkillCondition[1],new SkillOutcome[]
                 {
-                    new SO_ReduceCD(3,PlayerMonsterGetType.SELF,activateTime:SkillActiviateTime.AnyEnemyDie)
+                    new SO_ReduceCD(3,PlayerMonsterGetType.SELF,overrideTiggerTime:SkillActiviateTime.AnyEnemyDie)
                 }, PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default);
             case 10017:
                 return new GenericPS(new SkillCondition[]
@@ -164,7 +164,7 @@ public abstract partial class PassiveSkill2 : SkillInstance
                     new SC_TeamOnlyHaveRaceElement(new[]{8},reverseCondition:true)
                 },new SkillOutcome[]
                 {
-                    new SO_ReduceCD(6,activateTime:SkillActiviateTime.EnterBattleZone,conditionForActivate:new SkillCondition[]
+                    new SO_ReduceCD(6,overrideTiggerTime:SkillActiviateTime.EnterBattleZone,skillCondition:new SkillCondition[]
                     {
                         new SC_CurrentWave(SC_CurrentWave.WaveCount.IS_FIRST)
                     }),
