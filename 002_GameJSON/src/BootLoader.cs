@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// The component of the BootLoader scene, which every scene loads as it starts (Scene). It sets
-/// the program going: the root that keeps the managers (MainController) comes first.
+/// the program going: the root that keeps the managers (MainController) comes first, then the
+/// game and its views (StartGame, in the piece that holds the view system's part).
 /// </summary>
-public class BootLoader : MonoBehaviour
+public partial class BootLoader : MonoBehaviour
 {
 	/// <summary>
 	/// Set when the boot work is done; badges size themselves only after it.
@@ -19,6 +20,22 @@ public class BootLoader : MonoBehaviour
 	void Start()
 	{
 		MainController.GetInstance();
+		StartGame();
 		missionCompleted = true;
 	}
+
+	void Update()
+	{
+		UpdateGame();
+	}
+
+	/// <summary>
+	/// The game singleton and the view system, set going up to the first view.
+	/// </summary>
+	partial void StartGame();
+
+	/// <summary>
+	/// Each frame: notes when the first view has been entered (gameEntered).
+	/// </summary>
+	partial void UpdateGame();
 }

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// BootLoader's part that sets the game and its views going: the Game singleton, the menu layer
+/// and the view controller of the BootLoader scene (nothing else calls their Setup), and the first
+/// view, the landing screen. See pending/start/README.md for where each step comes from.
+/// </summary>
+public partial class BootLoader
+{
+	/// <summary>
+	/// The scene's view controller: it keeps the title bar and menu buttons, the stand-by and
+	/// current view layers, and switches the views.
+	/// </summary>
+	public ViewController viewController;
+
+	/// <summary>
+	/// The scene's menu layer (header, footer, dialog and card layers). ViewController reads it as
+	/// each view enters (footer, announcement button), so it is set up first.
+	/// </summary>
+	public MenuLayer menuLayer;
+
+	/// <summary>
+	/// The landing screen ("Landing/Start_VP"): the first of the view numbers, shown before the
+	/// player has entered the game (no chat bubble on it).
+	/// </summary>
+	const ViewIndex FIRST_VIEW = ViewIndex.LANDING_START;
+
+	partial void StartGame()
+	{
+		// Once per process; BootLoader itself runs each time a scene loads it.
+		ApplicationStart.Fire();
+
+		// The singleton attaches its events (purchases, patch dialog, chat, notifications) as it is
+		// made; runtimeData and database are made with the class.
+		Game.getInstance();
+
+		// MenuLayer's Start relies on Setup having run first.
+		menuLayer.Setup();
+		viewController.Setup();
+
+		ViewController.SwitchView(FIRST_VIEW);
+	}
+
+	partial void UpdateGame()
+	{
+		if (!gameEntered && ViewController.currentView != null
+			&& ViewController.switchFlowStep == ViewController.SwitchFlowStep.STAND_BY)
+		{
+			gameEntered = true;
+		}
+	}
+}
