@@ -27,6 +27,11 @@ public partial class BootLoader
 
 	partial void StartGame()
 	{
+		// The expansion data (the assets the resource managers read) is the bundled resources here,
+		// in place from the start; until this is set the managers (AudioController, PrefabLoader,
+		// TextureLoader, CSVManager ...) stay null.
+		Core.expansionLoaded = true;
+
 		// Once per process; BootLoader itself runs each time a scene loads it.
 		ApplicationStart.Fire();
 
