@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using OBDEZA;
 using UnityEngine;
 
-public abstract class MiniGame {
+public abstract partial class MiniGame {
     #region
     public Cam2DControl camControl;
 
