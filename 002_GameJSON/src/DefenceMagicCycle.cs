@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class DefenceMagicCycle : MonoBehaviour
+public partial class DefenceMagicCycle : MonoBehaviour
 {
 	public GameObject[] cyclePart;
 	public tk2dSprite[] cyclePart_tk2ds;

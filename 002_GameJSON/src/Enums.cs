@@ -24,6 +24,7 @@ public enum DialogType : int
 	NORMAL = 0,
 	OWL = 1,
 	AVG = 2,
+	SINGLE_BUTTON = 3,
 }
 
 /// <summary>

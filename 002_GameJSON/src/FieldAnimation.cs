@@ -4,7 +4,7 @@ using UnityEngine;
 /// Scrolling field texture. It fades in to alphaPercent and holds. In mode 2 it fades out and
 /// destroys its parent.
 /// </summary>
-public class FieldAnimation : MonoBehaviour
+public partial class FieldAnimation : MonoBehaviour
 {
     public Material effect_mat;
     public Material oEffect_mat;

@@ -405,4 +405,7 @@ public enum IconIndex : int
 	// Other names callers use for no icon.
 	None = NONE,
 	ZERO = NONE,
+	// An icon callers name (its sprite is named as the value). It comes after COUNT, with a
+	// value of its own, so no ICON number or COUNT moves.
+	Status_Extreme_survival = COUNT + 1,
 }

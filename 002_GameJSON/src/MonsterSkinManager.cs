@@ -4,7 +4,7 @@ using GameJSON;
 
 using Object = UnityEngine.Object;
 
-public class MonsterSkinManager : IManager
+public partial class MonsterSkinManager : IManager
 {
 	//---------------------------------------------------------------
 	static MonsterSkinManager _instance = null;

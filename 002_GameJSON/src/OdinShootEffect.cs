@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// Flies a weapon from the player monster side to the enemy with speed lines, tinted by element.
 /// </summary>
-public class OdinShootEffect : GamePlayEffectBase
+public partial class OdinShootEffect : GamePlayEffectBase
 {
     public Transform weapon_T;
     public GameObject sppedLine1_GO;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class ProgressDialog : PopUpDialog
+public partial class ProgressDialog : PopUpDialog
 {
     /// <summary>
     /// These statics hide the PopUpDialog ones, so progress dialogs track their own instance and

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using Array = System.Array;
-using Locale = global::Locale;
 using Helper = global::Helper;
 using User = global::User;
 using LitJson;

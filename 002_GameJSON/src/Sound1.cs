@@ -5,7 +5,7 @@ using ResourcesManager;
 
 
 
-public class Sound1 : JO
+public partial class Sound1 : JO
 {
     /// <summary>
     /// Each name is also the clip's file name under Resources/PreloadedSound1 and its bundle name.

@@ -198,9 +198,10 @@ public partial class Card {
 		return monster.findNormalSkillIndexBySkillID(skillId);
 	}
 
-	public int bgmId {
+	// The music of the card's scene (NONE: none); the gallery plays it and compares it with what plays.
+	public TOS.BgmId bgmId {
 		get {
-			return monster.sceneBGMId;
+			return (TOS.BgmId)monster.sceneBGMId;
 		}
 	}
 

@@ -208,7 +208,10 @@ namespace MPGame
         /// <summary>
         /// COUNT is the number of team modes, not a mode of its own.
         /// </summary>
-        COUNT
+        COUNT,
+        // Other names callers use for a mode: each player brings his own team.
+        FreeToJoin = SelfTeam,
+        Fields = SelfTeam,
     }
 
     /// <summary>
@@ -256,6 +259,8 @@ namespace MPGame
         RoomMasterDisconnected,
         NotEnoughPlayersToStartGame,
         LocalPlayerDisconnected,
+        // Another name callers use: a player in the room is not ready.
+        AnotherPlayerNotReady = SomeoneIsNotReady,
     }
     #endregion
 

@@ -1,0 +1,37 @@
+// Stands in for the Unity engine (UnityEngine): members the game's files use that the engine stand-in lacked:
+// the Tooltip attribute (an inspector hint, kept on the field), SleepTimeout's two settings for
+// Screen.sleepTimeout, and Random.RandType, the name the battle's parry roll gives its random stream.
+using System;
+
+namespace UnityEngine
+{
+	// The inspector's hint for a field; the text is kept.
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public partial class TooltipAttribute : PropertyAttribute
+	{
+		public readonly string tooltip;
+
+		public TooltipAttribute(string tooltip)
+		{
+			this.tooltip = tooltip;
+		}
+	}
+
+	// The values Screen.sleepTimeout takes: never dim the screen, or the device's own setting.
+	public sealed partial class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public partial class Random
+	{
+		// The random streams the battle draws from by name (Labyrinth's parry roll draws
+		// Random.RandType.FULL). The values are RandLib's sequence ids: FULL is the parry stream
+		// (RandLib.parrySequence = 0), as the game's global RandType.FULL.
+		public static class RandType
+		{
+			public const int FULL = 0;
+		}
+	}
+}
