@@ -1,0 +1,11 @@
+namespace SRDebugger.Services
+{
+	/// <summary>
+	/// The debugger's console: it tells its listeners (Updated, with itself) when its entries
+	/// change.
+	/// </summary>
+	public interface IConsoleService
+	{
+		event ConsoleUpdatedEventHandler Updated;
+	}
+}
