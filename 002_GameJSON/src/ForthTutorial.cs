@@ -4,7 +4,7 @@ using UnityEngine;
 /// Tutorial driven by a step counter: each showTutorial call runs the current step once, and later
 /// steps wait on events, coroutines or taps to advance.
 /// </summary>
-public class ForthTutorial : Tutorial
+public partial class ForthTutorial : Tutorial
 {
 	void Awake()
 	{

@@ -29,7 +29,7 @@ namespace OBDEZA
 		{
 			// Fixed at 8 slots; an MNotificationIndex cast to 8 or more would index outside this
 			// array.
-			int notificationCount = 8;
+			int notificationCount = (int)MNotificationIndex.COUNT;
 			_observers = new MArray<IMNotificationObserver>[notificationCount];
 			for(int i=0;i<notificationCount;i++)
 			{
@@ -49,7 +49,7 @@ namespace OBDEZA
 		public void UnregisterObserver(IMNotificationObserver observer)
 		{
 			// Must match the slot count used in the constructor.
-			int notificationCount = 8;
+			int notificationCount = (int)MNotificationIndex.COUNT;
 			for(int i=0;i<notificationCount;i++)
 			{
 				UnregisterObserver(observer, (MNotificationIndex)i);
