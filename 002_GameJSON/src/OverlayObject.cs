@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class OverlayObject : iMonoBehaviour
+public partial class OverlayObject : iMonoBehaviour
 {
 	public static OverlayObject Create()
 	{

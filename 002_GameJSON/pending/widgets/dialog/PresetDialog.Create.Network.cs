@@ -4,12 +4,15 @@ public partial class PresetDialog {
 
 	public partial class Create {
 
-		/// <summary>Network_Failed whose button hands the dialog to the handler (for handlers that take it).</summary>
-		public static DialogBuilder Network_Failed(Action<DialogBuilder> onConfirm, string code = null) {
+		/// <summary>
+		/// Network_Failed whose button hands the dialog to the handler, for handlers that take it
+		/// (delegate (DialogBuilder d) {...}); generic so that handlers without a parameter still go to the plain one.
+		/// </summary>
+		public static DialogBuilder Network_Failed<T>(Action<T> onConfirm, string code = null) where T : DialogBuilder {
 			DialogBuilder dialog = null;
 			dialog = Network_Failed(() => {
 				if (onConfirm != null) {
-					onConfirm(dialog);
+					onConfirm((T)dialog);
 				}
 			}, code);
 			return dialog;
