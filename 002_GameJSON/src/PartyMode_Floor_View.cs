@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using TOS;
 
 /// <summary>
 /// Party-mode floor list; leaving the list falls back to the world map.

@@ -1302,7 +1302,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 				
 				AddAction(new StepAction(false, _AutoAction_LevelUp));
 			});
-			dialogBuilder.Show(isBlocking: true);
+			dialogBuilder.Show(in_withOverlay: true);
 
 			TutorialController.Continue();
 			yield break;
@@ -1594,7 +1594,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             }
 
             ResourcesManager.PrefabLoader.ID lootPrefabID;
-            switch (_floorClearData.data.completeBonus.type)
+            switch ((Loot.Type)_floorClearData.data.completeBonus.type)
             {
                 case Loot.Type.RUNE:
                     lootPrefabID = ResourcesManager.PrefabLoader.ID.CA_Rune_Prefab;
