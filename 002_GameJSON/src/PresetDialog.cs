@@ -516,14 +516,14 @@ public partial class PresetDialog
 		/// 將輔助角色設為隊長時的通知。
 		/// </summary>
 		/// <returns>The helper leader.</returns>
-		public static DialogBuilder Bind_Helper_Leader(System.Action execute, System.Action cancel) {
+		public static DialogBuilder Bind_Helper_Leader(System.Action onConfirm, System.Action onCancel) {
 			DialogBuilder dialog = new DialogBuilder();
 			
 			// The title and message switch on the current helper-leader binding setting.
 			dialog.SetTitle(Locale.t(Game.Config.isHelperBindLeader ? "MENU_81" : "MENU_80"));
 			dialog.SetMessage(Locale.t(Game.Config.isHelperBindLeader ? "DIALOG_158" : "DIALOG_159"));
-			dialog.AddButton(Locale.t("LABEL_OK"), execute, false, true, 500f);
-			dialog.AddButton(Locale.t("LABEL_CANCEL"), cancel, false, true, 500f);
+			dialog.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
+			dialog.AddButton(Locale.t("LABEL_CANCEL"), onCancel, false, true, 500f);
 			
 			return dialog;
 		}

@@ -21,6 +21,7 @@ namespace OBDEZA
 		LOAD_USER_IM_PIC_SUCCESS,
 		LoadUserIconComplete,
 		SNP_GETUSERINFO_DONE,
+		SOCIAL_USERINFO_DONE,
 		// Posted when a user's picture has been downloaded (ImPicManager).
 		IM_DOWNLOAD_FINISH,
 

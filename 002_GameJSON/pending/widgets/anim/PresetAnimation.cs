@@ -116,17 +116,17 @@ public class PresetAnimation : MonoBehaviour {
 	/// The card icon background for a rarity, star count, element and supreme evolution: one shared material per
 	/// kind, tinted by the element, brighter for rarer cards.
 	/// </summary>
-	public static Material GetCardIconBackgroundMaterial(int rare, int star, Element.ID element, int supremeEvolveRate) {
+	public static Material GetCardIconBackgroundMaterial(Monster.RareType rare, int star, Element.ID element, int supremeEvolveRate) {
 		return CardBackground("bg", rare, star, element, supremeEvolveRate, 1f);
 	}
 
 	/// <summary>The shine laid over that background (same kinds, translucent).</summary>
-	public static Material GetCardIconBackgroundMaterialOverlay(int rare, int star, Element.ID element, int supremeEvolveRate) {
+	public static Material GetCardIconBackgroundMaterialOverlay(Monster.RareType rare, int star, Element.ID element, int supremeEvolveRate) {
 		return CardBackground("overlay", rare, star, element, supremeEvolveRate, 0.5f);
 	}
 
-	static Material CardBackground(string kind, int rare, int star, Element.ID element, int supremeEvolveRate, float alpha) {
-		string key = kind + "_" + rare + "_" + star + "_" + (int)element + "_" + supremeEvolveRate;
+	static Material CardBackground(string kind, Monster.RareType rare, int star, Element.ID element, int supremeEvolveRate, float alpha) {
+		string key = kind + "_" + (int)rare + "_" + star + "_" + (int)element + "_" + supremeEvolveRate;
 		Material m;
 		if (!_cardBackgrounds.TryGetValue(key, out m) || m == null) {
 			Color c;
@@ -135,7 +135,7 @@ public class PresetAnimation : MonoBehaviour {
 				case Element.ID.FIRE: c = new Color(1f, 0.35f, 0.25f); break;
 				default: c = new Color(0.8f, 0.8f, 0.8f); break;
 			}
-			int level = Mathf.Clamp(Mathf.Max(rare, star) + (supremeEvolveRate > 0 ? 1 : 0), 1, 8);
+			int level = Mathf.Clamp(Mathf.Max((int)rare, star) + (supremeEvolveRate > 0 ? 1 : 0), 1, 8);
 			float bright = 0.5f + 0.5f * level / 8f;
 			m = new Material(Shader.Find("Unlit/Transparent Colored"));
 			m.name = "CardIconBackground_" + key;

@@ -193,6 +193,20 @@ public class CardIcon : Button {
 		}
 	}
 
+	/// <summary>
+	/// The frame of another element than the card's own ("cardIconFrame_" + the element's name), for an icon that
+	/// shows the card as it is in battle under a changed element.
+	/// </summary>
+	public void SetFakeBorder(Element.ID element) {
+		fakeBorderElement = element;
+		if (frame_Sprite != null) {
+			frame_Sprite.SetSprite("cardIconFrame_" + element.ToString());
+		}
+	}
+
+	/// <summary>The element SetFakeBorder gave the frame (NONE: the card's own).</summary>
+	public Element.ID fakeBorderElement = Element.ID.NONE;
+
 	public void SetShinningBorder(bool show, Color color) {
 		if (shinningBorder == null) {
 			return;
