@@ -7,6 +7,11 @@ public partial class View {
 		set { viewData = value; }
 	}
 
+	public ViewData data {
+		get { return viewData; }
+		set { viewData = value; }
+	}
+
 	public ViewData thisView {
 		get { return viewData; }
 		set { viewData = value; }
