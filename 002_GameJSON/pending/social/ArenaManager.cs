@@ -548,7 +548,7 @@ public class ArenaManager
 	// Enemy attributes of defenders
 
 	/// <summary>
-	/// The enemy attribute a defending monster brings: its arena skill (Monster.arenaSkillId),
+	/// The enemy attribute a defending monster brings: its card's arena skill (arenaSkillId),
 	/// which a master of no class (rank 0) does not get.
 	/// </summary>
 	public int GetEnemyAttributeIDByMonsterID(int monsterId, int masterRank)
@@ -557,7 +557,7 @@ public class ArenaManager
 		{
 			return 0;
 		}
-		return Game.database.monsters[monsterId].arenaSkillId;
+		return new Card(monsterId, 1, 1).arenaSkillId;
 	}
 
 	public int GetEnemyAttributeIconIDByMonsterID(int monsterId, int masterRank)

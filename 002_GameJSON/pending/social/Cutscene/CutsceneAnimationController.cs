@@ -5,21 +5,18 @@ using UnityEngine;
 
 /// <summary>
 /// The full-screen cutscenes that announce what the player got (gold, diamonds, stamina, cards,
-/// level ups, clears…): a canvas with a title and a message around one animated piece
-/// (CutsceneAnimationObject, a CA_* prefab). Create.X(…) queues one; they play one after another:
-/// the piece's intro runs for INTRO_TIME, then it stays until tapped (or STAY_TIME passes when the
-/// caller does not wait for a tap), fades for FADE_TIME, and the caller's onComplete runs.
-/// hasCutscene is true while one is shown.
+/// level ups, clears…): a canvas (CutsceneAnimationCanvas: title, message, OK button) around one
+/// animated piece (CutsceneAnimationObject, a CA_* prefab). Create.X(…) queues one; they play one
+/// after another: the canvas and the piece run their intro for INTRO_TIME (each channel from its
+/// own curve), then stay until OK is tapped (or STAY_TIME passes when the caller does not wait for
+/// a tap), leave over FADE_TIME, and the caller's onComplete runs. hasCutscene is true while one
+/// is shown. The controller runs on the canvas's object.
 /// </summary>
 public class CutsceneAnimationController : MonoBehaviour
 {
 	public const float INTRO_TIME = 0.6f;
 	public const float STAY_TIME = 2f;
 	public const float FADE_TIME = 0.3f;
-
-	public Transform animationContainer_T;
-	public TextContent title_TC;
-	public TextContent message_TC;
 
 	/// <summary>
 	/// One queued cutscene.
@@ -51,7 +48,9 @@ public class CutsceneAnimationController : MonoBehaviour
 	}
 
 	private Request _request;
+	private CutsceneAnimationCanvas _canvas;
 	private CutsceneAnimationObject _object;
+	private bool _staying;
 	private bool _closing;
 
 	public static void Enqueue(Request request)
@@ -70,42 +69,46 @@ public class CutsceneAnimationController : MonoBehaviour
 			return;
 		}
 		Request request = _queue.Dequeue();
-		CutsceneAnimationController canvas = ResourcesManager.PrefabLoader.Load<CutsceneAnimationController>(request.scroll
+		CutsceneAnimationCanvas canvas = ResourcesManager.PrefabLoader.Load<CutsceneAnimationCanvas>(request.scroll
 			? ResourcesManager.PrefabLoader.ID.CutsceneAnimationCanvas_Scroll_Prefab
 			: ResourcesManager.PrefabLoader.ID.CutsceneAnimationCanvas_Prefab);
-		canvas.Play(request);
+		CutsceneAnimationController controller = canvas.gameObject.AddComponent<CutsceneAnimationController>();
+		controller.Play(canvas, request);
 	}
 
-	public void Play(Request request)
+	public void Play(CutsceneAnimationCanvas canvas, Request request)
 	{
 		_current = this;
 		_request = request;
+		_canvas = canvas;
+		_staying = false;
 		_closing = false;
-		if (title_TC != null)
-		{
-			title_TC.Text = request.title;
-		}
-		if (message_TC != null)
-		{
-			message_TC.Text = request.message;
-		}
-		_object = ResourcesManager.PrefabLoader.Load<CutsceneAnimationObject>(request.prefab, animationContainer_T != null ? animationContainer_T : transform);
+		canvas.Init(request.title, request.message, Close);
+		canvas.OnSetup(request.data);
+		_object = ResourcesManager.PrefabLoader.Load<CutsceneAnimationObject>(request.prefab, canvas.animationContainer_T != null ? canvas.animationContainer_T : canvas.transform);
 		_object.OnSetup(request.data);
 		StartCoroutine(_Run());
 	}
 
 	/// <summary>
-	/// The curve's channels start one after another (y a third in, z two thirds in) and ease out.
+	/// The channels of a piece at progress t (0..1): its own curves, or (without curves) channels
+	/// that start one after another (y a third in, z two thirds in) and ease out.
 	/// </summary>
-	public static Vector3 IntroCurve(float t)
+	public static Vector3 IntroCurve(CutsceneAnimationBase piece, float t)
 	{
-		return new Vector3(_Ease(t * 3f), _Ease(t * 3f - 1f), _Ease(t * 3f - 2f));
+		return new Vector3(_Channel(piece != null ? piece.curveX : null, t, 0),
+			_Channel(piece != null ? piece.curveY : null, t, 1),
+			_Channel(piece != null ? piece.curveZ : null, t, 2));
 	}
 
-	private static float _Ease(float t)
+	private static float _Channel(AnimationCurve curve, float t, int index)
 	{
-		t = Mathf.Clamp01(t);
-		return 1f - (1f - t) * (1f - t);
+		if (curve != null && curve.length > 0)
+		{
+			return curve.Evaluate(t);
+		}
+		float local = Mathf.Clamp01(t * 3f - index);
+		return 1f - (1f - local) * (1f - local);
 	}
 
 	private IEnumerator _Run()
@@ -113,12 +116,17 @@ public class CutsceneAnimationController : MonoBehaviour
 		float time = 0f;
 		while (time < INTRO_TIME)
 		{
-			_object.OnStartAnimation(time, IntroCurve(time / INTRO_TIME));
+			float t = time / INTRO_TIME;
+			_canvas.OnStartAnimation(t, IntroCurve(_canvas, t));
+			_object.OnStartAnimation(t, IntroCurve(_object, t));
 			yield return null;
 			time += Time.deltaTime;
 		}
-		_object.OnStartAnimation(INTRO_TIME, Vector3.one);
+		_canvas.OnStartAnimation(1f, IntroCurve(_canvas, 1f));
+		_object.OnStartAnimation(1f, IntroCurve(_object, 1f));
+		_canvas.OnStay();
 		_object.OnStay();
+		_staying = true;
 		if (!_request.waitForTap)
 		{
 			yield return new WaitForSeconds(STAY_TIME);
@@ -126,17 +134,14 @@ public class CutsceneAnimationController : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// A tap on the canvas closes the cutscene once its intro is over.
-	/// </summary>
-	public void OnTap()
+	public bool isStaying
 	{
-		if (_object != null && _object.isStaying)
-		{
-			Close();
-		}
+		get { return _staying; }
 	}
 
+	/// <summary>
+	/// OK was tapped (or the stay ran out): the cutscene leaves.
+	/// </summary>
 	public void Close()
 	{
 		if (_closing)
@@ -144,21 +149,25 @@ public class CutsceneAnimationController : MonoBehaviour
 			return;
 		}
 		_closing = true;
-		StartCoroutine(_Fade());
+		StartCoroutine(_Leave());
 	}
 
-	private IEnumerator _Fade()
+	private IEnumerator _Leave()
 	{
 		float time = 0f;
 		while (time < FADE_TIME)
 		{
-			_object.OnFade(1f - time / FADE_TIME);
+			float offset = 1f - time / FADE_TIME;
+			_canvas.OnLeaveAnimation(offset);
+			_object.OnLeaveAnimation(offset);
 			yield return null;
 			time += Time.deltaTime;
 		}
-		_object.OnFade(0f);
+		_canvas.OnLeaveAnimation(0f);
+		_object.OnLeaveAnimation(0f);
 		Action onComplete = _request.onComplete;
-		Destroy(gameObject);
+		Destroy(_object.gameObject);
+		Destroy(_canvas.gameObject);
 		_current = null;
 		if (onComplete != null)
 		{

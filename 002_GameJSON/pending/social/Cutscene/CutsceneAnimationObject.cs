@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The animated piece a cutscene shows (the CA_* prefabs): CutsceneAnimationController sets it up
-/// with its data, drives its intro with a curve (OnStartAnimation, each channel going 0 to 1),
-/// then lets it stay (OnStay) until the cutscene closes. Sprites added with AddSprite fade out
-/// with it.
+/// The animated piece a cutscene shows (the CA_* prefabs), one kind of CutsceneAnimationBase:
+/// set up with its data, its intro driven by its curves (OnStartAnimation, channels 0 to 1), then
+/// it stays (OnStay) until the cutscene leaves, when it and the sprites added with AddSprite fade
+/// out (OnLeaveAnimation).
 /// </summary>
-public class CutsceneAnimationObject : MonoBehaviour
+public class CutsceneAnimationObject : CutsceneAnimationBase
 {
 	private object _data;
 	private readonly List<Component> _sprites = new List<Component>();
@@ -28,39 +28,48 @@ public class CutsceneAnimationObject : MonoBehaviour
 		get { return _sprites.AsReadOnly(); }
 	}
 
-	public virtual void OnSetup(object data)
+	public override void OnSetup(object data)
 	{
 		_data = data;
 		_isStaying = false;
 	}
 
-	/// <summary>
-	/// One step of the intro: offset is the time into it (seconds), curve the eased progress
-	/// of its channels (x, y, z start one after another).
-	/// </summary>
-	public virtual void OnStartAnimation(float offset, Vector3 curve)
+	public override void OnStartAnimation(float offset, Vector3 curve)
 	{
 	}
 
-	public virtual void OnStay()
+	public override void OnStay()
 	{
 		_isStaying = true;
 	}
 
 	/// <summary>
-	/// Fades the added sprites with the cutscene (alpha 0..1).
+	/// Fades the piece's sprites and the added ones (offset 1 to 0).
 	/// </summary>
-	public virtual void OnFade(float alpha)
+	public override void OnLeaveAnimation(float offset)
 	{
+		foreach (tk2dBaseSprite sprite in GetComponentsInChildren<tk2dBaseSprite>())
+		{
+			_SetAlpha(sprite, offset);
+		}
 		foreach (Component sprite in _sprites)
 		{
-			tk2dBaseSprite baseSprite = sprite as tk2dBaseSprite;
-			if (baseSprite != null)
-			{
-				Color color = baseSprite.color;
-				baseSprite.color = new Color(color.r, color.g, color.b, alpha);
-			}
+			_SetAlpha(sprite as tk2dBaseSprite, offset);
 		}
+	}
+
+	private static void _SetAlpha(tk2dBaseSprite sprite, float alpha)
+	{
+		if (sprite != null)
+		{
+			Color color = sprite.color;
+			sprite.color = new Color(color.r, color.g, color.b, alpha);
+		}
+	}
+
+	public override void OnKill()
+	{
+		_sprites.Clear();
 	}
 
 	/// <summary>
