@@ -325,7 +325,8 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 		switch (eventCode)
 		{
 		case MPNetworkLayer.EVENT_PLAYER_JOINED:
-			_OnPlayerJoined((MPRoomPlayer)content);
+			// Each room keeps its own copy of the player.
+			_OnPlayerJoined(((MPRoomPlayer)content).Clone());
 			return true;
 		case MPNetworkLayer.EVENT_PLAYER_LEFT:
 			_OnPlayerLeft((int)content);
