@@ -508,8 +508,8 @@ public class ArenaManager
 	// Ranks, classes, dan
 
 	/// <summary>
-	/// The class (1..CHAMPION) of a rank; rank 0 or below has no class (0). forDefense counts
-	/// the rank as it is, else the class is at least 1.
+	/// The class of a rank: the rank itself (the defense buffs start above class 5, the building
+	/// bonus above 6). Rank 0 or below has no class (0) when forDefense, else class 1.
 	/// </summary>
 	public int GetClassByRank(int rank, bool forDefense = false)
 	{
@@ -517,7 +517,7 @@ public class ArenaManager
 		{
 			return forDefense ? 0 : 1;
 		}
-		return Mathf.Clamp(rank, 1, (int)RANK.CHAMPION);
+		return rank;
 	}
 
 	/// <summary>
