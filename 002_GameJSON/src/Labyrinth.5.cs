@@ -223,7 +223,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         SkillInstance.CalculateParryEvent(ref parryRate, theBall.attackingEnemy, finalDamage, theBall.mElement); //for ascension 0.104/w
         // The hit lands only when the roll exceeds parryRate, so a parryRate of 0 lets nearly
         // every hit through and a rate of 1 or more parries every hit.
-        if (RandLib.Range(0f, 1f, Random.RandType.FULL) > parryRate) { //for ascension 0.104/w
+        if (RandLib.Range(0f, 1f, RandType.FULL) > parryRate) { //for ascension 0.104/w
             SkillInstance.ParryEvent(false); //for ascension 0.104/w
             SkillInstance.AlterToPlayerDamageEvent(ref finalDamage, theBall.attackingEnemy, theBall.mElement, true); //for ascension 0.104/w
             ApplyEffectToPlayer(finalDamage);
@@ -268,7 +268,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         float parryRate = PlayerData.parryRate;
         SkillInstance.CalculateParryEvent(ref parryRate, enemyInstance, alterValue, element);
         // Indirect damage (directAttack false) can never be parried, whatever the roll.
-        if (RandLib.Range(0f, 1f, Random.RandType.FULL) > parryRate || !directAttack) {
+        if (RandLib.Range(0f, 1f, RandType.FULL) > parryRate || !directAttack) {
             SkillInstance.ParryEvent(false);
             SkillInstance.AlterToPlayerDamageEvent(ref alterValue, enemyInstance, element, directAttack);
             ApplyEffectToPlayer(alterValue);
