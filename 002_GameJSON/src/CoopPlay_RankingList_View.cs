@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using ResourcesManager;
+using TOS;
 
 /// <summary>
 /// Ranking table for one floor; records load lazily on entry and are resorted and renumbered

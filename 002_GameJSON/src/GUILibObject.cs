@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GUILibObject : GUILibObjectPlugin
+public partial class GUILibObject : GUILibObjectPlugin
 {
 	public static float currentFontBoundSizeOffsetY;
 	public const int maxNumOfWordForAutoAlignText = 35; //in ChatBubble
@@ -153,7 +153,7 @@ public class GUILibObject : GUILibObjectPlugin
 	}
 
 	//will check allEnemyDead()
-	public static IEnumerator EnableGUIButtonWithCheck(float time){
+	public static IEnumerator EnableGUIButtonWithCheck(float time = 1f){
 		yield return new WaitForSeconds(time);
 		yield return CoroutineControl.wait0;
 

@@ -41,8 +41,7 @@ public class RuneReportScrollArea : MonoBehaviour
                 this.gameObject,
                 (yMaxBound - 94f),
                 yBound,
-                isHorizontal: false, // 是否横向滑动
-                hideWhenAllWontScroll: false // 不能滑动时候自动隐藏
+                in_alwaysShow: true // 不能滑动时候自动隐藏 (not hidden: always shown)
             );
             scrollBar.gameObject.transform.parent = center;
             // A ScrollBarX of zero means unset and places the bar just right of centre at half the
@@ -58,11 +57,11 @@ public class RuneReportScrollArea : MonoBehaviour
             }
 
             scroll = new iScroll(
-                tileObject: content,    // item 所在的父节点
-                contentH: yBound + 10f,  // 实际使用的高度
-                viewH: yMaxBound,       // 显示的高度
-                onMove: null,
-                onTap: null
+                content,    // item 所在的父节点
+                yBound + 10f,  // 实际使用的高度
+                yMaxBound,       // 显示的高度
+                null,
+                null
             );
             button.onFingerDown += _OnFingerDown;
             iTouch.onGlobalFingerMove += _OnFingerMove;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TOS;
 using TOSProfiler;
+using Dialog = DialogBuilder;
 
 public class WorldMap_PlayConfirm_View : View, TOSProfiler.IProfilingDelegate
 {
@@ -20,7 +21,7 @@ public class WorldMap_PlayConfirm_View : View, TOSProfiler.IProfilingDelegate
         }
         public GuildWarBattleInfo battleInfo;
         public Type type;
-        public MyViewObject(GuildWarBattleInfo battleInfo, bool newFloor)
+        public MyViewObject(GuildWarBattleInfo battleInfo, bool newFloor = false)
         {
             this.battleInfo = battleInfo;
             this.type = newFloor ? Type.New : Type.Join;
