@@ -116,7 +116,7 @@ public partial class AudioController : iMonoBehaviour {
     /// Keeps three ids: the last requested track, the track actually loaded, and the gallery
     /// selection.
     /// </summary>
-    public class BGM : Channel
+    public partial class BGM : Channel
     {
         TOS.BgmId _existingGalleryBgmId;
         TOS.BgmId _lastBgmId;
