@@ -413,7 +413,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                                 AddAction(new StepAction(false, _AutoAction_ResultPanel_GoldGain, _SkipAction_ResultPanel_GoldGain));
                             }
                         );
-                        dialogBuilder.Show(isBlocking: true);
+                        dialogBuilder.Show(in_withOverlay: true);
                     }
                     else
                     {
