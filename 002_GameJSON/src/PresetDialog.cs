@@ -1612,7 +1612,7 @@ public class PresetDialog
 			DialogBuilder dialog_action = new DialogBuilder();
 			dialog_action.SetButtonOverrideSpriteName("dialog_green_btn", string.Empty, "dialog_green_btn_hover");
             dialog_action.SetTitle(Locale.t("LABEL_1180"));
-            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
@@ -1632,7 +1632,7 @@ public class PresetDialog
 		public static void GuildWarfare_GuildWarfareDescription(Action onConfirm, string dialog="DIALOG_1049") {
 			DialogBuilder dialog_action = new DialogBuilder();
             dialog_action.SetTitle(Locale.t("LABEL_1422"));
-            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
@@ -1640,7 +1640,7 @@ public class PresetDialog
 		public static void PartyMode_PartyModeDescription(Action onConfirm, string dialog="DIALOG_1073") {
 			DialogBuilder dialog_action = new DialogBuilder();
             dialog_action.SetTitle(Locale.t("LABEL_1503"));
-            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
@@ -1651,7 +1651,7 @@ public class PresetDialog
 		public static void BudoBattle_BudoBattleDescription(Action onConfirm, string dialog="DIALOG_1073") {
 			DialogBuilder dialog_action = new DialogBuilder();
             dialog_action.SetTitle(Locale.t("LABEL_1503"));
-            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
