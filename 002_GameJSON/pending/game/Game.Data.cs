@@ -318,6 +318,19 @@ public partial class Game
 		_WriteJson("API_DATA_DRAGON_LIST_JSON", lines ?? new string[0], restoring);
 	}
 
+	/// <summary>
+	/// The rune essence kinds (genus), by genus id.
+	/// </summary>
+	public static void SetRuneEssenceGenusData(string[] lines, bool restoring = false)
+	{
+		database.runeEssenceGenus = new Dictionary<int, RuneEssenceGenus>();
+		foreach (GameJSON.RuneEssenceGenusItem each in _ParseLines<GameJSON.RuneEssenceGenusItem>(lines))
+		{
+			database.runeEssenceGenus[each.genusId] = new RuneEssenceGenus(each);
+		}
+		_WriteJson("API_DATA_RUNE_ESSENCE_GENUS_LIST_JSON", lines ?? new string[0], restoring);
+	}
+
 	public static void SetMonsterSkinData(string[] lines, bool restoring = false)
 	{
 		database.monsterSkins = new Dictionary<int, GameJSON.MonsterSkin>();

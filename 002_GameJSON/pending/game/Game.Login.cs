@@ -109,6 +109,7 @@ public partial class Game
 		_Table("multiplayRankFloors", d => SetMultiplayRankFloor(d.multiplayRankFloors)),
 		_Table("dragonList", d => SetFeverData(d.dragonList)),
 		_Table("monsterSkins", d => SetMonsterSkinData(d.monsterSkins)),
+		_Table("runeEssenceGenus", d => SetRuneEssenceGenusData(d.runeEssenceGenus)),
 		_Table("guildLevels", d => SetGuildLevelData(d.guildLevels)),
 		_Table("inventoryMove", d => SetGameData(new GameJSON.GameData() { respond = 1, data = d })),
 	};

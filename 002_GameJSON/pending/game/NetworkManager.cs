@@ -26,6 +26,15 @@ public class NetworkManager
 	}
 
 	/// <summary>
+	/// Parameters too large or private for the query string go in the posted JSON body, as API
+	/// sends them.
+	/// </summary>
+	public static readonly HashSet<string> POST_KEYS = new HashSet<string>() {
+		"gamePlayData", "playersInformation", "waveInfo", "acs", "restoreDump", "systemInfo",
+		"bookmarks", "skins", "runes", "savedPref", "message", "notificationData",
+	};
+
+	/// <summary>
 	/// Requests sent and not yet answered, with the handler that gets each reply.
 	/// </summary>
 	static readonly Dictionary<URLRequest, Action<URLRequest>> _pending = new Dictionary<URLRequest, Action<URLRequest>>();
@@ -42,11 +51,19 @@ public class NetworkManager
 	public static URLRequest GetRequest<T>(string url, Dictionary<string, object> param = null)
 	{
 		Dictionary<string, object> getParam = new Dictionary<string, object>();
+		Dictionary<string, object> postParam = new Dictionary<string, object>();
 		if (param != null)
 		{
 			foreach (KeyValuePair<string, object> pair in param)
 			{
-				getParam[pair.Key] = pair.Value;
+				if (POST_KEYS.Contains(pair.Key))
+				{
+					postParam[pair.Key] = pair.Value;
+				}
+				else
+				{
+					getParam[pair.Key] = pair.Value;
+				}
 			}
 		}
 		if (Game.runtimeData != null && Game.runtimeData.user != null)
@@ -61,7 +78,7 @@ public class NetworkManager
 		getParam["timezone"] = SystemInformation.TimeZone;
 
 		URLRequest request = new URLRequest(url, Deliver, Failed, () => Game.NetworkWaiting(null));
-		request.WithParam(getParam, new Dictionary<string, object>(), string.Empty);
+		request.WithParam(getParam, postParam, postParam.Count > 0 ? JsonFx.Json.JsonWriter.Serialize(postParam) : string.Empty);
 		string path = url.StartsWith(URL) ? url.Substring(URL.Length) : url;
 		request.basePath = "/api/" + path;
 		return request;

@@ -20,6 +20,7 @@ namespace GameJSON
             public string[] worlds;
             public string[] dragonList;
             public string[] monsterSkins;
+            public string[] runeEssenceGenus;
             public MultiplayRankFloor[] multiplayRankFloors;
             public GuildLevel[] guildLevels;
         }
