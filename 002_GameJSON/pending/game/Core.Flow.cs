@@ -72,9 +72,22 @@ public static partial class Core
 	/// On a new day, or when forced (the server's "system update" reply), logs in again so the
 	/// day's data is fetched; true when it did.
 	/// </summary>
+	static int _Today()
+	{
+		return (Watchdog.GetTimeStamp() + Game.runtimeData.serverTimeOffset) / 86400;
+	}
+
+	/// <summary>
+	/// A login fetched today's data: no daily update is needed until tomorrow.
+	/// </summary>
+	public static void MarkDailyUpdated()
+	{
+		IMPlayerPrefManager.SetInt(DAILY_UPDATE_DAY_KEY, _Today());
+	}
+
 	public static bool DailyUpdate(bool force = false)
 	{
-		int today = (Watchdog.GetTimeStamp() + Game.runtimeData.serverTimeOffset) / 86400;
+		int today = _Today();
 		int last = IMPlayerPrefManager.GetInt(DAILY_UPDATE_DAY_KEY, -1);
 		if (!force && last == today)
 		{

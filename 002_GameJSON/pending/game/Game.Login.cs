@@ -88,6 +88,7 @@ public partial class Game
 		if (data.appearedMonsterIds != null) SetAppearedMonster(data.appearedMonsterIds);
 		if (data.guildMembers != null) SetUserGuildMembers(data.guildMembers);
 		if (!string.IsNullOrEmpty(data.dailyMessage)) runtimeData.dailyMessage = data.dailyMessage;
+		Core.MarkDailyUpdated();
 	}
 
 	/// <summary>

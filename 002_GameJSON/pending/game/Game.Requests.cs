@@ -459,13 +459,22 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// Fetches the floor's tips image into floorTipsImgTex.
+	/// Downloads the floor's tips image (cached as FloorTipsImg/&lt;MD5 of the URL&gt;.png under the
+	/// data folder); floorTipsImgTex is set when it arrives.
 	/// </summary>
 	public static void FloorTipsImage(string url)
 	{
 		if (string.IsNullOrEmpty(url)) return;
 		runtimeData.floorTipsImg = url;
-		floorTipsImgTex = SingleImageDownloader.GetImageByPath(string.Empty);
+		GameObject holder = new GameObject("[FloorTipsImage]");
+		SingleImageDownloader downloader = holder.AddComponent<SingleImageDownloader>();
+		downloader.Download(0, url, Crypto.MD5(url), "FloorTipsImg", true, 0, 10f, (Texture2D texture, int index) => {
+			if (texture != null && runtimeData.floorTipsImg == url)
+			{
+				floorTipsImgTex = texture;
+			}
+			UnityEngine.Object.Destroy(holder);
+		});
 	}
 
 	#endregion
