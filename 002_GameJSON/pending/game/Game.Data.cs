@@ -78,6 +78,38 @@ public partial class Game
 		return false;
 	}
 
+	/// <summary>
+	/// A stage line in the order Stage.ToString writes it: stageId|previousStageId|nextStageId|
+	/// zone|type|typeValue|stoneType|startTime|endTime|name|scene|storyId|requiredItemId|
+	/// requiredItemCollectLimit|showAllFloors|rewardMessage|score.
+	/// </summary>
+	public static GameJSON.Stage ParseStageLine(string line)
+	{
+		string text = line ?? string.Empty;
+		string[] f = MParser.ParseToStringArray(ref text, '|');
+		int i = 0;
+		GameJSON.Stage stage = new GameJSON.Stage();
+		stage.stageId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.previousStageId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.nextStageId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.zone = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.typeEnum = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.typeValue = MParser.ArrayItemParseToString(ref f, i++);
+		stage.stoneType = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.startTime = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.endTime = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.title = MParser.ArrayItemParseToString(ref f, i++);
+		stage.sceneId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.storyId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.requiredItemId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.requiredItemCollectLimit = MParser.ArrayItemParseToInt(ref f, i++);
+		string showAll = MParser.ArrayItemParseToString(ref f, i++);
+		stage.showAllFloors = showAll == "1" || showAll.Equals("true", StringComparison.OrdinalIgnoreCase);
+		stage.rewardMessage = MParser.ArrayItemParseToString(ref f, i++);
+		stage.score = MParser.ArrayItemParseToInt(ref f, i++);
+		return stage;
+	}
+
 	static IEnumerable<T> _ParseLines<T>(string[] lines) where T : new()
 	{
 		if (lines == null) yield break;
@@ -230,7 +262,8 @@ public partial class Game
 			string kept = IMPlayerPrefManager.GetString(ZONE_LINES_PREF, string.Empty);
 			SetZonesData(string.IsNullOrEmpty(kept) ? null : JsonFx.Json.JsonReader.Deserialize<string[]>(kept), true);
 		}
-		List<GameJSON.Stage> records = _ParseLines<GameJSON.Stage>(lines).ToList();
+		List<GameJSON.Stage> records = lines == null ? new List<GameJSON.Stage>()
+			: lines.Where(l => !string.IsNullOrEmpty(l)).Select(ParseStageLine).ToList();
 		foreach (GameJSON.Stage each in records)
 		{
 			if (!database.zones.ContainsKey(each.zone))

@@ -272,7 +272,7 @@ public partial class Game
 		foreach (string line in lines)
 		{
 			if (string.IsNullOrEmpty(line)) continue;
-			GameJSON.Stage json = ParseDataLine<GameJSON.Stage>(line);
+			GameJSON.Stage json = ParseStageLine(line);
 			stages[json.stageId] = new Stage(json);
 		}
 		return stages;
