@@ -8,7 +8,9 @@ using Native;
 /// key; the reply (GameJSON.Login) becomes the runtime user (SetUser, with the session) and its
 /// data (SetData and the progress lists), then each game-data table is downloaded in turn
 /// ("&lt;server&gt;/tosapi/&lt;table&gt;", GameJSON.GameData) and handed to its setter; finally the
-/// state is committed to the cache so a restart can restore it (GameStateManager.Restore).
+/// state is committed to the cache, so that a floor entered later (which sets floorDataReady) can
+/// be resumed from it after a restart (GameStateManager.Restore). The login itself leaves the
+/// resume flag as it is: with no floor in play there is nothing to resume.
 /// </summary>
 public partial class Game
 {
@@ -57,7 +59,6 @@ public partial class Game
 				ApplyLogin(json);
 				DownloadGameData(() => {
 					GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
-					restoreOnResume = true;
 					loginInProgress = false;
 					RunAction(onSuccess);
 				});
