@@ -40,6 +40,38 @@ public partial class Game
 	/// </summary>
 	public static bool loginInProgress { get; private set; }
 
+	/// <summary>
+	/// The settings the server gives before login ("config/&lt;platform&gt;", GameJSON.Config, a
+	/// reply without the usual envelope): kept with SetConfig; onDone runs either way, a failed
+	/// or unreadable reply leaving the current settings.
+	/// </summary>
+	public static void RequestConfig(Action onDone)
+	{
+		API.Request("config/" + SystemInformation.Platform.ToLower(), (URLRequest request) => {
+			GameJSON.Config config = null;
+			try
+			{
+				config = JsonFx.Json.JsonReader.Deserialize<GameJSON.Config>(request.RespondText);
+			}
+			catch (Exception e)
+			{
+				Watchdog.LogError("[Game] config reply unreadable: " + e.Message);
+			}
+			SetConfig(config);
+			RunAction(onDone);
+		}, (URLRequest request) => {
+			RunAction(onDone);
+		}, API.Mode.SLIENT);
+	}
+
+	/// <summary>
+	/// The config request, then the login (see Login).
+	/// </summary>
+	public static void Boot(Action onSuccess)
+	{
+		RequestConfig(() => Login(onSuccess));
+	}
+
 	public static void Login(Action onSuccess)
 	{
 		loginInProgress = true;

@@ -482,7 +482,7 @@ public partial class Game
 
 	public static void SetPartyModeInfo(GameJSON.PartyModeInfo info, bool restoring = false)
 	{
-		PartyModeManager.GetInstance().SetPartyModeInfo(info);
+		if (info != null) PartyModeManager.GetInstance().SetPartyModeInfo(info);
 		_WriteJson("PARTY_MODE_INFO", info, restoring);
 	}
 
@@ -494,7 +494,7 @@ public partial class Game
 
 	public static void RefreshPartyModeInfo(GameJSON.PartyModeInfo info, bool restoring = false)
 	{
-		PartyModeManager.GetInstance().RefreshPartyMode(info);
+		if (info != null) PartyModeManager.GetInstance().RefreshPartyMode(info);
 		_WriteJson("PARTY_MODE_INFO_REFRESH", info, restoring);
 	}
 

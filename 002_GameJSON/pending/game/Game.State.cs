@@ -345,8 +345,11 @@ public partial class Game
 	/// </summary>
 	public static void SetConfig(GameJSON.Config config, bool restoring = false)
 	{
+		if (config == null) return;
 		Core.Config.enableOpenGraph = config.showOpenGraph == 1;
 		Core.Config.enableFeedPublishing = config.showFeedPublish == 1;
+		Core.Config.enableAutoOpenGraph = config.enableAutoOpenGraph == 1;
+		Core.Config.fb_app_event_sample_percentage = config.sample_percentage;
 		if (!restoring)
 		{
 			GameStateManager.Write("API_CONFIG_JSON", JsonFx.Json.JsonWriter.Serialize(config));
