@@ -327,7 +327,10 @@ public partial class Game
 	/// </summary>
 	public static void SetCurrentFloorWaves(GameJSON.Wave[] waves, bool restoring = false)
 	{
-		runtimeData.currentFloor.waves = waves == null ? new List<Wave>() : waves.Select(w => w == null ? null : new Wave(w)).ToList();
+		if (runtimeData.currentFloor != null)
+		{
+			runtimeData.currentFloor.waves = waves == null ? new List<Wave>() : waves.Select(w => w == null ? null : new Wave(w)).ToList();
+		}
 		if (!restoring)
 		{
 			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_WAVES", JsonFx.Json.JsonWriter.Serialize(waves));
@@ -336,7 +339,10 @@ public partial class Game
 
 	public static void ResetCurrentFloorWaves()
 	{
-		runtimeData.currentFloor.waves = new List<Wave>();
+		if (runtimeData.currentFloor != null)
+		{
+			runtimeData.currentFloor.waves = new List<Wave>();
+		}
 	}
 
 	/// <summary>
