@@ -1,4 +1,5 @@
 using ResourcesManager;
+using TOS;
 
 /// <summary>
 /// Lists the floors of the stage group chosen in the grouped-stage view, read from

@@ -6,10 +6,10 @@ using System.Linq;
 #if UNITY_IOS || UNITY_WEBGL || UNITY_ANDROID
 using Firebase.Messaging;
 #endif
-using GameState;
+using static GameState;
 using ResourcesManager;
 using static PresetDialog;
-using PresetAnimation;
+using static PresetAnimation;
 using TOSProfiler;
 using static GameJSON.FloorEnter;
 

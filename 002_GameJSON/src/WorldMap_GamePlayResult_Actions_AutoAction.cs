@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 
-using GameStruct;
 using GameJSON;
 
 public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfiler.IProfilingDelegate
@@ -1303,7 +1302,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 				
 				AddAction(new StepAction(false, _AutoAction_LevelUp));
 			});
-			dialogBuilder.Show(isBlocking: true);
+			dialogBuilder.Show(in_withOverlay: true);
 
 			TutorialController.Continue();
 			yield break;
@@ -1573,7 +1572,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             // defaulting to 1. Example: "12@3" gives the monster's name followed by " x 3".
             string[] monsterAndNum = name.Split('|');
 
-            GameStruct.Reward rw = new Reward();
+            Reward rw = new Reward();
             if (monsterAndNum.Count() > 0 && !string.IsNullOrEmpty(name))
             {
                 foreach (string item in monsterAndNum)
@@ -1595,7 +1594,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             }
 
             ResourcesManager.PrefabLoader.ID lootPrefabID;
-            switch (_floorClearData.data.completeBonus.type)
+            switch ((Loot.Type)_floorClearData.data.completeBonus.type)
             {
                 case Loot.Type.RUNE:
                     lootPrefabID = ResourcesManager.PrefabLoader.ID.CA_Rune_Prefab;
