@@ -8,7 +8,9 @@ using Native;
 /// key; the reply (GameJSON.Login) becomes the runtime user (SetUser, with the session) and its
 /// data (SetData and the progress lists), then each game-data table is downloaded in turn
 /// ("&lt;server&gt;/tosapi/&lt;table&gt;", GameJSON.GameData) and handed to its setter; finally the
-/// state is committed to the cache so a restart can restore it (GameStateManager.Restore).
+/// state is committed to the cache, so that a floor entered later (which sets floorDataReady) can
+/// be resumed from it after a restart (GameStateManager.Restore). The login itself leaves the
+/// resume flag as it is: with no floor in play there is nothing to resume.
 /// </summary>
 public partial class Game
 {
@@ -38,6 +40,38 @@ public partial class Game
 	/// </summary>
 	public static bool loginInProgress { get; private set; }
 
+	/// <summary>
+	/// The settings the server gives before login ("config/&lt;platform&gt;", GameJSON.Config, a
+	/// reply without the usual envelope): kept with SetConfig; onDone runs either way, a failed
+	/// or unreadable reply leaving the current settings.
+	/// </summary>
+	public static void RequestConfig(Action onDone)
+	{
+		API.Request("config/" + SystemInformation.Platform.ToLower(), (URLRequest request) => {
+			GameJSON.Config config = null;
+			try
+			{
+				config = JsonFx.Json.JsonReader.Deserialize<GameJSON.Config>(request.RespondText);
+			}
+			catch (Exception e)
+			{
+				Watchdog.LogError("[Game] config reply unreadable: " + e.Message);
+			}
+			SetConfig(config);
+			RunAction(onDone);
+		}, (URLRequest request) => {
+			RunAction(onDone);
+		}, API.Mode.SLIENT);
+	}
+
+	/// <summary>
+	/// The config request, then the login (see Login).
+	/// </summary>
+	public static void Boot(Action onSuccess)
+	{
+		RequestConfig(() => Login(onSuccess));
+	}
+
 	public static void Login(Action onSuccess)
 	{
 		loginInProgress = true;
@@ -57,7 +91,6 @@ public partial class Game
 				ApplyLogin(json);
 				DownloadGameData(() => {
 					GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
-					restoreOnResume = true;
 					loginInProgress = false;
 					RunAction(onSuccess);
 				});
@@ -88,6 +121,7 @@ public partial class Game
 		if (data.appearedMonsterIds != null) SetAppearedMonster(data.appearedMonsterIds);
 		if (data.guildMembers != null) SetUserGuildMembers(data.guildMembers);
 		if (!string.IsNullOrEmpty(data.dailyMessage)) runtimeData.dailyMessage = data.dailyMessage;
+		Core.MarkDailyUpdated();
 	}
 
 	/// <summary>
@@ -109,6 +143,7 @@ public partial class Game
 		_Table("multiplayRankFloors", d => SetMultiplayRankFloor(d.multiplayRankFloors)),
 		_Table("dragonList", d => SetFeverData(d.dragonList)),
 		_Table("monsterSkins", d => SetMonsterSkinData(d.monsterSkins)),
+		_Table("runeEssenceGenus", d => SetRuneEssenceGenusData(d.runeEssenceGenus)),
 		_Table("guildLevels", d => SetGuildLevelData(d.guildLevels)),
 		_Table("inventoryMove", d => SetGameData(new GameJSON.GameData() { respond = 1, data = d })),
 	};
