@@ -19,6 +19,7 @@ public partial class API {
         RETRYONLY = 1,
         RETRYWITHTIPS = 2,
         RETRYWITHLOADING = 3,
+        LITE = RETRYWITHLOADING,
         NORMAL = 1000,
         INSTANT = 0,
     }
