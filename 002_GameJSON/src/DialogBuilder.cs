@@ -68,7 +68,7 @@ public class DialogBuilder
     public bool shouldShowMaintanceDialog = false;
     public bool haveOverlay = false;
     private bool _haveInputBox = false;
-    public InputBoxData inputBoxData = null;
+    public InputBoxData inputBoxData;
     /// <summary>
     /// Static, so it is shared by every dialog rather than held per builder.
     /// </summary>

@@ -327,7 +327,10 @@ public partial class Game
 	/// </summary>
 	public static void SetCurrentFloorWaves(GameJSON.Wave[] waves, bool restoring = false)
 	{
-		runtimeData.currentFloor.waves = waves == null ? new List<Wave>() : waves.Select(w => w == null ? null : new Wave(w)).ToList();
+		if (runtimeData.currentFloor != null)
+		{
+			runtimeData.currentFloor.waves = waves == null ? new List<Wave>() : waves.Select(w => w == null ? null : new Wave(w)).ToList();
+		}
 		if (!restoring)
 		{
 			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_WAVES", JsonFx.Json.JsonWriter.Serialize(waves));
@@ -336,7 +339,10 @@ public partial class Game
 
 	public static void ResetCurrentFloorWaves()
 	{
-		runtimeData.currentFloor.waves = new List<Wave>();
+		if (runtimeData.currentFloor != null)
+		{
+			runtimeData.currentFloor.waves = new List<Wave>();
+		}
 	}
 
 	/// <summary>
@@ -345,8 +351,11 @@ public partial class Game
 	/// </summary>
 	public static void SetConfig(GameJSON.Config config, bool restoring = false)
 	{
+		if (config == null) return;
 		Core.Config.enableOpenGraph = config.showOpenGraph == 1;
 		Core.Config.enableFeedPublishing = config.showFeedPublish == 1;
+		Core.Config.enableAutoOpenGraph = config.enableAutoOpenGraph == 1;
+		Core.Config.fb_app_event_sample_percentage = config.sample_percentage;
 		if (!restoring)
 		{
 			GameStateManager.Write("API_CONFIG_JSON", JsonFx.Json.JsonWriter.Serialize(config));
