@@ -19,7 +19,7 @@ public static partial class Common
 	/// isBundle the bundle name that BundleManager.Load stores under, "/_&lt;Folder&gt;/&lt;name&gt;" (as the
 	/// monster textures "/_MonsterTextures/&lt;id&gt;n" that BundleManager preloads).
 	/// </summary>
-	public static class GetPath
+	public static partial class GetPath
 	{
 		static string _Path(string folder, string name, bool isBundle)
 		{
