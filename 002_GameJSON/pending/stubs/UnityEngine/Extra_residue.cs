@@ -1,7 +1,6 @@
 // Stands in for the Unity engine (UnityEngine): members the game's files use that the engine stand-in lacked:
 // the Tooltip attribute (an inspector hint, kept on the field), SleepTimeout's two settings for
-// Screen.sleepTimeout, Random.RandType (the name the battle's parry roll gives its random stream), and a
-// RectTransform's corner offsets from its anchors (offsetMin/offsetMax, over anchoredPosition and sizeDelta).
+// Screen.sleepTimeout, and a RectTransform's corner offsets from its anchors (offsetMin/offsetMax, over anchoredPosition and sizeDelta).
 using System;
 
 namespace UnityEngine
@@ -23,17 +22,6 @@ namespace UnityEngine
 	{
 		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
-	}
-
-	public partial class Random
-	{
-		// The random streams the battle draws from by name (Labyrinth's parry roll draws
-		// Random.RandType.FULL). The values are RandLib's sequence ids: FULL is the parry stream
-		// (RandLib.parrySequence = 0), as the game's global RandType.FULL.
-		public static class RandType
-		{
-			public const int FULL = 0;
-		}
 	}
 
 	public partial class RectTransform
