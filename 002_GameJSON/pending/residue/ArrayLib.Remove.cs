@@ -18,3 +18,19 @@ public static partial class ArrayLib
 		return RemoveAt(array, index);
 	}
 }
+
+/// <summary>
+/// RemoveRange on a guarded int array: a new array without count entries from start (a negative
+/// count removes everything from start on), as the generic RemoveRange does for plain arrays.
+/// </summary>
+public static partial class ArrayLib
+{
+	public static OBDEZA.MIntArray RemoveRange(OBDEZA.MIntArray array, int start, int count)
+	{
+		if (array == null)
+		{
+			return null;
+		}
+		return new OBDEZA.MIntArray(RemoveRange(array.ToIntArray(), start, count));
+	}
+}
