@@ -5,7 +5,7 @@ using UnityEngine;
 /// elements can have x set at once.
 /// </summary>
 [System.Serializable]
-public struct V2Array
+public partial struct V2Array
 {
 	public Vector2[] x;
 

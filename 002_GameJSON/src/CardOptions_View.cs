@@ -31,8 +31,11 @@ public class CardOptions_View : MonoBehaviour, OBDEZA.IMNotificationObserver
 
 		public string color = string.Empty;
 
-		public Option(string title, Action action, bool dismiss = true, GameObject go2Add = null)
+		public bool primaryButton;
+
+		public Option(string title, Action action, bool dismiss = true, GameObject go2Add = null, bool primaryButton = false)
 		{
+			this.primaryButton = primaryButton; // kept; nothing here says how a primary option is drawn
 			this.title = title;
 			this.action = action;
 			this.dismiss = dismiss;

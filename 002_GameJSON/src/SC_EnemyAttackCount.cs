@@ -229,12 +229,17 @@ public class SC_NumOfElementTypeAte : SkillCondition
 
     public SC_NumOfElementTypeAte(int[] countElements, int requiredNum,
 		bool isAboveOK = true, bool isReverse = false, bool isCountFirstDetect = true,
-        bool isCountDropCombo = true, bool displayHint = false)
+        bool isCountDropCombo = true, bool displayHint = false,
+        bool isLast = false, bool useActualErased = false, bool increaseDropChancePointAgain = false, bool isCheckWithMaxErased = false)
     {
         // If countElements is null, the default empty array stays in place, no element can match,
         // and _achievedNum stays 0.
         if (countElements != null)
             _countElements = new OBDEZA.MIntArray(countElements);
+        _isLast = isLast;
+        _useActualErased = useActualErased;
+        _increaseDropChancePointAgain = increaseDropChancePointAgain; // kept; nothing in the code says what it changes here
+        _isCheckWithMaxErased = isCheckWithMaxErased;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isReverse = isReverse;
@@ -291,6 +296,14 @@ public class SC_NumOfElementTypeAte : SkillCondition
         set { _e_displayHint.Value = value; }
     }
 
+    // _isLast: the last rung of a ladder of these conditions (1, 2, .. N types); it passes at N or more.
+    // _useActualErased: count the elements of the gems actually erased, not only the combo's element.
+    // _isCheckWithMaxErased: a rung passes only when the types eaten equal its required number (except the last rung).
+    bool _isLast;
+    bool _useActualErased;
+    bool _increaseDropChancePointAgain;
+    bool _isCheckWithMaxErased;
+
     protected override void _Activate()
     {
         SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
@@ -328,6 +341,10 @@ public class SC_NumOfElementTypeAte : SkillCondition
 		// In reverse with _isAboveOK, the check becomes achieved <= required, so 0 achieved always
 		// passes when required is not negative. Without _isAboveOK, both branches demand exact
 		// equality.
+		if (_isCheckWithMaxErased && !_isReverse)
+		{
+			return _isLast ? _achievedNum >= _requiredNum : _achievedNum == _requiredNum;
+		}
 		if (_isReverse)
 		{
 			return _isAboveOK ? _requiredNum >= _achievedNum : _requiredNum == _achievedNum;
@@ -368,7 +385,19 @@ public class SC_NumOfElementTypeAte : SkillCondition
 
         // _eatenElements holds elements already counted this round. It must be cleared together
         // with _achievedNum, or the two go out of step.
-        if (isCountAlreadyEatenElements && _countElements.IndexOf(element) != -1 && _eatenElements.IndexOf(element) == -1)
+        if (isCountAlreadyEatenElements && _useActualErased && eatenGem != null)
+        {
+            for (int i = 0; i < eatenGem.Length && eatenGem[i] != null; i++)
+            {
+                int gemElement = eatenGem[i].element;
+                if (_countElements.IndexOf(gemElement) != -1 && _eatenElements.IndexOf(gemElement) == -1)
+                {
+                    _eatenElements.Add(gemElement);
+                    _achievedNum++;
+                }
+            }
+        }
+        else if (isCountAlreadyEatenElements && _countElements.IndexOf(element) != -1 && _eatenElements.IndexOf(element) == -1)
         {
             _eatenElements.Add(element);
             _achievedNum++;

@@ -271,7 +271,8 @@ public class SubDialogObject {
 	public static Transform tmpT;
 	public static BoxCollider tmpC;
 	
-	public static Transform GetResultAndClear(bool isAddCollider=false,float minWidth=0,float additionalHeight=0,float yOffSet=0,bool isUseOnTexture=false,bool disableRadioButton=false) {
+	// autoSetContentSizeFitter: the block is always fitted to its content here (backing sized widestX x currentLength); the flag is accepted as is.
+	public static Transform GetResultAndClear(bool isAddCollider=false,float minWidth=0,float additionalHeight=0,float yOffSet=0,bool isUseOnTexture=false,bool disableRadioButton=false,bool autoSetContentSizeFitter=false) {
 		tmpGO=new GameObject();
 		tmpT=tmpGO.transform;
 		// The root sits at the block's vertical middle, so the collider and background centre on

@@ -237,7 +237,7 @@ public class Puzzle : JO
 		PuzzleGem.positions = new Vector3[numOfPuzzleGem];
 		for (int i = 0; i < numOfPuzzleGem; i++)
 		{
-			PuzzleGem.positions[i] = new Vector3(PuzzleGem.findXPos(i), PuzzleGem.findYPos(i), 0f);
+			PuzzleGem.positions[i] = new Vector3(PuzzleGem.findWorldXPos(i), PuzzleGem.findWorldYPos(i), 0f);
 		}
 		if (puzzleGems != null)
 		{

@@ -74,7 +74,7 @@ public class PuzzleGem : MonoBehaviour
 
 	public float positionX
 	{
-		get { return findXPos(pos); }
+		get { return findWorldXPos(pos); }
 	}
 
 	/// <summary>Sets the gem up at a cell; called by the board when it builds its gems.</summary>
@@ -106,18 +106,28 @@ public class PuzzleGem : MonoBehaviour
 		UpdateAppearance();
 	}
 
-	/// <summary>World x of the column of a cell.</summary>
-	public static float findXPos(int p)
+	/// <summary>Column of a cell (0 = left); callers use it as a grid index (bomb neighbours, tutorial masks x / 6).</summary>
+	public static int findXPos(int p)
 	{
-		int col = ((p % NumOfCol) + NumOfCol) % NumOfCol;
-		return Puzzle.puzzleWorldWidth * col + Puzzle.puzzleWorldWidth * 0.5f;
+		return ((p % NumOfCol) + NumOfCol) % NumOfCol;
+	}
+
+	/// <summary>Row of a cell (0 = top).</summary>
+	public static int findYPos(int p)
+	{
+		return p / NumOfCol;
+	}
+
+	/// <summary>World x of the column of a cell.</summary>
+	public static float findWorldXPos(int p)
+	{
+		return Puzzle.puzzleWorldWidth * findXPos(p) + Puzzle.puzzleWorldWidth * 0.5f;
 	}
 
 	/// <summary>World y of the row of a cell (rows go down from the top of the board).</summary>
-	public static float findYPos(int p)
+	public static float findWorldYPos(int p)
 	{
-		int row = p / NumOfCol;
-		return -Puzzle.puzzleUpperPartWorldHeight - Puzzle.puzzleWorldWidth * row - Puzzle.puzzleWorldWidth * 0.5f;
+		return -Puzzle.puzzleUpperPartWorldHeight - Puzzle.puzzleWorldWidth * findYPos(p) - Puzzle.puzzleWorldWidth * 0.5f;
 	}
 
 	#region element

@@ -91,6 +91,11 @@ public class GUI3DLib : JO {
 		return Place(t, x, y, ww, ww);
 	}
 
+	/// <summary>Puts an object at a point (fractions of the view) keeping its own scale.</summary>
+	public static Transform addGO(float x, float y, Transform t) {
+		return Place(t, x, y, 0f, 0f);
+	}
+
 	/// <summary>Fits an object to the rectangle, its height in view widths.</summary>
 	public static Transform addGOByWidth(float x, float y, float w, float h, Transform t) {
 		return PlaceScaled(x, y, w * ViewWidth(), h * ViewWidth(), t);
