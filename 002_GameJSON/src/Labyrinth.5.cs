@@ -13,7 +13,8 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     /// Does nothing when the target has no data or is hidden. An element of -1 means the attacker's
     /// own element.
     /// </summary>
-    public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int element = -1, int attackType = 8, bool useAnimation = true) {
+    // ignorePlayerAttackEvents / ignoreAimPower: this path raises no player-attack event and uses damage as given (no aim power), so both hold already.
+    public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int element = -1, int attackType = 8, bool useAnimation = true, bool ignorePlayerAttackEvents = false, bool ignoreAimPower = false) {
         if (aimEnemy.mData == null || aimEnemy.hided) {
             return;
         }
@@ -290,8 +291,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         StartCoroutine(PerformShakeHP());
     }
 
-    public void MinusPlayerHP(float alterValue, bool endDisplay = false, bool forceTo1Hp = false)
+    // useAlterPlayerHPFuncIfRestoring: kept as given; nothing here says what it changes. forceDie: the damage takes all HP left.
+    public void MinusPlayerHP(float alterValue, bool endDisplay = false, bool forceTo1Hp = false, bool useAlterPlayerHPFuncIfRestoring = false, bool forceDie = false)
     {
+        if (forceDie)
+            alterValue = Mathf.Min(alterValue, -PlayerData.mCurrentHP);
         // Positive values are forced to 0, so this method can only lower HP, never heal.
         if(alterValue > 0)
             alterValue = 0;

@@ -9,8 +9,12 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 	/// among non-finishable ones, the one losing the largest share of its max HP wins. The chosen
 	/// hit is then recorded through DoSingleAttackPredit.
 	/// </summary>
-	public EnemyInstance GetPlayerMonsterSingleAttackTagert(PlayerMonsterInstance attacker,float damage,int element,bool canZero=false,bool considerDefence=true,bool ignoreElement=false,int attackType=8)
+	// damageType, when given, is the attackType. noShuffleInput, disableForceLocking, isFindDeath, forbiddenRecordNoneElement,
+	// checkFaint and explodeHPBar are kept as given: this pick neither shuffles nor locks, and nothing here says what the others change.
+	public EnemyInstance GetPlayerMonsterSingleAttackTagert(PlayerMonsterInstance attacker,float damage,int element,bool canZero=false,bool considerDefence=true,bool ignoreElement=false,int attackType=8,
+		bool noShuffleInput=false,bool disableForceLocking=false,bool isFindDeath=false,int forbiddenRecordNoneElement=-1,bool checkFaint=false,bool explodeHPBar=false,int damageType=-1)
 	{
+		if (damageType != -1) attackType = damageType;
 		
 		int enemyCount = BattleZoneEnemy.Count;
 		EnemyInstance target = null;

@@ -103,7 +103,7 @@ public class SO_ExtraAttack : PlayerMonsterSkillOutcome
                 // cause a hit on a corpse.
                 if (tab != null && !tab.waitingToDie && !tab.isDead)
                 {
-                    Labyrinth.PlayerMonsterAttack(tab, l_PlayerMonsterInstance, l_PlayerMonsterInstance.mData.mAttack, considerDefence, _ignoreElement, ignoreAimPower: true,_attackElement, 8);
+                    Labyrinth.PlayerMonsterAttack(tab, l_PlayerMonsterInstance, l_PlayerMonsterInstance.mData.mAttack, considerDefence, ignoreElement: _ignoreElement, ignoreAimPower: true, element: _attackElement, attackType: 8);
                     ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(this.PlayAudio());
                 }
             }

@@ -125,7 +125,7 @@ public partial class Labyrinth
 	/// attacker hits target now, whoever is selected; with predict the hit also counts in the predicted HP
 	/// (later single-target choices pass over an enemy it finishes).
 	/// </summary>
-	public void ForceLockedAttackTarget(EnemyInstance target, PlayerMonsterInstance attacker, float damage, int element, bool predict = true, bool ignoreDefence = false, bool ignoreElement = false, int attackType = 8)
+	public void ForceLockedAttackTarget(EnemyInstance target, PlayerMonsterInstance attacker, float damage, int element, bool predict = true, bool ignoreDefence = false, bool ignoreElement = false, int attackType = 8, bool useAnimation = true)
 	{
 		if (target == null || target.isDead)
 		{
@@ -137,7 +137,7 @@ public partial class Labyrinth
 			CalculateDamage(target, attacker, ref finalDamage, element, false, ignoreDefence, ignoreElement, attackType);
 			DoSingleAttackPredit(finalDamage, target);
 		}
-		PlayerMonsterAttack(target, attacker, damage, !ignoreDefence, false, ignoreElement, element, attackType);
+		PlayerMonsterAttack(target, attacker, damage, !ignoreDefence, false, ignoreElement, element, attackType, useAnimation);
 	}
 
 	/// <summary>

@@ -681,4 +681,10 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	#endregion
+
+	/// <summary>Removes this monster's object (an old icon replaced in a cut-in).</summary>
+	public void Destroy()
+	{
+		Destroy(gameObject);
+	}
 }

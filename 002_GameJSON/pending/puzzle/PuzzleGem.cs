@@ -399,7 +399,7 @@ public class PuzzleGem : MonoBehaviour
 	#endregion
 
 	#region append icon
-	public void AppendIcon(Material mat, int index, Vector3 localPos, Vector3 localRotation, Vector3 localScale, bool single)
+	public void AppendIcon(Material mat, int index, Vector3 localPos, Vector3 localRotation, Vector3 localScale, bool single = false)
 	{
 		AppendIcon(mat, index, localPos, localRotation, localScale, single, true, false);
 	}

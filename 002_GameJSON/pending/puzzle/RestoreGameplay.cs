@@ -286,6 +286,8 @@ public static class RestoreGameplay
 
 	#region save
 	private static int[] _freeSaveData = new int[0];
+	public static bool lastSaveIfOnlyInLevel;
+	public static bool lastSaveGameCallback = true;
 
 	public static void SaveGame()
 	{
@@ -296,8 +298,11 @@ public static class RestoreGameplay
 	/// Writes the battle to the save: state, rounds, seed, the board's gems (element, level),
 	/// then the free-save entries. Nothing is written while blockSave is up or while restoring.
 	/// </summary>
-	public static void SaveGame(bool ignoreCountdown)
+	public static void SaveGame(bool ignoreCountdown = false, bool ifOnlyInLevel = false, bool saveGameCallback = true)
 	{
+		// ifOnlyInLevel / saveGameCallback: kept as the last save asked; nothing here says what they change.
+		lastSaveIfOnlyInLevel = ifOnlyInLevel;
+		lastSaveGameCallback = saveGameCallback;
 		if (blockSave > 0 || isRestoring)
 		{
 			return;

@@ -200,7 +200,7 @@ public class CutsceneAnimationController : MonoBehaviour
 		public void FriendPointGain(int amount, Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_FriendPoint_Prefab, amount, _Amount(amount), onComplete, waitForTap); }
 		public void SoulReward(int amount, bool isRefine = false, Action onComplete = null, bool waitForTap = true) { _Show(isRefine ? ResourcesManager.PrefabLoader.ID.CA_SoulRefine_Prefab : ResourcesManager.PrefabLoader.ID.CA_SoulGet_Prefab, amount, _Amount(amount), onComplete, waitForTap); }
 		public void SoulGet(int amount, Floor floor, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_SoulGet_Prefab, floor, _Amount(amount), onComplete, true, floor != null ? floor.name : string.Empty); }
-		public void GetLuckyDrawToken(int amount, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_LuckDrawToken_Prefab, amount, _Amount(amount), onComplete); }
+		public void GetLuckyDrawToken(int amount, Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_LuckDrawToken_Prefab, amount, _Amount(amount), onComplete, waitForTap); }
 		public void GetCombatReward(int amount, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_ArenaCoin_Prefab, amount, _Amount(amount), onComplete); }
 		public void GuildKeyReward(int amount, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_GuildKey_Prefab, amount, _Amount(amount), onComplete); }
 		public void GuildCanSendReward(int remain, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_GuildCanSendReward_Prefab, remain, Common.number(remain), onComplete); }
@@ -225,7 +225,8 @@ public class CutsceneAnimationController : MonoBehaviour
 		}
 
 		// --- stamina and room ---
-		public void StaminaRecovery(bool isReward, Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_Stamina_Prefab, isReward, string.Empty, onComplete, waitForTap); }
+		/// <summary>immediately: the animation completes at once, without waiting for a tap.</summary>
+		public void StaminaRecovery(bool isReward = false, Action onComplete = null, bool waitForTap = true, bool immediately = false) { _Show(ResourcesManager.PrefabLoader.ID.CA_Stamina_Prefab, isReward, string.Empty, onComplete, waitForTap && !immediately); }
 		public void StaminaRecoveryWithCertainAmount(bool isReward, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_Stamina_Prefab, isReward, string.Empty, onComplete); }
 		public void MultiPlayStaminaRecovery(bool isReward, Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_MultiPlay_Stamina_Prefab, isReward, string.Empty, onComplete, waitForTap); }
 		public void ArenaStaminaRecovery(Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_ArenaStamina_Prefab, null, string.Empty, onComplete, waitForTap); }
@@ -244,7 +245,8 @@ public class CutsceneAnimationController : MonoBehaviour
 
 		// --- purchases and rewards in general ---
 		public void Purchase(Merchandise merchandise, Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_Reward_Prefab, merchandise, string.Empty, onComplete, waitForTap); }
-		public void MultiPurchase(Merchandise merchandise, Action onComplete = null, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_MonsterPurchase_Prefab, merchandise, string.Empty, onComplete, waitForTap); }
+		/// <summary>quantity: how many were bought (shown as the amount when more than one).</summary>
+		public void MultiPurchase(Merchandise merchandise, Action onComplete = null, int quantity = 1, bool waitForTap = true) { _Show(ResourcesManager.PrefabLoader.ID.CA_MonsterPurchase_Prefab, merchandise, quantity > 1 ? _Amount(quantity) : string.Empty, onComplete, waitForTap); }
 		public void RewardAcquired(string message, Action onComplete = null) { _Show(ResourcesManager.PrefabLoader.ID.CA_Reward_Prefab, null, message, onComplete); }
 
 		/// <summary>

@@ -55,6 +55,11 @@ public class Arrow : MonoBehaviour {
 		}
 	}
 
+	/// <summary>An arrow pointing down (the one-argument callers pair it with a down arrow above it).</summary>
+	public static Arrow Create(Vector3 position) {
+		return Create(position, direction.DOWN, 0);
+	}
+
 	public static Arrow Create(Vector3 position, direction d) {
 		return Create(position, d, 0);
 	}
