@@ -14,7 +14,7 @@ public class AddMoveGemTime_TSMandatoryBasedOnRace : PartySkill
     private MFloatParam _e_baseAddedTime = new MFloatParam();
     private MFloatParam _e_addTimeRate = new MFloatParam();
 
-    public AddMoveGemTime_TSMandatoryBasedOnRace(int race, float baseAddedTime, float addTimeRate, 
+    public AddMoveGemTime_TSMandatoryBasedOnRace(int race, float baseAddedTime = 0f, float addTimeRate = 1f, 
         SkillCondition skillCondition = null)
     {
         _race = race;

@@ -26,8 +26,16 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 		}
 	}
 
-	public ChangeTo1stMonsterElementTS(bool excludeLeader = false, bool excludeHelper = false, bool isSpecificMonsters = false, int[] specificMonsterIds = null)
+	// monsterIds: the specific monster ids under another name. activeSkillAttribute: kept as given; nothing here says what it changes.
+	private readonly bool _activeSkillAttribute;
+
+	public ChangeTo1stMonsterElementTS(bool excludeLeader = false, bool excludeHelper = false, bool isSpecificMonsters = false, int[] specificMonsterIds = null, bool activeSkillAttribute = false, int[] monsterIds = null)
 	{
+		this._activeSkillAttribute = activeSkillAttribute;
+		if (specificMonsterIds == null)
+		{
+			specificMonsterIds = monsterIds;
+		}
 		this._excludeLeader = excludeLeader;
 		this._excludeHelper = excludeHelper;
 		this._isSpecificMonsters = isSpecificMonsters;

@@ -26,7 +26,12 @@ public class FloatBaseOnNumElementGemErase : FloatInterface {
 	float _maxValue { get { return _e_maxValue.Value; } set { _e_maxValue.Value = value; } }
 	MIntParam _e_achievedNum = new MIntParam();
 	int _achievedNum { get { return _e_achievedNum.Value; } set { _e_achievedNum.Value = value; } }
-	public FloatBaseOnNumElementGemErase(int[] element, bool isCountFirstDetect = true, bool isCountDropCombo = false, bool isCountLv1Gem = true, bool isCountLv2Gem = true, float[] overrideRate = null, float baseValue = 1f, float multiplier = 1f, float maxValue = 2f) {
+	// starValue / comboValue: kept as given; nothing here says how they enter Value.
+	float _starValue;
+	float _comboValue;
+	public FloatBaseOnNumElementGemErase(int[] element, bool isCountFirstDetect = true, bool isCountDropCombo = false, bool isCountLv1Gem = true, bool isCountLv2Gem = true, float[] overrideRate = null, float baseValue = 1f, float multiplier = 1f, float maxValue = 2f, float starValue = 0f, float comboValue = 0f) {
+		_starValue = starValue;
+		_comboValue = comboValue;
 		if (element == null) {
 			// Null means all six elements 1 to 6 count.
 			_element = new MIntArray(new int[]{1, 2, 3, 4, 5, 6});

@@ -23,11 +23,15 @@ public class FreezeEnemyAndChangeElement : EnemyStatusActiveSkill
     public bool _isParalysis;
     public GameObject[] go = new GameObject[3];
 
-    public FreezeEnemyAndChangeElement(int numOfTurn, int changeToElement, int id, float attackPercent = -1, SkillOutcome skillOutcome = null,
+    // freezeTurn: kept as given; nothing here says how it differs from numOfTurn.
+    int _freezeTurn;
+
+    public FreezeEnemyAndChangeElement(int numOfTurn, int changeToElement, int id = 0, float attackPercent = -1, SkillOutcome skillOutcome = null,
         SkillCondition skillConditionToActivate = null, SkillCondition skillConditionToDeactivate = null, bool isPureControlSkill = false,
         IconIndex iconIndex = IconIndex.NONE, int element = -1, int race = -1, bool reduceWhenAttacked = false, SkillCondition skillConditionToDeactivateForEnemy = null, int type = 0,
-        bool isParalysis = false)
+        bool isParalysis = false, int freezeTurn = -1)
     {
+        _freezeTurn = freezeTurn;
         // The status is placed in group 2.
         _grouping = new[] { 2 };
         _numOfTurn = numOfTurn;

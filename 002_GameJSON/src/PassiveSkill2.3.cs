@@ -457,7 +457,7 @@ public class ReduceTotalCD_PS : PassiveSkill2
     }
 }
 
-public class ReduceCD_PS : PassiveSkill2
+public partial class ReduceCD_PS : PassiveSkill2
 {
     PlayerMonsterInstance _playerMonsterInstance;
     readonly PlayerMonsterGetType _type;

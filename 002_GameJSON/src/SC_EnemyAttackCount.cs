@@ -436,9 +436,14 @@ public class SC_NumComboElementAte : SkillConditionDuringComboRound
 
     private OBDEZA.MBoolParam _e_displayHint = new OBDEZA.MBoolParam(false);
 
+    // raceIds: only combos holding a gem of one of these races count. percentageCombo / filterNegativeClear: kept; nothing here says what they change.
     public SC_NumComboElementAte(int requiredNum, bool isCountDropCombo = true, bool isAboveOK = true, bool isReverse = false, 
-                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null)
+                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null,
+                                bool percentageCombo = false, bool filterNegativeClear = false, int[] raceIds = null)
     {
+        _raceIds = raceIds;
+        _percentageCombo = percentageCombo;
+        _filterNegativeClear = filterNegativeClear;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isCountDropCombo = isCountDropCombo;
@@ -568,10 +573,30 @@ public class SC_NumComboElementAte : SkillConditionDuringComboRound
         }
 
         // A combo counts once per event, whatever numEaten is.
-        if (isCountAlreadyEatenElements && _countElement.IndexOf(element) != -1)
+        if (isCountAlreadyEatenElements && _countElement.IndexOf(element) != -1
+            && (_raceIds == null || CountRaceGems(eatenGem, _raceIds) > 0))
         {
             _achievedNum++;
         }
+    }
+
+    int[] _raceIds;
+    bool _percentageCombo;
+    bool _filterNegativeClear;
+
+    /// <summary>How many of the eaten gems carry a race status of one of raceIds (the array ends at its first null).</summary>
+    public static int CountRaceGems(PuzzleGem[] eatenGem, int[] raceIds)
+    {
+        int count = 0;
+        for (int i = 0; eatenGem != null && i < eatenGem.Length && eatenGem[i] != null; i++)
+        {
+            RaceGemStatus race = eatenGem[i].GetStatus<RaceGemStatus>();
+            if (race != null && System.Array.IndexOf(raceIds, race.GetRace()) != -1)
+            {
+                count++;
+            }
+        }
+        return count;
     }
 
     void FirstGemMoveDownFunc()
@@ -601,9 +626,11 @@ public class SC_NumElementAte : SkillConditionDuringComboRound
 
     private OBDEZA.MBoolParam _e_displayHint = new OBDEZA.MBoolParam(false);
 
+    // raceIds: only eaten gems of one of these races are counted.
     public SC_NumElementAte(int requiredNum, bool isCountDropCombo = true, bool isAboveOK = true, bool isReverse = false, 
-                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null)
+                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null, int[] raceIds = null)
     {
+        _raceIds = raceIds;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isCountDropCombo = isCountDropCombo;
@@ -733,9 +760,11 @@ public class SC_NumElementAte : SkillConditionDuringComboRound
         if (isCountAlreadyEatenElements && _countElement.IndexOf(element) != -1)
         {
             // numEatenLv2 is not added. Only numEaten goes into the total.
-            _achievedNum += numEaten;
+            _achievedNum += _raceIds == null ? numEaten : SC_NumComboElementAte.CountRaceGems(eatenGem, _raceIds);
         }
     }
+
+    int[] _raceIds;
 
     void FirstGemMoveDownFunc()
     {

@@ -19,16 +19,25 @@ public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 
 	private bool added;
 
-	public SO_Element1AlsoActAsElement2_V2(int element, int element2, float extraElementPercent = 1f, int activateTime = 0)
+	// element2TurnUse / nonChangeCount: kept; nothing here says what they change.
+	private int _element2TurnUse;
+
+	private int _nonChangeCount;
+
+	public SO_Element1AlsoActAsElement2_V2(int element, int element2, float extraElementPercent = 1f, int activateTime = 0, int element2TurnUse = 0, int nonChangeCount = 0)
 	{
+		_element2TurnUse = element2TurnUse;
+		_nonChangeCount = nonChangeCount;
 		_element = new int[1] { element };
 		_element2 = new int[1] { element2 };
 		_extraElementPercent = extraElementPercent;
 		_activateTime = activateTime;
 	}
 
-	public SO_Element1AlsoActAsElement2_V2(int[] element, int[] element2, float extraElementPercent = 1f, int activateTime = 0)
+	public SO_Element1AlsoActAsElement2_V2(int[] element, int[] element2, float extraElementPercent = 1f, int activateTime = 0, int element2TurnUse = 0, int nonChangeCount = 0)
 	{
+		_element2TurnUse = element2TurnUse;
+		_nonChangeCount = nonChangeCount;
 		_element = element;
 		_element2 = element2;
 		_extraElementPercent = extraElementPercent;

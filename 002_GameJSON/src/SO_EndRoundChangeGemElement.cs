@@ -5,7 +5,7 @@ using System.Linq;
 /// Skill outcome that changes gem colours at the end of a whole round, with optional race filter,
 /// level 2 handling and a most-common-colour mode.
 /// </summary>
-public class SO_EndRoundChangeGemElement : SkillOutcome
+public partial class SO_EndRoundChangeGemElement : SkillOutcome
 {
 	private int[] _element;
 

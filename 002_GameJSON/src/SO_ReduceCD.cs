@@ -19,9 +19,14 @@ public class SO_ReduceCD : SkillOutcome
     private FloatInterface _numReducedFloatInterface;
     private SkillActiviateTime _overrideTiggerTime;
 
+    // createAsConditionNeedSatisfy: the reduction waits for conditionsWhenGetReduceCDIndex, checked before every round end.
     public SO_ReduceCD(int numReduced, PlayerMonsterGetType type = PlayerMonsterGetType.SELF, int[] arg = null, bool isEndRoundAdd = false, SkillCondition[] skillCondition = null, bool checkPuzzleHaveMoved=false, bool saveSC=false, 
-        SkillActiviateTime overrideTiggerTime=SkillActiviateTime.None)
+        SkillActiviateTime overrideTiggerTime=SkillActiviateTime.None, bool createAsConditionNeedSatisfy = false, SkillCondition[] conditionsWhenGetReduceCDIndex = null)
     {
+        if (skillCondition == null)
+            skillCondition = conditionsWhenGetReduceCDIndex;
+        if (createAsConditionNeedSatisfy)
+            isEndRoundAdd = true;
         _numReduced = numReduced;
         _type = type;
         _arg = arg;

@@ -87,11 +87,14 @@ public class GenericPS : PassiveSkill2
         _id = id;
     }
 
+    // data1: the per-outcome bool flags (isSkillOutcomesSuperimpose, one per outcome) under another name.
     public GenericPS(SkillCondition skillCondition, SkillOutcome skillOutcome
         , Type setType = Type.Default, GroupId groupId = GroupId.Default
         , bool[] isSkillOutcomesSuperimpose = null, bool checkSkillConditionOutsideSkillOutcome = false
-        , int id = 0)
+        , int id = 0, bool[] data1 = null)
     {
+        if (isSkillOutcomesSuperimpose == null)
+            isSkillOutcomesSuperimpose = data1;
         type = setType;
         _skillCondition = new SkillCondition[1];
         _skillCondition[0] = skillCondition;

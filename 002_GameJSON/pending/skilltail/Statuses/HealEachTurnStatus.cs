@@ -3,19 +3,20 @@ using UnityEngine;
 /// <summary>
 /// Player status: at the end of each whole round the player heals healRate x the caster's
 /// recovery (or healRate as a share of max HP with isHealByMaxHP, or healRate itself with
-/// isAbsoluteValue). skillOutcome runs from turn skillOutcomeActivateAtTurn on.
+/// isAbsoluteValue). skillOutcome runs in the turns whose skillOutcomeActivateAtTurn flag is set
+/// (one flag per turn, from the first); with no flags it runs for the whole status.
 /// </summary>
 public class HealEachTurnStatus : PlayerStatus
 {
 	readonly float _healRate;
 	readonly bool _isAbsoluteValue;
 	readonly SkillOutcome _skillOutcome;
-	readonly int _skillOutcomeActivateAtTurn;
+	readonly bool[] _skillOutcomeActivateAtTurn;
 	readonly bool _isHealByMaxHP;
 	int _turnPassed;
 	bool _outcomeActive;
 
-	public HealEachTurnStatus(PlayerMonsterInstance playerMonsterInstance, int numOfTurn, float healRate, int id, bool isAbsoluteValue = false, SkillOutcome skillOutcome = null, int skillOutcomeActivateAtTurn = 0, bool isHealByMaxHP = false)
+	public HealEachTurnStatus(PlayerMonsterInstance playerMonsterInstance, int numOfTurn, float healRate, int id, bool isAbsoluteValue = false, SkillOutcome skillOutcome = null, bool[] skillOutcomeActivateAtTurn = null, bool isHealByMaxHP = false)
 	{
 		_playerMonsterInstance = playerMonsterInstance;
 		turnLeft = numOfTurn;
@@ -46,10 +47,21 @@ public class HealEachTurnStatus : PlayerStatus
 
 	void TryActivateOutcome()
 	{
-		if (!_outcomeActive && _skillOutcome != null && _turnPassed >= _skillOutcomeActivateAtTurn && CanActivateSkillOutcome(_skillOutcome))
+		if (_skillOutcome == null)
+		{
+			return;
+		}
+		bool wanted = _skillOutcomeActivateAtTurn == null
+			|| (_turnPassed < _skillOutcomeActivateAtTurn.Length && _skillOutcomeActivateAtTurn[_turnPassed]);
+		if (wanted && !_outcomeActive && CanActivateSkillOutcome(_skillOutcome))
 		{
 			_skillOutcome.Activate(null, _playerMonsterInstance);
 			_outcomeActive = true;
+		}
+		else if (!wanted && _outcomeActive)
+		{
+			_skillOutcome.DeActivate();
+			_outcomeActive = false;
 		}
 	}
 
