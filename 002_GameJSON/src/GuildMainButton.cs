@@ -11,7 +11,11 @@ public class GuildMainButton : Button {
 	/// Each call loads a new badge under the container, so calling Setup twice leaves two badges.
 	/// SpecialEvent may be unset in the scene and is then skipped.
 	/// </summary>
-	public void Setup( string spriteName, string title, System.Action onTap, int badgeCount = 0, bool specialEvent = false ) {
+	// bgFlashSprat: kept as given (whether the background should flash); nothing here animates it.
+	public bool bgFlashSprat;
+
+	public void Setup( string spriteName, string title, System.Action onTap, int badgeCount = 0, bool specialEvent = false, bool bgFlashSprat = false ) {
+		this.bgFlashSprat = bgFlashSprat;
 		icon_Sprite.SetSprite( spriteName );
 		title_TC.Text = title;
 		this.onTap = onTap;

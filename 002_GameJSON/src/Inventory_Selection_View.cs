@@ -9,7 +9,7 @@ using TOS;
 /// slot i. An id of 0 or below marks an empty slot; ingredients are matched by both id and object
 /// so copies of one ingredient can fill several slots.
 /// </summary>
-public class SelectionGridView {
+public partial class SelectionGridView {
     public Ingredient[] selectedIngredients = new Ingredient[0];
     int[] _selectedIds = new int[0];
     int _max;

@@ -111,7 +111,13 @@ public class ListPrefab : iMonoBehaviour {
     }
 
     // for setup prefab, any view can use it, and it will make list adapted
-    public void Setup(ListViewAdapter adapter, ResourcesManager.PrefabLoader.ID templatePrefabId, float restoredPosition, bool showGototopButton = false, ScrollAlign scrollAlign = ScrollAlign.LEFT, float overrideItemInitPosX = 35, bool overrideRect = false) {
+    // vHardMode / postSetup: kept as given; nothing in the list says what they change.
+    public bool vHardMode;
+    public bool postSetup;
+
+    public void Setup(ListViewAdapter adapter, ResourcesManager.PrefabLoader.ID templatePrefabId, float restoredPosition, bool showGototopButton = false, ScrollAlign scrollAlign = ScrollAlign.LEFT, float overrideItemInitPosX = 35, bool overrideRect = false, bool vHardMode = false, bool postSetup = false) {
+        this.vHardMode = vHardMode;
+        this.postSetup = postSetup;
 
         // Pass overrideRect true to keep rects set through the properties; otherwise the Common
         // layout values replace them.

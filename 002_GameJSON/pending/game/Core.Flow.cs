@@ -122,17 +122,25 @@ public static partial class Core
 		}
 	}
 
+	private static string _lastAnnouncement = string.Empty;
+
 	/// <summary>
-	/// After login: the day's message (when there is one) in a dialog, then onDone.
+	/// After login: the day's message (when there is one) in a dialog, then onDone. showAgain (the
+	/// announcement buttons): the last message shown comes back even though it was already seen.
 	/// </summary>
-	public static void ShowAnnouncemnetAndMessage(Action onDone)
+	public static void ShowAnnouncemnetAndMessage(Action onDone, bool showAgain = false)
 	{
 		string message = Game.runtimeData.dailyMessage;
+		if (string.IsNullOrEmpty(message) && showAgain)
+		{
+			message = _lastAnnouncement;
+		}
 		if (string.IsNullOrEmpty(message))
 		{
 			Game.RunAction(onDone);
 			return;
 		}
+		_lastAnnouncement = message;
 		Game.runtimeData.dailyMessage = string.Empty;
 		DialogBuilder dialog = new DialogBuilder();
 		dialog.SetScrollText(message, true);
