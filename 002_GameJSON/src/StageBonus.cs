@@ -28,7 +28,8 @@ public class StageBonus {
 	public BonusType bonusType;
 	public string title = string.Empty;
 	public string secondTitle = string.Empty;
-	public string description = string.Empty;
+	// The description's lines, one message each (the stage row shows one per line).
+	public string[] description = new string[0];
 	// Unix timestamps (seconds) of the bonus period.
 	public int startTime;
 	public int endTime;
@@ -38,7 +39,7 @@ public class StageBonus {
 		this.bonusType = (BonusType)data.bonusType;
 		this.title = data.title;
 		this.secondTitle = data.secondTitle;
-		this.description = data.description;
+		this.description = string.IsNullOrEmpty(data.description) ? new string[0] : data.description.Split('\n');
 		this.startTime = data.startTime;
 		this.endTime = data.endTime;
 	}

@@ -76,7 +76,7 @@ public class EnemyData
 
 	public float mCurrentHP;
 
-	public int mMaxHP;
+	public float mMaxHP;
 
 	public ManagedFloat mAttackManager;
 

@@ -122,7 +122,7 @@ public class EnemyInstance : MonoBehaviour
 	/// <summary>
 	/// The HP the enemy will have after the attacks on their way land.
 	/// </summary>
-	public int predictHP;
+	public float predictHP;
 
 	/// <summary>
 	/// Damage that replaces the computed one (when 0 or more).

@@ -174,9 +174,9 @@ public partial class Card {
 		}
 	}
 
-	public int monsterBgmId {
+	public TOS.BgmId monsterBgmId {
 		get {
-			return monster.monsterBgmId;
+			return (TOS.BgmId)monster.monsterBgmId;
 		}
 	}
 
@@ -198,9 +198,9 @@ public partial class Card {
 		return monster.findNormalSkillIndexBySkillID(skillId);
 	}
 
-	public int bgmId {
+	public TOS.BgmId bgmId {
 		get {
-			return monster.sceneBGMId;
+			return (TOS.BgmId)monster.sceneBGMId;
 		}
 	}
 

@@ -630,6 +630,21 @@ public class Puzzle : JO
 		}
 	}
 
+	/// <summary>Gems of fromElement (up to amount, from the top-left; -1: all) become toElement.</summary>
+	public static void SkillChangeElement(int fromElement, int toElement, bool toLv2, int amount = -1, int randType = 4)
+	{
+		PuzzleGem[] gems = instance != null ? instance.puzzleGems : new PuzzleGem[0];
+		List<int> indices = new List<int>();
+		for (int i = 0; i < gems.Length; i++)
+		{
+			if (gems[i] != null && gems[i].element == fromElement)
+			{
+				indices.Add(i);
+			}
+		}
+		SkillChangeElement(indices.ToArray(), toElement, toLv2, amount, randType);
+	}
+
 	public static void SkillChangeElement(OBDEZA.MIntArray indices, OBDEZA.MIntParam toElement, OBDEZA.MBoolParam toLv2, int amount = -1, int randType = 4, bool removeCounter = true, bool addRaceGemStatusImmediately = true, int raceChangeOnly = 0, bool isRandomGemColor = false)
 	{
 		int[] array = new int[indices == null ? 0 : indices.Length];

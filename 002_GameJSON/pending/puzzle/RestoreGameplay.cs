@@ -54,8 +54,8 @@ public static class RestoreGameplay
 	/// <summary>Values of singlePlayerPVEState.</summary>
 	public static class SinglePlayerPVEState
 	{
-		public const int NONE = 0;
-		public const int PLAYING = 1;
+		public const PVEGameState NONE = PVEGameState.SINGLE_NONE;
+		public const PVEGameState PLAYING = PVEGameState.SINGLE_PLAYING;
 	}
 
 	/// <summary>Tags written before the saved data of a player status.</summary>
@@ -77,7 +77,7 @@ public static class RestoreGameplay
 
 	public static int gameState;
 	public static int guildWarState;
-	public static int singlePlayerPVEState;
+	public static PVEGameState singlePlayerPVEState;
 	public static int isDeadDueToTimeOver;
 	public static int randomSeed;
 	public static int retryTime;
@@ -316,7 +316,7 @@ public static class RestoreGameplay
 		saveArray[counter++] = randomSeed;
 		saveArray[counter++] = retryTime;
 		saveArray[counter++] = guildWarState;
-		saveArray[counter++] = singlePlayerPVEState;
+		saveArray[counter++] = (int)singlePlayerPVEState;
 		saveArray[counter++] = isDeadDueToTimeOver;
 		saveArray[counter++] = ignoreCountdown ? 1 : 0;
 		PuzzleGem[] gems = Puzzle.instance != null ? Puzzle.instance.puzzleGems : new PuzzleGem[0];

@@ -137,7 +137,7 @@ public class ArenaManager
 	public ArenaFloorEnterObjet floorEnterDetail;
 	public int combatValue;
 	public bool isCombatValueBonusAvailable;
-	public int selectedArenaShopId;
+	public int? selectedArenaShopId;
 	public int selectedArenaHpRemain;
 	public int selectedFloorCompleteTime;
 	public int selectedArenaFinalScore;
@@ -152,7 +152,7 @@ public class ArenaManager
 	public ArenaPlayerRankings personalRanking;
 	public ArenaReward rewardHistory;
 	public ArenaCurrentSeason currentSeasonReard;
-	public Reward[] claimedChestReward;
+	public GameJSON.Reward[] claimedChestReward;
 	public List<Merchandise> arenaMerchant = new List<Merchandise>();
 	public List<int> bestScoreList = new List<int>();
 
@@ -258,6 +258,19 @@ public class ArenaManager
 	public void SetArenaMerchantData(Merchandise[] merchandises)
 	{
 		arenaMerchant = merchandises != null ? merchandises.ToList() : new List<Merchandise>();
+	}
+
+	/// <summary>The arena merchant's goods as the server sends them.</summary>
+	public void SetArenaMerchantData(GameJSON.Merchandise[] merchandises)
+	{
+		arenaMerchant = new List<Merchandise>();
+		if (merchandises != null)
+		{
+			foreach (GameJSON.Merchandise m in merchandises)
+			{
+				arenaMerchant.Add(new Merchandise(m, Merchandise.MerchantType.ARENA));
+			}
+		}
 	}
 
 	// ------------------------------------------------------------------------------------------

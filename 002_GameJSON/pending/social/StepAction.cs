@@ -9,15 +9,15 @@ using System.Collections;
 public class StepAction
 {
 	public readonly bool _isPressToStart;
-	public readonly Func<IEnumerator> _autoPlayAction;
-	public readonly Func<IEnumerator> _pressSkipAction;
+	public readonly IEnumeratorDelegate _autoPlayAction;
+	public readonly IEnumeratorDelegate _pressSkipAction;
 
-	public StepAction(bool isPressToStart, Func<IEnumerator> autoPlayAction)
+	public StepAction(bool isPressToStart, IEnumeratorDelegate autoPlayAction)
 		: this(isPressToStart, autoPlayAction, null)
 	{
 	}
 
-	public StepAction(bool isPressToStart, Func<IEnumerator> autoPlayAction, Func<IEnumerator> pressSkipAction)
+	public StepAction(bool isPressToStart, IEnumeratorDelegate autoPlayAction, IEnumeratorDelegate pressSkipAction)
 	{
 		_isPressToStart = isPressToStart;
 		_autoPlayAction = autoPlayAction;

@@ -42,11 +42,13 @@ public class WorldMap_GamePlayResult_Panel_Loot : MonoBehaviour
 
 	/// <summary>
 	/// Walks in; the four values offset where it stops (x, y) and wait (delay) before moving, and
-	/// scale its speed (0: normal).
+	/// scale its speed (0: normal). Returns the seconds until it stands in place.
 	/// </summary>
-	public void OnEnter(float offsetX, float offsetY, float delay, float speed)
+	public float OnEnter(float offsetX, float offsetY, float delay, float speed)
 	{
-		StartCoroutine(_Walk(inPosition + new Vector3(offsetX, offsetY, 0f), delay, speed > 0f ? WALK_TIME / speed : WALK_TIME));
+		float duration = speed > 0f ? WALK_TIME / speed : WALK_TIME;
+		StartCoroutine(_Walk(inPosition + new Vector3(offsetX, offsetY, 0f), delay, duration));
+		return Mathf.Max(0f, delay) + duration;
 	}
 
 	private IEnumerator _Walk(Vector3 to, float delay, float duration)

@@ -217,9 +217,10 @@ public class WorldMap_GamePlayResult_Panel_Result : MonoBehaviour
 		_Set(progressGain_TC, gain + "%");
 	}
 
-	public void SetRankingLevel(int grade, int score)
+	/// <summary>grade: the letter shown (e .. ss).</summary>
+	public void SetRankingLevel(string grade, int score)
 	{
-		_Set(rankingLevel_TC, grade.ToString());
+		_Set(rankingLevel_TC, grade);
 		_Set(rankingScore_TC, Common.number(score));
 	}
 
