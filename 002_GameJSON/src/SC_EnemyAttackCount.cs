@@ -229,12 +229,17 @@ public class SC_NumOfElementTypeAte : SkillCondition
 
     public SC_NumOfElementTypeAte(int[] countElements, int requiredNum,
 		bool isAboveOK = true, bool isReverse = false, bool isCountFirstDetect = true,
-        bool isCountDropCombo = true, bool displayHint = false)
+        bool isCountDropCombo = true, bool displayHint = false,
+        bool isLast = false, bool useActualErased = false, bool increaseDropChancePointAgain = false, bool isCheckWithMaxErased = false)
     {
         // If countElements is null, the default empty array stays in place, no element can match,
         // and _achievedNum stays 0.
         if (countElements != null)
             _countElements = new OBDEZA.MIntArray(countElements);
+        _isLast = isLast;
+        _useActualErased = useActualErased;
+        _increaseDropChancePointAgain = increaseDropChancePointAgain; // kept; nothing in the code says what it changes here
+        _isCheckWithMaxErased = isCheckWithMaxErased;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isReverse = isReverse;
@@ -291,6 +296,14 @@ public class SC_NumOfElementTypeAte : SkillCondition
         set { _e_displayHint.Value = value; }
     }
 
+    // _isLast: the last rung of a ladder of these conditions (1, 2, .. N types); it passes at N or more.
+    // _useActualErased: count the elements of the gems actually erased, not only the combo's element.
+    // _isCheckWithMaxErased: a rung passes only when the types eaten equal its required number (except the last rung).
+    bool _isLast;
+    bool _useActualErased;
+    bool _increaseDropChancePointAgain;
+    bool _isCheckWithMaxErased;
+
     protected override void _Activate()
     {
         SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
@@ -328,6 +341,10 @@ public class SC_NumOfElementTypeAte : SkillCondition
 		// In reverse with _isAboveOK, the check becomes achieved <= required, so 0 achieved always
 		// passes when required is not negative. Without _isAboveOK, both branches demand exact
 		// equality.
+		if (_isCheckWithMaxErased && !_isReverse)
+		{
+			return _isLast ? _achievedNum >= _requiredNum : _achievedNum == _requiredNum;
+		}
 		if (_isReverse)
 		{
 			return _isAboveOK ? _requiredNum >= _achievedNum : _requiredNum == _achievedNum;
@@ -368,7 +385,19 @@ public class SC_NumOfElementTypeAte : SkillCondition
 
         // _eatenElements holds elements already counted this round. It must be cleared together
         // with _achievedNum, or the two go out of step.
-        if (isCountAlreadyEatenElements && _countElements.IndexOf(element) != -1 && _eatenElements.IndexOf(element) == -1)
+        if (isCountAlreadyEatenElements && _useActualErased && eatenGem != null)
+        {
+            for (int i = 0; i < eatenGem.Length && eatenGem[i] != null; i++)
+            {
+                int gemElement = eatenGem[i].element;
+                if (_countElements.IndexOf(gemElement) != -1 && _eatenElements.IndexOf(gemElement) == -1)
+                {
+                    _eatenElements.Add(gemElement);
+                    _achievedNum++;
+                }
+            }
+        }
+        else if (isCountAlreadyEatenElements && _countElements.IndexOf(element) != -1 && _eatenElements.IndexOf(element) == -1)
         {
             _eatenElements.Add(element);
             _achievedNum++;
@@ -407,9 +436,14 @@ public class SC_NumComboElementAte : SkillConditionDuringComboRound
 
     private OBDEZA.MBoolParam _e_displayHint = new OBDEZA.MBoolParam(false);
 
+    // raceIds: only combos holding a gem of one of these races count. percentageCombo / filterNegativeClear: kept; nothing here says what they change.
     public SC_NumComboElementAte(int requiredNum, bool isCountDropCombo = true, bool isAboveOK = true, bool isReverse = false, 
-                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null)
+                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null,
+                                bool percentageCombo = false, bool filterNegativeClear = false, int[] raceIds = null)
     {
+        _raceIds = raceIds;
+        _percentageCombo = percentageCombo;
+        _filterNegativeClear = filterNegativeClear;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isCountDropCombo = isCountDropCombo;
@@ -539,10 +573,30 @@ public class SC_NumComboElementAte : SkillConditionDuringComboRound
         }
 
         // A combo counts once per event, whatever numEaten is.
-        if (isCountAlreadyEatenElements && _countElement.IndexOf(element) != -1)
+        if (isCountAlreadyEatenElements && _countElement.IndexOf(element) != -1
+            && (_raceIds == null || CountRaceGems(eatenGem, _raceIds) > 0))
         {
             _achievedNum++;
         }
+    }
+
+    int[] _raceIds;
+    bool _percentageCombo;
+    bool _filterNegativeClear;
+
+    /// <summary>How many of the eaten gems carry a race status of one of raceIds (the array ends at its first null).</summary>
+    public static int CountRaceGems(PuzzleGem[] eatenGem, int[] raceIds)
+    {
+        int count = 0;
+        for (int i = 0; eatenGem != null && i < eatenGem.Length && eatenGem[i] != null; i++)
+        {
+            RaceGemStatus race = eatenGem[i].GetStatus<RaceGemStatus>();
+            if (race != null && System.Array.IndexOf(raceIds, race.GetRace()) != -1)
+            {
+                count++;
+            }
+        }
+        return count;
     }
 
     void FirstGemMoveDownFunc()
@@ -572,9 +626,11 @@ public class SC_NumElementAte : SkillConditionDuringComboRound
 
     private OBDEZA.MBoolParam _e_displayHint = new OBDEZA.MBoolParam(false);
 
+    // raceIds: only eaten gems of one of these races are counted.
     public SC_NumElementAte(int requiredNum, bool isCountDropCombo = true, bool isAboveOK = true, bool isReverse = false, 
-                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null)
+                                bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null, int[] raceIds = null)
     {
+        _raceIds = raceIds;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isCountDropCombo = isCountDropCombo;
@@ -704,9 +760,11 @@ public class SC_NumElementAte : SkillConditionDuringComboRound
         if (isCountAlreadyEatenElements && _countElement.IndexOf(element) != -1)
         {
             // numEatenLv2 is not added. Only numEaten goes into the total.
-            _achievedNum += numEaten;
+            _achievedNum += _raceIds == null ? numEaten : SC_NumComboElementAte.CountRaceGems(eatenGem, _raceIds);
         }
     }
+
+    int[] _raceIds;
 
     void FirstGemMoveDownFunc()
     {
