@@ -4,7 +4,7 @@ using UnityEngine;
 /// Converts up to a given number of newly dropped gems in each listed column once per moved round,
 /// consuming their colour, level and race into must-drop counters first.
 /// </summary>
-public class SO_AmendDropGem_V16_0 : SkillOutcome
+public partial class SO_AmendDropGem_V16_0 : SkillOutcome
 {
 	private int[] _col;
 	private int _toElement;
