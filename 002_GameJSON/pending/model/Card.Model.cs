@@ -174,9 +174,9 @@ public partial class Card {
 		}
 	}
 
-	public TOS.BgmId monsterBgmId {
+	public int monsterBgmId {
 		get {
-			return (TOS.BgmId)monster.monsterBgmId;
+			return monster.monsterBgmId;
 		}
 	}
 
@@ -198,6 +198,7 @@ public partial class Card {
 		return monster.findNormalSkillIndexBySkillID(skillId);
 	}
 
+	// The music of the card's scene (NONE: none); the gallery plays it and compares it with what plays.
 	public TOS.BgmId bgmId {
 		get {
 			return (TOS.BgmId)monster.sceneBGMId;
