@@ -174,9 +174,9 @@ public partial class Card {
 		}
 	}
 
-	public int monsterBgmId {
+	public TOS.BgmId monsterBgmId {
 		get {
-			return monster.monsterBgmId;
+			return (TOS.BgmId)monster.monsterBgmId;
 		}
 	}
 
