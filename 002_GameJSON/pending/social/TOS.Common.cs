@@ -45,6 +45,21 @@ namespace TOS
 			{
 				return global::Common.GetPath.SFX(sfx, isBundle);
 			}
+
+			public static string MonsterSFX(string monsterId, bool isBundle = false)
+			{
+				return global::Common.GetPath.MonsterSFX(monsterId, isBundle);
+			}
+
+			public static string BackgroundMusic(BgmId bgmId, bool isBundle = false)
+			{
+				return global::Common.GetPath.BackgroundMusic(bgmId, isBundle);
+			}
+
+			public static string BackgroundMusic(string bgmName, bool isBundle = false)
+			{
+				return global::Common.GetPath.BackgroundMusic(bgmName, isBundle);
+			}
 		}
 	}
 }

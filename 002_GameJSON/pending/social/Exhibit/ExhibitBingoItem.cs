@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,6 +16,8 @@ public class ExhibitBingoItem : MonoBehaviour
 	private int _completedIconId;
 	private bool _bingoCompleted;
 	private bool _isSelfClaimed;
+	private List<Game.GuildShowRoomItem> _itemsCollectedByGuild;
+	private Action<List<Game.GuildShowRoomItem>, int> _onTap;
 
 	public int ItemId
 	{
@@ -38,6 +41,7 @@ public class ExhibitBingoItem : MonoBehaviour
 		_completedIconId = completedIconId;
 		_bingoCompleted = false;
 		_isSelfClaimed = false;
+		_itemsCollectedByGuild = itemsCollectedByGuild;
 		if (itemsCollectedByGuild != null)
 		{
 			foreach (Game.GuildShowRoomItem item in itemsCollectedByGuild)
@@ -63,6 +67,28 @@ public class ExhibitBingoItem : MonoBehaviour
 	public void SetScale(Vector3 scale)
 	{
 		transform.localScale = scale;
+	}
+
+	/// <summary>
+	/// What a tap on the cell does: the board's handler gets the guild's collected items and
+	/// this cell's item id.
+	/// </summary>
+	public void SetOnTapAction(Action<List<Game.GuildShowRoomItem>, int> onTap)
+	{
+		_onTap = onTap;
+	}
+
+	void OnMouseUpAsButton()
+	{
+		if (_onTap != null)
+		{
+			_onTap(_itemsCollectedByGuild, _itemId);
+		}
+	}
+
+	public void SetAlpha(float alpha)
+	{
+		SetComponentAlpha(alpha);
 	}
 
 	public void SetComponentAlpha(float alpha)

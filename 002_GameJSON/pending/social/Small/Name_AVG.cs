@@ -6,6 +6,8 @@ using UnityEngine;
 public class Name_AVG : MonoBehaviour
 {
 	public TextContent name_TC;
+	/// <summary>The plate behind the name; the story dialog sits the plate on its top edge by its height.</summary>
+	public tk2dSlicedSprite sprite;
 
 	private string _name = string.Empty;
 

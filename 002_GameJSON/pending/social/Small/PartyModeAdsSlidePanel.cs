@@ -1,3 +1,4 @@
+using ResourcesManager;
 using UnityEngine;
 
 /// <summary>
