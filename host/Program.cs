@@ -27,6 +27,7 @@ public static class Program
 		GameObject boot = new GameObject("BootLoader");
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
+		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 	}
 
 	// Runs frames and prints each change the program makes to what is shown: the scene loaded, the boot's
@@ -35,9 +36,11 @@ public static class Program
 	{
 		string scene = null;
 		bool missionCompleted = false, gameEntered = false, root = false;
+		BootLoaderScene.ViewWatch views = new BootLoaderScene.ViewWatch();
 		for (int frame = 1; frame <= frames; frame++)
 		{
 			EngineHost.Step(1f / 60f);
+			views.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene)
 			{
 				scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

@@ -64,5 +64,6 @@ public enum AniEndAction{
 	ENDLESS = loop,
 	Reset = loop,
 	GOTO_AND_PLAY = loop,
-	PingPong = pingPong
+	PingPong = pingPong,
+	DestoryScript = destroyScript
 }

@@ -29,5 +29,6 @@ public enum CurveMode {
 	MONOTONE,
 	AutoReversedWithWaveEnd,
 	Linear = linear,
-	SIN = SinCurve
+	SIN = SinCurve,
+	PingPong = LINEAR_0_1_0
 }

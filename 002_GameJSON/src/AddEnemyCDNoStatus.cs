@@ -12,7 +12,7 @@ public class AddEnemyCDNoStatus : ActiveSkill
 
     public AddEnemyCDNoStatus(int notUsed, int id, int addRound = 3)
     {
-        extraSkillIcon = IconIndex.ADD_ENEMY_CD;
+        extraSkillIcon = (int)IconIndex.ADD_ENEMY_CD;
         _addRound = addRound;
     }
 

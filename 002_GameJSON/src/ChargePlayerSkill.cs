@@ -17,11 +17,11 @@ public class ChargePlayerSkill : ActiveSkill
     {
         if (disChange)
         {
-            extraSkillIcon = IconIndex.ADD_ALL_CD_RED;
+            extraSkillIcon = (int)IconIndex.ADD_ALL_CD_RED;
         }
         else
         {
-            extraSkillIcon = IconIndex.ADD_ALL_CD_BLUE;
+            extraSkillIcon = (int)IconIndex.ADD_ALL_CD_BLUE;
         }
         _disChange = disChange;
     }

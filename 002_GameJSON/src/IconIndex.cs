@@ -408,4 +408,8 @@ public enum IconIndex : int
 	// An icon callers name (its sprite is named as the value). It comes after COUNT, with a
 	// value of its own, so no ICON number or COUNT moves.
 	Status_Extreme_survival = COUNT + 1,
+	// The charge/cool-down icons skills show as their extra skill icon, after COUNT as well.
+	ADD_ENEMY_CD = COUNT + 2,
+	ADD_ALL_CD_RED,
+	ADD_ALL_CD_BLUE,
 }

@@ -736,7 +736,7 @@ public class NewTutorial1v2 : NewTutorial
 		demoWordInstanceGO.AddComponent<Animate_Color>().init(
 			new Color[]{
 				new Color(1, 1, 1, 1), new Color(1, 1, 1, 0.3f)
-			}, 1f, Animate_Color.CurveMode.PingPong, -1, Animate_Color.AniEndAction.DestoryScript);
+			}, 1f, CurveMode.PingPong, -1, AniEndAction.DestoryScript);
 	}
 	
 	protected void _AfterBoss(ref bool skipEndBattleZone)

@@ -3,7 +3,7 @@
 // its base URLs from it). It answers each request in the form the client parses:
 //   GET  /config/...        the settings reply (GameJSON.Config form: no envelope), api_url = <base>/api/
 //   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...}} - a new user per unknown deviceKey
-//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[]}} (no lines are held)
+//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from SetData (empty when unset)
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
 using System;
@@ -19,12 +19,15 @@ namespace GameServer
 {
 	public sealed class LocalGameServer : IDisposable
 	{
+		public const string UrlVariable = "GAME_SERVER_URL";
 
 		readonly HttpListener _listener = new HttpListener();
 		readonly Thread _thread;
 		readonly object _lock = new object();
+		readonly Dictionary<string, string[]> _data = new Dictionary<string, string[]>();
 		readonly Dictionary<string, int> _deviceUsers = new Dictionary<string, int>();
 		readonly Dictionary<int, Dictionary<string, object>> _users = new Dictionary<int, Dictionary<string, object>>();
+		readonly List<string> _requests = new List<string>();
 		int _nextUid = 1;
 
 		public string BaseURL { get; private set; }
@@ -46,6 +49,18 @@ namespace GameServer
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			return new LocalGameServer(port);
+		}
+
+		/// <summary>The lines served for the data download "tosapi/&lt;name&gt;".</summary>
+		public void SetData(string name, params string[] lines)
+		{
+			lock (_lock) _data[name] = lines;
+		}
+
+		/// <summary>Paths requested so far ("api/user/login", "tosapi/monsters", ...), in order.</summary>
+		public List<string> Requests
+		{
+			get { lock (_lock) return new List<string>(_requests); }
 		}
 
 		void Serve()
@@ -80,6 +95,7 @@ namespace GameServer
 			object reply;
 			lock (_lock)
 			{
+				_requests.Add(path);
 				reply = Reply(path, param);
 			}
 			if (reply == null)
@@ -102,9 +118,11 @@ namespace GameServer
 			if (path.StartsWith("tosapi/"))
 			{
 				string name = path.Substring("tosapi/".Length);
+				string[] lines;
+				if (!_data.TryGetValue(name, out lines)) lines = new string[0];
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
-					{ "data", new Dictionary<string, object>() { { name, new string[0] } } },
+					{ "data", new Dictionary<string, object>() { { name, lines } } },
 				};
 			}
 			if (!path.StartsWith("api/")) return null;

@@ -1,6 +1,32 @@
-// Stands in for the Prime31 Google In-App Billing plugin: the product data class it hands back.
+// Stands in for the Prime31 plugins (Google In-App Billing, Twitter): the data classes they hand back,
+// and the Twitter calls the game makes. Billing reports nothing bought; Twitter sign-in never
+// signs anyone in (no token, no login event is ever raised).
+using System;
+
 namespace Prime31
 {
+	/// <summary>A purchase as Google Play reports it.</summary>
+	public partial class GooglePurchase
+	{
+		public string packageName;
+		public string orderId;
+		public string productId;
+		public string developerPayload;
+		public string type;
+		public long purchaseTime;
+		public GooglePurchaseState purchaseState;
+		public string purchaseToken;
+		public string signature;
+		public string originalJson;
+
+		public enum GooglePurchaseState
+		{
+			Purchased,
+			Canceled,
+			Refunded
+		}
+	}
+
 	/// <summary>A product as Google Play lists it.</summary>
 	public partial class GoogleSkuInfo
 	{
@@ -10,5 +36,39 @@ namespace Prime31
 		public string description;
 		public string productId;
 		public string priceCurrencyCode;
+		public long priceAmountMicros;
+	}
+
+	public static partial class TwitterAndroid
+	{
+		public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme)
+		{
+		}
+
+		public static void showLoginDialog(bool useExternalBrowserForAuthentication)
+		{
+		}
+
+		public static void logout()
+		{
+		}
+
+		/// <summary>Nobody is signed in, so there is no token.</summary>
+		public static string getAccessToken()
+		{
+			return string.Empty;
+		}
+
+		public static string getTokenSecret()
+		{
+			return string.Empty;
+		}
+	}
+
+	public static partial class TwitterManager
+	{
+		public static event Action twitterInitializedEvent;
+		public static event Action<string> loginSucceededEvent;
+		public static event Action<string> loginFailedEvent;
 	}
 }

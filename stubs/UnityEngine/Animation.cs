@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the legacy Animation component, AnimationState, AnimationClip. Nothing is
+// Stands in for the Unity engine: the legacy Animation component, AnimationState, AnimationClip, Animator. Nothing is
 // animated: a state counts as playing while its clip would still run (the art is missing, so clips are blank and
 // have no length; a looping state plays until stopped).
 using System;
@@ -26,6 +26,7 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float speed { get; set; } = 1f;
 		public bool enabled { get; set; }
+		public float weight { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -53,8 +54,11 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
+		public bool playAutomatically { get; set; } = true;
 
 		// The state of that name (a blank clip stands in for missing art).
+		public AnimationState this[string name] { get { return State(name); } }
+
 		AnimationState State(string name)
 		{
 			foreach (AnimationState s in m_States) if (s.name == name) return s;
@@ -73,6 +77,30 @@ namespace UnityEngine
 			return s;
 		}
 
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			foreach (AnimationState s in m_States)
+			{
+				if (s.name == newName) { s.clip = clip; return; }
+			}
+			AddState(clip, newName);
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState s in m_States) if (s.Running) return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name)
+		{
+			foreach (AnimationState s in m_States) if (s.name == name) return s.Running;
+			return false;
+		}
+
 		public bool Play()
 		{
 			if (clip == null) return false;
@@ -89,6 +117,23 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Starts the state when the ones playing now would end.
+		public AnimationState PlayQueued(string animation)
+		{
+			double end = Time.s_Time;
+			foreach (AnimationState s in m_States)
+			{
+				if (!s.Running) continue;
+				double sEnd = s.m_StartTime + (s.speed != 0f ? s.length / Math.Abs(s.speed) : 0f);
+				if (sEnd > end) end = sEnd;
+			}
+			AnimationState target = State(animation);
+			target.m_Playing = true;
+			target.enabled = true;
+			target.m_StartTime = end;
+			return target;
+		}
+
 		public void Stop()
 		{
 			foreach (AnimationState s in m_States) { s.m_Playing = false; s.enabled = false; }
@@ -100,6 +145,14 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
+	}
+
+	public partial class Animator : Behaviour
+	{
+		readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+
+		public void SetBool(string name, bool value) { m_Bools[name] = value; }
+		public bool GetBool(string name) { bool b; return m_Bools.TryGetValue(name, out b) && b; }
 	}
 
 	public partial class Component

@@ -8,6 +8,7 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
+		Once = 1,
 		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
@@ -61,6 +62,7 @@ namespace UnityEngine
 		}
 
 		public int length { get { return m_Keys.Length; } }
+		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		static float Wrap(float time, float start, float end, WrapMode mode)
 		{

@@ -5,12 +5,32 @@ using System.IO;
 
 namespace UnityEngine
 {
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16,
+		WebGLPlayer = 17
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
 
 	// A background operation: a coroutine that yields one waits until it is done.
 	public partial class AsyncOperation : YieldInstruction
 	{
 		internal virtual bool Done { get { return true; } }
 		public bool isDone { get { return Done; } }
+		public float progress { get { return Done ? 1f : 0f; } }
 	}
 
 	public partial class Application
@@ -27,6 +47,32 @@ namespace UnityEngine
 
 		[Obsolete("Application.RegisterLogCallbackThreaded is deprecated. Use Application.logMessageReceivedThreaded instead.")]
 		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallbackThreaded = handler; }
+
+		// The platform is the editor's (platform-only code stays off).
+		public static RuntimePlatform platform
+		{
+			get
+			{
+				if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsEditor;
+				if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXEditor;
+				return RuntimePlatform.LinuxEditor;
+			}
+		}
+
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
+		static string DataFolder(string sub)
+		{
+			string dir = Path.Combine(PlayerPrefs.Folder, sub);
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		public static string persistentDataPath { get { return DataFolder("persistent"); } }
+		public static string temporaryCachePath { get { return DataFolder("cache"); } }
+
+		// Opening a web page is left to the platform: nothing is shown here.
+		public static void OpenURL(string url) { }
 
 		public static void Quit()
 		{

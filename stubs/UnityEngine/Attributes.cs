@@ -26,6 +26,13 @@ namespace UnityEngine
 
 	public abstract partial class PropertyAttribute : Attribute { }
 
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
+	public partial class HeaderAttribute : PropertyAttribute
+	{
+		public readonly string header;
+		public HeaderAttribute(string header) { this.header = header; }
+	}
+
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed partial class RangeAttribute : PropertyAttribute
 	{

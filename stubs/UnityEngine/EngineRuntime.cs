@@ -52,6 +52,18 @@ namespace UnityEngine
 			return result;
 		}
 
+		internal static int RootIndex(Transform t)
+		{
+			int index = 0;
+			foreach (GameObject go in s_GameObjects)
+			{
+				if (go.m_Destroyed || (object)go.transform.m_Parent != null) continue;
+				if ((object)go.transform == t) return index;
+				index++;
+			}
+			return -1;
+		}
+
 		internal static Object[] FindObjects(Type type, bool firstOnly)
 		{
 			List<Object> result = new List<Object>();
@@ -127,6 +139,11 @@ namespace UnityEngine
 			if (m != null) { Invoke(m, mb, new object[] { arg }); return; }
 			m = FindMethod(mb.GetType(), name, 0);
 			if (m != null) Invoke(m, mb, null);
+		}
+
+		internal static bool HasMessage(MonoBehaviour mb, string name)
+		{
+			return FindMethod(mb.GetType(), name, 0) != null;
 		}
 
 		internal static object CallByName(MonoBehaviour mb, string name, object arg)
@@ -704,6 +721,16 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 
+		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, string methodName)
+		{
+			foreach (Coroutine co in s_Coroutines.ToArray())
+			{
+				if (co.m_Done || (object)co.m_Owner != owner) continue;
+				if ((routine != null && co.m_Routine == routine) || (coroutine != null && co == coroutine) || (methodName != null && co.m_MethodName == methodName))
+					Finish(co);
+			}
+		}
+
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
@@ -727,6 +754,13 @@ namespace UnityEngine
 			foreach (InvokeEntry e in s_Invokes)
 				if ((object)e.owner == owner && (method == null || e.method == method)) e.cancelled = true;
 			s_Invokes.RemoveAll(e => e.cancelled);
+		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			foreach (InvokeEntry e in s_Invokes)
+				if (!e.cancelled && (object)e.owner == owner && (method == null || e.method == method)) return true;
+			return false;
 		}
 
 		static void RunInvokes()
@@ -757,6 +791,8 @@ namespace UnityEngine
 		{
 			return index >= 0 && index < s_SceneOrder.Count ? s_SceneOrder[index] : null;
 		}
+
+		internal static int SceneIndexOf(string name) { return s_SceneOrder.IndexOf(name); }
 
 		internal static void LoadScene(string name)
 		{

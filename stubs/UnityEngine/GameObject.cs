@@ -80,6 +80,8 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
+		public bool GetActive() { return m_ActiveSelf; }
+
 		public void SetActive(bool value)
 		{
 			if (m_Destroyed || m_ActiveSelf == value) return;
@@ -108,6 +110,13 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c) && c.IsAlive()) return c;
+			return null;
+		}
+
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in m_Components)
+				if ((c.GetType().Name == type || c.GetType().FullName == type) && c.IsAlive()) return c;
 			return null;
 		}
 
@@ -154,6 +163,8 @@ namespace UnityEngine
 			CollectInChildren(result, includeInactive);
 			return result.ToArray();
 		}
+		public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); CollectInChildren(results, false); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); CollectInChildren(results, includeInactive); }
 
 		void CollectInChildren<T>(List<T> result, bool includeInactive)
 		{

@@ -20,6 +20,15 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27,
+		A = 97,
+		S = 115,
+		F1 = 282
+	}
+
 	public partial class Input
 	{
 		static Vector3 s_MousePosition;
@@ -34,6 +43,17 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= s_Touches.Length) throw new UnityException("Index out of bounds.");
+			return s_Touches[index];
+		}
+
+		public static Vector3 acceleration { get { return Vector3.zero; } }
+
+		public static bool GetKey(string name) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
 
 		internal static void SetMouse(Vector3 position, bool button0)
 		{

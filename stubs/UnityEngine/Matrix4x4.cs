@@ -97,6 +97,13 @@ namespace UnityEngine
 			return r;
 		}
 
+		public static Matrix4x4 Scale(Vector3 vector)
+		{
+			Matrix4x4 m = identity;
+			m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z;
+			return m;
+		}
+
 		public static Matrix4x4 Translate(Vector3 vector)
 		{
 			Matrix4x4 m = identity;

@@ -7,6 +7,8 @@ namespace UnityEngine
 	public sealed partial class Mesh : Object
 	{
 		Vector3[] m_Vertices = new Vector3[0];
+		Vector3[] m_Normals = new Vector3[0];
+		Vector4[] m_Tangents = new Vector4[0];
 		Vector2[] m_UV = new Vector2[0];
 		Color[] m_Colors = new Color[0];
 		int[] m_Triangles = new int[0];
@@ -21,6 +23,8 @@ namespace UnityEngine
 			get { return Copy(m_Vertices); }
 			set { m_Vertices = Copy(value); RecalculateBounds(); }
 		}
+		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
+		public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
 		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
 		public Color32[] colors32
@@ -68,10 +72,25 @@ namespace UnityEngine
 			m_Bounds = b;
 		}
 
+		public void RecalculateNormals()
+		{
+			Vector3[] n = new Vector3[m_Vertices.Length];
+			for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
+			{
+				int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
+				Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
+				n[a] += face; n[b] += face; n[c] += face;
+			}
+			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+			m_Normals = n;
+		}
+
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
 		{
 			m_Vertices = new Vector3[0];
+			m_Normals = new Vector3[0];
+			m_Tangents = new Vector4[0];
 			m_UV = new Vector2[0];
 			m_Colors = new Color[0];
 			m_Triangles = new int[0];
@@ -82,6 +101,8 @@ namespace UnityEngine
 		{
 			Mesh copy = (Mesh)base.CloneObject();
 			copy.m_Vertices = Copy(m_Vertices);
+			copy.m_Normals = Copy(m_Normals);
+			copy.m_Tangents = Copy(m_Tangents);
 			copy.m_UV = Copy(m_UV);
 			copy.m_Colors = Copy(m_Colors);
 			copy.m_Triangles = Copy(m_Triangles);

@@ -9,6 +9,8 @@ namespace UnityEngine
 	{
 		internal bool m_Started;
 
+		public static void print(object message) { Debug.Log(message); }
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
@@ -27,9 +29,17 @@ namespace UnityEngine
 			return EngineRuntime.StartCoroutine(this, routine, methodName);
 		}
 
+		public void StopCoroutine(IEnumerator routine) { EngineRuntime.StopCoroutines(this, routine, null, null); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) EngineRuntime.StopCoroutines(this, null, routine, null); }
+		public void StopCoroutine(string methodName) { EngineRuntime.StopCoroutines(this, null, null, methodName); }
 		public void StopAllCoroutines() { EngineRuntime.StopAllCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { EngineRuntime.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			if (repeatRate <= 0.00001f && repeatRate != 0f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F");
+			EngineRuntime.AddInvoke(this, methodName, time, repeatRate);
+		}
 		public void CancelInvoke() { EngineRuntime.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineRuntime.CancelInvoke(this, methodName); }
 	}
@@ -64,6 +74,14 @@ namespace UnityEngine
 	public sealed partial class WaitForEndOfFrame : YieldInstruction
 	{
 		public WaitForEndOfFrame() { }
+	}
+
+	public abstract partial class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public virtual void Reset() { }
 	}
 
 }

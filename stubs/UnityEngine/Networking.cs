@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: WWWForm and UnityEngine.Networking.UnityWebRequest. Requests are real HTTP
+// Stands in for the Unity engine: WWW, WWWForm and UnityEngine.Networking.UnityWebRequest. Requests are real HTTP
 // (System.Net.Http) to the URL given, so a local server stand-in can answer; they run in the background and are
 // done when the answer has come.
 using System;
@@ -124,6 +124,63 @@ namespace UnityEngine
 				ms.Write(end, 0, end.Length);
 				return ms.ToArray();
 			}
+		}
+	}
+
+	public partial class WWW : CustomYieldInstruction, IDisposable
+	{
+		readonly HttpJob m_Job;
+		readonly string m_Url;
+		Texture2D m_Texture;
+
+		public WWW(string url)
+		{
+			m_Url = url;
+			m_Job = new HttpJob("GET", url, null, null);
+		}
+
+		public bool isDone { get { return m_Job.done; } }
+		public override bool keepWaiting { get { return !m_Job.done; } }
+
+		public string error
+		{
+			get
+			{
+				if (!m_Job.done) return null;
+				return m_Job.error ?? m_Job.httpError;
+			}
+		}
+
+		public byte[] bytes { get { return m_Job.done ? m_Job.bytes : new byte[0]; } }
+
+		// The downloaded image as a texture (its size read from the image header; pixels are not decoded).
+		public Texture2D texture
+		{
+			get
+			{
+				if (m_Texture == null)
+				{
+					m_Texture = new Texture2D(2, 2);
+					m_Texture.LoadImage(bytes);
+				}
+				return m_Texture;
+			}
+		}
+
+		public void Dispose() { }
+
+		public static string EscapeURL(string s)
+		{
+			if (s == null) return null;
+			StringBuilder sb = new StringBuilder();
+			foreach (byte b in Encoding.UTF8.GetBytes(s))
+			{
+				char c = (char)b;
+				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
+				else if (c == ' ') sb.Append('+');
+				else sb.Append('%').Append(((int)b).ToString("x2"));
+			}
+			return sb.ToString();
 		}
 	}
 

@@ -18,6 +18,8 @@ namespace UnityEngine
 			m_InstanceID = s_NextInstanceID++;
 		}
 
+		public int GetInstanceID() { return m_InstanceID; }
+
 		// Whether the engine side of the object is alive (a destroyed object, or a component never attached
 		// to a game object, compares equal to null, as in the engine).
 		internal virtual bool IsAlive() { return !m_Destroyed; }
@@ -65,6 +67,9 @@ namespace UnityEngine
 			EngineRuntime.ScheduleDestroy(obj, t);
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
+		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 		public static void DestroyImmediate(Object obj)
 		{
 			if ((object)obj == null) return;
@@ -93,6 +98,10 @@ namespace UnityEngine
 		{
 			return EngineRuntime.Instantiate(original, null, false, position, rotation, true);
 		}
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+		{
+			return EngineRuntime.Instantiate(original, parent, true, position, rotation, true);
+		}
 		public static Object Instantiate(Object original, Transform parent)
 		{
 			return EngineRuntime.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false);
@@ -108,6 +117,10 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation);
+		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
@@ -137,6 +150,10 @@ namespace UnityEngine
 		{
 			return EngineRuntime.FindObjects(type, false);
 		}
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			Object[] found = FindObjectsOfType(typeof(T));
@@ -152,7 +169,11 @@ namespace UnityEngine
 		None = 0,
 		HideInHierarchy = 1,
 		HideInInspector = 2,
+		DontSaveInEditor = 4,
 		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
 		HideAndDontSave = 61
 	}
 

@@ -29,11 +29,29 @@ namespace UnityEngine
 
 		public Gradient() { }
 
+		public GradientColorKey[] colorKeys
+		{
+			get { return (GradientColorKey[])m_ColorKeys.Clone(); }
+			set { m_ColorKeys = Sorted(value, k => k.time); }
+		}
+
+		public GradientAlphaKey[] alphaKeys
+		{
+			get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
+			set { m_AlphaKeys = Sorted(value, k => k.time); }
+		}
+
 		static T[] Sorted<T>(T[] keys, Func<T, float> time)
 		{
 			List<T> list = new List<T>(keys ?? new T[0]);
 			list.Sort((a, b) => time(a).CompareTo(time(b)));
 			return list.ToArray();
+		}
+
+		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+		{
+			this.colorKeys = colorKeys;
+			this.alphaKeys = alphaKeys;
 		}
 
 		// Linear blend between the keys around the time (clamped at the ends).
@@ -87,7 +105,13 @@ namespace UnityEngine
 		public float startSize { get; set; } = 1f;
 		public float startSpeed { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
+		public float startRotation { get; set; }
 		public bool loop { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		public float playbackSpeed { get; set; } = 1f;
+		public int maxParticles { get; set; } = 1000;
+
+		public bool isPlaying { get { return m_Playing; } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
@@ -111,7 +135,14 @@ namespace UnityEngine
 			return gameObject.GetComponentsInChildren<ParticleSystem>(true);
 		}
 
+		public MainModule main { get { return new MainModule(this); } }
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+		public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
+
+		internal MinMaxCurve m_StartSizeX = 1f;
+		internal MinMaxCurve m_StartSizeY = 1f;
 		internal MinMaxGradient m_MainStartColor = new MinMaxGradient(Color.white);
+		internal float m_SimulationSpeed = 1f;
 		internal bool m_ColorOverLifetimeEnabled;
 		internal MinMaxGradient m_ColorOverLifetime = new MinMaxGradient(Color.white);
 
@@ -120,13 +151,21 @@ namespace UnityEngine
 		{
 			readonly ParticleSystem m_System;
 			internal MainModule(ParticleSystem system) { m_System = system; }
+			public MinMaxCurve startSizeX { get { return m_System.m_StartSizeX; } set { m_System.m_StartSizeX = value; } }
+			public MinMaxCurve startSizeY { get { return m_System.m_StartSizeY; } set { m_System.m_StartSizeY = value; } }
 			public MinMaxGradient startColor { get { return m_System.m_MainStartColor; } set { m_System.m_MainStartColor = value; m_System.startColor = value.color; } }
+			public float simulationSpeed { get { return m_System.m_SimulationSpeed; } set { m_System.m_SimulationSpeed = value; } }
 		}
 
 		public partial struct EmissionModule
 		{
 			readonly ParticleSystem m_System;
 			internal EmissionModule(ParticleSystem system) { m_System = system; }
+			public MinMaxCurve rateOverTime
+			{
+				get { return m_System.emissionRate; }
+				set { m_System.emissionRate = value.constant; }
+			}
 		}
 
 		public partial struct ColorOverLifetimeModule
@@ -158,10 +197,15 @@ namespace UnityEngine
 			public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }
 		}
 
+		public int GetParticles(Particle[] particles) { return 0; }
+		public void SetParticles(Particle[] particles, int size) { }
+
 		public partial struct Particle
 		{
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
+			public float remainingLifetime { get; set; }
+			public float startLifetime { get; set; }
 			public float size { get; set; }
 			public Color32 color { get; set; }
 		}
@@ -176,4 +220,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
+	public partial interface IAchievement
+	{
+	}
 }

@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal Collider m_Collider;
 
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
+		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
@@ -29,6 +30,7 @@ namespace UnityEngine
 	public partial class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
 
 		// The collider's world box.
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -127,6 +129,8 @@ namespace UnityEngine
 			}
 			return found;
 		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return CastAll(ray, maxDistance, layerMask).ToArray(); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }

@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.PlayerPrefs, read from a file in the folder named by the environment
-// variable GAME_PREFS_DIR (default: a folder under the system temp folder).
+// Stands in for the Unity engine: UnityEngine.PlayerPrefs, kept in a file in the folder named by the environment
+// variable GAME_PREFS_DIR (default: a folder under the system temp folder). Save writes the file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,9 +34,10 @@ namespace UnityEngine
 			}
 		}
 
+		static string Encode(string s) { return Convert.ToBase64String(Encoding.UTF8.GetBytes(s)); }
 		static string Decode(string s) { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
 
-		// Reads the saved file again.
+		// Reads the saved file again (unsaved changes are dropped).
 		internal static void Reload()
 		{
 			s_Values = new Dictionary<string, object>();
@@ -55,6 +56,23 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		public static void Save()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (KeyValuePair<string, object> kv in Values)
+			{
+				if (kv.Value is int) sb.Append("i\t").Append(Encode(kv.Key)).Append('\t').Append(((int)kv.Value).ToString(CultureInfo.InvariantCulture));
+				else if (kv.Value is float) sb.Append("f\t").Append(Encode(kv.Key)).Append('\t').Append(((float)kv.Value).ToString("R", CultureInfo.InvariantCulture));
+				else sb.Append("s\t").Append(Encode(kv.Key)).Append('\t').Append(Encode((string)kv.Value));
+				sb.Append('\n');
+			}
+			File.WriteAllText(FilePath, sb.ToString());
+		}
+
+		public static void SetInt(string key, int value) { Values[key] = value; }
+		public static void SetFloat(string key, float value) { Values[key] = value; }
+		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 
 		public static int GetInt(string key, int defaultValue)
 		{
@@ -77,5 +95,8 @@ namespace UnityEngine
 		}
 		public static string GetString(string key) { return GetString(key, ""); }
 
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { Values.Remove(key); }
+		public static void DeleteAll() { Values.Clear(); }
 	}
 }

@@ -47,5 +47,16 @@ namespace UnityEngine
 			return min - (int)(NextUInt() % (uint)(min - max));
 		}
 
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				while (true)
+				{
+					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+					if (v.sqrMagnitude <= 1f) return v;
+				}
+			}
+		}
 	}
 }

@@ -32,6 +32,12 @@ namespace UnityEngine
 			set { SetFirst(value); m_Instanced = true; }
 		}
 
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = false; }
+		}
+
 		public Material[] materials
 		{
 			get
@@ -119,13 +125,27 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public void SetColor(string name, Color value) { m_Colors[name] = value; }
 		public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : (name == "_Color" ? Color.white : new Color(0f, 0f, 0f, 0f)); }
+		public void SetFloat(string name, float value) { m_Floats[name] = value; }
 		public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
 		public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
+		public Vector2 GetTextureOffset(string name) { Vector2 v; return m_Offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
+		public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
+		public Vector2 GetTextureScale(string name) { Vector2 v; return m_Scales.TryGetValue(name, out v) ? v : Vector2.one; }
+		public void SetMatrix(string name, Matrix4x4 value) { m_Matrices[name] = value; }
+
+		// A property the material holds: one set on it, or the main colour and texture every shader here has.
+		public bool HasProperty(string name)
+		{
+			return name == "_Color" || name == "_MainTex" || m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name)
+				|| m_Textures.ContainsKey(name) || m_Matrices.ContainsKey(name);
+		}
 	}
 
 	public sealed partial class Shader : Object
@@ -149,6 +169,10 @@ namespace UnityEngine
 		}
 
 		public bool isSupported { get { return true; } }
+
+		static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
+
+		public static void SetGlobalTexture(string name, Texture value) { s_GlobalTextures[name] = value; }
 	}
 
 	public sealed partial class SystemInfo

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the other renderers, lights, legacy particles and GUI.
+// Stands in for the Unity engine: the other renderers, lights, render settings, legacy particles and GUI elements.
 // They keep what they are given and draw nothing.
 using System;
 
@@ -6,6 +6,15 @@ namespace UnityEngine
 {
 	public enum RenderTextureFormat
 	{
+		ARGB32 = 0,
+		Depth = 1
+	}
+
+	public enum ScaleMode
+	{
+		StretchToFill = 0,
+		ScaleAndCrop = 1,
+		ScaleToFit = 2
 	}
 
 	public partial class RenderTexture : Texture
@@ -16,6 +25,10 @@ namespace UnityEngine
 		{
 			this.format = format;
 		}
+
+		// Nothing is rendered into it, so there is nothing on the graphics card to drop.
+		public void DiscardContents() { }
+		public void Release() { }
 	}
 
 	public partial class LineRenderer : Renderer
@@ -23,12 +36,22 @@ namespace UnityEngine
 		Vector3[] m_Positions = new Vector3[2];
 
 		public Color startColor { get; set; } = Color.white;
+		public Color endColor { get; set; } = Color.white;
+		public float startWidth { get; set; } = 1f;
+		public float endWidth { get; set; } = 1f;
+		public bool useWorldSpace { get; set; } = true;
+		public int numCapVertices { get; set; }
 
 		public int positionCount
 		{
 			get { return m_Positions.Length; }
 			set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
 		}
+
+		[Obsolete("Use positionCount instead.")]
+		public void SetVertexCount(int count) { positionCount = count; }
+		[Obsolete("Use startColor, endColor or colorGradient instead.")]
+		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -42,11 +65,30 @@ namespace UnityEngine
 			for (int i = 0; i < n; i++) m_Positions[i] = positions[i];
 		}
 
+		public int GetPositions(Vector3[] positions)
+		{
+			int n = Math.Min(positions.Length, m_Positions.Length);
+			for (int i = 0; i < n; i++) positions[i] = m_Positions[i];
+			return n;
+		}
 	}
 
 	public partial class TrailRenderer : Renderer
 	{
+		public float startWidth { get; set; } = 1f;
+		public float endWidth { get; set; } = 1f;
 		public void Clear() { }
+	}
+
+	public partial class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public partial class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh { get; set; }
 	}
 
 	public partial class ParticleSystemRenderer : Renderer
@@ -56,6 +98,7 @@ namespace UnityEngine
 	public partial class Light : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
+		public float intensity { get; set; } = 1f;
 	}
 
 	public partial class Component
@@ -64,10 +107,20 @@ namespace UnityEngine
 		public Light light { get { return GetComponent<Light>(); } }
 	}
 
+	public sealed partial class RenderSettings : Object
+	{
+		public static bool fog { get; set; }
+		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
+		public static float fogStartDistance { get; set; }
+		public static float fogEndDistance { get; set; } = 300f;
+		public static Color ambientSkyColor { get; set; }
+	}
+
 	public partial struct Particle
 	{
 		public Vector3 position { get; set; }
 		public Vector3 velocity { get; set; }
+		public float energy { get; set; }
 		public float size { get; set; }
 		public Color color { get; set; }
 	}
@@ -77,13 +130,22 @@ namespace UnityEngine
 	{
 		Particle[] m_Particles = new Particle[0];
 
+		public bool emit { get; set; } = true;
+		public float minEnergy { get; set; } = 3f;
+		public float maxEnergy { get; set; } = 3f;
+
 		public Particle[] particles
 		{
 			get { return (Particle[])m_Particles.Clone(); }
 			set { m_Particles = value == null ? new Particle[0] : (Particle[])value.Clone(); }
 		}
 
+		public void Emit() { }
 	}
+
+	public partial class GUIElement : Behaviour { }
+	public sealed partial class GUIText : GUIElement { }
+	public sealed partial class GUITexture : GUIElement { }
 
 	// Immediate-mode GUI: nothing is drawn and no button is ever pressed.
 	public partial class GUI
@@ -91,9 +153,31 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return false; }
 	}
 
+	public partial struct CharacterInfo
+	{
+		public int width { get; set; }
+	}
+
+	public sealed partial class Font
+	{
+		// No glyphs are rendered here, so no character is in the font texture.
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
+		{
+			info = new CharacterInfo();
+			return false;
+		}
+	}
+
 	public enum TouchScreenKeyboardType
 	{
-		Default = 0
+		Default = 0,
+		ASCIICapable = 1,
+		NumbersAndPunctuation = 2,
+		URL = 3,
+		NumberPad = 4,
+		PhonePad = 5,
+		NamePhonePad = 6,
+		EmailAddress = 7
 	}
 
 	// The on-screen keyboard: no player types here; it holds its text until closed.
@@ -121,14 +205,36 @@ namespace UnityEngine
 		Object m_MainAsset;
 		bool m_Unloaded;
 
+		// A bundle file as it stands: its main asset is a text asset holding the file's bytes (no engine asset
+		// format is read here). A missing file gives null, as in the engine.
+		public static AssetBundle LoadFromFile(string path)
+		{
+			if (!System.IO.File.Exists(path)) return null;
+			AssetBundle b = new AssetBundle();
+			b.name = System.IO.Path.GetFileName(path);
+			TextAsset t = new TextAsset(System.IO.File.ReadAllBytes(path));
+			t.name = b.name;
+			b.m_MainAsset = t;
+			return b;
+		}
+
 		public Object mainAsset { get { return m_Unloaded ? null : m_MainAsset; } }
+		public string[] GetAllAssetNames() { return m_Unloaded ? new string[0] : new string[] { m_MainAsset.name }; }
+		public void Unload(bool unloadAllLoadedObjects) { m_Unloaded = true; }
 	}
 }
 
 namespace UnityEngine.U2D
 {
+	public partial class SpriteAtlas : Object { }
 }
 
 namespace UnityEngine.Serialization
 {
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+	public partial class FormerlySerializedAsAttribute : Attribute
+	{
+		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+		public string oldName { get; }
+	}
 }

@@ -55,6 +55,34 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			List<string> keys = new List<string>();
+			foreach (KeyValuePair<string, Object> kv in s_Loaded)
+				if (ReferenceEquals(kv.Value, assetToUnload)) keys.Add(kv.Key);
+			foreach (string k in keys) s_Loaded.Remove(k);
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+		// Every object of the type: scene objects (active or not) and loaded assets.
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			List<Object> result = new List<Object>();
+			foreach (GameObject go in EngineRuntime.LiveGameObjects())
+			{
+				if (type.IsInstanceOfType(go)) result.Add(go);
+				foreach (Component c in go.m_Components)
+					if (c.IsAlive() && type.IsInstanceOfType(c)) result.Add(c);
+			}
+			foreach (Object o in s_Loaded.Values)
+			{
+				if (o == null || result.Contains(o)) continue;
+				if (type.IsInstanceOfType(o)) result.Add(o);
+			}
+			return result.ToArray();
+		}
 	}
 
 	public partial class ScriptableObject : Object

@@ -19,11 +19,17 @@ namespace UnityEngine
 		// Inside FixedUpdate it is the fixed step, as in the engine.
 		public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
+		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float fixedDeltaTime
 		{
 			get { return s_FixedDeltaTime; }
 			set { s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
+		}
+		public static float timeScale
+		{
+			get { return s_TimeScale; }
+			set { s_TimeScale = value < 0f ? 0f : value; }
 		}
 
 		internal static void BeginFrame(float unscaledDelta)

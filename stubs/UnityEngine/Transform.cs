@@ -96,6 +96,16 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
+		public Transform root
+		{
+			get
+			{
+				Transform t = this;
+				while ((object)t.m_Parent != null) t = t.m_Parent;
+				return t;
+			}
+		}
+
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -141,11 +151,28 @@ namespace UnityEngine
 			m_LocalScale = other.m_LocalScale;
 		}
 
+		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+		{
+			this.position = position;
+			this.rotation = rotation;
+		}
+
 		public int childCount { get { return m_Children.Count; } }
+
+		public Transform GetChild(int index)
+		{
+			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
+			return m_Children[index];
+		}
 
 		public IEnumerator GetEnumerator()
 		{
 			return m_Children.ToArray().GetEnumerator();
+		}
+
+		public void DetachChildren()
+		{
+			foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
 		}
 
 		// Finds a child by name, or by a path of names separated by '/'.
@@ -181,6 +208,13 @@ namespace UnityEngine
 			else position += TransformDirection(translation);
 		}
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+		public void Translate(Vector3 translation, Transform relativeTo)
+		{
+			if ((object)relativeTo != null) position += relativeTo.TransformDirection(translation);
+			else position += translation;
+		}
+		public void Translate(float x, float y, float z, Transform relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
@@ -190,11 +224,20 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
+		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) localRotation = localRotation * q;
 			else rotation = q * rotation;
+		}
+
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
 		}
 
 		public void LookAt(Transform target) { if ((object)target != null) LookAt(target.position, Vector3.up); }

@@ -49,6 +49,17 @@ namespace UnityEngine
 
 namespace UnityEngine.EventSystems
 {
+	public partial interface IEventSystemHandler { }
+	public partial interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public partial interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public partial interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public partial class AbstractEventData { }
+	public partial class BaseEventData : AbstractEventData { }
+	public partial class PointerEventData : BaseEventData
+	{
+		public Vector2 position { get; set; }
+	}
 
 	public abstract partial class UIBehaviour : MonoBehaviour { }
 }
@@ -69,6 +80,25 @@ namespace UnityEngine.UI
 
 	public partial class Image : MaskableGraphic
 	{
+		public Sprite sprite { get; set; }
 	}
 
+	public partial class Selectable : UnityEngine.EventSystems.UIBehaviour { }
+
+	public partial class Slider : Selectable
+	{
+		float m_Value;
+		float m_Min;
+		float m_Max = 1f;
+
+		public float minValue { get { return m_Min; } set { m_Min = value; this.value = m_Value; } }
+		public float maxValue { get { return m_Max; } set { m_Max = value; this.value = m_Value; } }
+
+		// Kept between minValue and maxValue.
+		public float value
+		{
+			get { return m_Value; }
+			set { m_Value = Mathf.Clamp(value, m_Min, m_Max); }
+		}
+	}
 }

@@ -119,6 +119,11 @@ public partial class iTween : MonoBehaviour
 		Launch(target, args, "value", "to");
 	}
 
+	public static void ScaleTo(GameObject target, Vector3 scale, float time)
+	{
+		ScaleTo(target, Hash("scale", scale, "time", time));
+	}
+
 	public static void ScaleTo(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "scale", "to");

@@ -1,14 +1,9 @@
-// The host's part of issue 5, for host/ once the whole tree compiles (save as host/Program.Views.cs).
+// The host's part of issue 5 (the start to the first view).
 // The BootLoader scene's view system, built in code as the scene would hold it: the view controller with the
 // title bar and menu button prefabs it copies, the menu layer with its header, footer, cameras and layers, and the
 // first view's prefab ("Landing/Start_VP"). Art is blank: every reference the scene's objects hold is a blank
 // placeholder of its type (see Placeholders). And it watches the views: each view shown is printed.
 //
-// Two lines join it to host/Program.cs:
-//   in BuildBootLoaderScene, after boot.AddComponent<BootLoader>():
-//       BootLoaderScene.Build(boot.GetComponent<BootLoader>());
-//   in Run, before the frames:  BootLoaderScene.ViewWatch views = new BootLoaderScene.ViewWatch();
-//   and in the frame loop, after EngineHost.Step:  views.Check(frame, print);
 using System;
 using System.Collections;
 using System.Collections.Generic;
