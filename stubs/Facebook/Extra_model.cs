@@ -11,16 +11,6 @@ namespace Facebook.Unity
 		{
 		}
 
-		public static bool IsInitialized
-		{
-			get { return false; }
-		}
-
-		public static bool IsLoggedIn
-		{
-			get { return false; }
-		}
-
 		public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
 		{
 		}
@@ -42,11 +32,6 @@ namespace Facebook.MiniJSON
 		public static string Serialize(object obj)
 		{
 			return Newtonsoft.Json.JsonConvert.SerializeObject(obj);
-		}
-
-		public static object Deserialize(string json)
-		{
-			return Newtonsoft.Json.JsonConvert.DeserializeObject(json);
 		}
 	}
 }

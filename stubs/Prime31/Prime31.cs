@@ -8,23 +8,6 @@ namespace Prime31
 	/// <summary>A purchase as Google Play reports it.</summary>
 	public partial class GooglePurchase
 	{
-		public string packageName;
-		public string orderId;
-		public string productId;
-		public string developerPayload;
-		public string type;
-		public long purchaseTime;
-		public GooglePurchaseState purchaseState;
-		public string purchaseToken;
-		public string signature;
-		public string originalJson;
-
-		public enum GooglePurchaseState
-		{
-			Purchased,
-			Canceled,
-			Refunded
-		}
 	}
 
 	/// <summary>A product as Google Play lists it.</summary>
@@ -32,20 +15,14 @@ namespace Prime31
 	{
 		public string title;
 		public string price;
-		public string type;
 		public string description;
 		public string productId;
 		public string priceCurrencyCode;
-		public long priceAmountMicros;
 	}
 
 	public static partial class TwitterAndroid
 	{
 		public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme)
-		{
-		}
-
-		public static void showLoginDialog(bool useExternalBrowserForAuthentication)
 		{
 		}
 

@@ -44,7 +44,6 @@ namespace Spine
 		}
 
 		public SkeletonData skeletonData { get; private set; }
-		public SkeletonData SkeletonData { get { return skeletonData; } }
 		// Seconds two animations blend when one follows the other on a track.
 		public float DefaultMix { get; set; }
 	}
@@ -57,7 +56,6 @@ namespace Spine
 		public float MixDuration { get; set; }
 		public float TimeScale { get; set; } = 1f;
 		public float TrackTime { get; set; }
-		public float AnimationStart { get; set; }
 		public float AnimationEnd { get; set; }
 		public TrackEntry Next { get; internal set; }
 
@@ -107,30 +105,6 @@ namespace Spine
 			return entry;
 		}
 
-		// Queues an animation after the current one of the track.
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-		{
-			TrackEntry current = GetCurrent(trackIndex);
-			if (current == null)
-				return SetAnimation(trackIndex, animationName, loop);
-			Animation animation = Data.skeletonData.FindAnimation(animationName) ?? new Animation(animationName, 0f);
-			TrackEntry entry = new TrackEntry();
-			entry.TrackIndex = trackIndex;
-			entry.Animation = animation;
-			entry.Loop = loop;
-			entry.AnimationEnd = animation.Duration;
-			TrackEntry last = current;
-			while (last.Next != null)
-				last = last.Next;
-			last.Next = entry;
-			return entry;
-		}
-
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;
-		}
-
 		// Moves every track on by the time passed; a track whose animation has ended goes on to the next queued.
 		public void Update(float delta)
 		{
@@ -144,17 +118,6 @@ namespace Spine
 					tracks[i] = e.Next;
 			}
 		}
-
-		public void ClearTracks()
-		{
-			tracks.Clear();
-		}
-
-		public void ClearTrack(int trackIndex)
-		{
-			if (trackIndex >= 0 && trackIndex < tracks.Count)
-				tracks[trackIndex] = null;
-		}
 	}
 
 	public partial class Skeleton
@@ -165,30 +128,16 @@ namespace Spine
 		}
 
 		public SkeletonData Data { get; private set; }
-		public float X { get; set; }
-		public float Y { get; set; }
-		public bool FlipX { get; set; }
-		public bool FlipY { get; set; }
 	}
 
 	// One page (texture) of a texture atlas.
 	public partial class AtlasPage
 	{
-		public string name;
-		public int width, height;
-		// The engine's texture or material for the page.
-		public object rendererObject;
 	}
 
 	// A part drawn on a skeleton slot (region, mesh ...), known by its name.
 	public abstract partial class Attachment
 	{
-		protected Attachment(string name)
-		{
-			if (name == null)
-				throw new ArgumentNullException("name");
-			Name = name;
-		}
 
 		public string Name { get; private set; }
 
@@ -220,28 +169,12 @@ namespace Spine.Unity
 	{
 		public SkeletonDataAsset skeletonDataAsset;
 		public float timeScale = 1f;
-		public bool loop;
 		AnimationState _state;
 		Skeleton _skeleton;
 
 		public AnimationState state
 		{
 			get { Initialize(); return _state; }
-		}
-
-		public AnimationState AnimationState
-		{
-			get { return state; }
-		}
-
-		public Skeleton Skeleton
-		{
-			get { Initialize(); return _skeleton; }
-		}
-
-		public SkeletonDataAsset SkeletonDataAsset
-		{
-			get { return skeletonDataAsset; }
 		}
 
 		void Initialize()

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float speed { get; set; } = 1f;
 		public bool enabled { get; set; }
-		public float weight { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -54,7 +53,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public bool playAutomatically { get; set; } = true;
 
 		// The state of that name (a blank clip stands in for missing art).
 		public AnimationState this[string name] { get { return State(name); } }
@@ -152,12 +150,9 @@ namespace UnityEngine
 		readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		public bool GetBool(string name) { bool b; return m_Bools.TryGetValue(name, out b) && b; }
 	}
 
 	public partial class Component
 	{
-		[Obsolete("Property animation has been deprecated. Use GetComponent<Animation>() instead.")]
-		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
 }

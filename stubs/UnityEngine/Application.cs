@@ -8,14 +8,9 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
+		LinuxEditor = 16
 	}
 
 	public enum NetworkReachability
@@ -30,7 +25,6 @@ namespace UnityEngine
 	{
 		internal virtual bool Done { get { return true; } }
 		public bool isDone { get { return Done; } }
-		public float progress { get { return Done ? 1f : 0f; } }
 	}
 
 	public partial class Application
@@ -81,8 +75,6 @@ namespace UnityEngine
 
 		[Obsolete("Use SceneManager.LoadScene")]
 		public static void LoadLevel(string name) { EngineRuntime.LoadScene(name); }
-		[Obsolete("Use SceneManager.LoadScene")]
-		public static void LoadLevel(int index) { EngineRuntime.LoadScene(EngineRuntime.SceneNameAt(index)); }
 		[Obsolete("Use SceneManager.LoadSceneAsync")]
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
@@ -102,8 +94,6 @@ namespace UnityEngine.SceneManagement
 
 	public partial class SceneManager
 	{
-		public static void LoadScene(string sceneName) { EngineRuntime.LoadScene(sceneName); }
-		public static void LoadScene(int sceneBuildIndex) { EngineRuntime.LoadScene(EngineRuntime.SceneNameAt(sceneBuildIndex)); }
 		public static Scene GetActiveScene()
 		{
 			Scene s = new Scene();

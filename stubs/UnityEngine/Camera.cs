@@ -9,8 +9,7 @@ namespace UnityEngine
 		Skybox = 1,
 		Color = 2,
 		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+
 	}
 
 	public sealed partial class Screen

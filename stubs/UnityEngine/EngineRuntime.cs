@@ -52,18 +52,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		internal static int RootIndex(Transform t)
-		{
-			int index = 0;
-			foreach (GameObject go in s_GameObjects)
-			{
-				if (go.m_Destroyed || (object)go.transform.m_Parent != null) continue;
-				if ((object)go.transform == t) return index;
-				index++;
-			}
-			return -1;
-		}
-
 		internal static Object[] FindObjects(Type type, bool firstOnly)
 		{
 			List<Object> result = new List<Object>();
@@ -139,11 +127,6 @@ namespace UnityEngine
 			if (m != null) { Invoke(m, mb, new object[] { arg }); return; }
 			m = FindMethod(mb.GetType(), name, 0);
 			if (m != null) Invoke(m, mb, null);
-		}
-
-		internal static bool HasMessage(MonoBehaviour mb, string name)
-		{
-			return FindMethod(mb.GetType(), name, 0) != null;
 		}
 
 		internal static object CallByName(MonoBehaviour mb, string name, object arg)
@@ -756,13 +739,6 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(e => e.cancelled);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.cancelled && (object)e.owner == owner && (method == null || e.method == method)) return true;
-			return false;
-		}
-
 		static void RunInvokes()
 		{
 			if (s_Invokes.Count == 0) return;
@@ -786,13 +762,6 @@ namespace UnityEngine
 			if (!s_Scenes.ContainsKey(name)) s_SceneOrder.Add(name);
 			s_Scenes[name] = build;
 		}
-
-		internal static string SceneNameAt(int index)
-		{
-			return index >= 0 && index < s_SceneOrder.Count ? s_SceneOrder[index] : null;
-		}
-
-		internal static int SceneIndexOf(string name) { return s_SceneOrder.IndexOf(name); }
 
 		internal static void LoadScene(string name)
 		{

@@ -17,21 +17,10 @@ namespace UnityEngine
 			Play(stateName, -1, 0f);
 		}
 
-		public void Play(string stateName, int layer)
-		{
-			Play(stateName, layer, 0f);
-		}
-
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			m_State = stateName;
 			m_NormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-		}
-
-		// Whether the state last played has that name.
-		public bool IsInState(string stateName)
-		{
-			return m_State == stateName;
 		}
 	}
 
@@ -52,8 +41,6 @@ namespace UnityEngine
 		None = 0,
 		FreezePositionX = 1,
 		FreezePositionY = 2,
-		FreezePosition = 3,
-		FreezeRotation = 4,
 		FreezeAll = 7,
 	}
 
@@ -109,11 +96,6 @@ namespace UnityEngine
 			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 			default: velocity += force / mass * Time.fixedDeltaTime; break;
 			}
-		}
-
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z));
 		}
 	}
 

@@ -23,11 +23,6 @@ namespace UnityEngine
 			EngineRuntime.RegisterGameObject(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		// Used when copying: a game object with the given transform (already made by the caller).
 		internal GameObject(string name, Transform transform)
 		{
@@ -142,20 +137,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return null;
-			Component own = GetComponent(type);
-			if ((object)own != null) return own;
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-			{
-				Component found = child.gameObject.GetComponentInChildren(type, includeInactive);
-				if ((object)found != null) return found;
-			}
-			return null;
-		}
-
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -163,8 +144,6 @@ namespace UnityEngine
 			CollectInChildren(result, includeInactive);
 			return result.ToArray();
 		}
-		public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); CollectInChildren(results, false); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); CollectInChildren(results, includeInactive); }
 
 		void CollectInChildren<T>(List<T> result, bool includeInactive)
 		{
@@ -186,9 +165,6 @@ namespace UnityEngine
 			}
 			return result.ToArray();
 		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

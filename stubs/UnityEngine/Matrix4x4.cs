@@ -11,14 +11,6 @@ namespace UnityEngine
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-			m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-			m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-			m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-		}
-
 		public float this[int row, int column]
 		{
 			get { return this[row + column * 4]; }
@@ -61,15 +53,6 @@ namespace UnityEngine
 				for (int j = 0; j < 4; j++)
 					r[i, j] = lhs[i, 0] * rhs[0, j] + lhs[i, 1] * rhs[1, j] + lhs[i, 2] * rhs[2, j] + lhs[i, 3] * rhs[3, j];
 			return r;
-		}
-
-		public static Vector4 operator *(Matrix4x4 lhs, Vector4 v)
-		{
-			return new Vector4(
-				lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-				lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-				lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-				lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
 		}
 
 		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)

@@ -72,19 +72,6 @@ namespace UnityEngine
 			m_Bounds = b;
 		}
 
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[m_Vertices.Length];
-			for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-			{
-				int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-				Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-				n[a] += face; n[b] += face; n[c] += face;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			m_Normals = n;
-		}
-
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
 		{

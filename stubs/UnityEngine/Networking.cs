@@ -138,8 +138,6 @@ namespace UnityEngine
 			m_Url = url;
 			m_Job = new HttpJob("GET", url, null, null);
 		}
-
-		public bool isDone { get { return m_Job.done; } }
 		public override bool keepWaiting { get { return !m_Job.done; } }
 
 		public string error

@@ -67,9 +67,7 @@ namespace UnityEngine
 			EngineRuntime.ScheduleDestroy(obj, t);
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 		public static void DestroyImmediate(Object obj)
 		{
 			if ((object)obj == null) return;
@@ -106,10 +104,6 @@ namespace UnityEngine
 		{
 			return EngineRuntime.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false);
 		}
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return EngineRuntime.Instantiate(original, parent, instantiateInWorldSpace, Vector3.zero, Quaternion.identity, false);
-		}
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
@@ -125,10 +119,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Instantiate((Object)original, parent);
-		}
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
 		}
 
 		// A shallow copy for objects that are not game objects or components (materials, meshes, textures ...).
@@ -150,10 +140,6 @@ namespace UnityEngine
 		{
 			return EngineRuntime.FindObjects(type, false);
 		}
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			Object[] found = FindObjectsOfType(typeof(T));
@@ -169,10 +155,7 @@ namespace UnityEngine
 		None = 0,
 		HideInHierarchy = 1,
 		HideInInspector = 2,
-		DontSaveInEditor = 4,
 		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
 		DontSave = 52,
 		HideAndDontSave = 61
 	}

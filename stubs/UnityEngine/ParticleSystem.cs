@@ -127,7 +127,6 @@ namespace UnityEngine
 
 		// No particles are alive, so there is nothing to clear.
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren)
 		{
@@ -193,7 +192,6 @@ namespace UnityEngine
 			public MinMaxGradient(Color color) : this() { this.color = color; }
 			public MinMaxGradient(Gradient gradient) : this() { this.gradient = gradient; color = gradient.Evaluate(0f); }
 			public MinMaxGradient(Gradient min, Gradient max) : this() { gradientMin = min; gradientMax = max; color = min.Evaluate(0f); }
-			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
 			public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }
 		}
 
@@ -205,16 +203,12 @@ namespace UnityEngine
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
 			public float remainingLifetime { get; set; }
-			public float startLifetime { get; set; }
 			public float size { get; set; }
-			public Color32 color { get; set; }
 		}
 	}
 
 	public partial class Component
 	{
-		[Obsolete("Property particleSystem has been deprecated. Use GetComponent<ParticleSystem>() instead.")]
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 }
 

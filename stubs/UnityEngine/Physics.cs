@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal Collider m_Collider;
 
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
@@ -23,8 +22,6 @@ namespace UnityEngine
 	{
 		int m_Mask;
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 	}
 
 	public partial class Collider : Component
@@ -97,8 +94,6 @@ namespace UnityEngine
 
 	public partial class Component
 	{
-		[Obsolete("Property collider has been deprecated. Use GetComponent<Collider>() instead.")]
-		public Collider collider { get { return GetComponent<Collider>(); } }
 	}
 
 	public partial class Physics

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public partial class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public PhysicsMaterial2D sharedMaterial { get; set; }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -102,9 +101,6 @@ namespace UnityEngine
 
 		public Collider2D collider { get { return m_Collider; } }
 		public Vector2 point { get { return m_Point; } }
-		public float distance { get { return m_Distance; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
 	}
 
 	public partial class Physics2D
@@ -146,7 +142,6 @@ namespace UnityEngine
 			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
 		}
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
 
 		// A box swept along the direction: each collider's box is grown by the half size of the cast box.
 		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)

@@ -6,14 +6,6 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
 		FreezeAll = 126
 	}
 
@@ -48,12 +40,10 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
 	}
 
 	public partial class MeshCollider : Collider
 	{
-		public Mesh sharedMesh { get; set; }
 	}
 
 	public partial class Rigidbody : Component
@@ -72,12 +62,7 @@ namespace UnityEngine
 	{
 		Vector3 m_Normal;
 		float m_Distance;
-
-		public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
 		public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
 	}
 

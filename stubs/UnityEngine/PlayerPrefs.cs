@@ -86,7 +86,6 @@ namespace UnityEngine
 			object v;
 			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 
 		public static string GetString(string key, string defaultValue)
 		{

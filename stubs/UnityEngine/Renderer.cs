@@ -85,8 +85,6 @@ namespace UnityEngine
 
 	public partial class Component
 	{
-		[Obsolete("Property renderer has been deprecated. Use GetComponent<Renderer>() instead.")]
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 	}
 
 	public partial class Material : Object
@@ -131,7 +129,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { m_Colors[name] = value; }
 		public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : (name == "_Color" ? Color.white : new Color(0f, 0f, 0f, 0f)); }
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
 		public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }

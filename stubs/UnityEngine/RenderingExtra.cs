@@ -6,8 +6,7 @@ namespace UnityEngine
 {
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
-		Depth = 1
+		ARGB32 = 0
 	}
 
 	public enum ScaleMode
@@ -82,13 +81,10 @@ namespace UnityEngine
 
 	public partial class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public partial class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
 	}
 
 	public partial class ParticleSystemRenderer : Renderer
@@ -103,8 +99,6 @@ namespace UnityEngine
 
 	public partial class Component
 	{
-		[Obsolete("Property light has been deprecated. Use GetComponent<Light>() instead.")]
-		public Light light { get { return GetComponent<Light>(); } }
 	}
 
 	public sealed partial class RenderSettings : Object
@@ -118,11 +112,7 @@ namespace UnityEngine
 
 	public partial struct Particle
 	{
-		public Vector3 position { get; set; }
 		public Vector3 velocity { get; set; }
-		public float energy { get; set; }
-		public float size { get; set; }
-		public Color color { get; set; }
 	}
 
 	// The legacy particle emitter: its particles are those given to it (none are emitted here).
@@ -171,12 +161,8 @@ namespace UnityEngine
 	public enum TouchScreenKeyboardType
 	{
 		Default = 0,
-		ASCIICapable = 1,
-		NumbersAndPunctuation = 2,
-		URL = 3,
 		NumberPad = 4,
 		PhonePad = 5,
-		NamePhonePad = 6,
 		EmailAddress = 7
 	}
 
@@ -226,7 +212,6 @@ namespace UnityEngine
 
 namespace UnityEngine.U2D
 {
-	public partial class SpriteAtlas : Object { }
 }
 
 namespace UnityEngine.Serialization

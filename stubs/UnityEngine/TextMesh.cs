@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		Normal = 0,
 		Bold = 1,
-		Italic = 2,
 		BoldAndItalic = 3
 	}
 

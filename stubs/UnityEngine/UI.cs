@@ -68,7 +68,6 @@ namespace UnityEngine.UI
 {
 	public abstract partial class Graphic : UnityEngine.EventSystems.UIBehaviour
 	{
-		public Color color { get; set; } = Color.white;
 	}
 
 	public abstract partial class MaskableGraphic : Graphic { }

@@ -7,10 +7,6 @@ public static partial class WeiboConnect
 	public static void Init(string appId, string appSecret)
 	{
 	}
-
-	public static void Login(string redirectUri)
-	{
-	}
 }
 
 public static partial class WeiboManager

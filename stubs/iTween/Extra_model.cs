@@ -306,20 +306,10 @@ public partial class iTween
 		MoveTo(target, clean);
 	}
 
-	public static void MoveFrom(GameObject target, Vector3 position, float time)
-	{
-		MoveFrom(target, Hash("position", position, "time", time));
-	}
-
 	// Moves by "amount" (or "x", "y", "z") in the object's own axes unless "space" says otherwise.
 	public static void MoveBy(GameObject target, Hashtable args)
 	{
 		LaunchExtra(target, args, "move", "by");
-	}
-
-	public static void MoveBy(GameObject target, Vector3 amount, float time)
-	{
-		MoveBy(target, Hash("amount", amount, "time", time));
 	}
 
 	// ---- rotating, scaling ----
@@ -327,11 +317,6 @@ public partial class iTween
 	public static void RotateTo(GameObject target, Hashtable args)
 	{
 		LaunchExtra(target, args, "rotate", "to");
-	}
-
-	public static void RotateTo(GameObject target, Vector3 rotation, float time)
-	{
-		RotateTo(target, Hash("rotation", rotation, "time", time));
 	}
 
 	// Puts the object at the scale asked for at once and scales it back to what it was.
@@ -368,11 +353,6 @@ public partial class iTween
 	public static void ColorTo(GameObject target, Hashtable args)
 	{
 		LaunchExtra(target, args, "color", "to");
-	}
-
-	public static void ColorTo(GameObject target, Color color, float time)
-	{
-		ColorTo(target, Hash("color", color, "time", time));
 	}
 
 	// Sets the colours asked for at once and tweens back to the colours the renderers had.
@@ -428,11 +408,6 @@ public partial class iTween
 		ColorFrom(target, clean);
 	}
 
-	public static void FadeFrom(GameObject target, float alpha, float time)
-	{
-		FadeFrom(target, Hash("alpha", alpha, "time", time));
-	}
-
 	// Tweens an AudioSource's volume and pitch ("audiosource", or the one on the object).
 	public static void AudioTo(GameObject target, Hashtable args)
 	{
@@ -451,22 +426,9 @@ public partial class iTween
 		return Interp(PathControlPointGenerator(path), Mathf.Clamp01(percent));
 	}
 
-	public static Vector3 PointOnPath(Transform[] path, float percent)
-	{
-		Vector3[] points = new Vector3[path.Length];
-		for (int i = 0; i < path.Length; i++)
-			points[i] = path[i].position;
-		return PointOnPath(points, percent);
-	}
-
 	public static void PutOnPath(GameObject target, Vector3[] path, float percent)
 	{
 		target.transform.position = PointOnPath(path, percent);
-	}
-
-	public static void PutOnPath(Transform target, Vector3[] path, float percent)
-	{
-		target.position = PointOnPath(path, percent);
 	}
 
 	// The points with one more at each end, continuing the first and last steps (or closing the loop).
@@ -512,14 +474,6 @@ public partial class iTween
 		}
 	}
 
-	public static void Pause(GameObject target, bool includechildren)
-	{
-		Pause(target);
-		if (includechildren && target != null)
-			foreach (Transform child in target.transform)
-				Pause(child.gameObject, true);
-	}
-
 	public static void Resume(GameObject target)
 	{
 		if (target == null)
@@ -531,14 +485,6 @@ public partial class iTween
 			item.isPaused = false;
 			item.enabled = true;
 		}
-	}
-
-	public static void Resume(GameObject target, bool includechildren)
-	{
-		Resume(target);
-		if (includechildren && target != null)
-			foreach (Transform child in target.transform)
-				Resume(child.gameObject, true);
 	}
 
 	// Tweens still on the object.
@@ -567,17 +513,6 @@ public partial class iTween
 	public static void StopByName(string name)
 	{
 		foreach (iTween item in FindObjectsOfType<iTween>())
-		{
-			if (item._name == name && !item.disposed)
-				item.Dispose();
-		}
-	}
-
-	public static void StopByName(GameObject target, string name)
-	{
-		if (target == null)
-			return;
-		foreach (iTween item in target.GetComponents<iTween>())
 		{
 			if (item._name == name && !item.disposed)
 				item.Dispose();

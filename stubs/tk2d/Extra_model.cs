@@ -81,10 +81,6 @@ public partial class tk2dBaseSprite
 	public void ForceUpdateColor()
 	{
 	}
-
-	public virtual void Build()
-	{
-	}
 }
 
 public partial class tk2dSpriteDefinition
@@ -93,7 +89,6 @@ public partial class tk2dSpriteDefinition
 	public Vector3[] boundsData = new Vector3[] { Vector3.zero, new Vector3(1f, 1f, 0f) };
 	// Size of one texel in the sprite's space (sliced sprites are sized in texels).
 	public Vector2 texelSize = new Vector2(1f, 1f);
-	public Material material;
 
 	public Bounds GetBounds()
 	{
@@ -154,8 +149,6 @@ public partial class tk2dSpriteCollectionData
 // A sprite font's data (glyphs and material); the glyphs are not loaded.
 public partial class tk2dFontData : MonoBehaviour
 {
-	public Material material;
-	public float lineHeight = 1f;
 }
 
 public partial class tk2dTextMesh
@@ -259,21 +252,6 @@ public partial class tk2dSpriteAnimator
 		get { return GetComponent<tk2dBaseSprite>(); }
 	}
 
-	public bool Playing
-	{
-		get { return playing && !paused; }
-	}
-
-	public bool Paused
-	{
-		get { return paused; }
-	}
-
-	public int CurrentFrame
-	{
-		get { return currentFrame; }
-	}
-
 	public void Play(string name)
 	{
 		currentClip = name;
@@ -285,11 +263,6 @@ public partial class tk2dSpriteAnimator
 	public void Pause()
 	{
 		paused = true;
-	}
-
-	public void Resume()
-	{
-		paused = false;
 	}
 
 	public void Stop()
