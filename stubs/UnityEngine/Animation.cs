@@ -137,11 +137,6 @@ namespace UnityEngine
 			foreach (AnimationState s in m_States) { s.m_Playing = false; s.enabled = false; }
 		}
 
-		public void Stop(string name)
-		{
-			foreach (AnimationState s in m_States) if (s.name == name) { s.m_Playing = false; s.enabled = false; }
-		}
-
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}
 

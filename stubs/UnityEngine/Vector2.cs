@@ -18,7 +18,6 @@ namespace UnityEngine
 			set { switch (index) { case 0: x = value; break; case 1: y = value; break; default: throw new IndexOutOfRangeException("Invalid Vector2 index!"); } }
 		}
 		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-		public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
 		public void Normalize()
 		{
 			float mag = magnitude;
