@@ -138,7 +138,6 @@ namespace Spine
 	// A part drawn on a skeleton slot (region, mesh ...), known by its name.
 	public abstract partial class Attachment
 	{
-
 		public string Name { get; private set; }
 
 		public override string ToString()

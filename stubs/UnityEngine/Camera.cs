@@ -8,8 +8,7 @@ namespace UnityEngine
 	{
 		Skybox = 1,
 		Color = 2,
-		SolidColor = 2,
-
+		SolidColor = 2
 	}
 
 	public sealed partial class Screen
