@@ -48,7 +48,7 @@ public static class BootLoaderScene
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
 				field.SetValue(library, (GameObject)Resources.Load("BootLoader/" + field.Name, typeof(GameObject)));   // a blank prefab
 		}
-		Placeholders.Fill(library, go.transform, 1);   // the rest: empty asset lists
+		Placeholders.Fill(library, go.transform);   // the rest: empty asset lists
 		go.SetActive(true);
 	}
 
@@ -58,9 +58,29 @@ public static class BootLoaderScene
 		GameObject go = new GameObject("MenuLayer");
 		go.SetActive(false);   // as a scene loads: every reference is set before the objects awake
 		MenuLayer menuLayer = go.AddComponent<MenuLayer>();
-		Placeholders.Fill(menuLayer, go.transform, 3);
+		Placeholders.Fill(menuLayer, go.transform);
+		ShortcutButtons(menuLayer.menuLayerShortcutMenu);
 		go.SetActive(true);
 		return menuLayer;
+	}
+
+	// The shortcut menu's buttons: one per feature that ShortcutButton.Setup tells apart by its object's name
+	// (ShortcutButton.cs:403), fifteen, as the menu's five rows of three hold.
+	static readonly string[] SHORTCUTS = { "PartyModeSprite", "OfflineModeSprite", "ReturningUserSprite",
+		"SinglePlayerPvESprite", "BlackholeSprite", "GuildPvESprite", "StageSellingLobbySprite", "GuildShowcaseSprite",
+		"GuildWarfareSprite", "AnnouncementSprite", "GiftPackSprite", "MerchantMarketSprite", "CheckInSprite",
+		"GallerySprite", "PersonalMissionSprite" };
+
+	static void ShortcutButtons(MenuLayerShortcutMenu menu)
+	{
+		menu.shortcutButtons = new ShortcutButton[SHORTCUTS.Length];
+		for (int i = 0; i < SHORTCUTS.Length; i++)
+		{
+			GameObject button = new GameObject(SHORTCUTS[i]);
+			button.transform.parent = menu.OptionsPanel.transform;
+			menu.shortcutButtons[i] = button.AddComponent<ShortcutButton>();
+			Placeholders.Fill(menu.shortcutButtons[i], button.transform);
+		}
 	}
 
 	// The view controller, and the prefabs it copies in Setup (each holds the component that Setup asks of it).
@@ -95,7 +115,7 @@ public static class BootLoaderScene
 		if (prefab.GetComponent<T>() == null)
 		{
 			T component = prefab.AddComponent<T>();
-			Placeholders.Fill(component, prefab.transform, 2);
+			Placeholders.Fill(component, prefab.transform);
 		}
 		return prefab;
 	}
@@ -138,22 +158,29 @@ public static class BootLoaderScene
 public static class Placeholders
 {
 	// Fills target's serialized references (public fields, and [SerializeField] ones) that are empty: a game
-	// object or transform is a child of holder; a component is on a child of its own (art, tk2d sprites and text
-	// meshes, with the renderer it draws through); an array or list is empty; a serialized class is made and
-	// filled; a text is "", a curve is flat. The game's own components are filled in turn, depth levels down.
-	public static void Fill(object target, Transform holder, int depth)
+	// object or transform is a child of holder; a component is on a child of its own (art with what it draws
+	// through, see DrawnBy) and, if it is the game's own, filled in turn; a reference to a component of the game's
+	// own type being filled further up (itself, its owner) is that component; an array or list is empty; a serialized
+	// class is made and filled (once on a chain); a text is "", a curve is flat.
+	public static void Fill(object target, Transform holder)
 	{
-		if (target == null || depth <= 0) return;
+		_filling.Add(target);
 		foreach (FieldInfo field in SerializedFields(target.GetType()))
 		{
 			object value = field.GetValue(target);
 			if (value is UnityEngine.Object ? (UnityEngine.Object)value != null : value != null) continue;
-			object made = Make(field.FieldType, field.Name, holder, depth);
+			object made = _filling.FindLast(o => o is Component && field.FieldType.Assembly == typeof(BootLoader).Assembly
+					&& field.FieldType.IsInstanceOfType(o))
+				?? Make(field.FieldType, field.Name, holder);
 			if (made != null) field.SetValue(target, made);
 		}
+		_filling.RemoveAt(_filling.Count - 1);
 	}
 
-	static object Make(Type type, string name, Transform holder, int depth)
+	// The objects being filled, outermost first.
+	static readonly List<object> _filling = new List<object>();
+
+	static object Make(Type type, string name, Transform holder)
 	{
 		if (type == typeof(string)) return "";
 		if (type == typeof(AnimationCurve)) return new AnimationCurve();
@@ -167,26 +194,32 @@ public static class Placeholders
 			if (type.IsAbstract || typeof(View).IsAssignableFrom(type)) return null;
 			GameObject child = Child(name, holder);
 			Component component = child.AddComponent(type);
-			if (IsArt(type) && child.GetComponent<Renderer>() == null) child.AddComponent<MeshRenderer>();
-			if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, child.transform, depth - 1);
+			foreach (Type drawnBy in DrawnBy(type))
+				if (child.GetComponent(drawnBy) == null) child.AddComponent(drawnBy);
+			if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, child.transform);
 			return component;
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)) return null;
 		// a [Serializable] class of the game's own (as MenuLayer.MenuButtons)
 		if (type.IsClass && !type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly == typeof(BootLoader).Assembly
-			&& type.GetConstructor(Type.EmptyTypes) != null)
+			&& type.GetConstructor(Type.EmptyTypes) != null && !_filling.Exists(o => o.GetType() == type))
 		{
 			object made = Activator.CreateInstance(type);
-			Fill(made, holder, depth - 1);
+			Fill(made, holder);
 			return made;
 		}
 		return null;
 	}
 
-	static bool IsArt(Type type)
+	// What the object of a piece of art also holds to draw it: a renderer (tk2d sprites and text meshes, text
+	// meshes), the text mesh a TextContent lays out, the mesh filter and renderer of a monster icon (SpriteView).
+	static Type[] DrawnBy(Type type)
 	{
-		return typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)
-			|| typeof(TextMesh).IsAssignableFrom(type);
+		if (typeof(TextContent).IsAssignableFrom(type)) return new[] { typeof(TextMesh) };
+		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
+		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)
+			|| typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
+		return Type.EmptyTypes;
 	}
 
 	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.

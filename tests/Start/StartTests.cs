@@ -5,21 +5,33 @@ using Xunit;
 
 public class StartTests
 {
+	// The host's path: the first scene's Scene object loads BootLoader, which sets the game and its views going up
+	// to the first view, the landing screen, without an exception on the way.
 	[Fact]
-	public void HostBootsFromFirstSceneThroughBootLoader()
+	public void HostBootsFromFirstSceneThroughBootLoaderToTheLandingView()
 	{
 		BootLoader.missionCompleted = false;
-		Program.Boot();
+		BootLoader.gameEntered = false;
+		System.IO.TextWriter stderr = System.Console.Error;
+		System.IO.StringWriter logged = new System.IO.StringWriter();
+		System.Console.SetError(logged);
 		List<string> printed = new List<string>();
-		Program.Run(3, printed.Add);
+		try
+		{
+			Program.Boot();
+			Program.Run(240, printed.Add);
+		}
+		finally { System.Console.SetError(stderr); }
 
 		Assert.Equal("BootLoader", SceneManager.GetActiveScene().name);
 		Assert.Null(GameObject.Find("Scene"));
+		Assert.Same(GameObject.Find("MainController"), MainController.GetInstance().GetRoot());
+		Assert.Equal(ViewIndex.LANDING_START, ViewController.currentView.viewIdentifier);
+		Assert.Equal(ViewController.SwitchFlowStep.STAND_BY, ViewController.switchFlowStep);
+		Assert.Contains(printed, line => line.EndsWith(": view LANDING_START shown"));
 		Assert.True(BootLoader.missionCompleted);
-		GameObject root = GameObject.Find("MainController");
-		Assert.NotNull(root);
-		Assert.Same(root, MainController.GetInstance().GetRoot());
-		Assert.Contains("frame 1: scene BootLoader", printed);
+		Assert.True(BootLoader.gameEntered);
+		Assert.DoesNotContain("Exception:", logged.ToString());
 	}
 
 	class Manager : IManager
