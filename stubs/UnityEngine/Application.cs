@@ -74,9 +74,11 @@ namespace UnityEngine
 		// Opening a web page is left to the platform: nothing is shown here.
 		public static void OpenURL(string url) { }
 
+		// As the engine does, the preferences are written to disk after OnApplicationQuit.
 		public static void Quit()
 		{
 			EngineRuntime.CallOnAllAwoken("OnApplicationQuit", null, false);
+			PlayerPrefs.Save();
 		}
 
 		[Obsolete("Use SceneManager.LoadScene")]
