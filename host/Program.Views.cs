@@ -34,11 +34,12 @@ public static class BootLoaderScene
 		go.SetActive(false);
 		Boot_Prefab_Library library = go.AddComponent<Boot_Prefab_Library>();
 		library.p_OverlayObject = Prefab<OverlayObject>("p_OverlayObject");
-		library.Dialog = Prefab<PopUpDialog>("Dialog");
-		library.Dialog_Owl = Prefab<PopUpDialog>("Dialog_Owl");
-		library.Dialog_AVG = Prefab<PopUpDialog>("Dialog_AVG");
+		library.Dialog = DialogPrefab("Dialog");
+		library.Dialog_Owl = DialogPrefab("Dialog_Owl");
+		library.Dialog_AVG = DialogPrefab("Dialog_AVG");
 		library.Dialog_Progress = Prefab<ProgressDialog>("Dialog_Progress");
 		library.DialogTextMesh = Prefab<TextMesh>("DialogTextMesh");
+		if (library.DialogTextMesh.GetComponent<TextContent>() == null) library.DialogTextMesh.AddComponent<TextContent>();   // the dialog sets its text through it
 		library.ScrollBar = Prefab<ScrollBar>("ScrollBar");
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
@@ -48,6 +49,7 @@ public static class BootLoaderScene
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
 				field.SetValue(library, (GameObject)Resources.Load("BootLoader/" + field.Name, typeof(GameObject)));   // a blank prefab
 		}
+		if (library.p_LoadingImage.GetComponent<Renderer>() == null) library.p_LoadingImage.AddComponent<MeshRenderer>();   // the dialogs measure the loading image
 		Placeholders.Fill(library, go.transform, 1);   // the rest: empty asset lists
 		go.SetActive(true);
 	}
@@ -97,6 +99,19 @@ public static class BootLoaderScene
 			T component = prefab.AddComponent<T>();
 			Placeholders.Fill(component, prefab.transform, 2);
 		}
+		return prefab;
+	}
+
+	// A dialog prefab: its box (base_GO) is a sliced sprite drawn by a mesh renderer, which the dialog reads.
+	static GameObject DialogPrefab(string name)
+	{
+		GameObject prefab = Prefab<PopUpDialog>(name);
+		GameObject box = prefab.GetComponent<PopUpDialog>().base_GO;
+		if (box.GetComponent<tk2dSlicedSprite>() == null) box.AddComponent<tk2dSlicedSprite>();
+		if (box.GetComponent<MeshRenderer>() == null) box.AddComponent<MeshRenderer>();
+		GameObject drag = prefab.GetComponent<PopUpDialog>().DragDetectionLayer;   // the scroll's touch area: a button over a collider
+		if (drag.GetComponent<BoxCollider>() == null) drag.AddComponent<BoxCollider>();
+		if (drag.GetComponent<Button>() == null) drag.AddComponent<Button>();
 		return prefab;
 	}
 
@@ -168,6 +183,7 @@ public static class Placeholders
 			GameObject child = Child(name, holder);
 			Component component = child.AddComponent(type);
 			if (IsArt(type) && child.GetComponent<Renderer>() == null) child.AddComponent<MeshRenderer>();
+			if (type == typeof(RalteZa.SpriteView) && child.GetComponent<MeshFilter>() == null) child.AddComponent<MeshFilter>();   // it draws its own quad
 			if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, child.transform, depth - 1);
 			return component;
 		}
@@ -186,7 +202,7 @@ public static class Placeholders
 	static bool IsArt(Type type)
 	{
 		return typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)
-			|| typeof(TextMesh).IsAssignableFrom(type);
+			|| typeof(TextMesh).IsAssignableFrom(type) || typeof(RalteZa.SpriteView).IsAssignableFrom(type);
 	}
 
 	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.

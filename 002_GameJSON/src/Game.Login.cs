@@ -5,9 +5,11 @@ using Native;
 
 /// <summary>
 /// Login and the data download after it, and logout. Login sends "user/login" with the device's
-/// key; the reply (GameJSON.Login) becomes the runtime user (SetUser, with the session) and its
-/// data (SetData and the progress lists), then each game-data table is downloaded in turn
-/// ("&lt;server&gt;/tosapi/&lt;table&gt;", GameJSON.GameData) and handed to its setter; finally the
+/// key; on a good reply each game-data table is downloaded in turn ("&lt;server&gt;/tosapi/&lt;table&gt;",
+/// GameJSON.GameData) and handed to its setter, then the reply (GameJSON.Login) becomes the runtime
+/// user (SetUser, with the session) and its data (SetData and the progress lists): the user's cards
+/// and progress read the tables (monsters, floors), as GameStateManager restores the tables before
+/// the user; finally the
 /// state is committed to the cache, so that a floor entered later (which sets floorDataReady) can
 /// be resumed from it after a restart (GameStateManager.Restore). The login itself leaves the
 /// resume flag as it is: with no floor in play there is nothing to resume.
@@ -88,8 +90,8 @@ public partial class Game
 					loginInProgress = false;
 					return;
 				}
-				ApplyLogin(json);
 				DownloadGameData(() => {
+					ApplyLogin(json);
 					GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
 					loginInProgress = false;
 					RunAction(onSuccess);

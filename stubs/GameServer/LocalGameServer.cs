@@ -2,7 +2,8 @@
 // The client reaches it only through the GAME_SERVER_URL environment variable (Core.Config builds
 // its base URLs from it). It answers each request in the form the client parses:
 //   GET  /config/...        the settings reply (GameJSON.Config form: no envelope), api_url = <base>/api/
-//   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...}} - a new user per unknown deviceKey
+//   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...},"cards":[...]} - a new user per unknown
+//                           deviceKey, starting with one card (the first monster of the "monsters" lines) as helper
 //   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from SetData (empty when unset)
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
@@ -27,6 +28,7 @@ namespace GameServer
 		readonly Dictionary<string, string[]> _data = new Dictionary<string, string[]>();
 		readonly Dictionary<string, int> _deviceUsers = new Dictionary<string, int>();
 		readonly Dictionary<int, Dictionary<string, object>> _users = new Dictionary<int, Dictionary<string, object>>();
+		readonly Dictionary<int, List<string>> _cards = new Dictionary<int, List<string>>();
 		readonly List<string> _requests = new List<string>();
 		int _nextUid = 1;
 
@@ -143,9 +145,23 @@ namespace GameServer
 						{ "name", string.Empty },
 						{ "level", 1 },
 					};
+					// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
+					_cards[uid] = new List<string>();
+					string[] monsters;
+					if (_data.TryGetValue("monsters", out monsters) && monsters.Length > 0)
+					{
+						string monsterId = monsters[0].Split('|')[0];
+						_cards[uid].Add("1|" + monsterId + "|0|1|1|" + DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+						_users[uid]["helperCardId"] = 1;
+					}
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
+				return new Dictionary<string, object>() {
+					{ "respond", 1 },
+					{ "user", user },
+					{ "cards", _cards[uid] },
+				};
 			}
 			else
 			{
