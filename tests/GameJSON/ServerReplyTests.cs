@@ -7,6 +7,8 @@ using Xunit;
 
 public class ServerReplyTests
 {
+	public ServerReplyTests() { Game.Destory(); }   // a fresh Game: no handlers of an earlier test's scene
+
 	const string LoginReply = @"{
 		""respond"": 1, ""message"": ""ok"",
 		""user"": { ""uid"": 4242, ""name"": ""Ann"", ""level"": 37, ""coin"": 90500,
@@ -59,6 +61,7 @@ public class ServerReplyTests
 		EngineHost.Reset();
 		Program.Boot();   // the BootLoader scene, whose prefab library holds the dialogs
 		Program.Run(3, _ => { });
+		PopUpDialog before = PopUpDialog.instance;   // a dialog an earlier test left, if any
 		bool validated = false;
 		RespondChecker.Validate<GameJSON.Login>(Reply(@"{""respond"": 1, ""user"": {""uid"": 4", API.Mode.NORMAL),
 			(c, json) => validated = true);
@@ -67,8 +70,9 @@ public class ServerReplyTests
 		Assert.Equal(2, RespondChecker.lastRespondCode);
 		// Game.NetworkFailed: a retry dialog after 10 s.
 		EngineHost.RunFrames(9, 1f);
-		Assert.Null(PopUpDialog.instance);
+		Assert.Same(before, PopUpDialog.instance);
 		EngineHost.RunFrames(2, 1f);
+		Assert.NotSame(before, PopUpDialog.instance);
 		Assert.Equal(Locale.t("DIALOG_19"), PopUpDialog.instance.db.Message);
 	}
 }
