@@ -18,6 +18,7 @@ public class StartTests
 		List<string> printed = new List<string>();
 		try
 		{
+			Game.Destory();   // a fresh Game: no menu handlers of an earlier test's scene on its events
 			Program.Boot();
 			Program.Run(240, printed.Add);
 		}
