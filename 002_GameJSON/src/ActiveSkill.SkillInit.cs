@@ -10,16 +10,6 @@ public abstract partial class ActiveSkill
 {
 	static readonly Dictionary<int, Func<ActiveSkill>> skillBuilders = new Dictionary<int, Func<ActiveSkill>>();
 
-	public static void RegisterSkill(int id, Func<ActiveSkill> builder)
-	{
-		skillBuilders[id] = builder;
-	}
-
-	public static bool HaveSkill(int id)
-	{
-		return skillBuilders.ContainsKey(id);
-	}
-
 	public static ActiveSkill SkillInit(int id)
 	{
 		Func<ActiveSkill> builder;

@@ -8,9 +8,4 @@ public class ActiveSkillData
 	public ActiveSkillData()
 	{
 	}
-
-	public ActiveSkillData(NormalSkill normalSkill)
-	{
-		this.normalSkill = normalSkill;
-	}
 }

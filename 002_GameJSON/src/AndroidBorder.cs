@@ -48,16 +48,6 @@ public class AndroidBorder : MonoBehaviour {
 		_lowerGOFormerParent = null;
 	}
 
-	public void AddUpperBorderGO(GameObject go) {
-		RemoveUpperBorderGO();
-		if (go == null) {
-			return;
-		}
-		_upperGO = go;
-		go.transform.parent = upperBorder_T != null ? upperBorder_T : transform;
-		SetChildLayer(go);
-	}
-
 	/// <summary>Removes the object shown in the upper band.</summary>
 	public void RemoveUpperBorderGO() {
 		if (_upperGO != null) {

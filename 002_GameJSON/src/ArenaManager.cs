@@ -255,11 +255,6 @@ public class ArenaManager
 				|| (rewardHistory.chestReward != null && rewardHistory.chestReward.Length > 0));
 	}
 
-	public void SetArenaMerchantData(Merchandise[] merchandises)
-	{
-		arenaMerchant = merchandises != null ? merchandises.ToList() : new List<Merchandise>();
-	}
-
 	/// <summary>The arena merchant's goods as the server sends them.</summary>
 	public void SetArenaMerchantData(GameJSON.Merchandise[] merchandises)
 	{
@@ -789,13 +784,5 @@ public class ArenaManager
 	public void GamePlay_Retry()
 	{
 		_retryCount++;
-	}
-
-	/// <summary>
-	/// A new arena battle starts with no retry used.
-	/// </summary>
-	public void ResetRetry()
-	{
-		_retryCount = 0;
 	}
 }

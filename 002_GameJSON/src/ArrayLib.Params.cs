@@ -53,11 +53,6 @@ public static partial class ArrayLib {
 		target = ToIntArray(array);
 	}
 
-	// numOfItem items of the list in a random order from the sequence (RandLib.Shuffle).
-	public static E[] Shuffle<E>(this List<E> fromArray, int numOfItem, int whichSequence) {
-		return RandLib.Shuffle(fromArray, numOfItem, whichSequence);
-	}
-
 	// The values in their first order, each once.
 	public static int[] RemoveDuplicate(this int[] array) {
 		if (array == null) {

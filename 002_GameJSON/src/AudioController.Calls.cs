@@ -4,13 +4,6 @@ public partial class AudioController
 {
     public partial class BGM
     {
-        /// <summary>
-        /// Play by the numeric music id the monster and card data hold (the TOS.BgmId value).
-        /// </summary>
-        public void Play(int bgmId, bool withFade = true)
-        {
-            Play((TOS.BgmId)bgmId, withFade);
-        }
     }
 
     public partial class SFX

@@ -16,14 +16,6 @@ public class BGMSelection_Menu_View : View {
 		get { return IMPlayerPrefManager.GetString(nightBGMKey, "MAIN_THEME_NIGHT"); }
 	}
 
-	public static void SelectDayBGM(string fileName) {
-		IMPlayerPrefManager.SetString(dayBGMKey, fileName);
-	}
-
-	public static void SelectNightBGM(string fileName) {
-		IMPlayerPrefManager.SetString(nightBGMKey, fileName);
-	}
-
 	public override void BackPressed() {
 		ViewController.SwitchView(ViewIndex.PREFERENCES_MAINMENU);
 		base.BackPressed();

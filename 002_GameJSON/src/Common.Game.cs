@@ -92,11 +92,6 @@ public static partial class Common
 		return local.ToString("MM/dd HH:mm", CultureInfo.InvariantCulture);
 	}
 
-	public static string GetChatTimeString(int timestamp)
-	{
-		return GetChatTimeString(getDateTime(timestamp));
-	}
-
 	/// <summary>
 	/// A system chat message with the user's name in place of "@name".
 	/// </summary>

@@ -53,12 +53,6 @@ public class Element1AlsoActAsElementTotal
 		}
 	}
 
-	/// <summary>Skills that add a share from this many sources.</summary>
-	public int GetCount(int element1, int element2)
-	{
-		return _counts[element1, element2];
-	}
-
 	public static void Block(BLockElement1AlsoActAsElementEA blocker)
 	{
 		if (blocker != null && !_blockers.Contains(blocker))

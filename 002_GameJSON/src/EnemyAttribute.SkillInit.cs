@@ -12,16 +12,6 @@ public abstract partial class EnemyAttribute
 {
 	static readonly Dictionary<int, Func<EnemyAttribute>> skillBuilders = new Dictionary<int, Func<EnemyAttribute>>();
 
-	public static void RegisterSkill(int id, Func<EnemyAttribute> builder)
-	{
-		skillBuilders[id] = builder;
-	}
-
-	public static bool HaveSkill(int id)
-	{
-		return skillBuilders.ContainsKey(id);
-	}
-
 	public static EnemyAttribute SkillInit(int id)
 	{
 		Func<EnemyAttribute> builder;

@@ -419,11 +419,6 @@ public class EnemyInstance : MonoBehaviour
 		}
 	}
 
-	public void DisplayBossIcon(List<IconIndex> icons)
-	{
-		DisplayBossIcon(icons == null ? null : icons.ToArray());
-	}
-
 	public void UnDisplayBossIcon()
 	{
 		for (int i = 0; i < _bossIcons.Count; i++)

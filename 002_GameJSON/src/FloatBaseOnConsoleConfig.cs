@@ -23,16 +23,6 @@ public class FloatBaseOnConsoleConfig : FloatInterface
 		_maxValue = maxValue;
 	}
 
-	public static void SetConfig(int configId, float value)
-	{
-		_overrides[configId] = value;
-	}
-
-	public static void ClearConfig(int configId)
-	{
-		_overrides.Remove(configId);
-	}
-
 	public override float Value
 	{
 		get

@@ -31,11 +31,6 @@ public class FloatBaseOnNumRaceGemEaten : FloatInterface
 		_maxValue = maxValue;
 	}
 
-	public int GetCount()
-	{
-		return _achievedNum;
-	}
-
 	protected override void _Activate()
 	{
 		_isDuringFirstDetect = true;

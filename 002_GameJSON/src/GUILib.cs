@@ -216,12 +216,6 @@ public class GUILib : GUILibObject {
 		return Place(Quad(ww, wh, picture, uv), c);
 	}
 
-	public static Transform addPic(float x, float y, float w, float h, Material mat, Vector2[] uv) {
-		Vector3 c; float ww, wh;
-		Frame(x, y, w, h, false, out c, out ww, out wh);
-		return Place(Quad(ww, wh, mat, uv), c);
-	}
-
 	/// <summary>A square picture, size in widths of the group; uv a Float4 rect or four corners (Vector2[]).</summary>
 	public static Transform addPic(float x, float y, float size, Material mat, object uv) {
 		return addPicRelateToWidth(x, y, size, size, mat, uv);

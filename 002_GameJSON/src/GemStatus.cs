@@ -132,11 +132,6 @@ public class GemStatus
 		}
 	}
 
-	public void Save(int[] saveArray, ref int saveArrayCounter)
-	{
-		_Save(saveArray, ref saveArrayCounter);
-	}
-
 	public void Load(PuzzleGem gem, int[] saveArray, ref int saveArrayCounter)
 	{
 		puzzleGem = gem;

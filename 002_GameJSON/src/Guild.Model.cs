@@ -23,13 +23,6 @@ public partial class Guild {
 
 		public HelperRentOption() {
 		}
-
-		// The server's option: purchaseType is the hours rented, cost the coins (a number as text).
-		public HelperRentOption(GameJSON.HelperRentOptions data) {
-			this.purchaseType = data.purchaseType;
-			this.rentHours = data.purchaseType;
-			int.TryParse(data.cost, out this.cost);
-		}
 	}
 
 	public partial class GuildLevelSettings {

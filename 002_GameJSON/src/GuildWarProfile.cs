@@ -12,12 +12,6 @@ public abstract class GuildWarProfile
 		_completedFloors[difficulty] = count;
 	}
 
-	public int GetCompletedFloorCountWithDifficulty(GuildWarController.FloorDifficulty difficulty)
-	{
-		int count;
-		return _completedFloors.TryGetValue(difficulty, out count) ? count : 0;
-	}
-
 	public int totalCompletedFloorCount
 	{
 		get

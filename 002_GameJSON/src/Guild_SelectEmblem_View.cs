@@ -29,29 +29,6 @@ public abstract class Guild_SelectEmblem_View : View
 		base.Setup(data);
 	}
 
-	public void SetBackground(int index)
-	{
-		_emblem = new GuildEmblem(index, _emblem.patternIndex, _emblem.iconIndex, _emblem.iconColorIndex, _emblem.isLighten);
-	}
-
-	public void SetPattern(int index)
-	{
-		_emblem = new GuildEmblem(_emblem.backgroundIndex, index, _emblem.iconIndex, _emblem.iconColorIndex, _emblem.isLighten);
-	}
-
-	public void SetIcon(int index, int colorIndex)
-	{
-		_emblem = new GuildEmblem(_emblem.backgroundIndex, _emblem.patternIndex, index, colorIndex, _emblem.isLighten);
-	}
-
-	/// <summary>
-	/// The emblem as composed is chosen.
-	/// </summary>
-	public void Confirm()
-	{
-		OnSelectedCompleted(_emblem);
-	}
-
 	public override void BackPressed()
 	{
 		ViewController.SwitchView(GetBackViewIndex());

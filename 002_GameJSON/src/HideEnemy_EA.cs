@@ -17,11 +17,6 @@ public class HideEnemy_EA : NewEnemyAttribute
 		return _enemyAttribute;
 	}
 
-	public bool IsHidden()
-	{
-		return _hidden;
-	}
-
 	public override bool CanFreezeSkill()
 	{
 		return _enemyAttribute != null && _enemyAttribute.CanFreezeSkill();

@@ -23,11 +23,6 @@ public class IncreaseAttackIfContinueComboStatus : PlayerStatus
 		turnLeft = 999999;
 	}
 
-	public float GetCurrentMultiplier()
-	{
-		return _multiplier;
-	}
-
 	public override void Activate()
 	{
 		iconIndex = IconIndex.ICON070;

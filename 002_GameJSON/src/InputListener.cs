@@ -13,12 +13,6 @@ public class InputListener : MonoBehaviour {
 
 	public static string fbDeeplinkOutput = string.Empty;
 
-	/// <summary>Keeps the app link the SDK reported, with its text.</summary>
-	public static void OnDeepLink(IAppLinkResult result, string url) {
-		deepLinkResult = result;
-		fbDeeplinkOutput = url ?? string.Empty;
-	}
-
 	void Update() {
 		if (enabledback && Input.GetKeyDown(KeyCode.Escape)) {
 			ViewController.Back();

@@ -14,13 +14,6 @@ public partial class Int3
 	{
 	}
 
-	public Int3(int x, int y, int z)
-	{
-		this.x = x;
-		this.y = y;
-		this.z = z;
-	}
-
 	public static Vector3 operator +(Int3 a, Int3 b)
 	{
 		return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

@@ -39,14 +39,4 @@ public abstract class IntInterface
 		_DeActivate();
 		_isActivated = false;
 	}
-
-	public void SetPlayerMonsterInstance(PlayerMonsterInstance value)
-	{
-		_playerMonsterInstance = value;
-	}
-
-	public PlayerMonsterInstance GetPlayerMonsterInstance()
-	{
-		return _playerMonsterInstance;
-	}
 }

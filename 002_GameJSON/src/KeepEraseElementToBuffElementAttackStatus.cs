@@ -29,7 +29,6 @@ public class KeepEraseElementToBuffElementAttackStatus : PlayerStatus
 	public int GetElement() { return _element; }
 	public int GetStatusType() { return _statusType; }
 	public float GetMaxMultiplier() { return _maxMultiplier; }
-	public float GetCurrentMultiplier() { return _currentMultiplier; }
 
 	public void SetCurrentMultiplier(float multiplier)
 	{

@@ -23,19 +23,6 @@ public static class Lib {
 		return sb.ToString();
 	}
 
-	/// <summary>The ints ToString wrote (empty for an empty string).</summary>
-	public static int[] ToIntArray(string s) {
-		if (string.IsNullOrEmpty(s)) {
-			return new int[0];
-		}
-		string[] parts = s.Split(',');
-		int[] r = new int[parts.Length];
-		for (int i = 0; i < parts.Length; i++) {
-			int.TryParse(parts[i], out r[i]);
-		}
-		return r;
-	}
-
 	/// <summary>Keeps the value (as JSON) in PlayerPrefs under key + "_" + slot.</summary>
 	public static void Save(object value, string key, int slot) {
 		PlayerPrefs.SetString(key + "_" + slot, Newtonsoft.Json.JsonConvert.SerializeObject(value));

@@ -104,19 +104,6 @@ public class MPNetworkLayer
 		_isConnected = false;
 	}
 
-	/// <summary>
-	/// The connection was lost (not asked for): the room is left and the lobby told.
-	/// </summary>
-	public void OnConnectionLost()
-	{
-		_LeaveHubRoom();
-		_isConnected = false;
-		if (_lobbyLogic != null)
-		{
-			_lobbyLogic.OnDisconnected();
-		}
-	}
-
 	private bool _QueueUntilConnected(MPNetworkAction action)
 	{
 		if (_isConnected)

@@ -105,17 +105,6 @@ public partial class MPRoomPlayer
 		_team = null;
 	}
 
-	public void SetTeam(Team value)
-	{
-		_team = value;
-		teamAsByteArray = value != null ? value.ToByteArray() : null;
-	}
-
-	public void SetHelper(Helper value)
-	{
-		_helper = value;
-	}
-
 	public void setIsLoadingGame()
 	{
 		_SetStatus(MPGame.PlayerStatus.LoadingGame);

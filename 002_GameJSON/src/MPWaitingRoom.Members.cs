@@ -573,28 +573,4 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 			eventListener.OnRoomSettingUpdated(this, change);
 		}
 	}
-
-	/// <summary>
-	/// A player lost the connection without leaving (they may come back).
-	/// </summary>
-	public void SetPlayerInactive(int actorId, bool inactive)
-	{
-		MPRoomPlayer player = GetPlayerByActorId(actorId);
-		if (player == null)
-		{
-			return;
-		}
-		bool changed = inactive ? _inactiveActors.Add(actorId) : _inactiveActors.Remove(actorId);
-		if (changed && eventListener != null)
-		{
-			if (inactive)
-			{
-				eventListener.OnPlayerBecomeInactive(this, player);
-			}
-			else
-			{
-				eventListener.OnPlayerReconnected(this, player);
-			}
-		}
-	}
 }

@@ -109,21 +109,6 @@ public class MiniGameUI
 		timeBarDropped = false;
 	}
 
-	/// <summary>The part of the time bar left (1 full, 0 empty).</summary>
-	public float TimeBarLeft()
-	{
-		if (timeBarStartTime < 0f || timeBarTime <= 0f)
-		{
-			return 1f;
-		}
-		float left = 1f - (Time.time - timeBarStartTime) / timeBarTime;
-		if (_timeBarT != null)
-		{
-			_timeBarT.localScale = new Vector3(Mathf.Clamp01(left), 1f, 1f);
-		}
-		return Mathf.Clamp01(left);
-	}
-
 	/// <summary>The time-bar warning animation (counted; nothing is drawn).</summary>
 	public void PlayTimeBarAni()
 	{

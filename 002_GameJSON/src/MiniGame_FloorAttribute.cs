@@ -186,41 +186,6 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	#endregion
 
 	#region mini-game
-	/// <summary>The button was pressed: a ready bar starts the mini-game and uses one use.</summary>
-	public bool ButtonClicked()
-	{
-		if (currentButtonState != ButtonState.Ready)
-		{
-			return false;
-		}
-		currentButtonState = ButtonState.Playing;
-		canUseTimeLeft--;
-		currectPoint = 0f;
-		MiniGameHandler.StartMiniGame(EndMiniGameFunc);
-		return true;
-	}
-
-	private void EndMiniGameFunc(int score, int gear)
-	{
-		lastScore = score;
-		lastGear = gear;
-		currentButtonState = ButtonState.NotReady;
-		UpdateButtonState();
-	}
-
-	/// <summary>The gear a mini-game score reaches (0: none).</summary>
-	public int GetGear(int score)
-	{
-		int gear = 0;
-		for (int i = 0; i < requiredScoresToActivateSkills.Length; i++)
-		{
-			if (score >= requiredScoresToActivateSkills[i])
-			{
-				gear = i + 1;
-			}
-		}
-		return gear;
-	}
 	#endregion
 
 	#region effects

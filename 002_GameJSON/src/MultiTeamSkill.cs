@@ -13,11 +13,6 @@ public class MultiTeamSkill : PartySkill
 		_partySkills = partySkills ?? new PartySkill[0];
 	}
 
-	public PartySkill[] GetPartySkills()
-	{
-		return _partySkills;
-	}
-
 	protected override void _Activate()
 	{
 		for (int i = 0; i < _partySkills.Length; i++)

@@ -8,9 +8,4 @@ public class NewPlayerStatus : NewPlayerStatus_V2
 		: base(grouping, iconIndex, skillCondition, skillOutcome, numOfTurn, id, playerMonsterInstance, skillConditionToRemoveStatus, isFeverStatus, feverIndex)
 	{
 	}
-
-	public NewPlayerStatus(int[] saveArray, ref int saveArrayCounter)
-		: base(saveArray, ref saveArrayCounter)
-	{
-	}
 }

@@ -19,15 +19,6 @@ public class PackagePurchaseOption {
 
 	public PackagePurchaseOption() { }
 
-	public PackagePurchaseOption(GameJSON.PurchasePackage package) {
-		packageId = package.packageId;
-		diamonds = package.diamonds;
-		productIdentifier = package.productIdentifier;
-		title = package.title;
-		floatPrice = package.price;
-		formattedPrice = package.price + "MCoins";
-	}
-
 	/// <summary>
 	/// Returns this so a server package can take its store details in one expression.
 	/// </summary>

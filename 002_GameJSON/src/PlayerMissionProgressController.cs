@@ -102,20 +102,6 @@ public class PlayerMissionProgressController
 	}
 
 	/// <summary>
-	/// Sets a mission (replacing the one of the same kind and floor).
-	/// </summary>
-	public void SetMissionProgress(MissionProgressWithPayload mission)
-	{
-		if (mission == null || mission.progress == null)
-		{
-			return;
-		}
-		_missions.RemoveAll(m => m.progress.type == mission.progress.type && m.floor == mission.floor
-			&& (m.floor != null || m.progress.title == mission.progress.title));
-		_missions.Add(mission);
-	}
-
-	/// <summary>
 	/// A copy of the missions (callers sort it).
 	/// </summary>
 	public List<MissionProgressWithPayload> getPlayerMissionProgressList()

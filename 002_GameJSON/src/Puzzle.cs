@@ -588,11 +588,6 @@ public class Puzzle : JO
 			_elementExtraPercent[element] -= percent;
 		}
 	}
-
-	public static float GetElementExtraPercent(int element)
-	{
-		return element >= 0 && element < _elementExtraPercent.Length ? _elementExtraPercent[element] : 0f;
-	}
 	#endregion
 
 	#region skill changes of gems

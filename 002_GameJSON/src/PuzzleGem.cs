@@ -201,13 +201,6 @@ public class PuzzleGem : MonoBehaviour
 	{
 		gameObject.SetActive(active);
 	}
-
-	/// <summary>Takes a random level: lv2 with the given percent chance.</summary>
-	public void changeRandomElementLv(int lv2Percent)
-	{
-		gemLv = RandLib.Range(0, 100, 4) < lv2Percent ? 2 : 1;
-		UpdateAppearance();
-	}
 	#endregion
 
 	#region appearance
@@ -296,11 +289,6 @@ public class PuzzleGem : MonoBehaviour
 	public bool IsSuckDamageBombGem()
 	{
 		return _suckDamageBomb;
-	}
-
-	public void SetSuckDamageBombGem()
-	{
-		_suckDamageBomb = true;
 	}
 
 	public void RemoveSuckDamageBombGem()

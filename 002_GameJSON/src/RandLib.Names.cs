@@ -32,19 +32,12 @@ public partial class RandLib {
 	public static E[] Shuffle<E>(List<E> fromArray, int numOfItem) {
 		return Shuffle(fromArray, numOfItem, misc);
 	}
-
-	public static E[] Shuffle<E>(E[] fromArray, int numOfItem) {
-		return Shuffle(fromArray, fromArray.Length, numOfItem, misc);
-	}
 }
 
 /// <summary>
 /// The draws callers make with the sequence named weightIndex, and Bool / RandArray without a sequence (misc).
 /// </summary>
 public partial class RandLib {
-	public static int Range(int min, int maxExclusive, int? weightIndex) {
-		return Range(min, maxExclusive, weightIndex ?? misc);
-	}
 
 	public static bool Bool() {
 		return Bool(misc);

@@ -21,10 +21,6 @@ public class RuneViewFullTeamPanel : iMonoBehaviour {
 		get { return _team; }
 	}
 
-	public Rune GetRune(int slot) {
-		return slot >= 0 && slot < _runes.Length ? _runes[slot] : null;
-	}
-
 	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune) {
 		Setup(team, showHelper, helperCard, helperRune, null);
 	}

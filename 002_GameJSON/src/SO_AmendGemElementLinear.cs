@@ -34,11 +34,6 @@ public class SO_AmendGemElementLinear : SkillOutcome
 		_replaceElements = replaceElements;
 	}
 
-	public int GetStack()
-	{
-		return _stack;
-	}
-
 	int TargetElement()
 	{
 		if (_element == -1 && _caster != null)

@@ -28,11 +28,6 @@ public class SO_EraseGemForOutcome_V2 : SkillOutcome
 		_condition = condition;
 	}
 
-	public int GetErasedCount()
-	{
-		return _erased;
-	}
-
 	protected override void _Activate()
 	{
 		if (_condition != null) _condition.Activate(_caster);

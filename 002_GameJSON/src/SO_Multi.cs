@@ -11,11 +11,6 @@ public class SO_Multi : SkillOutcome
 		_skillOutcomes = skillOutcomes ?? new SkillOutcome[0];
 	}
 
-	public SkillOutcome[] GetSkillOutcomes()
-	{
-		return _skillOutcomes;
-	}
-
 	protected override void _Activate()
 	{
 		for (int i = 0; i < _skillOutcomes.Length; i++)

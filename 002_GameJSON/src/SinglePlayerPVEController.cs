@@ -32,20 +32,6 @@ public class SinglePlayerPVEController
 	public int endGameWaveIndex;
 	public bool endGamePlayerDead;
 
-	public void SetLoginData(GameJSON.SinglePlayerPVELoginData json)
-	{
-		if (json == null)
-		{
-			return;
-		}
-		started = json.started;
-		isRewardEnabled = json.rewardEnable;
-		isMissionEnabled = json.missionEnable;
-		imgUrl = json.imgUrl ?? string.Empty;
-		message = json.message ?? string.Empty;
-		bonus = json.bonus ?? new GameJSON.SinglePlayerPVEBonus[0];
-	}
-
 	/// <summary>
 	/// The game ended at waveIndex: the damage dealt to the enemies of each wave up to it is
 	/// kept, and isPlayerDead tells whether the player's team fell.

@@ -389,20 +389,6 @@ public abstract partial class SkillInstance
 			}
 		}
 	}
-
-	/// <summary>
-	/// Runs every registered merge handler (a handler may remove itself while running).
-	/// </summary>
-	public static void MergedMonsterEvent()
-	{
-		foreach (Action handler in mergedMonsterEvents.Values.ToArray())
-		{
-			if (handler != null)
-			{
-				handler();
-			}
-		}
-	}
 	#endregion
 
 	#region input blocks
@@ -471,16 +457,6 @@ public abstract partial class SkillInstance
 	{
 		return blocks.Count > 0 || topPartBlocks.Count > 0 || HaveBlockObject();
 	}
-
-	/// <summary>
-	/// Drops every block (a battle ends or restarts).
-	/// </summary>
-	public static void ClearBlocks()
-	{
-		blocks.Clear();
-		topPartBlocks.Clear();
-		blockObjects.Clear();
-	}
 	#endregion
 
 	#region face hints
@@ -529,30 +505,12 @@ public abstract partial class SkillInstance
 		}
 	}
 
-	public static bool IsPlayerFaceHintDisplayed(PlayerMonsterInstance playerMonster)
-	{
-		return playerMonster != null && faceHints.ContainsKey(playerMonster);
-	}
-
 	public static void SetPlayerFaceHintColor(PlayerMonsterInstance playerMonster, Color color)
 	{
 		if (playerMonster != null)
 		{
 			faceHintColors[playerMonster] = color;
 		}
-	}
-
-	/// <summary>
-	/// The hint colour of a monster; white when none was set.
-	/// </summary>
-	public static Color GetPlayerFaceHintColor(PlayerMonsterInstance playerMonster)
-	{
-		Color color;
-		if (playerMonster != null && faceHintColors.TryGetValue(playerMonster, out color))
-		{
-			return color;
-		}
-		return Color.white;
 	}
 	#endregion
 }

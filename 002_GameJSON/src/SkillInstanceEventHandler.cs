@@ -33,22 +33,10 @@ public class SkillInstanceEventHandler
 		SkillInstance.victoryEvent += handler;
 	}
 
-	public void RemoveVictoryEvent(VoidDelegateRefBool handler)
-	{
-		victoryHandlers.Remove(handler);
-		SkillInstance.victoryEvent -= handler;
-	}
-
 	public void AddDieEvent(VoidDelegateEI handler)
 	{
 		dieHandlers.Add(handler);
 		SkillInstance.dieEvent += handler;
-	}
-
-	public void RemoveDieEvent(VoidDelegateEI handler)
-	{
-		dieHandlers.Remove(handler);
-		SkillInstance.dieEvent -= handler;
 	}
 
 	/// <summary>Hooks every kept handler again, once each.</summary>

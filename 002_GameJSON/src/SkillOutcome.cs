@@ -25,27 +25,6 @@ public abstract class SkillOutcome
 		events[id] = existing + handler;
 	}
 
-	public static void RemoveEvent(Action<object> handler, EventID id)
-	{
-		Action<object> existing;
-		if (events.TryGetValue(id, out existing))
-		{
-			events[id] = existing - handler;
-		}
-	}
-
-	/// <summary>
-	/// Runs the handlers added for id with the argument.
-	/// </summary>
-	public static void CallEvent(EventID id, object arg)
-	{
-		Action<object> handlers;
-		if (events.TryGetValue(id, out handlers) && handlers != null)
-		{
-			handlers(arg);
-		}
-	}
-
 	protected bool isActivated;
 	/// <summary>The monster whose skill switched the outcome on (null for enemy-side outcomes).</summary>
 	public PlayerMonsterInstance _caster;

@@ -15,26 +15,6 @@ public abstract class SoulSkill
 		this.owner = owner;
 	}
 
-	public void Activate()
-	{
-		if (_activated)
-		{
-			return;
-		}
-		_activated = true;
-		SkillInstance.endUseSkillEvent += EndUseSkillFunc;
-	}
-
-	public void DeActivate()
-	{
-		if (!_activated)
-		{
-			return;
-		}
-		_activated = false;
-		SkillInstance.endUseSkillEvent -= EndUseSkillFunc;
-	}
-
 	/// <summary>Runs after any active skill of the team was used, with the skill and its caster.</summary>
 	public virtual void EndUseSkillFunc(ActiveSkill activeSkill, PlayerMonsterInstance caster)
 	{

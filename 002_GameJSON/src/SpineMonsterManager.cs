@@ -23,11 +23,6 @@ public class SpineMonsterManager
 		return _instance;
 	}
 
-	public bool HasSpine(int skinId)
-	{
-		return _GetPrefab(skinId) != null;
-	}
-
 	public GameObject GetSpine(int skinId)
 	{
 		GameObject prefab = _GetPrefab(skinId);

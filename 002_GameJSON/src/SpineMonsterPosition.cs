@@ -19,11 +19,6 @@ public class SpineMonsterPosition
 		_cardScale = cardScale;
 	}
 
-	public static void SetOffset(int skinId, Vector3 cardOffset, Vector3 cardScale)
-	{
-		_positions[skinId] = new SpineMonsterPosition(cardOffset, cardScale);
-	}
-
 	public static SpineMonsterPosition GetOffset(int skinId)
 	{
 		SpineMonsterPosition position;

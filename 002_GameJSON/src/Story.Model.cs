@@ -13,13 +13,6 @@ public partial class Story {
 	public Story() {
 	}
 
-	public Story(GameJSON.Story data) {
-		this.storyId = data.storyId;
-		this.name = data.name ?? string.Empty;
-		this.relatedFloorId = data.relatedFloorId;
-		this.storyIndex = data.storyIndex;
-	}
-
 	// The stages of the story's floor's zone that the user can play.
 	public List<Stage> availableStages {
 		get {

@@ -47,11 +47,6 @@ public static class StoryItem
 		return found;
 	}
 
-	public static void SetIconType(int itemId, MenuIcon.IconType iconType)
-	{
-		_iconTypes[itemId] = iconType;
-	}
-
 	public static MenuIcon.IconType GetIconType(int itemId)
 	{
 		MenuIcon.IconType iconType;

@@ -20,9 +20,4 @@ public class TapCardEffect : MonoBehaviour
 			firstTouchObject = touched.name;
 		}
 	}
-
-	public void ResetTouch()
-	{
-		firstTouchObject = string.Empty;
-	}
 }

@@ -76,11 +76,6 @@ public class TutorialController
 		get { return _currentStepIndex < (int)Step.PHASE_OVER; }
 	}
 
-	public static void StartTutorial()
-	{
-		_currentStepIndex = 0;
-	}
-
 	/// <summary>
 	/// On to the next step, skipping the numbers no step has (so Continue from the last step of
 	/// a phase reaches the first of the next).

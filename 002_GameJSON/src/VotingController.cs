@@ -12,10 +12,4 @@ public class VotingController : MonoBehaviour
 	{
 		get { return _isOpen; }
 	}
-
-	public void SetOpen(bool open)
-	{
-		_isOpen = open;
-		gameObject.SetActive(open);
-	}
 }

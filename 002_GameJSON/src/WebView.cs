@@ -11,11 +11,6 @@ public static class WebView
 		get { return _url; }
 	}
 
-	public static void Open(string url)
-	{
-		_url = url;
-	}
-
 	public static bool isShowing()
 	{
 		return _url != null;

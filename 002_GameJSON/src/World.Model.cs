@@ -15,12 +15,6 @@ public partial class World {
 	public World() {
 	}
 
-	public World(GameJSON.World data) {
-		this.worldId = data.worldId;
-		this.startTime = data.startTime;
-		this.endTime = data.endTime;
-	}
-
 	public string name {
 		get {
 			return Locale.t("WORLD_" + worldId);

@@ -76,16 +76,6 @@ public class WorldMap_GamePlayResult_Panel_Loot : MonoBehaviour
 		_revealed = 0;
 	}
 
-	public bool IsNewMonster(int monsterId)
-	{
-		return _newMonsterIds.Contains(monsterId);
-	}
-
-	public bool IsRuneSeen(int runeId)
-	{
-		return _runeIds.Contains(runeId);
-	}
-
 	public void ShowMaskedCard(Action onComplete, List<int> newMonsterIds = null, List<int> runeIds = null)
 	{
 		if (newMonsterIds != null)

@@ -20,11 +20,6 @@ public partial class User {
 		public ConditionFloorDetail() {
 		}
 
-		public ConditionFloorDetail(int floorId, IEnumerable<int> conditions) {
-			this.floorId = floorId;
-			this.conditionList = new List<int>(conditions);
-		}
-
 		public int metCount {
 			get {
 				return conditionList.FindAll(c => c == 1).Count;

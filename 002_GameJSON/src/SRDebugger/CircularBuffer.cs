@@ -33,20 +33,6 @@ namespace SRDebugger
 			get { return _count; }
 		}
 
-		public void PushBack(T item)
-		{
-			if (_count < _items.Length)
-			{
-				_items[(_start + _count) % _items.Length] = item;
-				_count++;
-			}
-			else
-			{
-				_items[_start] = item;
-				_start = (_start + 1) % _items.Length;
-			}
-		}
-
 		public T this[int index]
 		{
 			get

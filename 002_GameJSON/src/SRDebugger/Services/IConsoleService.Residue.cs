@@ -6,6 +6,5 @@ namespace SRDebugger.Services
 	/// </summary>
 	public interface IConsoleService
 	{
-		event ConsoleUpdatedEventHandler Updated;
 	}
 }
