@@ -20,10 +20,6 @@ public class AVG_EventController : MonoBehaviour {
 	int _index = -1;
 	bool _finished;
 
-	public int currentIndex {
-		get { return _index; }
-	}
-
 	public static AVG_EventController GetInstance(string title, List<AVG_Data> lines, Action onComplete, Action onSkip, bool withOverlay, bool titleInCenter) {
 		GameObject go = new GameObject("[AVG_EventController]");
 		go.AddComponent<tk2dSprite>();

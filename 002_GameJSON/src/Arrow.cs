@@ -32,7 +32,6 @@ public class Arrow : MonoBehaviour {
 	float _bobDistance;
 	bool _flashing;
 	float _startTime;
-	Vector3 _basePosition;
 	Vector3 _lastOffset;
 
 	/// <summary>The unit step in the direction the arrow points.</summary>

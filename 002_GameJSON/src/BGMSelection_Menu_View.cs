@@ -8,14 +8,6 @@ public class BGMSelection_Menu_View : View {
 	public const string dayBGMKey = "BGM_SELECTION_DAY";
 	public const string nightBGMKey = "BGM_SELECTION_NIGHT";
 
-	public static string dayBGM {
-		get { return IMPlayerPrefManager.GetString(dayBGMKey, "MAIN_THEME_DAY"); }
-	}
-
-	public static string nightBGM {
-		get { return IMPlayerPrefManager.GetString(nightBGMKey, "MAIN_THEME_NIGHT"); }
-	}
-
 	public override void BackPressed() {
 		ViewController.SwitchView(ViewIndex.PREFERENCES_MAINMENU);
 		base.BackPressed();

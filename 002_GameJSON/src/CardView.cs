@@ -205,9 +205,4 @@ public class CardView : iMonoBehaviour {
 			show();
 		});
 	}
-
-	/// <summary>Whether this view was opened as the awakening button's hint.</summary>
-	public bool isAwakeningHint {
-		get { return _isAwakeningHint; }
-	}
 }

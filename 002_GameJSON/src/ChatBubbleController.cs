@@ -40,16 +40,6 @@ public class ChatBubbleController : MonoBehaviour
 		get { return _instance; }
 	}
 
-	public static bool isEnabled
-	{
-		get { return _isEnabled; }
-	}
-
-	public static bool isActive
-	{
-		get { return _instance != null && _instance.gameObject.activeSelf; }
-	}
-
 	public static void Activate()
 	{
 		Activate(true);

@@ -43,16 +43,6 @@ public class ChatUIPanelButton : MonoBehaviour
 	private readonly List<ChatFilterButton> _filterButtons = new List<ChatFilterButton>();
 	private bool _filterButtonsShown;
 
-	public CloseButtonType closeButtonType
-	{
-		get { return _closeButtonType; }
-	}
-
-	public bool filterButtonsShown
-	{
-		get { return _filterButtonsShown; }
-	}
-
 	private IEnumerable<Button> _buttons
 	{
 		get

@@ -39,11 +39,6 @@ public static partial class Core
 		}
 	}
 
-	public static bool gamePlayEntering
-	{
-		get { return _gamePlayEntering; }
-	}
-
 	/// <summary>
 	/// Goes to the gameplay scene now if the data is ready, else as soon as it is.
 	/// </summary>

@@ -42,11 +42,6 @@ public class CutsceneAnimationController : MonoBehaviour
 		get { return _current != null; }
 	}
 
-	public static int queuedCount
-	{
-		get { return _queue.Count; }
-	}
-
 	private Request _request;
 	private CutsceneAnimationCanvas _canvas;
 	private CutsceneAnimationObject _object;
@@ -132,11 +127,6 @@ public class CutsceneAnimationController : MonoBehaviour
 			yield return new WaitForSeconds(STAY_TIME);
 			Close();
 		}
-	}
-
-	public bool isStaying
-	{
-		get { return _staying; }
 	}
 
 	/// <summary>

@@ -18,16 +18,6 @@ public class CutsceneAnimationObject : CutsceneAnimationBase
 		get { return _data; }
 	}
 
-	public bool isStaying
-	{
-		get { return _isStaying; }
-	}
-
-	public IList<Component> sprites
-	{
-		get { return _sprites.AsReadOnly(); }
-	}
-
 	public override void OnSetup(object data)
 	{
 		_data = data;

@@ -23,11 +23,6 @@ public class DetonationGemStatus : GemStatus
 		_damagePercent = damagePercent;
 	}
 
-	public float damagePercent
-	{
-		get { return _damagePercent; }
-	}
-
 	protected override void _Activate()
 	{
 		base._Activate();

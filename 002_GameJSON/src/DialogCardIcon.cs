@@ -14,10 +14,6 @@ public class DialogCardIcon : MonoBehaviour {
 
 	readonly List<CardIcon> _icons = new List<CardIcon>();
 
-	public List<CardIcon> icons {
-		get { return _icons; }
-	}
-
 	public static DialogCardIcon Create() {
 		DialogCardIcon d = ResourcesManager.PrefabLoader.Load<DialogCardIcon>(ResourcesManager.PrefabLoader.ID.DialogCardIconTen_Prefab);
 		if (d == null) {

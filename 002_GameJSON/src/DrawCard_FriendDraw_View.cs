@@ -72,11 +72,6 @@ public class DrawCard_FriendDraw_View : View
 		}
 	}
 
-	public static bool isFingerShown
-	{
-		get { return _finger != null; }
-	}
-
 	/// <summary>
 	/// Gives a drawn card (or its shadow) the back of its rarity.
 	/// </summary>

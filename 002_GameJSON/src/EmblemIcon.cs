@@ -24,10 +24,6 @@ public class EmblemIcon : Button {
 	GuildEmblem _emblem;
 	Type _type = Type.ICON;
 
-	public GuildEmblem emblem {
-		get { return _emblem; }
-	}
-
 	public Type type {
 		get { return _type; }
 	}

@@ -25,16 +25,6 @@ public class EssenceEmbedSlot : MonoBehaviour
 		get { return _essenceId; }
 	}
 
-	public Fever.SlotType slotType
-	{
-		get { return _slotType; }
-	}
-
-	public bool isEmpty
-	{
-		get { return _essenceId <= 0; }
-	}
-
 	public static EssenceEmbedSlot Create()
 	{
 		return ResourcesManager.PrefabLoader.Load<EssenceEmbedSlot>(ResourcesManager.PrefabLoader.ID.EssenceEmbedSlot_Prefab);

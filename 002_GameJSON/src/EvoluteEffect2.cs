@@ -21,11 +21,6 @@ public class EvoluteEffect2 : MonoBehaviour
 
 	private int _foodCount;
 
-	public int foodCount
-	{
-		get { return _foodCount; }
-	}
-
 	/// <summary>
 	/// How many ingredient cards fly in; the food objects beyond that are hidden.
 	/// </summary>

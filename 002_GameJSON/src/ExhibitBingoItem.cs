@@ -29,11 +29,6 @@ public class ExhibitBingoItem : MonoBehaviour
 		get { return _bingoCompleted; }
 	}
 
-	public bool isSelfClaimed
-	{
-		get { return _isSelfClaimed; }
-	}
-
 	public void SetItem(int itemId, int iconId, int completedIconId, List<Game.GuildShowRoomItem> itemsCollectedByGuild)
 	{
 		_itemId = itemId;

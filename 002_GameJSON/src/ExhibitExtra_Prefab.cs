@@ -24,11 +24,6 @@ public class ExhibitExtra_Prefab : MonoBehaviour
 		get { return _data; }
 	}
 
-	public bool isFocus
-	{
-		get { return _isFocus; }
-	}
-
 	public virtual void SetUp(ExhibitBoard_Prefab_Data data, List<Game.GuildShowRoomItem> itemsCollectedByGuild)
 	{
 		_data = data;

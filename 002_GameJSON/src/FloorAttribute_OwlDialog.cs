@@ -10,10 +10,6 @@ public class FloorAttribute_OwlDialog : FloorAttribute {
 	readonly int _dialogId;
 	bool _shown;
 
-	public int dialogId {
-		get { return _dialogId; }
-	}
-
 	public FloorAttribute_OwlDialog(int dialogId) {
 		_dialogId = dialogId;
 	}

@@ -11,10 +11,6 @@ public static class GameMenuLayer {
 	static Action _afterPurchase;
 	static bool _isShowing;
 
-	public static bool isShowing {
-		get { return _isShowing; }
-	}
-
 	public static void Show(Action onClose) {
 		_onClose = onClose;
 		_isShowing = true;

@@ -35,11 +35,6 @@ public class GemStatus
 		get { return puzzleGem; }
 	}
 
-	public bool isActivated
-	{
-		get { return _isActivated; }
-	}
-
 	/// <summary>A gem takes a status unless it is blocked from skill changes.</summary>
 	public static bool CanAddStatus(PuzzleGem gem, GemStatus status)
 	{

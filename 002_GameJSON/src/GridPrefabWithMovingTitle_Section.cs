@@ -13,10 +13,6 @@ public class GridPrefabWithMovingTitle_Section : MonoBehaviour {
 
 	string _titleKey = string.Empty;
 
-	public string titleKey {
-		get { return _titleKey; }
-	}
-
 	public static GridPrefabWithMovingTitle_Section Create(Transform parent, string titleKey) {
 		GridPrefabWithMovingTitle_Section s = ResourcesManager.PrefabLoader.Load<GridPrefabWithMovingTitle_Section>(ResourcesManager.PrefabLoader.ID.GridPrefabWithMovingTitle_Section, parent);
 		if (s == null) {

@@ -7,9 +7,4 @@ public class GuildWarGuildProfile : GuildWarProfile
 	public string EventMessage = string.Empty;
 	// Server time (seconds) the war closes.
 	public int warClosingTimestamp;
-
-	public int closingTimeLeft
-	{
-		get { return warClosingTimestamp - Common.getTimeStamp(); }
-	}
 }

@@ -11,17 +11,4 @@ public abstract class GuildWarProfile
 	{
 		_completedFloors[difficulty] = count;
 	}
-
-	public int totalCompletedFloorCount
-	{
-		get
-		{
-			int total = 0;
-			foreach (int count in _completedFloors.Values)
-			{
-				total += count;
-			}
-			return total;
-		}
-	}
 }

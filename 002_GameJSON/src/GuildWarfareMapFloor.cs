@@ -31,11 +31,6 @@ public class GuildWarfareMapFloor : MonoBehaviour
 		}
 	}
 
-	public GuildWarfare_Floor.FloorCap owner
-	{
-		get { return (GuildWarfare_Floor.FloorCap)ownerGroup; }
-	}
-
 	public void Exit()
 	{
 		Destroy(gameObject);

@@ -18,15 +18,6 @@ public class Guild_RankingList_FooterPanel : FooterInfoPanel {
 	SortType _sortType;
 	int _myRank;
 
-	public SortType sortType {
-		get { return _sortType; }
-	}
-
-	/// <summary>The player's place (1 = first) in the list, 0 when not in it.</summary>
-	public int myRank {
-		get { return _myRank; }
-	}
-
 	public void Setup(SortType sortType, List<Helper> members, Action onGoToMyRank) {
 		_sortType = sortType;
 		_myRank = 0;

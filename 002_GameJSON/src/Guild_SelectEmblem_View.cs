@@ -7,11 +7,6 @@ public abstract class Guild_SelectEmblem_View : View
 {
 	protected GuildEmblem _emblem = new GuildEmblem();
 
-	public GuildEmblem emblem
-	{
-		get { return _emblem; }
-	}
-
 	public abstract void SetStoredPosition(float position);
 
 	public abstract float GetStoredPosition();

@@ -23,10 +23,6 @@ public class Icon : MonoBehaviour {
 		get { return _iconIndex; }
 	}
 
-	public IconAnchor anchor {
-		get { return _anchor; }
-	}
-
 	/// <summary>World size of one design pixel on the GUI camera (the screen's width is widthRatio pixels).</summary>
 	public static float PixelSize {
 		get {

@@ -27,10 +27,6 @@ public class InformationDialog : iMonoBehaviour {
 		get { return _data; }
 	}
 
-	public bool isShown {
-		get { return _shown; }
-	}
-
 	public static InformationDialog Create(InformationDialogData data, Transform parent) {
 		InformationDialog dialog = null;
 		if (Boot_Prefab_Library.instance != null && Boot_Prefab_Library.instance.p_InformationDialog != null) {

@@ -48,21 +48,6 @@ public class MPNetworkLayer
 		set { _lobbyLogic = value; }
 	}
 
-	public bool isConnected
-	{
-		get { return _isConnected; }
-	}
-
-	public bool isInRoom
-	{
-		get { return _room != null; }
-	}
-
-	public int localActorId
-	{
-		get { return _localActorId; }
-	}
-
 	public void Init()
 	{
 		_isConnected = false;

@@ -11,10 +11,6 @@ public class MultiPlay_RankIcon : MonoBehaviour {
 	int _rankGroup;
 	bool _isSmall;
 
-	public int rankGroup {
-		get { return _rankGroup; }
-	}
-
 	public static MultiPlay_RankIcon Create(int rankGroup, bool isSmall, Transform parent) {
 		MultiPlay_RankIcon icon = ResourcesManager.PrefabLoader.Load<MultiPlay_RankIcon>(ResourcesManager.PrefabLoader.ID.MultiPlay_RankIcon, parent);
 		if (icon == null) {

@@ -11,11 +11,6 @@ public class Name_AVG : MonoBehaviour
 
 	private string _name = string.Empty;
 
-	public string speakerName
-	{
-		get { return _name; }
-	}
-
 	public void SetName(string name)
 	{
 		_name = name ?? string.Empty;

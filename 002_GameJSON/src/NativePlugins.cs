@@ -26,11 +26,6 @@ public static class NativePlugins
 	public static readonly List<string> pings = new List<string>();
 	public static readonly Dictionary<string, object> storedUserInformation = new Dictionary<string, object>();
 
-	public static IList<ScheduledNotification> committedNotifications
-	{
-		get { return new List<ScheduledNotification>(_committed.Values); }
-	}
-
 	public static void NotificationSchedule(int id, string message, DateTime time)
 	{
 		_pending[id] = new ScheduledNotification { id = id, message = message ?? string.Empty, time = time };

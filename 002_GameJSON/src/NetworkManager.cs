@@ -39,11 +39,6 @@ public class NetworkManager
 	/// </summary>
 	static readonly Dictionary<URLRequest, Action<URLRequest>> _pending = new Dictionary<URLRequest, Action<URLRequest>>();
 
-	public static int pendingCount
-	{
-		get { return _pending.Count; }
-	}
-
 	/// <summary>
 	/// A request for the reply type T at url with the given parameters, plus the user's uid and
 	/// session (once logged in) and the device fields, as API.Request sends them. Not sent yet.

@@ -96,11 +96,6 @@ public abstract class OnOffActiveSkill : ActiveSkill
 		blockCount = Mathf.Max(0, blockCount - 1);
 	}
 
-	public static bool isOnOffSkillBlocked
-	{
-		get { return blockCount > 0; }
-	}
-
 	/// <summary>Not while on/off skills are blocked.</summary>
 	public override bool CheckCanUse()
 	{

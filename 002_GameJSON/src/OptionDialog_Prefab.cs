@@ -17,11 +17,6 @@ public class OptionDialog_Prefab : ContainerObject {
 
 	float _height;
 
-	/// <summary>The background's height after Setup.</summary>
-	public float dialogHeight {
-		get { return _height; }
-	}
-
 	public override void Setup() {
 		base.Setup();
 		int rows = 0;

@@ -46,11 +46,6 @@ public class Owl : MonoBehaviour
 		}
 	}
 
-	public bool isAnimating
-	{
-		get { return _animating; }
-	}
-
 	/// <summary>
 	/// Removes the owl; instance is cleared when it is this one.
 	/// </summary>

@@ -11,11 +11,6 @@ public class ParticleSystemSet : MonoBehaviour
 
 	private bool _active;
 
-	public bool isActive
-	{
-		get { return _active; }
-	}
-
 	public void Init()
 	{
 		if (particleSystems == null || particleSystems.Length == 0)

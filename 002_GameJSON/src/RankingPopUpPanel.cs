@@ -28,16 +28,6 @@ public class RankingPopUpPanel : MonoBehaviour
 		get { return _helperCard; }
 	}
 
-	public Rune helperRune
-	{
-		get { return _helperRune; }
-	}
-
-	public bool reportHidden
-	{
-		get { return _reportHidden; }
-	}
-
 	/// <summary>
 	/// hideReport hides the report button (one's own record); showHelper, showRune choose the
 	/// parts shown with the team; closeOnBack lets the back button dismiss the panel.

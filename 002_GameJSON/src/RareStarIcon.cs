@@ -12,10 +12,6 @@ public class RareStarIcon : MonoBehaviour {
 
 	int _rare;
 
-	public int rare {
-		get { return _rare; }
-	}
-
 	public void SetRare(int rare) {
 		_rare = rare;
 		tk2dSprite sprite = GetComponent<tk2dSprite>();

@@ -23,11 +23,6 @@ public class ScrollMenuOptionMerchandise : ScrollMenuOption
 		get { return _merchandise; }
 	}
 
-	public bool iconTouchEnabled
-	{
-		get { return _iconTouchEnabled; }
-	}
-
 	public void Init(Merchandise merchandise)
 	{
 		Init(merchandise, true);

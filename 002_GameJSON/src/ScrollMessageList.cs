@@ -38,21 +38,6 @@ public class ScrollMessageList : MonoBehaviour, IScrollMessageList
 		get { return gap; }
 	}
 
-	public ChatRoomType roomType
-	{
-		get { return _roomType; }
-	}
-
-	public float contentHeight
-	{
-		get { return _contentHeight; }
-	}
-
-	public IList<MessageData_Base> datas
-	{
-		get { return _datas.AsReadOnly(); }
-	}
-
 	// ------------------------------------------------------------------------------------------
 	// Positions
 

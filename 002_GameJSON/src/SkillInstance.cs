@@ -40,11 +40,6 @@ public abstract partial class SkillInstance
 
 	RuntimeInfoType _runtimeInfoType = RuntimeInfoType.NONE;
 
-	public RuntimeInfoType runtimeInfoType
-	{
-		get { return _runtimeInfoType; }
-	}
-
 	public void SetRuntimeInfoType(RuntimeInfoType type)
 	{
 		_runtimeInfoType = type;

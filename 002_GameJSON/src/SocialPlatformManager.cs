@@ -37,11 +37,6 @@ public class SocialPlatformManager
 	/// </summary>
 	public event Action<int> onUserImPicDownloaded;
 
-	public bool isDownloading
-	{
-		get { return _downloading.Count > 0; }
-	}
-
 	/// <summary>
 	/// Fetches the queued players' pictures that are not kept yet and have a URL; the queue is
 	/// emptied.

@@ -7,7 +7,6 @@ public abstract class SoulSkill
 {
 	public readonly SoulSkillProperty property;
 	public readonly PlayerMonsterInstance owner;
-	bool _activated;
 
 	protected SoulSkill(SoulSkillProperty property, PlayerMonsterInstance owner)
 	{

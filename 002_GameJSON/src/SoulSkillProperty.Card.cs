@@ -37,18 +37,6 @@ public partial class SoulSkillProperty {
 			.Replace("@num2", _value2.ToString());
 	}
 
-	public bool isAwakenSkill {
-		get {
-			return _isAwakenSkill != 0;
-		}
-	}
-
-	public float awakenBonus {
-		get {
-			return _awakenBonus;
-		}
-	}
-
 	// The floor whose clear unlocks the awakening.
 	public int AwakenFloorId() {
 		return _floorId;

@@ -30,11 +30,6 @@ public class Status
 		get { return playerStatus != null ? playerStatus.id : enemyStatus.id; }
 	}
 
-	public int[] grouping
-	{
-		get { return playerStatus != null ? playerStatus.grouping : enemyStatus.grouping; }
-	}
-
 	static bool SharesGrouping(int[] a, int[] b)
 	{
 		if (a == null || b == null) return false;

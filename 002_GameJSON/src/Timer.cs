@@ -36,8 +36,6 @@ public class Timer
 		return new Timer(milliseconds, timeout => { if (timeout && onTimeout != null) onTimeout(); }, realtime);
 	}
 
-	public bool isRunning { get { return _running; } }
-
 	/// <summary>
 	/// Starts the countdown from zero; with restart false a timer already running keeps its
 	/// countdown.

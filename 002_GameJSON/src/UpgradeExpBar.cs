@@ -19,7 +19,6 @@ public class UpgradeExpBar : MonoBehaviour {
 
 	public float current { get { return _current; } }
 	public float next { get { return _next; } }
-	public bool levelUp { get { return _levelUp; } }
 
 	public void Setup(Transform parent, Rect inner, Vector2 size) {
 		if (parent != null) {

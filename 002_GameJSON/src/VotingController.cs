@@ -6,10 +6,4 @@ using UnityEngine;
 /// </summary>
 public class VotingController : MonoBehaviour
 {
-	private bool _isOpen;
-
-	public bool isOpen
-	{
-		get { return _isOpen; }
-	}
 }

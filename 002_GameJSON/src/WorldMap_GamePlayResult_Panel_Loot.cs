@@ -21,16 +21,6 @@ public class WorldMap_GamePlayResult_Panel_Loot : MonoBehaviour
 	private List<int> _runeIds = new List<int>();
 	private int _revealed;
 
-	public IList<Loot> loots
-	{
-		get { return _loots.AsReadOnly(); }
-	}
-
-	public int revealedCount
-	{
-		get { return _revealed; }
-	}
-
 	public void Setup()
 	{
 		_loots.Clear();

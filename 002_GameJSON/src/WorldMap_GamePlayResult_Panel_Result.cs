@@ -60,11 +60,6 @@ public class WorldMap_GamePlayResult_Panel_Result : MonoBehaviour
 
 	private bool _isSpecial;
 
-	public bool isSpecialLayout
-	{
-		get { return _isSpecial; }
-	}
-
 	public void Setup()
 	{
 		expGain = 0;

@@ -18,16 +18,6 @@ public class WorldMap_WorldMap_View : View
 	private string _label = string.Empty;
 	private bool _labelShown;
 
-	public string currentLabel
-	{
-		get { return _label; }
-	}
-
-	public bool isLabelShown
-	{
-		get { return _labelShown; }
-	}
-
 	/// <summary>
 	/// A zone button is hovered: its zone's name is shown when the zone is open.
 	/// </summary>

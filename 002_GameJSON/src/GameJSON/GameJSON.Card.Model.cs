@@ -5,12 +5,5 @@ namespace GameJSON
 	/// </summary>
 	public partial class Card
 	{
-		public global::Monster.RareType rare
-		{
-			get
-			{
-				return global::Game.database.monsters[monsterId].rare;
-			}
-		}
 	}
 }

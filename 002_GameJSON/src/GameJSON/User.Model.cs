@@ -19,12 +19,6 @@ public partial class User {
 
 		public ConditionFloorDetail() {
 		}
-
-		public int metCount {
-			get {
-				return conditionList.FindAll(c => c == 1).Count;
-			}
-		}
 	}
 
 	/// <summary>

@@ -24,11 +24,6 @@ namespace ResourcesManager
 			return _instance;
 		}
 
-		public int cachedCount
-		{
-			get { return _cache.Count; }
-		}
-
 		public void DownloadIMPic(string url, string name, bool useCache, Action<Texture2D> onDownloaded)
 		{
 			Texture2D cached;

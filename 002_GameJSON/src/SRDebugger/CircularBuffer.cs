@@ -33,18 +33,6 @@ namespace SRDebugger
 			get { return _count; }
 		}
 
-		public T this[int index]
-		{
-			get
-			{
-				if (index < 0 || index >= _count)
-				{
-					throw new ArgumentOutOfRangeException("index");
-				}
-				return _items[(_start + index) % _items.Length];
-			}
-		}
-
 		public void Clear()
 		{
 			Array.Clear(_items, 0, _items.Length);

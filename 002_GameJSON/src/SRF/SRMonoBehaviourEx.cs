@@ -8,26 +8,6 @@ namespace SRF
 	/// </summary>
 	public abstract class SRMonoBehaviourEx : MonoBehaviour
 	{
-		Transform _cachedTransform;
-		GameObject _cachedGameObject;
-
-		public Transform CachedTransform
-		{
-			get
-			{
-				if (_cachedTransform == null) _cachedTransform = transform;
-				return _cachedTransform;
-			}
-		}
-
-		public GameObject CachedGameObject
-		{
-			get
-			{
-				if (_cachedGameObject == null) _cachedGameObject = gameObject;
-				return _cachedGameObject;
-			}
-		}
 
 		protected virtual void Awake()
 		{
