@@ -14,10 +14,6 @@ public class CardView_Rune_CardFrame : MonoBehaviour {
 
 	Rune _rune;
 
-	public Rune rune {
-		get { return _rune; }
-	}
-
 	public void Setup(Rune rune) {
 		_rune = rune;
 		if (rune == null) {

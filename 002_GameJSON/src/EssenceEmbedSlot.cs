@@ -15,11 +15,6 @@ public class EssenceEmbedSlot : MonoBehaviour
 	private Fever.SlotType _slotType;
 	private EssenceIcon _icon;
 
-	public int index
-	{
-		get { return _index; }
-	}
-
 	public int essenceId
 	{
 		get { return _essenceId; }

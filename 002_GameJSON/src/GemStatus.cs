@@ -127,17 +127,6 @@ public class GemStatus
 		}
 	}
 
-	public void Load(PuzzleGem gem, int[] saveArray, ref int saveArrayCounter)
-	{
-		puzzleGem = gem;
-		if (gem != null && !gem.gemStatus.Contains(this))
-		{
-			gem.gemStatus.Add(this);
-		}
-		isDeactive = false;
-		_Load(saveArray, ref saveArrayCounter);
-	}
-
 	protected virtual void _Save(int[] saveArray, ref int saveArrayCounter)
 	{
 	}

@@ -32,11 +32,6 @@ public class MiniGameUI
 	private GameObject _backgroundGO;
 	private Transform _timeBarT;
 
-	public bool enabled
-	{
-		get { return _rootGO != null && _rootGO.activeSelf; }
-	}
-
 	/// <summary>Builds the frame under the camera.</summary>
 	public void Create(Cam2DControl camControl)
 	{

@@ -13,11 +13,6 @@ public class MiniPlayerInfoPanel : MonoBehaviour
 	private MPRoomPlayer _player;
 	private GridViewDataCardIcon _icon;
 
-	public MPRoomPlayer player
-	{
-		get { return _player; }
-	}
-
 	public void Setup(MPRoomPlayer player)
 	{
 		_player = player;

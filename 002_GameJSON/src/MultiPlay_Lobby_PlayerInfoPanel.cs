@@ -21,15 +21,6 @@ public class MultiPlay_Lobby_PlayerInfoPanel : MonoBehaviour
 		get { return _isLocked; }
 	}
 
-	public void Setup(MPRoomPlayer roomPlayer)
-	{
-		player = roomPlayer;
-		if (name_TC != null)
-		{
-			name_TC.Text = roomPlayer != null ? roomPlayer.name : string.Empty;
-		}
-	}
-
 	/// <summary>
 	/// Locks (lockSeat) or unlocks the seat; onLock or onUnlock runs when the state changed.
 	/// </summary>

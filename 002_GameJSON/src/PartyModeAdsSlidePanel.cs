@@ -12,11 +12,6 @@ public class PartyModeAdsSlidePanel : MonoBehaviour
 	private static Texture2D _image;
 	private static string _imageUrl = string.Empty;
 
-	public static Texture2D image
-	{
-		get { return _image; }
-	}
-
 	/// <summary>
 	/// Fetches the party mode's banner image (again only when its URL changed).
 	/// </summary>

@@ -23,11 +23,6 @@ public class RankingPopUpPanel : MonoBehaviour
 		get { return _team; }
 	}
 
-	public Card helperCard
-	{
-		get { return _helperCard; }
-	}
-
 	/// <summary>
 	/// hideReport hides the report button (one's own record); showHelper, showRune choose the
 	/// parts shown with the team; closeOnBack lets the back button dismiss the panel.

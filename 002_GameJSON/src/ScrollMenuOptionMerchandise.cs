@@ -18,11 +18,6 @@ public class ScrollMenuOptionMerchandise : ScrollMenuOption
 	private bool _showNewMark;
 	private bool _iconTouchEnabled = true;
 
-	public Merchandise merchandise
-	{
-		get { return _merchandise; }
-	}
-
 	public void Init(Merchandise merchandise)
 	{
 		Init(merchandise, true);

@@ -241,29 +241,9 @@ public abstract class SkillOutcome
 		return UnityEngine.Object.Instantiate(original, position, rotation);
 	}
 
-	protected static UnityEngine.Object Instantiate(UnityEngine.Object original, Vector3 position, Quaternion rotation, Transform parent)
-	{
-		return UnityEngine.Object.Instantiate(original, position, rotation, parent);
-	}
-
-	protected static UnityEngine.Object Instantiate(UnityEngine.Object original, Transform parent)
-	{
-		return UnityEngine.Object.Instantiate(original, parent);
-	}
-
-	protected static T Instantiate<T>(T original) where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.Instantiate<T>(original);
-	}
-
 	protected static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.Instantiate<T>(original, position, rotation);
-	}
-
-	protected static void Destroy(UnityEngine.Object obj)
-	{
-		UnityEngine.Object.Destroy(obj);
 	}
 
 	protected static void Destroy(UnityEngine.Object obj, float t)

@@ -29,11 +29,6 @@ public class SocialSharing
 		get { return _type; }
 	}
 
-	public object content
-	{
-		get { return _content; }
-	}
-
 	public bool CanShareFacebook
 	{
 		get { return SocialSharingController.GetInstance().CanShareToFacebook(_type); }

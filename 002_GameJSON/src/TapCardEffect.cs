@@ -9,15 +9,4 @@ public class TapCardEffect : MonoBehaviour
 	public GameObject Effect_GO;
 
 	public string firstTouchObject = string.Empty;
-
-	/// <summary>
-	/// Records the first object touched since the last reset.
-	/// </summary>
-	public void Touch(GameObject touched)
-	{
-		if (string.IsNullOrEmpty(firstTouchObject) && touched != null)
-		{
-			firstTouchObject = touched.name;
-		}
-	}
 }

@@ -87,11 +87,6 @@ public class URLRequest
 		Send(waitingTrigger, timeout);
 	}
 
-	public void Send<T>()
-	{
-		Send();
-	}
-
 	/// <summary>
 	/// Sends again with the trigger and timeout of the last send.
 	/// </summary>

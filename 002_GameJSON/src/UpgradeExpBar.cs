@@ -17,9 +17,6 @@ public class UpgradeExpBar : MonoBehaviour {
 	float _next;
 	bool _levelUp;
 
-	public float current { get { return _current; } }
-	public float next { get { return _next; } }
-
 	public void Setup(Transform parent, Rect inner, Vector2 size) {
 		if (parent != null) {
 			transform.parent = parent;

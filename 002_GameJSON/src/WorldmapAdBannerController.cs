@@ -7,9 +7,4 @@ using UnityEngine;
 public class WorldmapAdBannerController : MonoBehaviour
 {
 	public Renderer banner_Renderer;
-
-	public void Hide()
-	{
-		gameObject.SetActive(false);
-	}
 }

@@ -23,11 +23,6 @@ namespace SRDebugger
 			_items = new T[capacity];
 		}
 
-		public int Capacity
-		{
-			get { return _items.Length; }
-		}
-
 		public int Count
 		{
 			get { return _count; }
