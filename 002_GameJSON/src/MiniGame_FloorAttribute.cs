@@ -40,10 +40,6 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	public Vector3 buttonEffectPos;
 	public GameObject chargeEnergyBreak;
 
-	/// <summary>Score and gear of the last mini-game.</summary>
-	public int lastScore;
-	public int lastGear;
-
 	private readonly int _feverModeType;
 	private readonly Dictionary<int, KeyValuePair<float, Func<bool>>> _skillNeedCraft = new Dictionary<int, KeyValuePair<float, Func<bool>>>();
 	private ParticleSystem _energyPS;

@@ -22,9 +22,7 @@ public class SinglePlayerPVEController
 	public bool started;
 	public bool isRewardEnabled;
 	public bool isMissionEnabled;
-	public string imgUrl = string.Empty;
 	public string message = string.Empty;
-	public GameJSON.SinglePlayerPVEBonus[] bonus = new GameJSON.SinglePlayerPVEBonus[0];
 	public int totalSinglePlayerPVEScore;
 
 	// Total damage per wave of the last game (waves reached only).
