@@ -40,10 +40,6 @@ public class CardView : iMonoBehaviour {
 	bool _isAwakeningHint;
 	Vector3 _inventoryButtonCenter = new Vector3(170f, -900f, 0f);
 
-	public Card card {
-		get { return _card; }
-	}
-
 	/// <summary>Shows the card (hidden until a pop-up). isAwakeningHint marks the awakening button pop-up.</summary>
 	public void Setup(Card card, bool isAwakeningHint) {
 		_card = card;

@@ -16,10 +16,6 @@ public class CardView_CardObject : iMonoBehaviour {
 
 	Card _card;
 
-	public Card card {
-		get { return _card; }
-	}
-
 	public void Setup(Card card) {
 		_card = card;
 		if (cardMonster != null) {

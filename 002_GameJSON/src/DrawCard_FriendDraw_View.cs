@@ -29,11 +29,6 @@ public class DrawCard_FriendDraw_View : View
 
 	private Luckydraw _luckydraw;
 
-	public Luckydraw luckydraw
-	{
-		get { return _luckydraw; }
-	}
-
 	public override void Setup(View.ViewData data)
 	{
 		instance = this;

@@ -24,10 +24,6 @@ public class EmblemIcon : Button {
 	GuildEmblem _emblem;
 	Type _type = Type.ICON;
 
-	public Type type {
-		get { return _type; }
-	}
-
 	public static EmblemIcon Create(GuildEmblem emblem, Transform parent) {
 		EmblemIcon icon = ResourcesManager.PrefabLoader.Load<EmblemIcon>(ResourcesManager.PrefabLoader.ID.EmblemIcon_Prefab);
 		if (icon == null) {

@@ -15,11 +15,6 @@ public class EssenceEmbedSlot : MonoBehaviour
 	private Fever.SlotType _slotType;
 	private EssenceIcon _icon;
 
-	public int essenceId
-	{
-		get { return _essenceId; }
-	}
-
 	public static EssenceEmbedSlot Create()
 	{
 		return ResourcesManager.PrefabLoader.Load<EssenceEmbedSlot>(ResourcesManager.PrefabLoader.ID.EssenceEmbedSlot_Prefab);

@@ -76,10 +76,6 @@ public class GridPrefab : iMonoBehaviour {
 		get { return rowCount * itemHeight; }
 	}
 
-	public float position {
-		get { return _position; }
-	}
-
 	public static GridPrefab Create(Transform parent, Action<float> onPositionChange) {
 		GridPrefab grid = ResourcesManager.PrefabLoader.Load<GridPrefab>(ResourcesManager.PrefabLoader.ID.Grid_Prefab, parent);
 		if (grid == null) {

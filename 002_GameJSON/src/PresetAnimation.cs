@@ -297,7 +297,6 @@ public class PresetAnimation : MonoBehaviour {
 	public static class WorldMapIcon {
 		static readonly Beater beater = new Beater(0.2f);
 		public static void Start(tk2dSprite sprite) { if (sprite != null) beater.Start(sprite.transform); }
-		public static void Stop(tk2dSprite sprite) { if (sprite != null) beater.Stop(sprite.transform); }
 		internal static void Tick() { beater.Tick(); }
 	}
 
@@ -305,7 +304,6 @@ public class PresetAnimation : MonoBehaviour {
 	public static class WorldMapNextIcon {
 		static readonly Beater beater = new Beater(0.2f);
 		public static void Start(tk2dSprite sprite, Action everyBeat) { if (sprite != null) beater.Start(sprite.transform, everyBeat); }
-		public static void Stop(tk2dSprite sprite) { if (sprite != null) beater.Stop(sprite.transform); }
 		internal static void Tick() { beater.Tick(); }
 	}
 

@@ -18,11 +18,6 @@ public class RankingPopUpPanel : MonoBehaviour
 	private Action _onReport;
 	private bool _reportHidden;
 
-	public Team team
-	{
-		get { return _team; }
-	}
-
 	/// <summary>
 	/// hideReport hides the report button (one's own record); showHelper, showRune choose the
 	/// parts shown with the team; closeOnBack lets the back button dismiss the panel.

@@ -17,10 +17,6 @@ public class RuneViewFullTeamPanel : iMonoBehaviour {
 	readonly Rune[] _runes = new Rune[HELPER_SLOT + 1];
 	Team _team;
 
-	public Team team {
-		get { return _team; }
-	}
-
 	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune) {
 		Setup(team, showHelper, helperCard, helperRune, null);
 	}

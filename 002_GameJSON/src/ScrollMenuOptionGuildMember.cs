@@ -9,11 +9,6 @@ public class ScrollMenuOptionGuildMember : ScrollMenuOption
 
 	private GridViewDataCardIcon _cardIcon;
 
-	public Helper member
-	{
-		get { return data as Helper; }
-	}
-
 	/// <summary>
 	/// Shows member at once (not through a list).
 	/// </summary>

@@ -50,11 +50,6 @@ public class ScrollMenuOptionPanel : MonoBehaviour {
 		}
 	}
 
-	/// <summary>The icon now in the container (null when there is none).</summary>
-	public GameObject icon {
-		get { return _icon; }
-	}
-
 	/// <summary>Puts the icon in the container (in place of the one there), at its origin, unit scale; the border shows.</summary>
 	public void SetIcon(GameObject iconObject) {
 		if (_icon != null && _icon != iconObject) {

@@ -13,11 +13,6 @@ public class StaminaBar_Prefab : MonoBehaviour
 	private int _stamina = -1;
 	private bool _showMax;
 
-	public int stamina
-	{
-		get { return _stamina; }
-	}
-
 	/// <summary>
 	/// onTap runs on a tap (none: no tap); stamina below 0 leaves the number to the game's stamina
 	/// display; showMax adds the maximum.

@@ -9,11 +9,6 @@ public class TemplateMessage_Prefab : MonoBehaviour
 
 	private string _message = string.Empty;
 
-	public string message
-	{
-		get { return _message; }
-	}
-
 	public void Setup(string message)
 	{
 		_message = message ?? string.Empty;

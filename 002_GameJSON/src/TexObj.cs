@@ -62,17 +62,6 @@ public class TexObj : MonoBehaviour
 		}
 	}
 
-	public float width
-	{
-		get { return _width; }
-		set
-		{
-			_width = value;
-			isAnchorByWidth = true;
-			Commit();
-		}
-	}
-
 	public float height
 	{
 		get { return _height; }

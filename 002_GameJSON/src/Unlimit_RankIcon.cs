@@ -10,10 +10,6 @@ public class Unlimit_RankIcon : MonoBehaviour {
 
 	int _rank;
 
-	public int rank {
-		get { return _rank; }
-	}
-
 	public static Unlimit_RankIcon Create(int rank, Transform parent) {
 		Unlimit_RankIcon icon = ResourcesManager.PrefabLoader.Load<Unlimit_RankIcon>(ResourcesManager.PrefabLoader.ID.Unlimit_RankIcon, parent);
 		if (icon == null) {
