@@ -38,7 +38,6 @@ public partial class RandLib {
 /// The draws callers make with the sequence named weightIndex, and Bool / RandArray without a sequence (misc).
 /// </summary>
 public partial class RandLib {
-
 	public static bool Bool() {
 		return Bool(misc);
 	}

@@ -8,7 +8,6 @@ namespace SRF
 	/// </summary>
 	public abstract class SRMonoBehaviourEx : MonoBehaviour
 	{
-
 		protected virtual void Awake()
 		{
 		}
