@@ -40,10 +40,6 @@ public class CardView : iMonoBehaviour {
 	bool _isAwakeningHint;
 	Vector3 _inventoryButtonCenter = new Vector3(170f, -900f, 0f);
 
-	public Card card {
-		get { return _card; }
-	}
-
 	/// <summary>Shows the card (hidden until a pop-up). isAwakeningHint marks the awakening button pop-up.</summary>
 	public void Setup(Card card, bool isAwakeningHint) {
 		_card = card;
@@ -204,10 +200,5 @@ public class CardView : iMonoBehaviour {
 			Destroy(evo.gameObject);
 			show();
 		});
-	}
-
-	/// <summary>Whether this view was opened as the awakening button's hint.</summary>
-	public bool isAwakeningHint {
-		get { return _isAwakeningHint; }
 	}
 }

@@ -15,26 +15,6 @@ public class EssenceEmbedSlot : MonoBehaviour
 	private Fever.SlotType _slotType;
 	private EssenceIcon _icon;
 
-	public int index
-	{
-		get { return _index; }
-	}
-
-	public int essenceId
-	{
-		get { return _essenceId; }
-	}
-
-	public Fever.SlotType slotType
-	{
-		get { return _slotType; }
-	}
-
-	public bool isEmpty
-	{
-		get { return _essenceId <= 0; }
-	}
-
 	public static EssenceEmbedSlot Create()
 	{
 		return ResourcesManager.PrefabLoader.Load<EssenceEmbedSlot>(ResourcesManager.PrefabLoader.ID.EssenceEmbedSlot_Prefab);

@@ -35,11 +35,6 @@ public class GemStatus
 		get { return puzzleGem; }
 	}
 
-	public bool isActivated
-	{
-		get { return _isActivated; }
-	}
-
 	/// <summary>A gem takes a status unless it is blocked from skill changes.</summary>
 	public static bool CanAddStatus(PuzzleGem gem, GemStatus status)
 	{
@@ -130,22 +125,6 @@ public class GemStatus
 			SkillInstance.startDropGemEvent -= CheckDeActivateConditionsStartDropGem;
 			_subscribedStartDropGem = false;
 		}
-	}
-
-	public void Save(int[] saveArray, ref int saveArrayCounter)
-	{
-		_Save(saveArray, ref saveArrayCounter);
-	}
-
-	public void Load(PuzzleGem gem, int[] saveArray, ref int saveArrayCounter)
-	{
-		puzzleGem = gem;
-		if (gem != null && !gem.gemStatus.Contains(this))
-		{
-			gem.gemStatus.Add(this);
-		}
-		isDeactive = false;
-		_Load(saveArray, ref saveArrayCounter);
 	}
 
 	protected virtual void _Save(int[] saveArray, ref int saveArrayCounter)

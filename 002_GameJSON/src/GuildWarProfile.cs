@@ -11,23 +11,4 @@ public abstract class GuildWarProfile
 	{
 		_completedFloors[difficulty] = count;
 	}
-
-	public int GetCompletedFloorCountWithDifficulty(GuildWarController.FloorDifficulty difficulty)
-	{
-		int count;
-		return _completedFloors.TryGetValue(difficulty, out count) ? count : 0;
-	}
-
-	public int totalCompletedFloorCount
-	{
-		get
-		{
-			int total = 0;
-			foreach (int count in _completedFloors.Values)
-			{
-				total += count;
-			}
-			return total;
-		}
-	}
 }

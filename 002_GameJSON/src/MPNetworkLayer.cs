@@ -48,21 +48,6 @@ public class MPNetworkLayer
 		set { _lobbyLogic = value; }
 	}
 
-	public bool isConnected
-	{
-		get { return _isConnected; }
-	}
-
-	public bool isInRoom
-	{
-		get { return _room != null; }
-	}
-
-	public int localActorId
-	{
-		get { return _localActorId; }
-	}
-
 	public void Init()
 	{
 		_isConnected = false;
@@ -102,19 +87,6 @@ public class MPNetworkLayer
 		_LeaveHubRoom();
 		_pendingActions.Clear();
 		_isConnected = false;
-	}
-
-	/// <summary>
-	/// The connection was lost (not asked for): the room is left and the lobby told.
-	/// </summary>
-	public void OnConnectionLost()
-	{
-		_LeaveHubRoom();
-		_isConnected = false;
-		if (_lobbyLogic != null)
-		{
-			_lobbyLogic.OnDisconnected();
-		}
 	}
 
 	private bool _QueueUntilConnected(MPNetworkAction action)

@@ -40,10 +40,6 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	public Vector3 buttonEffectPos;
 	public GameObject chargeEnergyBreak;
 
-	/// <summary>Score and gear of the last mini-game.</summary>
-	public int lastScore;
-	public int lastGear;
-
 	private readonly int _feverModeType;
 	private readonly Dictionary<int, KeyValuePair<float, Func<bool>>> _skillNeedCraft = new Dictionary<int, KeyValuePair<float, Func<bool>>>();
 	private ParticleSystem _energyPS;
@@ -186,41 +182,6 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	#endregion
 
 	#region mini-game
-	/// <summary>The button was pressed: a ready bar starts the mini-game and uses one use.</summary>
-	public bool ButtonClicked()
-	{
-		if (currentButtonState != ButtonState.Ready)
-		{
-			return false;
-		}
-		currentButtonState = ButtonState.Playing;
-		canUseTimeLeft--;
-		currectPoint = 0f;
-		MiniGameHandler.StartMiniGame(EndMiniGameFunc);
-		return true;
-	}
-
-	private void EndMiniGameFunc(int score, int gear)
-	{
-		lastScore = score;
-		lastGear = gear;
-		currentButtonState = ButtonState.NotReady;
-		UpdateButtonState();
-	}
-
-	/// <summary>The gear a mini-game score reaches (0: none).</summary>
-	public int GetGear(int score)
-	{
-		int gear = 0;
-		for (int i = 0; i < requiredScoresToActivateSkills.Length; i++)
-		{
-			if (score >= requiredScoresToActivateSkills[i])
-			{
-				gear = i + 1;
-			}
-		}
-		return gear;
-	}
 	#endregion
 
 	#region effects

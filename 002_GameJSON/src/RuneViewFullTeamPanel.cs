@@ -17,14 +17,6 @@ public class RuneViewFullTeamPanel : iMonoBehaviour {
 	readonly Rune[] _runes = new Rune[HELPER_SLOT + 1];
 	Team _team;
 
-	public Team team {
-		get { return _team; }
-	}
-
-	public Rune GetRune(int slot) {
-		return slot >= 0 && slot < _runes.Length ? _runes[slot] : null;
-	}
-
 	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune) {
 		Setup(team, showHelper, helperCard, helperRune, null);
 	}

@@ -22,29 +22,13 @@ public class SinglePlayerPVEController
 	public bool started;
 	public bool isRewardEnabled;
 	public bool isMissionEnabled;
-	public string imgUrl = string.Empty;
 	public string message = string.Empty;
-	public GameJSON.SinglePlayerPVEBonus[] bonus = new GameJSON.SinglePlayerPVEBonus[0];
 	public int totalSinglePlayerPVEScore;
 
 	// Total damage per wave of the last game (waves reached only).
 	public List<float> endGameWaveDamage = new List<float>();
 	public int endGameWaveIndex;
 	public bool endGamePlayerDead;
-
-	public void SetLoginData(GameJSON.SinglePlayerPVELoginData json)
-	{
-		if (json == null)
-		{
-			return;
-		}
-		started = json.started;
-		isRewardEnabled = json.rewardEnable;
-		isMissionEnabled = json.missionEnable;
-		imgUrl = json.imgUrl ?? string.Empty;
-		message = json.message ?? string.Empty;
-		bonus = json.bonus ?? new GameJSON.SinglePlayerPVEBonus[0];
-	}
 
 	/// <summary>
 	/// The game ended at waveIndex: the damage dealt to the enemies of each wave up to it is

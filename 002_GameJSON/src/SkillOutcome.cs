@@ -25,27 +25,6 @@ public abstract class SkillOutcome
 		events[id] = existing + handler;
 	}
 
-	public static void RemoveEvent(Action<object> handler, EventID id)
-	{
-		Action<object> existing;
-		if (events.TryGetValue(id, out existing))
-		{
-			events[id] = existing - handler;
-		}
-	}
-
-	/// <summary>
-	/// Runs the handlers added for id with the argument.
-	/// </summary>
-	public static void CallEvent(EventID id, object arg)
-	{
-		Action<object> handlers;
-		if (events.TryGetValue(id, out handlers) && handlers != null)
-		{
-			handlers(arg);
-		}
-	}
-
 	protected bool isActivated;
 	/// <summary>The monster whose skill switched the outcome on (null for enemy-side outcomes).</summary>
 	public PlayerMonsterInstance _caster;
@@ -262,29 +241,9 @@ public abstract class SkillOutcome
 		return UnityEngine.Object.Instantiate(original, position, rotation);
 	}
 
-	protected static UnityEngine.Object Instantiate(UnityEngine.Object original, Vector3 position, Quaternion rotation, Transform parent)
-	{
-		return UnityEngine.Object.Instantiate(original, position, rotation, parent);
-	}
-
-	protected static UnityEngine.Object Instantiate(UnityEngine.Object original, Transform parent)
-	{
-		return UnityEngine.Object.Instantiate(original, parent);
-	}
-
-	protected static T Instantiate<T>(T original) where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.Instantiate<T>(original);
-	}
-
 	protected static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.Instantiate<T>(original, position, rotation);
-	}
-
-	protected static void Destroy(UnityEngine.Object obj)
-	{
-		UnityEngine.Object.Destroy(obj);
 	}
 
 	protected static void Destroy(UnityEngine.Object obj, float t)

@@ -7,32 +7,11 @@ public abstract class SoulSkill
 {
 	public readonly SoulSkillProperty property;
 	public readonly PlayerMonsterInstance owner;
-	bool _activated;
 
 	protected SoulSkill(SoulSkillProperty property, PlayerMonsterInstance owner)
 	{
 		this.property = property;
 		this.owner = owner;
-	}
-
-	public void Activate()
-	{
-		if (_activated)
-		{
-			return;
-		}
-		_activated = true;
-		SkillInstance.endUseSkillEvent += EndUseSkillFunc;
-	}
-
-	public void DeActivate()
-	{
-		if (!_activated)
-		{
-			return;
-		}
-		_activated = false;
-		SkillInstance.endUseSkillEvent -= EndUseSkillFunc;
 	}
 
 	/// <summary>Runs after any active skill of the team was used, with the skill and its caster.</summary>

@@ -21,16 +21,6 @@ public class WorldMap_GamePlayResult_Panel_Loot : MonoBehaviour
 	private List<int> _runeIds = new List<int>();
 	private int _revealed;
 
-	public IList<Loot> loots
-	{
-		get { return _loots.AsReadOnly(); }
-	}
-
-	public int revealedCount
-	{
-		get { return _revealed; }
-	}
-
 	public void Setup()
 	{
 		_loots.Clear();
@@ -74,16 +64,6 @@ public class WorldMap_GamePlayResult_Panel_Loot : MonoBehaviour
 		_newMonsterIds = newMonsterIds != null ? new List<int>(newMonsterIds) : new List<int>();
 		_runeIds = runeIds != null ? new List<int>(runeIds) : new List<int>();
 		_revealed = 0;
-	}
-
-	public bool IsNewMonster(int monsterId)
-	{
-		return _newMonsterIds.Contains(monsterId);
-	}
-
-	public bool IsRuneSeen(int runeId)
-	{
-		return _runeIds.Contains(runeId);
 	}
 
 	public void ShowMaskedCard(Action onComplete, List<int> newMonsterIds = null, List<int> runeIds = null)

@@ -23,40 +23,9 @@ namespace SRDebugger
 			_items = new T[capacity];
 		}
 
-		public int Capacity
-		{
-			get { return _items.Length; }
-		}
-
 		public int Count
 		{
 			get { return _count; }
-		}
-
-		public void PushBack(T item)
-		{
-			if (_count < _items.Length)
-			{
-				_items[(_start + _count) % _items.Length] = item;
-				_count++;
-			}
-			else
-			{
-				_items[_start] = item;
-				_start = (_start + 1) % _items.Length;
-			}
-		}
-
-		public T this[int index]
-		{
-			get
-			{
-				if (index < 0 || index >= _count)
-				{
-					throw new ArgumentOutOfRangeException("index");
-				}
-				return _items[(_start + index) % _items.Length];
-			}
 		}
 
 		public void Clear()
