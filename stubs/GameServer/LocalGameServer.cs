@@ -18,7 +18,7 @@ using System.Threading;
 
 namespace GameServer
 {
-	public sealed class LocalGameServer : IDisposable
+	public sealed partial class LocalGameServer : IDisposable
 	{
 		public const string UrlVariable = "GAME_SERVER_URL";
 
@@ -173,6 +173,9 @@ namespace GameServer
 				{
 					return new Dictionary<string, object>() { { "respond", 0 } };
 				}
+				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
+				object topic = null;
+				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
 				{ "respond", 1 },
