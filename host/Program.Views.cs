@@ -51,6 +51,16 @@ public static class BootLoaderScene
 		}
 		if (library.p_LoadingImage.GetComponent<Renderer>() == null) library.p_LoadingImage.AddComponent<MeshRenderer>();   // the dialogs measure the loading image
 		Placeholders.Fill(library, go.transform);   // the rest: empty asset lists
+		// The dialogs' buttons (PrefabLoader's SingleButton_Prefab), each with its label.
+		GameObject singleButton = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.SingleButton_Prefab);
+		if (singleButton.GetComponent<SingleButton>() == null)
+		{
+			SingleButton button = singleButton.AddComponent<SingleButton>();
+			singleButton.AddComponent<MeshRenderer>();
+			button.spriteTexture = singleButton.AddComponent<tk2dSprite>();   // its own sprite, which the dialog widens
+			Placeholders.Fill(button, singleButton.transform);
+			button.title_TM.gameObject.AddComponent<TextContent>();   // the button sets its label through it
+		}
 		go.SetActive(true);
 	}
 

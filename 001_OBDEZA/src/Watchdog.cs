@@ -29,9 +29,9 @@ public static class Watchdog
 		Debug.Log(message);
 	}
 
-	public static void LogWarning(string message)
+	public static void LogWarning(object message)
 	{
-		Keep("[warning] " + message);
+		Keep("[warning] " + Convert.ToString(message));
 		Debug.LogWarning(message);
 	}
 

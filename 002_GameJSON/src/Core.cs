@@ -87,6 +87,11 @@ public static partial class Core
 		public static string WB_Redirect_Uri = string.Empty;
 
 		/// <summary>
+		/// The Google billing key the store's receipts are checked with on the device; none is held here.
+		/// </summary>
+		public static string IAB_PublicKey = string.Empty;
+
+		/// <summary>
 		/// URL scheme sent with the picture-share request.
 		/// </summary>
 		public static string IM_PicScheme = string.Empty;

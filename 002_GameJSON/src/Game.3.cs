@@ -17,6 +17,13 @@ public partial class Game
         GoogleIAB.enableLogging(true);
         GoogleIABManager.ResetEvents();
 
+        // The store's options are asked for only where billing is supported (GetPurchaseOptions).
+        GoogleIABManager.billingSupportedEvent += () =>
+        {
+            runtimeData.billingSupported = true;
+        };
+        GoogleIAB.init(Core.Config.IAB_PublicKey);
+
         GoogleIABManager.queryInventorySucceededEvent += (purchases, skuInfos) =>
         {
             Watchdog.LogWarning("GoogleIABManager : Query Inventory Success " + purchases.Count + ", " + skuInfos.Count);

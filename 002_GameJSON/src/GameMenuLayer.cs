@@ -27,10 +27,12 @@ public static class GameMenuLayer {
 		}
 	}
 
-	/// <summary>Opens the diamond menu; after a purchase, onPurchased runs.</summary>
+	/// <summary>Opens the diamond menu once the store's options are in; after a purchase, onPurchased runs.</summary>
 	public static void PromptDiamond(Action onPurchased) {
 		_afterPurchase = onPurchased;
-		ViewController.SwitchView(ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU);
+		Game.GetPurchaseOptions(() => ViewController.SwitchView(ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU),
+			() => PresetDialog.Create.Payment_Get_Product_List_Failed(() => AfterDiamond(false)),
+			() => PresetDialog.Create.Payment_Not_Available(() => AfterDiamond(false)));
 	}
 
 	public static void AfterDiamond(bool purchased) {

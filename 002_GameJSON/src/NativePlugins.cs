@@ -4,8 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The phone's native side (local notifications, opening web pages, the home-screen shortcut,
 /// surveys, ad conversion pings, the widget's user data). There is no phone here: notifications
-/// are kept as scheduled (and committed), a page opened is recorded and counts as closed at once,
-/// and the rest is recorded without reaching any outside service.
+/// are kept as scheduled (and committed), a page opened is shown in the web view
+/// (stubs/WebView), and the rest is recorded without reaching any outside service.
 /// </summary>
 public static class NativePlugins
 {
@@ -19,7 +19,6 @@ public static class NativePlugins
 	private static readonly Dictionary<int, ScheduledNotification> _pending = new Dictionary<int, ScheduledNotification>();
 	private static readonly Dictionary<int, ScheduledNotification> _committed = new Dictionary<int, ScheduledNotification>();
 
-	public static string lastOpenedUrl;
 	public static bool shortcutCreated;
 	public static bool surveyInitialized;
 	public static string lastSurveyKey;
@@ -55,13 +54,12 @@ public static class NativePlugins
 		_pending.Clear();
 	}
 
+	/// <summary>
+	/// Opens the page in the web view; onClose runs when it is closed.
+	/// </summary>
 	public static void OpenUrl(string url, Action onClose = null, float closeButtonDelay = 0f, int closeDelay = 0)
 	{
-		lastOpenedUrl = url;
-		if (onClose != null)
-		{
-			onClose();
-		}
+		WebView.Show(url, onClose, closeButtonDelay, closeDelay);
 	}
 
 	public static void CreateShortCut()

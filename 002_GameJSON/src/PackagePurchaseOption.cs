@@ -19,6 +19,14 @@ public class PackagePurchaseOption {
 
 	public PackagePurchaseOption() { }
 
+	public PackagePurchaseOption(GameJSON.PurchasePackage package) {
+		packageId = package.packageId;
+		diamonds = package.diamonds;
+		floatPrice = package.price;
+		title = package.title;
+		productIdentifier = package.productIdentifier;
+	}
+
 	/// <summary>
 	/// Returns this so a server package can take its store details in one expression.
 	/// </summary>

@@ -1,6 +1,6 @@
 // Stands in for the Prime31 plugins (Google In-App Billing, Twitter): the data classes they hand back,
-// and the Twitter calls the game makes. Billing reports nothing bought; Twitter sign-in never
-// signs anyone in (no token, no login event is ever raised).
+// and the Twitter calls the game makes (the billing calls are in GoogleIAB.cs). Twitter sign-in
+// never signs anyone in (no token, no login event is ever raised).
 using System;
 
 namespace Prime31
@@ -8,6 +8,15 @@ namespace Prime31
 	/// <summary>A purchase as Google Play reports it.</summary>
 	public partial class GooglePurchase
 	{
+		public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+
+		public string orderId;
+		public string packageName;
+		public string productId;
+		public long purchaseTime;
+		public GooglePurchaseState purchaseState;
+		public string purchaseToken;
+		public string signature;
 	}
 
 	/// <summary>A product as Google Play lists it.</summary>
@@ -27,6 +36,11 @@ namespace Prime31
 		}
 
 		public static void logout()
+		{
+		}
+
+		/// <summary>The sign-in dialog: nobody signs in, so neither login event is raised.</summary>
+		public static void showLoginDialog(bool useExternalBrowserForAuthentication)
 		{
 		}
 

@@ -7,6 +7,11 @@ public static partial class WeiboConnect
 	public static void Init(string appId, string appSecret)
 	{
 	}
+
+	/// <summary>The sign-in page: nobody signs in, so neither login event is raised.</summary>
+	public static void Login(string redirectUri)
+	{
+	}
 }
 
 public static partial class WeiboManager

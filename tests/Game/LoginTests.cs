@@ -48,8 +48,8 @@ public class LoginTests
 			Assert.Equal(new[] { 1001, 1002 }, new[] { Game.database.monsters[1001].monsterId, Game.database.monsters[1002].monsterId });
 			Assert.Equal(3, (int)Game.database.monsters[1001].attribute);
 			Assert.Equal("Forest", Game.database.stages[7].name);
-			Assert.Equal(new[] { "config/debian", "api/user/login", "tosapi/normalSkills", "tosapi/monsters" },
-				server.Requests.GetRange(0, 4).ConvertAll(p => p.StartsWith("config/") ? "config/debian" : p).ToArray());
+			Assert.Equal(new[] { "config/android", "api/user/login", "tosapi/normalSkills", "tosapi/monsters" },
+				server.Requests.GetRange(0, 4).ToArray());
 		}
 	}
 

@@ -14,8 +14,9 @@ namespace Native {
 			get { return CultureInfo.CurrentUICulture.Name; }
 		}
 
+		/// <summary>The platform the game is built for (UNITY_ANDROID).</summary>
 		public static string Platform {
-			get { return RuntimeInformation.OSDescription.Split(' ')[0]; }
+			get { return "Android"; }
 		}
 
 		/// <summary>The client version.</summary>
