@@ -1,7 +1,10 @@
 // The host: does the engine's part for the game's scripts (see README). It sets the engine stand-in going,
 // registers the scenes the program loads (built in code: scenes are not written), starts from the first
-// scene, runs frames and prints what the program does.
+// scene, runs frames and prints what the program does. With GAME_SERVER_URL unset it starts the server stand-in
+// (stubs/GameServer) in this process, its users kept beside the preferences.
 using System;
+using System.IO;
+using GameServer;
 using UnityEngine;
 
 public static class Program
@@ -9,6 +12,11 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 120;
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(LocalGameServer.UrlVariable)))
+		{
+			LocalGameServer server = LocalGameServer.Start(Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "LocalGameServer.users.json"));
+			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+		}
 		Boot();
 		Run(frames, Console.WriteLine);
 	}

@@ -4,7 +4,12 @@
 //   GET  /config/...        the settings reply (GameJSON.Config form: no envelope), api_url = <base>/api/
 //   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...},"cards":[...]} - a new user per unknown
 //                           deviceKey, starting with one card (the first monster of the "monsters" lines) as helper
-//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from SetData (empty when unset)
+//   *    /api/user/register the same reply for a new user of that deviceKey, named as asked, whose card is the first
+//                           monster of the partner's attribute ("attribute", the monster line's 6th field)
+//   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from the data set (empty when unset)
+// The data set: one file per table in data/ beside this file (data/<name>.txt, one line per record, in the line form
+// the client's setter for that table parses), loaded as the server starts; SetData replaces a table's lines. The
+// table "waves" is no download: lines "floorId|monsterId,monsterId,...|level", one per wave of the floor, in order.
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
 using System;
@@ -12,6 +17,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -31,11 +37,18 @@ namespace GameServer
 		readonly Dictionary<int, List<string>> _cards = new Dictionary<int, List<string>>();
 		readonly List<string> _requests = new List<string>();
 		int _nextUid = 1;
+		readonly string _usersFile;
 
 		public string BaseURL { get; private set; }
 
-		LocalGameServer(int port)
+		LocalGameServer(int port, string usersFile)
 		{
+			_usersFile = usersFile;
+			foreach (string file in Directory.GetFiles(DataFolder(), "*.txt"))
+			{
+				_data[Path.GetFileNameWithoutExtension(file)] = File.ReadAllLines(file);
+			}
+			if (usersFile != null && File.Exists(usersFile)) Load(File.ReadAllText(usersFile));
 			BaseURL = "http://127.0.0.1:" + port;
 			_listener.Prefixes.Add(BaseURL + "/");
 			_listener.Start();
@@ -43,14 +56,19 @@ namespace GameServer
 			_thread.Start();
 		}
 
-		/// <summary>Starts on a free local port.</summary>
-		public static LocalGameServer Start()
+		/// <summary>Starts on a free local port; usersFile (when given) keeps the users from one start to the next.</summary>
+		public static LocalGameServer Start(string usersFile = null)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			return new LocalGameServer(port);
+			return new LocalGameServer(port, usersFile);
+		}
+
+		static string DataFolder([CallerFilePath] string source = "")
+		{
+			return Path.Combine(Path.GetDirectoryName(source), "data");
 		}
 
 		/// <summary>The lines served for the data download "tosapi/&lt;name&gt;".</summary>
@@ -130,33 +148,21 @@ namespace GameServer
 			if (!path.StartsWith("api/")) return null;
 
 			Dictionary<string, object> user;
-			if (path == "api/user/login")
+			if (path == "api/user/login" || path == "api/user/register")
 			{
 				string device;
 				if (!param.TryGetValue("deviceKey", out device)) device = string.Empty;
 				int uid;
-				if (device.Length == 0 || !_deviceUsers.TryGetValue(device, out uid))
+				if (path == "api/user/register" || device.Length == 0 || !_deviceUsers.TryGetValue(device, out uid))
 				{
-					uid = _nextUid++;
-					if (device.Length > 0) _deviceUsers[device] = uid;
-					_users[uid] = new Dictionary<string, object>() {
-						{ "uid", uid },
-						{ "session", string.Empty },
-						{ "name", string.Empty },
-						{ "level", 1 },
-					};
-					// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
-					_cards[uid] = new List<string>();
-					string[] monsters;
-					if (_data.TryGetValue("monsters", out monsters) && monsters.Length > 0)
-					{
-						string monsterId = monsters[0].Split('|')[0];
-						_cards[uid].Add("1|" + monsterId + "|0|1|1|" + DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-						_users[uid]["helperCardId"] = 1;
-					}
+					string name, attribute;
+					param.TryGetValue("name", out name);
+					param.TryGetValue("attribute", out attribute);
+					uid = NewUser(device, name ?? string.Empty, attribute);
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
+				Save();
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
@@ -181,6 +187,66 @@ namespace GameServer
 				{ "respond", 1 },
 				{ "user", user },
 			};
+		}
+
+		/// <summary>
+		/// A new user of the device, level 1, starting with one card as helper: the first monster of the
+		/// attribute asked for, or (none asked) the first monster.
+		/// </summary>
+		int NewUser(string device, string name, string attribute)
+		{
+			int uid = _nextUid++;
+			if (device.Length > 0) _deviceUsers[device] = uid;
+			_users[uid] = new Dictionary<string, object>() {
+				{ "uid", uid },
+				{ "session", string.Empty },
+				{ "name", name },
+				{ "level", 1 },
+			};
+			// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
+			_cards[uid] = new List<string>();
+			string[] monsters;
+			if (!_data.TryGetValue("monsters", out monsters)) monsters = new string[0];
+			foreach (string line in monsters)
+			{
+				string[] fields = line.Split('|');
+				if (attribute != null && (fields.Length < 6 || fields[5] != attribute)) continue;
+				_cards[uid].Add("1|" + fields[0] + "|0|1|1|" + DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+				_users[uid]["helperCardId"] = 1;
+				break;
+			}
+			return uid;
+		}
+
+		/// <summary>The users, their devices and cards, as the users file keeps them.</summary>
+		class Users
+		{
+			public int NextUid { get; set; }
+			public Dictionary<string, int> Devices { get; set; }
+			public Dictionary<int, Dictionary<string, JsonElement>> Info { get; set; }
+			public Dictionary<int, List<string>> Cards { get; set; }
+		}
+
+		void Save()
+		{
+			if (_usersFile == null) return;
+			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards }));
+		}
+
+		void Load(string json)
+		{
+			Users users = JsonSerializer.Deserialize<Users>(json);
+			_nextUid = users.NextUid;
+			foreach (KeyValuePair<string, int> each in users.Devices) _deviceUsers[each.Key] = each.Value;
+			foreach (KeyValuePair<int, List<string>> each in users.Cards) _cards[each.Key] = each.Value;
+			foreach (KeyValuePair<int, Dictionary<string, JsonElement>> each in users.Info)
+			{
+				_users[each.Key] = new Dictionary<string, object>();
+				foreach (KeyValuePair<string, JsonElement> field in each.Value)
+				{
+					_users[each.Key][field.Key] = field.Value.ValueKind == JsonValueKind.Number ? field.Value.GetInt32() : (object)field.Value.GetString();
+				}
+			}
 		}
 
 		/// <summary>The client posts its post parameters as one JSON object.</summary>

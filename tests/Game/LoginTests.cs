@@ -18,10 +18,6 @@ public class LoginTests
 		Game.Destory();   // a fresh Game (its events), runtime data and database
 		Program.Boot();   // EngineHost.Reset, then the boot scene (its dialogs show the requests' waiting state)
 		Program.Run(3, _ => { });
-		// monsterId|seriesId|levelType|racialType|ingredientType|attribute|star|rare ...
-		server.SetData("monsters", "1001|1|1|2|0|3|4|4", "1002|1|1|2|0|1|5|5");
-		// stageId|previous|next|zone|type|typeValue|stoneType|start|end|title
-		server.SetData("stages", "7|0|8|2|0||0|0|0|Forest");
 		return server;
 	}
 
@@ -44,10 +40,9 @@ public class LoginTests
 			Assert.Equal(1, user.uid);
 			Assert.Equal(32, user.session.Length);
 			Assert.Equal(1, user.level);
-			Assert.Equal(1001, user.helperCard.monsterId);   // the new user's starting card
-			Assert.Equal(new[] { 1001, 1002 }, new[] { Game.database.monsters[1001].monsterId, Game.database.monsters[1002].monsterId });
-			Assert.Equal(3, (int)Game.database.monsters[1001].attribute);
-			Assert.Equal("Forest", Game.database.stages[7].name);
+			Assert.Equal(1, user.helperCard.monsterId);   // the new user's starting card: the data set's first monster
+			Assert.Equal(2, (int)Game.database.monsters[5].attribute);
+			Assert.Equal("Forest Path", Game.database.stages[1].name);
 			Assert.Equal(new[] { "config/debian", "api/user/login", "tosapi/normalSkills", "tosapi/monsters" },
 				server.Requests.GetRange(0, 4).ConvertAll(p => p.StartsWith("config/") ? "config/debian" : p).ToArray());
 		}
