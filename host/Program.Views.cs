@@ -149,6 +149,12 @@ public static class BootLoaderScene
 		view.noFooter = true;
 		view.loadableTextures = new View.LoadableTexture[0];
 		view.liquidableAssets = new ResourcesManager.TextureLoader.LiquidableAssets[0];
+		// "touch start": a button over the whole screen, which BootLoader takes the landing's tap from
+		GameObject touchStart = new GameObject("TouchStart");
+		touchStart.transform.parent = prefab.transform;
+		touchStart.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1f);
+		touchStart.GetComponent<BoxCollider>().center = new Vector3(Screen.width / 2, -Screen.height / 2, 0f);
+		touchStart.AddComponent<Button>();
 	}
 
 	// Prints each view shown: a view counts as shown when the controller has entered it and stands by again.
@@ -227,9 +233,11 @@ public static class Placeholders
 	}
 
 	// What the object of a piece of art also holds to draw it: a renderer (tk2d sprites and text meshes, text
-	// meshes), the text mesh a TextContent lays out, the mesh filter and renderer of a monster icon (SpriteView).
+	// meshes), the text mesh a TextContent lays out, the mesh filter and renderer of a monster icon (SpriteView);
+	// and a button the collider iTouch finds it by.
 	static Type[] DrawnBy(Type type)
 	{
+		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider) };
 		if (typeof(TextContent).IsAssignableFrom(type)) return new[] { typeof(TextMesh) };
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
 		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)

@@ -1,9 +1,12 @@
 // The host: does the engine's part for the game's scripts (see README). It sets the engine stand-in going,
 // registers the scenes the program loads (built in code: scenes are not written), starts from the first
 // scene, runs frames and prints what the program does. With GAME_SERVER_URL unset it starts the server stand-in
-// (stubs/GameServer) in this process, its users kept beside the preferences.
+// (stubs/GameServer) in this process, its users kept beside the preferences. It is also the device: lines on
+// standard input tap, drag, type and run frames (see Command).
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 
@@ -17,8 +20,17 @@ public static class Program
 			LocalGameServer server = LocalGameServer.Start(Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "LocalGameServer.users.json"));
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		}
+		// what the host prints goes to standard output; the program's own log goes with its errors to standard error
+		Action<string> print = Console.Out.WriteLine;
+		Console.SetOut(Console.Error);
 		Boot();
-		Run(frames, Console.WriteLine);
+		Run(frames, print);
+		string line;
+		while (Console.IsInputRedirected && (line = Console.ReadLine()) != null)
+		{
+			Command(line, print);
+		}
+		Application.Quit();   // as the device closes the program: the preferences are written
 	}
 
 	// The first scene holds a Scene component, which loads BootLoader as it starts.
@@ -27,49 +39,177 @@ public static class Program
 		EngineHost.Reset();
 		EngineHost.RegisterScene("BootLoader", BuildBootLoaderScene);
 		new GameObject("Scene").AddComponent<Scene>();
+		_watch = new Watch();
 	}
 
-	// The objects of the BootLoader scene: the boot, and the per-frame dispatcher of the animations (UpdateControl).
+	// The objects of the BootLoader scene: the boot, the per-frame dispatcher of the animations (UpdateControl), the
+	// touch dispatcher (iTouch) on the camera that looks at the menus (x 0..640, y 0..-960, as the views place them).
 	public static void BuildBootLoaderScene()
 	{
 		GameObject boot = new GameObject("BootLoader");
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
+		GameObject touch = new GameObject("iTouch");
+		Camera camera = touch.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = Screen.height / 2;
+		camera.farClipPlane = 200000f;
+		touch.transform.position = new Vector3(Screen.width / 2, -Screen.height / 2, -100000f);
+		touch.AddComponent<iTouch>();
+		// the sound list AudioLoader copies its clips from: one blank clip, slot 0, which every sound falls back to
+		GameObject sounds = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.AudioList_Prefab);
+		if (sounds.GetComponent<AudioList>() == null)
+			sounds.AddComponent<AudioList>().audio_AudC = new[] { Resources.Load<AudioClip>("Sounds/blank") };
 	}
 
-	// Runs frames and prints each change the program makes to what is shown: the scene loaded, the boot's
-	// progress, the root that keeps the managers.
+	static Watch _watch = new Watch();
+
+	// Runs frames and prints each change the program makes to what is shown.
 	public static void Run(int frames, Action<string> print)
 	{
-		string scene = null;
-		bool missionCompleted = false, gameEntered = false, root = false;
-		BootLoaderScene.ViewWatch views = new BootLoaderScene.ViewWatch();
-		for (int frame = 1; frame <= frames; frame++)
+		for (int i = 0; i < frames; i++) _watch.Frame(print);
+		print("ran " + frames + " frames");
+	}
+
+	// One input line: "tap <name>" (the Button of the object of that name, or showing that label), "drag <name or
+	// x,y> <x,y> ..." (a finger down at the first point, moved through the others, up at the last), "type <text>"
+	// (into the input box whose keyboard is open), "frames <n>". A tap or drag runs 30 frames after the finger
+	// comes up, a typed text 10.
+	public static void Command(string line, Action<string> print)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+		if (words[0].Length == 0) return;
+		print("> " + line.Trim());
+		switch (words[0])
 		{
-			EngineHost.Step(1f / 60f);
-			views.Check(frame, print);
-			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene)
+			case "tap":
+				Vector3? at = Find(rest);
+				if (at == null) { print("no button " + rest); return; }
+				Finger(new[] { at.Value }, print);
+				break;
+			case "drag":
+				List<Vector3> points = new List<Vector3>();
+				foreach (string point in rest.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				{
+					string[] xy = point.Split(',');
+					Vector3? p = xy.Length == 2 ? new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0f) : points.Count == 0 ? Find(point) : null;
+					if (p == null) { print("no point " + point); return; }
+					points.Add(p.Value);
+				}
+				if (points.Count > 0) Finger(points, print);
+				break;
+			case "type":
+				if (!EngineHost.Type(rest)) print("no input box open");
+				for (int i = 0; i < 10; i++) _watch.Frame(print);
+				break;
+			case "frames":
+				Run(int.Parse(rest), print);
+				break;
+			default:
+				print("unknown input: " + line);
+				break;
+		}
+	}
+
+	// A finger down at the first screen point, moved through the others a frame each, and up.
+	static void Finger(IList<Vector3> points, Action<string> print)
+	{
+		EngineHost.SetMouse(points[0], true);
+		_watch.Frame(print);
+		foreach (Vector3 p in points.Skip(1))
+		{
+			EngineHost.SetMouse(p, true);
+			_watch.Frame(print);
+		}
+		EngineHost.SetMouse(points[points.Count - 1], false);
+		for (int i = 0; i < 30; i++) _watch.Frame(print);
+	}
+
+	// The screen point of the nearest Button (one that takes touches, on a collider) on an object of that name or
+	// showing that label.
+	static Vector3? Find(string name)
+	{
+		Camera camera = GameObject.Find("iTouch").GetComponent<Camera>();
+		IEnumerable<Vector3> found = UnityEngine.Object.FindObjectsOfType<Button>()
+			.Where(b => b.enable && b.gameObject.activeInHierarchy && b.GetComponent<Collider>() != null
+				&& (b.name == name || b.GetComponentsInChildren<TextMesh>().Any(t => t.text == name)))
+			.Select(b => camera.WorldToScreenPoint(b.GetComponent<Collider>().bounds.center))
+			.OrderBy(p => p.z);
+		return found.Any() ? found.First() : (Vector3?)null;
+	}
+
+	// What the program shows, watched frame by frame: the scene loaded, the boot's progress, the root that keeps the
+	// managers, each view shown, each dialog's text and each exception logged.
+	class Watch
+	{
+		int _frame;
+		string _scene, _dialog;
+		bool _missionCompleted, _gameEntered, _root;
+		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
+		readonly Exceptions _exceptions = new Exceptions();
+
+		public void Frame(Action<string> print)
+		{
+			int frame = ++_frame;
+			TextWriter stderr = Console.Error;
+			Console.SetError(_exceptions);
+			try { EngineHost.Step(1f / 60f); }
+			finally { Console.SetError(stderr); }
+			foreach (string exception in _exceptions.Take()) print("frame " + frame + ": " + exception);
+			_views.Check(frame, print);
+			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{
-				scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-				print("frame " + frame + ": scene " + scene);
+				_scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+				print("frame " + frame + ": scene " + _scene);
 			}
-			if (!root && GameObject.Find("MainController") != null)
+			if (!_root && GameObject.Find("MainController") != null)
 			{
-				root = true;
+				_root = true;
 				print("frame " + frame + ": MainController root up");
 			}
-			if (BootLoader.missionCompleted != missionCompleted)
+			if (BootLoader.missionCompleted != _missionCompleted)
 			{
-				missionCompleted = BootLoader.missionCompleted;
-				print("frame " + frame + ": BootLoader.missionCompleted = " + missionCompleted);
+				_missionCompleted = BootLoader.missionCompleted;
+				print("frame " + frame + ": BootLoader.missionCompleted = " + _missionCompleted);
 			}
-			if (BootLoader.gameEntered != gameEntered)
+			if (BootLoader.gameEntered != _gameEntered)
 			{
-				gameEntered = BootLoader.gameEntered;
-				print("frame " + frame + ": BootLoader.gameEntered = " + gameEntered);
+				_gameEntered = BootLoader.gameEntered;
+				print("frame " + frame + ": BootLoader.gameEntered = " + _gameEntered);
 			}
+			string dialog = null;
+			if (PopUpDialog.isShowing() && PopUpDialog.instance != null)
+			{
+				PopUpDialog d = PopUpDialog.instance;
+				dialog = "dialog \"" + d.title + "\" \"" + d.message + "\"" + string.Concat(d.GetComponentsInChildren<SingleButton>()
+					.Select(b => " [" + b.title_TM.text + "]"));
+			}
+			if (dialog != _dialog && dialog != null) print("frame " + frame + ": " + dialog);
+			_dialog = dialog;
 		}
-		print("ran " + frames + " frames");
+	}
+
+	// Standard error, passed on, with the first line of each exception logged (or error naming one) kept for the
+	// watch to print.
+	class Exceptions : StringWriter
+	{
+		readonly TextWriter _stderr = Console.Error;
+		readonly List<string> _taken = new List<string>();
+
+		public override void WriteLine(string value)
+		{
+			_stderr.WriteLine(value);
+			if (value != null && (value.StartsWith("Exception:") || value.StartsWith("Error:") && value.Contains("Exception")))
+				_taken.Add(value.Split('\n')[0]);
+		}
+
+		public List<string> Take()
+		{
+			List<string> taken = new List<string>(_taken);
+			_taken.Clear();
+			return taken;
+		}
 	}
 }

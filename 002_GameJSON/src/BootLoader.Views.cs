@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// BootLoader's part that sets the game and its views going: the Game singleton, the menu layer
 /// and the view controller of the BootLoader scene (nothing else calls their Setup), and the first
-/// view, the landing screen. See pending/start/README.md for where each step comes from.
+/// view, the landing screen, and the step a tap on it takes (notes/start.md says where each step comes from).
 /// </summary>
 public partial class BootLoader
 {
@@ -52,6 +52,13 @@ public partial class BootLoader
 			&& ViewController.switchFlowStep == ViewController.SwitchFlowStep.STAND_BY)
 		{
 			gameEntered = true;
+			// The landing's button (touch start), taken once: the server's settings, then registration on a new
+			// device, or the world map on a known one (entering it logs in: the daily update).
+			Button touchStart = ViewController.currentView.GetComponentInChildren<Button>();
+			touchStart.onTap = () => {
+				touchStart.onTap = null;
+				Game.RequestConfig(() => ViewController.SwitchView(Game.localUserExists ? ViewIndex.WORLDMAP_WORLD_MAP : ViewIndex.REGISTER_NAMEINPUT));
+			};
 		}
 	}
 }

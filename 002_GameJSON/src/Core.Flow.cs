@@ -58,15 +58,6 @@ public static partial class Core
 		Application.LoadLevel(GAMEPLAY_SCENE);
 	}
 
-	/// <summary>
-	/// The day (server time, in days since 1970) of the last daily update.
-	/// </summary>
-	const string DAILY_UPDATE_DAY_KEY = "CORE_DAILY_UPDATE_DAY";
-
-	/// <summary>
-	/// On a new day, or when forced (the server's "system update" reply), logs in again so the
-	/// day's data is fetched; true when it did.
-	/// </summary>
 	static int _Today()
 	{
 		return (Watchdog.GetTimeStamp() + Game.runtimeData.serverTimeOffset) / 86400;
@@ -77,21 +68,26 @@ public static partial class Core
 	/// </summary>
 	public static void MarkDailyUpdated()
 	{
-		IMPlayerPrefManager.SetInt(DAILY_UPDATE_DAY_KEY, _Today());
+		Game.runtimeData.dailyUpdateDay = _Today();
 	}
 
+	/// <summary>
+	/// On a new day, or when forced (the server's "system update" reply), logs in again so the
+	/// day's data is fetched; true when it did. Once logged in, the day's message, then the view
+	/// that waited for it goes on.
+	/// </summary>
 	public static bool DailyUpdate(bool force = false)
 	{
 		int today = _Today();
-		int last = IMPlayerPrefManager.GetInt(DAILY_UPDATE_DAY_KEY, -1);
-		if (!force && last == today)
+		if (!force && Game.runtimeData.dailyUpdateDay == today)
 		{
 			return false;
 		}
-		IMPlayerPrefManager.SetInt(DAILY_UPDATE_DAY_KEY, today);
+		Game.runtimeData.dailyUpdateDay = today;
 		Game.runtimeData.isDailyUpdate = true;
 		Game.Login(() => {
 			Game.runtimeData.isDailyUpdate = false;
+			ShowAnnouncemnetAndMessage(ViewController.DailyUpdateDone);
 		});
 		return true;
 	}

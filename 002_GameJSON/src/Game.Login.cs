@@ -16,6 +16,15 @@ using Native;
 /// </summary>
 public partial class Game
 {
+	public partial class RuntimeData
+	{
+		/// <summary>
+		/// The day (server time, in days since 1970) of the last daily update of this runtime data;
+		/// none at the start (and after a logout), so the first view on the daily-update list logs in.
+		/// </summary>
+		public int dailyUpdateDay = -1;
+	}
+
 	const string DEVICE_KEY_PREF = "GAME_DEVICE_KEY";
 	const string LOCAL_USER_PREF = "GAME_LOCAL_USER";
 
@@ -38,14 +47,9 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// True while a login (with its data download) is on its way.
-	/// </summary>
-	public static bool loginInProgress { get; private set; }
-
-	/// <summary>
 	/// The settings the server gives before login ("config/&lt;platform&gt;", GameJSON.Config, a
-	/// reply without the usual envelope): kept with SetConfig; onDone runs either way, a failed
-	/// or unreadable reply leaving the current settings.
+	/// reply without the usual envelope), asked as the landing is tapped: kept with SetConfig;
+	/// onDone runs either way, a failed or unreadable reply leaving the current settings.
 	/// </summary>
 	public static void RequestConfig(Action onDone)
 	{
@@ -66,17 +70,8 @@ public partial class Game
 		}, API.Mode.SLIENT);
 	}
 
-	/// <summary>
-	/// The config request, then the login (see Login).
-	/// </summary>
-	public static void Boot(Action onSuccess)
-	{
-		RequestConfig(() => Login(onSuccess));
-	}
-
 	public static void Login(Action onSuccess)
 	{
-		loginInProgress = true;
 		Dictionary<string, object> param = new Dictionary<string, object>() {
 			{ "deviceKey", deviceKey },
 			{ "loginType", (int)LoginType.Device },
@@ -87,13 +82,11 @@ public partial class Game
 			RespondChecker.Validate<GameJSON.Login>(request, (int respondCode, GameJSON.Login json) => {
 				if (respondCode != ResponseCode.OK)
 				{
-					loginInProgress = false;
 					return;
 				}
 				DownloadGameData(() => {
 					ApplyLogin(json);
 					GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
-					loginInProgress = false;
 					RunAction(onSuccess);
 				});
 			});

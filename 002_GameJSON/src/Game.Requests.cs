@@ -356,7 +356,8 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// Creates the account (name, partner attribute, sign-in kind) and logs it in.
+	/// Creates the account (name, partner attribute, sign-in kind) and logs it in: the data download,
+	/// then the reply becomes the runtime user, as in Login.
 	/// </summary>
 	public static void Register(string name, Element.ID partner, string type, string uid, string token, Action onSuccess, Action onFail)
 	{
@@ -370,8 +371,8 @@ public partial class Game
 						RunAction(onFail);
 						return;
 					}
-					ApplyLogin(json);
 					DownloadGameData(() => {
+						ApplyLogin(json);   // the user's cards read the tables, as in Login
 						GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
 						RunAction(onSuccess);
 					});

@@ -910,6 +910,17 @@ public partial class ViewController : MonoBehaviour
 		Game.runtimeData.enterGameplayLoadingFlag = false;
     }
 
+    /// <summary>
+    /// The daily update's login is done: the view that waited for it (DAILY_UPDATE) enters.
+    /// </summary>
+    public static void DailyUpdateDone()
+    {
+        if (_switchFlowStep == SwitchFlowStep.DAILY_UPDATE)
+        {
+            _instance.StartCoroutine("_executeOnEnter");
+        }
+    }
+
     private void _ChangeUI()
     {
         MenuLayer.currentViewType = currentView.viewType;

@@ -24,5 +24,15 @@ namespace UnityEngine
 		public static void SetMouse(Vector3 position, bool button0) { Input.SetMouse(position, button0); }
 
 		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
+
+		// The player types text into the keyboard opened last, and presses done; false when no keyboard is open.
+		public static bool Type(string text)
+		{
+			TouchScreenKeyboard k = TouchScreenKeyboard.s_Focused;
+			if (k == null || !k.active || k.done) return false;
+			k.text = text;
+			k.done = true;
+			return true;
+		}
 	}
 }

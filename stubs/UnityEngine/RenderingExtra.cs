@@ -166,18 +166,20 @@ namespace UnityEngine
 		EmailAddress = 7
 	}
 
-	// The on-screen keyboard: no player types here; it holds its text until closed.
+	// The on-screen keyboard: it holds its text until closed; the host types into the last one opened (EngineHost.Type).
 	public partial class TouchScreenKeyboard
 	{
 		public string text { get; set; }
 		public bool active { get; set; }
-		public bool done { get; private set; }
+		public bool done { get; internal set; }
+		internal static TouchScreenKeyboard s_Focused;
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
 		{
 			TouchScreenKeyboard k = new TouchScreenKeyboard();
 			k.text = text ?? "";
 			k.active = true;
+			s_Focused = k;
 			return k;
 		}
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline) { return Open(text, keyboardType, autocorrection, multiline, false); }

@@ -1,7 +1,8 @@
-// The boot's data load: Game.Boot (config, then Game.Login with the data download) against the
-// local stand-in server, in the boot scene as the host builds it; and the server refusing a stale
-// session, which RespondChecker handles itself.
+// From the landing view to the world map, as the host's device does it (taps, typed text, frames), against the
+// local stand-in server and its data set: registration on a new device, the login (the daily update) on a known
+// one; and the server refusing a stale session, which RespondChecker handles itself.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GameServer;
 using UnityEngine;
@@ -9,51 +10,38 @@ using Xunit;
 
 public class LoginTests
 {
-	static LocalGameServer _Start()
+	static LocalGameServer _Start(List<string> printed)
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N")));
 		LocalGameServer server = LocalGameServer.Start();
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-		BootLoader.missionCompleted = false;
-		Game.Destory();   // a fresh Game (its events), runtime data and database
-		Program.Boot();   // EngineHost.Reset, then the boot scene (its dialogs show the requests' waiting state)
-		Program.Run(3, _ => { });
+		_Restart(printed);
 		return server;
 	}
 
-	static bool _Boot()
+	// The program started again on the same device: a fresh Game, the boot scene, up to the landing view.
+	static void _Restart(List<string> printed)
 	{
-		bool done = false;
-		Game.Boot(() => done = true);
-		for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
-		return done;
+		BootLoader.missionCompleted = false;
+		BootLoader.gameEntered = false;
+		Game.Destory();   // a fresh Game (its events), runtime data and database
+		Program.Boot();   // EngineHost.Reset (the preferences read again), then the boot scene
+		Program.Run(60, printed.Add);
 	}
 
-	[Fact]
-	public void BootLogsInAndLoadsTheTables()
+	static void _Input(List<string> printed, params string[] lines)
 	{
-		using (LocalGameServer server = _Start())
-		{
-			Assert.True(_Boot());
-
-			User user = Game.runtimeData.user;
-			Assert.Equal(1, user.uid);
-			Assert.Equal(32, user.session.Length);
-			Assert.Equal(1, user.level);
-			Assert.Equal(1, user.helperCard.monsterId);   // the new user's starting card: the data set's first monster
-			Assert.Equal(2, (int)Game.database.monsters[5].attribute);
-			Assert.Equal("Forest Path", Game.database.stages[1].name);
-			Assert.Equal(new[] { "config/debian", "api/user/login", "tosapi/normalSkills", "tosapi/monsters" },
-				server.Requests.GetRange(0, 4).ConvertAll(p => p.StartsWith("config/") ? "config/debian" : p).ToArray());
-		}
+		foreach (string line in lines) Program.Command(line, printed.Add);
 	}
 
 	[Fact]
 	public void StaleSessionIsRefusedAndHandledByRespondChecker()
 	{
-		using (LocalGameServer server = _Start())
+		using (LocalGameServer server = _Start(new List<string>()))
 		{
-			Assert.True(_Boot());
+			bool done = false;
+			Game.Login(() => done = true);
+			for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
 			Game.runtimeData.user.session = "stale";
 			Game.restoreOnResume = true;
 
