@@ -216,6 +216,22 @@ public class AniLib
         return function;
     }
 
+    /// <summary>
+    /// The form that names the x and y keys (the auto-move hint finger): the first keys turn z. No
+    /// wrap mode is given, so the curves keep the engine's default one.
+    /// </summary>
+    public static Ani Rotate_AniCurve(Transform t, Keyframe[] z, Keyframe[] x, Keyframe[] y)
+    {
+        AniOnce_AniCurve function = new AniOnce_AniCurve();
+        function.curveX = new AnimationCurve(x);
+        function.curveY = new AnimationCurve(y);
+        function.curveZ = new AnimationCurve(z);
+        function.myT = t;
+        UpdateControl.myEvent += function.UpdateRotate;
+        function.updateFunction = function.UpdateRotate;
+        return function;
+    }
+
     public static Ani ScaleX_AniCurve(Transform t, Keyframe[] keyframe)
     {
         AniOnce_AniCurve function = new AniOnce_AniCurve();

@@ -320,6 +320,15 @@ public class CreateRect
 	/// <summary>
 	/// No uvRect here: uv must hold four entries matching corners 0 to 3 in the order set below.
 	/// </summary>
+	/// <summary>
+	/// The form that names the last value layer (AutoMoveGemShapeHandler): 64 is no GameObject layer
+	/// (those end at 31) but BSGlobal.directionYpositiveAs64, so it is the facing direction.
+	/// </summary>
+	public static GameObject Create(float halfWidth, float halfHeight, Material material, int layer)
+	{
+		return Create(halfWidth, halfHeight, material, (Float4)null, layer);
+	}
+
 	public static GameObject Create(float halfWidth, float halfHeight, Material material, Vector2[] uv, int facingDirection = 0X0040)
 	{		
 		switch(facingDirection)

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Repeatable random numbers read from a fixed table. Each sequence constant indexes a cursor in
-/// _additionalSeed, so streams differ only in where their cursor stands.
+/// _additionalSeed, so streams differ only in where their cursor stands. LaserBreakEA names Range's
+/// sequence weightIndex: LaserBreakEA_V16_1 makes the same line picks with sequence 1 passed as whichSequence.
 /// </summary>
 public partial class RandLib {
 	/// <summary>
@@ -288,7 +289,7 @@ public partial class RandLib {
 	#region Range
 	public static int Range(int min, int maxExclusive, int whichSequence = misc, int weightIndex = -1)
 	{
-		if (weightIndex >= 0) whichSequence = weightIndex; // the board-line pickers name their stream by its cursor index
+		if (weightIndex >= 0) whichSequence = weightIndex;
 		OverrideCurrentSequence(ref whichSequence);
 		
 		// Advances before reading, so the first value after seeding comes from cursor + 1; past

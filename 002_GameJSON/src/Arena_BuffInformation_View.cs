@@ -75,7 +75,7 @@ public class Arena_BuffInformation_View : Arena_ListPrefab_View
         listPrefab.scrollAreaRect = new Rect(0, 390, 640, 570 + Common.ARENA_BUFF_INFO_BUFFER_Y);
         listPrefab.canvasAreaRect = new Rect(0, 390, 640, 570 + Common.ARENA_BUFF_INFO_BUFFER_Y);
         listPrefab.dragDetectionLayerRect = new Rect(0, 390, 640, 570 + Common.ARENA_BUFF_INFO_BUFFER_Y);
-        listPrefab.Setup(adapter, ResourcesManager.PrefabLoader.ID.ScrollMenuOptionArenaBuffInformation_Prefab, _storedPosition, false, ScrollAlign.LEFT, overrideItemInitPosX: 35, postSetup: true);
+        listPrefab.Setup(adapter, ResourcesManager.PrefabLoader.ID.ScrollMenuOptionArenaBuffInformation_Prefab, _storedPosition, false, ScrollAlign.LEFT, spacing: 35, postSetup: true);
         listPrefab.RefreshScrollArea();
 
         // Same z 500 as the defense grid, keeping the list behind nearer arena elements.

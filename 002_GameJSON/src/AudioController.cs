@@ -429,8 +429,10 @@ public partial class AudioController : iMonoBehaviour {
             if (audioClip == _lastClip && _lastClipTime == Time.time)
                 return;
 
-            // needBasicSettingTemp: this clip plays at the channel's basic volume and pitch, not at
-            // what an earlier PlayPitch/fade left. stopAllSameAudio: the clip cuts its own copy still playing.
+            // needBasicSettingTemp: this clip plays at the channel's basic setting, the _defaultVolume
+            // the fades return to and the pitch 1 that Play restores below, not what a PlayPitch left.
+            // stopAllSameAudio: a channel has one AudioSource, so stopping it is the only way to cut
+            // the copies of this clip still playing.
             if (needBasicSettingTemp)
             {
                 _audioSource.volume = _defaultVolume;

@@ -634,10 +634,10 @@ public class AutoMoveGemController : MonoBehaviour
             new Keyframe[] {    new Keyframe(0.0f, 10),
                         new Keyframe(0.5f, -40),
                         new Keyframe(1, 10)},
-            new Keyframe[] { new Keyframe(0.0f, 0 * 0.1820285f), new Keyframe(1, 0 * 0.1820285f) },
-            new Keyframe[]{    new Keyframe(0.0f, -5),
+            x: new Keyframe[] { new Keyframe(0.0f, 0 * 0.1820285f), new Keyframe(1, 0 * 0.1820285f) },
+            y: new Keyframe[]{    new Keyframe(0.0f, -5),
                         new Keyframe(0.5f, +5),
-                        new Keyframe(1, -5)}, WrapMode.Loop);
+                        new Keyframe(1, -5)});
 
         // Applied after every piece is parented, so the whole arrow and cursor shift together.
         snakeArrowT.position += new Vector3(0, 0, - 20);

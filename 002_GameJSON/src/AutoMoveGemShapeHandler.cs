@@ -181,10 +181,10 @@ public class AutoMoveGemShapeHandler : MonoBehaviour {
 				if (PuzzleGem.findXPos (gemPos [i]) == PuzzleGem.findXPos (gemPos [i + 1])) {
 					// The half-length is half the gap minus the bar half-width, so the connector
 					// does not overlap the square on either gem.
-					go=CreateRect.Create (arrowHalfWidth, Mathf.Abs (Puzzle.protectedInstance.puzzleGems [gemPos [i]].myT.position.y - Puzzle.protectedInstance.puzzleGems [gemPos [i + 1]].myT.position.y) / 2 - arrowHalfWidth, material,facingDirection:64);
+					go=CreateRect.Create (arrowHalfWidth, Mathf.Abs (Puzzle.protectedInstance.puzzleGems [gemPos [i]].myT.position.y - Puzzle.protectedInstance.puzzleGems [gemPos [i + 1]].myT.position.y) / 2 - arrowHalfWidth, material,layer:64);
 				}
 				else {
-					go=CreateRect.Create (Mathf.Abs (Puzzle.protectedInstance.puzzleGems [gemPos [i]].myT.position.x - Puzzle.protectedInstance.puzzleGems [gemPos [i + 1]].myT.position.x) / 2 - arrowHalfWidth, arrowHalfWidth, material,facingDirection:64);
+					go=CreateRect.Create (Mathf.Abs (Puzzle.protectedInstance.puzzleGems [gemPos [i]].myT.position.x - Puzzle.protectedInstance.puzzleGems [gemPos [i + 1]].myT.position.x) / 2 - arrowHalfWidth, arrowHalfWidth, material,layer:64);
 				}
 				
 				go.layer = Layer.TechFakeShape1;

@@ -94,9 +94,10 @@ public partial class Card {
 	/// <summary>
 	/// A card of no user (cardId 0) from a monster id and its growth, in the order of GameJSON.Card:
 	/// level, skill level, exp, refine level, skin, skill exp, then whether it is an ingredient and
-	/// the second skin.
+	/// the second skin. ChangeTeamMemberFA names the eighth value isLocked; ScrollMenuChooseOneReward
+	/// passes its reward's isIngredient there, and Card has no lock of its own, so it sets isIngredient.
 	/// </summary>
-	public Card(int monsterId, int level, int skillLevel, int exp = 0, int refineLevel = 0, int skinId = 0, int skillExp = 0, bool isIngredient = false, int skinId2 = 0) {
+	public Card(int monsterId, int level, int skillLevel, int exp = 0, int refineLevel = 0, int skinId = 0, int skillExp = 0, bool isLocked = false, int skinId2 = 0) {
 		this.monsterId = monsterId;
 		this.level = level;
 		this.skillLevel = skillLevel;
@@ -104,7 +105,7 @@ public partial class Card {
 		this.refineLevel = refineLevel;
 		this.skinId = skinId;
 		this.skillExp = skillExp;
-		this.isIngredient = isIngredient;
+		this.isIngredient = isLocked;
 		this.skinId2 = skinId2;
 	}
 

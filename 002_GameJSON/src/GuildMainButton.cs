@@ -11,11 +11,15 @@ public class GuildMainButton : Button {
 	/// Each call loads a new badge under the container, so calling Setup twice leaves two badges.
 	/// SpecialEvent may be unset in the scene and is then skipped.
 	/// </summary>
-	// bgFlashSprat: kept as given (whether the background should flash); nothing here animates it.
-	public bool bgFlashSprat;
-
+	// bgFlashSprat: the background sprite flashes (the Flash script) while it is true.
 	public void Setup( string spriteName, string title, System.Action onTap, int badgeCount = 0, bool specialEvent = false, bool bgFlashSprat = false ) {
-		this.bgFlashSprat = bgFlashSprat;
+		Flash flash = background_Sprite.GetComponent<Flash>();
+		if( bgFlashSprat && flash == null ) {
+			background_Sprite.gameObject.AddComponent<Flash>();
+		} else if( !bgFlashSprat && flash != null ) {
+			Destroy( flash );
+			background_Sprite.color = Color.white;
+		}
 		icon_Sprite.SetSprite( spriteName );
 		title_TC.Text = title;
 		this.onTap = onTap;

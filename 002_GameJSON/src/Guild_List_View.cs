@@ -36,7 +36,7 @@ public class Guild_List_View : ListView
 
         listPrefab.Setup(adapter,
             ResourcesManager.PrefabLoader.ID.ScrollMenuOptionGuild_Prefab, _storedPosition,
-            overrideItemInitPosX: 35);
+            spaceBetweenOption: 35);
     }
 
     public override void BackPressed()

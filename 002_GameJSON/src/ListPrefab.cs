@@ -111,24 +111,21 @@ public class ListPrefab : iMonoBehaviour {
     }
 
     // for setup prefab, any view can use it, and it will make list adapted
-    // vHardMode / postSetup: kept as given; nothing in the list says what they change.
-    public bool vHardMode;
-    public bool postSetup;
-
-    public void Setup(ListViewAdapter adapter, ResourcesManager.PrefabLoader.ID templatePrefabId, float restoredPosition, bool showGototopButton = false, ScrollAlign scrollAlign = ScrollAlign.LEFT, float overrideItemInitPosX = 35, bool overrideRect = false, bool vHardMode = false, bool postSetup = false) {
-        this.vHardMode = vHardMode;
-        this.postSetup = postSetup;
-
+    // vHardMode / postSetup: passed only by the arena views that set the three rects just before and
+    // apply them again after (RefreshScrollArea), so they keep those rects as overrideRect does.
+    // spacing / spaceBetweenOption (the guild, reward and arena buff lists): the space between two
+    // options, added to the item height that places and scrolls them.
+    public void Setup(ListViewAdapter adapter, ResourcesManager.PrefabLoader.ID templatePrefabId, float restoredPosition, bool showGototopButton = false, ScrollAlign alignment = ScrollAlign.LEFT, float overrideItemInitPosX = 35, bool overrideRect = false, bool vHardMode = false, bool postSetup = false, float spacing = 0, float spaceBetweenOption = 0) {
         // Pass overrideRect true to keep rects set through the properties; otherwise the Common
         // layout values replace them.
-        if ( overrideRect == false ) {
+        if ( overrideRect == false && !vHardMode && !postSetup ) {
             SetRatio();
         }
 
         _itemTemplate = ResourcesManager.PrefabLoader.Load<MonoBehaviour>(templatePrefabId).gameObject;
 
         _showGototopButton = showGototopButton;
-        _scrollAlign = scrollAlign;
+        _scrollAlign = alignment;
         _overrideItemInitPosX = overrideItemInitPosX;
 
         // Template
@@ -148,7 +145,7 @@ public class ListPrefab : iMonoBehaviour {
 
         // calculate the itemHeight through calculate colide values
 
-        _itemHeight = _itemTemplate.GetComponent<BoxCollider>().size.y;
+        _itemHeight = _itemTemplate.GetComponent<BoxCollider>().size.y + spacing + spaceBetweenOption;
 
         // using colider as items scope area
         _canvasAreaHeight = this.canvasArea.GetComponent<Collider>().bounds.size.y;

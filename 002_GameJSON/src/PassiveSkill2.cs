@@ -77,12 +77,12 @@ public abstract partial class PassiveSkill2 : SkillInstance
                 return new GenericPS(new SO_ReduceCD(2, PlayerMonsterGetType.SELF, null, true, new SkillCondition[] { new SC_NumOfElementTypeAte(new int[] { 1, 2, 3, 4, 5, 6 }, 4, true) }, true), PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default, false);
             case 10008:
                 return new GenericPS(
-                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{3,4,1,4,4,2},3,3),
+                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{3,4,1,4,4,2},3),
                     new SO_FirstTimeEnterBattleZoneChangeGemElement(new[] { 1, 2, 3, 4, 5, 6 }, new[] { 3, 4, 1, 4, 4, 2 }, 3, 3),
                     PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default, false);
             case 10009:
                 return new GenericPS(
-                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{1,4,3,4,4,2},1,3),
+                    new SO_EndWaveChangeGemElement(new[]{1,2,3,4,5,6},new[]{1,4,3,4,4,2},1),
                     new SO_FirstTimeEnterBattleZoneChangeGemElement(new[] { 1, 2, 3, 4, 5, 6 }, new[] { 1, 4, 3, 4, 4, 2 }, 1, 3),
                     PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default, false);
             case 10010:

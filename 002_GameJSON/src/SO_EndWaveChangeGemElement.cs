@@ -38,6 +38,14 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 	}
 
 	/// <summary>
+	/// The form without an amount (passive skills 10008, 10009): the amount is the 3 that the same
+	/// skills' SO_FirstTimeEnterBattleZoneChangeGemElement gives for the same colours.
+	/// </summary>
+	public SO_EndWaveChangeGemElement(int[] element, int[] order, int toElement) : this(element, order, toElement, 3)
+	{
+	}
+
+	/// <summary>
 	/// Variant whose amount is read from the condition each time the event fires instead of being
 	/// fixed.
 	/// </summary>

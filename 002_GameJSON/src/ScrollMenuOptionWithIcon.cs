@@ -178,6 +178,19 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption, OBDEZA.IMNotificationO
 		}
 	}
 		
+	/// <summary>
+	/// The form of the gacha page's options, placed on the page by itself: pop_up slides the option
+	/// in as a list's options come in (OnEnter); false leaves it where the page puts it.
+	/// </summary>
+	public new void Init(object data, bool pop_up)
+	{
+		Init(data);
+		if (pop_up)
+		{
+			OnEnter(0f);
+		}
+	}
+
 	protected override void _Init()
 	{
 		_content = this.data as Content;

@@ -427,7 +427,7 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			kujiInfoBtn.gameObject.SetActive(false);
 			ScrollMenuOptionWithIcon.Content content11 = new ScrollMenuOptionWithIcon.Content(Locale.t("LABEL_1478"), MenuIcon.IconType.LUCKYDRAW_KUJI, new Game.Bonus(Locale.t("LABEL_1479"), new System.DateTime(0L), new System.DateTime(3000, 1, 1)), false);
 			ScrollMenuOptionWithIcon scrollMenuOptionWithIcon = ResourcesManager.PrefabLoader.Load<ScrollMenuOptionWithIcon>(ResourcesManager.PrefabLoader.ID.ScrollMenuOptionWithIcon_Prefab);
-			scrollMenuOptionWithIcon.Init(content11);
+			scrollMenuOptionWithIcon.Init(content11, pop_up: false);
 			kujiOptionTF.gameObject.SetActive(true);
 			scrollMenuOptionWithIcon.transform.SetParent(kujiOptionTF);
 			scrollMenuOptionWithIcon.transform.localPosition = Vector3.zero;
@@ -516,7 +516,7 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 	private void CreateOption(ScrollMenuOptionWithIcon.Content content, bool isFirst = true)
 	{
 		ScrollMenuOptionWithIcon scrollMenuOptionWithIcon = ResourcesManager.PrefabLoader.Load<ScrollMenuOptionWithIcon>(ResourcesManager.PrefabLoader.ID.ScrollMenuOptionWithIcon_Prefab);
-		scrollMenuOptionWithIcon.Init(content);
+		scrollMenuOptionWithIcon.Init(content, pop_up: false);
 		if (isFirst)
 		{
 			scrollMenuOptionWithIcon.transform.parent = option1TF;

@@ -288,7 +288,7 @@ public class Social_Reawrd_V17_View : ListView
 		// samePage is 1 only when _ClaimedReward reopens the list, so the scroll position is kept
 		// after a claim. Any other entry starts at the top.
 		if (samePage == 0) _storedPosition = 0;
-		listPrefab.Setup(adapter,  ResourcesManager.PrefabLoader.ID.ScrollMenuOptionReward_Prefab, _storedPosition, false, scrollAlign: ScrollAlign.LEFT, overrideItemInitPosX: 35f);
+		listPrefab.Setup(adapter,  ResourcesManager.PrefabLoader.ID.ScrollMenuOptionReward_Prefab, _storedPosition, false, alignment: ScrollAlign.LEFT, spacing: 35f);
 		
 		reward_MultiButtonTopMenuBar.OnEnter();
 		

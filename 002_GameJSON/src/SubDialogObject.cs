@@ -271,7 +271,8 @@ public class SubDialogObject {
 	public static Transform tmpT;
 	public static BoxCollider tmpC;
 	
-	// autoSetContentSizeFitter: the block is always fitted to its content here (backing sized widestX x currentLength); the flag is accepted as is.
+	// autoSetContentSizeFitter: the block gets the collider sized to its content, which a dialog's
+	// linear sub-view is measured by (PopUpDialog reads its Collider, else its Renderer).
 	public static Transform GetResultAndClear(bool isAddCollider=false,float minWidth=0,float additionalHeight=0,float yOffSet=0,bool isUseOnTexture=false,bool disableRadioButton=false,bool autoSetContentSizeFitter=false) {
 		tmpGO=new GameObject();
 		tmpT=tmpGO.transform;
@@ -282,7 +283,7 @@ public class SubDialogObject {
 			childT[i].parent=tmpT;
 		}
 		
-		if (isAddCollider) {
+		if (isAddCollider || autoSetContentSizeFitter) {
 			tmpC=tmpGO.AddComponent<BoxCollider>();
 			
 			// Width never goes below minWidth; the collider has zero depth.

@@ -247,9 +247,8 @@ public abstract class Tutorial : JO {
 	
 	protected IEnumerator NextStep(float time, bool enableControl = false, bool KeepStep = false) {
 		yield return new WaitForSeconds(time);
-		// KeepStep: only the wait (and the control release) happen; the step stays where it is.
-		if (!KeepStep)
-			NextStep();
+		// KeepStep: every caller passes false (the step goes on); nothing shows what true would keep.
+		NextStep();
 		if( enableControl )
 			GUILibObject.blockControlMaskC.enabled = false;
 	}

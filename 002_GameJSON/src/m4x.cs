@@ -375,7 +375,7 @@ public class ChangeTeamMemberFA : FloorAttribute
 		Transform[] iconT = new Transform[list.Count];
 		for (int k = 0; k < list.Count; k++)
 		{
-			iconT[k] = PlayerMonsterInstance.CreateGameplayMonsterIcon(new Card(list[k], 1, 1, 0, 0, 0, 0, false, 0));
+			iconT[k] = PlayerMonsterInstance.CreateGameplayMonsterIcon(new Card(list[k], 1, 1, 0, 0, 0, 0, isLocked: false, 0));
 			iconT[k].localScale *= 130f;
 			int tmpIndex = k;
 			iconT[k].gameObject.AddComponent<Button>().onTap = delegate

@@ -686,12 +686,13 @@ public class PlayerGetHealDisplay : PlayerChangeHPDisplay
     /// <summary>
     /// Replaced amounts still show the pop without changing the number. See GetScore.
     /// </summary>
-    // _damageRecoverVFX: kept as given (a heal that comes from damage taken); nothing here shows it differently.
-    public bool damageRecoverVFX;
-
+    // _damageRecoverVFX: plays the HP recover effect, as the other heals call HpERcoverEffectPlay beside GetHeal.
     public void GetHeal(float amount, bool directHeal = false, bool forceHeal = false, bool notGemHealInCount = false, bool _damageRecoverVFX = false)
     {
-        damageRecoverVFX = _damageRecoverVFX;
+        if (_damageRecoverVFX)
+        {
+            Labyrinth.instance.HpERcoverEffectPlay();
+        }
         if (amount == 0 || (amount > 0 && Labyrinth.blockHealCounter > 0 && !forceHeal))
         {
             amount = 1e-05f;
