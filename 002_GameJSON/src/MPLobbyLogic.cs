@@ -123,14 +123,15 @@ public class MPLobbyLogic : IMPWaitingRoomListener
 		if (user != null)
 		{
 			Card leader = user.currentTeam != null ? user.currentTeam.leaderCard : null;
-			// Score and win count are not part of the profile this lobby shows.
+			// The icon url, token, api version, revision, setting hash and room name prefix are
+			// settled nowhere in the client: left empty (0).
 			_internal.Initialize(user.uid.ToString(), user.name, string.Empty, user.level,
-				0, 0, user.multiplayGroup,
+				user.multiplayRecordData.scores, user.multiplayRecordData.wins, user.multiplayGroup,
 				leader != null ? leader.monsterId : 0, leader != null ? leader.level : 0,
 				leader != null ? leader.refineLevel : 0, leader != null ? leader.skillLevel : 0,
 				leader != null ? leader.skinId : 0, string.Empty,
 				user.currentTeam != null ? user.currentTeam.ToByteArray() : null,
-				0, 0, string.Empty, string.Empty, string.Empty);
+				0, 0, string.Empty, RankHash(MPGame.GameMode.Ranking), string.Empty);
 		}
 		_internal.Connect();
 	}
@@ -188,12 +189,31 @@ public class MPLobbyLogic : IMPWaitingRoomListener
 		}
 	}
 
+	/// <summary>
+	/// The room setting's hash: what every room a random join may pick shares with this setting
+	/// (game mode, group, stamina option); floor and team mode are matched on their own, as they
+	/// may be left open.
+	/// </summary>
+	private string RoomHash(MPGame.GameMode mode, MPGame.StaminaOption staminaOption)
+	{
+		return (int)mode + "|" + _group + "|" + (int)staminaOption;
+	}
+
+	/// <summary>
+	/// The rank hash: ranking rooms match players of one group and sub-group; other modes have none.
+	/// </summary>
+	private string RankHash(MPGame.GameMode mode)
+	{
+		User user = Game.runtimeData != null ? Game.runtimeData.user : null;
+		return mode == MPGame.GameMode.Ranking && user != null ? user.multiplayGroup + "|" + user.multiplaySubGroup : string.Empty;
+	}
+
 	public bool CreateRoom(MPGame.GameMode mode, bool isPrivate, int floorId, MPGame.TeamMode teamMode, MPGame.StaminaOption staminaOption, bool isDetailedDisplay)
 	{
 		Connect();
 		byte[] team = _currentTeamBytes;
 		return _internal.CreateRoom(mode, _group, MaxPlayersOf(mode), isPrivate, floorId, teamMode, staminaOption,
-			team, team, string.Empty, string.Empty, _coopTeamBytes, isDetailedDisplay);
+			team, team, RoomHash(mode, staminaOption), RankHash(mode), _coopTeamBytes, isDetailedDisplay);
 	}
 
 	public bool CreateOrJoinRandomRoom(MPGame.GameMode mode, int floorId, MPGame.TeamMode teamMode, MPGame.StaminaOption staminaOption, bool isRandomTeamMode, bool anyFloorId)
@@ -201,7 +221,7 @@ public class MPLobbyLogic : IMPWaitingRoomListener
 		Connect();
 		byte[] team = _currentTeamBytes;
 		return _internal.CreateOrJoinRandomRoom(mode, _group, MaxPlayersOf(mode), floorId, teamMode, staminaOption,
-			isRandomTeamMode, anyFloorId, team, team, string.Empty, string.Empty, _coopTeamBytes);
+			isRandomTeamMode, anyFloorId, team, team, RoomHash(mode, staminaOption), RankHash(mode), _coopTeamBytes);
 	}
 
 	public bool JoinRoom(string playerUid)

@@ -3,17 +3,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using Photon;
 
 /// <summary>
-/// The lobby's network side: rooms, their members, room and player properties and messages
-/// between the members. There is no multiplayer server here, so the rooms live in one
-/// in-process hub (Hub) that every MPNetworkLayer of this program joins; each client sees its room
-/// through an MPWaitingRoom that receives the hub's events (IMPNetworkEventListener). Requests
-/// made before Connect are queued (MPNetworkAction) and run on Connect.
+/// The lobby's network side over Photon (the server at the address of the PHOTON_SERVER
+/// setting): rooms, their members, room and player properties and messages between the members.
+/// A room is named by its prefix and its 6-digit code (joining by code joins that name); its
+/// setting is kept in the room's properties, the profile of each member in the member's. The
+/// server's answers and events come in on the game's thread; each client sees its room through
+/// an MPWaitingRoom that receives them (IMPNetworkEventListener). Requests made before Connect are
+/// queued (MPNetworkAction) and run once the server has taken the connection.
 /// </summary>
 public class MPNetworkLayer
 {
-	// Event codes the hub uses for room changes (the game's messages use MPGame.Msg, below 200).
+	// Event codes of room changes handed to the waiting room (the game's messages use MPGame.Msg,
+	// below 200); the start and the kick go as Photon events with these codes.
 	public const byte EVENT_PLAYER_JOINED = 200;
 	public const byte EVENT_PLAYER_LEFT = 201;
 	public const byte EVENT_PLAYER_PROPERTY = 202;
@@ -27,19 +31,49 @@ public class MPNetworkLayer
 	public const string PROPERTY_HANDICAP = "H";
 	public const string PROPERTY_COOP_INDEX = "C";
 
+	// Room property keys besides the setting's (each MPWaitingRoom.RoomPropertyChange bit as its number).
+	const string ROOM_GROUP = "group";
+	const string ROOM_HASH = "hash";
+	const string ROOM_RANK_HASH = "rankHash";
+	const string ROOM_MASTER_TEAM = "masterTeam";
+	const string ROOM_PLAYING = "playing";
+
 	private readonly GameObject _parent;
 	private MPLobbyLogicInternal _lobbyLogic;
 	private bool _isConnected;
 	private readonly List<IMPNetworkEventListener> _listeners = new List<IMPNetworkEventListener>();
 	private readonly Queue<MPNetworkAction> _pendingActions = new Queue<MPNetworkAction>();
-	private Hub.Room _room;
+	private readonly PhotonClient _client = new PhotonClient();
+	private static readonly System.Random _random = new System.Random();
+
+	// The room this client is in (null when none), as the server has told.
+	private string _roomName;
 	private int _localActorId;
+	private int _masterActorId;
+	private Dictionary<string, object> _roomProps = new Dictionary<string, object>();
+	private readonly Dictionary<int, PhotonActor> _actors = new Dictionary<int, PhotonActor>();
+
+	// The room being created (sent again with a new code when the name is taken), the random
+	// join that falls back to creating, and the ids a join by code must match.
+	private Dictionary<string, object> _creating;
+	private MPNetworkAction _createOrJoin;
+	private int[] _joinCheck;
 
 	public string roomNamePrefix = string.Empty;
 
 	public MPNetworkLayer(GameObject parent)
 	{
 		_parent = parent;
+		_client.onConnected += _OnConnected;
+		_client.onDisconnected += _OnDisconnected;
+		_client.onJoinedRoom += _OnJoinedRoom;
+		_client.onOperationFailed += _OnOperationFailed;
+		_client.onActorJoined += _OnActorJoined;
+		_client.onActorLeft += _OnActorLeft;
+		_client.onRoomPropertiesChanged += _OnRoomPropertiesChanged;
+		_client.onActorPropertiesChanged += _OnActorPropertiesChanged;
+		_client.onEvent += _OnEvent;
+		_client.onFriendList += _OnFriendList;
 	}
 
 	public MPLobbyLogicInternal lobbyLogic
@@ -53,15 +87,16 @@ public class MPNetworkLayer
 		_isConnected = false;
 		_listeners.Clear();
 		_pendingActions.Clear();
-		_room = null;
-		_localActorId = 0;
+		_ClearRoom();
 	}
 
 	// ------------------------------------------------------------------------------------------
 	// Connection
 
 	/// <summary>
-	/// Joins the hub, runs the requests queued before, and reports the lobby state.
+	/// Connects to the Photon server as the lobby's player; the queued requests run and the lobby
+	/// state is reported once the server has answered. A server that can't be reached is a
+	/// disconnection.
 	/// </summary>
 	public void Connect()
 	{
@@ -69,8 +104,23 @@ public class MPNetworkLayer
 		{
 			return;
 		}
+		MPPlayer self = _lobbyLogic != null ? _lobbyLogic.mainPlayer : null;
+		string address = Environment.GetEnvironmentVariable(LocalPhotonServer.AddressVariable);
+		MPDebugger.Log("MPNetworkLayer::Connect " + address);
+		if (!_client.Connect(address, self != null ? self.Pid : string.Empty))
+		{
+			_pendingActions.Clear();
+			if (_lobbyLogic != null)
+			{
+				_lobbyLogic.OnDisconnected();
+			}
+			return;
+		}
 		_isConnected = true;
-		MPDebugger.Log("MPNetworkLayer::Connect");
+	}
+
+	private void _OnConnected()
+	{
 		while (_pendingActions.Count > 0)
 		{
 			_pendingActions.Dequeue().Execute();
@@ -84,9 +134,20 @@ public class MPNetworkLayer
 	public void Disconnect()
 	{
 		MPDebugger.Log("MPNetworkLayer::Disconnect");
-		_LeaveHubRoom();
+		_client.Disconnect();
+		_ClearRoom();
 		_pendingActions.Clear();
 		_isConnected = false;
+	}
+
+	private void _OnDisconnected()
+	{
+		_isConnected = false;
+		_ClearRoom();
+		if (_lobbyLogic != null)
+		{
+			_lobbyLogic.OnDisconnected();
+		}
 	}
 
 	private bool _QueueUntilConnected(MPNetworkAction action)
@@ -99,7 +160,6 @@ public class MPNetworkLayer
 		Connect();
 		return true;
 	}
-
 	// ------------------------------------------------------------------------------------------
 	// Listeners
 
@@ -120,9 +180,9 @@ public class MPNetworkLayer
 	}
 
 	/// <summary>
-	/// Hands a hub event to the registered listeners until one takes it.
+	/// Hands a room event to the registered listeners until one takes it.
 	/// </summary>
-	internal void Dispatch(byte eventCode, object content, int senderId)
+	private void Dispatch(byte eventCode, object content, int senderId)
 	{
 		foreach (IMPNetworkEventListener listener in _listeners.ToArray())
 		{
@@ -136,34 +196,58 @@ public class MPNetworkLayer
 	// ------------------------------------------------------------------------------------------
 	// Rooms
 
+	private static string _Key(MPWaitingRoom.RoomPropertyChange change)
+	{
+		return ((int)change).ToString();
+	}
+
+	private string _RoomName(string code)
+	{
+		return (string.IsNullOrEmpty(roomNamePrefix) ? "ROOM" : roomNamePrefix) + "#" + code;
+	}
+
+	private static string _NewCode()
+	{
+		return _random.Next(0, 1000000).ToString("D6");
+	}
+
 	public bool CreateRoom(MPGame.GameMode mode, int group, int maxPlayers, bool isPrivate, int floorId, MPGame.TeamMode teamMode, MPGame.StaminaOption staminaOption, byte[] suggestedTeam, byte[] masterTeam, string hash, string rankHash, byte[] coopTeam, bool isDetailedDisplay)
 	{
 		if (_QueueUntilConnected(MPNetworkAction.NewCreateRoomAction(this, mode, group, maxPlayers, isPrivate, floorId, teamMode, staminaOption, suggestedTeam, masterTeam, hash, rankHash, coopTeam, isDetailedDisplay)))
 		{
 			return true;
 		}
-		_LeaveHubRoom();
-		Hub.Room room = Hub.CreateRoom(roomNamePrefix);
-		room.gameMode = mode;
-		room.group = group;
-		room.maxPlayers = maxPlayers;
-		room.isPrivate = isPrivate;
-		room.floorId = floorId;
-		room.teamMode = teamMode;
-		room.staminaOption = staminaOption;
-		room.suggestedTeam = suggestedTeam;
-		room.masterTeam = masterTeam;
-		room.coopTeam = coopTeam;
-		room.hash = hash;
-		room.rankHash = rankHash;
-		room.isDetailedDisplay = isDetailedDisplay;
-		room.coopPlayerSlot = new int[Mathf.Max(1, maxPlayers)];
-		MPDebugger.Log("MPNetworkLayer::CreateRoom " + room.roomPid + " code " + room.code);
-		if (_lobbyLogic != null)
-		{
-			_lobbyLogic.OnCreatedRoom();
-		}
-		return _EnterHubRoom(room);
+		LeaveRoom();
+		Dictionary<string, object> props = new Dictionary<string, object>();
+		props[_Key(MPWaitingRoom.RoomPropertyChange.GameMode)] = mode;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.PlayerCount)] = maxPlayers;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.IsPrivate)] = isPrivate;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.FloorId)] = floorId;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.TeamMode)] = teamMode;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.StaminaOption)] = staminaOption;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.SuggestedTeam)] = suggestedTeam;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.CoopTeam)] = new object[] { coopTeam, null };
+		props[_Key(MPWaitingRoom.RoomPropertyChange.CoopPlayerSlot)] = new int[Mathf.Max(1, maxPlayers)];
+		props[_Key(MPWaitingRoom.RoomPropertyChange.IsDetailedDisplay)] = isDetailedDisplay;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.GameLobbyId)] = 0;
+		props[_Key(MPWaitingRoom.RoomPropertyChange.GamePlayId)] = 0;
+		props[ROOM_MASTER_TEAM] = masterTeam;
+		props[ROOM_GROUP] = group;
+		props[ROOM_HASH] = hash ?? string.Empty;
+		props[ROOM_RANK_HASH] = rankHash ?? string.Empty;
+		props[ROOM_PLAYING] = false;
+		_creating = props;
+		return _SendCreate();
+	}
+
+	private bool _SendCreate()
+	{
+		string code = _NewCode();
+		_creating[_Key(MPWaitingRoom.RoomPropertyChange.Code)] = code;
+		bool isPrivate = (bool)_creating[_Key(MPWaitingRoom.RoomPropertyChange.IsPrivate)];
+		int maxPlayers = (int)_creating[_Key(MPWaitingRoom.RoomPropertyChange.PlayerCount)];
+		MPDebugger.Log("MPNetworkLayer::CreateRoom code " + code);
+		return _client.OpCreateRoom(_RoomName(code), _creating, maxPlayers, !isPrivate, _ActorProps());
 	}
 
 	public bool JoinRoomWithRoomPid(string roomPid)
@@ -172,12 +256,7 @@ public class MPNetworkLayer
 		{
 			return true;
 		}
-		Hub.Room room = Hub.FindByPid(roomPid);
-		if (room == null || room.isFull)
-		{
-			return false;
-		}
-		return _EnterHubRoom(room);
+		return _client.OpJoinRoom(roomPid, _ActorProps());
 	}
 
 	/// <summary>
@@ -190,23 +269,13 @@ public class MPNetworkLayer
 		{
 			return true;
 		}
-		Hub.Room room = Hub.FindByCode(code);
-		if (room == null || room.isFull
-			|| (gameLobbyId > -1 && room.gameLobbyId != gameLobbyId)
-			|| (gamePlayId > -1 && room.gamePlayId != gamePlayId))
-		{
-			if (_lobbyLogic != null)
-			{
-				_lobbyLogic.OnJoinRoomWithCodeFailed();
-			}
-			return false;
-		}
-		return _EnterHubRoom(room);
+		_joinCheck = new int[] { gameLobbyId, gamePlayId };
+		return _client.OpJoinRoom(_RoomName(code), _ActorProps());
 	}
 
 	/// <summary>
-	/// Joins a public room that is not playing and not full, of this mode and group, with this
-	/// floor (unless anyFloorId) and team mode (unless isRandomTeamMode).
+	/// Joins a public room that is not playing and not full, of this mode, group, stamina option
+	/// and hashes, with this floor (unless anyFloorId) and team mode (unless isRandomTeamMode).
 	/// </summary>
 	public bool JoinRandomRoom(MPGame.GameMode mode, int group, int maxPlayers, int floorId, MPGame.TeamMode teamMode, MPGame.StaminaOption staminaOption, bool isRandomTeamMode, bool anyFloorId, string hash, string rankHash)
 	{
@@ -214,48 +283,48 @@ public class MPNetworkLayer
 		{
 			return true;
 		}
-		Hub.Room room = Hub.FindRandom(r => !r.isPrivate && !r.isPlaying && !r.isFull && r.gameMode == mode && r.group == group
-			&& r.staminaOption == staminaOption
-			&& (anyFloorId || r.floorId == floorId)
-			&& (isRandomTeamMode || r.teamMode == teamMode));
-		if (room == null)
+		// maxPlayers follows from the mode, which must match.
+		Dictionary<string, object> expected = new Dictionary<string, object>();
+		expected[_Key(MPWaitingRoom.RoomPropertyChange.GameMode)] = (byte)mode;
+		expected[_Key(MPWaitingRoom.RoomPropertyChange.StaminaOption)] = (byte)staminaOption;
+		expected[ROOM_GROUP] = group;
+		expected[ROOM_HASH] = hash ?? string.Empty;
+		expected[ROOM_RANK_HASH] = rankHash ?? string.Empty;
+		expected[ROOM_PLAYING] = false;
+		if (!anyFloorId)
 		{
-			return false;
+			expected[_Key(MPWaitingRoom.RoomPropertyChange.FloorId)] = floorId;
 		}
-		return _EnterHubRoom(room);
+		if (!isRandomTeamMode)
+		{
+			expected[_Key(MPWaitingRoom.RoomPropertyChange.TeamMode)] = (byte)teamMode;
+		}
+		return _client.OpJoinRandomRoom(expected, _ActorProps());
 	}
 
 	/// <summary>
-	/// A random join first; when no room fits, a new public room.
+	/// A random join first; when no room fits, a new public room (the action's second run).
 	/// </summary>
 	public bool CreateOrJoinRandomRoom(MPGame.GameMode mode, int group, int maxPlayers, int floorId, MPGame.TeamMode teamMode, MPGame.StaminaOption staminaOption, bool isRandomTeamMode, bool anyFloorId, byte[] suggestedTeam, byte[] masterTeam, string hash, string rankHash, byte[] coopTeam)
 	{
-		MPNetworkAction action = MPNetworkAction.NewCreateOrJoinRandomRoom(this, mode, group, maxPlayers, floorId, teamMode, staminaOption, isRandomTeamMode, anyFloorId, suggestedTeam, masterTeam, hash, rankHash, coopTeam);
-		if (!_isConnected)
-		{
-			Connect();
-		}
-		action.Execute();
-		if (_room == null)
-		{
-			action.Execute();
-		}
-		return _room != null;
+		_createOrJoin = MPNetworkAction.NewCreateOrJoinRandomRoom(this, mode, group, maxPlayers, floorId, teamMode, staminaOption, isRandomTeamMode, anyFloorId, suggestedTeam, masterTeam, hash, rankHash, coopTeam);
+		_createOrJoin.Execute();
+		return true;
 	}
 
 	public bool LeaveRoom()
 	{
-		if (_room == null)
+		if (_roomName == null)
 		{
 			return false;
 		}
-		_LeaveHubRoom();
+		_client.OpLeaveRoom();
+		_ClearRoom();
 		return true;
 	}
 
 	/// <summary>
-	/// Asks the hub for the open rooms whose master is one of these players; the lobby's room
-	/// list is replaced with them.
+	/// Asks the server where these players are; the lobby's room list is replaced with their rooms.
 	/// </summary>
 	public void FetchFriend(ref string[] friendPids)
 	{
@@ -263,27 +332,7 @@ public class MPNetworkLayer
 		{
 			return;
 		}
-		if (_lobbyLogic == null)
-		{
-			return;
-		}
-		_lobbyLogic.ResetRooms();
-		HashSet<string> pids = new HashSet<string>(friendPids ?? new string[0]);
-		foreach (Hub.Room room in Hub.rooms)
-		{
-			Hub.Member master = room.master;
-			if (master == null || !pids.Contains(master.pid))
-			{
-				continue;
-			}
-			MPRoomInfo info = MPRoomInfo.ParseToInfo(room.roomPid);
-			info.gameMode = room.gameMode;
-			info.isPlaying = room.isPlaying;
-			info.isPrivate = room.isPrivate;
-			info.playerPid = master.pid;
-			_lobbyLogic.AddRoom(info);
-		}
-		_lobbyLogic.OnUpdatedFriendList();
+		_client.OpFindFriends(friendPids ?? new string[0]);
 	}
 
 	/// <summary>
@@ -291,18 +340,18 @@ public class MPNetworkLayer
 	/// </summary>
 	public void EnterGamePlay()
 	{
-		if (_room != null && !_room.isPlaying)
+		if (_roomName != null && !_Get<bool>(_roomProps, ROOM_PLAYING))
 		{
-			_room.isPlaying = true;
-			_room.Broadcast(EVENT_START_GAMEPLAY, null, _localActorId, false);
+			_SetRoomProps(ROOM_PLAYING, true);
+			_client.OpRaiseEvent(EVENT_START_GAMEPLAY, null, null, false, false);
 		}
 	}
 
 	public void ExitGamePlay()
 	{
-		if (_room != null)
+		if (_roomName != null)
 		{
-			_room.isPlaying = false;
+			_SetRoomProps(ROOM_PLAYING, false);
 		}
 	}
 
@@ -311,18 +360,11 @@ public class MPNetworkLayer
 	/// </summary>
 	public bool KickPlayerByActorId(int actorId, string message)
 	{
-		if (_room == null || _room.masterActorId != _localActorId || actorId == _localActorId)
+		if (_roomName == null || _masterActorId != _localActorId || actorId == _localActorId || !_actors.ContainsKey(actorId))
 		{
 			return false;
 		}
-		Hub.Member member = _room.Find(actorId);
-		if (member == null)
-		{
-			return false;
-		}
-		member.layer.Dispatch(EVENT_KICKED, message ?? string.Empty, _localActorId);
-		member.layer._LeaveHubRoom();
-		return true;
+		return _client.OpRaiseEvent(EVENT_KICKED, message ?? string.Empty, new int[] { actorId }, false, false);
 	}
 
 	// ------------------------------------------------------------------------------------------
@@ -333,16 +375,13 @@ public class MPNetworkLayer
 	/// </summary>
 	public void SetPlayerProperty(string key, byte value)
 	{
-		if (_room == null)
+		if (_roomName == null)
 		{
 			return;
 		}
-		Hub.Member self = _room.Find(_localActorId);
-		if (self != null)
-		{
-			self.properties[key] = value;
-		}
-		_room.Broadcast(EVENT_PLAYER_PROPERTY, new object[] { _localActorId, key, value }, _localActorId, true);
+		Dictionary<string, object> props = new Dictionary<string, object>();
+		props[key] = value;
+		_client.OpSetActorProperties(props);
 	}
 
 	/// <summary>
@@ -351,12 +390,19 @@ public class MPNetworkLayer
 	/// </summary>
 	public void SetRoomProperty(int change, object value)
 	{
-		if (_room == null)
+		if (_roomName == null)
 		{
 			return;
 		}
-		_room.Apply(change, value);
-		_room.Broadcast(EVENT_ROOM_PROPERTY, new object[] { change, value }, _localActorId, false);
+		_SetRoomProps(_Key((MPWaitingRoom.RoomPropertyChange)change), value);
+	}
+
+	private void _SetRoomProps(string key, object value)
+	{
+		_roomProps[key] = value;
+		Dictionary<string, object> props = new Dictionary<string, object>();
+		props[key] = value;
+		_client.OpSetRoomProperties(props);
 	}
 
 	/// <summary>
@@ -366,16 +412,12 @@ public class MPNetworkLayer
 	/// </summary>
 	public void SendMessage(int eventCode, object content, bool reliable, bool toOthers, bool cached)
 	{
-		if (_room == null)
+		if (_roomName == null)
 		{
 			return;
 		}
-		byte[] bytes = ToBytes(content);
-		if (cached)
-		{
-			_room.cachedEvents.Add(new KeyValuePair<byte, byte[]>((byte)eventCode, bytes));
-		}
-		_room.Broadcast((byte)eventCode, bytes, _localActorId, !toOthers);
+		// Every message goes reliably (the connection is one ordered stream).
+		_client.OpRaiseEvent((byte)eventCode, ToBytes(content), null, !toOthers, cached);
 	}
 
 	public static byte[] ToBytes(object content)
@@ -400,309 +442,253 @@ public class MPNetworkLayer
 	}
 
 	// ------------------------------------------------------------------------------------------
-	// Hub room membership
+	// The server's answers and events
 
-	private bool _EnterHubRoom(Hub.Room room)
+	private static T _Get<T>(Dictionary<string, object> props, string key)
 	{
+		object value;
+		return props != null && props.TryGetValue(key, out value) && value is T ? (T)value : default(T);
+	}
+
+	/// <summary>
+	/// The local player's profile as the other members see it.
+	/// </summary>
+	private Dictionary<string, object> _ActorProps()
+	{
+		Dictionary<string, object> props = new Dictionary<string, object>();
 		MPPlayer self = _lobbyLogic != null ? _lobbyLogic.mainPlayer : null;
-		Hub.Member member = room.Add(this, self);
-		_room = room;
-		_localActorId = member.actorId;
+		if (self != null)
+		{
+			props["pid"] = self.Pid;
+			props["name"] = self.name;
+			props["icon"] = self.iconUrl;
+			props["token"] = self.token;
+			props["level"] = self.level;
+			props["monster"] = new int[] { self.monsterID, self.monsterLevel, self.monsterRefineLevel, self.monsterSkillLevel, self.monsterSkinId };
+			props["team"] = self.teamAsByteArray;
+		}
+		return props;
+	}
+
+	private MPRoomPlayer _RoomPlayer(PhotonActor actor)
+	{
+		MPRoomPlayer player = new MPRoomPlayer();
+		Dictionary<string, object> props = actor.props;
+		player.actorId = actor.actorNr;
+		player.pid = _Get<string>(props, "pid") ?? actor.userId;
+		player.name = _Get<string>(props, "name") ?? string.Empty;
+		player.iconUrl = _Get<string>(props, "icon") ?? string.Empty;
+		player.token = _Get<string>(props, "token") ?? string.Empty;
+		player.level = _Get<int>(props, "level");
+		int[] monster = _Get<int[]>(props, "monster") ?? new int[5];
+		player.monsterID = monster[0];
+		player.monsterLevel = monster[1];
+		player.monsterRefineLevel = monster[2];
+		player.monsterSkillLevel = monster[3];
+		player.monsterSkinId = monster[4];
+		player.SetTeam(_Get<byte[]>(props, "team"));
+		player.isLocal = actor.actorNr == _localActorId;
+		player.isMasterClient = actor.actorNr == _masterActorId;
+		if (props.ContainsKey(PROPERTY_STATUS))
+		{
+			player.playerStatusDetails = (MPGame.PlayerStatus)_Get<byte>(props, PROPERTY_STATUS);
+			player.isReady = player.playerStatusDetails == MPGame.PlayerStatus.IsReady;
+		}
+		player.handicapMode = (MPGame.HandicapMode)_Get<byte>(props, PROPERTY_HANDICAP);
+		player.coopPlayerIndex = _Get<byte>(props, PROPERTY_COOP_INDEX);
+		return player;
+	}
+
+	private void _ClearRoom()
+	{
+		_roomName = null;
+		_localActorId = 0;
+		_masterActorId = 0;
+		_roomProps = new Dictionary<string, object>();
+		_actors.Clear();
+	}
+
+	/// <summary>
+	/// In a room: its setting and members become this client's waiting room. A join by code whose
+	/// ids don't match is left again and reported as failed.
+	/// </summary>
+	private void _OnJoinedRoom(PhotonRoom room)
+	{
+		int[] check = _joinCheck;
+		bool created = _creating != null;
+		_joinCheck = null;
+		_creating = null;
+		_createOrJoin = null;
+		_roomName = room.name;
+		_localActorId = room.localActorNr;
+		_masterActorId = room.masterActorNr;
+		_roomProps = room.props;
+		_actors.Clear();
+		foreach (PhotonActor actor in room.actors)
+		{
+			_actors[actor.actorNr] = actor;
+		}
+		if (check != null && ((check[0] > -1 && _Get<int>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.GameLobbyId)) != check[0])
+			|| (check[1] > -1 && _Get<int>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.GamePlayId)) != check[1])))
+		{
+			LeaveRoom();
+			if (_lobbyLogic != null)
+			{
+				_lobbyLogic.OnJoinRoomWithCodeFailed();
+			}
+			return;
+		}
+		MPDebugger.Log("MPNetworkLayer::Joined " + _roomName + " as actor " + _localActorId);
+		if (created && _lobbyLogic != null)
+		{
+			_lobbyLogic.OnCreatedRoom();
+		}
+
+		MPWaitingRoom.Snapshot snapshot = new MPWaitingRoom.Snapshot();
+		snapshot.roomPid = _roomName;
+		snapshot.code = _Get<string>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.Code)) ?? string.Empty;
+		snapshot.masterActorId = _masterActorId;
+		snapshot.localActorId = _localActorId;
+		snapshot.isPrivate = _Get<bool>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.IsPrivate));
+		snapshot.gameMode = (MPGame.GameMode)_Get<byte>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.GameMode));
+		snapshot.maxPlayers = _Get<int>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.PlayerCount));
+		snapshot.floorId = _Get<int>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.FloorId));
+		snapshot.teamMode = (MPGame.TeamMode)_Get<byte>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.TeamMode));
+		snapshot.staminaOption = (MPGame.StaminaOption)_Get<byte>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.StaminaOption));
+		snapshot.isDetailedDisplay = _Get<bool>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.IsDetailedDisplay));
+		snapshot.suggestedTeam = _Get<byte[]>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.SuggestedTeam));
+		snapshot.masterTeam = _Get<byte[]>(_roomProps, ROOM_MASTER_TEAM);
+		object[] coop = _Get<object[]>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.CoopTeam)) ?? new object[2];
+		snapshot.coopTeam = coop[0] as byte[];
+		snapshot.coopHelper = coop[1] as byte[];
+		snapshot.gameLobbyId = _Get<int>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.GameLobbyId));
+		snapshot.gamePlayId = _Get<int>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.GamePlayId));
+		// The co-op positions: each member in joining order takes the first free one, as every
+		// waiting room does when a member joins.
+		int[] slots = (int[])(_Get<int[]>(_roomProps, _Key(MPWaitingRoom.RoomPropertyChange.CoopPlayerSlot)) ?? new int[0]).Clone();
+		foreach (PhotonActor actor in room.actors)
+		{
+			int free = Array.IndexOf(slots, 0);
+			if (Array.IndexOf(slots, actor.actorNr) < 0 && free >= 0)
+			{
+				slots[free] = actor.actorNr;
+			}
+			snapshot.players.Add(_RoomPlayer(actor));
+		}
+		snapshot.coopPlayerSlot = slots;
 
 		MPWaitingRoom waitingRoom = new MPWaitingRoom();
-		waitingRoom.Attach(this, room.Snapshot(_localActorId));
-
-		room.Broadcast(EVENT_PLAYER_JOINED, member.ToRoomPlayer(false, room.masterActorId), _localActorId, false);
-		MPDebugger.Log("MPNetworkLayer::Joined " + room.roomPid + " as actor " + _localActorId);
+		waitingRoom.Attach(this, snapshot);
 		if (_lobbyLogic != null)
 		{
 			_lobbyLogic.OnJoinedWaitingRoom(waitingRoom);
 		}
-		foreach (KeyValuePair<byte, byte[]> cached in room.cachedEvents)
-		{
-			Dispatch(cached.Key, cached.Value, room.masterActorId);
-		}
-		return true;
 	}
 
-	private void _LeaveHubRoom()
+	private void _OnOperationFailed(string operation, string message)
 	{
-		Hub.Room room = _room;
-		if (room == null)
+		MPDebugger.Log("MPNetworkLayer::" + operation + " failed: " + message);
+		if (operation == "create" && _creating != null)
+		{
+			_SendCreate();
+		}
+		else if (operation == "join" && _joinCheck != null)
+		{
+			_joinCheck = null;
+			if (_lobbyLogic != null)
+			{
+				_lobbyLogic.OnJoinRoomWithCodeFailed();
+			}
+		}
+		else if (operation == "random" && _createOrJoin != null)
+		{
+			_createOrJoin.Execute();
+		}
+	}
+
+	private void _OnActorJoined(PhotonActor actor)
+	{
+		if (_roomName == null)
 		{
 			return;
 		}
-		int actorId = _localActorId;
-		_room = null;
-		_localActorId = 0;
-		int oldMaster = room.masterActorId;
-		room.Remove(actorId);
-		room.Broadcast(EVENT_PLAYER_LEFT, actorId, actorId, false);
-		if (room.members.Count > 0 && room.masterActorId != oldMaster)
+		_actors[actor.actorNr] = actor;
+		Dispatch(EVENT_PLAYER_JOINED, _RoomPlayer(actor), actor.actorNr);
+	}
+
+	private void _OnActorLeft(int actorId, int masterActorId)
+	{
+		if (_roomName == null)
 		{
-			room.Broadcast(EVENT_MASTER_SWITCHED, room.masterActorId, actorId, false);
+			return;
 		}
-		if (room.members.Count == 0)
+		_actors.Remove(actorId);
+		Dispatch(EVENT_PLAYER_LEFT, actorId, actorId);
+		if (masterActorId != _masterActorId)
 		{
-			Hub.rooms.Remove(room);
+			_masterActorId = masterActorId;
+			Dispatch(EVENT_MASTER_SWITCHED, masterActorId, actorId);
+		}
+	}
+
+	private void _OnRoomPropertiesChanged(Dictionary<string, object> props, int senderId)
+	{
+		foreach (KeyValuePair<string, object> pair in props)
+		{
+			_roomProps[pair.Key] = pair.Value;
+			int change;
+			if (int.TryParse(pair.Key, out change))
+			{
+				Dispatch(EVENT_ROOM_PROPERTY, new object[] { change, pair.Value }, senderId);
+			}
+		}
+	}
+
+	private void _OnActorPropertiesChanged(int actorId, Dictionary<string, object> props)
+	{
+		PhotonActor actor;
+		if (_actors.TryGetValue(actorId, out actor))
+		{
+			foreach (KeyValuePair<string, object> pair in props)
+			{
+				actor.props[pair.Key] = pair.Value;
+				Dispatch(EVENT_PLAYER_PROPERTY, new object[] { actorId, pair.Key, pair.Value }, actorId);
+			}
+		}
+	}
+
+	private void _OnEvent(byte eventCode, object content, int senderId)
+	{
+		Dispatch(eventCode, content, senderId);
+		if (eventCode == EVENT_KICKED)
+		{
+			LeaveRoom();
 		}
 	}
 
 	/// <summary>
-	/// The rooms every client of this program shares.
+	/// Where the friends are: the lobby's room list becomes their rooms.
 	/// </summary>
-	internal static class Hub
+	private void _OnFriendList(object[] friends)
 	{
-		public static readonly List<Room> rooms = new List<Room>();
-		private static int _nextRoomNumber = 1;
-		private static readonly System.Random _random = new System.Random();
-
-		public static Room CreateRoom(string prefix)
+		if (_lobbyLogic == null)
 		{
-			Room room = new Room();
-			room.roomPid = (string.IsNullOrEmpty(prefix) ? "ROOM" : prefix) + "#" + _nextRoomNumber++;
-			string code;
-			do
-			{
-				code = _random.Next(0, 1000000).ToString("D6");
-			}
-			while (FindByCode(code) != null);
-			room.code = code;
-			rooms.Add(room);
-			return room;
+			return;
 		}
-
-		public static Room FindByPid(string roomPid)
+		_lobbyLogic.ResetRooms();
+		foreach (object[] friend in friends)
 		{
-			return rooms.FirstOrDefault(r => r.roomPid == roomPid);
-		}
-
-		public static Room FindByCode(string code)
-		{
-			return rooms.FirstOrDefault(r => r.code == code);
-		}
-
-		public static Room FindRandom(Func<Room, bool> fits)
-		{
-			List<Room> found = rooms.Where(fits).ToList();
-			return found.Count > 0 ? found[_random.Next(found.Count)] : null;
-		}
-
-		public class Member
-		{
-			public int actorId;
-			public MPNetworkLayer layer;
-			public string pid = string.Empty;
-			public string name = string.Empty;
-			public string iconUrl = string.Empty;
-			public string token = string.Empty;
-			public int level;
-			public int monsterID;
-			public int monsterLevel;
-			public int monsterRefineLevel;
-			public int monsterSkillLevel;
-			public int monsterSkinId;
-			public byte[] team;
-			public readonly Dictionary<string, byte> properties = new Dictionary<string, byte>();
-
-			public MPRoomPlayer ToRoomPlayer(bool isLocal, int masterActorId)
+			if (string.IsNullOrEmpty((string)friend[1]))
 			{
-				MPRoomPlayer player = new MPRoomPlayer();
-				player.actorId = actorId;
-				player.pid = pid;
-				player.name = name;
-				player.iconUrl = iconUrl;
-				player.token = token;
-				player.level = level;
-				player.monsterID = monsterID;
-				player.monsterLevel = monsterLevel;
-				player.monsterRefineLevel = monsterRefineLevel;
-				player.monsterSkillLevel = monsterSkillLevel;
-				player.monsterSkinId = monsterSkinId;
-				player.SetTeam(team);
-				player.isLocal = isLocal;
-				player.isMasterClient = actorId == masterActorId;
-				byte value;
-				if (properties.TryGetValue(PROPERTY_STATUS, out value))
-				{
-					player.playerStatusDetails = (MPGame.PlayerStatus)value;
-					player.isReady = player.playerStatusDetails == MPGame.PlayerStatus.IsReady;
-				}
-				if (properties.TryGetValue(PROPERTY_HANDICAP, out value))
-				{
-					player.handicapMode = (MPGame.HandicapMode)value;
-				}
-				if (properties.TryGetValue(PROPERTY_COOP_INDEX, out value))
-				{
-					player.coopPlayerIndex = value;
-				}
-				return player;
+				continue;
 			}
-		}
-
-		public class Room
-		{
-			public string roomPid = string.Empty;
-			public string code = string.Empty;
-			public int masterActorId;
-			public int nextActorId = 1;
-			public bool isPlaying;
-			public bool isPrivate;
-			public MPGame.GameMode gameMode;
-			public int group;
-			public int maxPlayers;
-			public int floorId;
-			public MPGame.TeamMode teamMode;
-			public MPGame.StaminaOption staminaOption = MPGame.StaminaOption.Normal;
-			public bool isDetailedDisplay;
-			public byte[] suggestedTeam;
-			public byte[] masterTeam;
-			public byte[] coopTeam;
-			public byte[] coopHelper;
-			public int[] coopPlayerSlot = new int[0];
-			public int gameLobbyId;
-			public int gamePlayId;
-			public byte[] floorData;
-			public string hash = string.Empty;
-			public string rankHash = string.Empty;
-			public readonly List<Member> members = new List<Member>();
-			public readonly List<KeyValuePair<byte, byte[]>> cachedEvents = new List<KeyValuePair<byte, byte[]>>();
-
-			public bool isFull
-			{
-				get { return maxPlayers > 0 && members.Count >= maxPlayers; }
-			}
-
-			public Member master
-			{
-				get { return Find(masterActorId); }
-			}
-
-			public Member Find(int actorId)
-			{
-				return members.FirstOrDefault(m => m.actorId == actorId);
-			}
-
-			public Member Add(MPNetworkLayer layer, MPPlayer profile)
-			{
-				Member member = new Member();
-				member.actorId = nextActorId++;
-				member.layer = layer;
-				if (profile != null)
-				{
-					member.pid = profile.Pid;
-					member.name = profile.name;
-					member.iconUrl = profile.iconUrl;
-					member.token = profile.token;
-					member.level = profile.level;
-					member.monsterID = profile.monsterID;
-					member.monsterLevel = profile.monsterLevel;
-					member.monsterRefineLevel = profile.monsterRefineLevel;
-					member.monsterSkillLevel = profile.monsterSkillLevel;
-					member.monsterSkinId = profile.monsterSkinId;
-					member.team = profile.teamAsByteArray;
-				}
-				members.Add(member);
-				if (members.Count == 1)
-				{
-					masterActorId = member.actorId;
-				}
-				// The first free co-op position goes to the new member.
-				for (int i = 0; i < coopPlayerSlot.Length; i++)
-				{
-					if (coopPlayerSlot[i] == 0)
-					{
-						coopPlayerSlot[i] = member.actorId;
-						break;
-					}
-				}
-				return member;
-			}
-
-			/// <summary>
-			/// A member leaves; the master role passes to the longest-present member.
-			/// </summary>
-			public void Remove(int actorId)
-			{
-				members.RemoveAll(m => m.actorId == actorId);
-				for (int i = 0; i < coopPlayerSlot.Length; i++)
-				{
-					if (coopPlayerSlot[i] == actorId)
-					{
-						coopPlayerSlot[i] = 0;
-					}
-				}
-				if (masterActorId == actorId)
-				{
-					masterActorId = members.Count > 0 ? members[0].actorId : 0;
-				}
-			}
-
-			public void Apply(int change, object value)
-			{
-				switch ((MPWaitingRoom.RoomPropertyChange)change)
-				{
-				case MPWaitingRoom.RoomPropertyChange.PlayerCount: maxPlayers = (int)value; break;
-				case MPWaitingRoom.RoomPropertyChange.TeamMode: teamMode = (MPGame.TeamMode)value; break;
-				case MPWaitingRoom.RoomPropertyChange.FloorId: floorId = (int)value; break;
-				case MPWaitingRoom.RoomPropertyChange.GameMode: gameMode = (MPGame.GameMode)value; break;
-				case MPWaitingRoom.RoomPropertyChange.StaminaOption: staminaOption = (MPGame.StaminaOption)value; break;
-				case MPWaitingRoom.RoomPropertyChange.IsPrivate: isPrivate = (bool)value; break;
-				case MPWaitingRoom.RoomPropertyChange.SuggestedTeam: suggestedTeam = (byte[])value; break;
-				case MPWaitingRoom.RoomPropertyChange.CoopTeam:
-					object[] pair = (object[])value;
-					coopTeam = (byte[])pair[0];
-					coopHelper = (byte[])pair[1];
-					break;
-				case MPWaitingRoom.RoomPropertyChange.CoopPlayerSlot: coopPlayerSlot = (int[])value; break;
-				case MPWaitingRoom.RoomPropertyChange.GameLobbyId: gameLobbyId = (int)value; break;
-				case MPWaitingRoom.RoomPropertyChange.GamePlayId: gamePlayId = (int)value; break;
-				case MPWaitingRoom.RoomPropertyChange.FloorData: floorData = (byte[])value; break;
-				}
-			}
-
-			public void Broadcast(byte eventCode, object content, int senderId, bool includeSender)
-			{
-				foreach (Member member in members.ToArray())
-				{
-					if (!includeSender && member.actorId == senderId)
-					{
-						continue;
-					}
-					member.layer.Dispatch(eventCode, content, senderId);
-				}
-			}
-
-			/// <summary>
-			/// The room as the client with this actor sees it on joining.
-			/// </summary>
-			public MPWaitingRoom.Snapshot Snapshot(int localActorId)
-			{
-				MPWaitingRoom.Snapshot snapshot = new MPWaitingRoom.Snapshot();
-				snapshot.roomPid = roomPid;
-				snapshot.code = code;
-				snapshot.masterActorId = masterActorId;
-				snapshot.localActorId = localActorId;
-				snapshot.isPrivate = isPrivate;
-				snapshot.gameMode = gameMode;
-				snapshot.maxPlayers = maxPlayers;
-				snapshot.floorId = floorId;
-				snapshot.teamMode = teamMode;
-				snapshot.staminaOption = staminaOption;
-				snapshot.isDetailedDisplay = isDetailedDisplay;
-				snapshot.suggestedTeam = suggestedTeam;
-				snapshot.masterTeam = masterTeam;
-				snapshot.coopTeam = coopTeam;
-				snapshot.coopHelper = coopHelper;
-				snapshot.coopPlayerSlot = (int[])coopPlayerSlot.Clone();
-				snapshot.gameLobbyId = gameLobbyId;
-				snapshot.gamePlayId = gamePlayId;
-				foreach (Member member in members)
-				{
-					snapshot.players.Add(member.ToRoomPlayer(member.actorId == localActorId, masterActorId));
-				}
-				return snapshot;
-			}
+			Dictionary<string, object> props = (Dictionary<string, object>)friend[2];
+			MPRoomInfo info = MPRoomInfo.ParseToInfo((string)friend[1]);
+			info.gameMode = (MPGame.GameMode)_Get<byte>(props, _Key(MPWaitingRoom.RoomPropertyChange.GameMode));
+			info.isPlaying = _Get<bool>(props, ROOM_PLAYING);
+			info.isPrivate = _Get<bool>(props, _Key(MPWaitingRoom.RoomPropertyChange.IsPrivate));
+			info.playerPid = (string)friend[0];
+			_lobbyLogic.AddRoom(info);
 		}
 	}
 }

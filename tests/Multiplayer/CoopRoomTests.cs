@@ -1,0 +1,78 @@
+// Co-op over the Photon stand-in: one player creates a room with a room setting, a second client (a
+// second lobby, as a second program would make) finds it by its code and joins; both waiting rooms
+// list both players, the master known.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GameServer;
+using Photon;
+using UnityEngine;
+using Xunit;
+
+public class CoopRoomTests
+{
+	static bool _Until(Func<bool> done)
+	{
+		for (int i = 0; i < 200 && !done(); i++)
+		{
+			Thread.Sleep(5);
+			EngineHost.Step(0.02f);
+		}
+		return done();
+	}
+
+	[Fact]
+	public void CreatedRoomIsJoinedByCodeAndBothSeeEachOther()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "coop-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalPhotonServer photon = LocalPhotonServer.Start())
+		{
+			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+			Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
+			server.SetData("monsters", "1001|1|1|2|0|3|4|4");
+			Game.Destory();
+			Program.Boot();
+			Program.Run(3, _ => { });
+			bool booted = false;
+			Game.Boot(() => booted = true);
+			Assert.True(_Until(() => booted));
+
+			// The first player: the lobby of this program, a co-op room from the room setting.
+			MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
+			lobby.Disconnect();
+			User first = Game.runtimeData.user;
+			first.name = "Ann";
+			Assert.True(lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 7, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, true));
+			Assert.True(_Until(() => lobby.GetCurrentRoom() != null));
+			MPWaitingRoom room = lobby.GetCurrentRoom();
+			Assert.Equal(6, room.code.Length);
+			Assert.Equal(7, room.floorId);
+			Assert.True(room.isPrivate);
+			Assert.True(room.IsMaster());
+
+			// The second player: another lobby, with its own user, joins by the code.
+			User second = new User();
+			second.uid = 2;
+			second.name = "Bob";
+			Game.runtimeData.user = second;
+			MPLobbyLogic other = (MPLobbyLogic)Activator.CreateInstance(typeof(MPLobbyLogic), true);
+			Assert.True(other.JoinRoomByCode(room.code));
+			Game.runtimeData.user = first;
+			Assert.True(_Until(() => other.GetCurrentRoom() != null && room.PlayerCount() == 2));
+
+			MPWaitingRoom joined = other.GetCurrentRoom();
+			Assert.Equal(room.roomPid, joined.roomPid);
+			Assert.Equal(MPGame.GameMode.Coop2Players, joined.gameMode);
+			Assert.Equal(new[] { "Ann", "Bob" }, room.GetPlayerList().Select(p => p.name).ToArray());
+			Assert.Equal(new[] { "Ann", "Bob" }, joined.GetPlayerList().Select(p => p.name).ToArray());
+			Assert.Equal("Ann", joined.masterPlayer.name);
+			Assert.False(joined.IsMaster());
+
+			other.Disconnect();
+			Assert.True(_Until(() => room.PlayerCount() == 1));
+			lobby.Disconnect();
+		}
+	}
+}
