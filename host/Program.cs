@@ -9,10 +9,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 120;
-		// The Photon stand-in: started here unless PHOTON_SERVER names one (a second program then meets the first's players).
-		if (Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable) == null)
-			Environment.SetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable, Photon.LocalPhotonServer.Start().Address);
-		Console.WriteLine("photon server " + Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable));
+		LocalServices.Start(Console.WriteLine);
 		Boot();
 		Run(frames, Console.WriteLine);
 	}

@@ -5,10 +5,12 @@ using System.Collections.Generic;
 /// The guild chat connection: its events as Game attaches to them (connected, not available,
 /// disconnected, and each message that arrives), whether it is online and who is, and sending.
 /// ResetEvents drops every handler, so that handlers attached again are not stacked.
-/// There is no chat server here: the channel is this program's, so a message sent while online
-/// comes back through onMessage as the server would echo it to the guild.
+/// The chat is an IRC channel of the guild ("#guild<id>", the member's nick "u<uid>") on the
+/// server the IRC_SERVER setting names; this class is the connection's listener (iIrc). A line
+/// on the channel is "sender|type|extra|text" (extra URL-escaped); the server does not send a
+/// member's own line back, so a sent message also comes through onMessage here.
 /// </summary>
-public class ChatManager
+public class ChatManager : iIrc
 {
 	/// <summary>
 	/// What a chat line is: a member's own text (NORMAL), a shared game event, a guild event,
@@ -68,6 +70,30 @@ public class ChatManager
 	private static bool _isOnline;
 	private static readonly List<string> _onlineUids = new List<string>();
 	private static readonly List<IncomingMessage> _history = new List<IncomingMessage>();
+	private static readonly iIrc _listener = new ChatManager();
+	private static readonly Irc.IrcClient _client = _NewClient();
+
+	private static Irc.IrcClient _NewClient()
+	{
+		Irc.IrcClient client = new Irc.IrcClient();
+		client.onConnected += _listener.OnConnected;
+		client.onMessage += _listener.OnMessage;
+		client.onPm += _listener.OnPm;
+		client.onDisconnected += _listener.OnDisconnected;
+		client.onNames += nicks => { foreach (string nick in nicks) _Online(nick); };
+		client.onJoin += _Online;
+		client.onLeave += nick => _onlineUids.Remove(nick.Substring(1));
+		return client;
+	}
+
+	private static void _Online(string nick)
+	{
+		string uid = nick.Substring(1);
+		if (!_onlineUids.Contains(uid))
+		{
+			_onlineUids.Add(uid);
+		}
+	}
 
 	public static void ResetEvents()
 	{
@@ -104,7 +130,8 @@ public class ChatManager
 	}
 
 	/// <summary>
-	/// Joins the guild chat now. Without a guild the chat is not available.
+	/// Joins the guild's channel now (onConnected follows once joined). Without a guild, or
+	/// without a server to reach, the chat is not available.
 	/// </summary>
 	public static void InstantConnect()
 	{
@@ -113,22 +140,16 @@ public class ChatManager
 			return;
 		}
 		string uid = _selfUid;
-		if (string.IsNullOrEmpty(uid) || Game.runtimeData.user.guild == null)
+		string address = Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable) ?? string.Empty;
+		int colon = address.LastIndexOf(':');
+		int port;
+		if (string.IsNullOrEmpty(uid) || Game.runtimeData.user.guild == null || colon < 0 || !int.TryParse(address.Substring(colon + 1), out port)
+			|| !_client.Connect(address.Substring(0, colon), port, "u" + uid, "#guild" + Game.runtimeData.user.guild.guildId))
 		{
 			if (onChatNotAvailable != null)
 			{
 				onChatNotAvailable();
 			}
-			return;
-		}
-		_isOnline = true;
-		if (!_onlineUids.Contains(uid))
-		{
-			_onlineUids.Add(uid);
-		}
-		if (onConnected != null)
-		{
-			onConnected();
 		}
 	}
 
@@ -138,12 +159,8 @@ public class ChatManager
 		{
 			return;
 		}
-		_isOnline = false;
-		_onlineUids.Remove(_selfUid);
-		if (onDisconnected != null)
-		{
-			onDisconnected();
-		}
+		_client.Disconnect();
+		_listener.OnDisconnected();
 	}
 
 	/// <summary>
@@ -162,6 +179,7 @@ public class ChatManager
 		message.text = content != null ? content.ToString() : string.Empty;
 		message.extra = extra ?? string.Empty;
 		message.time = DateTime.Now;
+		_client.SendMessage(message.sender + "|" + (int)type + "|" + Uri.EscapeDataString(message.extra) + "|" + message.text.Replace("\n", " ").Replace("\r", " "));
 		Receive(message);
 	}
 
@@ -192,6 +210,58 @@ public class ChatManager
 		{
 			onMessage(message);
 		}
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// iIrc: the connection's events
+
+	void iIrc.OnConnected(string host, int port, string nick, string channel)
+	{
+		_isOnline = true;
+		_Online(nick);
+		if (onConnected != null)
+		{
+			onConnected();
+		}
+	}
+
+	void iIrc.OnDisconnected()
+	{
+		_isOnline = false;
+		_onlineUids.Clear();
+		if (onDisconnected != null)
+		{
+			onDisconnected();
+		}
+	}
+
+	/// <summary>
+	/// A line of the channel, "sender|type|extra|text"; a line in another form is a member's text.
+	/// </summary>
+	void iIrc.OnMessage(string line, bool buffering)
+	{
+		string[] fields = line.Split(new[] { '|' }, 4);
+		int type;
+		IncomingMessage message = new IncomingMessage();
+		if (fields.Length == 4 && int.TryParse(fields[1], out type))
+		{
+			message.sender = fields[0];
+			message.type = (MessageType)type;
+			message.extra = Uri.UnescapeDataString(fields[2]);
+			message.text = fields[3];
+		}
+		else
+		{
+			message.text = line;
+		}
+		message.time = DateTime.Now;
+		message.isBufferMessage = buffering;
+		Receive(message);
+	}
+
+	void iIrc.OnPm(string user, string message)
+	{
+		_listener.OnMessage(message, false);
 	}
 
 	public class BaseMessage

@@ -27,6 +27,7 @@ public partial class Guild {
 	public int totalRequests;
 
 	public Guild(GameJSON.Guild data) {
+		this.guildId = data.guildId;
 		this.totalRequests = data.totalRequests;
 	}
 }

@@ -5,6 +5,7 @@ namespace GameJSON
     /// </summary>
     public class Guild
     {
+        public int guildId;
         public int totalRequests;
         public GuildWarfareUser warfareUser;
     }

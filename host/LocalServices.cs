@@ -1,0 +1,17 @@
+// The outside services' stand-ins the program reaches over the network on this machine (Photon, the chat's
+// IRC server): each is started here unless its setting already names one, so a second program started with
+// the printed settings meets the first's players and guild.
+using System;
+
+public static class LocalServices
+{
+	public static void Start(Action<string> print)
+	{
+		if (Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable) == null)
+			Environment.SetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable, Photon.LocalPhotonServer.Start().Address);
+		if (Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable) == null)
+			Environment.SetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable, Irc.LocalIrcServer.Start().Address);
+		print(Photon.LocalPhotonServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable)
+			+ " " + Irc.LocalIrcServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable));
+	}
+}

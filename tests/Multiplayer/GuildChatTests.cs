@@ -1,0 +1,72 @@
+// Guild chat over the IRC stand-in: the signed-in member joins the guild's channel as the chat settings
+// switch does, a line sent the way the chat view sends reaches another member of the guild on the channel,
+// and that member's line reaches the game's chat list (ChatUIController, which Game attaches to the chat).
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GameServer;
+using Irc;
+using UnityEngine;
+using Xunit;
+
+public class GuildChatTests
+{
+	static bool _Until(Func<bool> done)
+	{
+		for (int i = 0; i < 200 && !done(); i++)
+		{
+			Thread.Sleep(5);
+			EngineHost.Step(0.02f);
+		}
+		return done();
+	}
+
+	[Fact]
+	public void GuildMessageReachesTheOtherMember()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "chat-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalIrcServer irc = LocalIrcServer.Start())
+		{
+			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+			Environment.SetEnvironmentVariable(LocalIrcServer.AddressVariable, irc.Address);
+			server.SetData("monsters", "1001|1|1|2|0|3|4|4");
+			Game.Destory();
+			Program.Boot();
+			Program.Run(3, _ => { });
+			bool booted = false;
+			Game.Boot(() => booted = true);
+			Assert.True(_Until(() => booted));
+			Game.runtimeData.user.guild = new Guild(new GameJSON.Guild { guildId = 5 });
+			// The chat list's measuring box, as its prefab (MessageBox_Prefab, not built by the host) would give it.
+			ChatMessageList.messageBoxInstance = new GameObject("MessageBox").AddComponent<MessageBox_Base>();
+
+			// The other member, in guild 5's channel.
+			string[] address = irc.Address.Split(':');
+			IrcClient other = new IrcClient();
+			string received = null;
+			bool otherIn = false;
+			other.onConnected += (h, p, n, c) => otherIn = true;
+			other.onMessage += (line, buffering) => received = line;
+			Assert.True(other.Connect(address[0], int.Parse(address[1]), "u2", "#guild5"));
+			Assert.True(_Until(() => otherIn));
+
+			ChatManager.InstantConnect();
+			Assert.True(_Until(() => ChatManager.isOnline));
+			Assert.Contains("2", ChatManager.onlineUids);
+
+			ChatManager.SendIrcMessage(ChatManager.MessageType.NORMAL, "hello guild", string.Empty);
+			Assert.True(_Until(() => received != null));
+			Assert.EndsWith("|hello guild", received);
+
+			other.SendMessage("2|0||hi Ann");
+			Assert.True(_Until(() => ChatUIController.messageDatas.Any(m => m.baseMessage.text == "hi Ann")));
+			Assert.Equal("2", ChatUIController.messageDatas.Last().baseMessage.sender);
+
+			ChatManager.InstantDisconnect();
+			other.Disconnect();
+			Assert.False(ChatManager.isOnline);
+		}
+	}
+}
