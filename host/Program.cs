@@ -23,6 +23,7 @@ public static class Program
 		// what the host prints goes to standard output; the program's own log goes with its errors to standard error
 		Action<string> print = Console.Out.WriteLine;
 		Console.SetOut(Console.Error);
+		LocalServices.Start(print);
 		Boot();
 		Run(frames, print);
 		string line;
