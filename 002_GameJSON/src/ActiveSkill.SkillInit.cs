@@ -1,22 +1,25 @@
-using System;
-using System.Collections.Generic;
-
 /// <summary>
-/// Building an active skill from its id. The id to skill table is filled with RegisterSkill
-/// (one builder per id); SkillInit calls the builder, so every call gives a fresh, not yet
-/// activated skill. An id nobody registered gives null.
+/// Building an active skill from its id (a card's normal skill, a saved status's id): every call
+/// gives a fresh, not yet activated skill; an id without a case gives null. The tree holds no id
+/// table for active skills, so the ids are the data set's (stubs/GameServer normalSkills), each
+/// built as its class's name and signature say.
 /// </summary>
 public abstract partial class ActiveSkill
 {
-	static readonly Dictionary<int, Func<ActiveSkill>> skillBuilders = new Dictionary<int, Func<ActiveSkill>>();
-
 	public static ActiveSkill SkillInit(int id)
 	{
-		Func<ActiveSkill> builder;
-		if (!skillBuilders.TryGetValue(id, out builder) || builder == null)
+		switch (id)
 		{
-			return null;
+		// Turns up to 6 heart gems (element 6) into fire gems (element 2).
+		case 1:
+			return new ChangeAmountElementGemSkill(new int[] { 6 }, 2, 6);
+		// Hits every enemy for 5 times the caster's attack, of the caster's element.
+		case 5:
+			return new AreaDamageSkill(5f);
+		// Turns the gems of the element most on the board into earth gems (element 3).
+		case 9:
+			return new ChangeMostElementGemSkill(3);
 		}
-		return builder();
+		return null;
 	}
 }

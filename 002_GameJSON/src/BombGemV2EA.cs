@@ -9,7 +9,13 @@ using UnityEngine;
 /// fires erasedBombEvent (false; true when a skill erased it). gemWithBomb / gemWithBombCounter
 /// list the bomb gems on the board (UpdateNumGemWithBomb refreshes them). The bombs are written to
 /// the free save (UniqueFreeSaveID.BombGemV2EA: id, then the cells) and put back by
-/// PartialActivate.
+/// PartialActivate. As BombGemEA (its first form) does: a move passing a bomb gem touches it (the
+/// touch outcome runs, the move ends, with attackZeroWhenTouched the team's attack of that round is
+/// cleared, with damagePercent >= 0 the player loses that share of max HP), the boss icon is the
+/// hand with useHandSymbol, and the bombs' icon slot is the enemy's fakeEnemyIndex. The wave-skill
+/// table passes useAsWaveSkill and its icon id before the last two values, as its other wave
+/// skills do. p10, p12-p17, p20 and p21 are settled by nothing in the tree (no name, no reader), so
+/// they change nothing.
 /// </summary>
 public class BombGemV2EA : BombGemParent
 {
@@ -27,14 +33,13 @@ public class BombGemV2EA : BombGemParent
 	private readonly bool _createBombAtStart;
 	private readonly bool _createBombEachRound;
 	private readonly SkillOutcome[] _skillOutcomes;
-	private readonly bool _removeBombWhenDie;
-	private readonly int _bombIconSlot;
+	private int _bombIconSlot;
 
 	private readonly List<PuzzleGem> _bombGems = new List<PuzzleGem>();
 	private int _roundCounter;
 	private Material _bombMat;
 
-	public BombGemV2EA(int id, bool useHandSymbol, SkillOutcome skillOutcomeWhenBombTouched, bool attackZeroWhenTouched, float damagePercent, int numOfBomb, int startRound, bool createBombAtStart, bool createBombEachRound, SkillOutcome[] skillOutcomes, bool p10, SkillOutcome skillOutComeWhenAnyBombNotErased, int p12, SkillOutcome p13, int p14, int p15, int p16, int[] p17, bool removeBombWhenDie, int bombIconSlot, bool p20, int p21)
+	public BombGemV2EA(int id, bool useHandSymbol, SkillOutcome skillOutcomeWhenBombTouched, bool attackZeroWhenTouched, float damagePercent, int numOfBomb, int startRound, bool createBombAtStart, bool createBombEachRound, SkillOutcome[] skillOutcomes, bool p10, SkillOutcome skillOutComeWhenAnyBombNotErased, int p12, SkillOutcome p13, int p14, int p15, int p16, int[] p17, bool useAsWaveSkill, int waveSkillIconId, bool p20, int p21)
 	{
 		enemyAttributeType = EnemyAttributeType.continuousBombGem;
 		_id = id;
@@ -48,8 +53,10 @@ public class BombGemV2EA : BombGemParent
 		_createBombEachRound = createBombEachRound;
 		_skillOutcomes = skillOutcomes ?? new SkillOutcome[0];
 		_skillOutComeWhenAnyBombNotErased = skillOutComeWhenAnyBombNotErased;
-		_removeBombWhenDie = removeBombWhenDie;
-		_bombIconSlot = bombIconSlot;
+		if (useAsWaveSkill && waveSkillIconId != 0)
+		{
+			WaveSkillIconId = waveSkillIconId;
+		}
 	}
 
 	public override void Activate(EnemyInstance enemyInstance)
@@ -57,11 +64,14 @@ public class BombGemV2EA : BombGemParent
 		_enemyInstance = enemyInstance;
 		_roundCounter = 0;
 		_bombMat = MaterialLib.puzzleMat;
+		_bombIconSlot = _enemyInstance != null ? _enemyInstance.fakeEnemyIndex : 0;
 		SkillInstance.eatComboEvent += EatComboFunc;
 		SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
+		SkillInstance.movingGemEvent += MovingGemFunc;
 		RestoreGameplay.freeSaveEvent += FreeSaveFunc;
-		if (_removeBombWhenDie && _enemyInstance != null)
+		if (_enemyInstance != null)
 		{
+			_enemyInstance.DisplayBossIcon(_useHandSymbol ? IconIndex.ICON301 : IconIndex.ICON151);
 			_enemyInstance.dieEvent += DieFunc;
 		}
 		for (int i = 0; i < _skillOutcomes.Length; i++)
@@ -81,6 +91,8 @@ public class BombGemV2EA : BombGemParent
 	{
 		SkillInstance.eatComboEvent -= EatComboFunc;
 		SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+		SkillInstance.movingGemEvent -= MovingGemFunc;
+		SkillInstance.performPlayerAttackEvent -= ZeroAttackFunc;
 		RestoreGameplay.freeSaveEvent -= FreeSaveFunc;
 		if (_enemyInstance != null)
 		{
@@ -99,6 +111,45 @@ public class BombGemV2EA : BombGemParent
 	private void DieFunc(EnemyInstance enemyInstance)
 	{
 		RemoveAllBomb(false);
+	}
+
+	private void MovingGemFunc(int xIndex, int yIndex, ref bool instantStop)
+	{
+		PuzzleGem gem = Puzzle.GetPuzzleGem(xIndex, yIndex);
+		if (gem == null || !_bombGems.Contains(gem))
+		{
+			return;
+		}
+		if (_skillOutcomeWhenBombTouched != null)
+		{
+			_skillOutcomeWhenBombTouched.Activate(null, _enemyInstance, null);
+		}
+		if (_attackZeroWhenTouched)
+		{
+			SkillInstance.performPlayerAttackEvent -= ZeroAttackFunc;
+			SkillInstance.performPlayerAttackEvent += ZeroAttackFunc;
+		}
+		if (_damagePercent >= 0f)
+		{
+			Labyrinth.instance.MinusPlayerHP(-_damagePercent * PlayerData.mMaxHP, false, false);
+		}
+		Puzzle.timeBar.timeLeft = -1f;
+		instantStop = true;
+	}
+
+	// The touch's round: every charged attack is cleared (BombGemEA's PerformPlayerAttackEvent).
+	private void ZeroAttackFunc()
+	{
+		SkillInstance.performPlayerAttackEvent -= ZeroAttackFunc;
+		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
+		{
+			if (Labyrinth.LevelPlayerMonster[i].mData.mAimPower > 0.1f)
+			{
+				Labyrinth.LevelPlayerMonster[i].mData.mAimPower = 0;
+				Labyrinth.LevelPlayerMonster[i].JumpDigital();
+				Labyrinth.delayPlayerAttack = true;
+			}
+		}
 	}
 
 	private void EndWholeRoundFunc()

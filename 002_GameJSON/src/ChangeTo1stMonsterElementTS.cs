@@ -26,19 +26,18 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 		}
 	}
 
-	// monsterIds: the specific monster ids under another name. activeSkillAttribute: kept as given; nothing here says what it changes.
-	private readonly bool _activeSkillAttribute;
-
+	// monsterIds: the specific monster ids under another name (given, only they change). What
+	// activeSkillAttribute (team skill 647) changes is settled by nothing in the tree: an active skill
+	// already attacks with its caster's element as it is, so it changes nothing here.
 	public ChangeTo1stMonsterElementTS(bool excludeLeader = false, bool excludeHelper = false, bool isSpecificMonsters = false, int[] specificMonsterIds = null, bool activeSkillAttribute = false, int[] monsterIds = null)
 	{
-		this._activeSkillAttribute = activeSkillAttribute;
 		if (specificMonsterIds == null)
 		{
 			specificMonsterIds = monsterIds;
 		}
 		this._excludeLeader = excludeLeader;
 		this._excludeHelper = excludeHelper;
-		this._isSpecificMonsters = isSpecificMonsters;
+		this._isSpecificMonsters = isSpecificMonsters || monsterIds != null;
 		bool flag = specificMonsterIds == null;
 		if (flag)
 		{

@@ -4,7 +4,7 @@ using System;
 /// Enemy skill that sets the gems of the listed elements on fire: each time the player's moving
 /// gem passes one of them, the player loses damageHPPercent of max HP (no damage while a skill
 /// prevents fire-skill damage). At zero HP the move ends at once. extraOutcome, when given, is
-/// active with the skill.
+/// active with the skill. With delayRound the fire starts after that many rounds with a move.
 /// </summary>
 public class FireGemEA : NewEnemyAttribute
 {
@@ -13,7 +13,7 @@ public class FireGemEA : NewEnemyAttribute
 	float _damageHPPercent { get { return _e_damageHPPercent.Value; } set { _e_damageHPPercent.Value = value; } }
 	readonly SkillOutcome _extraOutcome;
 	readonly int _delayRound;
-	readonly bool _useAsWaveSkill;
+	int _roundCounter;
 
 	public FireGemEA(int[] elements, float damageHPPercent, SkillOutcome extraOutcome = null, int delayRound = 0, bool useAsWaveSkill = false, int waveSkillIconId = 0)
 	{
@@ -21,7 +21,6 @@ public class FireGemEA : NewEnemyAttribute
 		_damageHPPercent = damageHPPercent;
 		_extraOutcome = extraOutcome;
 		_delayRound = delayRound;
-		_useAsWaveSkill = useAsWaveSkill;
 		if (useAsWaveSkill && waveSkillIconId != 0)
 		{
 			WaveSkillIconId = waveSkillIconId;
@@ -44,15 +43,33 @@ public class FireGemEA : NewEnemyAttribute
 		{
 			_enemyInstance.DisplayBossIcon(IconIndex.ICON016);
 		}
-		SkillInstance.movingGemEvent += MovingGemFunc;
+		_roundCounter = 0;
+		if (_delayRound > 0)
+		{
+			SkillInstance.endWholeRoundEvent += DelayFunc;
+		}
+		else
+		{
+			SkillInstance.movingGemEvent += MovingGemFunc;
+		}
 		if (_extraOutcome != null)
 		{
 			_extraOutcome.Activate(_enemyInstance);
 		}
 	}
 
+	void DelayFunc()
+	{
+		if (Puzzle.protectedData.haveMoved && ++_roundCounter >= _delayRound)
+		{
+			SkillInstance.endWholeRoundEvent -= DelayFunc;
+			SkillInstance.movingGemEvent += MovingGemFunc;
+		}
+	}
+
 	protected override void _DeActivate()
 	{
+		SkillInstance.endWholeRoundEvent -= DelayFunc;
 		SkillInstance.movingGemEvent -= MovingGemFunc;
 		if (_extraOutcome != null)
 		{

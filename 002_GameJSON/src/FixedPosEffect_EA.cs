@@ -1,33 +1,20 @@
 /// <summary>
 /// The wave-skill form of the fixed-position board effect (fire or slime on chosen cells). It is
 /// FixedPosEffect_EA_1April2016 with the later argument list: the first six arguments are passed
-/// on unchanged, useAsWaveSkill/waveSkillIconId mark it as a wave skill with its icon, and the
-/// rest are kept for the variants that read them.
+/// on unchanged, useAsWaveSkill/waveSkillIconId mark it as a wave skill with its icon. The rest
+/// (effectSetting, useFixedPositions with fixedPositions, spreadToExtraLines, extraValue,
+/// extraSetting, effectPath) are settled by nothing in the tree: every caller is the wave-skill
+/// table, whose activate times (18-22, 36) are past the modes 0-8 the 1April2016 class places
+/// cells for, and no code reads those settings or says which cells or effect they would give,
+/// so they change nothing.
 /// </summary>
 public class FixedPosEffect_EA : FixedPosEffect_EA_1April2016
 {
-	public readonly object _effectSetting;
-	public readonly bool _useFixedPositions;
-	public readonly int[] _fixedPositions;
-	public readonly bool _useAsWaveSkill;
-	public readonly bool _spreadToExtraLines;
-	public readonly int _extraValue;
-	public readonly object _extraSetting;
-	public readonly string _effectPath;
-
 	public FixedPosEffect_EA(int num, int numContagious, float damageHPPercent, bool isInstantStop, int activateTime, int maxNum,
 		object effectSetting, bool useFixedPositions, int[] fixedPositions, bool useAsWaveSkill, int waveSkillIconId,
 		bool spreadToExtraLines = false, int extraValue = 0, object extraSetting = null, string effectPath = "")
 		: base(num, numContagious, damageHPPercent, isInstantStop, activateTime, maxNum)
 	{
-		_effectSetting = effectSetting;
-		_useFixedPositions = useFixedPositions;
-		_fixedPositions = fixedPositions;
-		_useAsWaveSkill = useAsWaveSkill;
-		_spreadToExtraLines = spreadToExtraLines;
-		_extraValue = extraValue;
-		_extraSetting = extraSetting;
-		_effectPath = effectPath ?? string.Empty;
 		if (useAsWaveSkill && waveSkillIconId != 0)
 		{
 			WaveSkillIconId = waveSkillIconId;

@@ -26,12 +26,10 @@ public class FloatBaseOnNumElementGemErase : FloatInterface {
 	float _maxValue { get { return _e_maxValue.Value; } set { _e_maxValue.Value = value; } }
 	MIntParam _e_achievedNum = new MIntParam();
 	int _achievedNum { get { return _e_achievedNum.Value; } set { _e_achievedNum.Value = value; } }
-	// starValue / comboValue: kept as given; nothing here says how they enter Value.
-	float _starValue;
-	float _comboValue;
+	// starValue / comboValue (team skill 628 passes 0.02 and 0.5): no reader, no other class and no
+	// comment in the tree says how they enter Value (gems are counted, not stars or combos), so they
+	// change nothing.
 	public FloatBaseOnNumElementGemErase(int[] element, bool isCountFirstDetect = true, bool isCountDropCombo = false, bool isCountLv1Gem = true, bool isCountLv2Gem = true, float[] overrideRate = null, float baseValue = 1f, float multiplier = 1f, float maxValue = 2f, float starValue = 0f, float comboValue = 0f) {
-		_starValue = starValue;
-		_comboValue = comboValue;
 		if (element == null) {
 			// Null means all six elements 1 to 6 count.
 			_element = new MIntArray(new int[]{1, 2, 3, 4, 5, 6});

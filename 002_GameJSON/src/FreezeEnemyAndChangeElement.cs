@@ -23,7 +23,8 @@ public class FreezeEnemyAndChangeElement : EnemyStatusActiveSkill
     public bool _isParalysis;
     public GameObject[] go = new GameObject[3];
 
-    // freezeTurn: kept as given; nothing here says how it differs from numOfTurn.
+    // freezeTurn: the turns the freeze lasts on the enemies when given (team skill 581 passes 45 with
+    // numOfTurn 1); numOfTurn stays the player's side (HurtPlayerStatus).
     int _freezeTurn;
 
     public FreezeEnemyAndChangeElement(int numOfTurn, int changeToElement, int id = 0, float attackPercent = -1, SkillOutcome skillOutcome = null,
@@ -112,6 +113,7 @@ public class FreezeEnemyAndChangeElement : EnemyStatusActiveSkill
         // Layer -10 is set during the status application, and layers 1 and -8 are used for the
         // masks below.
         GUILibObject.currentGUILayer = -10;
+        int enemyTurns = _freezeTurn >= 0 ? _freezeTurn : _numOfTurn;
         // An element of -1 means every enemy. Any other value targets only enemies of that element
         // and skips the life and hidden checks.
         if (_element != -1)
@@ -120,7 +122,7 @@ public class FreezeEnemyAndChangeElement : EnemyStatusActiveSkill
             {
                 if (enemy.mData.mElement == _element)
                 {
-                    EnemyStatus.AddToSingle(enemy, new FreezeEnemyAndChangeElementStatus(playerMonster, _numOfTurn, _changeToElement, _id,
+                    EnemyStatus.AddToSingle(enemy, new FreezeEnemyAndChangeElementStatus(playerMonster, enemyTurns, _changeToElement, _id,
                         _attackPercent, _skillOutcome, _skillConditionToDeactivate, _isPureControlSkill, _iconIndex, _reduceWhenAttacked,
                         _isParalysis));
                 }
@@ -150,7 +152,7 @@ public class FreezeEnemyAndChangeElement : EnemyStatusActiveSkill
 
             // The status is applied to all enemies with a 0.25 s step, and this runs alongside the
             // rest of this method.
-            ActiveSkillControl.instance.StartCoroutine(EnemyStatus.AddToAll(0.25f, new FreezeEnemyAndChangeElementStatus(playerMonster, _numOfTurn, _changeToElement,
+            ActiveSkillControl.instance.StartCoroutine(EnemyStatus.AddToAll(0.25f, new FreezeEnemyAndChangeElementStatus(playerMonster, enemyTurns, _changeToElement,
                 _id, _attackPercent, _skillOutcome, _skillConditionToDeactivate, _isPureControlSkill, _iconIndex, _reduceWhenAttacked,
                 _isParalysis)));
         }

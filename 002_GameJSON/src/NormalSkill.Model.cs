@@ -19,14 +19,6 @@ public partial class NormalSkill {
 	// The level the card has the skill at (1 to maxLevel).
 	public int level = 1;
 
-	partial void SetMore(GameJSON.NormalSkill data) {
-		this.skillType = (SkillType)data.skillType;
-		this.minCoolDown = data.minCoolDown;
-		this.maxCoolDown = data.maxCoolDown;
-		this.mpMin = data.mpMin;
-		this.mpMax = data.mpMax;
-	}
-
 	/// <summary>
 	/// A copy of the database's skill of that id at level 1 (an unknown id: a skill of that id alone).
 	/// </summary>

@@ -9,9 +9,10 @@ public partial class NormalSkill {
 	public NormalSkill(GameJSON.NormalSkill data) {
 		this.skillId = data.skillId;
 		this.maxLevel = data.maxLevel;
-		SetMore(data);
+		this.skillType = (SkillType)data.skillType;
+		this.minCoolDown = data.minCoolDown;
+		this.maxCoolDown = data.maxCoolDown;
+		this.mpMin = data.mpMin;
+		this.mpMax = data.mpMax;
 	}
-
-	// The rest of the server's fields, kept by the parts of NormalSkill outside src/.
-	partial void SetMore(GameJSON.NormalSkill data);
 }

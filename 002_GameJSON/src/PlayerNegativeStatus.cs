@@ -1,14 +1,14 @@
 /// <summary>
 /// A bad status on one team member (shown on that member): the outcome runs on the member for
 /// numOfTurn rounds. type is the get type the status was chosen by; team is the member's slot.
+/// value1, value2 and showEffect are settled by nothing in the tree (its one caller,
+/// PlayerMonsterNegativeStatus_AS, passes 0, 0 and false; no reader, no effect named), so they
+/// change nothing.
 /// </summary>
 public class PlayerNegativeStatus : PlayerStatus
 {
 	public readonly int _type;
 	readonly SkillOutcome _skillOutcome;
-	public readonly int _value1;
-	public readonly int _value2;
-	readonly bool _showEffect;
 	bool _outcomeActive;
 
 	public PlayerNegativeStatus(int numOfTurn, int id, PlayerMonsterInstance playerMonsterInstance, IconIndex icon, int type, SkillOutcome skillOutcome, int value1, int value2, int team, int[] grouping, bool showEffect = false)
@@ -20,11 +20,8 @@ public class PlayerNegativeStatus : PlayerStatus
 		iconIndex = icon;
 		_type = type;
 		_skillOutcome = skillOutcome;
-		_value1 = value1;
-		_value2 = value2;
 		indexForPlayerMonsterStatus = team;
 		this.grouping = grouping;
-		_showEffect = showEffect;
 	}
 
 	public override void Activate()

@@ -238,7 +238,6 @@ public class SC_NumOfElementTypeAte : SkillCondition
             _countElements = new OBDEZA.MIntArray(countElements);
         _isLast = isLast;
         _useActualErased = useActualErased;
-        _increaseDropChancePointAgain = increaseDropChancePointAgain; // kept; nothing in the code says what it changes here
         _isCheckWithMaxErased = isCheckWithMaxErased;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
@@ -296,12 +295,17 @@ public class SC_NumOfElementTypeAte : SkillCondition
         set { _e_displayHint.Value = value; }
     }
 
-    // _isLast: the last rung of a ladder of these conditions (1, 2, .. N types); it passes at N or more.
-    // _useActualErased: count the elements of the gems actually erased, not only the combo's element.
-    // _isCheckWithMaxErased: a rung passes only when the types eaten equal its required number (except the last rung).
+    // The later flags come from the team skills' ladders (PartySkill 479-483: rungs of 1 to 5 types,
+    // each paired with its own must-drop outcome), read by their names:
+    // _isLast: the top rung; it passes at its number of types or more.
+    // _isCheckWithMaxErased: a rung checks against the types erased, so only the rung equal to them
+    // passes (else eating 5 types would pay every rung below as well).
+    // _useActualErased: the elements of the gems actually erased count, not only the combo's element
+    // (a gem acting as another element).
+    // increaseDropChancePointAgain: every caller passes true; nothing in the tree says what it
+    // changes in the condition, so it is not used.
     bool _isLast;
     bool _useActualErased;
-    bool _increaseDropChancePointAgain;
     bool _isCheckWithMaxErased;
 
     protected override void _Activate()
@@ -436,14 +440,14 @@ public class SC_NumComboElementAte : SkillConditionDuringComboRound
 
     private OBDEZA.MBoolParam _e_displayHint = new OBDEZA.MBoolParam(false);
 
-    // raceIds: only combos holding a gem of one of these races count. percentageCombo / filterNegativeClear: kept; nothing here says what they change.
+    // raceIds: only combos holding a gem of one of these races count (a gem's race is its
+    // RaceGemStatus, the only race a gem carries). percentageCombo / filterNegativeClear (PassiveSkill2
+    // 10011): nothing in the tree says what they change in the count, so they are not used.
     public SC_NumComboElementAte(int requiredNum, bool isCountDropCombo = true, bool isAboveOK = true, bool isReverse = false, 
                                 bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null,
                                 bool percentageCombo = false, bool filterNegativeClear = false, int[] raceIds = null)
     {
         _raceIds = raceIds;
-        _percentageCombo = percentageCombo;
-        _filterNegativeClear = filterNegativeClear;
         _requiredNum = requiredNum;
         _isAboveOK = isAboveOK;
         _isCountDropCombo = isCountDropCombo;
@@ -581,8 +585,6 @@ public class SC_NumComboElementAte : SkillConditionDuringComboRound
     }
 
     int[] _raceIds;
-    bool _percentageCombo;
-    bool _filterNegativeClear;
 
     /// <summary>How many of the eaten gems carry a race status of one of raceIds (the array ends at its first null).</summary>
     public static int CountRaceGems(PuzzleGem[] eatenGem, int[] raceIds)
@@ -626,7 +628,7 @@ public class SC_NumElementAte : SkillConditionDuringComboRound
 
     private OBDEZA.MBoolParam _e_displayHint = new OBDEZA.MBoolParam(false);
 
-    // raceIds: only eaten gems of one of these races are counted.
+    // raceIds: only eaten gems of one of these races (their RaceGemStatus) are counted.
     public SC_NumElementAte(int requiredNum, bool isCountDropCombo = true, bool isAboveOK = true, bool isReverse = false, 
                                 bool isCountFirstDetect = true, bool displayHint = false, int[] countElement = null, int[] raceIds = null)
     {

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Makes every element in _element also count as every element in _element2, through the shared
-/// Element1AlsoActAsElementTotal.
+/// Element1AlsoActAsElementTotal. element2TurnUse (awakening skill 10015 passes 2) and
+/// nonChangeCount (team skill 567 passes 1, with no source element) are settled by nothing in the
+/// tree (no reader, no other class of that name), so they change nothing here.
 /// </summary>
 public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 {
@@ -19,15 +21,8 @@ public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 
 	private bool added;
 
-	// element2TurnUse / nonChangeCount: kept; nothing here says what they change.
-	private int _element2TurnUse;
-
-	private int _nonChangeCount;
-
 	public SO_Element1AlsoActAsElement2_V2(int element, int element2, float extraElementPercent = 1f, int activateTime = 0, int element2TurnUse = 0, int nonChangeCount = 0)
 	{
-		_element2TurnUse = element2TurnUse;
-		_nonChangeCount = nonChangeCount;
 		_element = new int[1] { element };
 		_element2 = new int[1] { element2 };
 		_extraElementPercent = extraElementPercent;
@@ -36,8 +31,6 @@ public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 
 	public SO_Element1AlsoActAsElement2_V2(int[] element, int[] element2, float extraElementPercent = 1f, int activateTime = 0, int element2TurnUse = 0, int nonChangeCount = 0)
 	{
-		_element2TurnUse = element2TurnUse;
-		_nonChangeCount = nonChangeCount;
 		_element = element;
 		_element2 = element2;
 		_extraElementPercent = extraElementPercent;

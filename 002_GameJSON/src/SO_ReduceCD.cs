@@ -19,7 +19,11 @@ public class SO_ReduceCD : SkillOutcome
     private FloatInterface _numReducedFloatInterface;
     private SkillActiviateTime _overrideTiggerTime;
 
-    // createAsConditionNeedSatisfy: the reduction waits for conditionsWhenGetReduceCDIndex, checked before every round end.
+    // type defaults to SELF: the one form without a type (awakening skill 10017) reduces its owner's
+    // CD, as the other awakening skills' SO_ReduceCD(.., SELF, ..) do. conditionsWhenGetReduceCDIndex
+    // are the conditions the reduction is checked against; createAsConditionNeedSatisfy (leader skill
+    // 1546, a column of 4 erased) checks them before every round end, the only time a round's erase
+    // can have happened (at activation it never has).
     public SO_ReduceCD(int numReduced, PlayerMonsterGetType type = PlayerMonsterGetType.SELF, int[] arg = null, bool isEndRoundAdd = false, SkillCondition[] skillCondition = null, bool checkPuzzleHaveMoved=false, bool saveSC=false, 
         SkillActiviateTime overrideTiggerTime=SkillActiviateTime.None, bool createAsConditionNeedSatisfy = false, SkillCondition[] conditionsWhenGetReduceCDIndex = null)
     {

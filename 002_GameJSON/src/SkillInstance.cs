@@ -63,7 +63,8 @@ public abstract partial class SkillInstance
 
 	/// <summary>
 	/// Per-monster runtime info: by default any monster shows the skill's runtime info when the
-	/// skill has a runtime info type.
+	/// skill has a runtime info type. Nothing in the tree calls these two: they are the base of
+	/// MechSyncSkill's overrides (first commit), which need them to compile.
 	/// </summary>
 	public virtual bool HasRuntimeInfoWithPlayer(PlayerMonsterInstance playerMonster)
 	{

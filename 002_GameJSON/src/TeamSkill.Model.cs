@@ -27,11 +27,6 @@ public partial class TeamSkill {
 	public List<int> cardIds = new List<int>();
 	public int validCount;
 
-	partial void SetMore(GameJSON.TeamSkill data) {
-		this.type = (Type)data.type;
-		SetTypeValue(data.typeValue);
-	}
-
 	public void SetTypeValue(string[] values) {
 		this.typeValue = values ?? new string[0];
 		this.intTypeValue = new int[typeValue.Length];

@@ -12,11 +12,9 @@ public partial class TeamSkill {
 	public TeamSkill(GameJSON.TeamSkill data) {
 		this.skillId = data.skillId;
 		this.skillType = data.skillType;
-		SetMore(data);
+		this.type = (Type)data.type;
+		SetTypeValue(data.typeValue);
 	}
-
-	// The rest of the server's fields, kept by the parts of TeamSkill outside src/.
-	partial void SetMore(GameJSON.TeamSkill data);
 
 	public TeamSkill(GameJSON.SpecialEventSkill data) {
 		this.specialEventSkillStageId = data.stageId;
