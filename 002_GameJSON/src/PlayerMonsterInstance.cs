@@ -687,4 +687,92 @@ public class PlayerMonsterInstance : MonoBehaviour
 	{
 		Destroy(gameObject);
 	}
+
+	#region skill use
+
+	// A card charges one round of each skill at the end of every whole round with a move.
+	private void Start()
+	{
+		SkillInstance.endWholeRoundEvent += ChargeFunc;
+	}
+
+	private void OnDestroy()
+	{
+		SkillInstance.endWholeRoundEvent -= ChargeFunc;
+	}
+
+	private void ChargeFunc()
+	{
+		if (Puzzle.protectedData.haveMoved)
+		{
+			ReduceCD(1);
+		}
+	}
+
+	/// <summary>
+	/// A finger lifted over the card uses its skill (InHandler.UseActiveSkill replays that tap: down
+	/// and up at the card's screen point, a card of more skills using the one chosen in the skill
+	/// dialog, dialogLinearSubViewIndex).
+	/// </summary>
+	private void Update()
+	{
+		if (myT == null || mData == null || !InHandler.GetMouseButtonUp())
+		{
+			return;
+		}
+		Vector3 at = GUILib.worldToScreenPos(myT.position);
+		Vector3 touch = InHandler.mousePosition;
+		float half = Screen.width / (TEAM_COLUMNS * 2f);
+		if (Mathf.Abs(touch.x - at.x) <= half * Mathf.Max(1, mData.widthPortion) && Mathf.Abs(touch.y - at.y) <= half)
+		{
+			UseActiveSkill(overrideActiveSkills.Length > 1 ? Game.runtimeData.dialogLinearSubViewIndex : 0);
+		}
+	}
+
+	/// <summary>
+	/// Uses the skill at index when it is charged (its CD at 0, or the MP full) and it and the card
+	/// may be used now: the skill-use events around it, the replay's record, the charge spent.
+	/// </summary>
+	public bool UseActiveSkill(int index)
+	{
+		if (index < 0 || index >= overrideActiveSkills.Length || overrideActiveSkills[index] == null || !HasSkills
+			|| SkillInstance.isClickSkillBlocked() || _blockRound > 0 || playerCanUseSkill.isFalse)
+		{
+			return false;
+		}
+		if (mData.isMPSystem ? mData.mMP < mData.mTotalMP : mData.overrideActiveSkillCD[index] > 0)
+		{
+			return false;
+		}
+		ActiveSkill skill = overrideActiveSkills[index];
+		if (!skill.CheckCanUse())
+		{
+			return false;
+		}
+		if (SkillInstance.beforeUseActiveSkillEvent != null)
+		{
+			SkillInstance.beforeUseActiveSkillEvent(this);
+		}
+		if (SkillInstance.useSkillEvent != null)
+		{
+			SkillInstance.useSkillEvent(skill);
+		}
+		ReplayHandler.UseActiveSkill(arrayIndex, index);
+		skill.Activate(this);
+		if (mData.isMPSystem)
+		{
+			mData.mMP = 0;
+		}
+		else
+		{
+			mData.overrideActiveSkillCD[index] = mData.overrideActiveSkillTotalCD[index];
+		}
+		ResetSkillDisplay();
+		if (SkillInstance.endUseSkillEvent != null)
+		{
+			SkillInstance.endUseSkillEvent(skill, this);
+		}
+		return true;
+	}
+	#endregion
 }
