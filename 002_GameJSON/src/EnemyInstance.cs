@@ -629,6 +629,14 @@ public class EnemyInstance : MonoBehaviour
 		DeActivateAllStatus();
 		UnDisplayBossIcon();
 		DieEvent();
+		Labyrinth.dieMonsterCount++;
+		if (SkillInstance.dieEvent != null)
+		{
+			SkillInstance.dieEvent(this);
+		}
+		// off the field: the wave ends when none is left (Labyrinth.CheckEndBattleZone); its loot drops
+		Labyrinth.BattleZoneEnemy.Remove(this);
+		Labyrinth.instance.StartCoroutine(Labyrinth.instance.DropItem(this));
 		if (!willNotDisappearAfterDead)
 		{
 			SetAlpha(tmpDieAlpha);

@@ -21,7 +21,8 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         if (element == -1) {
             element = attacker.mData.mElement;
         }
-        // useAnimation false: the hit is dealt without the attacker's own attack animation.
+        // useAnimation false: the attacker's attack effect is not played (the caller that passes it,
+        // ExtraFullAttackBasedOnEnemyHP_TS, plays its own hit effect on each enemy).
         if (useAnimation)
             attacker.attackEffect.Play(false);
         attacker.SetHadAttack(true);
@@ -291,11 +292,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         StartCoroutine(PerformShakeHP());
     }
 
-    // useAlterPlayerHPFuncIfRestoring: kept as given; nothing here says what it changes. forceDie: the damage takes all HP left.
+    // useAlterPlayerHPFuncIfRestoring: ApplyEffectToPlayer runs the alter-HP handlers restoring or not, so it holds.
+    // forceDie: its one caller (SO_PlayerImmediateDie) passes false, forcing the damage with its own handler.
     public void MinusPlayerHP(float alterValue, bool endDisplay = false, bool forceTo1Hp = false, bool useAlterPlayerHPFuncIfRestoring = false, bool forceDie = false)
     {
-        if (forceDie)
-            alterValue = Mathf.Min(alterValue, -PlayerData.mCurrentHP);
         // Positive values are forced to 0, so this method can only lower HP, never heal.
         if(alterValue > 0)
             alterValue = 0;

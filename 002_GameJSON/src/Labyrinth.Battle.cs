@@ -122,8 +122,10 @@ public partial class Labyrinth
 	}
 
 	/// <summary>
-	/// attacker hits target now, whoever is selected; with predict the hit also counts in the predicted HP
-	/// (later single-target choices pass over an enemy it finishes).
+	/// target is where attacker's next hit goes, whoever is selected: with predict the hit counts in its
+	/// predicted HP (later single-target choices pass over an enemy it finishes). The hit itself is the
+	/// caller's PlayerMonsterAttack, which every caller makes next (useAnimation is for that call; here it
+	/// changes nothing).
 	/// </summary>
 	public void ForceLockedAttackTarget(EnemyInstance target, PlayerMonsterInstance attacker, float damage, int element, bool predict = true, bool ignoreDefence = false, bool ignoreElement = false, int attackType = 8, bool useAnimation = true)
 	{
@@ -137,7 +139,6 @@ public partial class Labyrinth
 			CalculateDamage(target, attacker, ref finalDamage, element, false, ignoreDefence, ignoreElement, attackType);
 			DoSingleAttackPredit(finalDamage, target);
 		}
-		PlayerMonsterAttack(target, attacker, damage, !ignoreDefence, false, ignoreElement, element, attackType, useAnimation);
 	}
 
 	/// <summary>
@@ -214,9 +215,10 @@ public partial class Labyrinth
 	}
 
 	/// <summary>
-	/// A combo of numEaten gems (numEatenLv2 of them strong) of element was eaten at pos: each monster of that
-	/// element is charged with power by a magic ball (hearts heal the player instead). percent scales the
-	/// power; more than 4 gems give the full-attack bonus.
+	/// A combo of numEaten gems (numEatenLv2 of them strong) of element was eaten at pos: the eat event's
+	/// handlers may change percent and the magnitude; moreThan4 (the combo is big enough) charges the element
+	/// fully (its monsters attack every enemy); each monster of the element is charged by a magic ball with
+	/// its attack times the magnitude (and the race gems' share), hearts heal the player instead.
 	/// </summary>
 	public void EatGem(int numEaten, int numEatenLv2, int element, Vector3 pos, bool moreThan4, float percent, float additonalPercentToMagnitude, bool countAsActualErased = true, int[] numOfRaceGems = null)
 	{
@@ -224,11 +226,20 @@ public partial class Labyrinth
 		{
 			return;
 		}
-		float magnitude = (1f + (numEaten - 3) * 0.25f + numEatenLv2 * 0.15f) * percent + additonalPercentToMagnitude;
+		if (SkillInstance.eatGemEvent != null)
+		{
+			SkillInstance.eatGemEvent(numEaten, numEatenLv2, element, pos, moreThan4, ref percent, ref additonalPercentToMagnitude, element, countAsActualErased);
+		}
 		if (moreThan4)
 		{
-			magnitude *= 1.25f;
+			protectedData.fullCharge[element] = true;
 		}
+		if (countAsActualErased)
+		{
+			Puzzle.haveActualErasedEachRound[element] = true;
+			Puzzle.haveActualErasedLv2EachRound[element] |= numEatenLv2 > 0;
+		}
+		float magnitude = GemMagnitude(numEaten, numEatenLv2, percent, additonalPercentToMagnitude);
 		if (element == Element.HEART)
 		{
 			HealPlayer(PlayerData.mFinalHeal * magnitude);
@@ -242,12 +253,22 @@ public partial class Labyrinth
 				continue;
 			}
 			float power = monster.mData.mAttack * magnitude;
-			if (numOfRaceGems != null && monster.mData.race >= 0 && monster.mData.race < numOfRaceGems.Length)
+			if (numOfRaceGems != null && monster.mData.race >= 0 && monster.mData.race < numOfRaceGems.Length && numOfRaceGems[monster.mData.race] > 0)
 			{
-				power *= 1f + numOfRaceGems[monster.mData.race] * 0.1f;
+				power += monster.mData.mAttack * numOfRaceGems[monster.mData.race] * raceGemFactor;
 			}
 			BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(monster.myT.position, pos, power, monster);
 		}
+	}
+
+	/// <summary>
+	/// The magnitude of a combo: the gems eaten, counted in lines of the least that erase (3 gems: 1), as
+	/// the eat event's handlers take the count for the magnitude (CanDamageWith5MoreGem); each strong gem
+	/// adds lv2GemComboFactor; percent scales it and additonalPercentToMagnitude is added.
+	/// </summary>
+	public static float GemMagnitude(int numEaten, int numEatenLv2, float percent, float additonalPercentToMagnitude)
+	{
+		return ((float)numEaten / DummyData.DefaultMatchCount + numEatenLv2 * protectedData.lv2GemComboFactor) * percent + additonalPercentToMagnitude;
 	}
 
 	/// <summary>
@@ -283,42 +304,111 @@ public partial class Labyrinth
 	#region rounds
 
 	/// <summary>
-	/// The player's round is over: the team attacks with the power it gathered, then the enemies count down
-	/// and those at 0 attack.
+	/// The board has settled: the team attacks with the power it gathered, the enemies it finished die, the
+	/// others count down and those at 0 attack; then the whole round ends and the wave's end is checked.
 	/// </summary>
 	public void ProcessPlayerRound()
 	{
 		StartCoroutine(PlayerRound());
 	}
 
+	private static void Raise(VoidDelegate roundEvent)
+	{
+		if (roundEvent != null)
+		{
+			roundEvent();
+		}
+	}
+
+	/// <summary>
+	/// The combo rate: 1 plus GetComboDamageRate of the round's combos and extra combos, as the heal's combo
+	/// bonus counts them (SO_RecoverUp: 1 + multiplier * (combos + extra combos)), plus the entry of a
+	/// skill's combo table (extraComboMultiplier: running totals, entry n-1 for n combos, the last beyond).
+	/// </summary>
+	public static float ComboRate()
+	{
+		int combo = protectedData.comboTextCounter;
+		float rate = 1f + GetComboDamageRate(combo, Puzzle.instance.extraCombo);
+		OBDEZA.MFloatArray table = Puzzle.instance.extraComboMultiplier;
+		int all = combo + Puzzle.instance.extraCombo;
+		if (table != null && table.Length > 0 && all > 0)
+		{
+			rate += table[Mathf.Min(all, table.Length) - 1];
+		}
+		return rate;
+	}
+
 	private IEnumerator PlayerRound()
 	{
 		InitBattleZoneEnemyPredict();
+		Raise(SkillInstance.startProcessPlayerRoundEvent);
+		float comboRate = ComboRate();
 		for (int i = 0; i < LevelPlayerMonster.Count; i++)
+		{
+			if (LevelPlayerMonster[i] != null && LevelPlayerMonster[i].mData.mAimPower > 0.1f)
+			{
+				LevelPlayerMonster[i].mData.mAimPower *= comboRate;
+				LevelPlayerMonster[i].JumpDigital();
+			}
+		}
+		Raise(SkillInstance.calculatePlayerAttackEvent);
+		Raise(SkillInstance.beforePerformPlayerAttackEvent);
+		Raise(SkillInstance.performPlayerAttackEvent);
+		if (delayPlayerAttack)
+		{
+			// a skill changed the power: its number is shown a moment before the attack (the pause is chosen)
+			delayPlayerAttack = false;
+			yield return new WaitForSeconds(0.5f);
+		}
+		for (int i = 0; i < LevelPlayerMonster.Count && blockPerformPlayerAttackCounter <= 0; i++)
 		{
 			PlayerMonsterInstance monster = LevelPlayerMonster[i];
 			if (monster == null || monster.blockAttackThisRound || monster.mData.mAimPower <= 0.1f)
 			{
 				continue;
 			}
-			if (monster.isAlwaysFullAttack)
+			int element = monster.mData.mElement;
+			if (monster.mData.mAimPower > RestoreGameplay.maxPlayerAttack)
+			{
+				RestoreGameplay.maxPlayerAttack = (long)monster.mData.mAimPower;
+			}
+			// all enemies: a full charge of the element that is not virtual, or the monster or a status says so (AugmentDamageWhenSingleEnemy)
+			if (monster.isAlwaysFullAttack || protectedData.forceAttackAllEnemy > 0 || (protectedData.fullCharge[element] && !protectedData.isVirtualFullCharge[element]))
 			{
 				PlayerMonsterFullAttack(monster, AttackType.normalAttack);
 			}
 			else
 			{
-				EnemyInstance target = currentSelectedTarget != null && !currentSelectedTarget.isDead ? currentSelectedTarget : GetPlayerMonsterSingleAttackTagert(monster, monster.mData.mAimPower, monster.mData.mElement);
+				EnemyInstance target = currentSelectedTarget != null && !currentSelectedTarget.isDead ? currentSelectedTarget : GetPlayerMonsterSingleAttackTagert(monster, monster.mData.mAimPower, element);
 				if (target != null)
 				{
-					PlayerMonsterAttack(target, monster, monster.mData.mAimPower, true, false);
+					PlayerMonsterAttack(target, monster, monster.mData.mAimPower);
 				}
 			}
+			// the monsters attack one after another (the pause is chosen)
 			yield return new WaitForSeconds(0.15f);
 		}
-		yield return new WaitForSeconds(0.5f);
-		for (int i = 0; i < BattleZoneEnemy.Count; i++)
+		while (AttackingBall.Count > 0)
 		{
-			EnemyInstance enemy = BattleZoneEnemy[i];
+			yield return null;
+		}
+		Raise(SkillInstance.afterPerformPlayerAttackEvent);
+		// the enemies the attack finished die now (LabyrinthMono: during the round dying waits for this)
+		foreach (EnemyInstance enemy in BattleZoneEnemy.ToArray())
+		{
+			if (enemy != null && enemy.waitingToDie)
+			{
+				yield return enemy.CheckDie(0f);
+			}
+		}
+		Raise(SkillInstance.startProcessEnemyRoundEvent);
+		Raise(SkillInstance.performEnemyAttackEvent);
+		if (waitToPerformEnemyAttackTime > 0f)
+		{
+			yield return new WaitForSeconds(waitToPerformEnemyAttackTime);
+		}
+		foreach (EnemyInstance enemy in BattleZoneEnemy.ToArray())
+		{
 			if (enemy == null || enemy.isDead || enemy.waitingToDie || enemy.hided)
 			{
 				continue;
@@ -328,18 +418,25 @@ public partial class Labyrinth
 			{
 				yield return new WaitForSeconds(statusDelay);
 			}
-			if (enemy.isDead || enemy.waitingToDie)
+			if (enemy.isDead || enemy.waitingToDie || PlayerData.mCurrentHP <= 0f)
 			{
 				continue;
 			}
 			enemy.mData.mReadyRound--;
 			if (enemy.mData.mReadyRound <= 0)
 			{
-				EnemyStartAttack(enemy, enemy.mData.mAttack);
+				yield return new WaitForSeconds(EnemyStartAttack(enemy));
 				enemy.mData.mReadyRound = enemy.mData.mTotalReadyRound;
 			}
 			enemy.UpdateRoundDisplay();
 		}
+		// the round ends when the hits are shown and nothing holds it (EnemyStartAttack, LabyrinthMono)
+		while (Time.time < cannotEndRoundUntil || blockEndWholeRoundCounter > 0)
+		{
+			yield return null;
+		}
+		Raise(SkillInstance.afterEnemyAttackEvent);
+		Puzzle.endWholeRound();
 		CalculateDisplayKiller();
 		CheckEndBattleZone();
 	}
@@ -455,17 +552,11 @@ public partial class Labyrinth
 	}
 
 	/// <summary>
-	/// The team walks to the next battle zone, which then begins.
+	/// The team walks over the terrain to the next battle zone; the terrain begins it when the walk stops.
 	/// </summary>
 	public void NextBattleZone2()
 	{
-		StartCoroutine(WalkToNextBattleZone());
-	}
-
-	private IEnumerator WalkToNextBattleZone()
-	{
-		yield return new WaitForSeconds(0.5f);
-		EnterBattleZone();
+		MyTerrain.instance.MoveToNextPoint();
 	}
 
 	#endregion
@@ -498,12 +589,13 @@ public partial class Labyrinth
 	}
 
 	/// <summary>
-	/// The battle ends in victory: the result is shown and the battle goes away.
+	/// The battle ends in victory: the server is told the floor is won ("floor/complete"; its rewards are kept
+	/// in clearFloorData), then the battle is left for the result view.
 	/// </summary>
 	public void Victory2()
 	{
 		RestoreGameplay.gameState = 1;
-		LeaveBattle();
+		Game.ClearCurrentFloor(() => LeaveBattle(ViewIndex.WORLDMAP_GAME_PLAY_RESULT));
 	}
 
 	/// <summary>
@@ -523,14 +615,15 @@ public partial class Labyrinth
 	}
 
 	/// <summary>
-	/// The player gives up after falling: the floor is lost and the result is shown.
+	/// The player gives up after falling: the server is told the floor is lost ("floor/fail"), then the battle
+	/// is left for the floors of the world map.
 	/// </summary>
 	public void GiveUpRetry()
 	{
 		RestoreGameplay.gameState = 2;
 		isDuringBattlePhase = false;
 		UpdateControl.myEvent -= UpdateRoundTextColor;
-		LeaveBattle();
+		Game.FailCurrentFloor(() => LeaveBattle(ViewIndex.WORLDMAP_FLOOR));
 	}
 
 	/// <summary>
@@ -549,11 +642,16 @@ public partial class Labyrinth
 		CheckEndBattleZoneFromRetry();
 	}
 
-	private void LeaveBattle()
+	/// <summary>
+	/// The battle is over: the saved battle is dropped, the skills hear the gameplay is left, and the menus
+	/// switch to view.
+	/// </summary>
+	private void LeaveBattle(ViewIndex view)
 	{
 		GUILibObject.DisableGUIButton();
-		WorldMap_GamePlayResult_Actions result = new GameObject("GamePlayResult").AddComponent<WorldMap_GamePlayResult_Actions>();
-		result.Init();
+		RestoreGameplay.End();
+		Raise(SkillInstance.actualExitGameplayEvent);
+		ViewController.SwitchView(view);
 		Destroy(gameObject);
 	}
 

@@ -280,7 +280,7 @@ public class PlayerMonsterInstance : MonoBehaviour
 		{
 			return;
 		}
-		float magnitude = (1f + (numEaten - 3) * 0.25f + numEatenLv2 * 0.15f) * percent + additonalPercentToMagnitude;
+		float magnitude = Labyrinth.GemMagnitude(numEaten, numEatenLv2, percent, additonalPercentToMagnitude);
 		BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(myT.position, pos, mData.mAttack * magnitude, this);
 	}
 

@@ -1098,8 +1098,9 @@ public class Puzzle : JO
 	/// <summary>
 	/// Checks the board: every line of enough gems of one element (its matchCountForEachElement;
 	/// five-in-a-line only when not blocked) is erased, touching lines of one element count as
-	/// one combo, then the gems above fall and new gems drop in; repeated until nothing matches,
-	/// then the whole round ends (unless something prevents it).
+	/// one combo, then the gems above fall and new gems drop in (MovePuzzleGem checks the board
+	/// again when they land); when nothing matches, the player's round is played (unless
+	/// something prevents it).
 	/// </summary>
 	public static void detect()
 	{
@@ -1107,26 +1108,22 @@ public class Puzzle : JO
 		{
 			return;
 		}
+		bool firstDetection = !duringPuzzleRound;
 		duringPuzzleRound = true;
 		duringPuzzleRoundBeforeCheckDie = true;
-		int safety = 100;
-		bool firstDetection = true;
-		while (blockEraseGemBool == 0 && EraseMatches() && --safety > 0)
+		if (blockEraseGemBool == 0 && EraseMatches())
 		{
-			if (firstDetection)
+			if (firstDetection && SkillInstance.finishFirstDetectionEvent != null)
 			{
-				firstDetection = false;
-				if (SkillInstance.finishFirstDetectionEvent != null)
-				{
-					SkillInstance.finishFirstDetectionEvent();
-				}
+				SkillInstance.finishFirstDetectionEvent();
 			}
 			MoveGemDown();
+			return;
 		}
 		duringPuzzleRoundBeforeCheckDie = false;
 		if (!preventEndWholeRound)
 		{
-			endWholeRound();
+			Labyrinth.instance.ProcessPlayerRound();
 		}
 	}
 
@@ -1245,35 +1242,34 @@ public class Puzzle : JO
 		NumOfRaceGems = races;
 		haveEatenGem = true;
 		haveErasedEachRound[element] = true;
-		haveActualErasedEachRound[element] = true;
 		if (hasLv2)
 		{
 			haveErasedLv2EachRound[element] = true;
-			haveActualErasedLv2EachRound[element] = true;
-		}
-		if (group.Count >= GetFullAttackGemAmount(element))
-		{
-			protectedData.fullCharge[element] = true;
 		}
 		protectedData.comboTextCounter = protectedData.comboTextCounter + 1;
 		protectedData.comboTextDisplayNum = protectedData.comboTextDisplayNum + 1;
 		protectedData.numGemAteCounter = protectedData.numGemAteCounter + group.Count;
+		int numLv2 = 0;
+		Vector3 center = Vector3.zero;
+		for (int i = 0; i < group.Count; i++)
+		{
+			if (group[i].gemLv >= 2)
+			{
+				numLv2++;
+			}
+			center += group[i].pos < PuzzleGem.positions.Length ? PuzzleGem.positions[group[i].pos] : Vector3.zero;
+		}
+		center /= group.Count;
+		float percent = 1f;
+		float additionalPercentToMagnitude = 0f;
 		if (SkillInstance.eatComboEvent != null)
 		{
-			int numLv2 = 0;
-			Vector3 center = Vector3.zero;
-			for (int i = 0; i < group.Count; i++)
-			{
-				if (group[i].gemLv >= 2)
-				{
-					numLv2++;
-				}
-				center += group[i].pos < PuzzleGem.positions.Length ? PuzzleGem.positions[group[i].pos] : Vector3.zero;
-			}
-			center /= group.Count;
-			float percent = 1f;
-			float additionalPercentToMagnitude = 0f;
 			SkillInstance.eatComboEvent(group.Count, numLv2, element, center, group.ToArray(), ref percent, ref additionalPercentToMagnitude);
+		}
+		// a percent of 0: a handler ate the combo itself (SO_GemMatchToAnotherGem)
+		if (percent != 0f)
+		{
+			Labyrinth.instance.EatGem(group.Count, numLv2, element, center, group.Count >= GetFullAttackGemAmount(element), percent, additionalPercentToMagnitude, true, races);
 		}
 	}
 
@@ -1341,6 +1337,8 @@ public class Puzzle : JO
 			{
 				PlaceGem(gems, stay[k], row * NumOfCol + c);
 			}
+			// the new gems come down from above the board, as far above as they are many
+			Vector3 above = rows > 1 ? (PuzzleGem.positions[c] - PuzzleGem.positions[NumOfCol + c]) * erased.Count : Vector3.zero;
 			for (int k = 0; k < erased.Count; k++, row--)
 			{
 				PuzzleGem gem = erased[k];
@@ -1348,6 +1346,7 @@ public class Puzzle : JO
 				gem.RemoveAllStatus();
 				gem.DestroyAllAppendIcon();
 				DropNewElement(gem, c);
+				gem.myT.position = PuzzleGem.positions[row * NumOfCol + c] + above;
 				PlaceGem(gems, gem, row * NumOfCol + c);
 			}
 		}
@@ -1355,16 +1354,22 @@ public class Puzzle : JO
 		{
 			SkillInstance.afterStartDropGemEvent();
 		}
+		// MovePuzzleGem lets them fall and checks the board again when all have landed
+		movePuzzleGem.enabled = false;
+		movePuzzleGem.enabled = true;
 	}
 
 	private static void PlaceGem(PuzzleGem[] gems, PuzzleGem gem, int index)
 	{
 		gems[index] = gem;
 		gem.pos = index;
-		if (gem.myT != null && index < PuzzleGem.positions.Length)
+		if (gem.myT.position == PuzzleGem.positions[index])
 		{
-			gem.myT.position = PuzzleGem.positions[index];
+			return;
 		}
+		MovePuzzleGem.gem[MovePuzzleGem.posCounter] = gem.myT;
+		MovePuzzleGem.targetPos[MovePuzzleGem.posCounter] = PuzzleGem.positions[index];
+		MovePuzzleGem.posCounter++;
 	}
 
 	private static void DropNewElement(PuzzleGem gem, int col)
