@@ -184,7 +184,7 @@ public class Puzzle : JO
 			BoxCollider box = puzzleStartDetectButtonGO.AddComponent<BoxCollider>();
 			box.size = new Vector3(puzzleWorldWidth * NumOfCol, puzzleWorldWidth * vertLineCount, 1f);
 			box.center = new Vector3(puzzleWorldWidth * NumOfCol / 2f, -puzzleUpperPartWorldHeight - puzzleWorldWidth * vertLineCount / 2f, 0f);
-			puzzleStartDetectButtonGO.AddComponent<GUI_Button>().buttonDownEvent += buttonDownFunction;
+			puzzleStartDetectButtonGO.AddComponent<GUI_Button>().buttonDownWithFingerPosEvent += FingerDown;
 			puzzleStartDetectButtonT = puzzleStartDetectButtonGO.transform;
 		}
 	}
@@ -211,6 +211,10 @@ public class Puzzle : JO
 
 	private void Update()
 	{
+		if (duringMoveGem)
+		{
+			FollowFinger();
+		}
 		if (_vibrateTimeLeft > 0f)
 		{
 			_vibrateTimeLeft -= Time.deltaTime;
@@ -933,6 +937,35 @@ public class Puzzle : JO
 			return;
 		}
 		StartMove(CellAt(t.position));
+	}
+
+	/// <summary>The finger went down on the board at fingerPos (a point on the board's collider).</summary>
+	private void FingerDown(Vector2 fingerPos)
+	{
+		if (!isTutorial && !duringPuzzleRound)
+		{
+			StartMove(CellAt(fingerPos));
+		}
+	}
+
+	/// <summary>
+	/// While a gem is held: the finger over a cell next to it moves it there (as buttonOverFunctionFromTutorial);
+	/// the finger up ends the move.
+	/// </summary>
+	private void FollowFinger()
+	{
+		if (InputHandler.GetMouseButtonUp() || Input.touchCount == 0)
+		{
+			endPlayerRound();
+			return;
+		}
+		Camera camera = DetectGUIButton.instance.GetComponent<Camera>();
+		RaycastHit hit;
+		if (puzzleStartDetectButtonGO.GetComponent<Collider>().Raycast(camera.ScreenPointToRay(InputHandler.mousePosition), out hit, float.PositiveInfinity))
+		{
+			int cell = CellAt(hit.point);
+			buttonOverFunctionFromTutorial(cell % NumOfCol, cell / NumOfCol);
+		}
 	}
 
 	public void buttonDownFunctionFromTutorial(Transform t)
