@@ -36,7 +36,7 @@ public class CoopRoomTests
 			Program.Boot();
 			Program.Run(3, _ => { });
 			bool booted = false;
-			Game.Boot(() => booted = true);
+			Game.Login(() => booted = true);
 			Assert.True(_Until(() => booted));
 
 			// The first player: the lobby of this program, a co-op room from the room setting.

@@ -36,7 +36,7 @@ public class GuildChatTests
 			Program.Boot();
 			Program.Run(3, _ => { });
 			bool booted = false;
-			Game.Boot(() => booted = true);
+			Game.Login(() => booted = true);
 			Assert.True(_Until(() => booted));
 			Game.runtimeData.user.guild = new Guild(new GameJSON.Guild { guildId = 5 });
 			// The chat list's measuring box, as its prefab (MessageBox_Prefab, not built by the host) would give it.
