@@ -20,14 +20,11 @@ public class StoreTests
 		Program.Boot();   // EngineHost.Reset, then the boot scene
 		Game.Destory();   // a fresh Game, made in the new world: Google billing answers it there
 		Program.Run(3, _ => { });
-		GameObject sounds = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.AudioList_Prefab);   // TEMP until main has the host's sound list
-		if (sounds.GetComponent<AudioList>() == null)
-			sounds.AddComponent<AudioList>().audio_AudC = new[] { Resources.Load<AudioClip>("Sounds/blank") };
 		server.SetData("monsters", "1001|1|1|2|0|3|4|4");
 		// itemId|diamonds|productIdentifier|currencySymbol|price|shouldDisplay
 		server.SetData("diamonds", "2|300|game.item300|$|1490|1", "1|60|game.item60|$|300|1");
 		bool done = false;
-		Game.Boot(() => done = true);
+		Game.Login(() => done = true);
 		for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
 		Assert.True(done);
 		return server;
