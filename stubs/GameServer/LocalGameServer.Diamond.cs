@@ -1,6 +1,6 @@
 // Stands in for the game server's diamond store calls (a piece of LocalGameServer):
 //   api/user/diamond/list      {"respond":1,"user":..,"data":{"diamonds":[..]}}: the products of the "diamonds"
-//                              lines (SetData), "itemId|diamonds|productIdentifier|currencySymbol|price|shouldDisplay"
+//                              lines (data/diamonds.txt, or SetData), "itemId|diamonds|productIdentifier|currencySymbol|price|shouldDisplay"
 //   api/user/diamond/purchase  refused: no paid receipt ever verifies here (respond 12, a code the client's respond
 //                              check hands to the caller; the real server's code for it is not known)
 using System.Collections.Generic;
