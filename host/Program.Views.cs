@@ -245,13 +245,18 @@ public static class Placeholders
 		return Type.EmptyTypes;
 	}
 
-	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.
+	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired; each
+	// at its own place on the screen (a grid of 2-unit cells), so that no two buttons of the scene cover each other.
 	static GameObject Child(string name, Transform holder)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.parent = holder;
+		child.transform.position = new Vector3(1 + 2 * (_placed % 320), -1 - 2 * (_placed / 320 % 480), 0f);
+		_placed++;
 		return child;
 	}
+
+	static int _placed;
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{

@@ -127,17 +127,24 @@ public static class Program
 		for (int i = 0; i < 30; i++) _watch.Frame(print);
 	}
 
-	// The screen point of the nearest Button (one that takes touches, on a collider) on an object of that name or
-	// showing that label.
+	// The screen point of a Button (one that takes touches, on a collider) on an object of that name or showing that
+	// label, which a finger there reaches (no other button in front of it); of several, the newest (a dialog's
+	// button before the view's behind it).
 	static Vector3? Find(string name)
 	{
 		Camera camera = GameObject.Find("iTouch").GetComponent<Camera>();
-		IEnumerable<Vector3> found = UnityEngine.Object.FindObjectsOfType<Button>()
-			.Where(b => b.enable && b.gameObject.activeInHierarchy && b.GetComponent<Collider>() != null
-				&& (b.name == name || b.GetComponentsInChildren<TextMesh>().Any(t => t.text == name)))
-			.Select(b => camera.WorldToScreenPoint(b.GetComponent<Collider>().bounds.center))
-			.OrderBy(p => p.z);
-		return found.Any() ? found.First() : (Vector3?)null;
+		Vector3? found = null;
+		foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+		{
+			if (!button.enable || !button.gameObject.activeInHierarchy || button.GetComponent<Collider>() == null
+				|| button.name != name && !button.GetComponentsInChildren<TextMesh>().Any(t => t.text == name)) continue;
+			Vector3 at = camera.WorldToScreenPoint(button.GetComponent<Collider>().bounds.center);
+			Button front = Physics.RaycastAll(camera.ScreenPointToRay(at), float.PositiveInfinity).OrderBy(hit => hit.distance)
+				.Select(hit => hit.transform.GetComponent<Button>())
+				.FirstOrDefault(b => b != null && b.enable && b.gameObject.activeInHierarchy && (b == button || !b.passThrough));
+			if (front == button) found = at;
+		}
+		return found;
 	}
 
 	// What the program shows, watched frame by frame: the scene loaded, the boot's progress, the root that keeps the
@@ -184,7 +191,7 @@ public static class Program
 			{
 				PopUpDialog d = PopUpDialog.instance;
 				dialog = "dialog \"" + d.title + "\" \"" + d.message + "\"" + string.Concat(d.GetComponentsInChildren<SingleButton>()
-					.Select(b => " [" + b.title_TM.text + "]"));
+					.Where(b => b.title_TM.text != "").Select(b => " [" + b.title_TM.text + "]"));
 			}
 			if (dialog != _dialog && dialog != null) print("frame " + frame + ": " + dialog);
 			_dialog = dialog;

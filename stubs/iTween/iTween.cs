@@ -116,6 +116,13 @@ public partial class iTween : MonoBehaviour
 			Debug.LogError("iTween Error: ValueTo() requires an 'onupdate' callback function and a 'from' and 'to' property.");
 			return;
 		}
+		object from = args["from"];
+		if (!(from is float || from is Vector2 || from is Vector3 || from is Color || from is Rect))
+		{
+			// as iTween does: other kinds of value (ints, longs) are refused, and nothing is tweened
+			Debug.LogError("iTween Error: ValueTo() only works with interpolating Vector3s, Vector2s, floats, ints, Rects and Colors!");
+			return;
+		}
 		Launch(target, args, "value", "to");
 	}
 
