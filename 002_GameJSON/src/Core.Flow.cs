@@ -74,7 +74,7 @@ public static partial class Core
 	/// <summary>
 	/// On a new day, or when forced (the server's "system update" reply), logs in again so the
 	/// day's data is fetched; true when it did. Once logged in, the day's message, then the view
-	/// that waited for it goes on.
+	/// that waited for it goes on (ViewController.Update).
 	/// </summary>
 	public static bool DailyUpdate(bool force = false)
 	{
@@ -86,8 +86,7 @@ public static partial class Core
 		Game.runtimeData.dailyUpdateDay = today;
 		Game.runtimeData.isDailyUpdate = true;
 		Game.Login(() => {
-			Game.runtimeData.isDailyUpdate = false;
-			ShowAnnouncemnetAndMessage(ViewController.DailyUpdateDone);
+			ShowAnnouncemnetAndMessage(() => Game.runtimeData.isDailyUpdate = false);
 		});
 		return true;
 	}

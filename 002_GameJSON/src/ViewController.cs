@@ -540,6 +540,13 @@ public partial class ViewController : MonoBehaviour
             _waitingSwitchAction = true;
         }
 
+        if (_switchFlowStep == SwitchFlowStep.DAILY_UPDATE && !Game.runtimeData.isDailyUpdate)
+        {
+            // The daily update's login is done: the view that waited for it enters (none is current).
+            _switchFlowStep = SwitchFlowStep.SWITCH_SKIPCURRENT;
+            _waitingSwitchAction = true;
+        }
+
         if (_waitingSwitchAction)
         {
             waitingCounter++;
@@ -908,17 +915,6 @@ public partial class ViewController : MonoBehaviour
         }
 
 		Game.runtimeData.enterGameplayLoadingFlag = false;
-    }
-
-    /// <summary>
-    /// The daily update's login is done: the view that waited for it (DAILY_UPDATE) enters.
-    /// </summary>
-    public static void DailyUpdateDone()
-    {
-        if (_switchFlowStep == SwitchFlowStep.DAILY_UPDATE)
-        {
-            _instance.StartCoroutine("_executeOnEnter");
-        }
     }
 
     private void _ChangeUI()
