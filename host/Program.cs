@@ -74,7 +74,7 @@ public static class Program
 
 	// One input line: "tap <name>" (the Button of the object of that name, or showing that label), "drag <name or
 	// x,y> <x,y> ..." (a finger down at the first point, moved through the others, up at the last), "type <text>"
-	// (into the input box whose keyboard is open), "frames <n>". A tap or drag runs 30 frames after the finger
+	// (into the input box whose keyboard is open), "frames <n>". A tap or drag runs 60 frames after the finger
 	// comes up, a typed text 10.
 	public static void Command(string line, Action<string> print)
 	{
@@ -124,7 +124,7 @@ public static class Program
 			_watch.Frame(print);
 		}
 		EngineHost.SetMouse(points[points.Count - 1], false);
-		for (int i = 0; i < 30; i++) _watch.Frame(print);
+		for (int i = 0; i < 60; i++) _watch.Frame(print);
 	}
 
 	// The screen point of a Button (one that takes touches, on a collider) on an object of that name or showing that
