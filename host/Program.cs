@@ -26,6 +26,7 @@ public static class Program
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("BootLoader", BuildBootLoaderScene);
+		EngineHost.RegisterScene("GamePlay", GamePlayScene.Build);
 		new GameObject("Scene").AddComponent<Scene>();
 	}
 

@@ -208,14 +208,17 @@ public class EnemyInstance : MonoBehaviour
 		killerIconT.parent = monsterT;
 		if (enemyHPBar == null)
 		{
-			enemyHPBar = new GameObject("EnemyHPBar").AddComponent<GamePlayBar>();
+			enemyHPBar = ((GameObject)Instantiate(AssetBank.enemyHPBarGO)).GetComponent<GamePlayBar>();
+			enemyHPBar.name = "EnemyHPBar";
 		}
 		enemyHPBar.transform.parent = monsterT;
 		enemyHPBar.ChangeToInstantly(data.mMaxHP > 0 ? data.mCurrentHP / data.mMaxHP : 0f);
 		if (roundLeft_JText == null)
 		{
-			roundLeft_JText = new GameObject("RoundLeft").AddComponent<JText>();
-			rd_JText = new GameObject("RD").AddComponent<JText>();
+			roundLeft_JText = Instantiate(GUILibObject.jTextPrefab);
+			roundLeft_JText.name = "RoundLeft";
+			rd_JText = Instantiate(GUILibObject.jTextPrefab);
+			rd_JText.name = "RD";
 		}
 		roundLeft_JText.transform.parent = monsterT;
 		rd_JText.transform.parent = monsterT;
@@ -232,7 +235,8 @@ public class EnemyInstance : MonoBehaviour
 		additionalHPBar = new GamePlayBar[data.additionalEnemy.Count];
 		for (int i = 0; i < additionalHPBar.Length; i++)
 		{
-			additionalHPBar[i] = new GameObject("AdditionalHPBar" + i).AddComponent<GamePlayBar>();
+			additionalHPBar[i] = ((GameObject)Instantiate(AssetBank.enemyHPBarGO)).GetComponent<GamePlayBar>();
+			additionalHPBar[i].name = "AdditionalHPBar" + i;
 			additionalHPBar[i].transform.parent = monsterT;
 		}
 		ChangeElementAppearance(data.mElement);

@@ -389,6 +389,8 @@ public class GUILib : GUILibObject {
 		tmpJText = jt;
 		Place(jt.myGO, AnchorPoint(c, ww, wh, anchor));
 		if (jt.jFont != null && jt.jFont.Length > 0) {
+			// The letters' size: a unit letter the scale above sizes, or (no font size) the frame's height.
+			jt.letterHalfHeight = fontSize > 0f ? 0.5f : wh / 2f;
 			jt.text = text;
 		} else {
 			// No font to build letters from (no prefab): the text is kept, and drawn once a font is given.

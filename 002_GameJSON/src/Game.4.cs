@@ -494,6 +494,8 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                         RunAction(()=>
                         {
                             Game.SetFloorEnterData(json.data);
+                            Game.SetCurrentFloorWaves(json.data.waves);
+                            Game.SetFloorHash(json.data.floorHash);
                         });
                         // floorDataReady is set right away, but SetFloorEnterData runs through
                         // RunAction, so it may not have been applied yet at this point.

@@ -575,10 +575,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
   public void NextBattleZone(bool askedForExtra = false)
   {
+    // The icon is hidden outside guild warfare (Awake): its sprite is found all the same.
     if (GuildWarfareManager.GetInstance().isOffenseMode)
-      ((Component) Labyrinth.guildWarfareScoreAmountIconT).GetComponentInChildren<tk2dSprite>().SetSprite("ICON347");
+      ((Component) Labyrinth.guildWarfareScoreAmountIconT).GetComponentInChildren<tk2dSprite>(true).SetSprite("ICON347");
     else
-      ((Component) Labyrinth.guildWarfareScoreAmountIconT).GetComponentInChildren<tk2dSprite>().SetSprite("ICON348");
+      ((Component) Labyrinth.guildWarfareScoreAmountIconT).GetComponentInChildren<tk2dSprite>(true).SetSprite("ICON348");
     // Offense score is the wave index times points per wave, e.g. wave 3 at 100 points gives 300.
     if (GuildWarfareManager.GetInstance().isOffenseMode)
       GuildWarfareManager.GetInstance().SetCurrentScoreValue(Game.runtimeData.currentWaveIndex * GuildWarfareManager.GetInstance().currentAttackWavePoint);

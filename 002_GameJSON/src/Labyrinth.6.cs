@@ -183,6 +183,7 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 		// The component stays disabled, so its per-frame update does not run, until something
 		// enables it for the battle.
 		this.enabled = false;
+		StartCoroutine(StartBattle());
 
 		gameObject.AddComponent<RotateMaskedShader>().Init(MaterialLib.instance.canUseActiveSkillIndicator_Mat);
 

@@ -141,9 +141,9 @@ public class PlayerMonsterInstance : MonoBehaviour
 		myT.localPosition = new Vector3((_team + (width - 1) * 0.5f - (TEAM_COLUMNS - 1) * 0.5f) * MONSTER_PIC_SIZE / 100f, 0f, 0f);
 		cardIcon = myT.GetComponent<CardIcon>();
 		playerMonsterR = myT.GetComponentInChildren<Renderer>();
-		GameObject textGO = new GameObject("Power");
-		textGO.transform.parent = myT;
-		mText = textGO.AddComponent<JText>();
+		mText = Instantiate(GUILibObject.jTextPrefab);
+		mText.name = "Power";
+		mText.transform.parent = myT;
 		mText.fixedColor = data.mElement;
 		GameObject effectGO = new GameObject("AttackEffect");
 		effectGO.transform.parent = myT;

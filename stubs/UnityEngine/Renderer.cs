@@ -20,12 +20,13 @@ namespace UnityEngine
 			set { SetFirst(value); m_Instanced = false; }
 		}
 
-		// The renderer's own material: the shared one is copied on first use, as the engine does.
+		// The renderer's own material: the shared one is copied on first use, as the engine does (a renderer
+		// given none gets a default one).
 		public Material material
 		{
 			get
 			{
-				if (m_Materials.Length == 0 || m_Materials[0] == null) return null;
+				if (m_Materials.Length == 0 || m_Materials[0] == null) SetFirst(new Material((Shader)null) { name = "Default-Material" });
 				if (!m_Instanced) { InstanceAll(); }
 				return m_Materials[0];
 			}

@@ -1,0 +1,31 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The battle's start and its per-frame part. Awake leaves the component off and sets this going; one frame
+/// later every object of the scene has woken and started (the asset bank, the particle bank's pools, the
+/// board, the terrain): the battle is reset, the team readied with its icons, and the first battle zone
+/// entered (StartGame).
+/// </summary>
+public partial class Labyrinth
+{
+	private IEnumerator StartBattle()
+	{
+		yield return null;
+		Reset();
+		ResetLab();
+		for (int i = 0; i < enemyInstanceBank.Length; i++)
+		{
+			enemyInstanceBank[i] = gameObject.AddComponent<EnemyInstance>();   // the wave's enemies take these by slot
+		}
+		ReadyPlayer();
+		SetIcon();
+		enabled = true;
+		StartGame();
+	}
+
+	private void Update()
+	{
+		_UpdateFlashFactor();
+	}
+}

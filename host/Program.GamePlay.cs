@@ -1,0 +1,136 @@
+// The host's part of issue 13 (the battle's start).
+// The "GamePlay" scene, built in code as the scene would hold it: the GUI camera with the battle's text prefabs
+// (GUILib), the shared materials (MaterialLib), the particle bank, the asset bank, the battle camera under its
+// parent, Labyrinth with its inspector fields, the board (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain;
+// and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
+// (Placeholders); the texts' font has glyph data, so JText lays its letters out. Objects wake in the order built.
+using System;
+using UnityEngine;
+
+public static class GamePlayScene
+{
+	public static void Build()
+	{
+		BuildGUI();
+		Prefab<Badge>("Prefabs/Badge_Prefab");
+		Prefab<RenderTextureController>("TextureRender_Camera");
+		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
+		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Blanks("demoBallEffect", 7, bank.transform));
+		Scene<AssetBankInit>("AssetBankInit", bank => {
+			bank.playerHPBarGO = Prefab<GamePlayBar>("GamePlay/playerHPBar");
+			bank.enemyHPBarGO = Prefab<GamePlayBar>("GamePlay/enemyHPBar");
+			bank.comboParticle = new GameObject("comboParticle");
+			bank.comboParticle.transform.parent = bank.transform;
+			new GameObject("ComboParticleSystem").AddComponent<ParticleSystem>().transform.parent = bank.comboParticle.transform;
+		});
+		GameObject cameraParent = new GameObject("LabyrinthCameraParent");
+		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
+		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
+		Scene<Puzzle>("Puzzle", null);
+		Scene<MovePuzzleGem>("MovePuzzleGem", null);
+		Scene<InactivatePuzzle>("InactivatePuzzle", null);
+		Scene<GrassTerrain>("Terrain", terrain => {
+			foreach (Transform art in new[] { terrain.roadPrefab, terrain.towerPrefab, terrain.backGround1T, terrain.backGround2T,
+				terrain.backGround3T, terrain.backGround4T, terrain.backGround5T })
+				Drawn(art.gameObject);
+		});
+	}
+
+	// The GUI camera (GUILibObject.guiCamera) with the text prefabs, set up as InitGUILib's Start does, before the
+	// battle's objects wake: they lay their texts out with it.
+	static void BuildGUI()
+	{
+		GameObject go = new GameObject("GUICamera");
+		go.SetActive(false);
+		Camera camera = go.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 1f;
+		go.AddComponent<DetectGUIButton>();
+		go.AddComponent<DetectGUIButton1>();
+		GUILib lib = go.AddComponent<GUILib>();
+		InitGUIPrefab prefabs = go.AddComponent<InitGUIPrefab>();
+		prefabs.textPrefab = Prefab<TextMesh>("GUI/textPrefab");
+		prefabs.textPrefab.AddComponent<TextContent>();   // the texts are set through it
+		prefabs.jText = Prefab<JText>("GUI/jText").GetComponent<JText>();
+		prefabs.jTextSeparate = Prefab<JTextSeparate>("GUI/jTextSeparate").GetComponent<JTextSeparate>();
+		prefabs.jText.jFont = prefabs.jTextSeparate.jFont = new[] { Font() };
+		prefabs.jText.myR = prefabs.jText.GetComponent<Renderer>();
+		go.SetActive(true);
+		prefabs.Init();
+		lib.Init();
+	}
+
+	// The digits' font: ten glyphs of 20 pixels on a 256 x 256 sheet, one row per colour (white, yellow, red,
+	// green, blue, and the elements' up to 6).
+	static JFont Font()
+	{
+		JFont font = ((GameObject)Resources.Load("GUI/JFont")).AddComponent<JFont>();
+		font.text_Mat = new Material((Shader)null);
+		font.textureWidth = font.textureHeight = 256f;
+		font.widthInPixel = new float[11];
+		for (int i = 0; i < 11; i++) font.widthInPixel[i] = i * 20f;
+		font.stringWidth = 200f;
+		font.stringHeight = 20f;
+		font.centerX = 100f;
+		font.centerY = new float[7];
+		for (int i = 0; i < 7; i++) font.centerY[i] = 10f + i * 20f;
+		return font;
+	}
+
+	// A scene object holding T, its references blank, set by wire before it wakes.
+	static T Scene<T>(string name, Action<T> wire, Transform parent = null, params Type[] with) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.parent = parent;
+		foreach (Type type in with) go.AddComponent(type);
+		T component = go.AddComponent<T>();
+		BlankArt(component);
+		Placeholders.Fill(component, go.transform);
+		if (wire != null) wire(component);
+		go.SetActive(true);
+		return component;
+	}
+
+	// A prefab loaded by path (Resources.Load(path)) holding T, its references blank.
+	static GameObject Prefab<T>(string path) where T : Component
+	{
+		GameObject prefab = (GameObject)Resources.Load(path);
+		if (prefab.GetComponent<T>() == null)
+		{
+			if (typeof(T) == typeof(JText) || typeof(T) == typeof(TextMesh)) prefab.AddComponent<MeshFilter>();
+			if (typeof(T) == typeof(JText) || typeof(T) == typeof(TextMesh)) prefab.AddComponent<MeshRenderer>();
+			Placeholders.Fill(prefab.AddComponent<T>(), prefab.transform);
+		}
+		return prefab;
+	}
+
+	// Blank materials and textures for the component's own material and texture references left empty.
+	static void BlankArt(Component component)
+	{
+		foreach (System.Reflection.FieldInfo field in component.GetType().GetFields())
+		{
+			if (field.IsStatic || field.GetValue(component) != null) continue;
+			if (field.FieldType == typeof(Material)) field.SetValue(component, new Material((Shader)null));
+			else if (field.FieldType == typeof(Texture) || field.FieldType == typeof(Texture2D)) field.SetValue(component, new Texture2D(2, 2));
+		}
+	}
+
+	// A piece of scenery: a blank mesh drawn with a blank material.
+	static void Drawn(GameObject go)
+	{
+		go.AddComponent<MeshFilter>().mesh = new Mesh();
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+	}
+
+	static GameObject[] Blanks(string name, int count, Transform parent)
+	{
+		GameObject[] blanks = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			blanks[i] = new GameObject(name + i);
+			blanks[i].transform.parent = parent;
+		}
+		return blanks;
+	}
+}

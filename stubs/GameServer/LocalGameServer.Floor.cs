@@ -1,0 +1,58 @@
+// Stands in for the game's server: its floor calls (a piece of LocalGameServer).
+//   *    /api/floor/enter   {"respond":1,"user":{...},"data":{"waves":[{"enemies":[{"monsterId":..,"level":..},..]},..],
+//                           "floorHash":..}} - the floor's waves from the data set's "waves" lines of that floor, in
+//                           order ("floorId|monsterId,monsterId,...|level"), for a floor of the "floors" lines; respond 0
+//                           for a floor not served.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class LocalGameServer
+	{
+		object FloorReply(string path, Dictionary<string, string> param, Dictionary<string, object> user)
+		{
+			if (path != "api/floor/enter") return null;
+			string floorId;
+			if (!param.TryGetValue("floorId", out floorId) || _Lines("floors", floorId).Count == 0)
+			{
+				return new Dictionary<string, object>() { { "respond", 0 } };
+			}
+			List<object> waves = new List<object>();
+			foreach (string[] wave in _Lines("waves", floorId))
+			{
+				List<object> enemies = new List<object>();
+				foreach (string monsterId in wave[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
+				{
+					enemies.Add(new Dictionary<string, object>() {
+						{ "monsterId", int.Parse(monsterId) },
+						{ "level", wave.Length > 2 && wave[2].Length > 0 ? int.Parse(wave[2]) : 1 },
+					});
+				}
+				waves.Add(new Dictionary<string, object>() { { "enemies", enemies } });
+			}
+			return new Dictionary<string, object>() {
+				{ "respond", 1 },
+				{ "user", user },
+				{ "data", new Dictionary<string, object>() {
+					{ "waves", waves },
+					{ "floorHash", Guid.NewGuid().ToString("N") },
+				} },
+			};
+		}
+
+		/// <summary>The lines of the table whose first field is key, split at '|', in order.</summary>
+		List<string[]> _Lines(string table, string key)
+		{
+			List<string[]> found = new List<string[]>();
+			string[] lines;
+			if (!_data.TryGetValue(table, out lines)) return found;
+			foreach (string line in lines)
+			{
+				string[] fields = line.Split('|');
+				if (fields[0] == key && fields.Length > 1) found.Add(fields);
+			}
+			return found;
+		}
+	}
+}
