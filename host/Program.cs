@@ -39,6 +39,7 @@ public static class Program
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("BootLoader", BuildBootLoaderScene);
+		EngineHost.RegisterScene("GamePlay", GamePlayScene.Build);
 		new GameObject("Scene").AddComponent<Scene>();
 		_watch = new Watch();
 	}
