@@ -29,10 +29,28 @@ public class Patcher_MiniGame_View : View
 	/// </summary>
 	public bool started { get; private set; }
 
+	/// <summary>
+	/// The patcher step: the patch starts here when it is idle or failed; once it has finished the
+	/// player goes on to the world map, as WorldMap_GamePlayResult_Actions does when it is done.
+	/// </summary>
 	public override void WillEnter()
 	{
 		base.WillEnter();
 		miniGameObj = this;
+		System.Action onDone = () => ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP);
+		if (ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.IDLE
+			|| ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.FAILED)
+		{
+			ResourcesManager.PatchManager.Start(onDone);
+		}
+		else if (ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE)
+		{
+			onDone();
+		}
+		else
+		{
+			ResourcesManager.PatchManager.onFinish = onDone;
+		}
 	}
 
 	public override void WillExit()

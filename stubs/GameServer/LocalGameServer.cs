@@ -11,6 +11,7 @@
 // the client's setter for that table parses), loaded as the server starts; SetData replaces a table's lines. The
 // table "waves" is no download: lines "floorId|monsterId,monsterId,...|level", one per wave of the floor, in order.
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
+//   GET  /patch/...         the patch list and bundles (LocalGameServer.Patch.cs)
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
 using System;
 using System.Collections.Generic;
@@ -123,7 +124,7 @@ namespace GameServer
 				Write(context.Response, 404, string.Empty);
 				return;
 			}
-			Write(context.Response, 200, JsonSerializer.Serialize(reply));
+			Write(context.Response, 200, reply as byte[] ?? Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply)));
 		}
 
 		object Reply(string path, Dictionary<string, string> param)
@@ -145,6 +146,7 @@ namespace GameServer
 					{ "data", new Dictionary<string, object>() { { name, lines } } },
 				};
 			}
+			if (path.StartsWith("patch/")) return PatchReply(path);
 			if (!path.StartsWith("api/")) return null;
 
 			Dictionary<string, object> user;
@@ -269,7 +271,11 @@ namespace GameServer
 
 		static void Write(HttpListenerResponse response, int status, string body)
 		{
-			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			Write(response, status, Encoding.UTF8.GetBytes(body));
+		}
+
+		static void Write(HttpListenerResponse response, int status, byte[] bytes)
+		{
 			response.StatusCode = status;
 			response.ContentType = "application/json";
 			byte[] digest = System.Security.Cryptography.MD5.HashData(bytes);

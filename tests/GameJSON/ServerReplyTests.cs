@@ -59,6 +59,8 @@ public class ServerReplyTests
 	public void MalformedReplyGoesToNetworkFailedNotToTheValidator()
 	{
 		EngineHost.Reset();
+		Game.getInstance();   // its handlers on the patch events, then a patch step done (no patch dialog at the boot)
+		ResourcesManager.PatchManager.SwitchStatus(ResourcesManager.PatchManager.Status.DONE);
 		Program.Boot();   // the BootLoader scene, whose prefab library holds the dialogs
 		Program.Run(3, _ => { });
 		PopUpDialog before = PopUpDialog.instance;   // a dialog an earlier test left, if any

@@ -1,22 +1,47 @@
-using OBDEZA;
+// The locale as the program loads it: a fresh start runs the patch step (BootLoader), which downloads the
+// server stand-in's patch files and then sets up SimpleLocale from the locale bundle among them.
+using System;
+using System.IO;
+using System.Text;
+using GameServer;
+using UnityEngine;
 using Xunit;
 
 public class LocaleTests
 {
-	// MCSVFile: CSV text into rows/cells as the tables' readers index them (Game.12, SimpleLocale, SystemConfig).
 	[Fact]
-	public void CsvFileReadsQuotedCellsRowsAndFallbacks()
+	public void FreshStartDownloadsThePatchAndLocaleGivesTheFilesText()
 	{
-		MCSVFile csv = MCSVFile.LoadStream("LABEL_1,x,\"Hello, \"\"you\"\"\"\r\n12,\"two\nlines\", 7 \n");
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "locale-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+			// the shipped locale file, with one line of the test's own (a quoted text holding a comma)
+			string shipped = File.ReadAllText(Path.Combine(SourceFolder(), "..", "..", "stubs", "GameServer", "patch", "_CSV", "LOCALE.csv"));
+			server.SetPatchFile("/_CSV/LOCALE", Encoding.UTF8.GetBytes(shipped + "LABEL_TEST,,\"Ready, steady\"\r\n"));
+			ResourcesManager.PatchManager.Reset();
+			Game.Destory();
+			Program.Boot();
+			Program.Run(3, _ => { });
 
-		Assert.Equal(3, csv.NumRow());                       // the trailing line break leaves an empty last row
-		Assert.Equal("Hello, \"you\"", csv.GetString(0, 2));
-		Assert.Equal("two\nlines", csv.GetString(1, 1));
-		Assert.Equal(12, csv.GetInt(1, 0));
-		Assert.Equal(7, csv.GetInt(1, 2));
-		Assert.Equal(0, csv.GetInt(0, 0));                   // not a number
-		Assert.Equal(5, csv.GetInt(2, 0, 5));                // empty cell
-		Assert.Equal("1.0", csv.GetString(0, 9, "1.0"));      // past the row's end
-		Assert.Equal("", csv.GetString(9, 0));
+			// the first start asks for storage access (in the words of the locale the APK holds, here none)
+			SingleButton ok = PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0];
+			Assert.Equal("LABEL_OK", ok.title_TM.text);
+
+			ok.Tap();
+			for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+
+			Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status + " " + string.Join(",", server.Requests));
+			Assert.Contains(server.Requests, p => p.EndsWith("patchInfo.json"));
+			Assert.Contains(server.Requests, p => p.EndsWith(".unity3d"));
+			Assert.Equal("OK", Locale.t("LABEL_OK"));
+			Assert.Equal("Ready, steady", Locale.t("LABEL_TEST"));
+			Assert.Equal("LABEL_NONE", Locale.t("LABEL_NONE"));
+		}
+	}
+
+	static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string source = "")
+	{
+		return Path.GetDirectoryName(source);
 	}
 }
