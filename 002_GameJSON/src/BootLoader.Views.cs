@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// BootLoader's part that sets the game and its views going: the Game singleton, the menu layer
 /// and the view controller of the BootLoader scene (nothing else calls their Setup), and the first
-/// view, the landing screen. See pending/start/README.md for where each step comes from.
+/// view, the landing screen. See 002_GameJSON/notes/start.md for where each step comes from.
 /// </summary>
 public partial class BootLoader
 {

@@ -63,10 +63,7 @@ public static partial class Core
 	/// </summary>
 	const string DAILY_UPDATE_DAY_KEY = "CORE_DAILY_UPDATE_DAY";
 
-	/// <summary>
-	/// On a new day, or when forced (the server's "system update" reply), logs in again so the
-	/// day's data is fetched; true when it did.
-	/// </summary>
+	// Today by the server's clock, in days since 1970.
 	static int _Today()
 	{
 		return (Watchdog.GetTimeStamp() + Game.runtimeData.serverTimeOffset) / 86400;
@@ -80,6 +77,10 @@ public static partial class Core
 		IMPlayerPrefManager.SetInt(DAILY_UPDATE_DAY_KEY, _Today());
 	}
 
+	/// <summary>
+	/// On a new day, or when forced (the server's "system update" reply), logs in again so the
+	/// day's data is fetched; true when it did.
+	/// </summary>
 	public static bool DailyUpdate(bool force = false)
 	{
 		int today = _Today();

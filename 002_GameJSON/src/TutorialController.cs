@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Where the new player's guided tutorial is: a step index that each screen advances with
 /// Continue when the player does what the step asks (the same scheme as RuneTutorialController).
-/// The tutorial is on while the index is below PHASE_OVER; it starts over at 0 after a general
-/// error makes the game sign in again.
+/// The tutorial is on while the index is a step below PHASE_OVER. 0 is no step: RespondChecker
+/// sets it on a general error or a system update before signing in again, which does not start the
+/// tutorial (so the steps are numbered from 1).
 /// </summary>
 public class TutorialController
 {
@@ -15,7 +16,7 @@ public class TutorialController
 	public enum Step
 	{
 		// phase 1: the first battle's result
-		PHASE1_PLAY_RESULT = 0,
+		PHASE1_PLAY_RESULT = 1,
 
 		// phase 2: the second battle with a helper and a new member
 		PHASE2_SELECT_FLOOR = 10,
@@ -73,7 +74,7 @@ public class TutorialController
 
 	public static bool isTutorialMode
 	{
-		get { return _currentStepIndex < (int)Step.PHASE_OVER; }
+		get { return _currentStepIndex > 0 && _currentStepIndex < (int)Step.PHASE_OVER; }
 	}
 
 	/// <summary>

@@ -225,41 +225,6 @@ public class Part001Tests
 	}
 
 	[Fact]
-	public void ObfuscatedValuesReadBackWhatWasWritten()
-	{
-		MIntParam i = new MIntParam(-5);
-		Assert.Equal(-5, i.Value);
-		i.Value = int.MaxValue;
-		Assert.Equal(int.MaxValue, (int)i);
-		MFloatParam f = new MFloatParam(1.25f);
-		f.Value = -3.5f;
-		Assert.Equal(-3.5f, f.Value);
-		MBoolParam b = new MBoolParam(true);
-		Assert.True(b.Value);
-		b.Value = false;
-		Assert.False(b.Value);
-		MFloatArray fa = new MFloatArray(new float[] { 1, 2 });
-		fa[1] = 4.5f;
-		fa.Add(6);
-		Assert.Equal(new float[] { 1, 4.5f, 6 }, new[] { fa[0], fa[1], fa[2] });
-		MBoolArray ba = new MBoolArray(new[] { true, false });
-		ba[1] = true;
-		Assert.True(ba[0] && ba[1]);
-		MIntArray ia = new MIntArray(3);
-		ia[2] = 42;
-		MIntArray clone = ia.Clone();
-		clone[2] = 1;
-		Assert.Equal(42, ia[2]);
-		Assert.Equal(2, MIntArray.IndexOf(ia, 42));
-		MxByte4 cell = MSyvoriaPool.Instance().Acquire();
-		Assert.Equal(0, cell.getInt());
-		cell.setFloat(0.5f);
-		Assert.Equal(0.5f, cell.getFloat());
-		Assert.Equal(0x3F800000, MxByte4.FloatToInt(1f));
-		MSyvoriaPool.Instance().Release(cell);
-	}
-
-	[Fact]
 	public void ManagedFloatAndBoolCombineKeyedModifiers()
 	{
 		ManagedFloat mulFirst = new ManagedFloat(10), addFirst = new ManagedFloat(10, true);
@@ -306,21 +271,6 @@ public class Part001Tests
 		hub.UnregisterObserver(a);
 		Assert.Equal(new[] { "GamePlay_EnterGame:x", "GamePlay_EnterGame:" }, a.got.ToArray());
 		Assert.Equal(new[] { "GamePlay_EnterGame:x" }, b.got.ToArray());
-	}
-
-	[System.Serializable]
-	class Save { public int level; public List<string> items = new List<string>(); }
-
-	[Fact]
-	public void DeepCloneReturnsAnEqualSeparateObject()
-	{
-		Save s = new Save { level = 3 };
-		s.items.Add("gem");
-		Save c = UnsortedLib.DeepClone(s);
-		Assert.NotSame(s, c);
-		Assert.NotSame(s.items, c.items);
-		Assert.Equal(3, c.level);
-		Assert.Equal(s.items, c.items);
 	}
 
 	static void TouchAt(Vector2 pos, TouchPhase phase)

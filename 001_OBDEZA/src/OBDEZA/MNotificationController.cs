@@ -27,8 +27,8 @@ namespace OBDEZA
 
 		protected MNotificationController()
 		{
-			// Fixed at 8 slots; an MNotificationIndex cast to 8 or more would index outside this
-			// array.
+			// One slot per notification (COUNT of them); an MNotificationIndex cast to COUNT or more
+			// would index outside this array.
 			int notificationCount = (int)MNotificationIndex.COUNT;
 			_observers = new MArray<IMNotificationObserver>[notificationCount];
 			for(int i=0;i<notificationCount;i++)
