@@ -1,12 +1,10 @@
 /// <summary>
-/// Base of the guild emblem pickers: the emblem being composed (background, pattern, icon and
-/// its colour), changed part by part, and handed to the subclass when chosen
-/// (OnSelectedCompleted); back goes to GetBackViewIndex. The list position is the subclass's.
+/// Base of the guild emblem pickers: back goes to GetBackViewIndex. The picking itself (the list of
+/// emblem parts) is not in the tree; SetStoredPosition, GetStoredPosition and OnSelectedCompleted
+/// stay declared because the first-commit Guild_Create_SelectEmblem_View overrides them.
 /// </summary>
 public abstract class Guild_SelectEmblem_View : View
 {
-	protected GuildEmblem _emblem = new GuildEmblem();
-
 	public abstract void SetStoredPosition(float position);
 
 	public abstract float GetStoredPosition();
@@ -14,15 +12,6 @@ public abstract class Guild_SelectEmblem_View : View
 	public abstract void OnSelectedCompleted(GuildEmblem data);
 
 	public abstract ViewIndex GetBackViewIndex();
-
-	public override void Setup(View.ViewData data)
-	{
-		GuildEmblem stored = Game.runtimeData != null ? Game.runtimeData.guildStoredEmblem : null;
-		_emblem = stored != null
-			? new GuildEmblem(stored.backgroundIndex, stored.patternIndex, stored.iconIndex, stored.iconColorIndex, stored.isLighten)
-			: new GuildEmblem();
-		base.Setup(data);
-	}
 
 	public override void BackPressed()
 	{

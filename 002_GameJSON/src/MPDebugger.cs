@@ -14,11 +14,6 @@ public static class MPDebugger
 
 	private static readonly List<string> _lines = new List<string>();
 
-	public static IList<string> lines
-	{
-		get { return _lines.AsReadOnly(); }
-	}
-
 	public static void Log(string message)
 	{
 		string line = DateTime.Now.ToString("HH:mm:ss.fff") + " " + message;
@@ -42,10 +37,5 @@ public static class MPDebugger
 			builder.AppendLine(line);
 		}
 		Debug.Log(builder.ToString());
-	}
-
-	public static void Clear()
-	{
-		_lines.Clear();
 	}
 }

@@ -41,8 +41,8 @@ public partial class Merchandise {
 	// The kind is worth naming in the item's lines (not for cards, which show their own name).
 	public bool shouldShowMerchandiseTypeName = true;
 
-	// Reads the fields ParseFromJSON (in src/) does not.
-	partial void ParseMore(GameJSON.Merchandise json) {
+	// Reads the fields ParseFromJSON does not.
+	void ParseMore(GameJSON.Merchandise json) {
 		this.merchandiseTitle = json.title ?? string.Empty;
 		this.merchandiseType = (RewardType)json.type;
 		this.merchandiseValue = json.value ?? string.Empty;

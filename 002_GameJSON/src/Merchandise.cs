@@ -41,7 +41,4 @@ public partial class Merchandise {
 		this.endTime = json.endTime;
 		ParseMore(json);
 	}
-
-	// The rest of the server's fields, kept by the parts of Merchandise outside src/.
-	partial void ParseMore(GameJSON.Merchandise json);
 }

@@ -139,7 +139,8 @@ public partial class Monster {
 	// where the soul skills are loaded).
 	public int[] soulSkillPropertyIds = new int[0];
 
-	partial void SetInfoMore(GameJSON.Monster data) {
+	// The rest of the server's fields (SetInfo reads the first ones).
+	void SetInfoMore(GameJSON.Monster data) {
 		this.rare = (RareType)data.rare;
 		this.width = data.width;
 		this.height = data.height;

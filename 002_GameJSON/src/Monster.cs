@@ -88,9 +88,6 @@ public partial class Monster {
 		SetInfoMore(data);
 	}
 
-	// The rest of the server's fields, kept by the parts of Monster outside src/.
-	partial void SetInfoMore(GameJSON.Monster data);
-
 	/// <summary>
 	/// Experience a card of this monster gives when merged at the given level: the base amount
 	/// plus the per-level increase for every level above 1.

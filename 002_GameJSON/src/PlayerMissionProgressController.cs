@@ -96,11 +96,6 @@ public class PlayerMissionProgressController
 	{
 	}
 
-	public void Clear()
-	{
-		_missions.Clear();
-	}
-
 	/// <summary>
 	/// A copy of the missions (callers sort it).
 	/// </summary>

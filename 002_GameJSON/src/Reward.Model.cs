@@ -34,7 +34,8 @@ public partial class Reward {
 	// The monsters it gives come as ingredients.
 	public bool isIngredient;
 
-	partial void ParseMore(GameJSON.Reward json) {
+	// The rest of the server's fields (the constructor reads the first ones).
+	void ParseMore(GameJSON.Reward json) {
 		this.title = json.title ?? string.Empty;
 		this.message = json.extraValue ?? string.Empty;
 		this.category = json.category ?? string.Empty;

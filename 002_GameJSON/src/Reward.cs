@@ -23,7 +23,4 @@ public partial class Reward {
 		this.rewardQuantity = json.rewardQuantity;
 		ParseMore(json);
 	}
-
-	// The rest of the server's fields, kept by the parts of Reward outside src/.
-	partial void ParseMore(GameJSON.Reward json);
 }

@@ -33,11 +33,6 @@ public class SocialPlatformManager
 	private readonly HashSet<int> _downloading = new HashSet<int>();
 
 	/// <summary>
-	/// Raised with the uid whose picture arrived.
-	/// </summary>
-	public event Action<int> onUserImPicDownloaded;
-
-	/// <summary>
 	/// Fetches the queued players' pictures that are not kept yet and have a URL; the queue is
 	/// emptied.
 	/// </summary>
@@ -76,10 +71,6 @@ public class SocialPlatformManager
 	public void PlayerIMDownloadFInish(int uid)
 	{
 		_downloading.Remove(uid);
-		if (onUserImPicDownloaded != null)
-		{
-			onUserImPicDownloaded(uid);
-		}
 		if (_downloading.Count == 0)
 		{
 			OBDEZA.MNotificationController.Instance().PostNotification(OBDEZA.MNotificationIndex.SNP_GETUSERINFO_DONE, this, uid);

@@ -48,13 +48,4 @@ public class SpineMonsterManager
 		}
 		return prefab;
 	}
-
-	/// <summary>
-	/// Lets the loaded prefabs go (they are loaded again when asked for).
-	/// </summary>
-	public void Clear()
-	{
-		_prefabs.Clear();
-		_missing.Clear();
-	}
 }

@@ -95,31 +95,6 @@ namespace OBDEZA
 			myArr.Add(new MIntParam(item));
 		}
 
-		public void Add(MIntParam item)
-		{
-			myArr.Add(item);
-		}
-
-		/// <summary>
-		/// Removes only the first element with this value; does nothing if none matches.
-		/// </summary>
-		public void Remove(int item)
-		{
-			for (int i = 0; i < myArr.Count; i++)
-			{
-				if (myArr[i].Value == item)
-				{
-					myArr.RemoveAt(i);
-					break;
-				}
-			}
-		}
-
-		public void RemoveAt(int index)
-		{
-			myArr.RemoveAt(index);
-		}
-
 		/// <summary>
 		/// Zeroes each element before dropping it, as MFloatArray.Clear does.
 		/// </summary>
