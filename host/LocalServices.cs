@@ -1,5 +1,5 @@
 // The outside services' stand-ins the program reaches over the network on this machine (Photon, the chat's
-// IRC server): each is started here unless its setting already names one, so a second program started with
+// IRC server, the push service): each is started here unless its setting already names one, so a second program started with
 // the printed settings meets the first's players and guild.
 using System;
 
@@ -11,7 +11,10 @@ public static class LocalServices
 			Environment.SetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable, Photon.LocalPhotonServer.Start().Address);
 		if (Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable) == null)
 			Environment.SetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable, Irc.LocalIrcServer.Start().Address);
+		if (Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable) == null)
+			Environment.SetEnvironmentVariable(Push.LocalPushService.AddressVariable, Push.LocalPushService.Start().Address);
 		print(Photon.LocalPhotonServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable)
-			+ " " + Irc.LocalIrcServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable));
+			+ " " + Irc.LocalIrcServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable)
+			+ " " + Push.LocalPushService.AddressVariable + "=" + Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable));
 	}
 }

@@ -28,6 +28,7 @@ public static class Program
 		GameObject boot = new GameObject("BootLoader");
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
+		new GameObject("AndroidNoticaitonListener").AddComponent<AndroidNoticaitonListener>();   // the push plug-in's receiver
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 	}
 

@@ -127,11 +127,12 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// Notifications: no device service here, so the hooks record the switch and raise the
-	/// events the views listen to.
+	/// Notifications: the local switch, and the push token the device was registered with (empty
+	/// until the push service gave one); pushes reach onReceivedRemoteNotification through the
+	/// scene's AndroidNoticaitonListener.
 	/// </summary>
 	public static bool localNotificationEnabled { get; private set; }
-	public static bool remoteNotificationRegistered { get; private set; }
+	public static string remoteNotificationToken { get; private set; }
 
 	public Action onLocalNotificationOn;
 	public Action<NotificationMessage> onReceivedRemoteNotification;
@@ -139,11 +140,25 @@ public partial class Game
 	static void AttachNotificationEvents()
 	{
 		localNotificationEnabled = Config.notificationOn;
+		Native.Notification.onReceivedRemoteNotificationToken -= RemoteNotificationTokenReceived;
+		Native.Notification.onReceivedRemoteNotificationToken += RemoteNotificationTokenReceived;
+		// A token the device got before Game was made (ApplicationStart registers first).
+		Native.Notification.Listen();
 	}
 
+	// No request of the client takes the token (nor the badge, alert and sound flags): it is kept.
+	static void RemoteNotificationTokenReceived(string token, bool badge, bool alert, bool sound)
+	{
+		remoteNotificationToken = token;
+	}
+
+	/// <summary>
+	/// Registers the device with the push service; the token it gives is handed on (Listen).
+	/// </summary>
 	public static void RegisterForRemoteNotifcation()
 	{
-		remoteNotificationRegistered = true;
+		Native.Notification.Register();
+		Native.Notification.Listen();
 	}
 
 	public static void LocalNotificationOn()
