@@ -35,7 +35,7 @@ public class PushTests
 			Program.Boot();
 			Program.Run(3, _ => { });
 			bool booted = false;
-			Game.Boot(() => booted = true);
+			Game.Login(() => booted = true);
 			Assert.True(_Until(() => booted));
 
 			Game.Config.notificationOn = true;
