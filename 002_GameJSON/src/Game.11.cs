@@ -810,8 +810,9 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         public Dictionary<int, Stage> stages;
         public Dictionary<int, Story> stories;
         public Dictionary<int, int> itemIdToStageIds;
-        public Dictionary<Stage.Scene, BgmId> scenesBattleBgm;
-        public Dictionary<Stage.Scene, BgmId> scenesBossBgm;
+        // No data sets a scene's own music: every floor plays the default battle and boss music.
+        public Dictionary<Stage.Scene, BgmId> scenesBattleBgm = new Dictionary<Stage.Scene, BgmId>();
+        public Dictionary<Stage.Scene, BgmId> scenesBossBgm = new Dictionary<Stage.Scene, BgmId>();
 
         public Dictionary<int, Floor> floors;
         public Dictionary<int, World> worlds;

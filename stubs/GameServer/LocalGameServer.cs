@@ -182,6 +182,7 @@ namespace GameServer
 				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
 				object topic = null;
 				if (topic == null) topic = CompleteReply(path, param, user);
+				if (topic == null) topic = MultiplayReply(path, param, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

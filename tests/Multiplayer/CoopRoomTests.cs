@@ -1,6 +1,7 @@
 // Co-op over the Photon stand-in: one player creates a room with a room setting, a second client (a
 // second lobby, as a second program would make) finds it by its code and joins; both waiting rooms
-// list both players, the master known.
+// list both players, the master known; the second is ready, the master starts: the master enters the
+// floor (multiplay/enter) and the gameplay scene, the second receives the start and the floor data.
 using System;
 using System.IO;
 using System.Linq;
@@ -12,6 +13,13 @@ using Xunit;
 
 public class CoopRoomTests
 {
+	// The second player's lobby events: the game start it receives.
+	class Started : MultiPlay_Lobby_Listener, IMPWaitingRoomListener
+	{
+		public MPWaitingRoom room;
+		public new void OnStartGameplayReceived(MPWaitingRoom r) { room = r; }
+	}
+
 	static bool _Until(Func<bool> done)
 	{
 		for (int i = 0; i < 200 && !done(); i++)
@@ -44,11 +52,11 @@ public class CoopRoomTests
 			lobby.Disconnect();
 			User first = Game.runtimeData.user;
 			first.name = "Ann";
-			Assert.True(lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 7, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, true));
+			Assert.True(lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 1, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, true));
 			Assert.True(_Until(() => lobby.GetCurrentRoom() != null));
 			MPWaitingRoom room = lobby.GetCurrentRoom();
 			Assert.Equal(6, room.code.Length);
-			Assert.Equal(7, room.floorId);
+			Assert.Equal(1, room.floorId);
 			Assert.True(room.isPrivate);
 			Assert.True(room.IsMaster());
 
@@ -69,6 +77,20 @@ public class CoopRoomTests
 			Assert.Equal(new[] { "Ann", "Bob" }, joined.GetPlayerList().Select(p => p.name).ToArray());
 			Assert.Equal("Ann", joined.masterPlayer.name);
 			Assert.False(joined.IsMaster());
+
+			// The master's co-op team, as the co-op lobby view sends it; the second player is ready; the master starts.
+			Team team = new Team(0);
+			team.cards[0] = first.helperCard;
+			room.SetRoomSelfCoopTeam(team.ToByteArray(), null, true);
+			other.SendLobby_PlayerStatusChanged(MPGame.PlayerStatus.IsReady);
+			Assert.True(_Until(() => room.GetPlayerList()[1].isReady));
+			Started started = new Started();
+			other.AddEventListener(started);
+			lobby.LaunchGame();
+			Assert.True(_Until(() => Game.runtimeData.inGamePlay && joined.floorData != null));
+			Assert.Equal(MPGame.GameMode.Coop2Players, started.room.gameMode);   // the second player's program loads its game
+			Assert.Equal((byte)MPGame.FloorDataByteType.FloorDataByte, joined.floorData[0]);   // with the floor the master entered
+			Assert.Contains("api/multiplay/enter", server.Requests);
 
 			other.Disconnect();
 			Assert.True(_Until(() => room.PlayerCount() == 1));
