@@ -185,6 +185,7 @@ namespace GameServer
 				object topic = null;
 				if (topic == null) topic = FloorReply(path, param, user);
 				if (topic == null) topic = CompleteReply(path, param, user);
+				if (topic == null) topic = MultiplayReply(path, param, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
