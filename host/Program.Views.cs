@@ -44,6 +44,14 @@ public static class BootLoaderScene
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
+		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
+		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
+		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
+		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
+		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
+		GameObject audio = (GameObject)Resources.Load("Prefabs/AudioList_Prefab");   // the sound list: one blank clip, the fallback slot 0
+		if (audio.GetComponent<AudioList>() == null) audio.AddComponent<AudioList>().audio_AudC = new AudioClip[] { (AudioClip)Resources.Load("Audio/blank", typeof(AudioClip)) };
+		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
@@ -51,17 +59,6 @@ public static class BootLoaderScene
 		}
 		if (library.p_LoadingImage.GetComponent<Renderer>() == null) library.p_LoadingImage.AddComponent<MeshRenderer>();   // the dialogs measure the loading image
 		Placeholders.Fill(library, go.transform);   // the rest: empty asset lists
-		// The dialogs' buttons (PrefabLoader's SingleButton_Prefab), each with its label.
-		GameObject singleButton = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.SingleButton_Prefab);
-		if (singleButton.GetComponent<SingleButton>() == null)
-		{
-			SingleButton button = singleButton.AddComponent<SingleButton>();
-			singleButton.AddComponent<MeshRenderer>();
-			button.spriteTexture = singleButton.AddComponent<tk2dSprite>();   // its own sprite, which the dialog widens
-			Placeholders.Fill(button, singleButton.transform);
-			button.title_TM.gameObject.AddComponent<TextContent>();   // the button sets its label through it
-			singleButton.AddComponent<BoxCollider>().size = new Vector3(200f, PopUpDialog.BUTTONHEIGHT, 1f);   // where it is touched
-		}
 		go.SetActive(true);
 	}
 
@@ -256,13 +253,18 @@ public static class Placeholders
 		return Type.EmptyTypes;
 	}
 
-	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.
+	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired; each
+	// at its own place on the screen (a grid of 2-unit cells), so that no two buttons of the scene cover each other.
 	static GameObject Child(string name, Transform holder)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.parent = holder;
+		child.transform.position = new Vector3(1 + 2 * (_placed % 320), -1 - 2 * (_placed / 320 % 480), 0f);
+		_placed++;
 		return child;
 	}
+
+	static int _placed;
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{
