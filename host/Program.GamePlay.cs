@@ -11,6 +11,7 @@ public static class GamePlayScene
 {
 	public static void Build()
 	{
+		Scene<UpdateControl>("UpdateControl", null);   // the per-frame dispatcher of the animations and the terrain's walk
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
@@ -27,7 +28,7 @@ public static class GamePlayScene
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
 		Scene<Puzzle>("Puzzle", null);
-		Scene<MovePuzzleGem>("MovePuzzleGem", null);
+		Scene<MovePuzzleGem>("MovePuzzleGem", move => move.enabled = false);   // on while gems fall
 		Scene<InactivatePuzzle>("InactivatePuzzle", null);
 		Scene<GrassTerrain>("Terrain", terrain => {
 			foreach (Transform art in new[] { terrain.roadPrefab, terrain.towerPrefab, terrain.backGround1T, terrain.backGround2T,
