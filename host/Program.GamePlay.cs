@@ -5,6 +5,7 @@
 // and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
 // (Placeholders); the texts' font has glyph data, so JText lays its letters out. Objects wake in the order built.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class GamePlayScene
@@ -16,7 +17,7 @@ public static class GamePlayScene
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
-		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Blanks("demoBallEffect", 7, bank.transform));
+		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
 			bank.playerHPBarGO = Prefab<GamePlayBar>("GamePlay/playerHPBar");
 			bank.enemyHPBarGO = Prefab<GamePlayBar>("GamePlay/enemyHPBar");
@@ -106,6 +107,15 @@ public static class GamePlayScene
 		return prefab;
 	}
 
+	// The magic ball's prefab of an element (0 none, 1 water ... 6 heart), which the bank pools: its references are
+	// the flight's (set as it flies), none is the prefab's.
+	static GameObject MagicBall(int element)
+	{
+		GameObject prefab = (GameObject)Resources.Load("GamePlay/demoBallEffect" + element);
+		if (prefab.GetComponent<MagicBall>() == null) prefab.AddComponent<MagicBall>();
+		return prefab;
+	}
+
 	// Blank materials and textures for the component's own material and texture references left empty.
 	static void BlankArt(Component component)
 	{
@@ -122,16 +132,5 @@ public static class GamePlayScene
 	{
 		go.AddComponent<MeshFilter>().mesh = new Mesh();
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-	}
-
-	static GameObject[] Blanks(string name, int count, Transform parent)
-	{
-		GameObject[] blanks = new GameObject[count];
-		for (int i = 0; i < count; i++)
-		{
-			blanks[i] = new GameObject(name + i);
-			blanks[i].transform.parent = parent;
-		}
-		return blanks;
 	}
 }
