@@ -47,6 +47,7 @@ public static class BootLoaderScene
 		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
 		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
 		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
+		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>().size = new Vector3(200f, PopUpDialog.BUTTONHEIGHT, 1f);   // where a finger touches it
 		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
 		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
 		GameObject audio = (GameObject)Resources.Load("Prefabs/AudioList_Prefab");   // the sound list: one blank clip, the fallback slot 0
