@@ -3,6 +3,7 @@
 // Google's product list) and the purchase; Google billing answers unpaid unless the test marks the
 // purchase paid, and then the server refuses the receipt.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -30,10 +31,12 @@ public class StoreTests
 		return server;
 	}
 
-	// Taps the shown dialog's button that bears label.
+	// Taps the shown dialog's button that bears label, as the host's device does.
 	static void _Tap(string label)
 	{
-		PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == label).Tap();
+		List<string> printed = new List<string>();
+		Program.Command("tap " + label, printed.Add);
+		Assert.DoesNotContain("no button " + label, printed);
 	}
 
 	// DiamondRequire's dialog "buy diamonds?", OK; then the store's answer, the payment failure dialog, OK: the
