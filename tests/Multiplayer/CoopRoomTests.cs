@@ -87,7 +87,7 @@ public class CoopRoomTests
 			Started started = new Started();
 			other.AddEventListener(started);
 			lobby.LaunchGame();
-			Assert.True(_Until(() => Game.runtimeData.inGamePlay && joined.floorData != null));
+			Assert.True(_Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GamePlay" && joined.floorData != null));
 			Assert.Equal(MPGame.GameMode.Coop2Players, started.room.gameMode);   // the second player's program loads its game
 			Assert.Equal((byte)MPGame.FloorDataByteType.FloorDataByte, joined.floorData[0]);   // with the floor the master entered
 			Assert.Contains("api/multiplay/enter", server.Requests);
