@@ -30,26 +30,46 @@ public class CoopRoomTests
 		return done();
 	}
 
+	// Logged in as the program does, against this test's game server and Photon server.
+	static void _LogIn(LocalGameServer server, LocalPhotonServer photon)
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "coop-test-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+		Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
+		server.SetData("monsters", "1001|1|1|2|0|3|4|4");
+		Game.Destory();
+		Program.Boot();
+		Program.Run(3, _ => { });
+		bool loggedIn = false;
+		Game.Login(() => loggedIn = true);
+		Assert.True(_Until(() => loggedIn));
+		MPLobbyLogic.GetInstance().Disconnect();
+	}
+
+	// Another player's lobby, as that player's program makes it (its profile is its user's).
+	static MPLobbyLogic _OtherLobby(int uid, string name)
+	{
+		User own = Game.runtimeData.user;
+		User user = new User();
+		user.uid = uid;
+		user.name = name;
+		Game.runtimeData.user = user;
+		MPLobbyLogic lobby = (MPLobbyLogic)Activator.CreateInstance(typeof(MPLobbyLogic), true);
+		lobby.Connect();
+		Game.runtimeData.user = own;
+		return lobby;
+	}
+
 	[Fact]
 	public void CreatedRoomIsJoinedByCodeAndBothSeeEachOther()
 	{
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "coop-test-" + Guid.NewGuid().ToString("N")));
 		using (LocalGameServer server = LocalGameServer.Start())
 		using (LocalPhotonServer photon = LocalPhotonServer.Start())
 		{
-			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-			Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
-			server.SetData("monsters", "1001|1|1|2|0|3|4|4");
-			Game.Destory();
-			Program.Boot();
-			Program.Run(3, _ => { });
-			bool booted = false;
-			Game.Login(() => booted = true);
-			Assert.True(_Until(() => booted));
+			_LogIn(server, photon);
 
 			// The first player: the lobby of this program, a co-op room from the room setting.
 			MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
-			lobby.Disconnect();
 			User first = Game.runtimeData.user;
 			first.name = "Ann";
 			Assert.True(lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 1, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, true));
@@ -61,13 +81,8 @@ public class CoopRoomTests
 			Assert.True(room.IsMaster());
 
 			// The second player: another lobby, with its own user, joins by the code.
-			User second = new User();
-			second.uid = 2;
-			second.name = "Bob";
-			Game.runtimeData.user = second;
-			MPLobbyLogic other = (MPLobbyLogic)Activator.CreateInstance(typeof(MPLobbyLogic), true);
+			MPLobbyLogic other = _OtherLobby(2, "Bob");
 			Assert.True(other.JoinRoomByCode(room.code));
-			Game.runtimeData.user = first;
 			Assert.True(_Until(() => other.GetCurrentRoom() != null && room.PlayerCount() == 2));
 
 			MPWaitingRoom joined = other.GetCurrentRoom();
@@ -94,6 +109,50 @@ public class CoopRoomTests
 
 			other.Disconnect();
 			Assert.True(_Until(() => room.PlayerCount() == 1));
+			lobby.Disconnect();
+		}
+	}
+
+	[Fact]
+	public void JoinByACodeNoRoomHasFails()
+	{
+		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalPhotonServer photon = LocalPhotonServer.Start())
+		{
+			_LogIn(server, photon);
+			MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
+			bool failed = false;
+			lobby.onJoinRoomWithCodeFailed += () => failed = true;
+			lobby.JoinRoomByCode("123456");
+			Assert.True(_Until(() => failed));
+			Assert.Null(lobby.GetCurrentRoom());
+			lobby.Disconnect();
+		}
+	}
+
+	// The search (a random join, else a new public room) meets only rooms of the same setting hash.
+	[Fact]
+	public void SearchJoinsARoomOfTheSameSettingElseCreatesOne()
+	{
+		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalPhotonServer photon = LocalPhotonServer.Start())
+		{
+			_LogIn(server, photon);
+			MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
+			lobby.CreateOrJoinRandomRoom(MPGame.GameMode.Normal, 1, MPGame.TeamMode.SelfTeam, MPGame.StaminaOption.Normal, false, false);
+			Assert.True(_Until(() => lobby.GetCurrentRoom() != null));
+			MPWaitingRoom room = lobby.GetCurrentRoom();
+			Assert.False(room.isPrivate);
+
+			MPLobbyLogic same = _OtherLobby(2, "Bob"), other = _OtherLobby(3, "Cy");
+			same.CreateOrJoinRandomRoom(MPGame.GameMode.Normal, 1, MPGame.TeamMode.SelfTeam, MPGame.StaminaOption.Normal, false, false);
+			other.CreateOrJoinRandomRoom(MPGame.GameMode.Normal, 1, MPGame.TeamMode.SelfTeam, MPGame.StaminaOption.Casual, false, false);
+			Assert.True(_Until(() => same.GetCurrentRoom() != null && other.GetCurrentRoom() != null && room.PlayerCount() == 2));
+			Assert.Equal(room.roomPid, same.GetCurrentRoom().roomPid);
+			Assert.NotEqual(room.roomPid, other.GetCurrentRoom().roomPid);
+			Assert.True(other.GetCurrentRoom().IsMaster());
+			same.Disconnect();
+			other.Disconnect();
 			lobby.Disconnect();
 		}
 	}
