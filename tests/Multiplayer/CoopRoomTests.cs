@@ -107,9 +107,10 @@ public class CoopRoomTests
 			Assert.Equal((byte)MPGame.FloorDataByteType.FloorDataByte, joined.floorData[0]);   // with the floor the master entered
 			Assert.Contains("api/multiplay/enter", server.Requests);
 
-			other.Disconnect();
-			Assert.True(_Until(() => room.PlayerCount() == 1));
+			// The master leaves: the other player becomes the master.
 			lobby.Disconnect();
+			Assert.True(_Until(() => joined.PlayerCount() == 1 && joined.IsMaster()));
+			other.Disconnect();
 		}
 	}
 
