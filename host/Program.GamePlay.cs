@@ -38,6 +38,24 @@ public static class GamePlayScene
 		});
 	}
 
+	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
+	// the board's gems.
+	public class BattleWatch
+	{
+		int _wave = -1;
+
+		public void Check(int frame, Action<string> print)
+		{
+			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Game.runtimeData.currentWaveIndex == _wave) return;
+			_wave = Game.runtimeData.currentWaveIndex;
+			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
+				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
+				+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
+				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
+					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
+		}
+	}
+
 	// The GUI camera (GUILibObject.guiCamera) with the text prefabs, set up as InitGUILib's Start does, before the
 	// battle's objects wake: they lay their texts out with it.
 	static void BuildGUI()

@@ -157,6 +157,7 @@ public static class Program
 		string _scene, _dialog;
 		bool _missionCompleted, _gameEntered, _root;
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
+		readonly GamePlayScene.BattleWatch _battle = new GamePlayScene.BattleWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -168,6 +169,7 @@ public static class Program
 			finally { Console.SetError(stderr); }
 			foreach (string exception in _exceptions.Take()) print("frame " + frame + ": " + exception);
 			_views.Check(frame, print);
+			_battle.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{
 				_scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

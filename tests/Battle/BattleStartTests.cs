@@ -3,8 +3,8 @@
 // loads and the first wave stands: the team's cards with their HP, wave 1's enemies from the server's reply with
 // their HP and count-down, the board's 30 gems.
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -55,19 +55,14 @@ public class BattleStartTests
 				Core.gamePlayDataReady = false;
 				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
 				Core.GamePlayEnter();
-				for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
-				EngineHost.RunFrames(30, 0.02f);
+				List<string> printed = new List<string>();
+				Program.Run(300, printed.Add);   // as the host runs its frames, printing what is shown
+
+				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 300/300 (monster 1 HP 300); enemies monster 101 HP 300/300 count-down 2, "
+					+ "monster 109 HP 300/300 count-down 2; board 30 gems"));
 
 				Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 				Assert.Contains("api/floor/enter", server.Requests);
-				PlayerMonsterInstance leader = Labyrinth.LevelPlayerMonster.Single();
-				Assert.Equal(1, leader.mData.mData.monsterId);
-				Assert.Equal(300f, PlayerData.mMaxHP);
-				Assert.Equal("300/300", Labyrinth.playerHP_JText.text);
-				Assert.Equal(new[] { 101, 109 }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mData.monsterId).ToArray());
-				Assert.Equal(new[] { 300f, 300f }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mMaxHP).ToArray());
-				Assert.Equal(new[] { "2", "2" }, Labyrinth.BattleZoneEnemy.Select(e => e.roundLeft_JText.text).ToArray());
-				Assert.Equal(30, Puzzle.instance.puzzleGems.Length);
 			}
 		}
 		finally { Console.SetError(stderr); }
