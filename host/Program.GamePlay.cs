@@ -5,17 +5,19 @@
 // and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
 // (Placeholders); the texts' font has glyph data, so JText lays its letters out. Objects wake in the order built.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class GamePlayScene
 {
 	public static void Build()
 	{
+		Scene<UpdateControl>("UpdateControl", null);   // the per-frame dispatcher of the animations and the terrain's walk
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
-		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Blanks("demoBallEffect", 7, bank.transform));
+		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
 			bank.playerHPBarGO = Prefab<GamePlayBar>("GamePlay/playerHPBar");
 			bank.enemyHPBarGO = Prefab<GamePlayBar>("GamePlay/enemyHPBar");
@@ -27,13 +29,31 @@ public static class GamePlayScene
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
 		Scene<Puzzle>("Puzzle", null);
-		Scene<MovePuzzleGem>("MovePuzzleGem", null);
+		Scene<MovePuzzleGem>("MovePuzzleGem", move => move.enabled = false);   // on while gems fall
 		Scene<InactivatePuzzle>("InactivatePuzzle", null);
 		Scene<GrassTerrain>("Terrain", terrain => {
 			foreach (Transform art in new[] { terrain.roadPrefab, terrain.towerPrefab, terrain.backGround1T, terrain.backGround2T,
 				terrain.backGround3T, terrain.backGround4T, terrain.backGround5T })
 				Drawn(art.gameObject);
 		});
+	}
+
+	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
+	// the board's gems.
+	public class BattleWatch
+	{
+		int _wave = -1;
+
+		public void Check(int frame, Action<string> print)
+		{
+			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Game.runtimeData.currentWaveIndex == _wave) return;
+			_wave = Game.runtimeData.currentWaveIndex;
+			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
+				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
+				+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
+				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
+					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
+		}
 	}
 
 	// The GUI camera (GUILibObject.guiCamera) with the text prefabs, set up as InitGUILib's Start does, before the
@@ -105,6 +125,15 @@ public static class GamePlayScene
 		return prefab;
 	}
 
+	// The magic ball's prefab of an element (0 none, 1 water ... 6 heart), which the bank pools: its references are
+	// the flight's (set as it flies), none is the prefab's.
+	static GameObject MagicBall(int element)
+	{
+		GameObject prefab = (GameObject)Resources.Load("GamePlay/demoBallEffect" + element);
+		if (prefab.GetComponent<MagicBall>() == null) prefab.AddComponent<MagicBall>();
+		return prefab;
+	}
+
 	// Blank materials and textures for the component's own material and texture references left empty.
 	static void BlankArt(Component component)
 	{
@@ -121,16 +150,5 @@ public static class GamePlayScene
 	{
 		go.AddComponent<MeshFilter>().mesh = new Mesh();
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-	}
-
-	static GameObject[] Blanks(string name, int count, Transform parent)
-	{
-		GameObject[] blanks = new GameObject[count];
-		for (int i = 0; i < count; i++)
-		{
-			blanks[i] = new GameObject(name + i);
-			blanks[i].transform.parent = parent;
-		}
-		return blanks;
 	}
 }
