@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using UnityEngine;
 using Photon;
@@ -38,6 +37,7 @@ public class MPNetworkLayer
 	const string ROOM_MASTER_TEAM = "masterTeam";
 	const string ROOM_PLAYING = "playing";
 
+	// The lobby's object: nothing is put on it (Photon's handler keeps its own object across scenes).
 	private readonly GameObject _parent;
 	private MPLobbyLogicInternal _lobbyLogic;
 	private bool _isConnected;
