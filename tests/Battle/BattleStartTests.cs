@@ -23,18 +23,13 @@ public class BattleStartTests
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
 				Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-				// The data set shipped with the server (stage 1, floor 1 of two waves: 101 and 109, then 105 and 109), but
-				// the team's card (monster 1) costs 0 (its size, the 9th field): the user levels' team cost comes from a
-				// table of the game's art, not shipped.
-				server.SetData("monsters",
-					"1|1|1|1|0|1|2|1|0|1|1|1|15|1|2|0|1||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2",
-					"101|4|1|1|0|1|1|1|1|1|1|1|15|1|2|0|0||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2",
-					"105|4|1|1|0|2|1|1|1|1|1|1|15|1|2|0|0||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2",
-					"109|4|1|1|0|3|1|1|1|1|1|1|15|1|2|0|0||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2");
 				BootLoader.missionCompleted = false;
+				ResourcesManager.PatchManager.Reset();
 				Game.Destory();
 				Program.Boot();
 				Program.Run(3, _ => { });
+				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' table) comes
+				for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 				bool loggedIn = false;
 				Game.Login(() => loggedIn = true);
 				for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
