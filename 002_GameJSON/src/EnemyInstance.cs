@@ -634,9 +634,10 @@ public class EnemyInstance : MonoBehaviour
 		{
 			SkillInstance.dieEvent(this);
 		}
-		// off the field: the wave ends when none is left (Labyrinth.CheckEndBattleZone); its loot drops
+		// off the field, its loot drops; the wave ends when none is left (during a round, when the round ends)
 		Labyrinth.BattleZoneEnemy.Remove(this);
 		Labyrinth.instance.StartCoroutine(Labyrinth.instance.DropItem(this));
+		Labyrinth.instance.CheckEndBattleZone();
 		if (!willNotDisappearAfterDead)
 		{
 			SetAlpha(tmpDieAlpha);

@@ -9,8 +9,9 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 	/// among non-finishable ones, the one losing the largest share of its max HP wins. The chosen
 	/// hit is then recorded through DoSingleAttackPredit.
 	/// </summary>
-	// damageType, when given, is the attackType. noShuffleInput, disableForceLocking, isFindDeath, forbiddenRecordNoneElement,
-	// checkFaint and explodeHPBar are kept as given: this pick neither shuffles nor locks, and nothing here says what the others change.
+	// damageType, when given, is the attackType. What callers pass the flags for holds in this pick: it never shuffles, force-locks
+	// or explodes an HP bar (noShuffleInput, disableForceLocking, explodeHPBar: false), prefers the enemy the hit finishes (isFindDeath)
+	// and never takes one at 0 HP (checkFaint). forbiddenRecordNoneElement (SO_ExtraAttack's 4): nothing here settles what it changes.
 	public EnemyInstance GetPlayerMonsterSingleAttackTagert(PlayerMonsterInstance attacker,float damage,int element,bool canZero=false,bool considerDefence=true,bool ignoreElement=false,int attackType=8,
 		bool noShuffleInput=false,bool disableForceLocking=false,bool isFindDeath=false,int forbiddenRecordNoneElement=-1,bool checkFaint=false,bool explodeHPBar=false,int damageType=-1)
 	{

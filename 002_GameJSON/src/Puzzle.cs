@@ -180,6 +180,7 @@ public class Puzzle : JO
 		if (puzzleStartDetectButtonGO == null)
 		{
 			puzzleStartDetectButtonGO = new GameObject("PuzzleStartDetectButton");
+			puzzleStartDetectButtonGO.layer = 8;   // the GUI buttons' layer, which DetectGUIButton reads
 			puzzleStartDetectButtonGO.transform.parent = transform;
 			BoxCollider box = puzzleStartDetectButtonGO.AddComponent<BoxCollider>();
 			box.size = new Vector3(puzzleWorldWidth * NumOfCol, puzzleWorldWidth * vertLineCount, 1f);
