@@ -116,14 +116,18 @@ public static class Program
 	// A finger down at the first screen point, moved through the others a frame each, and up.
 	static void Finger(IList<Vector3> points, Action<string> print)
 	{
+		// the finger is a touch too, as on a device (the battle's board reads touches)
 		EngineHost.SetMouse(points[0], true);
+		EngineHost.SetTouches(new Touch { position = points[0], phase = TouchPhase.Began });
 		_watch.Frame(print);
 		foreach (Vector3 p in points.Skip(1))
 		{
 			EngineHost.SetMouse(p, true);
+			EngineHost.SetTouches(new Touch { position = p, phase = TouchPhase.Moved });
 			_watch.Frame(print);
 		}
 		EngineHost.SetMouse(points[points.Count - 1], false);
+		EngineHost.SetTouches(new Touch { position = points[points.Count - 1], phase = TouchPhase.Ended });
 		for (int i = 0; i < 60; i++) _watch.Frame(print);
 	}
 
