@@ -35,6 +35,7 @@ public static class Program
 		GameObject boot = new GameObject("BootLoader");
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
+		new GameObject("DebugConsole").AddComponent<DebugConsole>();   // its report buttons are off unless GAME_DEBUG_CONSOLE names them
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 	}
 

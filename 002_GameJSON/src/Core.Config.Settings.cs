@@ -79,9 +79,20 @@ public static partial class Core
 
 		#region Debug
 
-		public static bool staffReportBtn = false;
-		public static bool enablePlayerDebug = false;
-		public static bool enablePlayerBugReport = false;
+		/// <summary>
+		/// The debug console's report buttons (DebugConsole.OnGUI): on only where the setting
+		/// GAME_DEBUG_CONSOLE names them, as a development build's debug-console setting would
+		/// (e.g. "enablePlayerDebug,enablePlayerBugReport"); off by default.
+		/// </summary>
+		public static bool staffReportBtn { get { return DebugConsoleFlag("staffReportBtn"); } }
+		public static bool enablePlayerDebug { get { return DebugConsoleFlag("enablePlayerDebug"); } }
+		public static bool enablePlayerBugReport { get { return DebugConsoleFlag("enablePlayerBugReport"); } }
+
+		static bool DebugConsoleFlag(string name)
+		{
+			string flags = Environment.GetEnvironmentVariable("GAME_DEBUG_CONSOLE");
+			return flags != null && Array.IndexOf(flags.Split(','), name) >= 0;
+		}
 
 		#endregion
 

@@ -33,10 +33,16 @@ namespace UnityEngine
 
 		static LogCallback s_LogCallbackThreaded;
 
+		[ThreadStatic] static bool s_Dispatching;
+
+		// A log written by the log handler itself is not handed to the handler again.
 		internal static void DispatchLog(string condition, string stackTrace, LogType type)
 		{
 			LogCallback cb = s_LogCallbackThreaded;
-			if (cb != null) cb(condition, stackTrace, type);
+			if (cb == null || s_Dispatching) return;
+			s_Dispatching = true;
+			try { cb(condition, stackTrace, type); }
+			finally { s_Dispatching = false; }
 		}
 
 		[Obsolete("Application.RegisterLogCallbackThreaded is deprecated. Use Application.logMessageReceivedThreaded instead.")]

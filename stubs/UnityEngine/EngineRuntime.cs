@@ -847,6 +847,7 @@ namespace UnityEngine
 				RunCoroutines(false);
 				RunPendingStarts();
 				CallOnAll("LateUpdate");
+				CallOnAll("OnGUI");
 				s_EndOfFramePhase = true;
 				RunCoroutines(true);
 				ProcessDestroys();

@@ -39,6 +39,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static bool GetMouseButton(int button) { return button == 0 && s_Button0; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Button0 && !s_Button0Previous; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_Button0 && s_Button0Previous; }
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }

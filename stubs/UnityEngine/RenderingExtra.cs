@@ -137,10 +137,14 @@ namespace UnityEngine
 	public sealed partial class GUIText : GUIElement { }
 	public sealed partial class GUITexture : GUIElement { }
 
-	// Immediate-mode GUI: nothing is drawn and no button is ever pressed.
+	// Immediate-mode GUI: nothing is drawn; a button is pressed when the mouse is released over it (GUI y runs down
+	// from the screen's top).
 	public partial class GUI
 	{
-		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, string text)
+		{
+			return Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+		}
 	}
 
 	public partial struct CharacterInfo

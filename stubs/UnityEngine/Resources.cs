@@ -81,7 +81,10 @@ namespace UnityEngine
 				if (o == null || result.Contains(o)) continue;
 				if (type.IsInstanceOfType(o)) result.Add(o);
 			}
-			return result.ToArray();
+			// an array of the type asked for, as the engine's (callers cast it to that type's array)
+			Object[] typed = (Object[])Array.CreateInstance(type, result.Count);
+			result.CopyTo(typed);
+			return typed;
 		}
 	}
 
