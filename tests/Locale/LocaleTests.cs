@@ -2,6 +2,7 @@
 // server stand-in's patch files and then sets up SimpleLocale from the locale bundle among them.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using GameServer;
 using UnityEngine;
@@ -22,13 +23,17 @@ public class LocaleTests
 			ResourcesManager.PatchManager.Reset();
 			Game.Destory();
 			Program.Boot();
+			// storage access is asked once a device (here once a process: an earlier test may have granted it), in the
+			// words of the locale the APK holds, here none; a dialog an earlier test left hides first
+			bool asked = !OBDEZA.PermissionController.GetInstance().IsPermissionGranted(OBDEZA.PermissionController.PermissionType.EXTERNAL_STORAGE);
 			Program.Run(3, _ => { });
-
-			// the first start asks for storage access (in the words of the locale the APK holds, here none)
-			SingleButton ok = PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0];
-			Assert.Equal("LABEL_OK", ok.title_TM.text);
-
-			ok.Tap();
+			if (asked)
+			{
+				for (int i = 0; i < 120 && !PopUpDialog.instance.GetComponentsInChildren<SingleButton>().Any(b => b.title_TM.text != ""); i++) EngineHost.Step(1f / 60f);
+				SingleButton ok = PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text != "");
+				Assert.Equal("LABEL_OK", ok.title_TM.text);
+				ok.Tap();
+			}
 			for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 
 			Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status + " " + string.Join(",", server.Requests));
