@@ -19,10 +19,12 @@ public static class BootLoaderScene
 	// (next frame) sets them up in order: menu layer, view controller, first view.
 	public static void Build(BootLoader boot)
 	{
+		ViewPrefabs.Widgets();
 		BuildPrefabLibrary();
 		boot.menuLayer = BuildMenuLayer();
 		boot.viewController = BuildViewController();
 		BuildFirstViewPrefab();
+		ViewPrefabs.Build(boot.viewController);
 	}
 
 	// The scene's library of shared prefabs (dialogs, overlay, scroll bars ...): its Awake sets the screen ratio
@@ -114,11 +116,7 @@ public static class BootLoaderScene
 	static GameObject Prefab<T>(string name) where T : Component
 	{
 		GameObject prefab = (GameObject)Resources.Load("BootLoader/" + name, typeof(GameObject));
-		if (prefab.GetComponent<T>() == null)
-		{
-			T component = prefab.AddComponent<T>();
-			Placeholders.Fill(component, prefab.transform);
-		}
+		if (prefab.GetComponent<T>() == null) Placeholders.Add(prefab, typeof(T));
 		return prefab;
 	}
 
@@ -198,6 +196,15 @@ public static class Placeholders
 		_filling.RemoveAt(_filling.Count - 1);
 	}
 
+	// An inspector array of target that its code indexes: count placeholders of its element type.
+	public static void FillArray(object target, string field, int count, Transform holder)
+	{
+		FieldInfo info = target.GetType().GetField(field);
+		Array array = Array.CreateInstance(info.FieldType.GetElementType(), count);
+		for (int i = 0; i < count; i++) array.SetValue(Make(info.FieldType.GetElementType(), field + i, holder), i);
+		info.SetValue(target, array);
+	}
+
 	// The objects being filled, outermost first.
 	static readonly List<object> _filling = new List<object>();
 
@@ -207,18 +214,19 @@ public static class Placeholders
 		if (type == typeof(AnimationCurve)) return new AnimationCurve();
 		if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-		if (type == typeof(GameObject)) return Child(name, holder);
+		if (type == typeof(GameObject) && name.IndexOf("dragDetection", StringComparison.OrdinalIgnoreCase) >= 0)
+			return Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider
+		if (type == typeof(GameObject) && (name.EndsWith("Area", StringComparison.OrdinalIgnoreCase) || name.Contains("Detection")))
+			return Child(name, holder, typeof(BoxCollider), typeof(MeshRenderer));   // an area (scroll, canvas, touch, block) is measured by its collider
+		if (type == typeof(GameObject)) return Child(name, holder, typeof(MeshRenderer));   // a piece of art: its readers get its renderer
 		if (type == typeof(Transform)) return Child(name, holder).transform;
+		if (type == typeof(Renderer)) type = typeof(MeshRenderer);   // the art's renderer, a collider: their usual kinds
+		if (type == typeof(Collider)) type = typeof(BoxCollider);
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			// views are made by the view controller as it switches, not held by the scene
 			if (type.IsAbstract || typeof(View).IsAssignableFrom(type)) return null;
-			GameObject child = Child(name, holder);
-			Component component = child.AddComponent(type);
-			foreach (Type drawnBy in DrawnBy(type))
-				if (child.GetComponent(drawnBy) == null) child.AddComponent(drawnBy);
-			if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, child.transform);
-			return component;
+			return Add(Child(name, holder), type);
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)) return null;
 		// a [Serializable] class of the game's own (as MenuLayer.MenuButtons)
@@ -232,6 +240,16 @@ public static class Placeholders
 		return null;
 	}
 
+	// A component of type on go, with what draws it (DrawnBy), filled if it is the game's own.
+	public static Component Add(GameObject go, Type type)
+	{
+		Component component = go.AddComponent(type);
+		foreach (Type drawnBy in DrawnBy(type))
+			if (go.GetComponent(drawnBy) == null) go.AddComponent(drawnBy);
+		if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, go.transform);
+		return component;
+	}
+
 	// What the object of a piece of art also holds to draw it: a renderer (tk2d sprites and text meshes, text
 	// meshes), the text mesh a TextContent lays out, the mesh filter and renderer of a monster icon (SpriteView);
 	// and a button the collider iTouch finds it by.
@@ -239,17 +257,19 @@ public static class Placeholders
 	{
 		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider) };
 		if (typeof(TextContent).IsAssignableFrom(type)) return new[] { typeof(TextMesh) };
+		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider), typeof(tk2dSprite), typeof(MeshRenderer) };   // touched by its collider, drawn by its sprite
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
-		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)
-			|| typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
+		if (typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer), typeof(TextContent) };   // a title's text is set through it
+		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
 		return Type.EmptyTypes;
 	}
 
 	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.
-	static GameObject Child(string name, Transform holder)
+	static GameObject Child(string name, Transform holder, params Type[] components)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.parent = holder;
+		foreach (Type type in components) Fill(child.AddComponent(type), child.transform);
 		return child;
 	}
 

@@ -239,7 +239,7 @@ public class Arena_SelectSingleAttackTeammate_View : Arena_Inventory_Selection_V
                 option.setParamObject("KEY_TARGET_SLOT", _teamSlot);
 
                 // A back index of 0 means no caller was given, so team edit is the default.
-                ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.TEAM_EDIT : _backViewIndex, option);
+                ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.TEAM_TAB_TEAM : _backViewIndex, option);
         }
     }
 
@@ -254,6 +254,6 @@ public class Arena_SelectSingleAttackTeammate_View : Arena_Inventory_Selection_V
         option.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
 
         // Leaving without a pick passes only the teams back. The slot is not sent.
-        ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.ARENA_ATTACK_REGIST_SUMMARY : _backViewIndex, option);
+        ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.ARENA_SELECT_TEAM : _backViewIndex, option);
     }
 }

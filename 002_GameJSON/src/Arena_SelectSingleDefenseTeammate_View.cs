@@ -249,7 +249,7 @@ public class Arena_SelectSingleDefenseTeammate_View : Arena_Inventory_Selection_
             option.setParamObject("KEY_TARGET_SLOT", _teamSlot);
 
             // A back index of 0 means no caller was given, so the defense summary is the default.
-            ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.ARENA_DEFENSE_REGIST_SUMMARY : _backViewIndex, option);
+            ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING : _backViewIndex, option);
         }
     }
 
@@ -262,6 +262,6 @@ public class Arena_SelectSingleDefenseTeammate_View : Arena_Inventory_Selection_
             option = this.viewData;
         }
 
-        ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.ARENA_DEFENSE_REGIST_SUMMARY : _backViewIndex, option);
+        ViewController.SwitchView(_backViewIndex == 0 ? ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING : _backViewIndex, option);
     }
 }

@@ -185,7 +185,7 @@ public class BuDoBattle_SelectHelper_View : ListView
     {
         AudioController.sfx.Play(SfxId.BACK_PRESS);
         
-        ViewController.SwitchView((_backViewIndex == 0 ? ViewIndex.SOCIAL_FRIEND_SUPPORT_EDIT : this._backViewIndex));
+        ViewController.SwitchView((_backViewIndex == 0 ? ViewIndex.INVENTORY_HELPERSELECTION : this._backViewIndex));
         
         base.BackPressed();
     }
@@ -200,7 +200,7 @@ public class BuDoBattle_SelectHelper_View : ListView
             Game.SetCurrentSelectedHelper(helper, false);
             // Keeps the override team from being reset in ShouldExitScene once a helper is chosen.
             keepOverrideTeam = true;
-            ViewController.SwitchView((this._backViewIndex == 0 ? ViewIndex.SOCIAL_FRIEND_SUPPORT_EDIT : this._backViewIndex));
+            ViewController.SwitchView((this._backViewIndex == 0 ? ViewIndex.INVENTORY_HELPERSELECTION : this._backViewIndex));
         }, true));
         options.Add(new CardOptions_View.Option( Locale.t("MENU_40"), () =>
         {

@@ -179,7 +179,7 @@ public class BuDoBattle_SelectSingleAttackTeammate_View : BuDoBattle_Inventory_S
         viewData.setParamObject("KEY_TARGET_SLOT", _teamSlot);
         // When no back view was given, the fixed BuDoBattle view is used; the slot itself is
         // passed back only after a selection, while the back button returns just the teams.
-        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.BUDOBATTLE_270004 : _backViewIndex, viewData);
+        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.BUDO_BATTLE_SELECT_TEAM : _backViewIndex, viewData);
     }
 
     protected override void _RefreshList()
@@ -205,7 +205,7 @@ public class BuDoBattle_SelectSingleAttackTeammate_View : BuDoBattle_Inventory_S
         AudioController.sfx.Play( TOS.SfxId.BACK_PRESS );
 		    View.ViewData viewData = new View.ViewData();
 		    viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
-		    ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.BUDOBATTLE_270004 : _backViewIndex, viewData);
+		    ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.BUDO_BATTLE_SELECT_TEAM : _backViewIndex, viewData);
     }
 
     public override float OnExit()

@@ -156,7 +156,7 @@ public class CoopPlay_Emoji_Setting_View : Shop_Merchant_Selection_View
 	public override float OnExit()
 	{
 		// The coop header stays on only while moving to another view in the merchant index range.
-		if (ViewController.nextViewIndex < ViewIndex.SHOP_MERCHANT_CHARM_BINDMATERIAL || ViewController.nextViewIndex > ViewIndex.SHOP_MERCHANT_SELECTION_WORLDMAP)
+		if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.STAGESELLING_LOBBY_15_0)
 		{
 			MenuLayer.GetHeader().SetCoorp(false);
 		}

@@ -65,8 +65,8 @@ public class CoopPlay_FloorGroupList_View : ListView
     public override float OnExit()
     {
         // The co-op header stays on only while moving to a view whose index lies between
-        // COOPPLAY_FLOORLIST and COOPPLAY_RESULTPLAYER; any other target turns it off.
-        if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_FLOORLIST || ViewController.nextViewIndex > ViewIndex.COOPPLAY_RESULTPLAYER)
+        // COOPPLAY_FLOORLIST and COOPPLAY_EMOJI_SETTING; any other target turns it off.
+        if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_FLOORLIST || ViewController.nextViewIndex > ViewIndex.COOPPLAY_EMOJI_SETTING)
         {
             MenuLayer.GetHeader().SetCoorp(false);
         }

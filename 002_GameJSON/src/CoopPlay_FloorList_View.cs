@@ -186,7 +186,7 @@ public class CoopPlay_FloorList_View : ListView
 
     public override float OnExit()
     {
-        if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_FLOORLIST || ViewController.nextViewIndex > ViewIndex.COOPPLAY_RESULTPLAYER)
+        if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_FLOORLIST || ViewController.nextViewIndex > ViewIndex.COOPPLAY_EMOJI_SETTING)
         {
             MenuLayer.GetHeader().SetCoorp(false);
         }

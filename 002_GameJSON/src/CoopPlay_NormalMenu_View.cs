@@ -154,9 +154,9 @@ public class CoopPlay_NormalMenu_View : ListView
 		
 		base.OnExitDidFinish ();
 
-		// The co-op header stays on only while the next view index lies inside the MULTIPLAY_MENU
-		// to CASUALPLAY_PACHISLOT range; any view outside that range turns it off.
-		if (ViewController.nextViewIndex < ViewIndex.MULTIPLAY_MENU || ViewController.nextViewIndex > ViewIndex.CASUALPLAY_PACHISLOT)
+		// The co-op header stays on only while the next view index lies inside the MULTIPLAY_LOBBY
+		// to STAGESELLING_LOBBY_15_0 range; any view outside that range turns it off.
+		if (ViewController.nextViewIndex < ViewIndex.MULTIPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.STAGESELLING_LOBBY_15_0)
 			MenuLayer.GetHeader ().SetCoorp (false);
 	}
 

@@ -60,7 +60,7 @@ public class CoopPlay_RankingGroupedStage_View : ListView
 
 	public override float OnExit()
 	{
-		if (ViewController.nextViewIndex < ViewIndex.MULTIPLAY_MENU || ViewController.nextViewIndex > ViewIndex.CASUALPLAY_PACHISLOT)
+		if (ViewController.nextViewIndex < ViewIndex.MULTIPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.STAGESELLING_LOBBY_15_0)
 			MenuLayer.GetHeader ().SetCoorp (false);
 		
 		return base.OnExit();

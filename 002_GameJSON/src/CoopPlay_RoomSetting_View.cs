@@ -96,7 +96,7 @@ public class CoopPlay_RoomSetting_View : View
 
 	public override float OnExit()
 	{
-        if (ViewController.nextViewIndex < ViewIndex.MULTIPLAY_MENU || ViewController.nextViewIndex > ViewIndex.CASUALPLAY_PACHISLOT)
+        if (ViewController.nextViewIndex < ViewIndex.MULTIPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.STAGESELLING_LOBBY_15_0)
         {
             // The co-op header is also kept when there is no next view (EMPTY_VIEW), unlike the
             // other co-op views.

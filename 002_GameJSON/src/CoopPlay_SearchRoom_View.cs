@@ -202,9 +202,9 @@ public class CoopPlay_SearchRoom_View : View
 	public override float OnExit()
 	{
 		// The co-op header is kept only while the next view falls inside the COOPPLAY_LOBBY to
-		// TEAM_SET_COOP_MEMBER range of the enum. This depends on the order of the ViewIndex
+		// COOPPLAY_TEAM_SELECTION_MULTI range of the enum. This depends on the order of the ViewIndex
 		// values.
-		if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.TEAM_SET_COOP_MEMBER)
+		if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI)
 		{
 			MenuLayer.GetHeader().SetCoorp(false);
 		}

@@ -114,7 +114,7 @@ public class DailyCheckin_Prefab : MonoBehaviour
                             // The draw always starts as a diamond-machine draw; the rarity checks
                             // below override the machine only for certain rarities, and only the
                             // first reward card decides it.
-                            Luckydraw luckydraw = new Luckydraw(DrawMachineType.DIAMOND, rewardCardIds, stackableMonsterIds, 0, 0, Game.runtimeData.isNewList.dailyCheckinV13 == 1 ? ViewIndex.CHECKINYAO2021 : ViewIndex.SOCIAL_DAILYCHECKIN, false, Game.runtimeData.drawMachineEffectType, false);
+                            Luckydraw luckydraw = new Luckydraw(DrawMachineType.DIAMOND, rewardCardIds, stackableMonsterIds, 0, 0, Game.runtimeData.isNewList.dailyCheckinV13 == 1 ? ViewIndex.SOCIAL_DAILYCHECKIN_V13 : ViewIndex.SOCIAL_DAILYCHECKIN, false, Game.runtimeData.drawMachineEffectType, false);
                             Game.runtimeData.isNewCard = !Game.runtimeData.storedCollectedMonstersId.Contains(luckydraw.cards[0].monsterId);
                             Game.runtimeData.AddNewCardList(luckydraw.cards[0].monsterId);
                             if (luckydraw.cards[0].rare == Monster.RareType.BRONZE || luckydraw.cards[0].rare == Monster.RareType.NORMAL)

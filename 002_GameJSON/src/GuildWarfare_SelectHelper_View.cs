@@ -163,7 +163,7 @@ public class GuildWarfare_SelectHelper_View : GuildWarfare_ListView {
 	public override void BackPressed() 
 	{
         AudioController.sfx.Play(SfxId.BACK_PRESS);
-        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.CONFIRM : _backViewIndex);
+        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.GUILD_WARFARE_SELECT_TEAM : _backViewIndex);
         base.BackPressed();
     }
     public override void OnItemTapped(object data, ScrollMenuOption listOption)
@@ -179,7 +179,7 @@ public class GuildWarfare_SelectHelper_View : GuildWarfare_ListView {
                                                         // ShouldExitScene does not reset it after a helper
                                                         // is chosen.
                                                         keepOverrideTeam = true;
-														ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.CONFIRM : _backViewIndex);
+														ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.GUILD_WARFARE_SELECT_TEAM : _backViewIndex);
 													}
 													, primaryButton: true
 													)

@@ -197,7 +197,7 @@ public class GuildWarfare_SelectSingleAttackTeammate_View : GuildWarfare_Invento
         new_data.setParamObject("KEY_TARGET_SLOT", _teamSlot);
         // A back index of NONE falls back to the member selection view, so this screen always has
         // somewhere to return.
-        ViewController.SwitchView((_backViewIndex == ViewIndex.NONE) ? ViewIndex.GW_VIEW_SELECT_MEMBER : _backViewIndex, new_data);
+        ViewController.SwitchView((_backViewIndex == ViewIndex.NONE) ? ViewIndex.GUILD_WARFARE_SELECT_TEAM : _backViewIndex, new_data);
     }
 
     protected override void _RefreshList()
@@ -228,7 +228,7 @@ public class GuildWarfare_SelectSingleAttackTeammate_View : GuildWarfare_Invento
         new_data.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
         // Unlike a selection, backing out passes no target slot, so the previous view receives
         // only the teams.
-        ViewController.SwitchView((_backViewIndex == ViewIndex.NONE) ? ViewIndex.GW_VIEW_SELECT_MEMBER : _backViewIndex, new_data);
+        ViewController.SwitchView((_backViewIndex == ViewIndex.NONE) ? ViewIndex.GUILD_WARFARE_SELECT_TEAM : _backViewIndex, new_data);
     }
 
     public override float OnExit()

@@ -230,7 +230,7 @@ public class Guild_GoldStore_Helper_View : Inventory_BaseGrid_View
     private ViewIndex GetBackIndex()
     {
         // A back index of 0 counts as unset and falls back to the guild menu.
-        return (_backViewIndex == 0) ? ViewIndex.MENU_GUILD : _backViewIndex;
+        return (_backViewIndex == 0) ? ViewIndex.GUILD_GOLDSTORE_MENU : _backViewIndex;
     }
 
     private string ToString_NumOfGuildRentedHelper()

@@ -864,7 +864,7 @@ public class MenuLayerHeader: iMonoBehaviour
 					break;
 				case SelectionType.LINE:
 					string viewIndex = Core.Config.LINE_ENTER_COOPPLAY_VIEWINDEX;
-					viewIndex = viewIndex + "=" + (int)ViewIndex.COOP_SINGLE_STAGE_COOP_FLOORINFO;
+					viewIndex = viewIndex + "=" + (int)ViewIndex.COOPPLAY_FLOORLIST;
 					
 					string roomCode = Core.Config.LINE_ENTER_ROOM_CODE;
 					roomCode = roomCode + "=" + MPLobbyLogic.GetInstance().GetCurrentRoom().code;

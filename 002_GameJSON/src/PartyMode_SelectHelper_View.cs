@@ -189,7 +189,7 @@ public class PartyMode_SelectHelper_View : PartyMode_ListView
 	public override void BackPressed()
 	{
 		AudioController.sfx.Play (SfxId.BACK_PRESS);
-		ViewController.SwitchView (_backViewIndex == ViewIndex.None ? ViewIndex.FLOOR_SELECT : _backViewIndex);
+		ViewController.SwitchView (_backViewIndex == ViewIndex.None ? ViewIndex.PARTY_MODE_FLOOR_SELECT : _backViewIndex);
 
 		base.BackPressed ();
 	}
@@ -211,7 +211,7 @@ public class PartyMode_SelectHelper_View : PartyMode_ListView
 						// Keeps the override team when leaving after a pick; any other exit resets
 						// it in ShouldExitScene.
 						keepOverrideTeam = true;
-						ViewController.SwitchView(_backViewIndex == ViewIndex.None ? ViewIndex.FLOOR_SELECT : _backViewIndex);
+						ViewController.SwitchView(_backViewIndex == ViewIndex.None ? ViewIndex.PARTY_MODE_FLOOR_SELECT : _backViewIndex);
 					}
 				}
 				, true					// Is default option, press A

@@ -206,7 +206,7 @@ public class PartyMode_SelectSingleAttackTeammate_View : PartyMode_Inventory_Sel
         viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
         viewData.setParamObject("KEY_TARGET_SLOT", _teamSlot);
         // A back view index of 0 is treated as unset and falls back to the team control view.
-        ViewController.SwitchView( _backViewIndex == 0 ? ViewIndex.PARTY_MODE_CONTROL_TEAM
+        ViewController.SwitchView( _backViewIndex == 0 ? ViewIndex.PARTY_MODE_SELECT_TEAM
                                                        : _backViewIndex, viewData);
     }
 
@@ -237,7 +237,7 @@ public class PartyMode_SelectSingleAttackTeammate_View : PartyMode_Inventory_Sel
         // Back passes only the teams, not the slot, so the slot's content is not sent back as a
         // result.
         viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
-        ViewController.SwitchView( _backViewIndex == 0 ? ViewIndex.PARTY_MODE_CONTROL_TEAM
+        ViewController.SwitchView( _backViewIndex == 0 ? ViewIndex.PARTY_MODE_SELECT_TEAM
                                                        : _backViewIndex, viewData);
     }
 

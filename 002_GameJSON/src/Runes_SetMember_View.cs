@@ -333,7 +333,7 @@ public class Runes_SetMember_View : Runes_Selection_View
         viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
         viewData.setParamObject(KEY_TARGET_SLOT, _teamSlot);
         // NONE as back index falls back to the team edit screen.
-        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_EDIT_SELECT : _backViewIndex, viewData);
+        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_SELECTION_SINGLE : _backViewIndex, viewData);
     }
 
     public override void BackPressed()
@@ -348,7 +348,7 @@ public class Runes_SetMember_View : Runes_Selection_View
         // Back passes the teams but no target slot, so the previous screen sees no change to
         // apply.
         viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
-        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_EDIT_SELECT : _backViewIndex, viewData);
+        ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_SELECTION_SINGLE : _backViewIndex, viewData);
     }
 
     public void SetupRuneTutorial()

@@ -596,7 +596,7 @@ public class Runes_SetTeam_View : Runes_Selection_View, IMPViewListener, IMPWait
     public void SetTeamConfirm() {
         SaveTeamToViewdata();
         // A team opened from single team selection returns to MAIN rather than to that screen.
-        ViewController.SwitchView((_backViewIndex == ViewIndex.TEAM_SELECTION_SINGLE) ? ViewIndex.MAIN : _backViewIndex, viewData);
+        ViewController.SwitchView((_backViewIndex == ViewIndex.TEAM_SELECTION_SINGLE) ? ViewIndex.TEAM_TAB_TEAM : _backViewIndex, viewData);
     }
 
     public override void RightPressed() {
@@ -619,7 +619,7 @@ public class Runes_SetTeam_View : Runes_Selection_View, IMPViewListener, IMPWait
 
 		// The edited team is not saved here, so cancelling drops the changes to the rune slots.
 		data.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
-		ViewController.SwitchView((_backViewIndex == ViewIndex.TEAM_SELECTION_SINGLE) ? ViewIndex.MAIN : _backViewIndex, data); 
+		ViewController.SwitchView((_backViewIndex == ViewIndex.TEAM_SELECTION_SINGLE) ? ViewIndex.TEAM_TAB_TEAM : _backViewIndex, data); 
     }
 
     public override void OnInOut(float offset) {

@@ -349,7 +349,7 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 		// both selecting and removing.
 		Game.SetCurrentSelectedHelper(this._helper, false);
 		viewData.setParamObject(KEY_SELECTED_HELPER, this._helper);
-		ViewController.SwitchView((this._backViewIndex != ViewIndex.NONE) ? this._backViewIndex : ViewIndex.MULTIPLAY_MYTEAM, null, viewData);
+		ViewController.SwitchView((this._backViewIndex != ViewIndex.NONE) ? this._backViewIndex : ViewIndex.COOPPLAY_TEAM_SELECTION_SINGLE, null, viewData);
 	}
 
 	public override void BackPressed()
@@ -361,7 +361,7 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 			viewData = this.fgf;
 		}
 		viewData.setParamObject("KEY_TEMPORARY_TEAM", this._currentTeam);
-		ViewController.SwitchView((this._backViewIndex != ViewIndex.NONE) ? this._backViewIndex : ViewIndex.MULTIPLAY_MYTEAM, null, viewData);
+		ViewController.SwitchView((this._backViewIndex != ViewIndex.NONE) ? this._backViewIndex : ViewIndex.COOPPLAY_TEAM_SELECTION_SINGLE, null, viewData);
 	}
 
 	public override void SetupTutorial()

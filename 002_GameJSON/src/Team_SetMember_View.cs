@@ -224,7 +224,7 @@ public class Team_SetMember_View : Inventory_Selection_View
 		view.setParamObject("KEY_TARGET_SLOT", _teamSlot);
 		// NONE falls back to the team edit screen so the selection always has a place to return
 		// to.
-		ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_EDIT : _backViewIndex, view);
+		ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_TAB_TEAM : _backViewIndex, view);
 	}
 
 	public override void BackPressed()
@@ -238,7 +238,7 @@ public class Team_SetMember_View : Inventory_Selection_View
 		}
 
 		view.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
-		ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_EDIT : _backViewIndex, view);
+		ViewController.SwitchView(_backViewIndex == ViewIndex.NONE ? ViewIndex.TEAM_TAB_TEAM : _backViewIndex, view);
 	}
 
 	public override void SetupTutorial()

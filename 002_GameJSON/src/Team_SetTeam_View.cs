@@ -594,7 +594,7 @@ public class Team_SetTeam_View : Inventory_Selection_View, IMPViewListener, IMPW
         AudioController.sfx.Play(SfxId.MENUOPTION_CLICK);
         SaveTeamToViewdata();
 		// Coming from settings returns to the menu instead of to settings.
-		ViewController.SwitchView(_backViewIndex == ViewIndex.SETTING ? ViewIndex.MENU : _backViewIndex, viewData);
+		ViewController.SwitchView(_backViewIndex == ViewIndex.PREFERENCES_SETTING ? ViewIndex.PREFERENCES_MAINMENU : _backViewIndex, viewData);
     }
     #endregion
 
@@ -618,7 +618,7 @@ public class Team_SetTeam_View : Inventory_Selection_View, IMPViewListener, IMPW
         if (this.viewObject != null)
 	        viewData = fgf;
         viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
-        ViewController.SwitchView(_backViewIndex == ViewIndex.SETTING ? ViewIndex.MENU : _backViewIndex, viewData);
+        ViewController.SwitchView(_backViewIndex == ViewIndex.PREFERENCES_SETTING ? ViewIndex.PREFERENCES_MAINMENU : _backViewIndex, viewData);
     }
 
     public override void OnInOut(float offset)

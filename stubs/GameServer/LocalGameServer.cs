@@ -203,6 +203,8 @@ namespace GameServer
 				{ "session", string.Empty },
 				{ "name", name },
 				{ "level", 1 },
+				{ "inventoryCapacity", 20 },   // the box sizes a new user starts with (chosen: no table gives them)
+				{ "runesInventoryCapacity", 20 },
 			};
 			// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
 			_cards[uid] = new List<string>();

@@ -363,6 +363,12 @@ public partial class iTween : MonoBehaviour
 		{
 			floats = new float[] { (float)from, (float)to, 0f };
 		}
+		else if (from is IConvertible)
+		{
+			// other numbers (the header's gold, a long) tween as floats: the callers' handlers read a float
+			floats = new float[] { Convert.ToSingle(from), Convert.ToSingle(to), 0f };
+			valueKind = 0f;
+		}
 		else if (from is Vector2)
 		{
 			vector3s[0] = (Vector2)from;
