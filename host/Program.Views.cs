@@ -255,7 +255,6 @@ public static class Placeholders
 	// and a button the collider iTouch finds it by.
 	static Type[] DrawnBy(Type type)
 	{
-		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider) };
 		if (typeof(TextContent).IsAssignableFrom(type)) return new[] { typeof(TextMesh) };
 		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider), typeof(tk2dSprite), typeof(MeshRenderer) };   // touched by its collider, drawn by its sprite
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };

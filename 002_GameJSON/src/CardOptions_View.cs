@@ -31,11 +31,10 @@ public class CardOptions_View : MonoBehaviour, OBDEZA.IMNotificationObserver
 
 		public string color = string.Empty;
 
-		public bool primaryButton;
-
+		// primaryButton: GuildWarfare_SelectHelper_View marks its choosing option; no option button here is drawn
+		// apart as primary (ScrollMenuOptionCardOption knows only its colour), so nothing settles what it changes.
 		public Option(string title, Action action, bool dismiss = true, GameObject go2Add = null, bool primaryButton = false)
 		{
-			this.primaryButton = primaryButton; // kept; nothing here says how a primary option is drawn
 			this.title = title;
 			this.action = action;
 			this.dismiss = dismiss;
