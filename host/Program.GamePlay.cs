@@ -16,6 +16,9 @@ public static class GamePlayScene
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
+		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
+			Resources.Load<AudioClip>("PreloadedSound1/" + clip);   // the battle's sound effects: blank clips
+		Scene<Sound1>("Sound1", null);
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
@@ -26,6 +29,7 @@ public static class GamePlayScene
 			new GameObject("ComboParticleSystem").AddComponent<ParticleSystem>().transform.parent = bank.comboParticle.transform;
 		});
 		GameObject cameraParent = new GameObject("LabyrinthCameraParent");
+		cameraParent.AddComponent<Animation>();   // the camera's shake (a boss comes, a heavy hit)
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
 		Scene<Puzzle>("Puzzle", null);

@@ -63,6 +63,10 @@ public static class Program
 		GameObject sounds = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.AudioList_Prefab);
 		if (sounds.GetComponent<AudioList>() == null)
 			sounds.AddComponent<AudioList>().audio_AudC = new[] { Resources.Load<AudioClip>("Sounds/blank") };
+		// the menus stay while the battle's scene is loaded: views and dialogs are shown over the battle, and the
+		// battle's end switches back to them
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.parent == null) UnityEngine.Object.DontDestroyOnLoad(t.gameObject);
 	}
 
 	static Watch _watch = new Watch();

@@ -651,6 +651,8 @@ public partial class Labyrinth
 		GUILibObject.DisableGUIButton();
 		RestoreGameplay.End();
 		Raise(SkillInstance.actualExitGameplayEvent);
+		LevelPlayerMonster.Clear();
+		BattleZoneEnemy.Clear();
 		ViewController.SwitchView(view);
 		Destroy(gameObject);
 	}

@@ -184,7 +184,7 @@ public class Puzzle : JO
 			puzzleStartDetectButtonGO.transform.parent = transform;
 			BoxCollider box = puzzleStartDetectButtonGO.AddComponent<BoxCollider>();
 			box.size = new Vector3(puzzleWorldWidth * NumOfCol, puzzleWorldWidth * vertLineCount, 1f);
-			box.center = new Vector3(puzzleWorldWidth * NumOfCol / 2f, -puzzleUpperPartWorldHeight - puzzleWorldWidth * vertLineCount / 2f, 0f);
+			box.center = new Vector3(puzzleWorldWidth * NumOfCol / 2f, -puzzleUpperPartWorldHeight - puzzleWorldWidth * vertLineCount / 2f, 1f);   // on the board
 			puzzleStartDetectButtonGO.AddComponent<GUI_Button>().buttonDownWithFingerPosEvent += FingerDown;
 			puzzleStartDetectButtonT = puzzleStartDetectButtonGO.transform;
 		}

@@ -48,6 +48,10 @@ namespace UnityEngine
 			string key = path + "|" + (systemTypeInstance == null ? "" : systemTypeInstance.FullName);
 			Object o;
 			if (s_Loaded.TryGetValue(key, out o) && o != null) return o;
+			// untyped: the asset already at that path, whatever its type
+			if (systemTypeInstance == null)
+				foreach (KeyValuePair<string, Object> loaded in s_Loaded)
+					if (loaded.Key.StartsWith(path + "|") && loaded.Value != null) return loaded.Value;
 			o = Placeholder(Path.GetFileName(path), systemTypeInstance);
 			s_Loaded[key] = o;
 			return o;
