@@ -17,6 +17,7 @@ public static class GamePlayScene
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
+		Scene<Sound1>("Sound1", null);   // the battle's sound table: hits and skills play through Sound1.instance
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
 			bank.playerHPBarGO = Prefab<GamePlayBar>("GamePlay/playerHPBar");

@@ -18,6 +18,7 @@ public partial class Labyrinth
 		{
 			enemyInstanceBank[i] = gameObject.AddComponent<EnemyInstance>();   // the wave's enemies take these by slot
 		}
+		LevelPlayerMonster.Clear();   // SetTeam only adds: the team of an earlier battle is gone with its scene
 		ReadyPlayer();
 		SetIcon();
 		enabled = true;

@@ -1,8 +1,9 @@
 // Stands in for the game's server: its floor calls (a piece of LocalGameServer).
 //   *    /api/floor/enter   {"respond":1,"user":{...},"data":{"waves":[{"enemies":[{"monsterId":..,"level":..},..]},..],
 //                           "floorHash":..}} - the floor's waves from the data set's "waves" lines of that floor, in
-//                           order ("floorId|monsterId,monsterId,...|level"), for a floor of the "floors" lines; respond 0
-//                           for a floor not served.
+//                           order ("floorId|monsterId,monsterId,...|level", a monsterId followed by ":characteristic"
+//                           for an enemy with that attribute id), for a floor of the "floors" lines; respond 0 for a
+//                           floor not served.
 using System;
 using System.Collections.Generic;
 
@@ -24,8 +25,10 @@ namespace GameServer
 				List<object> enemies = new List<object>();
 				foreach (string monsterId in wave[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
 				{
+					string[] enemy = monsterId.Split(':');
 					enemies.Add(new Dictionary<string, object>() {
-						{ "monsterId", int.Parse(monsterId) },
+						{ "monsterId", int.Parse(enemy[0]) },
+						{ "characteristic", enemy.Length > 1 ? int.Parse(enemy[1]) : 0 },
 						{ "level", wave.Length > 2 && wave[2].Length > 0 ? int.Parse(wave[2]) : 1 },
 					});
 				}

@@ -9,7 +9,7 @@
 //   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from the data set (empty when unset)
 // The data set: one file per table in data/ beside this file (data/<name>.txt, one line per record, in the line form
 // the client's setter for that table parses), loaded as the server starts; SetData replaces a table's lines. The
-// table "waves" is no download: lines "floorId|monsterId,monsterId,...|level", one per wave of the floor, in order.
+// table "waves" is no download: lines "floorId|monsterId[:characteristic],...|level", one per wave of the floor, in order.
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
 //   GET  /patch/...         the patch list and bundles (LocalGameServer.Patch.cs)
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.

@@ -1,0 +1,195 @@
+// Skills in a battle started as the program starts one (the path of tests/Battle/BattleStartTests.cs): a card's
+// skill used by a tap on the card once charged, a leader skill on the team's HP, an enemy's attribute from the
+// floor data acting at the round's end; and the rules they rest on (the charge, the leader skill's condition).
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class SkillBattleTests
+{
+	// monsterId|series|levelType|race|ingredient|attribute|star|rare|size|width|height|displaySize|maxLevel|expType|
+	// attackDuration|leaderSkillId|normalSkillId|normalSkillId2|... (size 0: the team cost table is not shipped)
+	static string Monster(int id, int race, int attribute, int leaderSkill, int normalSkill)
+	{
+		return id + "|1|1|" + race + "|0|" + attribute + "|2|1|0|1|1|1|15|1|2|" + leaderSkill + "|" + normalSkill
+			+ "||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2";
+	}
+
+	// Logged in as the program does, floor 1 entered with the user's card as the team, until the first wave stands.
+	static void Enter(LocalGameServer server, string card, params string[] waves)
+	{
+		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+		server.SetData("monsters", card, Monster(101, 1, 1, 0, 0), Monster(105, 1, 2, 0, 0), Monster(109, 1, 3, 0, 0));
+		// skillId|minCoolDown|maxCoolDown|maxLevel|skillType|mpMin|mpMax: charged after one round
+		server.SetData("normalSkills", "1|1|1|1|0|0|0");
+		if (waves.Length > 0) server.SetData("waves", waves);
+		BootLoader.missionCompleted = false;
+		Game.Destory();
+		Program.Boot();
+		Program.Run(3, _ => { });
+		bool loggedIn = false;
+		Game.Login(() => loggedIn = true);
+		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+		Assert.True(loggedIn);
+		Floor floor = Game.database.floors[1];
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		User user = Game.runtimeData.user;
+		Team team = new Team(1);
+		team.cards[0] = user.inventory.GetCard(1);
+		user.teams = new[] { new Team(0), team };
+		// as BattleStartTests: the card icon's prefab, and the play-confirm view's entering steps
+		{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
+		Game.SetCurrentTeamIndex(team.index, false);
+		Core.gamePlayDataReady = false;
+		Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
+		Core.GamePlayEnter();
+		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
+		EngineHost.RunFrames(30, 0.02f);
+		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
+	static void Run(Action body)
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "skill-test-" + Guid.NewGuid().ToString("N")));
+		TextWriter stderr = Console.Error;
+		StringWriter logged = new StringWriter();
+		Console.SetError(logged);
+		try { body(); }
+		finally { Console.SetError(stderr); }
+		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+	}
+
+	// A board with no three of one element in a line, and no heart (elements 1-5 by (x + 2y) % 5).
+	static void Unmatched()
+	{
+		PuzzleGem[] gems = Puzzle.instance.puzzleGems;
+		for (int i = 0; i < gems.Length; i++) gems[i].changeElement(1 + (i % 6 + 2 * (i / 6)) % 5);
+	}
+
+	static void Finger(Vector3 screen, TouchPhase phase)
+	{
+		EngineHost.SetTouches(new Touch() { position = screen, phase = phase });
+		EngineHost.Step(0.02f);
+	}
+
+	// A move as the tutorial scripts one (the board's own entry points for a finger's down and move): the gem of the
+	// bottom row's first cell moved onto the next (no line made on the Unmatched board); no finger left, the board
+	// ends the move; then frames until the round is over.
+	static void Move()
+	{
+		Puzzle.instance.buttonDownFunctionFromTutorial(Puzzle.instance.puzzleGems[24].myT);
+		Puzzle.instance.buttonOverFunctionFromTutorial(1, 4);
+		EngineHost.RunFrames(400, 0.02f);
+	}
+
+	static void Tap(PlayerMonsterInstance card)
+	{
+		Vector3 at = GUILib.worldToScreenPos(card.myT.position);
+		Finger(at, TouchPhase.Began);
+		Finger(at, TouchPhase.Ended);
+		EngineHost.SetTouches();
+		EngineHost.RunFrames(10, 0.02f);
+	}
+
+	static int Count(int element)
+	{
+		return Puzzle.instance.puzzleGems.Count(g => g.element == element);
+	}
+
+	[Fact]
+	public void ChargedCardTappedTurnsHeartsIntoFire()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				// card 1: skill 1, up to 6 hearts turned into fire gems
+				Enter(server, Monster(1, 1, 1, 0, 1));
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster.Single();
+				Assert.IsType<ChangeAmountElementGemSkill>(card.overrideActiveSkills.Single());
+
+				Unmatched();
+				Move();
+				Assert.Equal(0, card.mData.overrideActiveSkillCD[0]);   // charged by the round
+
+				Unmatched();
+				foreach (int cell in new[] { 0, 7, 14, 21 }) Puzzle.instance.puzzleGems[cell].changeElement(6);
+				int fire = Count(2);
+				Tap(card);
+
+				Assert.Equal(0, Count(6));
+				Assert.Equal(fire + 4, Count(2));
+				Assert.Equal(1, card.mData.overrideActiveSkillCD[0]);   // spent: the full count-down again
+			}
+		});
+	}
+
+	[Fact]
+	public void CardNotChargedDoesNothingWhenTapped()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 1, 1, 0, 1));
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster.Single();
+				Unmatched();
+				Puzzle.instance.puzzleGems[0].changeElement(6);
+				Tap(card);
+
+				Assert.Equal(1, Count(6));
+				Assert.Equal(1, card.mData.overrideActiveSkillCD[0]);
+			}
+		});
+	}
+
+	[Fact]
+	public void LeaderSkillDoublesTheTeamsHP()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				// leader skill 1545: a team not only of race 10 gets attack, recovery and HP x2
+				Enter(server, Monster(1, 1, 1, 1545, 1));
+				Assert.Equal(600f, PlayerData.mMaxHP);
+				Assert.Equal("600/600", Labyrinth.playerHP_JText.text);
+			}
+		});
+	}
+
+	[Fact]
+	public void LeaderSkillConditionNotMetLeavesTheHP()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 10, 1, 1545, 1));
+				Assert.Equal(300f, PlayerData.mMaxHP);
+			}
+		});
+	}
+
+	[Fact]
+	public void EnemyAttributeFromTheFloorHurtsAtTheRoundsEnd()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				// floor 1's first enemy has characteristic 10205: 5% of the team's max HP lost each round with a move
+				Enter(server, Monster(1, 1, 1, 0, 1), "1|101:10205|1", "1|105|1");
+				Assert.IsType<PoisonAccumWaveSkillEA>(Labyrinth.BattleZoneEnemy.Single().mData.enemyAttribute);
+				Unmatched();
+				Move();
+				Assert.Equal(285f, PlayerData.mCurrentHP);
+			}
+		});
+	}
+}
