@@ -27,9 +27,12 @@ public class SkillBattleTests
 		server.SetData("normalSkills", "1|1|1|1|0|0|0");
 		if (waves.Length > 0) server.SetData("waves", waves);
 		BootLoader.missionCompleted = false;
+		ResourcesManager.PatchManager.Reset();
 		Game.Destory();
 		Program.Boot();
 		Program.Run(3, _ => { });
+		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch comes
+		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 		bool loggedIn = false;
 		Game.Login(() => loggedIn = true);
 		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
