@@ -52,6 +52,7 @@ public static class Program
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
 		new GameObject("AndroidNoticaitonListener").AddComponent<AndroidNoticaitonListener>();   // the push plug-in's receiver
+		new GameObject("DebugConsole").AddComponent<DebugConsole>();   // its report buttons are off unless GAME_DEBUG_CONSOLE names them
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 		GameObject touch = new GameObject("iTouch");
 		Camera camera = touch.AddComponent<Camera>();
