@@ -47,11 +47,9 @@ public static class BootLoaderScene
 		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
 		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
 		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
+		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
 		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
-		GameObject audio = (GameObject)Resources.Load("Prefabs/AudioList_Prefab");   // the sound list: one blank clip, the fallback slot 0
-		if (audio.GetComponent<AudioList>() == null) audio.AddComponent<AudioList>().audio_AudC = new AudioClip[] { (AudioClip)Resources.Load("Audio/blank", typeof(AudioClip)) };
-		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
@@ -157,6 +155,12 @@ public static class BootLoaderScene
 		view.noFooter = true;
 		view.loadableTextures = new View.LoadableTexture[0];
 		view.liquidableAssets = new ResourcesManager.TextureLoader.LiquidableAssets[0];
+		// "touch start": a button over the whole screen, which BootLoader takes the landing's tap from
+		GameObject touchStart = new GameObject("TouchStart");
+		touchStart.transform.parent = prefab.transform;
+		touchStart.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1f);
+		touchStart.GetComponent<BoxCollider>().center = new Vector3(Screen.width / 2, -Screen.height / 2, 0f);
+		touchStart.AddComponent<Button>();
 	}
 
 	// Prints each view shown: a view counts as shown when the controller has entered it and stands by again.
@@ -235,9 +239,11 @@ public static class Placeholders
 	}
 
 	// What the object of a piece of art also holds to draw it: a renderer (tk2d sprites and text meshes, text
-	// meshes), the text mesh a TextContent lays out, the mesh filter and renderer of a monster icon (SpriteView).
+	// meshes), the text mesh a TextContent lays out, the mesh filter and renderer of a monster icon (SpriteView);
+	// and a button the collider iTouch finds it by.
 	static Type[] DrawnBy(Type type)
 	{
+		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider) };
 		if (typeof(TextContent).IsAssignableFrom(type)) return new[] { typeof(TextMesh) };
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
 		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)
@@ -245,13 +251,18 @@ public static class Placeholders
 		return Type.EmptyTypes;
 	}
 
-	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.
+	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired; each
+	// at its own place on the screen (a grid of 2-unit cells), so that no two buttons of the scene cover each other.
 	static GameObject Child(string name, Transform holder)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.parent = holder;
+		child.transform.position = new Vector3(1 + 2 * (_placed % 320), -1 - 2 * (_placed / 320 % 480), 0f);
+		_placed++;
 		return child;
 	}
+
+	static int _placed;
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{
