@@ -51,8 +51,8 @@ public static class Program
 		GameObject boot = new GameObject("BootLoader");
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
-		new GameObject("DebugConsole").AddComponent<DebugConsole>();   // its report buttons are off unless GAME_DEBUG_CONSOLE names them
 		new GameObject("AndroidNoticaitonListener").AddComponent<AndroidNoticaitonListener>();   // the push plug-in's receiver
+		new GameObject("DebugConsole").AddComponent<DebugConsole>();   // its report buttons are off unless GAME_DEBUG_CONSOLE names them
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 		GameObject touch = new GameObject("iTouch");
 		Camera camera = touch.AddComponent<Camera>();
@@ -120,14 +120,18 @@ public static class Program
 	// A finger down at the first screen point, moved through the others a frame each, and up.
 	static void Finger(IList<Vector3> points, Action<string> print)
 	{
+		// the finger is a touch too, as on a device (the battle's board reads touches)
 		EngineHost.SetMouse(points[0], true);
+		EngineHost.SetTouches(new Touch { position = points[0], phase = TouchPhase.Began });
 		_watch.Frame(print);
 		foreach (Vector3 p in points.Skip(1))
 		{
 			EngineHost.SetMouse(p, true);
+			EngineHost.SetTouches(new Touch { position = p, phase = TouchPhase.Moved });
 			_watch.Frame(print);
 		}
 		EngineHost.SetMouse(points[points.Count - 1], false);
+		EngineHost.SetTouches(new Touch { position = points[points.Count - 1], phase = TouchPhase.Ended });
 		for (int i = 0; i < 60; i++) _watch.Frame(print);
 	}
 
@@ -159,6 +163,7 @@ public static class Program
 		string _scene, _dialog;
 		bool _missionCompleted, _gameEntered, _root;
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
+		readonly GamePlayScene.BattleWatch _battle = new GamePlayScene.BattleWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -170,6 +175,7 @@ public static class Program
 			finally { Console.SetError(stderr); }
 			foreach (string exception in _exceptions.Take()) print("frame " + frame + ": " + exception);
 			_views.Check(frame, print);
+			_battle.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{
 				_scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

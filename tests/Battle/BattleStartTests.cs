@@ -3,8 +3,8 @@
 // loads and the first wave stands: the team's cards with their HP, wave 1's enemies from the server's reply with
 // their HP and count-down, the board's 30 gems.
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -23,18 +23,13 @@ public class BattleStartTests
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
 				Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-				// The data set shipped with the server (stage 1, floor 1 of two waves: 101 and 109, then 105 and 109), but
-				// the team's card (monster 1) costs 0 (its size, the 9th field): the user levels' team cost comes from a
-				// table of the game's art, not shipped.
-				server.SetData("monsters",
-					"1|1|1|1|0|1|2|1|0|1|1|1|15|1|2|0|1||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2",
-					"101|4|1|1|0|1|1|1|1|1|1|1|15|1|2|0|0||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2",
-					"105|4|1|1|0|2|1|1|1|1|1|1|15|1|2|0|0||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2",
-					"109|4|1|1|0|3|1|1|1|1|1|1|15|1|2|0|0||100|10|50|5|10|2|0|300|900|120|360|40|120|300|30|60|4|10|2");
 				BootLoader.missionCompleted = false;
+				ResourcesManager.PatchManager.Reset();
 				Game.Destory();
 				Program.Boot();
 				Program.Run(3, _ => { });
+				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' table) comes
+				for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 				bool loggedIn = false;
 				Game.Login(() => loggedIn = true);
 				for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
@@ -55,19 +50,14 @@ public class BattleStartTests
 				Core.gamePlayDataReady = false;
 				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
 				Core.GamePlayEnter();
-				for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
-				EngineHost.RunFrames(30, 0.02f);
+				List<string> printed = new List<string>();
+				Program.Run(300, printed.Add);   // as the host runs its frames, printing what is shown
+
+				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 300/300 (monster 1 HP 300); enemies monster 101 HP 300/300 count-down 2, "
+					+ "monster 109 HP 300/300 count-down 2; board 30 gems"));
 
 				Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 				Assert.Contains("api/floor/enter", server.Requests);
-				PlayerMonsterInstance leader = Labyrinth.LevelPlayerMonster.Single();
-				Assert.Equal(1, leader.mData.mData.monsterId);
-				Assert.Equal(300f, PlayerData.mMaxHP);
-				Assert.Equal("300/300", Labyrinth.playerHP_JText.text);
-				Assert.Equal(new[] { 101, 109 }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mData.monsterId).ToArray());
-				Assert.Equal(new[] { 300f, 300f }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mMaxHP).ToArray());
-				Assert.Equal(new[] { "2", "2" }, Labyrinth.BattleZoneEnemy.Select(e => e.roundLeft_JText.text).ToArray());
-				Assert.Equal(30, Puzzle.instance.puzzleGems.Length);
 			}
 		}
 		finally { Console.SetError(stderr); }
