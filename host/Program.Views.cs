@@ -47,6 +47,7 @@ public static class BootLoaderScene
 		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
 		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
 		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
+		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>().size = new Vector3(200f, 60f, 1f);   // where it is tapped
 		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
 		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);

@@ -52,7 +52,8 @@ public static class Program
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
 		new GameObject("AndroidNoticaitonListener").AddComponent<AndroidNoticaitonListener>();   // the push plug-in's receiver
-		new GameObject("DebugConsole").AddComponent<DebugConsole>();   // its report buttons are off unless GAME_DEBUG_CONSOLE names them
+		// the debug console, in a build whose debug-console setting is on (GAME_DEBUG_CONSOLE names the report buttons it shows)
+		if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DEBUG_CONSOLE"))) new GameObject("DebugConsole").AddComponent<DebugConsole>();
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 		GameObject touch = new GameObject("iTouch");
 		Camera camera = touch.AddComponent<Camera>();

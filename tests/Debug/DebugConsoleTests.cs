@@ -1,4 +1,4 @@
-// The debug console as the BootLoader scene holds it: off by default; with its setting on, its Report button
+// The debug console as the BootLoader scene holds it: not there by default; with its setting on, its Report button
 // sends the log report (user/report/log) to the server.
 using System;
 using System.IO;
@@ -14,7 +14,14 @@ public class DebugConsoleTests
 		EngineHost.SetMouse(screen, true);
 		EngineHost.Step(1f / 60f);
 		EngineHost.SetMouse(screen, false);
-		EngineHost.Step(1f / 60f);
+		EngineHost.RunFrames(90, 1f / 60f);   // the screenshot, then a second's wait
+	}
+
+	static void Boot()
+	{
+		Game.Destory();
+		Program.Boot();
+		Program.Run(3, _ => { });
 	}
 
 	[Fact]
@@ -26,20 +33,16 @@ public class DebugConsoleTests
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 			Game.getInstance();   // a patch step done: no patch dialog at the boot
 			ResourcesManager.PatchManager.SwitchStatus(ResourcesManager.PatchManager.Status.DONE);
-			Game.Destory();
-			Program.Boot();
-			Program.Run(3, _ => { });
-			Assert.NotNull(GameObject.Find("DebugConsole").GetComponent<DebugConsole>());
-
-			Click(new Vector2(50, 25));   // where the Report button would be: off, nothing is sent
-			EngineHost.RunFrames(90, 1f / 60f);
+			Boot();
+			Assert.Null(GameObject.Find("DebugConsole"));
+			Click(new Vector2(50, 25));   // where the Report button would be
 			Assert.DoesNotContain("api/user/report/log", server.Requests);
 
 			Environment.SetEnvironmentVariable("GAME_DEBUG_CONSOLE", "enablePlayerDebug");
 			try
 			{
+				Boot();
 				Click(new Vector2(50, 25));
-				EngineHost.RunFrames(90, 1f / 60f);   // the screenshot, then a second's wait
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_DEBUG_CONSOLE", null); }
 			Assert.Contains("api/user/report/log", server.Requests);
