@@ -19,8 +19,8 @@ public static class BootLoaderScene
 	// (next frame) sets them up in order: menu layer, view controller, first view.
 	public static void Build(BootLoader boot)
 	{
-		ViewPrefabs.Widgets();
 		BuildPrefabLibrary();
+		ViewPrefabs.Widgets();
 		boot.menuLayer = BuildMenuLayer();
 		boot.viewController = BuildViewController();
 		BuildFirstViewPrefab();
@@ -46,6 +46,14 @@ public static class BootLoaderScene
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
+		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
+		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
+		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
+		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
+		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
+		GameObject audio = (GameObject)Resources.Load("Prefabs/AudioList_Prefab");   // the sound list: one blank clip, the fallback slot 0
+		if (audio.GetComponent<AudioList>() == null) audio.AddComponent<AudioList>().audio_AudC = new AudioClip[] { (AudioClip)Resources.Load("Audio/blank", typeof(AudioClip)) };
+		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
@@ -263,14 +271,19 @@ public static class Placeholders
 		return Type.EmptyTypes;
 	}
 
-	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired.
+	// A child of holder, made under it before anything is added, so nothing awakes before the scene is wired; each
+	// at its own place on the screen (a grid of 2-unit cells), so that no two buttons of the scene cover each other.
 	static GameObject Child(string name, Transform holder, params Type[] components)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.parent = holder;
+		child.transform.position = new Vector3(1 + 2 * (_placed % 320), -1 - 2 * (_placed / 320 % 480), 0f);
+		_placed++;
 		foreach (Type type in components) Fill(child.AddComponent(type), child.transform);
 		return child;
 	}
+
+	static int _placed;
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{

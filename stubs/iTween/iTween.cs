@@ -116,6 +116,13 @@ public partial class iTween : MonoBehaviour
 			Debug.LogError("iTween Error: ValueTo() requires an 'onupdate' callback function and a 'from' and 'to' property.");
 			return;
 		}
+		object from = args["from"];
+		if (!(from is float || from is Vector2 || from is Vector3 || from is Color || from is Rect))
+		{
+			// as iTween does: other kinds of value (ints, longs) are refused, and nothing is tweened
+			Debug.LogError("iTween Error: ValueTo() only works with interpolating Vector3s, Vector2s, floats, ints, Rects and Colors!");
+			return;
+		}
 		Launch(target, args, "value", "to");
 	}
 
@@ -362,12 +369,6 @@ public partial class iTween : MonoBehaviour
 		if (from is float)
 		{
 			floats = new float[] { (float)from, (float)to, 0f };
-		}
-		else if (from is IConvertible)
-		{
-			// other numbers (the header's gold, a long) tween as floats: the callers' handlers read a float
-			floats = new float[] { Convert.ToSingle(from), Convert.ToSingle(to), 0f };
-			valueKind = 0f;
 		}
 		else if (from is Vector2)
 		{

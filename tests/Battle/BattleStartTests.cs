@@ -1,0 +1,66 @@
+// The battle's start: logged in as the program does (Game.Login against the local server), a stage and floor
+// chosen and a team confirmed on the play-confirm view, the floor is entered ("floor/enter"), the GamePlay scene
+// loads and the first wave stands: the team's cards with their HP, wave 1's enemies from the server's reply with
+// their HP and count-down, the board's 30 gems.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class BattleStartTests
+{
+	[Fact]
+	public void ConfirmedTeamEntersTheFloorAndTheFirstWaveStands()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N")));
+		TextWriter stderr = Console.Error;
+		StringWriter logged = new StringWriter();
+		Console.SetError(logged);
+		try
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+				BootLoader.missionCompleted = false;
+				ResourcesManager.PatchManager.Reset();
+				Game.Destory();
+				Program.Boot();
+				Program.Run(3, _ => { });
+				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' table) comes
+				for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+				bool loggedIn = false;
+				Game.Login(() => loggedIn = true);
+				for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+				Assert.True(loggedIn);
+
+				Floor floor = Game.database.floors[1];
+				Game.SetCurrentZone(floor.stage.zoneId);
+				Game.SetCurrentStage(floor.stage);
+				Game.SetCurrentFloor(floor);
+				User user = Game.runtimeData.user;
+				Team team = new Team(1);
+				team.cards[0] = user.inventory.GetCard(1);
+				user.teams = new[] { new Team(0), team };
+				// Until the view prefabs land (h-views): the card icon's prefab, and the play-confirm view's entering
+				// steps (_OnEnterSuccessPassLimitation's switch action) run here, not through the view switch.
+				{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
+				Game.SetCurrentTeamIndex(team.index, false);
+				Core.gamePlayDataReady = false;
+				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
+				Core.GamePlayEnter();
+				List<string> printed = new List<string>();
+				Program.Run(300, printed.Add);   // as the host runs its frames, printing what is shown
+
+				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 300/300 (monster 1 HP 300); enemies monster 101 HP 300/300 count-down 2, "
+					+ "monster 109 HP 300/300 count-down 2; board 30 gems"));
+
+				Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+				Assert.Contains("api/floor/enter", server.Requests);
+			}
+		}
+		finally { Console.SetError(stderr); }
+		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+	}
+}
