@@ -62,10 +62,6 @@ public static class Program
 		camera.farClipPlane = 200000f;
 		touch.transform.position = new Vector3(Screen.width / 2, -Screen.height / 2, -100000f);
 		touch.AddComponent<iTouch>();
-		// the sound list AudioLoader copies its clips from: one blank clip, slot 0, which every sound falls back to
-		GameObject sounds = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.AudioList_Prefab);
-		if (sounds.GetComponent<AudioList>() == null)
-			sounds.AddComponent<AudioList>().audio_AudC = new[] { Resources.Load<AudioClip>("Sounds/blank") };
 		// the menus stay while the battle's scene is loaded: views and dialogs are shown over the battle, and the
 		// battle's end switches back to them
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
