@@ -226,6 +226,8 @@ public static class Placeholders
 			return Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider
 		if (type == typeof(GameObject) && (name.EndsWith("Area", StringComparison.OrdinalIgnoreCase) || name.Contains("Detection")))
 			return Child(name, holder, typeof(BoxCollider), typeof(MeshRenderer));   // an area (scroll, canvas, touch, block) is measured by its collider
+		if (type == typeof(GameObject) && name.EndsWith("Button", StringComparison.OrdinalIgnoreCase))
+			return Add(Child(name, holder), typeof(Button)).gameObject;   // a button, touched by its collider
 		if (type == typeof(GameObject)) return Child(name, holder, typeof(MeshRenderer));   // a piece of art: its readers get its renderer
 		if (type == typeof(Transform)) return Child(name, holder).transform;
 		if (type == typeof(Renderer)) type = typeof(MeshRenderer);   // the art's renderer, a collider: their usual kinds

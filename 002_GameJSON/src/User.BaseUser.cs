@@ -10,15 +10,35 @@ public partial class User : BaseUser {
 	public GuildMission selectedGuildMission;
 
 	/// <summary>
-	/// The team picked in runtimeData (currentTeamIndex); -1, none picked, gives null.
+	/// The team picked in runtimeData (currentTeamIndex, the team's index: teams[0] is team 1); none picked gives null.
 	/// </summary>
 	public Team currentTeam {
 		get {
-			int index = Game.runtimeData.currentTeamIndex;
+			int index = Game.runtimeData.currentTeamIndex - 1;
 			if (index < 0 || index >= teams.Length) {
 				return null;
 			}
 			return teams[index];
+		}
+	}
+
+	/// <summary>
+	/// The teams the server keeps (GameJSON.User.teams): team i + 1 of the cards of those ids in the inventory.
+	/// </summary>
+	public void SetTeams(string data) {
+		string[] lines = data.Split(';');
+		teams = new Team[lines.Length];
+		for (int i = 0; i < lines.Length; i++) {
+			teams[i] = new Team(i + 1);
+			teams[i].availableToSetup = true;   // the user's level gives it (the server keeps teamRoom teams)
+			string[] cardIds = lines[i].Split(',');
+			for (int slot = 0; slot < cardIds.Length && slot < 5; slot++) {
+				int cardId;
+				Card card;
+				if (int.TryParse(cardIds[slot], out cardId) && inventory.cards.TryGetValue(cardId, out card)) {
+					teams[i].cards[slot] = card;
+				}
+			}
 		}
 	}
 

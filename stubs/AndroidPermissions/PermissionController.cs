@@ -19,10 +19,12 @@ namespace OBDEZA
 
 		static PermissionController _instance;
 		readonly HashSet<PermissionType> _granted = new HashSet<PermissionType>();
+		// the device the grants were given on (its storage): another device asks again
+		readonly string _device = UnityEngine.Application.persistentDataPath;
 
 		public static PermissionController GetInstance()
 		{
-			if (_instance == null) _instance = new PermissionController();
+			if (_instance == null || _instance._device != UnityEngine.Application.persistentDataPath) _instance = new PermissionController();
 			return _instance;
 		}
 

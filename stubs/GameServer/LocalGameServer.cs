@@ -184,6 +184,7 @@ namespace GameServer
 				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
 				object topic = null;
 				if (topic == null) topic = FloorReply(path, param, user);
+				if (topic == null) topic = TeamReply(path, param, user);
 				if (topic == null) topic = CompleteReply(path, param, user);
 				if (topic == null) topic = MultiplayReply(path, param, user);
 				if (topic != null) return topic;
@@ -222,6 +223,7 @@ namespace GameServer
 				_users[uid]["helperCardId"] = 1;
 				break;
 			}
+			NewTeams(uid);
 			return uid;
 		}
 

@@ -35,26 +35,22 @@ public class BattleStartTests
 				for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
 				Assert.True(loggedIn);
 
+				// stage 1's floor 1 chosen, and the helper (the user's own card), as the floor list and the helper selection
+				// leave them (Flow.EnterFloor, WorldMap_HelperSelection_View.OnItemTapped); the play-confirm view shows the
+				// user's first team, and its button (MENU_21) confirms it
 				Floor floor = Game.database.floors[1];
 				Game.SetCurrentZone(floor.stage.zoneId);
 				Game.SetCurrentStage(floor.stage);
 				Game.SetCurrentFloor(floor);
-				User user = Game.runtimeData.user;
-				Team team = new Team(1);
-				team.cards[0] = user.inventory.GetCard(1);
-				user.teams = new[] { new Team(0), team };
-				// Until the view prefabs land (h-views): the card icon's prefab, and the play-confirm view's entering
-				// steps (_OnEnterSuccessPassLimitation's switch action) run here, not through the view switch.
-				{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
-				Game.SetCurrentTeamIndex(team.index, false);
-				Core.gamePlayDataReady = false;
-				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
-				Core.GamePlayEnter();
+				Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
 				List<string> printed = new List<string>();
+				Program.Run(100, printed.Add);
+				Program.Command("tap MENU_21", printed.Add);
 				Program.Run(300, printed.Add);   // as the host runs its frames, printing what is shown
 
-				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 300/300 (monster 1 HP 300); enemies monster 101 HP 300/300 count-down 2, "
-					+ "monster 109 HP 300/300 count-down 2; board 30 gems"));
+				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 600/600 (monster 1 HP 300, monster 1 HP 300); enemies monster 101 HP "
+					+ "300/300 count-down 2, monster 109 HP 300/300 count-down 2; board 30 gems"));
 
 				Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 				Assert.Contains("api/floor/enter", server.Requests);

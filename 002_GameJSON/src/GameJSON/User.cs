@@ -23,5 +23,10 @@ namespace GameJSON
         /// One entry per floor: "floorId|star1|star2|star3|achievementUnlock".
         /// </summary>
         public string[] userStars;
+        /// <summary>
+        /// The user's teams in order, ';' between them: each the card ids of its five slots, "cardId,cardId,..." (0:
+        /// empty), as user/team/save sends them.
+        /// </summary>
+        public string teams;
     }
 }
