@@ -49,11 +49,10 @@ public static class BootLoaderScene
 		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
 		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
 		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
+		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>().size = new Vector3(200f, 60f, 1f);   // where it is tapped
+		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
 		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
-		GameObject audio = (GameObject)Resources.Load("Prefabs/AudioList_Prefab");   // the sound list: one blank clip, the fallback slot 0
-		if (audio.GetComponent<AudioList>() == null) audio.AddComponent<AudioList>().audio_AudC = new AudioClip[] { (AudioClip)Resources.Load("Audio/blank", typeof(AudioClip)) };
-		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
@@ -265,7 +264,6 @@ public static class Placeholders
 	// and a button the collider iTouch finds it by.
 	static Type[] DrawnBy(Type type)
 	{
-		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider) };
 		if (typeof(TextContent).IsAssignableFrom(type)) return new[] { typeof(TextMesh) };
 		if (typeof(Button).IsAssignableFrom(type)) return new[] { typeof(BoxCollider), typeof(tk2dSprite), typeof(MeshRenderer) };   // touched by its collider, drawn by its sprite
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };

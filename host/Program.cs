@@ -52,6 +52,8 @@ public static class Program
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
 		new GameObject("AndroidNoticaitonListener").AddComponent<AndroidNoticaitonListener>();   // the push plug-in's receiver
+		// the debug console, in a build whose debug-console setting is on (GAME_DEBUG_CONSOLE names the report buttons it shows)
+		if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DEBUG_CONSOLE"))) new GameObject("DebugConsole").AddComponent<DebugConsole>();
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 		GameObject touch = new GameObject("iTouch");
 		Camera camera = touch.AddComponent<Camera>();
@@ -64,6 +66,10 @@ public static class Program
 		GameObject sounds = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.AudioList_Prefab);
 		if (sounds.GetComponent<AudioList>() == null)
 			sounds.AddComponent<AudioList>().audio_AudC = new[] { Resources.Load<AudioClip>("Sounds/blank") };
+		// the menus stay while the battle's scene is loaded: views and dialogs are shown over the battle, and the
+		// battle's end switches back to them
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.parent == null) UnityEngine.Object.DontDestroyOnLoad(t.gameObject);
 	}
 
 	static Watch _watch = new Watch();
@@ -119,14 +125,18 @@ public static class Program
 	// A finger down at the first screen point, moved through the others a frame each, and up.
 	static void Finger(IList<Vector3> points, Action<string> print)
 	{
+		// the finger is a touch too, as on a device (the battle's board reads touches)
 		EngineHost.SetMouse(points[0], true);
+		EngineHost.SetTouches(new Touch { position = points[0], phase = TouchPhase.Began });
 		_watch.Frame(print);
 		foreach (Vector3 p in points.Skip(1))
 		{
 			EngineHost.SetMouse(p, true);
+			EngineHost.SetTouches(new Touch { position = p, phase = TouchPhase.Moved });
 			_watch.Frame(print);
 		}
 		EngineHost.SetMouse(points[points.Count - 1], false);
+		EngineHost.SetTouches(new Touch { position = points[points.Count - 1], phase = TouchPhase.Ended });
 		for (int i = 0; i < 60; i++) _watch.Frame(print);
 	}
 
