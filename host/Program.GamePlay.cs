@@ -20,7 +20,6 @@ public static class GamePlayScene
 			Resources.Load<AudioClip>("PreloadedSound1/" + clip);   // the battle's sound effects: blank clips
 		Scene<Sound1>("Sound1", null);
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
-		Scene<Sound1>("Sound1", null);   // the battle's sound table: hits and skills play through Sound1.instance
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
 			bank.playerHPBarGO = Prefab<GamePlayBar>("GamePlay/playerHPBar");

@@ -300,7 +300,7 @@ public partial class Sound1 : JO
         {
             // A missing resource loads as null but is still added, keeping later positions
             // aligned.
-            AudioClip clip = Resources.Load<AudioClip>("PreloadedSound1/" + value.ToString());
+            AudioClip clip = (AudioClip)Resources.Load("PreloadedSound1/" + value.ToString());
             cachedClips.Add(clip);
         }
     }
