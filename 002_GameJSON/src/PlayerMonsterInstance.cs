@@ -710,23 +710,38 @@ public class PlayerMonsterInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A finger lifted over the card uses its skill (InHandler.UseActiveSkill replays that tap: down
-	/// and up at the card's screen point, a card of more skills using the one chosen in the skill
-	/// dialog, dialogLinearSubViewIndex).
+	/// A tap on the card (the finger down and up over it) uses its skill (InHandler.UseActiveSkill
+	/// replays that tap: down and up at the card's screen point, a card of more skills using the one
+	/// chosen in the skill dialog, dialogLinearSubViewIndex).
 	/// </summary>
 	private void Update()
 	{
-		if (myT == null || mData == null || !InHandler.GetMouseButtonUp())
+		if (myT == null || mData == null)
 		{
 			return;
 		}
+		if (InHandler.GetMouseButtonDown())
+		{
+			_fingerDownOnCard = IsFingerOver();
+		}
+		else if (InHandler.GetMouseButtonUp())
+		{
+			if (_fingerDownOnCard && IsFingerOver())
+			{
+				UseActiveSkill(overrideActiveSkills.Length > 1 ? Game.runtimeData.dialogLinearSubViewIndex : 0);
+			}
+			_fingerDownOnCard = false;
+		}
+	}
+
+	private bool _fingerDownOnCard;
+
+	private bool IsFingerOver()
+	{
 		Vector3 at = GUILib.worldToScreenPos(myT.position);
 		Vector3 touch = InHandler.mousePosition;
 		float half = Screen.width / (TEAM_COLUMNS * 2f);
-		if (Mathf.Abs(touch.x - at.x) <= half * Mathf.Max(1, mData.widthPortion) && Mathf.Abs(touch.y - at.y) <= half)
-		{
-			UseActiveSkill(overrideActiveSkills.Length > 1 ? Game.runtimeData.dialogLinearSubViewIndex : 0);
-		}
+		return Mathf.Abs(touch.x - at.x) <= half * Mathf.Max(1, mData.widthPortion) && Mathf.Abs(touch.y - at.y) <= half;
 	}
 
 	/// <summary>
