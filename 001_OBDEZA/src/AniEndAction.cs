@@ -15,13 +15,8 @@ public enum AniEndAction{
 	destroyScriptOnly = destroyScript,
 	setActiveFalse = disableGO,
 	setScriptFalse = disableScript,
-	// Actions other 002 callers name that the ones above do not cover: call the end delegate, play
-	// backwards, start over (loop), go back and forth.
-	invokeDelegate,
-	reverse,
-	loop,
-	pingPong,
-	// Other names 002 callers use for the actions above.
+	// Other names 002 callers use, each read from what its users do once the animation has ended:
+	// a destroy in the name destroys the object (DestroyKeepAni: the punches' and owl's flights).
 	Destory = destroyGO,
 	DESTROY = destroyGO,
 	DestroyTarget = destroyGO,
@@ -39,31 +34,39 @@ public enum AniEndAction{
 	DESTROY_SCRIPT = destroyScript,
 	DestroyAni = destroyScript,
 	DEINITIALIZED = destroyScript,
+	DestoryScript = destroyScript,
+	// Tutorial.cs clears the gem's pulse up (the gem stays, its material is set back after).
+	clearUpAndNext = destroyScript,
 	SelfDisable = disableGO,
 	DISABLE_GAMEOBJECT = disableGO,
+	// The colour pulses (flashes, the low-HP text) loop by themselves; their users end them with
+	// endBehaviour (UnFlash, HP above 20%) and expect the pulse to stop on the object that stays.
+	LOOP = disableScript,
+	RESTART = disableScript,
+	ENDLESS = disableScript,
+	Reset = disableScript,
+	Stop = disableScript,
+	ENDING_END = disableScript,
+	AtLastFrame = disableScript,
+	ReversePlay = disableScript,
+	PingPong = disableScript,
+	// Nothing more is done to the object: the end delegate always runs (Invoke, Call,
+	// INVOKE_DELEGATE); the curve already holds its last value (STOP_WITH_FINAL_VALUE, _5_Reverse,
+	// GOTO_AND_PLAY: the status icon's spring stays); the alpha fade already left it transparent
+	// (ToTransparent, DidNotUse_2: the callback takes over); the egg's caller destroys it itself
+	// (FALLINTOHUB); the fire trail stays where it moved for its end delegate (localPosition).
 	DO_NOTHING = doNothing,
 	DoNothing = doNothing,
 	None = doNothing,
 	NONE = doNothing,
-	Stop = doNothing,
 	STOP_WITH_FINAL_VALUE = doNothing,
-	AtLastFrame = doNothing,
 	ToTransparent = doNothing,
 	DidNotUse_2 = doNothing,
 	localPosition = doNothing,
 	FALLINTOHUB = doNothing,
-	clearUpAndNext = doNothing,
-	ENDING_END = doNothing,
-	Invoke = invokeDelegate,
-	Call = invokeDelegate,
-	INVOKE_DELEGATE = invokeDelegate,
-	ReversePlay = reverse,
-	_5_Reverse = reverse,
-	LOOP = loop,
-	RESTART = loop,
-	ENDLESS = loop,
-	Reset = loop,
-	GOTO_AND_PLAY = loop,
-	PingPong = pingPong,
-	DestoryScript = destroyScript
+	Invoke = doNothing,
+	Call = doNothing,
+	INVOKE_DELEGATE = doNothing,
+	GOTO_AND_PLAY = doNothing,
+	_5_Reverse = doNothing
 }
