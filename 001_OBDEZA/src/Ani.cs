@@ -42,7 +42,8 @@ public class Ani
 	}
 
 	/// <summary>
-	/// Waits timeUntilDestroy seconds, then ends; only runs as a coroutine.
+	/// Waits timeUntilDestroy seconds, then ends; only runs as a coroutine. It is here because the
+	/// first-commit AniOne and AnimateMany override it (Animate_Scale.cs starts theirs).
 	/// </summary>
 	public virtual IEnumerator End(float timeUntilDestroy)
 	{

@@ -23,12 +23,13 @@ public partial class BootLoader : MonoBehaviour
 		StartGame();
 		// The patch check, once: the stored bundles' hashes and the locale they hold first; the
 		// tutorial's PATCHER step finds the patch running or done (WorldMap_GamePlayResult_Actions.cs:829-862)
-		// and starts it only when idle or failed. A patch with files reloads the locale (PatchManager._Done).
+		// and starts it only when idle or failed. A patch with files reloads the locale (PatchManager._Done);
+		// once it is over, the content downloads start in the background (DLCManager).
 		if (ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.IDLE)
 		{
 			ResourcesManager.BundleManager.Init();
 			SimpleLocale.SetUpDicticonary();
-			ResourcesManager.PatchManager.Start(null);
+			ResourcesManager.PatchManager.Start(() => ResourcesManager.DLCManager.CheckForUpdates());
 		}
 		missionCompleted = true;
 	}

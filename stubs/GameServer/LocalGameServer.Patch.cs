@@ -2,6 +2,8 @@
 // bundles themselves, as PatchManager fetches them from Core.Config.Patch_Server_URL (<base>/patch/):
 //   GET /patch/patchInfo.json   {"items":[{"name":..,"hash":..}, ...]}, one item per patch file
 //   GET /patch/<name>.unity3d   that file's bytes
+//   GET /patch/dlc/info.json    {"<name>":"<hash>", ...}: the content DLCManager downloads in the background, the files
+//   GET /patch/dlc/<name>.unity3d   in patch/dlc/ (none shipped), named and hashed as the patch files
 // A patch file is given by its bundle name, the name the client loads it by (BundleManager.Load, e.g. "/_CSV/LOCALE"):
 // the files in patch/ beside this file (patch/_CSV/LOCALE.csv is the bundle "/_CSV/LOCALE"), or SetPatchFile.
 // Each is listed under the name the client stores it by (MD5 of the bundle name and the platform suffix "_Android")
@@ -17,7 +19,7 @@ namespace GameServer
 {
 	public sealed partial class LocalGameServer
 	{
-		Dictionary<string, byte[]> _patchFiles;
+		Dictionary<string, byte[]> _patchFiles, _dlcFiles;
 
 		/// <summary>Serves content as the patch bundle of that bundle name (in place of a file given before).</summary>
 		public void SetPatchFile(string bundleName, byte[] content)
@@ -25,19 +27,24 @@ namespace GameServer
 			lock (_lock) PatchFiles()[StoredName(bundleName)] = content;
 		}
 
-		Dictionary<string, byte[]> PatchFiles([CallerFilePath] string source = "")
+		Dictionary<string, byte[]> PatchFiles()
 		{
-			if (_patchFiles != null) return _patchFiles;
-			_patchFiles = new Dictionary<string, byte[]>();
-			string folder = Path.Combine(Path.GetDirectoryName(source), "patch");
-			if (!Directory.Exists(folder)) return _patchFiles;
+			return _patchFiles ?? (_patchFiles = Files("patch"));
+		}
+
+		// The files of a folder beside this file by their stored names (the patch's leave out its dlc/ folder).
+		static Dictionary<string, byte[]> Files(string name, [CallerFilePath] string source = "")
+		{
+			Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+			string folder = Path.Combine(Path.GetDirectoryName(source), name);
+			if (!Directory.Exists(folder)) return files;
 			foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
 			{
 				string relative = Path.GetRelativePath(folder, file).Replace(Path.DirectorySeparatorChar, '/');
-				string bundle = "/" + Path.ChangeExtension(relative, null);
-				_patchFiles[StoredName(bundle)] = File.ReadAllBytes(file);
+				if (name == "patch" && relative.StartsWith("dlc/")) continue;
+				files[StoredName("/" + Path.ChangeExtension(relative, null))] = File.ReadAllBytes(file);
 			}
-			return _patchFiles;
+			return files;
 		}
 
 		static string StoredName(string bundleName)
@@ -58,8 +65,15 @@ namespace GameServer
 				}
 				return new Dictionary<string, object>() { { "items", items } };
 			}
+			Dictionary<string, byte[]> files = path.Contains("/dlc/") ? _dlcFiles ?? (_dlcFiles = Files("patch/dlc")) : PatchFiles();
+			if (file == "info.json")
+			{
+				Dictionary<string, string> info = new Dictionary<string, string>();
+				foreach (KeyValuePair<string, byte[]> dlc in files) info[dlc.Key] = Convert.ToHexString(SHA1.HashData(dlc.Value));
+				return info;
+			}
 			byte[] content;
-			if (file.EndsWith(".unity3d") && PatchFiles().TryGetValue(file.Substring(0, file.Length - ".unity3d".Length), out content)) return content;
+			if (file.EndsWith(".unity3d") && files.TryGetValue(file.Substring(0, file.Length - ".unity3d".Length), out content)) return content;
 			return null;
 		}
 	}

@@ -42,6 +42,8 @@ public class LocaleTests
 			Assert.Equal("OK", Locale.t("LABEL_OK"));
 			Assert.Equal("Ready, steady", Locale.t("LABEL_TEST"));
 			Assert.Equal("LABEL_NONE", Locale.t("LABEL_NONE"));
+			EngineHost.RunFrames(60, 1f / 60f);   // the patch over, the content downloads look for their list
+			Assert.Contains(server.Requests, p => p.EndsWith("dlc/info.json"));
 		}
 	}
 
