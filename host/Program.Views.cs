@@ -46,13 +46,6 @@ public static class BootLoaderScene
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
-		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
-		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
-		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
-		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>().size = new Vector3(200f, 60f, 1f);   // where it is tapped
-		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
-		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
-		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
