@@ -19,8 +19,8 @@ public static class BootLoaderScene
 	// (next frame) sets them up in order: menu layer, view controller, first view.
 	public static void Build(BootLoader boot)
 	{
-		ViewPrefabs.Widgets();
 		BuildPrefabLibrary();
+		ViewPrefabs.Widgets();
 		boot.menuLayer = BuildMenuLayer();
 		boot.viewController = BuildViewController();
 		BuildFirstViewPrefab();
@@ -46,13 +46,6 @@ public static class BootLoaderScene
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
-		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
-		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
-		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
-		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>().size = new Vector3(200f, 60f, 1f);   // where it is tapped
-		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
-		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
-		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
@@ -225,6 +218,8 @@ public static class Placeholders
 			return Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider
 		if (type == typeof(GameObject) && (name.EndsWith("Area", StringComparison.OrdinalIgnoreCase) || name.Contains("Detection")))
 			return Child(name, holder, typeof(BoxCollider), typeof(MeshRenderer));   // an area (scroll, canvas, touch, block) is measured by its collider
+		if (type == typeof(GameObject) && name.EndsWith("Button", StringComparison.OrdinalIgnoreCase))
+			return Add(Child(name, holder), typeof(Button)).gameObject;   // a button, touched by its collider
 		if (type == typeof(GameObject)) return Child(name, holder, typeof(MeshRenderer));   // a piece of art: its readers get its renderer
 		if (type == typeof(Transform)) return Child(name, holder).transform;
 		if (type == typeof(Renderer)) type = typeof(MeshRenderer);   // the art's renderer, a collider: their usual kinds

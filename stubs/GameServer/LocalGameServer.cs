@@ -185,6 +185,7 @@ namespace GameServer
 				object topic = null;
 				if (topic == null) topic = DiamondReply(path, param, uid, user);
 				if (topic == null) topic = FloorReply(path, param, user);
+				if (topic == null) topic = TeamReply(path, param, user);
 				if (topic == null) topic = CompleteReply(path, param, user);
 				if (topic == null) topic = MultiplayReply(path, param, user);
 				if (topic != null) return topic;
@@ -223,6 +224,7 @@ namespace GameServer
 				_users[uid]["helperCardId"] = 1;
 				break;
 			}
+			NewTeams(uid);
 			return uid;
 		}
 

@@ -10,12 +10,15 @@ using Xunit;
 
 public class LoginTests
 {
-	static LocalGameServer _Start(List<string> printed)
+	// patch: storage access allowed at the first start's dialog, the patch (with the locale: "OK" for LABEL_OK) comes.
+	static LocalGameServer _Start(List<string> printed, bool patch = false)
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N")));
 		LocalGameServer server = LocalGameServer.Start();
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		_Restart(printed);
+		if (patch) _Input(printed, "tap LABEL_OK");
+		for (int i = 0; i < 600 && patch && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 		return server;
 	}
 
@@ -24,6 +27,7 @@ public class LoginTests
 	{
 		BootLoader.missionCompleted = false;
 		BootLoader.gameEntered = false;
+		ResourcesManager.PatchManager.Reset();
 		Game.Destory();   // a fresh Game (its events), runtime data and database
 		Program.Boot();   // EngineHost.Reset (the preferences read again), then the boot scene
 		Program.Run(60, printed.Add);
@@ -32,6 +36,55 @@ public class LoginTests
 	static void _Input(List<string> printed, params string[] lines)
 	{
 		foreach (string line in lines) Program.Command(line, printed.Add);
+	}
+
+	[Fact]
+	public void NewDeviceRegistersFromTheLandingWithTheNameAndPartnerChosen()
+	{
+		List<string> printed = new List<string>();
+		using (LocalGameServer server = _Start(printed, true))
+		{
+			_Input(printed, "tap TouchStart");
+			Assert.Equal(ViewIndex.REGISTER_NAMEINPUT, ViewController.currentView.viewIdentifier);
+
+			_Input(printed, "tap OK");   // no name typed: refused
+			Assert.Contains(printed, line => line.EndsWith(": dialog \"\" \"DIALOG_2\" [OK]"));
+			_Input(printed, "tap OK", "type Ann", "tap OK", "tap OK", "tap MONSTER_5", "tap OK", "frames 60");
+
+			Assert.Contains(printed, line => line.EndsWith(": view WORLDMAP_WORLD_MAP shown"));
+			Assert.Equal("Ann", Game.runtimeData.user.name);
+			Assert.Equal(5, Game.runtimeData.user.helperCard.monsterId);   // the data set's fire monster
+			Assert.Equal(2, (int)Game.database.monsters[5].attribute);
+			Assert.DoesNotContain("api/user/login", server.Requests);
+			Assert.DoesNotContain(printed, line => line.Contains("Exception:"));
+		}
+	}
+
+	[Fact]
+	public void KnownDeviceLogsInFromTheLandingToTheWorldMap()
+	{
+		List<string> printed = new List<string>();
+		using (LocalGameServer server = _Start(printed))
+		{
+			// the device's first run logged in, and the device keeps its key and user
+			bool done = false;
+			Game.Login(() => done = true);
+			for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
+			PlayerPrefs.Save();
+			int firstRun = server.Requests.Count;
+			_Restart(printed);
+
+			_Input(printed, "tap TouchStart", "frames 60");
+
+			Assert.Contains(printed, line => line.EndsWith(": view WORLDMAP_WORLD_MAP shown"));
+			Assert.Equal(1, Game.runtimeData.user.uid);   // the same user
+			Assert.Equal(1, Game.runtimeData.user.helperCard.monsterId);   // its starting card: the data set's first monster
+			Assert.Equal("Forest Path", Game.database.stages[1].name);
+			List<string> second = server.Requests.GetRange(firstRun, server.Requests.Count - firstRun).FindAll(p => !p.StartsWith("patch"));
+			Assert.Equal(new[] { "config", "api/user/login", "tosapi/normalSkills", "tosapi/monsters" },
+				second.GetRange(0, 4).ConvertAll(p => p.StartsWith("config/") ? "config" : p).ToArray());
+			Assert.DoesNotContain(printed, line => line.Contains("Exception:"));
+		}
 	}
 
 	[Fact]
@@ -49,7 +102,7 @@ public class LoginTests
 			Game.GetPlayerMissionProgress(() => succeeded = true, () => failed = true);
 			EngineHost.RunFrames(30, 0.02f);
 
-			Assert.Equal("api/user/missionList", server.Requests[server.Requests.Count - 1]);
+			Assert.Equal("api/user/missionList", server.Requests.FindLast(p => p.StartsWith("api/")));
 			Assert.Equal(0, RespondChecker.lastRespondCode);
 			Assert.False(succeeded || failed);   // case 0 does not reach the caller's validator
 			Assert.False(Game.restoreOnResume);
