@@ -47,11 +47,15 @@ public static class GamePlayScene
 	// the board's gems.
 	public class BattleWatch
 	{
+		Labyrinth _battle;
 		int _wave = -1;
 
 		public void Check(int frame, Action<string> print)
 		{
-			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Game.runtimeData.currentWaveIndex == _wave) return;
+			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
+				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
+			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave) return;
+			_battle = Labyrinth.instance;
 			_wave = Game.runtimeData.currentWaveIndex;
 			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
 				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("

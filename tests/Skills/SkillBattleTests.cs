@@ -44,7 +44,7 @@ public class SkillBattleTests
 		User user = Game.runtimeData.user;
 		Team team = new Team(1);
 		team.cards[0] = user.inventory.GetCard(1);
-		user.teams = new[] { new Team(0), team };
+		user.teams = new[] { team };
 		// as BattleStartTests: the card icon's prefab, and the play-confirm view's entering steps
 		{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
 		Game.SetCurrentTeamIndex(team.index, false);
