@@ -1,8 +1,8 @@
 // The host's part of issue 13 (the battle's start).
-// The "GamePlay" scene, built in code as the scene would hold it: the GUI camera with the battle's text prefabs
-// (GUILib), the shared materials (MaterialLib), the particle bank, the asset bank, the battle camera under its
-// parent, Labyrinth with its inspector fields, the board (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain;
-// and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
+// The "GamePlay" scene, built in code as the scene would hold it: the per-frame dispatcher (UpdateControl), the GUI
+// camera with the battle's text prefabs (GUILib), the sound effects (Sound1), the shared materials (MaterialLib), the
+// particle bank, the asset bank, the battle camera under its parent, Labyrinth with its inspector fields, the board
+// (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain; and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
 // (Placeholders); the texts' font has glyph data, so JText lays its letters out. Objects wake in the order built.
 using System;
 using System.Linq;
@@ -20,7 +20,6 @@ public static class GamePlayScene
 			Resources.Load<AudioClip>("PreloadedSound1/" + clip);   // the battle's sound effects: blank clips
 		Scene<Sound1>("Sound1", null);
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
-		Scene<Sound1>("Sound1", null);   // the battle's sound table: hits and skills play through Sound1.instance
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
 			bank.playerHPBarGO = Prefab<GamePlayBar>("GamePlay/playerHPBar");
