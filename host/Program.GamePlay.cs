@@ -2,8 +2,9 @@
 // The "GamePlay" scene, built in code as the scene would hold it: the per-frame dispatcher (UpdateControl), the GUI
 // camera with the battle's text prefabs (GUILib), the sound effects (Sound1), the shared materials (MaterialLib), the
 // particle bank, the asset bank, the battle camera under its parent, Labyrinth with its inspector fields, the board
-// (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain; and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
-// (Placeholders); the texts' font has glyph data, so JText lays its letters out. Objects wake in the order built.
+// (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain; and the prefabs the battle loads by path
+// ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank (Placeholders); the texts' font has glyph data, so
+// JText lays its letters out. Objects wake in the order built.
 using System;
 using System.Linq;
 using UnityEngine;
