@@ -2,7 +2,6 @@
 // there is no permission prompt here, so a permission asked for is granted at once, with the answer string
 // the Android side hands back; the system permission page opens nothing.
 using System;
-using System.Collections.Generic;
 
 namespace OBDEZA
 {
@@ -18,22 +17,20 @@ namespace OBDEZA
 		public const string PERMISSION_DENIED_NO_SHOWRATIONALE = "PERMISSION_DENIED_NO_SHOWRATIONALE";
 
 		static PermissionController _instance;
-		readonly HashSet<PermissionType> _granted = new HashSet<PermissionType>();
-		// the device the grants were given on (its storage): another device asks again
-		readonly string _device = UnityEngine.Application.persistentDataPath;
 
 		public static PermissionController GetInstance()
 		{
-			if (_instance == null || _instance._device != UnityEngine.Application.persistentDataPath) _instance = new PermissionController();
+			if (_instance == null) _instance = new PermissionController();
 			return _instance;
 		}
 
-		public bool IsPermissionGranted(PermissionType type) { return _granted.Contains(type); }
+		// A grant lasts as long as the app's install: kept in its preferences.
+		public bool IsPermissionGranted(PermissionType type) { return UnityEngine.PlayerPrefs.GetInt("android.permission." + type, 0) == 1; }
 
 		// Asks for the permission; the answer is handed to the callback.
 		public void GrantPermission(PermissionType type, Action<string> callback)
 		{
-			_granted.Add(type);
+			UnityEngine.PlayerPrefs.SetInt("android.permission." + type, 1);
 			if (callback != null) callback(PERMISSION_GRANTED);
 		}
 
