@@ -46,14 +46,6 @@ public static class BootLoaderScene
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
-		GameObject button = (GameObject)Resources.Load("Prefabs/SingleButton_Prefab");   // the dialogs' buttons, as PrefabLoader loads them
-		if (button.GetComponent<SingleButton>() == null) Placeholders.Fill(button.AddComponent<SingleButton>(), button.transform);
-		if (button.GetComponent<tk2dSprite>() == null) button.AddComponent<tk2dSprite>();   // the dialog stretches it
-		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");   // copied by the library's Awake
-		if (collections.menuIcon == null) Placeholders.Fill(collections, collections.transform);
-		GameObject audio = (GameObject)Resources.Load("Prefabs/AudioList_Prefab");   // the sound list: one blank clip, the fallback slot 0
-		if (audio.GetComponent<AudioList>() == null) audio.AddComponent<AudioList>().audio_AudC = new AudioClip[] { (AudioClip)Resources.Load("Audio/blank", typeof(AudioClip)) };
-		if (button.GetComponent<SingleButton>().title_TM.GetComponent<TextContent>() == null) button.GetComponent<SingleButton>().title_TM.gameObject.AddComponent<TextContent>();   // its title is set through it
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
 			if (field.FieldType == typeof(GameObject) && !field.IsStatic && (GameObject)field.GetValue(library) == null)
@@ -226,8 +218,6 @@ public static class Placeholders
 			return Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider
 		if (type == typeof(GameObject) && (name.EndsWith("Area", StringComparison.OrdinalIgnoreCase) || name.Contains("Detection")))
 			return Child(name, holder, typeof(BoxCollider), typeof(MeshRenderer));   // an area (scroll, canvas, touch, block) is measured by its collider
-		if (type == typeof(GameObject) && name.EndsWith("Button", StringComparison.OrdinalIgnoreCase))
-			return Add(Child(name, holder), typeof(Button)).gameObject;   // a button, touched by its collider
 		if (type == typeof(GameObject) && name.EndsWith("Button", StringComparison.OrdinalIgnoreCase))
 			return Add(Child(name, holder), typeof(Button)).gameObject;   // a button, touched by its collider
 		if (type == typeof(GameObject)) return Child(name, holder, typeof(MeshRenderer));   // a piece of art: its readers get its renderer
