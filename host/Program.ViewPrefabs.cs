@@ -434,6 +434,9 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
+		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
+		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
+		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
 	}
 
 	// The BootLoader scene's objects that views find there: each sets its instance as it starts.

@@ -53,6 +53,9 @@ public static class BootLoaderScene
 		}
 		if (library.p_LoadingImage.GetComponent<Renderer>() == null) library.p_LoadingImage.AddComponent<MeshRenderer>();   // the dialogs measure the loading image
 		Placeholders.Fill(library, go.transform);   // the rest: empty asset lists
+		// the sprite collections the library copies as it awakes (Boot_Prefab_Library.Awake)
+		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");
+		Placeholders.Fill(collections, collections.transform);
 		go.SetActive(true);
 	}
 
