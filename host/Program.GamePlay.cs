@@ -43,7 +43,7 @@ public static class GamePlayScene
 	}
 
 	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
-	// the board's gems.
+	// the board's gems (then each gem's element and level).
 	public class BattleWatch
 	{
 		int _wave = -1;
@@ -57,6 +57,13 @@ public static class GamePlayScene
 				+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
 				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
 					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
+			print("frame " + frame + ": board " + Board());
+		}
+
+		// The board's gems, row by row: element and level of each ("4.1 5.1 ...").
+		static string Board()
+		{
+			return string.Join(" ", Puzzle.instance.puzzleGems.Select(g => g.element + "." + g.gemLv));
 		}
 	}
 

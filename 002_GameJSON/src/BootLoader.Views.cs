@@ -43,7 +43,38 @@ public partial class BootLoader
 		menuLayer.Setup();
 		viewController.Setup();
 
-		ViewController.SwitchView(FIRST_VIEW);
+		if (!ResumeGamePlay())
+		{
+			ViewController.SwitchView(FIRST_VIEW);
+		}
+	}
+
+	/// <summary>
+	/// A battle the app was closed in: when the cache may be restored (its resume flag, or a floor
+	/// entered and ready) and holds the battle's save, the floor's state comes back
+	/// (GameStateManager.Restore), the save is passed to the battle, and the gameplay scene loads.
+	/// False when nothing is to resume or the cache refuses (no flag, a key whose hash fails). Once
+	/// per process, as the app starts: BootLoader itself runs each time a scene loads it.
+	/// </summary>
+	static bool _resumeChecked;
+
+	static bool ResumeGamePlay()
+	{
+		if (_resumeChecked)
+		{
+			return false;
+		}
+		_resumeChecked = true;
+		if (!GameStateManager.Restore() || string.IsNullOrEmpty(Game.runtimeData.gamePlayData))
+		{
+			return false;
+		}
+		Game.runtimeData.restoreCount++;
+		Game.runtimeData.restoreGamePlayData = Game.runtimeData.gamePlayData;
+		Game.runtimeData.passGameplayRestoreData = true;
+		Core.gamePlayDataReady = true;
+		Core.GamePlayEnter();
+		return true;
 	}
 
 	partial void UpdateGame()

@@ -438,6 +438,7 @@ public partial class Labyrinth
 		Raise(SkillInstance.afterEnemyAttackEvent);
 		Puzzle.endWholeRound();
 		CalculateDisplayKiller();
+		RestoreGameplay.SaveGame(false);   // the round as it ended: a restart resumes from here
 		CheckEndBattleZone();
 	}
 

@@ -8,11 +8,12 @@ using UnityEngine;
 /// entries that skills and enemy attributes write through freeSaveEvent), the per-battle
 /// statistics the result and the multiplayer report read, and the parents the battle's temporary
 /// objects hang under (destroyed or disabled when the battle ends).
-/// The save is kept in PlayerPrefs under SaveKey as comma-separated ints.
+/// The save is comma-separated ints kept in the cache's gameplay data (Game.SetGamePlayData, the
+/// key GAMEPLAY_DATA_ALL, committed with the wave at GAMEPLAY level); after a restart the boot
+/// restores the cache and LoadGame reads it back in the same order.
 /// </summary>
 public static class RestoreGameplay
 {
-	public const string SaveKey = "RestoreGameplay";
 	/// <summary>Waves a floor may have; the per-wave statistics are sized to it.</summary>
 	public const int MaxNumOfWave = 64;
 	/// <summary>Room for the ints one save writes.</summary>
@@ -229,7 +230,8 @@ public static class RestoreGameplay
 	/// </summary>
 	public static void End(bool destroyObjects, bool disableObjects, bool enableMenu)
 	{
-		PlayerPrefs.DeleteKey(SaveKey);
+		Game.SetGamePlayData(string.Empty);
+		GameStateManager.Commit(GameStateManager.CommitLevel.GAMEPLAY);
 		isRestoring = false;
 		_freeSaveData = new int[0];
 		if (destroyObjects)
@@ -295,8 +297,10 @@ public static class RestoreGameplay
 	}
 
 	/// <summary>
-	/// Writes the battle to the save: state, rounds, seed, the board's gems (element, level),
-	/// then the free-save entries. Nothing is written while blockSave is up or while restoring.
+	/// Writes the battle to the save: state, rounds, seed, the board's gems (element, level), the
+	/// team's HP and skill cooldowns, the wave skill, the enemies standing in the battle zone (none
+	/// while the team walks: the next zone's enemies are new), then the free-save entries. Nothing
+	/// is written while blockSave is up or while restoring.
 	/// </summary>
 	public static void SaveGame(bool ignoreCountdown = false, bool ifOnlyInLevel = false, bool saveGameCallback = true)
 	{
@@ -326,6 +330,45 @@ public static class RestoreGameplay
 			saveArray[counter++] = gems[i] != null ? gems[i].element : 0;
 			saveArray[counter++] = gems[i] != null ? gems[i].gemLv : 1;
 		}
+		saveArray[counter++] = Bits(PlayerData.mCurrentHP);
+		saveArray[counter++] = protectedData.currentWaveIndex1;
+		saveArray[counter++] = Labyrinth.LevelPlayerMonster.Count;
+		foreach (PlayerMonsterInstance monster in Labyrinth.LevelPlayerMonster)
+		{
+			int[] cd = monster != null && monster.mData.overrideActiveSkillCD != null ? monster.mData.overrideActiveSkillCD : new int[0];
+			saveArray[counter++] = cd.Length;
+			for (int i = 0; i < cd.Length; i++)
+			{
+				saveArray[counter++] = cd[i];
+			}
+		}
+		SaveEntry(saveArray, ref counter, Labyrinth.CurrentWaveSkill != null ? (SaveDelegate)Labyrinth.CurrentWaveSkill.Save : null);
+		int enemies = Labyrinth.isDuringBattlePhase ? Labyrinth.BattleZoneEnemy.Count : 0;
+		saveArray[counter++] = enemies;
+		for (int i = 0; i < enemies; i++)
+		{
+			EnemyInstance enemy = Labyrinth.BattleZoneEnemy[i];
+			saveArray[counter++] = enemy.mData.monsterIndex;
+			saveArray[counter++] = enemy.evolved;
+			saveArray[counter++] = Bits(enemy.mData.mCurrentHP);
+			saveArray[counter++] = enemy.mData.mReadyRound;
+			saveArray[counter++] = Bits(enemy.x);
+			saveArray[counter++] = Bits(enemy.mData.offSetY);
+			saveArray[counter++] = enemy.additionalHPBar != null ? enemy.additionalHPBar.Length : 0;
+			saveArray[counter++] = enemy.mData.mCurrentEscapeTurn;
+			saveArray[counter++] = enemy.isEscaped ? 1 : 0;
+			saveArray[counter++] = enemy.escapedThisTurn ? 1 : 0;
+			saveArray[counter++] = enemy.mData.PersonalDialogs.Count;
+			foreach (EnemyData.PersonalDialog dialog in enemy.mData.PersonalDialogs)
+			{
+				saveArray[counter++] = dialog.triggered ? 1 : 0;
+			}
+			SaveEntry(saveArray, ref counter, enemy.mData.enemyAttribute != null ? (SaveDelegate)enemy.mData.enemyAttribute.Save : null);
+			SaveEntry(saveArray, ref counter, enemy.trait != null ? (SaveDelegate)enemy.trait.Save : null);
+			// An enemy's statuses are not kept: EnemyStatus writes itself (Save) but nothing in the
+			// code builds a status back from what it wrote; the restored enemy starts without them.
+			saveArray[counter++] = 0;
+		}
 		int freeStart = counter;
 		if (freeSaveEvent != null)
 		{
@@ -338,8 +381,140 @@ public static class RestoreGameplay
 		{
 			parts[i] = saveArray[i].ToString();
 		}
-		PlayerPrefs.SetString(SaveKey, string.Join(",", parts));
-		PlayerPrefs.Save();
+		Game.SetGamePlayData(string.Join(",", parts));
+		Game.SetCurrentWaveIndex(Game.runtimeData.currentWaveIndex);
+		GameStateManager.Commit(GameStateManager.CommitLevel.GAMEPLAY);
+	}
+
+	/// <summary>What save writes, after its length (0 and nothing when there is nothing to save).</summary>
+	private static void SaveEntry(int[] saveArray, ref int counter, SaveDelegate save)
+	{
+		int lengthAt = counter++;
+		if (save != null)
+		{
+			save(saveArray, ref counter);
+		}
+		saveArray[lengthAt] = counter - lengthAt - 1;
+	}
+
+	/// <summary>A float kept exactly in one int of the save.</summary>
+	private static int Bits(float value)
+	{
+		return BitConverter.SingleToInt32Bits(value);
+	}
+
+	private static float Float(int bits)
+	{
+		return BitConverter.Int32BitsToSingle(bits);
+	}
+
+	private static int[] _savedGems = new int[0];
+	private static float _savedPlayerHP;
+	private static int[][] _savedSkillCD = new int[0][];
+
+	/// <summary>
+	/// Reads a save back (the battle a restart resumes), in the order SaveGame writes it: the state
+	/// and statistics it keeps, the board's gems, the team's HP and skill cooldowns (set on the
+	/// board and team now standing), the wave skill's data (tmpWaveSkillInfo), the enemies
+	/// (tmpEnemyInfo; with none saved the zone's enemies are new: useNewEnemy), the free-save
+	/// entries. isRestoring stays up until the battle zone is entered (Labyrinth.EnterBattleZone).
+	/// </summary>
+	public static void LoadGame(string data)
+	{
+		string[] parts = data.Split(',');
+		int[] a = new int[parts.Length];
+		for (int i = 0; i < parts.Length; i++)
+		{
+			a[i] = int.Parse(parts[i]);
+		}
+		int counter = 0;
+		gameState = a[counter++];
+		eatGemRound = a[counter++];
+		moveGemRound = a[counter++];
+		randomSeed = a[counter++];
+		retryTime = a[counter++];
+		guildWarState = a[counter++];
+		singlePlayerPVEState = (PVEGameState)a[counter++];
+		isDeadDueToTimeOver = a[counter++];
+		// ignoreCountdown: no caller saves with it set, and no reader says what it changes.
+		counter++;
+		_savedGems = new int[a[counter++] * 2];
+		Array.Copy(a, counter, _savedGems, 0, _savedGems.Length);
+		counter += _savedGems.Length;
+		_savedPlayerHP = Float(a[counter++]);
+		protectedData.currentWaveIndex1 = a[counter++];
+		_savedSkillCD = new int[a[counter++]][];
+		for (int i = 0; i < _savedSkillCD.Length; i++)
+		{
+			_savedSkillCD[i] = LoadEntry(a, ref counter);
+		}
+		tmpWaveSkillInfo = LoadEntry(a, ref counter);
+		if (tmpWaveSkillInfo.Length == 0)
+		{
+			tmpWaveSkillInfo = null;
+		}
+		tmpEnemyInfo = new TmpEnemyInfo[a[counter++]];
+		for (int i = 0; i < tmpEnemyInfo.Length; i++)
+		{
+			TmpEnemyInfo info = new TmpEnemyInfo();
+			info.monsterIndex = a[counter++];
+			info.evolved = a[counter++];
+			info.currentHP = Float(a[counter++]);
+			info.readyRound = a[counter++];
+			info.startX = Float(a[counter++]);
+			info.offSetY = Float(a[counter++]);
+			info.numHPBarLeft = a[counter++];
+			info.currentEscapeTurn = a[counter++];
+			info.isEscaped = a[counter++] == 1;
+			info.escapedThisTurn = a[counter++] == 1;
+			info.personalContentTriggered = new bool[a[counter++]];
+			for (int p = 0; p < info.personalContentTriggered.Length; p++)
+			{
+				info.personalContentTriggered[p] = a[counter++] == 1;
+			}
+			info.enemyAttribute = LoadEntry(a, ref counter);
+			info.enemyTrait = LoadEntry(a, ref counter);
+			if (info.enemyTrait.Length == 0)
+			{
+				info.enemyTrait = null;
+			}
+			info.numOfStatus = a[counter++];
+			info.enemyStatus = new EnemyStatus[info.numOfStatus];
+			tmpEnemyInfo[i] = info;
+		}
+		useNewEnemy = tmpEnemyInfo.Length == 0;
+		_freeSaveData = new int[a.Length - counter];
+		Array.Copy(a, counter, _freeSaveData, 0, _freeSaveData.Length);
+		isRestoring = true;
+		ApplyToBoardAndTeam();
+	}
+
+	private static int[] LoadEntry(int[] a, ref int counter)
+	{
+		int[] entry = new int[a[counter++]];
+		Array.Copy(a, counter, entry, 0, entry.Length);
+		counter += entry.Length;
+		return entry;
+	}
+
+	/// <summary>The saved gems, team HP and skill cooldowns on the board and team standing.</summary>
+	private static void ApplyToBoardAndTeam()
+	{
+		PuzzleGem[] gems = Puzzle.instance.puzzleGems;
+		for (int i = 0; i < gems.Length && i * 2 + 1 < _savedGems.Length; i++)
+		{
+			gems[i].Init(i, _savedGems[i * 2], _savedGems[i * 2 + 1]);
+		}
+		Labyrinth.instance.OverwriteCurrentHP(_savedPlayerHP);
+		for (int i = 0; i < _savedSkillCD.Length && i < Labyrinth.LevelPlayerMonster.Count; i++)
+		{
+			PlayerMonsterInstance monster = Labyrinth.LevelPlayerMonster[i];
+			if (monster != null && monster.mData.overrideActiveSkillCD != null && monster.mData.overrideActiveSkillCD.Length == _savedSkillCD[i].Length)
+			{
+				Array.Copy(_savedSkillCD[i], monster.mData.overrideActiveSkillCD, _savedSkillCD[i].Length);
+				monster.ResetSkillDisplay();
+			}
+		}
 	}
 
 	/// <summary>
