@@ -1,8 +1,8 @@
 // A battle resumed after a restart (issue 17): a floor entered as the program does (BattleStartTests' path), the
 // enemies hurt, a move on the board through the puzzle's touch input, the program closed; the next start on the same
 // preferences (a fresh Game, the boot) restores the cache, loads the gameplay scene and stands in the same wave with
-// the enemies' HP, the team's HP and the board as they were. Until the round lands (issue 14) the enemies are hurt
-// by a skill's damage to all and the battle stays in wave 1.
+// the enemies' HP, the team's HP and the board as they were. Until the round lands (issue 14: the board does not take
+// the finger yet, the drag moves nothing) the enemies are hurt by a skill's damage to all and the battle stays in wave 1.
 using System;
 using System.Collections.Generic;
 using System.IO;
