@@ -37,20 +37,16 @@ public class SkillBattleTests
 		Game.Login(() => loggedIn = true);
 		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
 		Assert.True(loggedIn);
+		// as BattleStartTests: stage 1's floor 1 and the helper (the user's own card) chosen, the play-confirm view's
+		// button (MENU_21) confirms the user's first team (the starting card)
 		Floor floor = Game.database.floors[1];
 		Game.SetCurrentZone(floor.stage.zoneId);
 		Game.SetCurrentStage(floor.stage);
 		Game.SetCurrentFloor(floor);
-		User user = Game.runtimeData.user;
-		Team team = new Team(1);
-		team.cards[0] = user.inventory.GetCard(1);
-		user.teams = new[] { new Team(0), team };
-		// as BattleStartTests: the card icon's prefab, and the play-confirm view's entering steps
-		{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
-		Game.SetCurrentTeamIndex(team.index, false);
-		Core.gamePlayDataReady = false;
-		Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
-		Core.GamePlayEnter();
+		Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
+		Program.Run(100, _ => { });
+		Program.Command("tap MENU_21", _ => { });
 		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(30, 0.02f);
 		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -113,7 +109,7 @@ public class SkillBattleTests
 			{
 				// card 1: skill 1, up to 6 hearts turned into fire gems
 				Enter(server, Monster(1, 1, 1, 0, 1));
-				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster.Single();
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];   // the leader (the helper is the same card)
 				Assert.IsType<ChangeAmountElementGemSkill>(card.overrideActiveSkills.Single());
 
 				Unmatched();
@@ -140,7 +136,7 @@ public class SkillBattleTests
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
 				Enter(server, Monster(1, 1, 1, 0, 1));
-				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster.Single();
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];   // the leader (the helper is the same card)
 				Unmatched();
 				Puzzle.instance.puzzleGems[0].changeElement(6);
 				Tap(card);
@@ -158,10 +154,11 @@ public class SkillBattleTests
 		{
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
-				// leader skill 1545: a team not only of race 10 gets attack, recovery and HP x2
+				// leader skill 1545: a team not only of race 10 gets attack, recovery and HP x2; the leader's and the
+				// helper's (the same card, 300 HP each) both work: 600 x 2 x 2
 				Enter(server, Monster(1, 1, 1, 1545, 1));
-				Assert.Equal(600f, PlayerData.mMaxHP);
-				Assert.Equal("600/600", Labyrinth.playerHP_JText.text);
+				Assert.Equal(2400f, PlayerData.mMaxHP);
+				Assert.Equal("2400/2400", Labyrinth.playerHP_JText.text);
 			}
 		});
 	}
@@ -174,7 +171,7 @@ public class SkillBattleTests
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
 				Enter(server, Monster(1, 10, 1, 1545, 1));
-				Assert.Equal(300f, PlayerData.mMaxHP);
+				Assert.Equal(600f, PlayerData.mMaxHP);
 			}
 		});
 	}
@@ -191,7 +188,7 @@ public class SkillBattleTests
 				Assert.IsType<PoisonAccumWaveSkillEA>(Labyrinth.BattleZoneEnemy.Single().mData.enemyAttribute);
 				Unmatched();
 				Move();
-				Assert.Equal(285f, PlayerData.mCurrentHP);
+				Assert.Equal(570f, PlayerData.mCurrentHP);   // 5% of 600
 			}
 		});
 	}
