@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using ResourcesManager;
-using TOS;
 using UnityEngine;
 
 public static class ViewPrefabs
@@ -416,7 +415,7 @@ public static class ViewPrefabs
 		SharedObjects();
 	}
 
-	// The widget prefabs, in place before the scene's objects awake.
+	// The widget prefabs (those the prefab library's builder made keep theirs).
 	public static void Widgets()
 	{
 		foreach (KeyValuePair<PrefabLoader.ID, Type> widget in WIDGETS)
@@ -435,12 +434,6 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
-		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
-		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
-		sounds.audio_AudC = Array.ConvertAll((SfxId[])Enum.GetValues(typeof(SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
-		// the sprite collections the scene's prefab library copies as it awakes (Boot_Prefab_Library.Awake)
-		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");
-		Placeholders.Fill(collections, collections.transform);
 	}
 
 	// The BootLoader scene's objects that views find there: each sets its instance as it starts.
