@@ -1,9 +1,10 @@
 // The host's part of issue 13 (the battle's start).
-// The "GamePlay" scene, built in code as the scene would hold it: the GUI camera with the battle's text prefabs
-// (GUILib), the shared materials (MaterialLib), the particle bank, the asset bank, the battle camera under its
-// parent, Labyrinth with its inspector fields, the board (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain;
-// and the prefabs the battle loads by path ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank
-// (Placeholders); the texts' font has glyph data, so JText lays its letters out. Objects wake in the order built.
+// The "GamePlay" scene, built in code as the scene would hold it: the per-frame dispatcher (UpdateControl), the GUI
+// camera with the battle's text prefabs (GUILib), the sound effects (Sound1), the shared materials (MaterialLib), the
+// particle bank, the asset bank, the battle camera under its parent, Labyrinth with its inspector fields, the board
+// (Puzzle, MovePuzzleGem, InactivatePuzzle) and the terrain; and the prefabs the battle loads by path
+// ("Prefabs/Badge_Prefab", "TextureRender_Camera"). Art is blank (Placeholders); the texts' font has glyph data, so
+// JText lays its letters out. Objects wake in the order built.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -46,11 +47,15 @@ public static class GamePlayScene
 	// the board's gems.
 	public class BattleWatch
 	{
+		Labyrinth _battle;
 		int _wave = -1;
 
 		public void Check(int frame, Action<string> print)
 		{
-			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Game.runtimeData.currentWaveIndex == _wave) return;
+			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
+				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
+			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave) return;
+			_battle = Labyrinth.instance;
 			_wave = Game.runtimeData.currentWaveIndex;
 			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
 				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
