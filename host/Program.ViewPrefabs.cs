@@ -392,6 +392,12 @@ public static class ViewPrefabs
 		}
 	}
 
+	// What a screen's prefab holds beside its View: the game-play result's actions and panels (WorldMap/Result_VP).
+	static readonly Dictionary<ViewIndex, Type> BESIDE = new Dictionary<ViewIndex, Type>
+	{
+		{ ViewIndex.WORLDMAP_GAME_PLAY_RESULT, typeof(WorldMap_GamePlayResult_Actions) },
+	};
+
 	public static void Build(ViewController viewController)
 	{
 		paths = (Dictionary<ViewIndex, string>)typeof(ViewController)
@@ -404,6 +410,7 @@ public static class ViewPrefabs
 			View view = (View)prefab.AddComponent(CLASSES.TryGetValue(entry.Key, out type) ? type : typeof(View));
 			view.viewIdentifier = entry.Key;
 			Placeholders.Fill(view, prefab.transform);
+			if (BESIDE.TryGetValue(entry.Key, out type)) Placeholders.Fill(prefab.AddComponent(type), prefab.transform);
 			view.titleBar = null;   // left empty in the prefabs: the view controller's shared ones serve (View.Setup)
 			view.backBtn = null;
 			view.infoBtn = null;

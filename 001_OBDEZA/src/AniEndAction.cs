@@ -28,7 +28,9 @@ public enum AniEndAction{
 	DestroySelf = destroyGO,
 	destroyObject = destroyGO,
 	DestroyGameObject = destroyGO,
-	DESTROY_GAMEOBJECT = destroyGO,
+	// its users keep the object: MagicBall releases its pooled ball after the flight, Labyrinth reuses its status
+	// icons; the animation goes
+	DESTROY_GAMEOBJECT = destroyScript,
 	DESTROY_WITH_GAMEOBJECT = destroyGO,
 	DestroyKeepAni = destroyGO,
 	DestoryThis = destroyGO,

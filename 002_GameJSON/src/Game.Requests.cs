@@ -423,7 +423,7 @@ public partial class Game
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>() {
 			{ "floorId", runtimeData.currentFloor == null ? 0 : runtimeData.currentFloor.floorId },
-			{ "hash", runtimeData.currentFloorHash ?? string.Empty },
+			{ "floorHash", runtimeData.currentFloorHash ?? string.Empty },   // as the retry sends it (Game.4.cs); API adds its own "hash"
 			{ "aa", runtimeData.currentTeamData },
 		};
 		foreach (KeyValuePair<string, object> pair in GetACSdata()) data[pair.Key] = pair.Value;
@@ -442,6 +442,13 @@ public partial class Game
 	/// </summary>
 	public static void ClearCurrentFloor(Action onSuccess, bool isMultiplay = false, MPGame.MultiplayCompleteOption option = null)
 	{
+		// what the result view counts the rewards from: the user, team, stage and floor before them
+		User before = new User();
+		before.SetInfo(runtimeData.userJson.user);
+		runtimeData.dataBeforeGamePlay = new RuntimeData.DataBeforeGamePlay() {
+			helper = runtimeData.currentSelectedHelper, user = before, stage = runtimeData.currentStage, floor = runtimeData.currentFloor,
+			team = runtimeData.user.currentTeam, collectedMonstersId = new List<int>(runtimeData.user.collectedMonsterIds),
+		};
 		_Request<GameJSON.FloorClear>(isMultiplay ? "multiplay/complete" : "floor/complete", _FloorResult(option), json => {
 			runtimeData.clearFloorData = json;
 			runtimeData.inGamePlay = false;

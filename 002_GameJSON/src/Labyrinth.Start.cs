@@ -12,6 +12,7 @@ public partial class Labyrinth
 	private IEnumerator StartBattle()
 	{
 		yield return null;
+		RestoreGameplay.gameState = RestoreGameplay.GameState.WALK;   // a new battle, as StartGame2 starts one: the last one's end (victory, game over) is not kept
 		Reset();
 		ResetLab();
 		for (int i = 0; i < enemyInstanceBank.Length; i++)

@@ -1,0 +1,189 @@
+// The battle's round (issue 14): logged in as the program does, a floor entered from its confirmed team, the
+// finger drags a gem on the board (the puzzle's own touch input); the matches are eaten as combos, the team
+// attacks, the enemies die or count down and attack, waves end; a floor won reports "floor/complete" and shows
+// the reward, a team at 0 HP is offered the retry, and declining it ends the floor.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class RoundTests
+{
+	// monsterId|..|attribute (6th)|..|attackDuration (15th)|..|minCardHP|maxCardHP|minCardAttack|maxCardAttack|
+	// minCardRecover|maxCardRecover|minEnemyHP|incEnemyHP|minEnemyAttack|incEnemyAttack|minEnemyDefense|incEnemyDefense
+	static string Monster(int id, int attribute, int duration, int enemyHP, int enemyAttack)
+	{
+		return id + "|1|1|1|0|" + attribute + "|1|1|0|1|1|1|15|1|" + duration + "|0|1||100|10|50|5|10|2|0|300|900|120|360|40|120|"
+			+ enemyHP + "|0|" + enemyAttack + "|0|10|0";
+	}
+
+	LocalGameServer _server;
+	readonly StringWriter _logged = new StringWriter();
+
+	// A water card (attack 120, HP 300) against the floor's waves ("floorId|monsterIds|level"), in the battle.
+	void Enter(params string[] waves)
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "round-test-" + Guid.NewGuid().ToString("N")));
+		Console.SetError(_logged);
+		_server = LocalGameServer.Start();
+		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, _server.BaseURL);
+		_server.SetData("monsters", Monster(1, 1, 2, 300, 60),
+			Monster(201, 2, 3, 100, 60),       // fire, falls to one combo
+			Monster(202, 1, 3, 100, 60),       // water
+			Monster(203, 1, 1, 90000, 400),    // water, outlasts the team and hits harder than its HP
+			Monster(204, 2, 3, 90000, 60));    // fire, outlasts a move
+		_server.SetData("floors", "1|1|1|201|3|" + waves.Length + "||Round|99|0|0|0||||0|0|0||0|0|0|1|5||||0|0||0|0");
+		_server.SetData("waves", waves);
+		BootLoader.missionCompleted = false;
+		Game.Destory();
+		Program.Boot();
+		Program.Run(3, _ => { });
+		bool loggedIn = false;
+		Game.Login(() => loggedIn = true);
+		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+		Floor floor = Game.database.floors[1];
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		Team team = new Team(1);
+		team.cards[0] = Game.runtimeData.user.inventory.GetCard(1);
+		Game.runtimeData.user.teams = new[] { new Team(0), team };
+		// Until the view prefabs land (h-views): the card icon's prefab (as BattleStartTests)
+		{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
+		Game.SetCurrentTeamIndex(team.index, false);
+		Labyrinth.BattleZoneEnemy.Clear();   // an earlier test's battle left in the battle's static lists
+		Labyrinth.LevelPlayerMonster.Clear();
+		Labyrinth.isDuringBattlePhase = false;
+		Core.gamePlayDataReady = false;
+		Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
+		Core.GamePlayEnter();
+		WaitForWave();
+	}
+
+	static void WaitForWave(int wave = 0)
+	{
+		for (int i = 0; i < 600 && Game.runtimeData.currentWaveIndex < wave; i++) EngineHost.Step(0.02f);
+		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
+		EngineHost.RunFrames(60, 0.02f);
+	}
+
+	// A move that lines up three water gems in the first column: water on its two top cells and on the third row's
+	// second cell, dragged left; the board around is light and dark in turns, a heart on the cell swapped, the new
+	// gems dark and light in turns: nothing else matches.
+	static void Move()
+	{
+		PuzzleGem[] gems = Puzzle.instance.puzzleGems;
+		for (int i = 0; i < gems.Length; i++) gems[i].element = (i % Puzzle.NumOfCol + i / Puzzle.NumOfCol) % 2 == 0 ? 4 : 5;
+		gems[0].element = gems[6].element = gems[13].element = Element.WATER;
+		gems[12].element = Element.HEART;
+		Puzzle.protectedData.fixedDropArray.Set(new[] { 4, 5 });
+		Puzzle.instance.useFixedDrop = true;
+		Drag(13, 12);
+		for (int i = 0; i < 600 && (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem); i++) EngineHost.Step(0.02f);
+	}
+
+	// The finger down on cell from, over the cells given, up on the last: a touch on the board's screen points.
+	static void Drag(params int[] cells)
+	{
+		Camera camera = GUILibObject.guiCamera;
+		for (int i = 0; i < cells.Length; i++)
+		{
+			Vector3 p = camera.WorldToScreenPoint(PuzzleGem.positions[cells[i]]);
+			EngineHost.SetTouches(new Touch { position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
+			EngineHost.Step(0.02f);
+		}
+		Vector3 last = camera.WorldToScreenPoint(PuzzleGem.positions[cells[cells.Length - 1]]);
+		EngineHost.SetTouches(new Touch { position = last, phase = TouchPhase.Ended });
+		EngineHost.Step(0.02f);
+	}
+
+	[Fact]
+	public void FloorOfTwoWavesIsWonByMovesAndShowsTheReward()
+	{
+		Enter("1|201|1", "1|202|1");
+		Move();
+		WaitForWave(1);
+		Assert.Equal(202, Labyrinth.BattleZoneEnemy.Single().mData.mData.monsterId);
+		Move();
+		for (int i = 0; i < 600 && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); i++) EngineHost.Step(0.02f);
+		EngineHost.RunFrames(200, 0.02f);
+
+		Assert.Contains("api/floor/complete", _server.Requests);
+		Assert.Equal(30, Game.runtimeData.clearFloorData.data.expGain);    // 10 for each of the floor's 3 stamina
+		Assert.Equal(100, Game.runtimeData.clearFloorData.data.coinGain);  // 50 for each of its 2 waves
+		WorldMap_GamePlayResult_Panel_Result panel = ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>();
+		Assert.Equal("100", panel.goldGain_TC.Text);
+		Done();
+	}
+
+	[Fact]
+	public void TeamAtZeroHPIsOfferedTheRetryAndDecliningEndsTheFloor()
+	{
+		Enter("1|203|1");
+		Move();
+		for (int i = 0; i < 300 && !PopUpDialog.isShowing(); i++) EngineHost.Step(0.02f);
+
+		Assert.Equal(0f, PlayerData.mCurrentHP);
+		Assert.Equal(Locale.t("DIALOG_68", "@num", 0), PopUpDialog.instance.title);
+		Tap(Locale.t("LABEL_CANCEL"));   // no retry
+		Tap(Locale.t("LABEL_OK"));       // the floor is given up
+		EngineHost.RunFrames(100, 0.02f);
+		Assert.Contains("api/floor/fail", _server.Requests);
+		Assert.Equal(ViewIndex.WORLDMAP_FLOOR, ViewController.currentView.viewIdentifier);
+		Done();
+	}
+
+	// The rules the jobs rest on.
+
+	[Fact]
+	public void DragLiningUpThreeGemsErasesThemAsOneComboAndHurtsTheEnemy()
+	{
+		Enter("1|204|1");
+		Move();
+
+		Assert.Equal(1, Puzzle.protectedData.comboTextCounter);
+		Assert.DoesNotContain(Element.WATER, Puzzle.instance.puzzleGems.Select(g => g.element));
+		// the water card's 120 attack times the gems (3 of 3), the combo rate (1 + 0.25 for one combo), water on fire
+		// (1.5), less the enemy's defence (10): 120 * 1 * 1.25 * 1.5 - 10 = 215
+		Assert.Equal(90000f - 215f, Labyrinth.BattleZoneEnemy.Single().mData.mCurrentHP);
+		Done();
+	}
+
+	[Fact]
+	public void ElementBeatsTheOneItIsStrongAgainstAndLosesHalfToTheOther()
+	{
+		Enter("1|204|1");
+		EnemyInstance fire = Labyrinth.BattleZoneEnemy.Single();
+		Assert.Equal(140f, fire.Hurt(100f, Element.WATER));   // 100 * 1.5 - 10
+		Assert.Equal(40f, fire.Hurt(100f, Element.GRASS));    // 100 / 2 - 10
+		Assert.Equal(90f, fire.Hurt(100f, Element.FIRE));     // 100 - 10
+		Done();
+	}
+
+	[Fact]
+	public void WaveEndsWhenItsLastEnemyDiesAndTheNextComes()
+	{
+		Enter("1|201|1", "1|204|1");
+		Labyrinth.instance.DamageAllEnemy(1000f, Element.WATER, Labyrinth.LevelPlayerMonster[0]);
+		WaitForWave(1);
+
+		Assert.Equal(1, Game.runtimeData.currentWaveIndex);
+		Assert.Equal(204, Labyrinth.BattleZoneEnemy.Single().mData.mData.monsterId);
+		Done();
+	}
+
+	static void Tap(string label)
+	{
+		PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == label).Tap();
+		EngineHost.RunFrames(30, 0.02f);
+	}
+
+	void Done()
+	{
+		Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+		_server.Dispose();
+		Assert.False(_logged.ToString().Contains("Exception"), _logged.ToString());
+	}
+}
