@@ -51,6 +51,9 @@ public static class Program
 		GameObject boot = new GameObject("BootLoader");
 		boot.AddComponent<UpdateControl>();
 		boot.AddComponent<BootLoader>();
+		new GameObject("AndroidNoticaitonListener").AddComponent<AndroidNoticaitonListener>();   // the push plug-in's receiver
+		// the debug console, in a build whose debug-console setting is on (GAME_DEBUG_CONSOLE names the report buttons it shows)
+		if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DEBUG_CONSOLE"))) new GameObject("DebugConsole").AddComponent<DebugConsole>();
 		BootLoaderScene.Build(boot.GetComponent<BootLoader>());
 		GameObject touch = new GameObject("iTouch");
 		Camera camera = touch.AddComponent<Camera>();
@@ -59,10 +62,6 @@ public static class Program
 		camera.farClipPlane = 200000f;
 		touch.transform.position = new Vector3(Screen.width / 2, -Screen.height / 2, -100000f);
 		touch.AddComponent<iTouch>();
-		// the sound list AudioLoader copies its clips from: one blank clip, slot 0, which every sound falls back to
-		GameObject sounds = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.AudioList_Prefab);
-		if (sounds.GetComponent<AudioList>() == null)
-			sounds.AddComponent<AudioList>().audio_AudC = new[] { Resources.Load<AudioClip>("Sounds/blank") };
 		// the menus stay while the battle's scene is loaded: views and dialogs are shown over the battle, and the
 		// battle's end switches back to them
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -165,6 +164,7 @@ public static class Program
 		string _scene, _dialog;
 		bool _missionCompleted, _gameEntered, _root;
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
+		readonly GamePlayScene.BattleWatch _battle = new GamePlayScene.BattleWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -176,6 +176,7 @@ public static class Program
 			finally { Console.SetError(stderr); }
 			foreach (string exception in _exceptions.Take()) print("frame " + frame + ": " + exception);
 			_views.Check(frame, print);
+			_battle.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{
 				_scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
