@@ -434,6 +434,12 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
+		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
+		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
+		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
+		// the sprite collections the scene's prefab library copies as it awakes (Boot_Prefab_Library.Awake)
+		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");
+		Placeholders.Fill(collections, collections.transform);
 	}
 
 	// The BootLoader scene's objects that views find there: each sets its instance as it starts.

@@ -19,8 +19,8 @@ public static class BootLoaderScene
 	// (next frame) sets them up in order: menu layer, view controller, first view.
 	public static void Build(BootLoader boot)
 	{
+		ViewPrefabs.Widgets();   // first: the library copies the sprite collections as it awakes
 		BuildPrefabLibrary();
-		ViewPrefabs.Widgets();
 		boot.menuLayer = BuildMenuLayer();
 		boot.viewController = BuildViewController();
 		BuildFirstViewPrefab();

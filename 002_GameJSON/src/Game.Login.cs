@@ -86,6 +86,7 @@ public partial class Game
 				}
 				DownloadGameData(() => {
 					ApplyLogin(json);
+					TutorialController.currentStepIndex = (int)TutorialController.Step.PHASE_OVER;   // a known user is past the tutorial
 					GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
 					RunAction(onSuccess);
 				});

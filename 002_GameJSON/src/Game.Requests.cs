@@ -373,6 +373,7 @@ public partial class Game
 					}
 					DownloadGameData(() => {
 						ApplyLogin(json);   // the user's cards read the tables, as in Login
+						TutorialController.currentStepIndex = (int)TutorialController.Step.PHASE1_PLAY_RESULT;   // a new user begins in the tutorial: its first floor's result is phase 1
 						GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
 						RunAction(onSuccess);
 					});

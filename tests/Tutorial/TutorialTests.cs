@@ -1,0 +1,65 @@
+// The tutorial: a new user (registered from the landing) enters its first floor in the tutorial (phase 1, the
+// first battle's result ahead); the same device started again logs in as a known user, past the tutorial.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+	static void _Input(List<string> printed, params string[] lines)
+	{
+		foreach (string line in lines) Program.Command(line, printed.Add);
+	}
+
+	static void _Boot(List<string> printed)
+	{
+		BootLoader.missionCompleted = false;
+		BootLoader.gameEntered = false;
+		ResourcesManager.PatchManager.Reset();
+		Game.Destory();
+		Program.Boot();
+		Program.Run(60, printed.Add);
+	}
+
+	[Fact]
+	public void NewUsersFirstFloorRunsInTheTutorialAndAKnownUserIsPastIt()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "tutorial-test-" + Guid.NewGuid().ToString("N")));
+		List<string> printed = new List<string>();
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+			_Boot(printed);
+			_Input(printed, "tap LABEL_OK");
+			for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+			_Input(printed, "tap TouchStart", "tap OK", "tap OK", "type Ann", "tap OK", "tap OK", "tap MONSTER_5", "tap OK", "frames 60");
+			Assert.True(printed.Exists(line => line.EndsWith(": view WORLDMAP_WORLD_MAP shown")), string.Join("\n", printed));
+
+			// the first floor (stage 1's floor 1) entered as BattleStartTests does
+			Floor floor = Game.database.floors[1];
+			Game.SetCurrentZone(floor.stage.zoneId);
+			Game.SetCurrentStage(floor.stage);
+			Game.SetCurrentFloor(floor);
+			Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+			ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
+			Program.Run(100, printed.Add);
+			_Input(printed, "tap MENU_21");
+			Program.Run(300, printed.Add);
+			Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Contains(printed, line => line.Contains(": wave 1/"));
+			Assert.True(Game.tutorialMode);
+			Assert.Equal(TutorialController.Step.PHASE1_PLAY_RESULT, TutorialController.currentStep);
+			PlayerPrefs.Save();
+
+			// the same device again: a known user
+			_Boot(printed);
+			_Input(printed, "tap TouchStart", "frames 60");
+			Assert.Contains("api/user/login", server.Requests);
+			Assert.False(Game.tutorialMode);
+			Assert.DoesNotContain(printed, line => line.Contains("Exception:"));
+		}
+	}
+}
