@@ -19,8 +19,8 @@ public static class BootLoaderScene
 	// (next frame) sets them up in order: menu layer, view controller, first view.
 	public static void Build(BootLoader boot)
 	{
+		ViewPrefabs.Widgets();   // first: the library copies the sprite collections as it awakes
 		BuildPrefabLibrary();
-		ViewPrefabs.Widgets();
 		boot.menuLayer = BuildMenuLayer();
 		boot.viewController = BuildViewController();
 		BuildFirstViewPrefab();
@@ -53,6 +53,9 @@ public static class BootLoaderScene
 		}
 		if (library.p_LoadingImage.GetComponent<Renderer>() == null) library.p_LoadingImage.AddComponent<MeshRenderer>();   // the dialogs measure the loading image
 		Placeholders.Fill(library, go.transform);   // the rest: empty asset lists
+		// the sprite collections the library copies as it awakes (Boot_Prefab_Library.Awake)
+		TextureCollectionController collections = Resources.Load<TextureCollectionController>("Prefabs/TextureCollectionController");
+		Placeholders.Fill(collections, collections.transform);
 		go.SetActive(true);
 	}
 
