@@ -18,7 +18,7 @@ public static class GamePlayScene
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
 		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
-			Resources.Load<AudioClip>("PreloadedSound1/" + clip);   // the battle's sound effects: blank clips
+			EngineHost.SetResource("PreloadedSound1/" + clip, Resources.Load<AudioClip>("PreloadedSound1/" + clip));   // the battle's sound effects: blank clips
 		Scene<Sound1>("Sound1", null);
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());

@@ -25,6 +25,9 @@ namespace UnityEngine
 
 		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
 
+		// Places an asset at a Resources path, as a build would hold it (Resources.Load finds it untyped too).
+		public static void SetResource(string path, Object asset) { Resources.Put(path, asset); }
+
 		// The player types text into the keyboard opened last, and presses done; false when no keyboard is open.
 		public static bool Type(string text)
 		{

@@ -22,6 +22,13 @@ namespace UnityEngine
 
 		internal static void Forget() { s_Loaded.Clear(); }
 
+		// An asset the host places at a path (as a build holds it): loaded untyped or as its type.
+		internal static void Put(string path, Object asset)
+		{
+			s_Loaded[path + "|"] = asset;
+			s_Loaded[path + "|" + asset.GetType().FullName] = asset;
+		}
+
 		// A blank object of the asked type, named as the asset (prefabs are game objects outside the scene).
 		internal static Object Placeholder(string name, Type type)
 		{
@@ -48,10 +55,6 @@ namespace UnityEngine
 			string key = path + "|" + (systemTypeInstance == null ? "" : systemTypeInstance.FullName);
 			Object o;
 			if (s_Loaded.TryGetValue(key, out o) && o != null) return o;
-			// untyped: the asset already at that path, whatever its type
-			if (systemTypeInstance == null)
-				foreach (KeyValuePair<string, Object> loaded in s_Loaded)
-					if (loaded.Key.StartsWith(path + "|") && loaded.Value != null) return loaded.Value;
 			o = Placeholder(Path.GetFileName(path), systemTypeInstance);
 			s_Loaded[key] = o;
 			return o;

@@ -37,6 +37,7 @@ public class RoundTests
 		_server.SetData("floors", "1|1|1|201|3|" + waves.Length + "||Round|99|0|0|0||||0|0|0||0|0|0|1|5||||0|0||0|0");
 		_server.SetData("waves", waves);
 		BootLoader.missionCompleted = false;
+		ResourcesManager.PatchManager.Reset();
 		Game.Destory();
 		Program.Boot();
 		Program.Run(3, _ => { });
@@ -49,7 +50,7 @@ public class RoundTests
 		Game.SetCurrentFloor(floor);
 		Team team = new Team(1);
 		team.cards[0] = Game.runtimeData.user.inventory.GetCard(1);
-		Game.runtimeData.user.teams = new[] { new Team(0), team };
+		Game.runtimeData.user.teams = new[] { team };
 		// Until the view prefabs land (h-views): the card icon's prefab (as BattleStartTests)
 		{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
 		Game.SetCurrentTeamIndex(team.index, false);
@@ -80,6 +81,7 @@ public class RoundTests
 		gems[12].element = Element.HEART;
 		Puzzle.protectedData.fixedDropArray.Set(new[] { 4, 5 });
 		Puzzle.instance.useFixedDrop = true;
+		for (int i = 0; i < 300 && !DetectGUIButton.instance.enabled; i++) EngineHost.Step(0.02f);   // the board takes touches
 		Drag(13, 12);
 		for (int i = 0; i < 600 && (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem); i++) EngineHost.Step(0.02f);
 	}
@@ -107,7 +109,7 @@ public class RoundTests
 		WaitForWave(1);
 		Assert.Equal(202, Labyrinth.BattleZoneEnemy.Single().mData.mData.monsterId);
 		Move();
-		for (int i = 0; i < 600 && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); i++) EngineHost.Step(0.02f);
+		for (int i = 0; i < 1500 && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); i++) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(200, 0.02f);
 
 		Assert.Contains("api/floor/complete", _server.Requests);
@@ -123,7 +125,7 @@ public class RoundTests
 	{
 		Enter("1|203|1");
 		Move();
-		for (int i = 0; i < 300 && !PopUpDialog.isShowing(); i++) EngineHost.Step(0.02f);
+		for (int i = 0; i < 300 && !(PopUpDialog.isShowing() && PopUpDialog.instance.title == Locale.t("DIALOG_68", "@num", 0)); i++) EngineHost.Step(0.02f);
 
 		Assert.Equal(0f, PlayerData.mCurrentHP);
 		Assert.Equal(Locale.t("DIALOG_68", "@num", 0), PopUpDialog.instance.title);
