@@ -421,8 +421,7 @@ public static class ViewPrefabs
 		foreach (KeyValuePair<PrefabLoader.ID, Type> widget in WIDGETS)
 		{
 			GameObject prefab = (GameObject)Resources.Load("Prefabs/" + widget.Key);
-			if (widget.Value.IsAbstract || prefab.GetComponent(widget.Value) != null) continue;
-			Shape(Placeholders.Add(prefab, widget.Value));
+			if (!widget.Value.IsAbstract && prefab.GetComponent(widget.Value) == null) Shape(Placeholders.Add(prefab, widget.Value));
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();   // a widget is touched (and laid out) by its collider
 		}
 		// the list rows ListPrefab copies by ID (ScrollMenuOptionFloor_Prefab ...): each holds the class of its name
