@@ -391,6 +391,12 @@ public static class ViewPrefabs
 		}
 	}
 
+	// What a screen's prefab holds beside its View: the game-play result's actions and panels (WorldMap/Result_VP).
+	static readonly Dictionary<ViewIndex, Type> BESIDE = new Dictionary<ViewIndex, Type>
+	{
+		{ ViewIndex.WORLDMAP_GAME_PLAY_RESULT, typeof(WorldMap_GamePlayResult_Actions) },
+	};
+
 	public static void Build(ViewController viewController)
 	{
 		paths = (Dictionary<ViewIndex, string>)typeof(ViewController)
@@ -403,6 +409,7 @@ public static class ViewPrefabs
 			View view = (View)prefab.AddComponent(CLASSES.TryGetValue(entry.Key, out type) ? type : typeof(View));
 			view.viewIdentifier = entry.Key;
 			Placeholders.Fill(view, prefab.transform);
+			if (BESIDE.TryGetValue(entry.Key, out type)) Placeholders.Fill(prefab.AddComponent(type), prefab.transform);
 			view.titleBar = null;   // left empty in the prefabs: the view controller's shared ones serve (View.Setup)
 			view.backBtn = null;
 			view.infoBtn = null;
@@ -433,6 +440,9 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
+		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
+		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
+		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
 	}
 
 	// The BootLoader scene's objects that views find there: each sets its instance as it starts.

@@ -438,6 +438,7 @@ public partial class Labyrinth
 		Raise(SkillInstance.afterEnemyAttackEvent);
 		Puzzle.endWholeRound();
 		CalculateDisplayKiller();
+		RestoreGameplay.SaveGame(false);   // the round as it ended: a restart resumes from here
 		CheckEndBattleZone();
 	}
 
@@ -651,6 +652,8 @@ public partial class Labyrinth
 		GUILibObject.DisableGUIButton();
 		RestoreGameplay.End();
 		Raise(SkillInstance.actualExitGameplayEvent);
+		LevelPlayerMonster.Clear();
+		BattleZoneEnemy.Clear();
 		ViewController.SwitchView(view);
 		Destroy(gameObject);
 	}
