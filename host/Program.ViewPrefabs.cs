@@ -368,7 +368,6 @@ public static class ViewPrefabs
 	static readonly Dictionary<Type, Dictionary<string, int>> ARRAYS = new Dictionary<Type, Dictionary<string, int>>
 	{
 		{ typeof(Inventory_SwitchButton), new Dictionary<string, int> { { "buttons", 2 }, { "buttons_Sprite", 2 }, { "title_TC", 2 } } },   // two tabs, two title slots
-		{ typeof(AudioList), new Dictionary<string, int> { { "audio_AudC", 1 } } },   // the sound list: one blank clip, slot 0, which every sound falls back to
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
