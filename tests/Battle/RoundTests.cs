@@ -109,7 +109,8 @@ public class RoundTests
 		WaitForWave(1);
 		Assert.Equal(202, Labyrinth.BattleZoneEnemy.Single().mData.mData.monsterId);
 		Move();
-		for (int i = 0; i < 1500 && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); i++) EngineHost.Step(0.02f);
+		// the reply of "floor/complete" comes over the network: waited for in real time, as a loaded machine is slow
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); ) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(200, 0.02f);
 
 		Assert.Contains("api/floor/complete", _server.Requests);
