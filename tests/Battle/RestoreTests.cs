@@ -1,8 +1,7 @@
-// A battle resumed after a restart (issue 17): a floor entered as the program does (BattleStartTests' path), the
-// enemies hurt, a move on the board through the puzzle's touch input, the program closed; the next start on the same
-// preferences (a fresh Game, the boot) restores the cache, loads the gameplay scene and stands in the same wave with
-// the enemies' HP, the team's HP and the board as they were. Until the round lands (issue 14: the board does not take
-// the finger yet, the drag moves nothing) the enemies are hurt by a skill's damage to all and the battle stays in wave 1.
+// A battle resumed after a restart (issue 17): a floor of two waves entered as the program does (BattleStartTests'
+// path), wave 1 won by a move, a move in wave 2, the program closed; the next start on the same preferences (a fresh
+// Game, the boot) restores the cache, loads the gameplay scene and stands in wave 2 with the enemies' HP, the team's
+// HP and the board as they were; a move then wins the floor ("floor/complete") and shows the reward.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +23,10 @@ public class RestoreTests
 		Console.SetError(logged);
 		using (LocalGameServer server = LocalGameServer.Start())
 		{
+			// the water card against a fire enemy that falls to one move, then one that outlasts a move (300 - 215 HP)
+			server.SetData("monsters", RoundTests.Monster(1, 1, 2, 300, 60), RoundTests.Monster(201, 2, 3, 100, 60), RoundTests.Monster(205, 2, 3, 300, 60));
+			server.SetData("floors", "1|1|1|201|3|2||Restore|99|0|0|0||||0|0|0||0|0|0|1|5||||0|0||0|0");
+			server.SetData("waves", "1|201|1", "1|205|1");
 			string wave, teamHP, enemies, board;
 			try
 			{
@@ -46,11 +49,10 @@ public class RestoreTests
 				Core.gamePlayDataReady = false;
 				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
 				Core.GamePlayEnter();
-				Program.Run(300, _ => { });
-				Labyrinth.instance.DamageAllEnemy(100f, Element.WATER, Labyrinth.LevelPlayerMonster[0]);   // the enemies hurt (a skill's damage to all)
-				Program.Run(60, _ => { });
-				Drag(13, 12, 6);   // a move
-				for (int i = 0; i < 600 && (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem); i++) EngineHost.Step(0.02f);
+				RoundTests.WaitForWave(0);
+				RoundTests.Move();   // wave 1 won
+				RoundTests.WaitForWave(1);
+				RoundTests.Move();   // the wave 2 enemy hurt
 				Program.Run(60, _ => { });
 				wave = ": wave " + (Game.runtimeData.currentWaveIndex + 1) + "/2: ";
 				teamHP = "team HP " + Labyrinth.playerHP_JText.text + " (";
@@ -60,6 +62,8 @@ public class RestoreTests
 			}
 			finally { Console.SetError(stderr); }
 			Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+			Assert.Equal(": wave 2/2: ", wave);
+			Assert.Equal("monster 205 HP 85/300", enemies);
 
 			// the next start on the same preferences: the program's state as at launch, the boot
 			Restart(false);
@@ -69,14 +73,21 @@ public class RestoreTests
 			{
 				Program.Boot();
 				Program.Run(300, printed.Add);
+				string waveLine = printed.FirstOrDefault(line => line.Contains(": wave "));
+				Assert.True(waveLine != null, string.Join("\n", printed));
+				Assert.Contains(wave + teamHP, waveLine);
+				Assert.Contains("; enemies " + enemies + ";", System.Text.RegularExpressions.Regex.Replace(waveLine, " count-down \\d+", ""));
+				Assert.Contains(printed, line => line.EndsWith(": board " + board));
+				Assert.DoesNotContain(printed, line => line.Contains("view LANDING_START shown"));
+				// played on: a move finishes the enemy, the floor is won
+				RoundTests.Move();
+				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); ) EngineHost.Step(0.02f);
+				EngineHost.RunFrames(200, 0.02f);
 			}
 			finally { Console.SetError(stderr); }
-			string waveLine = printed.FirstOrDefault(line => line.Contains(": wave "));
-			Assert.True(waveLine != null, string.Join("\n", printed));
-			Assert.Contains(wave + teamHP, waveLine);
-			Assert.Contains("; enemies " + enemies + ";", System.Text.RegularExpressions.Regex.Replace(waveLine, " count-down \\d+", ""));
-			Assert.Contains(printed, line => line.EndsWith(": board " + board));
-			Assert.DoesNotContain(printed, line => line.Contains("view LANDING_START shown"));
+			Assert.Contains("api/floor/complete", server.Requests);
+			Assert.Equal(100, Game.runtimeData.clearFloorData.data.coinGain);   // 50 for each of the floor's 2 waves
+			Assert.Equal("100", ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>().goldGain_TC.Text);
 			Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
 		}
 		// the next test goes on in this process (its start is over) without this one's battle and preferences (a test
@@ -100,18 +111,5 @@ public class RestoreTests
 		BootLoader.missionCompleted = BootLoader.gameEntered = false;
 		Core.gamePlayDataReady = false;
 		Game.Destory();
-	}
-
-	// The finger down on the first cell, over the others, up on the last: touches on the board's screen points.
-	static void Drag(params int[] cells)
-	{
-		Camera camera = GUILibObject.guiCamera;
-		for (int i = 0; i < cells.Length; i++)
-		{
-			EngineHost.SetTouches(new Touch { position = camera.WorldToScreenPoint(PuzzleGem.positions[cells[i]]), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
-			EngineHost.Step(0.02f);
-		}
-		EngineHost.SetTouches(new Touch { position = camera.WorldToScreenPoint(PuzzleGem.positions[cells[cells.Length - 1]]), phase = TouchPhase.Ended });
-		EngineHost.Step(0.02f);
 	}
 }

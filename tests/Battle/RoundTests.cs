@@ -13,7 +13,7 @@ public class RoundTests
 {
 	// monsterId|..|attribute (6th)|..|attackDuration (15th)|..|minCardHP|maxCardHP|minCardAttack|maxCardAttack|
 	// minCardRecover|maxCardRecover|minEnemyHP|incEnemyHP|minEnemyAttack|incEnemyAttack|minEnemyDefense|incEnemyDefense
-	static string Monster(int id, int attribute, int duration, int enemyHP, int enemyAttack)
+	internal static string Monster(int id, int attribute, int duration, int enemyHP, int enemyAttack)
 	{
 		return id + "|1|1|1|0|" + attribute + "|1|1|0|1|1|1|15|1|" + duration + "|0|1||100|10|50|5|10|2|0|300|900|120|360|40|120|"
 			+ enemyHP + "|0|" + enemyAttack + "|0|10|0";
@@ -63,7 +63,7 @@ public class RoundTests
 		WaitForWave();
 	}
 
-	static void WaitForWave(int wave = 0)
+	internal static void WaitForWave(int wave = 0)
 	{
 		for (int i = 0; i < 600 && Game.runtimeData.currentWaveIndex < wave; i++) EngineHost.Step(0.02f);
 		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
@@ -73,7 +73,7 @@ public class RoundTests
 	// A move that lines up three water gems in the first column: water on its two top cells and on the third row's
 	// second cell, dragged left; the board around is light and dark in turns, a heart on the cell swapped, the new
 	// gems dark and light in turns: nothing else matches.
-	static void Move()
+	internal static void Move()
 	{
 		PuzzleGem[] gems = Puzzle.instance.puzzleGems;
 		for (int i = 0; i < gems.Length; i++) gems[i].element = (i % Puzzle.NumOfCol + i / Puzzle.NumOfCol) % 2 == 0 ? 4 : 5;
