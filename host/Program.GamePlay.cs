@@ -44,25 +44,36 @@ public static class GamePlayScene
 	}
 
 	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
-	// the board's gems (then each gem's element and level).
+	// the board's gems (then each gem's element and level); and the board again each time a move has changed it.
 	public class BattleWatch
 	{
 		Labyrinth _battle;
 		int _wave = -1;
+		string _board;
 
 		public void Check(int frame, Action<string> print)
 		{
 			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
 				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
-			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave) return;
-			_battle = Labyrinth.instance;
-			_wave = Game.runtimeData.currentWaveIndex;
-			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
-				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
-				+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
-				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
-					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
-			print("frame " + frame + ": board " + Board());
+			if (_battle != Labyrinth.instance || Game.runtimeData.currentWaveIndex != _wave)
+			{
+				_battle = Labyrinth.instance;
+				_wave = Game.runtimeData.currentWaveIndex;
+				_board = null;
+				print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
+					+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
+					+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
+					+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
+						+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
+			}
+			// the board as a move left it, once the gems have landed (the round played) and the board takes the finger again
+			if (_board != null && (Puzzle.duringMoveGem || Puzzle.duringPuzzleRound || !DetectGUIButton.instance.enabled)) return;
+			string board = Board();
+			if (board == _board) return;
+			if (_board != null) print("frame " + frame + ": team HP " + Labyrinth.playerHP_JText.text + "; enemies "
+				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP)));
+			_board = board;
+			print("frame " + frame + ": board " + board);
 		}
 
 		// The board's gems, row by row: element and level of each ("4.1 5.1 ...").
