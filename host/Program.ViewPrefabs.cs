@@ -362,12 +362,15 @@ public static class ViewPrefabs
 		{ typeof(Register_PartnerSelection_View), new Dictionary<string, Type[]> {
 			{ "p_Selection", new[] { typeof(Register_ParnterSelection_Prefab), typeof(ContainerObject) } },
 			{ "p_Button", new[] { typeof(SingleButton) } } } },
+		{ typeof(CardOptions_View), new Dictionary<string, Type[]> {   // its panels are laid out by their colliders' heights
+			{ "userInfoContainer_GO", new[] { typeof(BoxCollider) } }, { "cardInfoContainer_GO", new[] { typeof(BoxCollider) } } } },
 	};
 
 	// Inspector arrays the code indexes, with the length the prefab gives them.
 	static readonly Dictionary<Type, Dictionary<string, int>> ARRAYS = new Dictionary<Type, Dictionary<string, int>>
 	{
 		{ typeof(Inventory_SwitchButton), new Dictionary<string, int> { { "buttons", 2 }, { "buttons_Sprite", 2 }, { "title_TC", 2 } } },   // two tabs, two title slots
+		{ typeof(WorldMap_TOSExpress), new Dictionary<string, int> { { "tabs", 4 }, { "tabNames", 4 }, { "newTabs", 4 }, { "tabsButton", 4 } } },   // its four tabs
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -440,6 +443,11 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
+		// the express's stage row: its proceed button is a button of its own beside the row's text, in front of the row
+		GameObject proceed = new GameObject("proceedBtn");
+		proceed.transform.parent = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ScrollMenuOptionExpressStage_Prefab)).transform;
+		proceed.transform.localPosition = new Vector3(200f, 0f, -1f);
+		proceed.transform.parent.GetComponent<ScrollMenuOptionExpressStage>().proceedBtn = (Button)Placeholders.Add(proceed, typeof(Button));
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
 		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
 		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
@@ -452,7 +460,9 @@ public static class ViewPrefabs
 		{
 			GameObject go = new GameObject(type.Name);
 			go.SetActive(false);
-			Placeholders.Fill(go.AddComponent(type), go.transform);
+			Component shared = go.AddComponent(type);
+			Placeholders.Fill(shared, go.transform);
+			Shape(shared);
 			go.SetActive(true);
 		}
 	}

@@ -218,7 +218,11 @@ public static class Placeholders
 		if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
 		if (type == typeof(GameObject) && name.IndexOf("dragDetection", StringComparison.OrdinalIgnoreCase) >= 0)
-			return Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider
+		{
+			GameObject area = Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider,
+			area.GetComponent<Button>().passThrough = true;   // which lets a tap through to the rows under it
+			return area;
+		}
 		if (type == typeof(GameObject) && (name.EndsWith("Area", StringComparison.OrdinalIgnoreCase) || name.Contains("Detection")))
 			return Child(name, holder, typeof(BoxCollider), typeof(MeshRenderer));   // an area (scroll, canvas, touch, block) is measured by its collider
 		if (type == typeof(GameObject) && name.EndsWith("Button", StringComparison.OrdinalIgnoreCase))

@@ -81,7 +81,8 @@ public partial class Game
 	/// <summary>
 	/// A stage line in the order Stage.ToString writes it: stageId|previousStageId|nextStageId|
 	/// zone|type|typeValue|stoneType|startTime|endTime|name|scene|storyId|requiredItemId|
-	/// requiredItemCollectLimit|showAllFloors|rewardMessage|score.
+	/// requiredItemCollectLimit|showAllFloors|rewardMessage|score, then (optional) stageLimitations|worldId|
+	/// colorIndex|stageDisplayType|expressDisplayType.
 	/// </summary>
 	public static GameJSON.Stage ParseStageLine(string line)
 	{
@@ -107,6 +108,11 @@ public partial class Game
 		stage.showAllFloors = showAll == "1" || showAll.Equals("true", StringComparison.OrdinalIgnoreCase);
 		stage.rewardMessage = MParser.ArrayItemParseToString(ref f, i++);
 		stage.score = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.stageLimitations = MParser.ArrayItemParseToString(ref f, i++);
+		stage.worldId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.colorIndex = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.stageDisplayType = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.expressDisplayType = MParser.ArrayItemParseToInt(ref f, i++);
 		return stage;
 	}
 
@@ -303,6 +309,10 @@ public partial class Game
 				}
 			}
 		}
+		// the express's stage tab (WorldMap_TOSExpress): the stages given an express display type, with their floors now
+		runtimeData.userExpressInfo.recommendedFloorList = database.stages == null ? new List<Stage>()
+			: database.stages.Values.Where(s => s.expressDisplayType != Stage.ExpressDisplayType.NONE).ToList();
+		runtimeData.userExpressInfo.recommendedFloorList.Sort(CompareExpressStages);
 		_WriteJson("API_DATA_FLOOR_JSON", lines ?? new string[0], restoring);
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The part of Helper that stands on BaseUser (out of the build until BaseUser is in).
@@ -22,7 +23,12 @@ public partial class Helper : BaseUser {
 	/// The compact '|'-separated form of BaseUser.SetInfo(string[]) (e.g. from the state cache).
 	/// </summary>
 	public Helper(string data) {
-		SetInfo(data.Split('|'));
+		string[] fields = data.Split('|');
+		SetInfo(fields);
+		// a helper list's line: the helper's card follows the user's eight fields, in Helper(user, card)'s card form
+		if (fields.Length > 8) {
+			SetHelperCard(fields.Skip(8).ToArray());
+		}
 	}
 
 	/// <summary>

@@ -39,6 +39,10 @@ public partial class Helper {
 	/// </summary>
 	public Helper(string[] user, string[] card) {
 		SetInfo(user);
+		SetHelperCard(card);
+	}
+
+	void SetHelperCard(string[] card) {
 		int monsterId = card.Length > 1 ? MParser.ParseToInt(ref card[1], 0) : 0;
 		int lv = card.Length > 2 ? MParser.ParseToInt(ref card[2], 1) : 1;
 		int skill = card.Length > 3 ? MParser.ParseToInt(ref card[3], 1) : 1;

@@ -211,6 +211,7 @@ namespace GameServer
 				{ "level", 1 },
 				{ "inventoryCapacity", 20 },   // the box sizes a new user starts with (chosen: no table gives them)
 				{ "runesInventoryCapacity", 20 },
+				{ "currentStamina", LevelStamina(1) },   // full: the stamina the patch's level table gives level 1
 			};
 			// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
 			_cards[uid] = new List<string>();
