@@ -591,11 +591,13 @@ public partial class Game
 
 	/// <summary>
 	/// A helper in the '|' form Helper(string) reads back: uid|name|lastLogin|level|friends|
-	/// capacity|attribute|helperCardId.
+	/// capacity|attribute|helperCardId, then the card lent as a helper list's line gives it
+	/// (cardId|monsterId|level|skillLevel|refineLevel): a battle resumed after a restart has it again.
 	/// </summary>
 	public static string HelperToString(Helper helper)
 	{
 		if (helper == null) return string.Empty;
+		Card card = helper.helperCard;
 		return string.Join("|", new string[] {
 			helper.uid.ToString(),
 			helper.name ?? string.Empty,
@@ -605,7 +607,9 @@ public partial class Game
 			helper.friendsCapacity.ToString(),
 			helper.attribute.ToString(),
 			helper.helperCardId.ToString(),
-		});
+		}.Concat(card == null ? new string[0] : new string[] {
+			card.cardId.ToString(), card.monsterId.ToString(), card.level.ToString(), card.skillLevel.ToString(), card.refineLevel.ToString(),
+		}));
 	}
 
 	/// <summary>

@@ -323,7 +323,8 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// The current floor's waves, as FindWaveById reads them.
+	/// The current floor's waves, as FindWaveById reads them. A floor entered (not restored) starts at its
+	/// first wave: the wave of an earlier battle (kept in the cache for a resume) is not this one's.
 	/// </summary>
 	public static void SetCurrentFloorWaves(GameJSON.Wave[] waves, bool restoring = false)
 	{
@@ -333,6 +334,7 @@ public partial class Game
 		}
 		if (!restoring)
 		{
+			SetCurrentWaveIndex(0);
 			GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_WAVES", JsonFx.Json.JsonWriter.Serialize(waves));
 		}
 	}

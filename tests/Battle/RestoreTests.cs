@@ -1,7 +1,8 @@
 // A battle resumed after a restart (issue 17): a floor of two waves entered as the program does (BattleStartTests'
 // path), wave 1 won by a move, a move in wave 2, the program closed; the next start on the same preferences (a fresh
 // Game, the boot) restores the cache, loads the gameplay scene and stands in wave 2 with the enemies' HP, the team's
-// HP and the board as they were; a move then wins the floor ("floor/complete") and shows the reward.
+// HP and the board as they were; a move then wins the floor ("floor/complete") and shows the reward; the floor entered
+// again begins at its first wave.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,8 +24,9 @@ public class RestoreTests
 		Console.SetError(logged);
 		using (LocalGameServer server = LocalGameServer.Start())
 		{
-			// the water card against a fire enemy that falls to one move, then one that outlasts a move (300 - 215 HP)
-			server.SetData("monsters", RoundTests.Monster(1, 1, 2, 300, 60), RoundTests.Monster(201, 2, 3, 100, 60), RoundTests.Monster(205, 2, 3, 300, 60));
+			// the water card and the helper's (the data set's helpers line) against a fire enemy that falls to one move,
+			// then one that outlasts a move (600 - 2 x 215 HP)
+			server.SetData("monsters", RoundTests.Monster(1, 1, 2, 300, 60), RoundTests.Monster(201, 2, 3, 100, 60), RoundTests.Monster(205, 2, 3, 600, 60));
 			server.SetData("floors", "1|1|1|201|3|2||Restore|99|0|0|0||||0|0|0||0|0|0|1|5||||0|0||0|0");
 			server.SetData("waves", "1|201|1", "1|205|1");
 			string wave, teamHP, enemies, board;
@@ -39,16 +41,21 @@ public class RestoreTests
 				for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 				bool loggedIn = false;
 				Game.Login(() => loggedIn = true);
-				for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
-				// stage 1's floor 1 chosen and entered with the user's first team (the play-confirm view's steps)
+				Until(() => loggedIn);
+				// stage 1's floor 1 chosen, the first helper the server offers (the helper selection's steps), the floor
+				// entered with the user's first team (the play-confirm view's)
 				Floor floor = Game.database.floors[1];
 				Game.SetCurrentZone(floor.stage.zoneId);
 				Game.SetCurrentStage(floor.stage);
 				Game.SetCurrentFloor(floor);
+				bool chosen = false;
+				Game.GetHelperList(floor.floorId, helpers => { Game.SetCurrentSelectedHelper(helpers[0]); chosen = true; }, null);
+				Until(() => chosen);
 				Game.SetCurrentTeamIndex(1, false);
 				Core.gamePlayDataReady = false;
 				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
 				Core.GamePlayEnter();
+				Until(() => Core.gamePlayDataReady);
 				RoundTests.WaitForWave(0);
 				RoundTests.Move();   // wave 1 won
 				RoundTests.WaitForWave(1);
@@ -63,7 +70,8 @@ public class RestoreTests
 			finally { Console.SetError(stderr); }
 			Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
 			Assert.Equal(": wave 2/2: ", wave);
-			Assert.Equal("monster 205 HP 85/300", enemies);
+			Assert.Equal("monster 205 HP 170/600", enemies);
+			Assert.Equal("team HP 600/600 (", teamHP);   // the card and the helper's
 
 			// the next start on the same preferences: the program's state as at launch, the boot
 			Restart(false);
@@ -81,13 +89,21 @@ public class RestoreTests
 				Assert.DoesNotContain(printed, line => line.Contains("view LANDING_START shown"));
 				// played on: a move finishes the enemy, the floor is won
 				RoundTests.Move();
-				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !(ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT); ) EngineHost.Step(0.02f);
+				Until(() => ViewController.currentView != null && ViewController.currentView.viewIdentifier == ViewIndex.WORLDMAP_GAME_PLAY_RESULT);
 				EngineHost.RunFrames(200, 0.02f);
+				Assert.Contains("api/floor/complete", server.Requests);
+				Assert.Equal(100, Game.runtimeData.clearFloorData.data.coinGain);   // 50 for each of the floor's 2 waves
+				Assert.Equal("100", ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>().goldGain_TC.Text);
+				// the floor entered again begins at its first wave, not at the resumed battle's
+				Core.gamePlayDataReady = false;
+				Game.EnterCurrentFloor(data => { Core.gamePlayDataReady = true; }, false, false, false);
+				Core.GamePlayEnter();
+				Until(() => Core.gamePlayDataReady);
+				RoundTests.WaitForWave(0);
+				Assert.Equal(0, Game.runtimeData.currentWaveIndex);
+				Assert.Equal(201, Labyrinth.BattleZoneEnemy.Single().mData.mData.monsterId);
 			}
 			finally { Console.SetError(stderr); }
-			Assert.Contains("api/floor/complete", server.Requests);
-			Assert.Equal(100, Game.runtimeData.clearFloorData.data.coinGain);   // 50 for each of the floor's 2 waves
-			Assert.Equal("100", ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>().goldGain_TC.Text);
 			Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
 		}
 		// the next test goes on in this process (its start is over) without this one's battle and preferences (a test
@@ -95,6 +111,12 @@ public class RestoreTests
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "restore-test-" + Guid.NewGuid().ToString("N")));
 		EngineHost.Reset();
 		Restart(true);
+	}
+
+	// Frames until done, waited for in real time: the server's replies come over the network (a loaded machine is slow).
+	static void Until(Func<bool> done)
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < end; ) EngineHost.Step(0.02f);
 	}
 
 	// A new process (started: its boot has run): the preferences read back from their file (the engine's reset, at the
