@@ -318,9 +318,6 @@ public class CreateRect
 	}
 
 	/// <summary>
-	/// No uvRect here: uv must hold four entries matching corners 0 to 3 in the order set below.
-	/// </summary>
-	/// <summary>
 	/// The form that names the last value layer (AutoMoveGemShapeHandler): 64 is no GameObject layer
 	/// (those end at 31) but BSGlobal.directionYpositiveAs64, so it is the facing direction.
 	/// </summary>
@@ -329,6 +326,9 @@ public class CreateRect
 		return Create(halfWidth, halfHeight, material, (Float4)null, layer);
 	}
 
+	/// <summary>
+	/// No uvRect here: uv must hold four entries matching corners 0 to 3 in the order set below.
+	/// </summary>
 	public static GameObject Create(float halfWidth, float halfHeight, Material material, Vector2[] uv, int facingDirection = 0X0040)
 	{		
 		switch(facingDirection)

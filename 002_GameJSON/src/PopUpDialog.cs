@@ -2936,8 +2936,9 @@ public class PopUpDialog : MonoBehaviour
 
     /// <summary>
     /// Blocks or unblocks a button by index. An index past the end is ignored.
+    /// isEnable is the blocked state, as all callers pass it: false once a choice is picked (ChangeTeamMemberFA too).
     /// </summary>
-    public static void ModifyButton(int index, bool isBlocked)
+    public static void ModifyButton(int index, bool isEnable)
     {
         if (instance != null)
         {
@@ -2945,7 +2946,7 @@ public class PopUpDialog : MonoBehaviour
             {
                 return;
             }
-            instance.buttons[index].IsBlocked = isBlocked;
+            instance.buttons[index].IsBlocked = isEnable;
         }
     }
 

@@ -339,7 +339,7 @@ public class ChangeTeamMemberFA : FloorAttribute
 					iMonoBehaviour2.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 					iMonoBehaviour2.transform.localPosition = new Vector3(0f, -100.5f, 0f);
 					selectedIndexHintT.localScale = new Vector3(0.45f, 0.45f, 0.45f);
-					PopUpDialog.ModifyButton(0, isBlocked: true);
+					PopUpDialog.ModifyButton(0, isEnable: false);
 				}
 				selectedIndexHintT.position = iconT[tmpIndex - 1].position + new Vector3(-22.4f, 23f, 0f);
 			};
@@ -382,7 +382,7 @@ public class ChangeTeamMemberFA : FloorAttribute
 			{
 				targetIconID = tmpIndex;
 				selectedIndexHintT.position = iconT[tmpIndex].position + new Vector3(-22.4f, 23f, 0f);
-				PopUpDialog.ModifyButton(0, isBlocked: true);
+				PopUpDialog.ModifyButton(0, isEnable: false);
 			};
 			iconT[k].gameObject.AddComponent<BoxCollider>();
 		}

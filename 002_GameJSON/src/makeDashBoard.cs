@@ -687,7 +687,9 @@ public class PlayerGetHealDisplay : PlayerChangeHPDisplay
     /// Replaced amounts still show the pop without changing the number. See GetScore.
     /// </summary>
     // _damageRecoverVFX: plays the HP recover effect, as the other heals call HpERcoverEffectPlay beside GetHeal.
-    public void GetHeal(float amount, bool directHeal = false, bool forceHeal = false, bool notGemHealInCount = false, bool _damageRecoverVFX = false)
+    // forceDisplay, underDistortion, useShortenWord: their one caller passes false, the plain display this gives.
+    public void GetHeal(float amount, bool directHeal = false, bool forceHeal = false, bool notGemHealInCount = false, bool _damageRecoverVFX = false,
+        bool forceDisplay = false, bool underDistortion = false, bool useShortenWord = false)
     {
         if (_damageRecoverVFX)
         {
