@@ -1,6 +1,7 @@
 /// <summary>
 /// Active skill: the caster gets an AddXBaseOnEnemyKillPlayerStatus for numOfTurn rounds, which
 /// raises attack and recovery and changes damage taken with each enemy killed.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class AddXBaseOnEnemyKillPlayerStatusAS : PlayerStatusActiveSkill
 {

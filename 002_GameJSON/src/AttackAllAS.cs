@@ -1,6 +1,7 @@
 /// <summary>
 /// Active skill: for numOfTurn rounds every attack hits all enemies (an AttackAllPlayerStatus on
 /// the caster); skillOutcome, when given, runs with the status.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class AttackAllAS : PlayerStatusActiveSkill
 {

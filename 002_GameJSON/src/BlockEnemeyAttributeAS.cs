@@ -1,6 +1,7 @@
 /// <summary>
 /// Active skill: for numOfTurn rounds enemies cannot use attributes of the given type (blockRate
 /// -1 blocks them always), through a BlockEnemeyAttributePlayerStatus on the caster.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class BlockEnemeyAttributeAS : PlayerStatusActiveSkill
 {

@@ -1,6 +1,7 @@
 /// <summary>
 /// Active skill: the caster gets a ClearStatusToAttackStatus, which turns the statuses it clears
 /// into an attack (baseDamage plus addDamage per status, at most maxDamage) in the element.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class ClearStatusToAttackStatusAS : PlayerStatusActiveSkill
 {

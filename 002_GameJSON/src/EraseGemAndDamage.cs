@@ -8,6 +8,7 @@ using UnityEngine;
 /// the element picker sets: NormalGems_* erase element 1..6 (in the picker's order) and refill
 /// the cells with random gems; ErasableGems_ElementsXY erase the picked element and refill with
 /// elements X and Y only.
+/// Nothing in the tree builds this (no id, table or caller names its arguments); it is read only where SelectAndErasePuzzleElementActiveSkill takes one.
 /// </summary>
 public class EraseGemAndDamage : EraseGemBase
 {

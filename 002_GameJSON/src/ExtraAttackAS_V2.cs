@@ -2,6 +2,7 @@
 /// Active skill: for numOfTurn rounds the chosen members (type/args, or getPlayersObj) attack
 /// again every frequency combos, through an ExtraAttackStatus_V2 on the caster; skillOutcome,
 /// overrideAttackElement and the other settings go to the status and are read back on restore.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class ExtraAttackAS_V2 : PlayerStatusActiveSkill
 {

@@ -2,6 +2,7 @@
 /// Active skill that puts a NewPlayerStatus_V2 on the caster: while it lasts (numOfTurn rounds)
 /// the outcomes run whenever the conditions hold; skillConditionToRemoveStatus ends it early.
 /// The status reads the conditions and outcomes back from this skill when a game is restored.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class GenericPlayerStatusAS_V2 : PlayerStatusActiveSkill
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 /// combo of the element raises the members of that element's attack multiplier by step, up to
 /// maxMultiplier; a round without resets it to 1. statusType tells the kinds apart (the skills
 /// that fill it to the maximum look for type 1 or 3).
+/// Nothing in the tree builds this (no id, table or caller names its arguments); it is read only where ConsecutiveDropAS fills a member's status of this type.
 /// </summary>
 public class KeepEraseElementToBuffElementAttackStatus : PlayerStatus
 {

@@ -2,6 +2,7 @@
 /// Active skill that merges monsters: it plays the integration cut-in and, when the cut-in turns
 /// the icon to sub-skill index, runs that sub-skill (ActivateSubSkill). While it runs, the other
 /// skills are blocked with this skill as the key (instance).
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class MonstersIntegrationAS : ActiveSkill
 {

@@ -2,6 +2,7 @@
 /// Active skill in phases: the caster gets an NPhaseASStatus that runs phaseSkillOutcomeList[i]
 /// for phaseTurnList[i] rounds, phase after phase (or moves on when all enemies die, where
 /// checkAllDieToNextPhase says so). skillConditionToRemoveStatus ends it early.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class NPhaseAS : PlayerStatusActiveSkill
 {

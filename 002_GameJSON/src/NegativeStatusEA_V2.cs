@@ -1,6 +1,7 @@
 /// <summary>
 /// Enemy attribute that applies a skill outcome (often an SO_EnemyAttribute holding a block) as a
 /// negative status while it is active, and removes it on deactivation.
+/// Nothing in the tree builds this (no id, table or caller names its arguments); it is read only where RemoveFreezeSkill lifts an attribute of this type.
 /// </summary>
 public class NegativeStatusEA_V2 : NewEnemyAttribute
 {

@@ -2,6 +2,7 @@
 /// Like OneMonsterAttackUpAS, but only members of the listed elements get the attack raise: the
 /// caster gets a OneMonsterElementsAttackUpStatus for numOfTurn rounds. GetElement, GetType and
 /// GetAttackSequence hand the settings back for a restore.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class OneMonsterElementsAttackUpAS : PlayerStatusActiveSkill
 {

@@ -1,6 +1,7 @@
 /// <summary>
 /// Checks the HP share of one enemy (set with SetEnemyInstance, or the activating enemy) against
 /// percent: below it with isBelow, else at or above it.
+/// Nothing in the tree builds this (no id, table or caller names its arguments); it is read only where WeakenGemEA_V2 gives its condition of this type the enemy.
 /// </summary>
 public class SC_Enemy_HP : SkillCondition
 {

@@ -2,6 +2,7 @@
 /// Counts the whole rounds passed since activation. Valid once requiredTurns have passed; with
 /// resetWhenValid the count starts again after it has been valid for a round. Charge(n) advances
 /// the count by n (skills that charge a leader skill). Marked ApplyTime.NUM_TURN_PASSED.
+/// Nothing in the tree builds this (no id, table or caller names its arguments); it is read only where ChargeLeaderSkill charges a condition of this type.
 /// </summary>
 public class SC_NumTurnPassed_M : SkillCondition
 {

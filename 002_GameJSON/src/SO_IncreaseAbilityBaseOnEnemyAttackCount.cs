@@ -1,6 +1,7 @@
 /// <summary>
 /// Raises the chosen members' attack by a rate that grows with the enemy hits the player has taken
 /// (rates[count], the last entry past the end). displayAttackRate is the rate now in force.
+/// GenericPS 1494 shows this as its third outcome's rate (SkillInstance2.GetRuntimeInfo), but no table builds 1494 and nothing settles its other outcomes, conditions or rates, so nothing builds this.
 /// </summary>
 public class SO_IncreaseAbilityBaseOnEnemyAttackCount : SO_IncreaseAbilityV4
 {

@@ -1,5 +1,6 @@
 /// <summary>
 /// Active skill: the caster gets a SaveGemAndResetStatus (the board is saved and put back later).
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class SaveGemAndResetStatusAS : PlayerStatusActiveSkill
 {

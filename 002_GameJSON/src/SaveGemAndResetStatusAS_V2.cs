@@ -1,6 +1,7 @@
 /// <summary>
 /// Active skill: the caster gets a SaveGemAndResetStatus_V2 (the board, and with saveRace the
 /// race marks, are saved and put back later).
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class SaveGemAndResetStatusAS_V2 : PlayerStatusActiveSkill
 {

@@ -1,5 +1,6 @@
 /// <summary>
 /// Enemy attribute: when the enemy dies it explodes and the player loses damagePercent of max HP.
+/// Nothing in the tree builds this (no id, table or caller names its arguments); it is read only where PompeiiCityTerrain looks for it in a MultiEnemyAttributeEA.
 /// </summary>
 public class SelfExplosion : NewEnemyAttribute
 {

@@ -1,6 +1,7 @@
 /// <summary>
 /// Active skill: the caster gets a StartGemBuffStatus that places the start-point buff gems
 /// (gemPattern) for numOfTurn rounds. GetStatuses hands the gem statuses back for a restore.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class StartGemBuff_AS : PlayerStatusActiveSkill
 {

@@ -1,6 +1,7 @@
 /// <summary>
 /// TwoPhaseAS with a condition: the caster gets a TwoPhaseASStatus_V2 that runs phase 1 for
 /// phase1Turn rounds, then phase 2 for phase2Turn rounds, each only while the condition holds.
+/// No skill id in the tree is known to build this skill: its status stores recorded attacks for 825 as TwoPhaseASStatus does, but 825's phase-2 outcome and turns are settled by nothing, so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class TwoPhaseAS_V2 : PlayerStatusActiveSkill
 {

@@ -4,6 +4,7 @@
 /// with no heart matched; with one, when the condition holds. The skill's outcome (if any) runs
 /// while the status stands. A restored status finds this skill by its id to get the outcome and
 /// the condition back.
+/// No skill id in the tree is known to build this skill (no table, caller or comment names one), so ActiveSkill.SkillInit has no case for it.
 /// </summary>
 public class heartEmblemV2AS : PlayerStatusActiveSkill
 {
