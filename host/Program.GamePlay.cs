@@ -32,6 +32,7 @@ public static class GamePlayScene
 		GameObject cameraParent = new GameObject("LabyrinthCameraParent");
 		cameraParent.AddComponent<Animation>();   // the camera's shake (a boss comes, a heavy hit)
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
+		Scene<SkillEffect>("SkillEffect", null);   // the skills' full-screen effects
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
 		Scene<Puzzle>("Puzzle", null);
 		Scene<MovePuzzleGem>("MovePuzzleGem", move => move.enabled = false);   // on while gems fall
@@ -49,20 +50,46 @@ public static class GamePlayScene
 	{
 		Labyrinth _battle;
 		int _wave = -1;
+		string _standing;
+		float[] _attacks = new float[0];
 
 		public void Check(int frame, Action<string> print)
 		{
+			// each card's attack of the round at its highest (as its digits show it, the skills' raises in)
+			if (Labyrinth.instance != null && _attacks.Length != Labyrinth.LevelPlayerMonster.Count) _attacks = new float[Labyrinth.LevelPlayerMonster.Count];
+			for (int i = 0; i < _attacks.Length; i++) _attacks[i] = Math.Max(_attacks[i], Labyrinth.LevelPlayerMonster[i].mData.mAimPower);
 			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
 				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
-			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave) return;
-			_battle = Labyrinth.instance;
-			_wave = Game.runtimeData.currentWaveIndex;
-			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
-				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
+			string standing = "team HP " + Labyrinth.playerHP_JText.text + " ("
 				+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
 				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
-					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
+					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text));
+			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave)
+			{
+				// then the wave again each time a change settles (a round played, a skill used), with the skills charged
+				if (standing + Board() == _standing || !DetectGUIButton.instance.enabled || Puzzle.duringPuzzleRound || Puzzle.duringMoveGem) return;
+				_standing = standing + Board();
+				Attacks(frame, print);
+				print("frame " + frame + ": " + standing + "; skills charged: " + string.Join(", ", Labyrinth.LevelPlayerMonster
+					.Where(m => m.overrideActiveSkills.Length > 0 && m.mData.overrideActiveSkillCD[0] == 0).Select(m => "monster " + m.mData.mData.monsterId).DefaultIfEmpty("none")));
+				print("frame " + frame + ": board " + Board());
+				return;
+			}
+			_battle = Labyrinth.instance;
+			_wave = Game.runtimeData.currentWaveIndex;
+			_standing = standing + Board();
+			Attacks(frame, print);
+			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count + ": " + standing + "; board "
+				+ Puzzle.instance.puzzleGems.Length + " gems");
 			print("frame " + frame + ": board " + Board());
+		}
+
+		void Attacks(int frame, Action<string> print)
+		{
+			if (_attacks.All(a => a <= 0f)) return;
+			print("frame " + frame + ": the round's attacks: " + string.Join(", ", Labyrinth.LevelPlayerMonster.Select((m, i) => "monster "
+				+ m.mData.mData.monsterId + " " + Mathf.Round(_attacks[i]))));
+			_attacks = new float[_attacks.Length];
 		}
 
 		// The board's gems, row by row: element and level of each ("4.1 5.1 ...").

@@ -15,6 +15,7 @@ public partial class Labyrinth
 		RestoreGameplay.gameState = RestoreGameplay.GameState.WALK;   // a new battle, as StartGame2 starts one: the last one's end (victory, game over) is not kept
 		Reset();
 		ResetLab();
+		ActiveSkill.InitActiveSkill();   // the skills' shared references: this battle and the scene's skill effect player
 		for (int i = 0; i < enemyInstanceBank.Length; i++)
 		{
 			enemyInstanceBank[i] = gameObject.AddComponent<EnemyInstance>();   // the wave's enemies take these by slot

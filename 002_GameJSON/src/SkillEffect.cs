@@ -15,6 +15,12 @@ public class SkillEffect : MonoBehaviour
 	public int lastLargeEffectElement2 = -1;
 	public int largeEffectCount;
 
+	/// <summary>Registers with the GamePlay singleton as it wakes, where ActiveSkill.InitActiveSkill reads it.</summary>
+	private void Awake()
+	{
+		GamePlay.getInstance().skillEffect = this;
+	}
+
 	/// <summary>
 	/// Plays the full-screen effect of a skill in the colours of two elements (0: neutral).
 	/// </summary>

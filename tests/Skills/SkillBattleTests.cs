@@ -24,7 +24,7 @@ public class SkillBattleTests
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		server.SetData("monsters", card, Monster(101, 1, 1, 0, 0), Monster(105, 1, 2, 0, 0), Monster(109, 1, 3, 0, 0));
 		// skillId|minCoolDown|maxCoolDown|maxLevel|skillType|mpMin|mpMax: charged after one round
-		server.SetData("normalSkills", "1|1|1|1|0|0|0");
+		server.SetData("normalSkills", "1|1|1|1|0|0|0", "5|1|1|1|0|0|0");
 		if (waves.Length > 0) server.SetData("waves", waves);
 		BootLoader.missionCompleted = false;
 		ResourcesManager.PatchManager.Reset();
@@ -124,6 +124,26 @@ public class SkillBattleTests
 				Assert.Equal(0, Count(6));
 				Assert.Equal(fire + 4, Count(2));
 				Assert.Equal(1, card.mData.overrideActiveSkillCD[0]);   // spent: the full count-down again
+			}
+		});
+	}
+
+	[Fact]
+	public void ChargedCardTappedHitsEveryEnemy()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				// card 1 (water, attack 120): skill 5, 5 x its attack on every enemy, once charged by a round
+				Enter(server, Monster(1, 1, 1, 0, 5));
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];
+				Unmatched();
+				Move();
+				Tap(card);
+				// 600 of water on each (defence 10): the water enemy 101 (300 HP) falls, the earth enemy 109 takes half:
+				// 300 - (600 x 0.5 - 10) = 10
+				Assert.Equal(new float[] { 0, 10 }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mCurrentHP).ToArray());
 			}
 		});
 	}
