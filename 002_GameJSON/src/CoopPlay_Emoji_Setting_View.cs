@@ -155,7 +155,7 @@ public class CoopPlay_Emoji_Setting_View : Shop_Merchant_Selection_View
 	
 	public override float OnExit()
 	{
-		// The coop header stays on only while moving to another view in the merchant index range.
+		// The coop header stays on only while moving to another view in the co-op index range.
 		if (ViewController.nextViewIndex < ViewIndex.COOPPLAY_LOBBY || ViewController.nextViewIndex > ViewIndex.STAGESELLING_LOBBY_15_0)
 		{
 			MenuLayer.GetHeader().SetCoorp(false);

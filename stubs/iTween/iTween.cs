@@ -101,7 +101,9 @@ public partial class iTween : MonoBehaviour
 		foreach (DictionaryEntry item in args)
 		{
 			object v = item.Value;
+			// as iTween cleans its arguments: whole numbers and doubles go on as floats (a ValueTo's handler gets a float)
 			if (v is int) v = (float)(int)v;
+			else if (v is long) v = (float)(long)v;
 			else if (v is double) v = (float)(double)v;
 			clean[item.Key.ToString().ToLower()] = v;
 		}
@@ -117,9 +119,9 @@ public partial class iTween : MonoBehaviour
 			return;
 		}
 		object from = args["from"];
-		if (!(from is float || from is Vector2 || from is Vector3 || from is Color || from is Rect))
+		if (!(from is float || from is int || from is long || from is double || from is Vector2 || from is Vector3 || from is Color || from is Rect))
 		{
-			// as iTween does: other kinds of value (ints, longs) are refused, and nothing is tweened
+			// as iTween does: other kinds of value are refused, and nothing is tweened
 			Debug.LogError("iTween Error: ValueTo() only works with interpolating Vector3s, Vector2s, floats, ints, Rects and Colors!");
 			return;
 		}
