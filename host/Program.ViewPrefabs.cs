@@ -261,6 +261,7 @@ public static class ViewPrefabs
 		{ PrefabLoader.ID.GuildRedRewardPopUpDialog_Prefab, typeof(GuildRedRewardPopUpDialog) },
 		{ PrefabLoader.ID.GuildWarfare_PlayConfirmFooterPanel_Prefab, typeof(GuildWarfare_PlayConfirmFooterPanel) },
 		{ PrefabLoader.ID.GuildWarfare_UseStaminaOption_Prefab, typeof(GuildWarfare_UseStamina_Option) },
+		{ PrefabLoader.ID.GuildWarfare_Floor_Prefab, typeof(GuildWarfare_Floor_Option) },
 		{ PrefabLoader.ID.IMIcon_Prefab, typeof(IMIcon) },
 		{ PrefabLoader.ID.Icon_Prefab, typeof(Icon) },
 		{ PrefabLoader.ID.InventoryFilter_Prefab, typeof(FilterObject) },
@@ -362,19 +363,26 @@ public static class ViewPrefabs
 		{ typeof(Register_PartnerSelection_View), new Dictionary<string, Type[]> {
 			{ "p_Selection", new[] { typeof(Register_ParnterSelection_Prefab), typeof(ContainerObject) } },
 			{ "p_Button", new[] { typeof(SingleButton) } } } },
+		{ typeof(Shop_Gacha_Collection_View), new Dictionary<string, Type[]> { { "pagePrefab", new[] { typeof(Shop_Gacha_Collection_Page) } } } },
+		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } } } },   // measured by its collider
+		{ typeof(PartyMode_Main_View), new Dictionary<string, Type[]> { { "eventMessagePanel_GO", new[] { typeof(tk2dSlicedSprite) } } } },   // the event message's panel
 	};
 
 	// Inspector arrays the code indexes, with the length the prefab gives them.
 	static readonly Dictionary<Type, Dictionary<string, int>> ARRAYS = new Dictionary<Type, Dictionary<string, int>>
 	{
 		{ typeof(Inventory_SwitchButton), new Dictionary<string, int> { { "buttons", 2 }, { "buttons_Sprite", 2 }, { "title_TC", 2 } } },   // two tabs, two title slots
+		{ typeof(Arena_Menu_View), new Dictionary<string, int> { { "MenuBtns", 6 } } },   // the six arena menu buttons
+		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
+		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 } } },   // the three material slots
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
 	static readonly Type[] RIGHT_BUTTON = { typeof(Shop_DrawCardsResult_View), typeof(WorldMap_BlackHole_View),
 		typeof(Inventory_Sell_Ingredients_View), typeof(Shop_Merchant_Multi_Purchase_View), typeof(Arena_SelectMultiDefenseTeammate_View),
 		typeof(Inventory_Inventory_View), typeof(RunesEssence_Sell_View), typeof(Runes_Sell_View), typeof(Inventory_Sell_View),
-		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View) };
+		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View), typeof(Social_Reward_History_View),
+		typeof(Social_Reawrd_V17_View) };
 
 	static void Shape(Component component)
 	{
@@ -416,7 +424,7 @@ public static class ViewPrefabs
 			view.menuBtn_R = null;
 			view.menuBtn_L = null;
 			view.haveRightButton = Array.Exists(RIGHT_BUTTON, type => type.IsInstanceOfType(view));
-			Shape(view);
+			foreach (Component component in prefab.GetComponentsInChildren<Component>(true)) Shape(component);   // the view and the widgets it holds
 			view.haveInfoButton = entry.Key == ViewIndex.WORLDMAP_FLOOR || entry.Key == ViewIndex.WORLDMAP_SLOTMACHINE;   // the two whose Setup wires it
 		}
 		SharedObjects();

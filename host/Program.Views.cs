@@ -42,7 +42,9 @@ public static class BootLoaderScene
 		library.Dialog_Progress = Prefab<ProgressDialog>("Dialog_Progress");
 		library.DialogTextMesh = Prefab<TextMesh>("DialogTextMesh");
 		if (library.DialogTextMesh.GetComponent<TextContent>() == null) library.DialogTextMesh.AddComponent<TextContent>();   // the dialog sets its text through it
+		if (library.DialogTextMesh.GetComponent<BoxCollider>() == null) library.DialogTextMesh.AddComponent<BoxCollider>();   // and places it by its collider
 		library.ScrollBar = Prefab<ScrollBar>("ScrollBar");
+		library.ScrollBarDialog = Prefab<ScrollBarDialog>("ScrollBarDialog");
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
@@ -133,6 +135,11 @@ public static class BootLoaderScene
 		GameObject drag = prefab.GetComponent<PopUpDialog>().DragDetectionLayer;   // the scroll's touch area: a button over a collider
 		if (drag.GetComponent<BoxCollider>() == null) drag.AddComponent<BoxCollider>();
 		if (drag.GetComponent<Button>() == null) drag.AddComponent<Button>();
+		foreach (TextMesh text in new[] { prefab.GetComponent<PopUpDialog>().message_TM, prefab.GetComponent<PopUpDialog>().subMessage_TM })
+			if (text.GetComponent<BoxCollider>() == null) text.gameObject.AddComponent<BoxCollider>();   // the messages, placed by their colliders
+		// the full-screen blocker, the dialog's first collider: a tap on it runs through its Button
+		GameObject block = prefab.GetComponentInChildren<BoxCollider>(true).gameObject;
+		if (block.GetComponent<Button>() == null) block.AddComponent<Button>();
 		return prefab;
 	}
 
@@ -233,6 +240,7 @@ public static class Placeholders
 			if (type.IsAbstract || typeof(View).IsAssignableFrom(type)) return null;
 			return Add(Child(name, holder), type);
 		}
+		if (type == typeof(Material)) return new Material((Shader)null);   // a blank material asset
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)) return null;
 		// a [Serializable] class of the game's own (as MenuLayer.MenuButtons)
 		if (type.IsClass && !type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly == typeof(BootLoader).Assembly
@@ -251,6 +259,10 @@ public static class Placeholders
 		Component component = go.AddComponent(type);
 		foreach (Type drawnBy in DrawnBy(type))
 			if (go.GetComponent(drawnBy) == null) go.AddComponent(drawnBy);
+		// art assets, blank: a text mesh's font and its material, a renderer's material
+		foreach (TextMesh text in go.GetComponents<TextMesh>())
+			if (text.font == null) text.font = new Font() { material = new Material((Shader)null) };
+		if (component is Renderer && ((Renderer)component).sharedMaterial == null) ((Renderer)component).sharedMaterial = new Material((Shader)null);
 		if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, go.transform);
 		return component;
 	}
@@ -265,6 +277,7 @@ public static class Placeholders
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
 		if (typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer), typeof(TextContent) };   // a title's text is set through it
 		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
+		if (typeof(ScrollMessage).IsAssignableFrom(type)) return new[] { typeof(BoxCollider), typeof(Button) };   // a text scrolled by the finger on its button
 		if (typeof(BallTankShaderControl).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };   // the stamina tank: its shader's fill
 		return Type.EmptyTypes;
 	}
