@@ -1,6 +1,6 @@
 // The outside services' stand-ins the program reaches over the network on this machine (Photon, the chat's
 // IRC server, the push service): each is started here unless its setting already names one, so a second program started with
-// the printed settings meets the first's players and guild.
+// the printed settings (the game server's too: its users are one server's) meets the first's players and guild.
 using System;
 
 public static class LocalServices
@@ -13,7 +13,8 @@ public static class LocalServices
 			Environment.SetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable, Irc.LocalIrcServer.Start().Address);
 		if (Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable) == null)
 			Environment.SetEnvironmentVariable(Push.LocalPushService.AddressVariable, Push.LocalPushService.Start().Address);
-		print(Photon.LocalPhotonServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable)
+		print(GameServer.LocalGameServer.UrlVariable + "=" + Environment.GetEnvironmentVariable(GameServer.LocalGameServer.UrlVariable)
+			+ " " + Photon.LocalPhotonServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable)
 			+ " " + Irc.LocalIrcServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable)
 			+ " " + Push.LocalPushService.AddressVariable + "=" + Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable));
 	}

@@ -440,6 +440,8 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
+		// the list's drag layer lets a finger through to the row behind it (the row is tapped, the list scrolls)
+		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
 		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
 		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));

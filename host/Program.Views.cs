@@ -67,6 +67,13 @@ public static class BootLoaderScene
 		MenuLayer menuLayer = go.AddComponent<MenuLayer>();
 		Placeholders.Fill(menuLayer, go.transform);
 		ShortcutButtons(menuLayer.menuLayerShortcutMenu);
+		// the header in co-op mode (MenuLayerHeader.SetCoorp): the share button on the preference button, the header's
+		// own sprite, and an atlas material of the normal and co-op collections
+		MenuLayerHeader header = menuLayer.menuLayerHeader;
+		Placeholders.Add(header.prefBtn.gameObject, typeof(Button));
+		if (header.GetComponent<tk2dSprite>() == null) Placeholders.Add(header.gameObject, typeof(tk2dSprite));
+		header.normal.materials = new[] { new Material((Shader)null) };
+		header.multi.materials = new[] { new Material((Shader)null) };
 		go.SetActive(true);
 		return menuLayer;
 	}

@@ -79,8 +79,8 @@ public static class Program
 
 	// One input line: "tap <name>" (the Button of the object of that name, or showing that label), "drag <name or
 	// x,y> <x,y> ..." (a finger down at the first point, moved through the others, up at the last), "type <text>"
-	// (into the input box whose keyboard is open), "frames <n>". A tap or drag runs 60 frames after the finger
-	// comes up, a typed text 10.
+	// (into the input box whose keyboard is open), "frames <n>", "view <ViewIndex>" (the screen a plain view's button
+	// opens). A tap, drag or view runs 60 frames after, a typed text 10.
 	public static void Command(string line, Action<string> print)
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -111,6 +111,10 @@ public static class Program
 				break;
 			case "frames":
 				Run(int.Parse(rest), print);
+				break;
+			case "view":   // a screen a plain view's button opens (its button is wired in the prefab, which is not written)
+				ViewController.SwitchView((ViewIndex)Enum.Parse(typeof(ViewIndex), rest));
+				for (int i = 0; i < 60; i++) _watch.Frame(print);
 				break;
 			default:
 				print("unknown input: " + line);
