@@ -2,6 +2,7 @@
 // IRC server, the push service): each is started here unless its setting already names one, so a second program started with
 // the printed settings (the game server's too: its users are one server's) meets the first's players and guild.
 using System;
+using System.Linq;
 
 public static class LocalServices
 {
@@ -17,5 +18,23 @@ public static class LocalServices
 			+ " " + Photon.LocalPhotonServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Photon.LocalPhotonServer.AddressVariable)
 			+ " " + Irc.LocalIrcServer.AddressVariable + "=" + Environment.GetEnvironmentVariable(Irc.LocalIrcServer.AddressVariable)
 			+ " " + Push.LocalPushService.AddressVariable + "=" + Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable));
+	}
+
+	static string _room;
+
+	// The co-op or multiplayer room shown in the waiting room, printed as it changes: its code and its players (the
+	// master marked, then each one's status).
+	public static void Check(int frame, Action<string> print)
+	{
+		string room = null;
+		if (ViewController.currentViewIndex == ViewIndex.COOPPLAY_LOBBY || ViewController.currentViewIndex == ViewIndex.MULTIPLAY_LOBBY)
+		{
+			MPWaitingRoom current = MPLobbyLogic.GetInstance().GetCurrentRoom();
+			if (current != null)
+				room = "room " + current.code + ":" + string.Concat(current.GetPlayerList().Select(p => " " + p.name
+					+ (current.masterPlayer == p ? " (master)" : "") + " " + p.playerStatusDetails));
+		}
+		if (room != null && room != _room) print("frame " + frame + ": " + room);
+		_room = room;
 	}
 }

@@ -368,6 +368,9 @@ public static class ViewPrefabs
 	static readonly Dictionary<Type, Dictionary<string, int>> ARRAYS = new Dictionary<Type, Dictionary<string, int>>
 	{
 		{ typeof(Inventory_SwitchButton), new Dictionary<string, int> { { "buttons", 2 }, { "buttons_Sprite", 2 }, { "title_TC", 2 } } },   // two tabs, two title slots
+		// the co-op waiting room: a warning and an overlay per team slot (six), the players' button places for two and three
+		{ typeof(CoopPlay_Lobby_View), new Dictionary<string, int> { { "warning_PS", 6 }, { "overlay", 6 }, { "twoPlayerButtonPos", 2 },
+			{ "threePlayerButtonPos", 3 }, { "bgs", 1 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.

@@ -43,6 +43,7 @@ public static class BootLoaderScene
 		library.DialogTextMesh = Prefab<TextMesh>("DialogTextMesh");
 		if (library.DialogTextMesh.GetComponent<TextContent>() == null) library.DialogTextMesh.AddComponent<TextContent>();   // the dialog sets its text through it
 		library.ScrollBar = Prefab<ScrollBar>("ScrollBar");
+		library.ScrollBarDialog = Prefab<ScrollBarDialog>("ScrollBarDialog");
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
@@ -258,7 +259,14 @@ public static class Placeholders
 		Component component = go.AddComponent(type);
 		foreach (Type drawnBy in DrawnBy(type))
 			if (go.GetComponent(drawnBy) == null) go.AddComponent(drawnBy);
+		// a text is drawn with its font's material; the game's texts (scroll messages, chat lines) copy its texture into
+		// a material of their own
+		foreach (TextMesh text in go.GetComponents<TextMesh>())
+			if (text.font == null) text.font = new Font { material = new Material((Shader)null) };
 		if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, go.transform);
+		foreach (FieldInfo field in SerializedFields(type))
+			if (field.FieldType == typeof(Material) && field.GetValue(component) == null) field.SetValue(component, new Material((Shader)null));
+		if (component is ScrollMessage && go.GetComponent<Button>() == null) Add(go, typeof(Button));   // a scroll message is dragged by its button
 		return component;
 	}
 

@@ -181,6 +181,7 @@ public static class Program
 			foreach (string exception in _exceptions.Take()) print("frame " + frame + ": " + exception);
 			_views.Check(frame, print);
 			_battle.Check(frame, print);
+			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{
 				_scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;

@@ -303,6 +303,16 @@ public partial class Game
 				}
 			}
 		}
+		// The co-op floors (the co-op room setting lists them "from the story", SettingView.ListStory): each story
+		// stage's floors under the stage's name, in stage and floor order.
+		runtimeData.multiplayFloorCoopList = new List<KeyValuePair<string, List<Floor>>>();
+		if (database.stages != null)
+		{
+			foreach (Stage stage in database.stages.Values.Where(s => s.type == Stage.Type.NORMAL && s.floors.Count > 0).OrderBy(s => s.stageId))
+			{
+				runtimeData.multiplayFloorCoopList.Add(new KeyValuePair<string, List<Floor>>(stage.name, stage.floors.OrderBy(f => f.Key).Select(f => f.Value).ToList()));
+			}
+		}
 		_WriteJson("API_DATA_FLOOR_JSON", lines ?? new string[0], restoring);
 	}
 

@@ -19,7 +19,9 @@ public class MPLobbyLogic : IMPWaitingRoomListener
 		CreateRoom,
 		SearchRoom,
 		InsideRoom,
-		ListStory,
+		// the co-op room setting, opened as CreateRoom, creates its room only as ListStory (its floor chosen from the
+		// story's floor list): one view
+		ListStory = CreateRoom,
 	}
 
 	// Player-pref keys of the room the last game was played in (for stamina compensation).

@@ -21,10 +21,7 @@ public class Owl : MonoBehaviour
 
 	public static void Create(bool animate)
 	{
-		if (instance != null)
-		{
-			instance.Kill();
-		}
+		instance.Kill();
 		instance = ResourcesManager.PrefabLoader.Load<Owl>(ResourcesManager.PrefabLoader.ID.UI_Owl_Prefab);
 		instance._animating = animate;
 		instance._time = 0f;
@@ -46,15 +43,24 @@ public class Owl : MonoBehaviour
 		}
 	}
 
+}
+
+public static class OwlKill
+{
 	/// <summary>
-	/// Removes the owl; instance is cleared when it is this one.
+	/// Removes the owl; instance is cleared when it is this one. With no owl shown (the screens kill "the" owl as
+	/// they enter, Owl.instance.Kill()) nothing is removed.
 	/// </summary>
-	public void Kill()
+	public static void Kill(this Owl owl)
 	{
-		if (instance == this)
+		if (owl == null)
 		{
-			instance = null;
+			return;
 		}
-		Destroy(gameObject);
+		if (Owl.instance == owl)
+		{
+			Owl.instance = null;
+		}
+		Object.Destroy(owl.gameObject);
 	}
 }

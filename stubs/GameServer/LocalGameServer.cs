@@ -211,6 +211,7 @@ namespace GameServer
 				{ "level", 1 },
 				{ "inventoryCapacity", 20 },   // the box sizes a new user starts with (chosen: no table gives them)
 				{ "runesInventoryCapacity", 20 },
+				{ "currentStamina", LevelStamina(1) },   // full, as the level's stamina (the patch's LevelSetting.csv)
 			};
 			// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
 			_cards[uid] = new List<string>();
@@ -226,6 +227,17 @@ namespace GameServer
 			}
 			NewTeams(uid);
 			return uid;
+		}
+
+		/// <summary>The stamina of a level, from the patch's LevelSetting.csv ("level,exp,stamina,..."); 0 for a level it lacks.</summary>
+		static int LevelStamina(int level, [CallerFilePath] string source = "")
+		{
+			foreach (string line in File.ReadAllLines(Path.Combine(Path.GetDirectoryName(source), "patch", "_CSV", "LevelSetting.csv")))
+			{
+				string[] fields = line.Split(',');
+				if (fields.Length > 2 && fields[0] == level.ToString()) return int.Parse(fields[2]);
+			}
+			return 0;
 		}
 
 		/// <summary>The users, their devices and cards, as the users file keeps them.</summary>
