@@ -1,8 +1,9 @@
-// Co-op over the Photon stand-in: one player creates a room with a room setting, a second client (a
+// Co-op over the Photon stand-in: one player creates a room by taps (the co-op menu, the room setting), a second client (a
 // second lobby, as a second program would make) finds it by its code and joins; both waiting rooms
 // list both players, the master known; the second is ready, the master starts: the master enters the
 // floor (multiplay/enter) and the gameplay scene, the second receives the start and the floor data.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -37,9 +38,13 @@ public class CoopRoomTests
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
 		server.SetData("monsters", "1001|1|1|2|0|3|4|4");
+		BootLoader.missionCompleted = false;
+		ResourcesManager.PatchManager.Reset();
 		Game.Destory();
 		Program.Boot();
 		Program.Run(3, _ => { });
+		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' stamina) comes
+		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
 		bool loggedIn = false;
 		Game.Login(() => loggedIn = true);
 		Assert.True(_Until(() => loggedIn));
@@ -68,13 +73,15 @@ public class CoopRoomTests
 		{
 			_LogIn(server, photon);
 
-			// The first player: the lobby of this program, a co-op room from the room setting.
+			// The first player: this program's co-op menu, "create room", the room setting's confirm (its first co-op floor).
 			MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
 			User first = Game.runtimeData.user;
 			first.name = "Ann";
-			Assert.True(lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 1, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, true));
+			List<string> printed = new List<string>();
+			foreach (string line in new[] { "view COOPPLAY_NORMALMENU", "tap MENU_131", "tap confirmButton" }) Program.Command(line, printed.Add);
 			Assert.True(_Until(() => lobby.GetCurrentRoom() != null));
 			MPWaitingRoom room = lobby.GetCurrentRoom();
+			Assert.Contains("room " + room.code + ": Ann (master) NotReady", string.Join("\n", printed));
 			Assert.Equal(6, room.code.Length);
 			Assert.Equal(1, room.floorId);
 			Assert.True(room.isPrivate);
