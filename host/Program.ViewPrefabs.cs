@@ -371,6 +371,8 @@ public static class ViewPrefabs
 		// the co-op waiting room: a warning and an overlay per team slot (six), the players' button places for two and three
 		{ typeof(CoopPlay_Lobby_View), new Dictionary<string, int> { { "warning_PS", 6 }, { "overlay", 6 }, { "twoPlayerButtonPos", 2 },
 			{ "threePlayerButtonPos", 3 }, { "bgs", 1 } } },
+		// the co-op team selection's footer: five card and rune places
+		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -381,9 +383,7 @@ public static class ViewPrefabs
 
 	static void Shape(Component component)
 	{
-		Dictionary<string, int> arrays;
-		if (ARRAYS.TryGetValue(component.GetType(), out arrays))
-			foreach (KeyValuePair<string, int> array in arrays) Placeholders.FillArray(component, array.Key, array.Value, component.transform);
+		Arrays(component);
 		Dictionary<string, Type[]> shapes;
 		if (!SHAPES.TryGetValue(component.GetType(), out shapes)) return;
 		foreach (KeyValuePair<string, Type[]> shape in shapes)
@@ -392,6 +392,16 @@ public static class ViewPrefabs
 			foreach (string name in shape.Key.Split('.')) value = value.GetType().GetField(name).GetValue(value);
 			foreach (Type type in shape.Value) Placeholders.Add((GameObject)value, type);
 		}
+	}
+
+	// The inspector arrays of a component (a screen, a widget or a part of theirs) that its code indexes, once.
+	public static void Arrays(Component component)
+	{
+		Dictionary<string, int> arrays;
+		if (ARRAYS.TryGetValue(component.GetType(), out arrays))
+			foreach (KeyValuePair<string, int> array in arrays)
+				if (((Array)component.GetType().GetField(array.Key).GetValue(component)).Length == 0)
+					Placeholders.FillArray(component, array.Key, array.Value, component.transform);
 	}
 
 	// What a screen's prefab holds beside its View: the game-play result's actions and panels (WorldMap/Result_VP).
@@ -444,7 +454,9 @@ public static class ViewPrefabs
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
 		// the list's drag layer lets a finger through to the row behind it (the row is tapped, the list scrolls)
+		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;
+		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.Grid_Prefab)).GetComponent<GridPrefab>().dragDetectionLayer.passThrough = true;
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
 		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
 		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));

@@ -264,6 +264,7 @@ public static class Placeholders
 		foreach (TextMesh text in go.GetComponents<TextMesh>())
 			if (text.font == null) text.font = new Font { material = new Material((Shader)null) };
 		if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, go.transform);
+		ViewPrefabs.Arrays(component);
 		foreach (FieldInfo field in SerializedFields(type))
 			if (field.FieldType == typeof(Material) && field.GetValue(component) == null) field.SetValue(component, new Material((Shader)null));
 		if (component is ScrollMessage && go.GetComponent<Button>() == null) Add(go, typeof(Button));   // a scroll message is dragged by its button
