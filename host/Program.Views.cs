@@ -69,6 +69,13 @@ public static class BootLoaderScene
 		MenuLayer menuLayer = go.AddComponent<MenuLayer>();
 		Placeholders.Fill(menuLayer, go.transform);
 		ShortcutButtons(menuLayer.menuLayerShortcutMenu);
+		// the header in co-op mode (MenuLayerHeader.SetCoorp): the share button on the preference button, the header's
+		// own sprite, and an atlas material of the normal and co-op collections
+		MenuLayerHeader header = menuLayer.menuLayerHeader;
+		Placeholders.Add(header.prefBtn.gameObject, typeof(Button));
+		if (header.GetComponent<tk2dSprite>() == null) Placeholders.Add(header.gameObject, typeof(tk2dSprite));
+		header.normal.materials = new[] { new Material((Shader)null) };
+		header.multi.materials = new[] { new Material((Shader)null) };
 		go.SetActive(true);
 		return menuLayer;
 	}
@@ -268,6 +275,10 @@ public static class Placeholders
 			if (text.font == null) text.font = new Font() { material = new Material((Shader)null) };
 		if (component is Renderer && ((Renderer)component).sharedMaterial == null) ((Renderer)component).sharedMaterial = new Material((Shader)null);
 		if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, go.transform);
+		ViewPrefabs.Arrays(component);
+		foreach (FieldInfo field in SerializedFields(type))
+			if (field.FieldType == typeof(Material) && field.GetValue(component) == null) field.SetValue(component, new Material((Shader)null));
+		if (component is ScrollMessage && go.GetComponent<Button>() == null) Add(go, typeof(Button));   // a scroll message is dragged by its button
 		return component;
 	}
 
