@@ -44,17 +44,39 @@ public static class GamePlayScene
 	}
 
 	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
-	// the board's gems (then each gem's element and level).
+	// the board's gems (then each gem's element and level); and after each move, once the board is still, the combos,
+	// the enemies' HP and count-down, the team's HP, and the board; and the result view's reward as it changes.
 	public class BattleWatch
 	{
 		Labyrinth _battle;
 		int _wave = -1;
+		bool _moving;
+		string _round, _result;
+		int _resultSince;
 
 		public void Check(int frame, Action<string> print)
 		{
+			WorldMap_GamePlayResult_Panel_Result panel = ViewController.currentView == null ? null
+				: ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>();
+			string result = panel == null ? null : "result: " + panel.stage_TC.Text + " / " + panel.floor_TC.Text + ", " + panel.level_TC.Text
+				+ " exp " + panel.exp_TC.Text + ", exp gained " + panel.expGain_TC.Text + ", coins gained " + panel.goldGain_TC.Text;
+			if (result != _result) _resultSince = frame;
+			else if (result != null && frame == _resultSince + 30) print("frame " + frame + ": " + result);   // once it stays as counted up
+			_result = result;
 			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
 				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
-			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave) return;
+			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave)
+			{
+				if (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem) _moving = true;
+				string round = "team HP " + Labyrinth.playerHP_JText.text + "; enemies " + string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e =>
+					"monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/" + e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text));
+				if (!_moving || Puzzle.duringPuzzleRound || Puzzle.duringMoveGem || round == _round) return;
+				_moving = false;
+				_round = round;
+				print("frame " + frame + ": round: " + Puzzle.protectedData.comboTextCounter + " combos; " + round);
+				print("frame " + frame + ": board " + Board());
+				return;
+			}
 			_battle = Labyrinth.instance;
 			_wave = Game.runtimeData.currentWaveIndex;
 			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
@@ -63,6 +85,8 @@ public static class GamePlayScene
 				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
 					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
 			print("frame " + frame + ": board " + Board());
+			_round = null;
+			_moving = false;
 		}
 
 		// The board's gems, row by row: element and level of each ("4.1 5.1 ...").

@@ -269,6 +269,7 @@ public static class Placeholders
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
 		if (typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer), typeof(TextContent) };   // a title's text is set through it
 		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
+		if (type == typeof(BallTankShaderControl)) return new[] { typeof(MeshRenderer) };   // the stamina tank, filled through its material
 		return Type.EmptyTypes;
 	}
 

@@ -257,7 +257,8 @@ public partial class Labyrinth
 			{
 				power += monster.mData.mAttack * numOfRaceGems[monster.mData.race] * raceGemFactor;
 			}
-			BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(monster.myT.position, pos, power, monster);
+			MagicBall ball = BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(monster.myT.position, pos, power, monster);
+			chargesLandAt = Mathf.Max(chargesLandAt, Time.time + ball.aimFlyingTime);
 		}
 	}
 
@@ -338,8 +339,16 @@ public partial class Labyrinth
 		return rate;
 	}
 
+	// When the last charge flying to a monster lands (MagicBall.EndChargePlayerMonster gives it its power).
+	private float chargesLandAt;
+
 	private IEnumerator PlayerRound()
 	{
+		while (Time.time <= chargesLandAt)
+		{
+			yield return null;
+		}
+		yield return null;
 		InitBattleZoneEnemyPredict();
 		Raise(SkillInstance.startProcessPlayerRoundEvent);
 		float comboRate = ComboRate();
