@@ -45,16 +45,26 @@ public static class GamePlayScene
 	}
 
 	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
-	// the board's gems (then each gem's element and level).
+	// the board's gems (then each gem's element and level); and after each move, once the board is still, the combos,
+	// the enemies' HP and count-down, the team's HP, and the board; and the result view's reward as it changes.
 	public class BattleWatch
 	{
 		Labyrinth _battle;
 		int _wave = -1;
-		string _standing;
+		string _standing, _result;
 		float[] _attacks = new float[0];
+		bool _moving;
+		int _resultSince;
 
 		public void Check(int frame, Action<string> print)
 		{
+			WorldMap_GamePlayResult_Panel_Result panel = ViewController.currentView == null ? null
+				: ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>();
+			string result = panel == null ? null : "result: " + panel.stage_TC.Text + " / " + panel.floor_TC.Text + ", " + panel.level_TC.Text
+				+ " exp " + panel.exp_TC.Text + ", exp gained " + panel.expGain_TC.Text + ", coins gained " + panel.goldGain_TC.Text;
+			if (result != _result) _resultSince = frame;
+			else if (result != null && frame == _resultSince + 30) print("frame " + frame + ": " + result);   // once it stays as counted up
+			_result = result;
 			// each card's attack of the round at its highest (as its digits show it, the skills' raises in)
 			if (Labyrinth.instance != null && _attacks.Length != Labyrinth.LevelPlayerMonster.Count) _attacks = new float[Labyrinth.LevelPlayerMonster.Count];
 			for (int i = 0; i < _attacks.Length; i++) _attacks[i] = Math.Max(_attacks[i], Labyrinth.LevelPlayerMonster[i].mData.mAimPower);
@@ -66,18 +76,22 @@ public static class GamePlayScene
 					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text));
 			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave)
 			{
-				// then the wave again each time a change settles (a round played, a skill used), with the skills charged
+				// then the wave again each time a change settles (a move's round with its combos, a skill used), with the skills charged
+				if (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem) _moving = true;
 				if (standing + Board() == _standing || !DetectGUIButton.instance.enabled || Puzzle.duringPuzzleRound || Puzzle.duringMoveGem) return;
 				_standing = standing + Board();
 				Attacks(frame, print);
-				print("frame " + frame + ": " + standing + "; skills charged: " + string.Join(", ", Labyrinth.LevelPlayerMonster
-					.Where(m => m.overrideActiveSkills.Length > 0 && m.mData.overrideActiveSkillCD[0] == 0).Select(m => "monster " + m.mData.mData.monsterId).DefaultIfEmpty("none")));
+				print("frame " + frame + ": " + (_moving ? "round: " + Puzzle.protectedData.comboTextCounter + " combos; " : "") + standing
+					+ "; skills charged: " + string.Join(", ", Labyrinth.LevelPlayerMonster.Where(m => m.overrideActiveSkills.Length > 0
+					&& m.mData.overrideActiveSkillCD[0] == 0).Select(m => "monster " + m.mData.mData.monsterId).DefaultIfEmpty("none")));
 				print("frame " + frame + ": board " + Board());
+				_moving = false;
 				return;
 			}
 			_battle = Labyrinth.instance;
 			_wave = Game.runtimeData.currentWaveIndex;
 			_standing = standing + Board();
+			_moving = false;
 			Attacks(frame, print);
 			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count + ": " + standing + "; board "
 				+ Puzzle.instance.puzzleGems.Length + " gems");
