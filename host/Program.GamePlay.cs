@@ -56,7 +56,8 @@ public static class GamePlayScene
 		public void Check(int frame, Action<string> print)
 		{
 			// each card's attack of the round at its highest (as its digits show it, the skills' raises in)
-			if (Labyrinth.instance != null && _attacks.Length != Labyrinth.LevelPlayerMonster.Count) _attacks = new float[Labyrinth.LevelPlayerMonster.Count];
+			int cards = Labyrinth.instance != null ? Labyrinth.LevelPlayerMonster.Count : 0;
+			if (_attacks.Length != cards) _attacks = new float[cards];
 			for (int i = 0; i < _attacks.Length; i++) _attacks[i] = Math.Max(_attacks[i], Labyrinth.LevelPlayerMonster[i].mData.mAimPower);
 			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
 				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone

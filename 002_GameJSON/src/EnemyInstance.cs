@@ -593,12 +593,20 @@ public class EnemyInstance : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The enemy dies now (the returned routine has nothing left to do; callers may also run it).
+	/// The enemy dies now (the returned routine has nothing left to do; callers may also run it). Its callers go
+	/// through BattleZoneEnemy as they call it, so it leaves the field a frame later.
 	/// </summary>
 	public IEnumerator Die()
 	{
-		DieNow();
+		DieNow(false);
+		Labyrinth.instance.StartCoroutine(LeaveField());
 		return NothingLeft();
+	}
+
+	private IEnumerator LeaveField()
+	{
+		yield return null;
+		Leave();
 	}
 
 	private static IEnumerator NothingLeft()
@@ -620,7 +628,7 @@ public class EnemyInstance : MonoBehaviour
 		DieNow();
 	}
 
-	private void DieNow()
+	private void DieNow(bool leave = true)
 	{
 		if (isDead || mData == null)
 		{
@@ -638,10 +646,10 @@ public class EnemyInstance : MonoBehaviour
 		{
 			SkillInstance.dieEvent(this);
 		}
-		// off the field, its loot drops; the wave ends when none is left (during a round, when the round ends)
-		Labyrinth.BattleZoneEnemy.Remove(this);
-		Labyrinth.instance.StartCoroutine(Labyrinth.instance.DropItem(this));
-		Labyrinth.instance.CheckEndBattleZone();
+		if (leave)
+		{
+			Leave();
+		}
 		if (!willNotDisappearAfterDead)
 		{
 			SetAlpha(tmpDieAlpha);
@@ -650,6 +658,14 @@ public class EnemyInstance : MonoBehaviour
 				shadowGO.SetActive(false);
 			}
 		}
+	}
+
+	// off the field, its loot drops; the wave ends when none is left (during a round, when the round ends)
+	private void Leave()
+	{
+		Labyrinth.BattleZoneEnemy.Remove(this);
+		Labyrinth.instance.StartCoroutine(Labyrinth.instance.DropItem(this));
+		Labyrinth.instance.CheckEndBattleZone();
 	}
 
 	/// <summary>

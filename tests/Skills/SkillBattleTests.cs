@@ -136,14 +136,15 @@ public class SkillBattleTests
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
 				// card 1 (water, attack 120): skill 5, 5 x its attack on every enemy, once charged by a round
-				Enter(server, Monster(1, 1, 1, 0, 5));
+				Enter(server, Monster(1, 1, 1, 0, 5), "1|101,105,109|1", "1|101|1");
 				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];
 				Unmatched();
 				Move();
 				Tap(card);
-				// 600 of water on each (defence 10): the water enemy 101 (300 HP) falls, the earth enemy 109 takes half:
-				// 300 - (600 x 0.5 - 10) = 10
-				Assert.Equal(new float[] { 0, 10 }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mCurrentHP).ToArray());
+				EngineHost.RunFrames(100, 0.02f);
+				// 600 of water on each (defence 10): the water and fire enemies (300 HP) both fall and leave, the earth
+				// enemy 109 takes half: 300 - (600 x 0.5 - 10) = 10
+				Assert.Equal(new[] { "109 10" }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mData.monsterId + " " + e.mData.mCurrentHP).ToArray());
 			}
 		});
 	}
