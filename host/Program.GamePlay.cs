@@ -66,7 +66,8 @@ public static class GamePlayScene
 			else if (result != null && frame == _resultSince + 30) print("frame " + frame + ": " + result);   // once it stays as counted up
 			_result = result;
 			// each card's attack of the round at its highest (as its digits show it, the skills' raises in)
-			if (Labyrinth.instance != null && _attacks.Length != Labyrinth.LevelPlayerMonster.Count) _attacks = new float[Labyrinth.LevelPlayerMonster.Count];
+			int cards = Labyrinth.instance != null ? Labyrinth.LevelPlayerMonster.Count : 0;
+			if (_attacks.Length != cards) _attacks = new float[cards];
 			for (int i = 0; i < _attacks.Length; i++) _attacks[i] = Math.Max(_attacks[i], Labyrinth.LevelPlayerMonster[i].mData.mAimPower);
 			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
 				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
