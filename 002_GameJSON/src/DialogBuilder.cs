@@ -8,7 +8,7 @@ using UnityEngine;
 /// ProgressDialog. A builder is filled once and shown; each constructor records itself in
 /// currentDialog.
 /// </summary>
-public partial class DialogBuilder
+public class DialogBuilder
 {
     /// <summary>
     /// Set by every constructor, so it points at the most recently constructed builder, not

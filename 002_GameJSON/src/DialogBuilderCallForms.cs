@@ -27,10 +27,9 @@ public static class DialogBuilderCallForms
 		return builder.AddButton(label, action, false, closeDialog, cd);
 	}
 
-	/// <summary>scrollY is kept on the builder (linearSubViewScrollY); the linear list itself has no scroll setting.</summary>
+	/// <summary>scrollY: the builder's linear list has no scroll setting, so nothing settles what it changes.</summary>
 	public static void AddLinearSubView_V(this DialogBuilder builder, GameObject go, Action action, bool scrollY)
 	{
-		builder.linearSubViewScrollY = scrollY;
 		builder.AddLinearSubView_V(go, action);
 	}
 }
