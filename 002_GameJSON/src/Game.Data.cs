@@ -81,7 +81,8 @@ public partial class Game
 	/// <summary>
 	/// A stage line in the order Stage.ToString writes it: stageId|previousStageId|nextStageId|
 	/// zone|type|typeValue|stoneType|startTime|endTime|name|scene|storyId|requiredItemId|
-	/// requiredItemCollectLimit|showAllFloors|rewardMessage|score.
+	/// requiredItemCollectLimit|showAllFloors|rewardMessage|score, then (optional) stageLimitations|worldId|
+	/// colorIndex|stageDisplayType|expressDisplayType.
 	/// </summary>
 	public static GameJSON.Stage ParseStageLine(string line)
 	{
@@ -107,6 +108,11 @@ public partial class Game
 		stage.showAllFloors = showAll == "1" || showAll.Equals("true", StringComparison.OrdinalIgnoreCase);
 		stage.rewardMessage = MParser.ArrayItemParseToString(ref f, i++);
 		stage.score = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.stageLimitations = MParser.ArrayItemParseToString(ref f, i++);
+		stage.worldId = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.colorIndex = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.stageDisplayType = MParser.ArrayItemParseToInt(ref f, i++);
+		stage.expressDisplayType = MParser.ArrayItemParseToInt(ref f, i++);
 		return stage;
 	}
 
@@ -301,6 +307,20 @@ public partial class Game
 				{
 					stage.floors[each.floorIndex] = floor;
 				}
+			}
+		}
+		// the express's stage tab (WorldMap_TOSExpress): the stages given an express display type, with their floors now
+		runtimeData.userExpressInfo.recommendedFloorList = database.stages == null ? new List<Stage>()
+			: database.stages.Values.Where(s => s.expressDisplayType != Stage.ExpressDisplayType.NONE).ToList();
+		runtimeData.userExpressInfo.recommendedFloorList.Sort(CompareExpressStages);
+		// The co-op floors (the co-op room setting lists them "from the story", SettingView.ListStory): each story
+		// stage's floors under the stage's name, in stage and floor order.
+		runtimeData.multiplayFloorCoopList = new List<KeyValuePair<string, List<Floor>>>();
+		if (database.stages != null)
+		{
+			foreach (Stage stage in database.stages.Values.Where(s => s.type == Stage.Type.NORMAL && s.floors.Count > 0).OrderBy(s => s.stageId))
+			{
+				runtimeData.multiplayFloorCoopList.Add(new KeyValuePair<string, List<Floor>>(stage.name, stage.floors.OrderBy(f => f.Key).Select(f => f.Value).ToList()));
 			}
 		}
 		_WriteJson("API_DATA_FLOOR_JSON", lines ?? new string[0], restoring);
