@@ -17,9 +17,10 @@ public static class GamePlayScene
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
+		MiniGameAssets.Put();   // the floor's mini-game (host/Program.MiniGame.cs)
 		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
 			EngineHost.SetResource("PreloadedSound1/" + clip, Resources.Load<AudioClip>("PreloadedSound1/" + clip));   // the battle's sound effects: blank clips
-		Scene<Sound1>("Sound1", null);
+		Scene<Sound1>("Sound1", sound => sound.combo = Enumerable.Range(1, 10).Select(i => Resources.Load<AudioClip>("Sound1/combo" + i)).ToArray());   // the mini-games' combo clips: blank
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
@@ -33,7 +34,7 @@ public static class GamePlayScene
 		cameraParent.AddComponent<Animation>();   // the camera's shake (a boss comes, a heavy hit)
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
-		Scene<Puzzle>("Puzzle", null);
+		Scene<Puzzle>("Puzzle", puzzle => Drawn(puzzle.handTKPrefab.gameObject.AddComponent<tk2dSprite>().gameObject));   // the game guide's hand
 		Scene<MovePuzzleGem>("MovePuzzleGem", move => move.enabled = false);   // on while gems fall
 		Scene<InactivatePuzzle>("InactivatePuzzle", null);
 		Scene<GrassTerrain>("Terrain", terrain => {

@@ -16,8 +16,9 @@ public class AniOne : Ani
         switch (_aniEndAction)
         {
             case AniEndAction.destroyGO:
-                // Unlike the disable cases, there is no null check before destroying.
-                Destroy(myT.gameObject);
+                // an animation of no object (a Self_AniCurve's) has none to destroy
+                if (myT != null)
+                    Destroy(myT.gameObject);
                 break;
                 
             case AniEndAction.destroyScript:

@@ -76,10 +76,10 @@ public partial class Game
 		user.runesInventory.SetCapacity(user.runesInventoryCapacity);
 
 		if (json.cards != null) user.SetCards(json.cards, user.uid);
+		if (json.crafts != null) user.SetRunes(json.crafts, user.uid);   // before the teams, which hold runes
 		if (json.user != null && json.user.teams != null) user.SetTeams(json.user.teams);
 		if (json.stackableMonsters != null) user.SetIngredients(json.stackableMonsters);
 		if (json.items != null) user.SetItems(json.items);
-		if (json.crafts != null) user.SetRunes(json.crafts, user.uid);
 		if (json.essences != null) user.SetRunesEssence(json.essences, user.uid);
 		if (json.missionProgress != null) SetPlayerMissionProgressUpdate(json.missionProgress);
 

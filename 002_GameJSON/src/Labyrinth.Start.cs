@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The battle's start and its per-frame part. Awake leaves the component off and sets this going; one frame
 /// later every object of the scene has woken and started (the asset bank, the particle bank's pools, the
-/// board, the terrain): the battle is reset, the team readied with its icons (a resumed battle's save loaded), and
-/// the first battle zone entered (StartGame).
+/// board, the terrain): the battle is reset, the team readied with its icons, the floor's attributes made (a resumed
+/// battle's save loaded) and activated, and the first battle zone entered (StartGame).
 /// </summary>
 public partial class Labyrinth
 {
@@ -22,6 +22,8 @@ public partial class Labyrinth
 		LevelPlayerMonster.Clear();   // SetTeam only adds: the team of an earlier battle is gone with its scene
 		ReadyPlayer();
 		SetIcon();
+		ActiveSkill.InitActiveSkill();   // the skills' battle (SkillInstance.lab) and effect player
+		FloorAttributeController.Init();   // the floor's attributes, of the floor and the team set above (its first rune)
 		if (Game.runtimeData.passGameplayRestoreData)
 		{
 			// a battle resumed after a restart (BootLoader): its save back on the board and team, the zone's
@@ -29,6 +31,7 @@ public partial class Labyrinth
 			Game.runtimeData.passGameplayRestoreData = false;
 			RestoreGameplay.LoadGame(Game.runtimeData.restoreGamePlayData);
 		}
+		FloorAttributeController.Activate();
 		enabled = true;
 		StartGame();
 	}

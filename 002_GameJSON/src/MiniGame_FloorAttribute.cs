@@ -39,6 +39,8 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	public Transform buttonT;
 	public Vector3 buttonEffectPos;
 	public GameObject chargeEnergyBreak;
+	/// <summary>The score of the last mini-game.</summary>
+	public int lastScore;
 
 	private readonly int _feverModeType;
 	private readonly Dictionary<int, KeyValuePair<float, Func<bool>>> _skillNeedCraft = new Dictionary<int, KeyValuePair<float, Func<bool>>>();
@@ -62,6 +64,11 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	public override void Activate()
 	{
 		instance = this;
+		// the scores of the tiers are those of the leader's rune's fever skills
+		for (int i = 0; i < requiredScoresToActivateSkills.Length && Labyrinth.runeTeam != null && Labyrinth.runeTeam[0] != null; i++)
+		{
+			requiredScoresToActivateSkills[i] = Labyrinth.runeTeam[0].skillScoreRequirement(i);
+		}
 		CreateButton();
 		MiniGameHandler.PreInitMiniGame(_feverModeType);
 		UpdateButtonState();
@@ -87,9 +94,14 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	{
 		if (buttonT == null)
 		{
-			GameObject buttonGO = new GameObject("MiniGameButton");
-			buttonGO.transform.parent = RestoreGameplay.gameObjectDestoryEachGameT;
-			buttonT = buttonGO.transform;
+			// the fever button, left of the battle's top: pressed when ready, it starts the mini-game
+			GUILib.startGUILayer(-1);   // the battle's GUI layer
+			GUILib.beginGroup(0f, 0f, 1f, 1f);
+			buttonT = GUILib.addButton(0.02f, 0.02f, 0.18f, 0.08f, null, null, delegate(Transform t) { ButtonClicked(); });
+			GUILib.endGroup();
+			GUILib.endGUILayer();
+			buttonT.name = "MiniGameButton";
+			buttonT.parent = RestoreGameplay.gameObjectDestoryEachGameT;
 			buttonEffectPos = buttonT.position;
 		}
 		if (chargeEnergyBreak == null)
@@ -182,6 +194,37 @@ public class MiniGame_FloorAttribute : FloorAttribute
 	#endregion
 
 	#region mini-game
+	/// <summary>The button was pressed: a ready bar starts the mini-game and uses one use.</summary>
+	public void ButtonClicked()
+	{
+		if (currentButtonState != ButtonState.Ready)
+		{
+			return;
+		}
+		currentButtonState = ButtonState.Playing;
+		canUseTimeLeft--;
+		currectPoint = 0f;
+		MiniGameHandler.StartMiniGame(EndMiniGameFunc);
+	}
+
+	/// <summary>
+	/// The mini-game is over: each tier its score reached (gear 1..3, by requiredScoresToActivateSkills) acts in the
+	/// battle as the leader rune's fever skill of that tier.
+	/// </summary>
+	private void EndMiniGameFunc(int score, int gear)
+	{
+		lastScore = score;
+		for (int i = 1; i <= gear; i++)
+		{
+			FeverSkill feverSkill = FeverSkill.GetFeverSkill(i);   // null past the team's runes of the leader's kind
+			if (feverSkill != null)
+			{
+				feverSkill.Activate();
+			}
+		}
+		currentButtonState = ButtonState.NotReady;
+		UpdateButtonState();
+	}
 	#endregion
 
 	#region effects

@@ -23,7 +23,8 @@ public partial class User : BaseUser {
 	}
 
 	/// <summary>
-	/// The teams the server keeps (GameJSON.User.teams): team i + 1 of the cards of those ids in the inventory.
+	/// The teams the server keeps (GameJSON.User.teams): team i + 1 of the cards of those ids in the inventory, with
+	/// the runes of those ids in the rune box.
 	/// </summary>
 	public void SetTeams(string data) {
 		string[] lines = data.Split(';');
@@ -31,12 +32,20 @@ public partial class User : BaseUser {
 		for (int i = 0; i < lines.Length; i++) {
 			teams[i] = new Team(i + 1);
 			teams[i].availableToSetup = true;   // the user's level gives it (the server keeps teamRoom teams)
-			string[] cardIds = lines[i].Split(',');
+			string[] parts = lines[i].Split('|');   // the cards, then the runes on them
+			string[] cardIds = parts[0].Split(',');
 			for (int slot = 0; slot < cardIds.Length && slot < 5; slot++) {
 				int cardId;
 				Card card;
 				if (int.TryParse(cardIds[slot], out cardId) && inventory.cards.TryGetValue(cardId, out card)) {
 					teams[i].cards[slot] = card;
+				}
+			}
+			string[] runeIds = parts.Length > 1 ? parts[1].Split(',') : new string[0];
+			for (int slot = 0; slot < runeIds.Length && slot < 5; slot++) {
+				int runeId;
+				if (int.TryParse(runeIds[slot], out runeId)) {
+					teams[i].runes[slot] = runesInventory.GetRune(runeId);
 				}
 			}
 		}

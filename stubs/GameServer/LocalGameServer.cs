@@ -169,6 +169,7 @@ namespace GameServer
 					{ "respond", 1 },
 					{ "user", user },
 					{ "cards", _cards[uid] },
+					{ "crafts", Crafts() },
 				};
 			}
 			else

@@ -25,7 +25,7 @@ namespace GameJSON
         public string[] userStars;
         /// <summary>
         /// The user's teams in order, ';' between them: each the card ids of its five slots, "cardId,cardId,..." (0:
-        /// empty), as user/team/save sends them.
+        /// empty), then '|' and the rune ids on them, as user/team/save sends them.
         /// </summary>
         public string teams;
     }

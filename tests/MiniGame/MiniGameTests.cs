@@ -1,0 +1,106 @@
+// The mini-game of a floor, in a battle started as the program starts one (the path of tests/Battle): the team's
+// leader carries the user's rune (a new user's team 2) (the server's "crafts" and "dragonList" lines), so the floor has the mini-game
+// attribute (type 9); its button, pressed once the fever bar is full, starts the rune's mini-game, whose score gives
+// the tiers of the rune's fever skills that then act in the battle.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTests
+{
+	// Logged in as the program does, floor 1 entered with the user's second team, until the first wave stands.
+	static void Enter(LocalGameServer server)
+	{
+		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+		BootLoader.missionCompleted = false;
+		ResourcesManager.PatchManager.Reset();
+		Game.Destory();
+		Program.Boot();
+		Program.Run(3, _ => { });
+		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch comes
+		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+		bool loggedIn = false;
+		Game.Login(() => loggedIn = true);
+		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+		Assert.True(loggedIn);
+		Floor floor = Game.database.floors[1];
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+		Game.runtimeData.storedUiTeamIndex = 1;   // the team selector left on team 2 (the card with the rune)
+		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
+		Program.Run(100, _ => { });
+		Program.Command("tap MENU_21", _ => { });
+		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
+		EngineHost.RunFrames(30, 0.02f);
+		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
+	static void Run(Action<LocalGameServer> body)
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "minigame-test-" + Guid.NewGuid().ToString("N")));
+		TextWriter stderr = Console.Error;
+		StringWriter logged = new StringWriter();
+		Console.SetError(logged);
+		try
+		{
+			using (LocalGameServer server = LocalGameServer.Start()) body(server);
+		}
+		finally { Console.SetError(stderr); }
+		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+	}
+
+	// A finger down and up at a point of the camera's view, a frame (of dt seconds) each.
+	static void Tap(Camera camera, Vector3 world, float dt = 0.02f)
+	{
+		Vector3 at = camera.WorldToScreenPoint(world);
+		EngineHost.SetMouse(at, true);
+		EngineHost.SetTouches(new Touch() { position = at, phase = TouchPhase.Began });
+		EngineHost.Step(dt);
+		EngineHost.SetMouse(at, false);
+		EngineHost.SetTouches(new Touch() { position = at, phase = TouchPhase.Ended });
+		EngineHost.Step(dt);
+		EngineHost.SetTouches();
+	}
+
+	[Fact]
+	public void FullBarButtonStartsTheMiniGameAndItsScoreActsInTheBattle()
+	{
+		Run(server =>
+		{
+			Enter(server);
+			MiniGame_FloorAttribute fever = MiniGame_FloorAttribute.instance;
+			Assert.True(FloorAttributeController.Contains(9));
+			Assert.Equal(MiniGame_FloorAttribute.ButtonState.NotReady, fever.currentButtonState);
+			Assert.Equal(new[] { 2000, 4500, 7000 }, fever.requiredScoresToActivateSkills);   // the rune's fever skills' scores
+
+			fever.AddPoint(100f);   // as the rune's charge pattern adds points
+			Assert.Equal(MiniGame_FloorAttribute.ButtonState.Ready, fever.currentButtonState);
+			Tap(GUILibObject.guiCamera, fever.buttonT.position);
+			Assert.Equal(MiniGame_FloorAttribute.ButtonState.Playing, fever.currentButtonState);
+			Assert.Equal(2, fever.canUseTimeLeft);
+
+			EngineHost.RunFrames(150, 0.02f);   // the mini-game's start (2.25 s)
+			Cam2DControl mini = (Cam2DControl)UnityEngine.Object.FindObjectOfType(typeof(Cam2DControl));
+			Assert.True(mini.gameObject.activeInHierarchy);
+			// the player taps the mini-game's board, cell by cell, until its time (15 s) is up
+			GUI_Button[] cells = UnityEngine.Object.FindObjectsOfType<GUI_Button>().Where(b => b.transform.position.y < -5000f).ToArray();
+			Assert.Equal(48, cells.Length);
+			for (int round = 0; round < 100 && fever.currentButtonState == MiniGame_FloorAttribute.ButtonState.Playing; round++)
+			{
+				foreach (GUI_Button cell in cells)
+				{
+					if (cell != null) Tap(mini.cam, cell.transform.position, 0.01f);   // a quick finger
+				}
+			}
+			Assert.Equal(MiniGame_FloorAttribute.ButtonState.NotReady, fever.currentButtonState);
+			Assert.True(fever.lastScore >= 2000, "score " + fever.lastScore);
+			Assert.Equal(1, Labyrinth.statusFeverCounter);   // tier 1 of the rune: the team's attack up
+			Assert.True(GUILibObject.guiCamera.enabled);
+		});
+	}
+}
