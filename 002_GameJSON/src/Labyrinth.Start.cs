@@ -23,7 +23,6 @@ public partial class Labyrinth
 		LevelPlayerMonster.Clear();   // SetTeam only adds: the team of an earlier battle is gone with its scene
 		ReadyPlayer();
 		SetIcon();
-		ActiveSkill.InitActiveSkill();   // the skills' battle (SkillInstance.lab) and effect player
 		FloorAttributeController.Init();   // the floor's attributes, of the floor and the team set above (its first rune)
 		if (Game.runtimeData.passGameplayRestoreData)
 		{

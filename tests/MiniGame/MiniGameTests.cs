@@ -11,8 +11,9 @@ using Xunit;
 
 public class MiniGameTests
 {
-	// Logged in as the program does, floor 1 entered with the user's second team, until the first wave stands.
-	static void Enter(LocalGameServer server)
+	// Logged in as the program does, floor 1 entered with the user's team (1: the card alone, 2: with the rune), until
+	// the first wave stands.
+	static void Enter(LocalGameServer server, int team)
 	{
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		BootLoader.missionCompleted = false;
@@ -31,7 +32,7 @@ public class MiniGameTests
 		Game.SetCurrentStage(floor.stage);
 		Game.SetCurrentFloor(floor);
 		Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
-		Game.runtimeData.storedUiTeamIndex = 1;   // the team selector left on team 2 (the card with the rune)
+		Game.runtimeData.storedUiTeamIndex = team - 1;   // as the team selector left it
 		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
 		Program.Run(100, _ => { });
 		Program.Command("tap MENU_21", _ => { });
@@ -72,11 +73,15 @@ public class MiniGameTests
 	{
 		Run(server =>
 		{
-			Enter(server);
+			Enter(server, 2);
 			MiniGame_FloorAttribute fever = MiniGame_FloorAttribute.instance;
 			Assert.True(FloorAttributeController.Contains(9));
 			Assert.Equal(MiniGame_FloorAttribute.ButtonState.NotReady, fever.currentButtonState);
 			Assert.Equal(new[] { 2000, 4500, 7000 }, fever.requiredScoresToActivateSkills);   // the rune's fever skills' scores
+
+			Tap(GUILibObject.guiCamera, fever.buttonT.position);   // not ready: nothing
+			Assert.Equal(MiniGame_FloorAttribute.ButtonState.NotReady, fever.currentButtonState);
+			Assert.Equal(3, fever.canUseTimeLeft);
 
 			fever.AddPoint(100f);   // as the rune's charge pattern adds points
 			Assert.Equal(MiniGame_FloorAttribute.ButtonState.Ready, fever.currentButtonState);
@@ -101,6 +106,17 @@ public class MiniGameTests
 			Assert.True(fever.lastScore >= 2000, "score " + fever.lastScore);
 			Assert.Equal(1, Labyrinth.statusFeverCounter);   // tier 1 of the rune: the team's attack up
 			Assert.True(GUILibObject.guiCamera.enabled);
+		});
+	}
+
+	[Fact]
+	public void TeamWithoutRuneHasNoMiniGame()
+	{
+		Run(server =>
+		{
+			Enter(server, 1);
+			Assert.False(FloorAttributeController.Contains(9));
+			Assert.Null(GameObject.Find("MiniGameButton"));
 		});
 	}
 }
