@@ -375,6 +375,7 @@ public static class ViewPrefabs
 		{ typeof(Arena_Menu_View), new Dictionary<string, int> { { "MenuBtns", 6 } } },   // the six arena menu buttons
 		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
 		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 } } },   // the three material slots
+		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },   // a team's five slots
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.

@@ -69,6 +69,12 @@ public static class BootLoaderScene
 		MenuLayer menuLayer = go.AddComponent<MenuLayer>();
 		Placeholders.Fill(menuLayer, go.transform);
 		ShortcutButtons(menuLayer.menuLayerShortcutMenu);
+		// the header's co-op look (MenuLayerHeader.SetCoorp): the share button's Button, the header's own sprite, the
+		// atlases' materials
+		MenuLayerHeader header = menuLayer.menuLayerHeader;
+		if (header.prefBtn.GetComponent<Button>() == null) Placeholders.Add(header.prefBtn.gameObject, typeof(Button));
+		if (header.GetComponent<tk2dSprite>() == null) header.gameObject.AddComponent<tk2dSprite>();
+		header.multi.materials = header.normal.materials = new[] { new Material((Shader)null) };
 		go.SetActive(true);
 		return menuLayer;
 	}

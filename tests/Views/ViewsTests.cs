@@ -21,6 +21,19 @@ public class ViewsTests
 		{ ViewIndex.WORLDMAP_HELPER_SELECTION, () => _Floor() },
 		// WorldMap_HelperSelection_View.OnItemTapped: the helper chosen
 		{ ViewIndex.WORLDMAP_PLAY_CONFIRM, () => { View.ViewData data = _Floor(); Game.SetCurrentSelectedHelper(_Helper()); return data; } },
+		// WorldMap_PlayConfirm_View.SetupTitleBar (its title bar button): the teams and the team in play
+		{ ViewIndex.TEAM_SELECTION_MULTI, () => { View.ViewData data = _Floor(); Game.SetCurrentSelectedHelper(_Helper());
+			List<Team> teams = Common.GetTeams();
+			data.setParamObject("KEY_TEMPORARY_TEAMS", teams);
+			data.setParamObject("KEY_TEMPORARY_TEAM", teams[Game.runtimeData.uiTeamIndex]);
+			data.backViewIndex = ViewIndex.WORLDMAP_PLAY_CONFIRM;
+			return data; } },
+		// ShareTeamAssignPopUpDialog._OnCardIconSelect: the teams and the slot tapped
+		{ ViewIndex.TEAM_SELECTION_SINGLE, () => { View.ViewData data = new View.ViewData();
+			List<Team> teams = Common.GetTeams();
+			data.setParamObject("KEY_TEMPORARY_TEAMS", teams);
+			data.setParamObject("KEY_TARGET_SLOT", new TeamSlot(0, teams[Game.runtimeData.uiTeamIndex].cards[0]));
+			return data; } },
 	};
 
 	static void _Stage()
@@ -101,7 +114,6 @@ public class ViewsTests
 		ViewIndex.PREFERENCES_GENERIC_MENU, ViewIndex.SHOP_DRAWCARDS_RESULT,
 		ViewIndex.SHOP_MERCHANT_MULTI_PURCHASE, ViewIndex.SHOP_SOUL_MENU, ViewIndex.SOCIAL_FRIENDLIST,
 		ViewIndex.SOCIAL_FRIENDCONFIRM, ViewIndex.SOCIAL_MAILBOX_LIST, ViewIndex.SOCIAL_REWARD_HISTORY,
-		ViewIndex.TEAM_SELECTION_MULTI, ViewIndex.TEAM_SELECTION_SINGLE, ViewIndex.WORLDMAP_PLAY_CONFIRM,
 		ViewIndex.WORLDMAP_STORYLIST, ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM, ViewIndex.WORLDMAP_FLOOR_RECORD,
 		ViewIndex.GUILD_MAIN, ViewIndex.GUILD_MEMBER_LIST, ViewIndex.GUILD_GOLDSTORE_STAGE,
 		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
@@ -131,7 +143,7 @@ public class ViewsTests
 		ViewIndex.BUDO_BATTLE_SELECT_SINGLE_ATTACK_TEAMMATE, ViewIndex.BUDO_BATTLE_MAIN,
 		ViewIndex.RUNES_SELL, ViewIndex.RUNES_SELECTION_MULTI, ViewIndex.RUNES_ESSENCE_UPGRADE_SELECTION_MULTI_VIEW,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
-		ViewIndex.MULTIPLAY_FLOORLIST, ViewIndex.COOPPLAY_FLOORLIST, ViewIndex.OFFLINE_MODE_MAIN };
+		ViewIndex.OFFLINE_MODE_MAIN };
 
 	static bool _Shown(ViewIndex index)
 	{
