@@ -69,12 +69,13 @@ public static class BootLoaderScene
 		MenuLayer menuLayer = go.AddComponent<MenuLayer>();
 		Placeholders.Fill(menuLayer, go.transform);
 		ShortcutButtons(menuLayer.menuLayerShortcutMenu);
-		// the header's co-op look (MenuLayerHeader.SetCoorp): the share button's Button, the header's own sprite, the
-		// atlases' materials
+		// the header in co-op mode (MenuLayerHeader.SetCoorp): the share button on the preference button, the header's
+		// own sprite, and an atlas material of the normal and co-op collections
 		MenuLayerHeader header = menuLayer.menuLayerHeader;
-		if (header.prefBtn.GetComponent<Button>() == null) Placeholders.Add(header.prefBtn.gameObject, typeof(Button));
-		if (header.GetComponent<tk2dSprite>() == null) header.gameObject.AddComponent<tk2dSprite>();
-		header.multi.materials = header.normal.materials = new[] { new Material((Shader)null) };
+		Placeholders.Add(header.prefBtn.gameObject, typeof(Button));
+		if (header.GetComponent<tk2dSprite>() == null) Placeholders.Add(header.gameObject, typeof(tk2dSprite));
+		header.normal.materials = new[] { new Material((Shader)null) };
+		header.multi.materials = new[] { new Material((Shader)null) };
 		go.SetActive(true);
 		return menuLayer;
 	}
@@ -231,7 +232,11 @@ public static class Placeholders
 		if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
 		if (type == typeof(GameObject) && name.IndexOf("dragDetection", StringComparison.OrdinalIgnoreCase) >= 0)
-			return Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider
+		{
+			GameObject area = Child(name, holder, typeof(BoxCollider), typeof(Button));   // a scroll's touch area: a button over a collider,
+			area.GetComponent<Button>().passThrough = true;   // which lets a tap through to the rows under it
+			return area;
+		}
 		if (type == typeof(GameObject) && (name.EndsWith("Area", StringComparison.OrdinalIgnoreCase) || name.Contains("Detection")))
 			return Child(name, holder, typeof(BoxCollider), typeof(MeshRenderer));   // an area (scroll, canvas, touch, block) is measured by its collider
 		if (type == typeof(GameObject) && name.EndsWith("Button", StringComparison.OrdinalIgnoreCase))
@@ -270,6 +275,10 @@ public static class Placeholders
 			if (text.font == null) text.font = new Font() { material = new Material((Shader)null) };
 		if (component is Renderer && ((Renderer)component).sharedMaterial == null) ((Renderer)component).sharedMaterial = new Material((Shader)null);
 		if (type.Assembly == typeof(BootLoader).Assembly) Fill(component, go.transform);
+		ViewPrefabs.Arrays(component);
+		foreach (FieldInfo field in SerializedFields(type))
+			if (field.FieldType == typeof(Material) && field.GetValue(component) == null) field.SetValue(component, new Material((Shader)null));
+		if (component is ScrollMessage && go.GetComponent<Button>() == null) Add(go, typeof(Button));   // a scroll message is dragged by its button
 		return component;
 	}
 
@@ -283,7 +292,6 @@ public static class Placeholders
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
 		if (typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer), typeof(TextContent) };   // a title's text is set through it
 		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
-		if (typeof(ScrollMessage).IsAssignableFrom(type)) return new[] { typeof(BoxCollider), typeof(Button) };   // a text scrolled by the finger on its button
 		if (typeof(BallTankShaderControl).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };   // the stamina tank: its shader's fill
 		return Type.EmptyTypes;
 	}
