@@ -653,13 +653,15 @@ public partial class Labyrinth
 	}
 
 	/// <summary>
-	/// The battle is over: the saved battle is dropped, the skills hear the gameplay is left, and the menus
+	/// The battle is over: the saved battle is dropped, the skills and floor attributes hear the gameplay is left, and the menus
 	/// switch to view.
 	/// </summary>
 	private void LeaveBattle(ViewIndex view)
 	{
 		GUILibObject.DisableGUIButton();
 		RestoreGameplay.End();
+		bool skipEnd = false;   // none of its handlers sets it
+		if (SkillInstance.exitGameplayEvent != null) SkillInstance.exitGameplayEvent(ref skipEnd);
 		Raise(SkillInstance.actualExitGameplayEvent);
 		LevelPlayerMonster.Clear();
 		BattleZoneEnemy.Clear();
