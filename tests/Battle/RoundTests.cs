@@ -134,6 +134,8 @@ public class RoundTests
 		Assert.Equal(Locale.t("DIALOG_68", "@num", 0), PopUpDialog.instance.title);
 		Tap(Locale.t("LABEL_CANCEL"));   // no retry
 		Tap(Locale.t("LABEL_OK"));       // the floor is given up
+		// the reply of "floor/fail" comes over the network: waited for in real time, as a loaded machine is slow
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ViewController.currentView.viewIdentifier != ViewIndex.WORLDMAP_FLOOR; ) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(100, 0.02f);
 		Assert.Contains("api/floor/fail", _server.Requests);
 		Assert.Equal(ViewIndex.WORLDMAP_FLOOR, ViewController.currentView.viewIdentifier);
