@@ -38,7 +38,7 @@ public class RestoreTests
 				Program.Boot();
 				Program.Run(3, _ => { });
 				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch comes
-				for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+				Until(() => ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE);
 				bool loggedIn = false;
 				Game.Login(() => loggedIn = true);
 				Until(() => loggedIn);
