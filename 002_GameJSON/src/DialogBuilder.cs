@@ -393,15 +393,15 @@ public class DialogBuilder
     /// unchanged; any other value overwrites it.
     /// </summary>
     public void SetScrollText(string text, bool lineBreak = true, float fontScale_scrollText = 0f, float lineSpacing_scrollText = 0f,
-        ScrollTextAlign alignment = ScrollTextAlign.Inherit)
+        ScrollTextAlign string_alignment = ScrollTextAlign.Inherit)
     {
         if (_message != null)
         {
             Watchdog.LogWarning("[DialogBuilder] You can't use scroll text with normal message");
             return;
         }
-        if (alignment != ScrollTextAlign.Inherit)
-            this.scrollTextAlign = alignment;
+        if (string_alignment != ScrollTextAlign.Inherit)
+            this.scrollTextAlign = string_alignment;
         _scrollText = text;
         _scrollMessageLinebreak = lineBreak;
 

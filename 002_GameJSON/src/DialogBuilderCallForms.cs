@@ -32,4 +32,18 @@ public static class DialogBuilderCallForms
 	{
 		builder.AddLinearSubView_V(go, action);
 	}
+
+	/// <summary>
+	/// isBlocking: taps behind the dialog are stopped by its full-screen block collider (off: they pass,
+	/// as for the patcher). isShowBossCharacter: the character (owl) speaks the dialog.
+	/// </summary>
+	public static PopUpDialog Show(this DialogBuilder builder, bool isBlocking = true, bool isShowBossCharacter = false)
+	{
+		PopUpDialog dialog = builder.Show(isShowBossCharacter);
+		if (dialog != null && PopUpDialog.boxCollider != null)
+		{
+			PopUpDialog.boxCollider.enabled = isBlocking && !dialog.isPatcher;
+		}
+		return dialog;
+	}
 }

@@ -554,14 +554,14 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 
 	private void _HelperBindLeader() {
 		PresetDialog.Create.Bind_Helper_Leader (
-			onConfirm: delegate() {
+			execute: delegate() {
 				// The flag is toggled and UserInfoUpdated is raised to refresh the lock icon. Tap
 				// then reopens the options menu on both confirm and cancel.
 				Game.Config.isHelperBindLeader = !Game.Config.isHelperBindLeader;
 				Game.UserInfoUpdated();
 				_helperCardIcon.Tap();
 	        }, 
-			onCancel: delegate() {
+			cancel: delegate() {
 	            _helperCardIcon.Tap();
 	        }
 		).Show ();

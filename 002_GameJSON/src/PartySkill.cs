@@ -1302,7 +1302,7 @@ public abstract class PartySkill : SkillInstance
             case 597:
               return new AddIDAbilityTeamSkillLocal(1.3f,1.3f,1.3f,new GetPlayersObj(PlayerMonsterGetType.BASE_ON_RACE,new[]{2}));
             case 598:
-              return new ReduceCD_TS(new FloatBaseOnGetPlayerObjectAmount(new GetPlayersObj(PlayerMonsterGetType.SPECIFIC_MONSTER_IDS, new []{1922,1924,1926,1928,1930,1932,1934,1936}),new []{0f,0,1,2,3,4,5},1,1,10), getPlayersObj: new GetPlayersObj(PlayerMonsterGetType.BASE_ON_RACE, new[]{2}));
+              return new ReduceCD_TS(new FloatBaseOnGetPlayerObjectAmount(new GetPlayersObj(PlayerMonsterGetType.SPECIFIC_MONSTER_IDS, new []{1922,1924,1926,1928,1930,1932,1934,1936}),new []{0f,0,1,2,3,4,5},1,1,10), targetObj: new GetPlayersObj(PlayerMonsterGetType.BASE_ON_RACE, new[]{2}));
             case 599:
               return new GenericPartySkill(
                 new[]
@@ -1388,7 +1388,7 @@ public abstract class PartySkill : SkillInstance
             case 617:
               return new AddIDAbilityTeamSkillLocal(1.1f,1.1f,1.1f,new GetPlayersObj(PlayerMonsterGetType.BASE_ON_RACE,new []{ 1 }));
             case 618:
-              return new ReduceCD_TS(new FloatBaseOnGetPlayerObjectAmount(new GetPlayersObj(PlayerMonsterGetType.SPECIFIC_MONSTER_IDS, new []{1955,1956,1957,1958,1959,1960,1961,1962,1967,1968,1969,1971}),new[] { 0f, 0,2,4,6,8,10},1,1,10), getPlayersObj: new GetPlayersObj(PlayerMonsterGetType.SPECIFIC_MONSTER_IDS,new []{ 1971 }));
+              return new ReduceCD_TS(new FloatBaseOnGetPlayerObjectAmount(new GetPlayersObj(PlayerMonsterGetType.SPECIFIC_MONSTER_IDS, new []{1955,1956,1957,1958,1959,1960,1961,1962,1967,1968,1969,1971}),new[] { 0f, 0,2,4,6,8,10},1,1,10), targetObj: new GetPlayersObj(PlayerMonsterGetType.SPECIFIC_MONSTER_IDS,new []{ 1971 }));
             case 619:
               return new ChangeLeaderPassiveSkill_TS(new[] { 1533 }, new[] { 1534 });
             case 620: return new GenericPartySkill(new SkillCondition[1], new[] { new SO_IncreaseElementDropChance(4,0.25f,174) });

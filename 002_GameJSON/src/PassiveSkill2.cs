@@ -140,7 +140,7 @@ public abstract partial class PassiveSkill2 : SkillInstance
                 // its AnyEnemyDie activation time.
                 return new GenericPS(new SkillCondition[1],new SkillOutcome[]
                 {
-                    new SO_ReduceCD(3,PlayerMonsterGetType.SELF,overrideTiggerTime:SkillActiviateTime.AnyEnemyDie)
+                    new SO_ReduceCD(3,PlayerMonsterGetType.SELF,activateTime:SkillActiviateTime.AnyEnemyDie)
                 }, PassiveSkill2.Type.Default, PassiveSkill2.GroupId.Default);
             case 10017:
                 return new GenericPS(new SkillCondition[]
@@ -164,7 +164,7 @@ public abstract partial class PassiveSkill2 : SkillInstance
                     new SC_TeamOnlyHaveRaceElement(new[]{8},reverseCondition:true)
                 },new SkillOutcome[]
                 {
-                    new SO_ReduceCD(6,overrideTiggerTime:SkillActiviateTime.EnterBattleZone,skillCondition:new SkillCondition[]
+                    new SO_ReduceCD(6,activateTime:SkillActiviateTime.EnterBattleZone,conditionForActivate:new SkillCondition[]
                     {
                         new SC_CurrentWave(SC_CurrentWave.WaveCount.IS_FIRST)
                     }),

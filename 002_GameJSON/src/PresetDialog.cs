@@ -516,14 +516,14 @@ public partial class PresetDialog
 		/// 將輔助角色設為隊長時的通知。
 		/// </summary>
 		/// <returns>The helper leader.</returns>
-		public static DialogBuilder Bind_Helper_Leader(System.Action onConfirm, System.Action onCancel) {
+		public static DialogBuilder Bind_Helper_Leader(System.Action execute, System.Action cancel) {
 			DialogBuilder dialog = new DialogBuilder();
 			
 			// The title and message switch on the current helper-leader binding setting.
 			dialog.SetTitle(Locale.t(Game.Config.isHelperBindLeader ? "MENU_81" : "MENU_80"));
 			dialog.SetMessage(Locale.t(Game.Config.isHelperBindLeader ? "DIALOG_158" : "DIALOG_159"));
-			dialog.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
-			dialog.AddButton(Locale.t("LABEL_CANCEL"), onCancel, false, true, 500f);
+			dialog.AddButton(Locale.t("LABEL_OK"), execute, false, true, 500f);
+			dialog.AddButton(Locale.t("LABEL_CANCEL"), cancel, false, true, 500f);
 			
 			return dialog;
 		}
@@ -1612,7 +1612,7 @@ public partial class PresetDialog
 			DialogBuilder dialog_action = new DialogBuilder();
 			dialog_action.SetButtonOverrideSpriteName("dialog_green_btn", string.Empty, "dialog_green_btn_hover");
             dialog_action.SetTitle(Locale.t("LABEL_1180"));
-            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
@@ -1632,7 +1632,7 @@ public partial class PresetDialog
 		public static void GuildWarfare_GuildWarfareDescription(Action onConfirm, string dialog="DIALOG_1049") {
 			DialogBuilder dialog_action = new DialogBuilder();
             dialog_action.SetTitle(Locale.t("LABEL_1422"));
-            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
@@ -1640,7 +1640,7 @@ public partial class PresetDialog
 		public static void PartyMode_PartyModeDescription(Action onConfirm, string dialog="DIALOG_1073") {
 			DialogBuilder dialog_action = new DialogBuilder();
             dialog_action.SetTitle(Locale.t("LABEL_1503"));
-            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}
@@ -1651,7 +1651,7 @@ public partial class PresetDialog
 		public static void BudoBattle_BudoBattleDescription(Action onConfirm, string dialog="DIALOG_1073") {
 			DialogBuilder dialog_action = new DialogBuilder();
             dialog_action.SetTitle(Locale.t("LABEL_1503"));
-            dialog_action.SetScrollText(Locale.t(dialog), alignment: DialogBuilder.ScrollTextAlign.Inherit);
+            dialog_action.SetScrollText(Locale.t(dialog), string_alignment: DialogBuilder.ScrollTextAlign.Inherit);
             dialog_action.AddButton(Locale.t("LABEL_OK"), onConfirm, false, true, 500f);
             dialog_action.Show();
 		}

@@ -23,11 +23,11 @@ public class ReduceCD_TS : PartySkill
         _maxCdEqualOrAbove = maxCdEqualOrAbove;
         _overrideReduceRound = null;
     }
-    public ReduceCD_TS(FloatInterface overrideReduceRound, bool limitedTimeSkill = false, GetPlayersObj getPlayersObj = null, bool excludeLeader = false, bool excludeHelper = false, int maxCdEqualOrAbove = -1)
+    public ReduceCD_TS(FloatInterface overrideReduceRound, bool limitedTimeSkill = false, GetPlayersObj targetObj = null, bool excludeLeader = false, bool excludeHelper = false, int maxCdEqualOrAbove = -1)
     {
         _overrideReduceRound = overrideReduceRound;
         _limitedTimeSkill = limitedTimeSkill;
-        _getPlayersObj = getPlayersObj;
+        _getPlayersObj = targetObj;
         _excludeLeader = excludeLeader;
         _excludeHelper = excludeHelper;
         _maxCdEqualOrAbove = maxCdEqualOrAbove;

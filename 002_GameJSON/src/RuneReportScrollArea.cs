@@ -41,7 +41,8 @@ public class RuneReportScrollArea : MonoBehaviour
                 this.gameObject,
                 (yMaxBound - 94f),
                 yBound,
-                in_alwaysShow: true // 不能滑动时候自动隐藏 (not hidden: always shown)
+                isHorizontal: false, // 是否横向滑动
+                hideWhenAllWontScroll: false // 不能滑动时候自动隐藏
             );
             scrollBar.gameObject.transform.parent = center;
             // A ScrollBarX of zero means unset and places the bar just right of centre at half the

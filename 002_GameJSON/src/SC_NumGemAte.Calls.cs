@@ -13,3 +13,16 @@ public partial class SC_NumGemAte
 	{
 	}
 }
+
+/// <summary>
+/// The co-op gem count as SC_NumGemAte asks for it. isNormalGem: only the gems the player's own move
+/// ate count (the first detection, no drop combo); isAboveValid: more than amount matches too.
+/// getNumAsForCondition: no co-op count is kept apart for conditions, so nothing settles it (callers pass false).
+/// </summary>
+public static class CoopModeControllerCallForms
+{
+	public static bool OnePlayerGemAmountMatch(this CoopModeController coop, int element, int amount, bool getNumAsForCondition, bool isNormalGem, bool isAboveValid)
+	{
+		return coop.OnePlayerGemAmountMatch(element, amount, false, isNormalGem, isAboveValid);
+	}
+}

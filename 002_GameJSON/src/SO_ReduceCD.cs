@@ -24,22 +24,22 @@ public class SO_ReduceCD : SkillOutcome
     // are the conditions the reduction is checked against; createAsConditionNeedSatisfy (leader skill
     // 1546, a column of 4 erased) checks them before every round end, the only time a round's erase
     // can have happened (at activation it never has).
-    public SO_ReduceCD(int numReduced, PlayerMonsterGetType type = PlayerMonsterGetType.SELF, int[] arg = null, bool isEndRoundAdd = false, SkillCondition[] skillCondition = null, bool checkPuzzleHaveMoved=false, bool saveSC=false, 
-        SkillActiviateTime overrideTiggerTime=SkillActiviateTime.None, bool createAsConditionNeedSatisfy = false, SkillCondition[] conditionsWhenGetReduceCDIndex = null)
+    public SO_ReduceCD(int numReduced, PlayerMonsterGetType type = PlayerMonsterGetType.SELF, int[] arg = null, bool isEndRoundAdd = false, SkillCondition[] conditionForActivate = null, bool checkPuzzleHaveMoved=false, bool saveSC=false, 
+        SkillActiviateTime activateTime=SkillActiviateTime.None, bool createAsConditionNeedSatisfy = false, SkillCondition[] conditionsWhenGetReduceCDIndex = null)
     {
-        if (skillCondition == null)
-            skillCondition = conditionsWhenGetReduceCDIndex;
+        if (conditionForActivate == null)
+            conditionForActivate = conditionsWhenGetReduceCDIndex;
         if (createAsConditionNeedSatisfy)
             isEndRoundAdd = true;
         _numReduced = numReduced;
         _type = type;
         _arg = arg;
         _isEndRoundAdd = isEndRoundAdd;
-        _skillCondition = skillCondition;
+        _skillCondition = conditionForActivate;
         _checkPuzzleHaveMoved = checkPuzzleHaveMoved;
         _numReducedInterface = null;
         _saveSC = saveSC;
-        _overrideTiggerTime = overrideTiggerTime;
+        _overrideTiggerTime = activateTime;
     }
 
     /// <summary>

@@ -41,6 +41,24 @@ public class ScrollBarDialog : iMonoBehaviour
         return objScrollBarDialog;
     }
 
+    /// <summary>
+    /// The bar as a scroll area names it. These bars only run vertically (isHorizontal: nothing settles a
+    /// horizontal one). Without hideWhenAllWontScroll the bar (its background: nothing to
+    /// scroll) stays shown when the menu fits the canvas.
+    /// The trailing neverShowAtStartTime, passed on, keeps this form apart from the one above.
+    /// </summary>
+    public static ScrollBarDialog Create(GameObject scrollMenuCanvas_GO, float canvasHeight, float menuHeight, bool isHorizontal, bool hideWhenAllWontScroll, bool neverShowAtStartTime = false)
+    {
+        ScrollBarDialog bar = Create(scrollMenuCanvas_GO, canvasHeight, menuHeight, true, neverShowAtStartTime);
+        if (!hideWhenAllWontScroll && !bar._isAvailable)
+        {
+            iTween.Stop(bar.gameObject);
+            bar.HideImmediately();
+            bar.scrollBarBackground_9Sprite.color = Color.white;
+        }
+        return bar;
+    }
+
     public tk2dSlicedSprite scrollBarBackground_9Sprite;
     public tk2dSlicedSprite scrollBarScroll_9Sprite;
 

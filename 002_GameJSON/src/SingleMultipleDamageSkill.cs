@@ -167,7 +167,7 @@ public class SingleMultipleDamageSkill : ActiveSkill
             Labyrinth.PlayerMonsterAttack(target, playerMonsterInstance,
                 this._overrideDamage == 0 ? playerMonsterInstance.mData.mAttack * this.multiplyAttackRate * this._damagePercent :
                     this._overrideDamage,
-                _considerDerfence, canZero: false, ignoreElement: !_considerElement,
+                _considerDerfence, isCriticalHit: false, ignoreElement: !_considerElement,
                 _considerElement ? playerMonsterInstance.mData.mElement : 0, 8);
 
             // Death checks run per hit only while other enemies remain to switch to. For the last

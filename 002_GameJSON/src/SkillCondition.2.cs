@@ -117,7 +117,7 @@ public partial class SC_NumGemAte : SkillCondition
 					Game.runtimeData.isCoopMode && 
 					(_element.ToIntArray()).Any(
 						ele => 
-						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, firstDetectOnly:!_countDropCombo, canMore:true)))
+						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, getNumAsForCondition:false, isNormalGem:!_countDropCombo, isAboveValid:true)))
 				{
 					return _reversed ? false : true;
 				}
@@ -137,7 +137,7 @@ public partial class SC_NumGemAte : SkillCondition
 				if ( _isCountForCoopMode && _num>0 && Game.runtimeData.isCoopMode && 
 					(_element.ToIntArray()).Any(
 						ele =>
-						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, firstDetectOnly:!_countDropCombo, canMore:false)) 
+						CoopModeController.instance.OnePlayerGemAmountMatch(ele, _num, getNumAsForCondition:false, isNormalGem:!_countDropCombo, isAboveValid:false)) 
 						)
 				{
 					return _reversed ? false : true;
@@ -146,7 +146,7 @@ public partial class SC_NumGemAte : SkillCondition
 				if ( _isCountForCoopMode && _num==0 && Game.runtimeData.isCoopMode && 
 					!((_element.ToIntArray()).Any(
 						ele =>
-						CoopModeController.instance.OnePlayerGemAmountMatch(ele, 1, firstDetectOnly:!_countDropCombo, canMore:true)) 
+						CoopModeController.instance.OnePlayerGemAmountMatch(ele, 1, getNumAsForCondition:false, isNormalGem:!_countDropCombo, isAboveValid:true)) 
 						))
 				{
 					return _reversed ? false : true;

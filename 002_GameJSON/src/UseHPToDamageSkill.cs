@@ -292,19 +292,19 @@ public class UseHPToDamageSkill : ActiveSkill
 
             if (damageType == 1)//attack
             {
-                // Only the last strike passes considerHaving2TimesHit as true, so a double-hit
-                // effect applies once per cast rather than once per strike.
+                // Only the last strike passes considerHaving2TimesHit as true, so the deaths are
+                // checked once per cast, after the last strike.
                 SkillInstance.lab.DamageAllEnemy(_damagePercent * playerMonster.mData.mAttack,
-                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, canZero: false, ignoreElement: _ignoreElement,
-                        checkDie: i == _attackTime - 1 ? true : false);
+                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, isCriticalHit: false, ignoreElement: _ignoreElement,
+                        considerHaving2TimesHit: i == _attackTime - 1 ? true : false);
             }
             else if (damageType == 0)//hp
             {
                 // Negative _consumeHPPercent passes CheckCanUse for free but gives a negative
                 // product here.
                 SkillInstance.lab.DamageAllEnemy(_damagePercent * PlayerData.mCurrentHP * _consumeHPPercent,
-                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, canZero: false, ignoreElement: _ignoreElement,
-                        checkDie: i == _attackTime - 1 ? true : false);
+                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, isCriticalHit: false, ignoreElement: _ignoreElement,
+                        considerHaving2TimesHit: i == _attackTime - 1 ? true : false);
             }
             else//hp
             {
@@ -322,8 +322,8 @@ public class UseHPToDamageSkill : ActiveSkill
                 SkillInstance.alterToEnemyDamageAfterDefenceEvent += _ChangeHurtHP;
                 EnemyAttribute.AddBlockEnemeyAttributeType(EnemyAttributeType.suckDamageBombGem, -1);
                 SkillInstance.lab.DamageAllEnemy(hurt,
-                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, canZero: false, ignoreElement: _ignoreElement,
-                        checkDie: i == _attackTime - 1 ? true : false);
+                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, isCriticalHit: false, ignoreElement: _ignoreElement,
+                        considerHaving2TimesHit: i == _attackTime - 1 ? true : false);
 
                 EnemyAttribute.RemoveBlockEnemeyAttributeType(EnemyAttributeType.suckDamageBombGem, -1);
                 SkillInstance.alterToEnemyDamageAfterDefenceEvent -= _ChangeHurtHP;
@@ -458,14 +458,14 @@ public class UseHPToDamageSkill : ActiveSkill
             if (damageType == 1)//attack
             {
                 SkillInstance.lab.DamageAllEnemy(_damagePercent * playerMonster.mData.mAttack,
-                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, canZero: false, ignoreElement: _ignoreElement,
-                        checkDie: i == _attackTime - 1 ? true : false, 8);
+                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, isCriticalHit: false, ignoreElement: _ignoreElement,
+                        considerHaving2TimesHit: i == _attackTime - 1 ? true : false, 8);
             }
             else if (damageType == 0)//hp
             {
                 SkillInstance.lab.DamageAllEnemy(_damagePercent * PlayerData.mCurrentHP * _consumeHPPercent,
-                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, canZero: false, ignoreElement: _ignoreElement,
-                        checkDie: i == _attackTime - 1 ? true : false, 8);
+                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, isCriticalHit: false, ignoreElement: _ignoreElement,
+                        considerHaving2TimesHit: i == _attackTime - 1 ? true : false, 8);
             }
             else//hp
             {
@@ -481,8 +481,8 @@ public class UseHPToDamageSkill : ActiveSkill
                 SkillInstance.alterToEnemyDamageAfterDefenceEvent_2 += _ChangeHurtHP;
                 EnemyAttribute.AddBlockEnemeyAttributeType(EnemyAttributeType.suckDamageBombGem, -1);
                 SkillInstance.lab.DamageAllEnemy(hurt,
-                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, canZero: false, ignoreElement: _ignoreElement,
-                        checkDie: i == _attackTime - 1 ? true : false, 8);
+                        _overrideElement == -1 ? 0 : _overrideElement, playerMonster, _considerDefence, isCriticalHit: false, ignoreElement: _ignoreElement,
+                        considerHaving2TimesHit: i == _attackTime - 1 ? true : false, 8);
 
                 EnemyAttribute.RemoveBlockEnemeyAttributeType(EnemyAttributeType.suckDamageBombGem, -1);
                 SkillInstance.alterToEnemyDamageAfterDefenceEvent_2 -= _ChangeHurtHP;

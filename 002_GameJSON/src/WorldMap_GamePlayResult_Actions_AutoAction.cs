@@ -412,7 +412,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                                 AddAction(new StepAction(false, _AutoAction_ResultPanel_GoldGain, _SkipAction_ResultPanel_GoldGain));
                             }
                         );
-                        dialogBuilder.Show(in_withOverlay: true);
+                        dialogBuilder.Show(isBlocking: true);
                     }
                     else
                     {
@@ -1302,7 +1302,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 				
 				AddAction(new StepAction(false, _AutoAction_LevelUp));
 			});
-			dialogBuilder.Show(in_withOverlay: true);
+			dialogBuilder.Show(isBlocking: true);
 
 			TutorialController.Continue();
 			yield break;

@@ -539,9 +539,9 @@ public class WorldMap_HelperSelection_View : ListView, IMPViewListener, IMPWaiti
 					Arrow.instance2 = Arrow.Create(MenuLayer.dialogLayer_T.position + new Vector3(300f, -590f, -200f));
 					Arrow.instance.PlayAnimation();
 					Arrow.instance2.PlayAnimation();
-				}).Show(isCharacter: true);
+				}).Show(isShowBossCharacter: true);
 			});
-			dialogBuilder.Show(isCharacter: true);
+			dialogBuilder.Show(isShowBossCharacter: true);
 			// Removes the tutorial mask and releases the view-switch wait when the player leaves.
 			onSwitchingView += delegate
 			{
@@ -578,7 +578,7 @@ public class WorldMap_HelperSelection_View : ListView, IMPViewListener, IMPWaiti
 				Arrow.instance.PlayAnimation();
 				Arrow.instance2.PlayAnimation();
 			});
-			dialogBuilder.Show(isCharacter: true);
+			dialogBuilder.Show(isShowBossCharacter: true);
 			onSwitchingView += delegate
 			{
 				MenuLayer.KillTutorMask();
