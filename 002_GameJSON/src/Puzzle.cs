@@ -84,8 +84,9 @@ public class Puzzle : JO
 	/// <summary>Rows on the board (5, or 8 with the extra lines).</summary>
 	public static int vertLineCount = NormalNumOfRow;
 	public static int numOfPuzzleGem = NumOfCol * NormalNumOfRow;
-	/// <summary>Index step to the next cell on the right and the next cell below.</summary>
-	public static int tileXLength = 1;
+	/// <summary>Index steps back to the cell a move came from, as the hint's replay (AutoMoveGemShapeHandler) adds them:
+	/// a move right came from the left (-1), a move up from below (+NumOfCol).</summary>
+	public static int tileXLength = -1;
 	public static int tileYLength = NumOfCol;
 
 	public static int startGemPos;
@@ -237,7 +238,7 @@ public class Puzzle : JO
 	{
 		vertLineCount = rows;
 		numOfPuzzleGem = NumOfCol * rows;
-		tileXLength = 1;
+		tileXLength = -1;
 		tileYLength = NumOfCol;
 		PuzzleGem.positions = new Vector3[numOfPuzzleGem];
 		for (int i = 0; i < numOfPuzzleGem; i++)

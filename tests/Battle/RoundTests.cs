@@ -101,9 +101,7 @@ public class RoundTests
 		EngineHost.Step(0.02f);
 	}
 
-	// Passes alone and with the other battle tests; after the whole suite's earlier tests in one process the
-	// floor's completion is not posted (state an earlier test leaves, not yet found).
-	[Fact(Skip = "order-dependent: passes alone (dotnet test --filter RoundTests), not after the whole suite")]
+	[Fact]
 	public void FloorOfTwoWavesIsWonByMovesAndShowsTheReward()
 	{
 		Enter("1|201|1", "1|202|1");

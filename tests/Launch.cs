@@ -1,0 +1,24 @@
+// Each test begins as a new process of the program would, where the battle's static state is concerned: no handler
+// an earlier test's battle hooked on the skills' or the frame's events, and the random sequences at their start.
+using System;
+using System.Collections;
+using System.Reflection;
+using Xunit.Sdk;
+
+[assembly: Launch]
+
+[AttributeUsage(AttributeTargets.Assembly)]
+public class LaunchAttribute : BeforeAfterTestAttribute
+{
+	public override void Before(MethodInfo methodUnderTest)
+	{
+		foreach (Type type in new[] { typeof(SkillInstance), typeof(UpdateControl) })
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
+				else if (field.IsInitOnly && field.GetValue(null) is IDictionary) ((IDictionary)field.GetValue(null)).Clear();
+				else if (field.IsInitOnly && field.GetValue(null) is IList) ((IList)field.GetValue(null)).Clear();
+			}
+		typeof(RandLib).TypeInitializer.Invoke(null, null);
+	}
+}
