@@ -42,6 +42,14 @@ public abstract class GridView : View {
 		return new List<SortingOptions.Option>();
 	}
 
+	/// <summary>The grid the view made as it enters sends its taps here (as ListView's list does).</summary>
+	public override void WillEnter() {
+		if (gridPrefab != null) {
+			gridPrefab.onItemTapped += this.OnItemTapped;
+		}
+		base.WillEnter();
+	}
+
 	public override float OnEnter() {
 		float t = base.OnEnter();
 		if (gridPrefab != null) {

@@ -129,6 +129,7 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 		masterTeam = _TeamOf(snapshot.masterTeam);
 		coopTeam = _TeamOf(snapshot.coopTeam);
 		coopHelperBytes = snapshot.coopHelper;
+		coopHelper = _HelperOf(snapshot.coopHelper);
 		_players.Clear();
 		_players.AddRange(snapshot.players);
 		_readyReplies.Clear();
@@ -139,6 +140,13 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 	private static Team _TeamOf(byte[] bytes)
 	{
 		return bytes != null && bytes.Length > 0 ? new Team(bytes) : null;
+	}
+
+	// The co-op helper from its card's bytes (Helper.ToByteArray); null for none.
+	private static Helper _HelperOf(byte[] bytes)
+	{
+		Card card = Card.ParseCard(bytes, 0);
+		return card != null ? new Helper() { helperCard = card } : null;
 	}
 
 	// ------------------------------------------------------------------------------------------
@@ -262,10 +270,7 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 	{
 		coopTeam = _TeamOf(team);
 		coopHelperBytes = helper;
-		if (helper == null)
-		{
-			coopHelper = null;
-		}
+		coopHelper = _HelperOf(helper);
 		_Sync(RoomPropertyChange.CoopTeam, new object[] { team, helper }, sync);
 	}
 
@@ -555,6 +560,7 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 			object[] pair = (object[])value;
 			coopTeam = _TeamOf((byte[])pair[0]);
 			coopHelperBytes = (byte[])pair[1];
+			coopHelper = _HelperOf(coopHelperBytes);
 			if (eventListener != null)
 			{
 				eventListener.OnCoopTeamUpdate(this, masterPlayer);
