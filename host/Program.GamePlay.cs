@@ -17,9 +17,10 @@ public static class GamePlayScene
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
+		MiniGameAssets.Put();   // the floor's mini-game (host/Program.MiniGame.cs)
 		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
 			EngineHost.SetResource("PreloadedSound1/" + clip, Resources.Load<AudioClip>("PreloadedSound1/" + clip));   // the battle's sound effects: blank clips
-		Scene<Sound1>("Sound1", null);
+		Scene<Sound1>("Sound1", sound => sound.combo = Enumerable.Range(1, 10).Select(i => Resources.Load<AudioClip>("Sound1/combo" + i)).ToArray());   // the mini-games' combo clips: blank
 		Scene<MaterialLib>("MaterialLib", lib => lib.puzzleMats = new Texture2D[4]);
 		Scene<BriviriaParticleBank>("BriviriaParticleBank", bank => bank.demoBallEffect = Enumerable.Range(0, 7).Select(MagicBall).ToArray());
 		Scene<AssetBankInit>("AssetBankInit", bank => {
@@ -32,8 +33,9 @@ public static class GamePlayScene
 		GameObject cameraParent = new GameObject("LabyrinthCameraParent");
 		cameraParent.AddComponent<Animation>();   // the camera's shake (a boss comes, a heavy hit)
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
+		Scene<SkillEffect>("SkillEffect", null);   // the skills' full-screen effects
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
-		Scene<Puzzle>("Puzzle", null);
+		Scene<Puzzle>("Puzzle", puzzle => Drawn(puzzle.handTKPrefab.gameObject.AddComponent<tk2dSprite>().gameObject));   // the game guide's hand
 		Scene<MovePuzzleGem>("MovePuzzleGem", move => move.enabled = false);   // on while gems fall
 		Scene<InactivatePuzzle>("InactivatePuzzle", null);
 		Scene<GrassTerrain>("Terrain", terrain => {
@@ -44,25 +46,66 @@ public static class GamePlayScene
 	}
 
 	// Prints each wave as it stands: the team's cards with their HP, the wave's enemies with their HP and count-down,
-	// the board's gems (then each gem's element and level).
+	// the board's gems (then each gem's element and level); and after each move, once the board is still, the combos,
+	// the enemies' HP and count-down, the team's HP, and the board; and the result view's reward as it changes.
 	public class BattleWatch
 	{
 		Labyrinth _battle;
 		int _wave = -1;
+		string _standing, _result;
+		float[] _attacks = new float[0];
+		bool _moving;
+		int _resultSince;
 
 		public void Check(int frame, Action<string> print)
 		{
+			WorldMap_GamePlayResult_Panel_Result panel = ViewController.currentView == null ? null
+				: ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>();
+			string result = panel == null ? null : "result: " + panel.stage_TC.Text + " / " + panel.floor_TC.Text + ", " + panel.level_TC.Text
+				+ " exp " + panel.exp_TC.Text + ", exp gained " + panel.expGain_TC.Text + ", coins gained " + panel.goldGain_TC.Text;
+			if (result != _result) _resultSince = frame;
+			else if (result != null && frame == _resultSince + 30) print("frame " + frame + ": " + result);   // once it stays as counted up
+			_result = result;
+			// each card's attack of the round at its highest (as its digits show it, the skills' raises in)
+			int cards = Labyrinth.instance != null ? Labyrinth.LevelPlayerMonster.Count : 0;
+			if (_attacks.Length != cards) _attacks = new float[cards];
+			for (int i = 0; i < _attacks.Length; i++) _attacks[i] = Math.Max(_attacks[i], Labyrinth.LevelPlayerMonster[i].mData.mAimPower);
 			if (Labyrinth.instance == null || !Labyrinth.isDuringBattlePhase || Labyrinth.BattleZoneEnemy.Count == 0
 				|| Labyrinth.BattleZoneEnemy.Exists(e => e == null)) return;   // no battle, or the enemies of one gone
-			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave) return;
-			_battle = Labyrinth.instance;
-			_wave = Game.runtimeData.currentWaveIndex;
-			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count
-				+ ": team HP " + Labyrinth.playerHP_JText.text + " ("
+			string standing = "team HP " + Labyrinth.playerHP_JText.text + " ("
 				+ string.Join(", ", Labyrinth.LevelPlayerMonster.Select(m => "monster " + m.mData.mData.monsterId + " HP " + m.mData.mHP)) + "); enemies "
 				+ string.Join(", ", Labyrinth.BattleZoneEnemy.Select(e => "monster " + e.mData.mData.monsterId + " HP " + e.mData.mCurrentHP + "/"
-					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text)) + "; board " + Puzzle.instance.puzzleGems.Length + " gems");
+					+ e.mData.mMaxHP + " count-down " + e.roundLeft_JText.text));
+			if (_battle == Labyrinth.instance && Game.runtimeData.currentWaveIndex == _wave)
+			{
+				// then the wave again each time a change settles (a move's round with its combos, a skill used), with the skills charged
+				if (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem) _moving = true;
+				if (standing + Board() == _standing || !DetectGUIButton.instance.enabled || Puzzle.duringPuzzleRound || Puzzle.duringMoveGem) return;
+				_standing = standing + Board();
+				Attacks(frame, print);
+				print("frame " + frame + ": " + (_moving ? "round: " + Puzzle.protectedData.comboTextCounter + " combos; " : "") + standing
+					+ "; skills charged: " + string.Join(", ", Labyrinth.LevelPlayerMonster.Where(m => m.overrideActiveSkills.Length > 0
+					&& m.mData.overrideActiveSkillCD[0] == 0).Select(m => "monster " + m.mData.mData.monsterId).DefaultIfEmpty("none")));
+				print("frame " + frame + ": board " + Board());
+				_moving = false;
+				return;
+			}
+			_battle = Labyrinth.instance;
+			_wave = Game.runtimeData.currentWaveIndex;
+			_standing = standing + Board();
+			_moving = false;
+			Attacks(frame, print);
+			print("frame " + frame + ": wave " + (_wave + 1) + "/" + Game.runtimeData.currentFloor.waves.Count + ": " + standing + "; board "
+				+ Puzzle.instance.puzzleGems.Length + " gems");
 			print("frame " + frame + ": board " + Board());
+		}
+
+		void Attacks(int frame, Action<string> print)
+		{
+			if (_attacks.All(a => a <= 0f)) return;
+			print("frame " + frame + ": the round's attacks: " + string.Join(", ", Labyrinth.LevelPlayerMonster.Select((m, i) => "monster "
+				+ m.mData.mData.monsterId + " " + Mathf.Round(_attacks[i]))));
+			_attacks = new float[_attacks.Length];
 		}
 
 		// The board's gems, row by row: element and level of each ("4.1 5.1 ...").
