@@ -1,5 +1,5 @@
 // Each test begins as a new process of the program would, where the battle's static state is concerned: no handler
-// an earlier test's battle hooked on the skills' or the frame's events, and the random sequences at their start.
+// an earlier test hooked on the skills', the frame's or the touch's events, and the random sequences at their start.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -12,7 +12,7 @@ public class LaunchAttribute : BeforeAfterTestAttribute
 {
 	public override void Before(MethodInfo methodUnderTest)
 	{
-		foreach (Type type in new[] { typeof(SkillInstance), typeof(UpdateControl) })
+		foreach (Type type in new[] { typeof(SkillInstance), typeof(UpdateControl), typeof(iTouch) })
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);

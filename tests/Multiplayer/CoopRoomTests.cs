@@ -79,7 +79,8 @@ public class CoopRoomTests
 			first.name = "Ann";
 			List<string> printed = new List<string>();
 			foreach (string line in new[] { "view COOPPLAY_NORMALMENU", "tap MENU_131", "tap confirmButton" }) Program.Command(line, printed.Add);
-			Assert.True(_Until(() => lobby.GetCurrentRoom() != null));
+			// the waiting room printed as the host's frames show it (the room comes over the network: on a slow machine later)
+			Assert.True(_Until(() => { Program.Run(1, printed.Add); return printed.Any(l => l.Contains(": Ann (master) NotReady")); }));
 			MPWaitingRoom room = lobby.GetCurrentRoom();
 			Assert.Contains("room " + room.code + ": Ann (master) NotReady", string.Join("\n", printed));
 			Assert.Equal(6, room.code.Length);
