@@ -2,10 +2,6 @@ using UnityEngine;
 
 public partial class AudioController
 {
-    public partial class BGM
-    {
-    }
-
     public partial class SFX
     {
         /// <summary>

@@ -374,9 +374,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
     /// <summary>
     /// Magnitude is signed: positive heals, negative damages. forceCheck returns before any change,
-    /// and nothing happens once HP is 0 or below.
+    /// and nothing happens once HP is 0 or below. No magnitude: the HP was set directly; it is shown and checked
+    /// as after any change.
     /// </summary>
-    public void ApplyEffectToPlayer(float magnitude, bool forceHeal = false, bool forceCheck = false, System.Object recoverDisplayObjectKey = null) {
+    public void ApplyEffectToPlayer(float magnitude = 0f, bool forceHeal = false, bool forceCheck = false, System.Object recoverDisplayObjectKey = null) {
         if (forceCheck) {
             return;	//just calc prob
         }

@@ -106,32 +106,6 @@ public partial class Labyrinth
 	#region attacks
 
 	/// <summary>
-	/// attacker hits aimEnemy with its own element; the damage never goes to 0.
-	/// </summary>
-	public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence)
-	{
-		PlayerMonsterAttack(aimEnemy, attacker, damage, considerDefence, false);
-	}
-
-	/// <summary>
-	/// The hit as SingleMultipleDamageSkill names it. isCriticalHit: criticals are the passives' doing (they
-	/// raise the damage in the player-attack events), so nothing here settles it; callers pass false. attackType
-	/// is a params list only so that calls without isCriticalHit keep binding to the form above (none: 8).
-	/// </summary>
-	public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence, bool isCriticalHit, bool ignoreElement, int element, params int[] attackType)
-	{
-		PlayerMonsterAttack(aimEnemy, attacker, damage, considerDefence, false, ignoreElement, element, attackType.Length > 0 ? attackType[0] : 8);
-	}
-
-	/// <summary>
-	/// The player's HP was set directly: it is shown and checked as after any change (a change of 0).
-	/// </summary>
-	public void ApplyEffectToPlayer()
-	{
-		ApplyEffectToPlayer(0f);
-	}
-
-	/// <summary>
 	/// target is where attacker's next hit goes, whoever is selected: with predict the hit counts in its
 	/// predicted HP (later single-target choices pass over an enemy it finishes). The hit itself is the
 	/// caller's PlayerMonsterAttack, which every caller makes next (useAnimation is for that call; here it
@@ -765,13 +739,23 @@ public partial class Labyrinth
 }
 
 /// <summary>
-/// DamageAllEnemy (one damage for all, or one per enemy) as UseHPToDamageSkill names it (an extension, so calls naming canZero / checkDie keep
-/// binding to Labyrinth's own). isCriticalHit: as in PlayerMonsterAttack, nothing here settles it.
+/// PlayerMonsterAttack and DamageAllEnemy (one damage for all, or one per enemy) as SingleMultipleDamageSkill and
+/// UseHPToDamageSkill name them (extensions, so calls naming or placing canZero / checkDie keep binding to Labyrinth's
+/// own). isCriticalHit: a hit here has no critical form (criticals are the passives' doing: they raise the aim power in
+/// the player-attack event before the hit), so nothing settles it (callers pass false); canZero stays false.
 /// considerHaving2TimesHit: true on the cast's last strike only; then the deaths are checked (the same
 /// last-strike flag UseHPToDamageSkill_V3 passes as checkDie).
 /// </summary>
 public static class LabyrinthCallForms
 {
+	extension(Labyrinth)
+	{
+		public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence, bool isCriticalHit, bool ignoreElement, int element, int attackType)
+		{
+			Labyrinth.PlayerMonsterAttack(aimEnemy, attacker, damage, considerDefence, false, ignoreElement, element, attackType);
+		}
+	}
+
 	public static void DamageAllEnemy(this Labyrinth lab, float damage, int element, PlayerMonsterInstance attacker, bool considerDefence, bool isCriticalHit, bool ignoreElement, bool considerHaving2TimesHit, int attackType = 8)
 	{
 		lab.DamageAllEnemy(damage, element, attacker, considerDefence, false, ignoreElement, considerHaving2TimesHit, attackType);

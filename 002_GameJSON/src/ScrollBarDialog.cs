@@ -14,9 +14,12 @@ public class ScrollBarDialog : iMonoBehaviour
 
     /// <summary>
     /// The last created bar becomes the static instance, so GetInstance returns only the most
-    /// recent one.
+    /// recent one. hideWhenAllWontScroll false (a scroll area's bar): when the menu fits the canvas, the bar (its
+    /// background: nothing to scroll) stays shown. isHorizontal: these bars only run vertically; nothing settles a
+    /// horizontal one (callers pass false).
     /// </summary>
-    public static ScrollBarDialog Create(GameObject scrollMenuCanvas_GO, float canvasHeight, float menuHeight, bool in_alwaysShow = true, bool neverShowAtStartTime = false)
+    public static ScrollBarDialog Create(GameObject scrollMenuCanvas_GO, float canvasHeight, float menuHeight, bool in_alwaysShow = true, bool neverShowAtStartTime = false,
+        bool isHorizontal = false, bool hideWhenAllWontScroll = true)
     {
         GameObject newDialogObject = Object.Instantiate(Boot_Prefab_Library.instance.ScrollBarDialog as GameObject) as GameObject;
         ScrollBarDialog objScrollBarDialog = newDialogObject.GetComponent<ScrollBarDialog>();
@@ -37,26 +40,14 @@ public class ScrollBarDialog : iMonoBehaviour
             }
         }
 
+        if (!hideWhenAllWontScroll && !objScrollBarDialog._isAvailable)
+        {
+            iTween.Stop(newDialogObject);   // the fade-out _Setup started
+            objScrollBarDialog.scrollBarBackground_9Sprite.color = Color.white;
+        }
+
         _instance = objScrollBarDialog;
         return objScrollBarDialog;
-    }
-
-    /// <summary>
-    /// The bar as a scroll area names it. These bars only run vertically (isHorizontal: nothing settles a
-    /// horizontal one). Without hideWhenAllWontScroll the bar (its background: nothing to
-    /// scroll) stays shown when the menu fits the canvas.
-    /// The trailing neverShowAtStartTime, passed on, keeps this form apart from the one above.
-    /// </summary>
-    public static ScrollBarDialog Create(GameObject scrollMenuCanvas_GO, float canvasHeight, float menuHeight, bool isHorizontal, bool hideWhenAllWontScroll, bool neverShowAtStartTime = false)
-    {
-        ScrollBarDialog bar = Create(scrollMenuCanvas_GO, canvasHeight, menuHeight, true, neverShowAtStartTime);
-        if (!hideWhenAllWontScroll && !bar._isAvailable)
-        {
-            iTween.Stop(bar.gameObject);
-            bar.HideImmediately();
-            bar.scrollBarBackground_9Sprite.color = Color.white;
-        }
-        return bar;
     }
 
     public tk2dSlicedSprite scrollBarBackground_9Sprite;

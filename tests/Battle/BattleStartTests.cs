@@ -11,6 +11,50 @@ using Xunit;
 
 public class BattleStartTests
 {
+	// Booted and logged in as the program does (the patch taken, Game.Login against the local server).
+	internal static void Login(LocalGameServer server)
+	{
+		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+		BootLoader.missionCompleted = false;
+		ResourcesManager.PatchManager.Reset();
+		Game.Destory();
+		Program.Boot();
+		Program.Run(3, _ => { });
+		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' table) comes
+		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+		bool loggedIn = false;
+		Game.Login(() => loggedIn = true);
+		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+		Assert.True(loggedIn);
+	}
+
+	// Logged in; stage 1's floor 1 and the helper (the user's own card) chosen, as the floor list and the helper
+	// selection leave them (Flow.EnterFloor, WorldMap_HelperSelection_View.OnItemTapped); the play-confirm view shows the
+	// user's team (team 1: the first, as the team selector leaves it) and its button (MENU_21) confirms it. print gets
+	// what the host prints meanwhile.
+	internal static void Confirm(LocalGameServer server, Action<string> print, int team = 1)
+	{
+		Login(server);
+		Floor floor = Game.database.floors[1];
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+		Game.runtimeData.storedUiTeamIndex = team - 1;
+		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
+		Program.Run(100, print);
+		Program.Command("tap MENU_21", print);
+	}
+
+	// As Confirm, until the first wave stands.
+	internal static void Enter(LocalGameServer server, int team = 1)
+	{
+		Confirm(server, _ => { }, team);
+		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
+		EngineHost.RunFrames(30, 0.02f);
+		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
 	[Fact]
 	public void ConfirmedTeamEntersTheFloorAndTheFirstWaveStands()
 	{
@@ -22,31 +66,8 @@ public class BattleStartTests
 		{
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
-				Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-				BootLoader.missionCompleted = false;
-				ResourcesManager.PatchManager.Reset();
-				Game.Destory();
-				Program.Boot();
-				Program.Run(3, _ => { });
-				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' table) comes
-				for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
-				bool loggedIn = false;
-				Game.Login(() => loggedIn = true);
-				for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
-				Assert.True(loggedIn);
-
-				// stage 1's floor 1 chosen, and the helper (the user's own card), as the floor list and the helper selection
-				// leave them (Flow.EnterFloor, WorldMap_HelperSelection_View.OnItemTapped); the play-confirm view shows the
-				// user's first team, and its button (MENU_21) confirms it
-				Floor floor = Game.database.floors[1];
-				Game.SetCurrentZone(floor.stage.zoneId);
-				Game.SetCurrentStage(floor.stage);
-				Game.SetCurrentFloor(floor);
-				Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
-				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
 				List<string> printed = new List<string>();
-				Program.Run(100, printed.Add);
-				Program.Command("tap MENU_21", printed.Add);
+				Confirm(server, printed.Add);
 				Program.Run(300, printed.Add);   // as the host runs its frames, printing what is shown
 
 				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 600/600 (monster 1 HP 300, monster 1 HP 300); enemies monster 101 HP "

@@ -28,7 +28,6 @@ public class RoundTests
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "round-test-" + Guid.NewGuid().ToString("N")));
 		Console.SetError(_logged);
 		_server = LocalGameServer.Start();
-		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, _server.BaseURL);
 		_server.SetData("monsters", Monster(1, 1, 2, 300, 60),
 			Monster(201, 2, 3, 100, 60),       // fire, falls to one combo
 			Monster(202, 1, 3, 100, 60),       // water
@@ -36,14 +35,7 @@ public class RoundTests
 			Monster(204, 2, 3, 90000, 60));    // fire, outlasts a move
 		_server.SetData("floors", "1|1|1|201|3|" + waves.Length + "||Round|99|0|0|0||||0|0|0||0|0|0|1|5||||0|0||0|0");
 		_server.SetData("waves", waves);
-		BootLoader.missionCompleted = false;
-		ResourcesManager.PatchManager.Reset();
-		Game.Destory();
-		Program.Boot();
-		Program.Run(3, _ => { });
-		bool loggedIn = false;
-		Game.Login(() => loggedIn = true);
-		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+		BattleStartTests.Login(_server);
 		Floor floor = Game.database.floors[1];
 		Game.SetCurrentZone(floor.stage.zoneId);
 		Game.SetCurrentStage(floor.stage);

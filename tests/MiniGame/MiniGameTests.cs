@@ -11,34 +11,10 @@ using Xunit;
 
 public class MiniGameTests
 {
-	// Logged in as the program does, floor 1 entered with the user's team (1: the card alone, 2: with the rune), until
-	// the first wave stands.
+	// Floor 1 entered with the user's team (1: the card alone, 2: with the rune), until the first wave stands.
 	static void Enter(LocalGameServer server, int team)
 	{
-		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-		BootLoader.missionCompleted = false;
-		ResourcesManager.PatchManager.Reset();
-		Game.Destory();
-		Program.Boot();
-		Program.Run(3, _ => { });
-		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch comes
-		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
-		bool loggedIn = false;
-		Game.Login(() => loggedIn = true);
-		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
-		Assert.True(loggedIn);
-		Floor floor = Game.database.floors[1];
-		Game.SetCurrentZone(floor.stage.zoneId);
-		Game.SetCurrentStage(floor.stage);
-		Game.SetCurrentFloor(floor);
-		Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
-		Game.runtimeData.storedUiTeamIndex = team - 1;   // as the team selector left it
-		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
-		Program.Run(100, _ => { });
-		Program.Command("tap MENU_21", _ => { });
-		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
-		EngineHost.RunFrames(30, 0.02f);
-		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		BattleStartTests.Enter(server, team);
 	}
 
 	static void Run(Action<LocalGameServer> body)

@@ -21,35 +21,11 @@ public class SkillBattleTests
 	// Logged in as the program does, floor 1 entered with the user's card as the team, until the first wave stands.
 	static void Enter(LocalGameServer server, string card, params string[] waves)
 	{
-		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		server.SetData("monsters", card, Monster(101, 1, 1, 0, 0), Monster(105, 1, 2, 0, 0), Monster(109, 1, 3, 0, 0));
 		// skillId|minCoolDown|maxCoolDown|maxLevel|skillType|mpMin|mpMax: charged after one round
 		server.SetData("normalSkills", "1|1|1|1|0|0|0", "5|1|1|1|0|0|0");
 		if (waves.Length > 0) server.SetData("waves", waves);
-		BootLoader.missionCompleted = false;
-		ResourcesManager.PatchManager.Reset();
-		Game.Destory();
-		Program.Boot();
-		Program.Run(3, _ => { });
-		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch comes
-		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
-		bool loggedIn = false;
-		Game.Login(() => loggedIn = true);
-		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
-		Assert.True(loggedIn);
-		// as BattleStartTests: stage 1's floor 1 and the helper (the user's own card) chosen, the play-confirm view's
-		// button (MENU_21) confirms the user's first team (the starting card)
-		Floor floor = Game.database.floors[1];
-		Game.SetCurrentZone(floor.stage.zoneId);
-		Game.SetCurrentStage(floor.stage);
-		Game.SetCurrentFloor(floor);
-		Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
-		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
-		Program.Run(100, _ => { });
-		Program.Command("tap MENU_21", _ => { });
-		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
-		EngineHost.RunFrames(30, 0.02f);
-		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		BattleStartTests.Enter(server);
 	}
 
 	static void Run(Action body)
