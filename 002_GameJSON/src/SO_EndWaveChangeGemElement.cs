@@ -27,7 +27,11 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 	/// </summary>
 	private static List<int> puzzleGemIndex = new List<int>();
 
-	public SO_EndWaveChangeGemElement(int[] element, int[] order, int toElement, int amount, bool changeLv2 = false, int race = 0)
+	/// <summary>
+	/// No amount given (passive skills 10008, 10009): the 3 that the same skills'
+	/// SO_FirstTimeEnterBattleZoneChangeGemElement gives for the same colours.
+	/// </summary>
+	public SO_EndWaveChangeGemElement(int[] element, int[] order, int toElement, int amount = 3, bool changeLv2 = false, int race = 0)
 	{
 		_element = element;
 		_order = order;
@@ -35,14 +39,6 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 		_amount = amount;
 		_changeLv2 = changeLv2;
 		_race = race;
-	}
-
-	/// <summary>
-	/// The form without an amount (passive skills 10008, 10009): the amount is the 3 that the same
-	/// skills' SO_FirstTimeEnterBattleZoneChangeGemElement gives for the same colours.
-	/// </summary>
-	public SO_EndWaveChangeGemElement(int[] element, int[] order, int toElement) : this(element, order, toElement, 3)
-	{
 	}
 
 	/// <summary>
