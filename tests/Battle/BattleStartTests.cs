@@ -21,7 +21,7 @@ public class BattleStartTests
 		Program.Boot();
 		Program.Run(3, _ => { });
 		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' table) comes
-		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
 		bool loggedIn = false;
 		Game.Login(() => loggedIn = true);
 		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
@@ -50,7 +50,7 @@ public class BattleStartTests
 	internal static void Enter(LocalGameServer server, int team = 1)
 	{
 		Confirm(server, _ => { }, team);
-		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(30, 0.02f);
 		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 	}
@@ -68,7 +68,8 @@ public class BattleStartTests
 			{
 				List<string> printed = new List<string>();
 				Confirm(server, printed.Add);
-				Program.Run(300, printed.Add);   // as the host runs its frames, printing what is shown
+				// as the host runs its frames, printing what is shown (the floor comes over the network: waited for in real time)
+				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !printed.Exists(line => line.Contains(": wave 1/")); ) Program.Run(10, printed.Add);
 
 				Assert.Contains(printed, line => line.EndsWith(": wave 1/2: team HP 600/600 (monster 1 HP 300, monster 1 HP 300); enemies monster 101 HP "
 					+ "300/300 count-down 2, monster 109 HP 300/300 count-down 2; board 30 gems"));

@@ -57,8 +57,8 @@ public class RoundTests
 
 	internal static void WaitForWave(int wave = 0)
 	{
-		for (int i = 0; i < 600 && Game.runtimeData.currentWaveIndex < wave; i++) EngineHost.Step(0.02f);
-		for (int i = 0; i < 600 && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); i++) EngineHost.Step(0.02f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && Game.runtimeData.currentWaveIndex < wave; ) EngineHost.Step(0.02f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(60, 0.02f);
 	}
 
@@ -75,7 +75,7 @@ public class RoundTests
 		Puzzle.instance.useFixedDrop = true;
 		for (int i = 0; i < 300 && !DetectGUIButton.instance.enabled; i++) EngineHost.Step(0.02f);   // the board takes touches
 		Drag(13, 12);
-		for (int i = 0; i < 600 && (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem); i++) EngineHost.Step(0.02f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Puzzle.duringPuzzleRound || Puzzle.duringMoveGem); ) EngineHost.Step(0.02f);
 	}
 
 	// The finger down on cell from, over the cells given, up on the last: a touch on the board's screen points.

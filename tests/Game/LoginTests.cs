@@ -18,7 +18,7 @@ public class LoginTests
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		_Restart(printed);
 		if (patch) _Input(printed, "tap LABEL_OK");
-		for (int i = 0; i < 600 && patch && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && patch && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
 		return server;
 	}
 

@@ -34,7 +34,7 @@ public class LocaleTests
 				Assert.Equal("LABEL_OK", ok.title_TM.text);
 				ok.Tap();
 			}
-			for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
 
 			Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status + " " + string.Join(",", server.Requests));
 			Assert.Contains(server.Requests, p => p.EndsWith("patchInfo.json"));

@@ -44,7 +44,7 @@ public class CoopRoomTests
 		Program.Boot();
 		Program.Run(3, _ => { });
 		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' stamina) comes
-		for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
 		bool loggedIn = false;
 		Game.Login(() => loggedIn = true);
 		Assert.True(_Until(() => loggedIn));

@@ -34,7 +34,7 @@ public class TutorialTests
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 			_Boot(printed);
 			_Input(printed, "tap LABEL_OK");
-			for (int i = 0; i < 600 && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; i++) EngineHost.Step(1f / 60f);
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
 			_Input(printed, "tap TouchStart", "tap OK", "tap OK", "type Ann", "tap OK", "tap OK", "tap MONSTER_5", "tap OK", "frames 60");
 			Assert.True(printed.Exists(line => line.EndsWith(": view WORLDMAP_WORLD_MAP shown")), string.Join("\n", printed));
 
@@ -47,7 +47,8 @@ public class TutorialTests
 			ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
 			Program.Run(100, printed.Add);
 			_Input(printed, "tap MENU_21");
-			Program.Run(300, printed.Add);
+			// the floor's data comes over the network: waited for in real time, as a loaded machine is slow
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !printed.Exists(line => line.Contains(": wave 1/")); ) Program.Run(10, printed.Add);
 			Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.Contains(printed, line => line.Contains(": wave 1/"));
 			Assert.True(Game.tutorialMode);
