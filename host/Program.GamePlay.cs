@@ -17,6 +17,7 @@ public static class GamePlayScene
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
+		Prefab<CoopModeController>("Prefabs/CoopMode/CoopModeController");   // a co-op battle's controller (CoopModeController.instance)
 		MiniGameAssets.Put();   // the floor's mini-game (host/Program.MiniGame.cs)
 		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
 			EngineHost.SetResource("PreloadedSound1/" + clip, Resources.Load<AudioClip>("PreloadedSound1/" + clip));   // the battle's sound effects: blank clips

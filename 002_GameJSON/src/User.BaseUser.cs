@@ -11,9 +11,13 @@ public partial class User : BaseUser {
 
 	/// <summary>
 	/// The team picked in runtimeData (currentTeamIndex, the team's index: teams[0] is team 1); none picked gives null.
+	/// An override team set with cards (a co-op room's team, MPGameLogic.SetCurrentTeam) is the one the battle takes.
 	/// </summary>
 	public Team currentTeam {
 		get {
+			if (Game.runtimeData.overrideTeam != null && Game.runtimeData.overrideTeam.haveCards) {
+				return Game.runtimeData.overrideTeam;
+			}
 			int index = Game.runtimeData.currentTeamIndex - 1;
 			if (index < 0 || index >= teams.Length) {
 				return null;
