@@ -292,7 +292,6 @@ public static class Placeholders
 		if (typeof(RalteZa.SpriteView).IsAssignableFrom(type)) return new[] { typeof(MeshFilter), typeof(MeshRenderer) };
 		if (typeof(TextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer), typeof(TextContent) };   // a title's text is set through it
 		if (typeof(tk2dBaseSprite).IsAssignableFrom(type) || typeof(tk2dTextMesh).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };
-		if (typeof(ScrollMessage).IsAssignableFrom(type)) return new[] { typeof(BoxCollider), typeof(Button) };   // a text scrolled by the finger on its button
 		if (typeof(BallTankShaderControl).IsAssignableFrom(type)) return new[] { typeof(MeshRenderer) };   // the stamina tank: its shader's fill
 		return Type.EmptyTypes;
 	}
