@@ -20,10 +20,10 @@ public static class LocalServices
 			+ " " + Push.LocalPushService.AddressVariable + "=" + Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable));
 	}
 
-	static string _room;
+	static string _room, _coop;
 
 	// The co-op or multiplayer room shown in the waiting room, printed as it changes: its code and its players (the
-	// master marked, then each one's status).
+	// master marked, then each one's status); then the co-op battle's phase.
 	public static void Check(int frame, Action<string> print)
 	{
 		string room = null;
@@ -36,5 +36,10 @@ public static class LocalServices
 		}
 		if (room != null && room != _room) print("frame " + frame + ": " + room);
 		_room = room;
+		// the co-op battle's phase as it changes (a move is played while it is MoveGemAndComboCount, 12 s of frames)
+		string coop = Game.runtimeData.isCoopMode && CoopModeController.HadInit() && CoopModeController.instance.phase != CoopModeController.Phase.None
+			? "co-op " + CoopModeController.instance.phase + " (this program's player " + CoopModeController.instance.clientPlayerIndex + ")" : null;
+		if (coop != null && coop != _coop) print("frame " + frame + ": " + coop);
+		_coop = coop;
 	}
 }

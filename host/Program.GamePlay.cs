@@ -17,7 +17,15 @@ public static class GamePlayScene
 		BuildGUI();
 		Prefab<Badge>("Prefabs/Badge_Prefab");
 		Prefab<RenderTextureController>("TextureRender_Camera");
-		Prefab<CoopModeController>("Prefabs/CoopMode/CoopModeController");   // a co-op battle's controller (CoopModeController.instance)
+		CoopModeController coop = Prefab<CoopModeController>("Prefabs/CoopMode/CoopModeController").GetComponent<CoopModeController>();   // a co-op battle's controller (CoopModeController.instance)
+		if (coop.monsterBoards.Length == 0)
+		{
+			Placeholders.FillArray(coop, "monsterBoards", 6, coop.transform);   // one a monster slot, the combo texts' places of 2 and 3 players
+			Placeholders.FillArray(coop, "twoPlayerComboTextPos", 2, coop.transform);
+			Placeholders.FillArray(coop, "threePlayerComboTextPos", 3, coop.transform);
+			coop.comboText_Prefab = Prefab<ComboText>("Prefabs/CoopMode/ComboText");
+		}
+		foreach (string banner in new[] { "Move_Prefab", "Standby_Prefab", "TargetSkill_Prefab" }) Prefab<Animation>(banner);   // the co-op turn's banners (played as "Warning")
 		MiniGameAssets.Put();   // the floor's mini-game (host/Program.MiniGame.cs)
 		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
 			EngineHost.SetResource("PreloadedSound1/" + clip, Resources.Load<AudioClip>("PreloadedSound1/" + clip));   // the battle's sound effects: blank clips

@@ -287,6 +287,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       {
         if (Game.runtimeData.isCoopMode && (UnityEngine.Object) CoopModeController.instance != (UnityEngine.Object) null)
         {
+          RestoreGameplay.gameState = RestoreGameplay.GameState.Running_Wait_For_Coop;   // the zone's rounds go by the co-op players' statuses (CoopModeController.PhaseUpdate)
           CoopModeController.instance.ShouldStartRound();
           CoopModeController.instance.PlayerRoundStart();
         }

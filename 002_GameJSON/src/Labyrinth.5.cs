@@ -555,6 +555,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 					yield return new WaitForSeconds(1);
 				}
 				CoopModeController.instance.isSkillReadySent = false;
+				RestoreGameplay.gameState = RestoreGameplay.GameState.WALK;   // the zone is over for all: the team walks on
 				EndBattleZone(false);
 			}
 		}

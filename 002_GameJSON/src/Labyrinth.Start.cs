@@ -21,6 +21,10 @@ public partial class Labyrinth
 			enemyInstanceBank[i] = gameObject.AddComponent<EnemyInstance>();   // the wave's enemies take these by slot
 		}
 		LevelPlayerMonster.Clear();   // SetTeam only adds: the team of an earlier battle is gone with its scene
+		if (Game.runtimeData.isCoopMode)
+		{
+			CoopModeController.instance.Init();   // the co-op turns of the room's players (ReadyPlayer re-inits its events)
+		}
 		ReadyPlayer();
 		SetIcon();
 		FloorAttributeController.Init();   // the floor's attributes, of the floor and the team set above (its first rune)

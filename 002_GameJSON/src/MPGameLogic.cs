@@ -852,6 +852,10 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 
 		syncProgress = false;
 		UnregisterNotifications();
+		if(CoopModeController.HadInit())
+		{
+			CoopModeController.instance.Destory();
+		}
 		MPLobbyLogic.GetInstance().ExitGamePlayView(isCompleted);
 		PushChat.setEnable(true);
 		ChatBubbleController.ActivateEnable(true);

@@ -1,7 +1,7 @@
 // Co-op over the Photon stand-in: one player creates a room by taps (the co-op menu, the room setting), a second client (a
 // second lobby, as a second program would make) finds it by its code and joins; both waiting rooms
 // list both players, the master known; the second is ready, the master starts: the master enters the
-// floor (multiplay/enter) and the gameplay scene, the second receives the start and the floor data.
+// floor (multiplay/enter) and the gameplay scene, the second receives the start and the floor data; the co-op battle stands.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,9 +21,9 @@ public class CoopRoomTests
 		public new void OnStartGameplayReceived(MPWaitingRoom r) { room = r; }
 	}
 
-	static bool _Until(Func<bool> done)
+	static bool _Until(Func<bool> done, int steps = 200)
 	{
-		for (int i = 0; i < 200 && !done(); i++)
+		for (int i = 0; i < steps && !done(); i++)
 		{
 			Thread.Sleep(5);
 			EngineHost.Step(0.02f);
@@ -37,7 +37,6 @@ public class CoopRoomTests
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "coop-test-" + Guid.NewGuid().ToString("N")));
 		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
-		server.SetData("monsters", "1001|1|1|2|0|3|4|4");
 		BootLoader.missionCompleted = false;
 		ResourcesManager.PatchManager.Reset();
 		Game.Destory();
@@ -113,6 +112,17 @@ public class CoopRoomTests
 			Assert.Equal(MPGame.GameMode.Coop2Players, started.room.gameMode);   // the second player's program loads its game
 			Assert.Equal((byte)MPGame.FloorDataByteType.FloorDataByte, joined.floorData[0]);   // with the floor the master entered
 			Assert.Contains("api/multiplay/enter", server.Requests);
+
+			// The co-op battle stands: its first wave, the players' turns under way (the boards' refills shared), with the room's team.
+			Assert.True(_Until(() => Labyrinth.isDuringBattlePhase && CoopModeController.HadInit()
+				&& CoopModeController.instance.phase == CoopModeController.Phase.RoundStart, 1000));
+			Assert.Equal(RestoreGameplay.GameState.Running_Wait_For_Coop, RestoreGameplay.gameState);
+			Assert.True(RandLib.isOverride);
+			Assert.Equal(first.helperCard.monsterId, Labyrinth.playerLeader.mData.mData.monsterId);
+			// The co-op play is left: its controller goes, the refills are the player's own again.
+			MPGameLogic.GetInstance().ExitGamePlay(false);
+			Assert.False(CoopModeController.HadInit());
+			Assert.False(RandLib.isOverride);
 
 			// The master leaves: the other player becomes the master.
 			lobby.Disconnect();
