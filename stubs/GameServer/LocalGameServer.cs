@@ -189,6 +189,7 @@ namespace GameServer
 				if (topic == null) topic = TeamReply(path, param, user);
 				if (topic == null) topic = CompleteReply(path, param, user);
 				if (topic == null) topic = MultiplayReply(path, param, user);
+				if (topic == null) topic = SocialReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

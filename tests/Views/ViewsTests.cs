@@ -34,7 +34,24 @@ public class ViewsTests
 			data.setParamObject("KEY_TEMPORARY_TEAMS", teams);
 			data.setParamObject("KEY_TARGET_SLOT", new TeamSlot(0, teams[Game.runtimeData.uiTeamIndex].cards[0]));
 			return data; } },
+		// Social_FriendMenu_View (its requests entry): the requests asked for first
+		{ ViewIndex.SOCIAL_FRIENDCONFIRM, () => { _Wait(done => Game.GetFriendRequests(done)); return null; } },
+		// Social_Reawrd_V17_View (its friend gift): what to do with the friend chosen
+		{ ViewIndex.SOCIAL_FRIENDSELECTOR, () => { View.ViewData data = new View.ViewData();
+			data.setParamObject("KEY_SELECTOR_CONTENT", new Social_FriendSelector_View.SelectorContent(string.Empty, helper => { }, () => { }));
+			return data; } },
+		// Social_Reawrd_V17_View.TopButtonOnTapAction: the history asked for first
+		{ ViewIndex.SOCIAL_REWARD_HISTORY, () => { _Wait(done => Game.GetRewardHistory(done, null)); return null; } },
 	};
+
+	// runs a call of the game until it answers (as a caller waits for it before it switches)
+	static void _Wait(Action<Action> call)
+	{
+		bool done = false;
+		call(() => done = true);
+		for (int i = 0; i < 200 && !done; i++) EngineHost.Step(0.02f);
+		Assert.True(done);
+	}
 
 	static void _Stage()
 	{
@@ -112,8 +129,7 @@ public class ViewsTests
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
 		ViewIndex.INVENTORY_CONVERT_INGREDIENT,
 		ViewIndex.PREFERENCES_GENERIC_MENU, ViewIndex.SHOP_DRAWCARDS_RESULT,
-		ViewIndex.SHOP_MERCHANT_MULTI_PURCHASE, ViewIndex.SHOP_SOUL_MENU, ViewIndex.SOCIAL_FRIENDLIST,
-		ViewIndex.SOCIAL_FRIENDCONFIRM, ViewIndex.SOCIAL_MAILBOX_LIST, ViewIndex.SOCIAL_REWARD_HISTORY,
+		ViewIndex.SHOP_MERCHANT_MULTI_PURCHASE, ViewIndex.SHOP_SOUL_MENU,
 		ViewIndex.WORLDMAP_STORYLIST, ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM, ViewIndex.WORLDMAP_FLOOR_RECORD,
 		ViewIndex.GUILD_MAIN, ViewIndex.GUILD_MEMBER_LIST, ViewIndex.GUILD_GOLDSTORE_STAGE,
 		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
@@ -136,7 +152,7 @@ public class ViewsTests
 		ViewIndex.ARENA_CURRENT_RECORD_DETAIL, ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.ARENA_DAN_FACILITY_LIST, ViewIndex.OFFLINE_MODE_FLOOR_LIST, ViewIndex.OFFLINE_MODE_FLOOR_RECORD_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
-		ViewIndex.DRAWCARD_FRIEND_DRAW, ViewIndex.SOCIAL_FRIENDSELECTOR,
+		ViewIndex.DRAWCARD_FRIEND_DRAW,
 		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
 		ViewIndex.GUILD_EDIT_ANNOUNCEMENT, ViewIndex.GUILD_GOLDSTORE_HELPER,
 		ViewIndex.BUDO_BATTLE_SELECT_SINGLE_ATTACK_TEAMMATE, ViewIndex.BUDO_BATTLE_MAIN,
