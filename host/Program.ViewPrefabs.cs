@@ -442,6 +442,9 @@ public static class ViewPrefabs
 			view.haveRightButton = Array.Exists(RIGHT_BUTTON, type => type.IsInstanceOfType(view));
 			foreach (Component component in prefab.GetComponentsInChildren<Component>(true)) Shape(component);   // the view and the widgets it holds
 			view.haveInfoButton = entry.Key == ViewIndex.WORLDMAP_FLOOR || entry.Key == ViewIndex.WORLDMAP_SLOTMACHINE;   // the two whose Setup wires it
+			// the play-confirm's team strip, across the screen at y 180 from the top (behind the placeholders' buttons): a
+			// finger on it picks a team
+			if (view is WorldMap_PlayConfirm_View) ((WorldMap_PlayConfirm_View)view).selectionPanelContainer_T.localPosition = new Vector3(0f, -180f, 10f);
 		}
 		SharedObjects();
 	}
@@ -464,6 +467,11 @@ public static class ViewPrefabs
 			Placeholders.Add(prefab, row);
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();
 		}
+		// the team strip's slider: its own collider, over the strip's slots (x 50..650; the slot under the cursor at 290..350)
+		TeamViewSelectionCursor slider = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.TeamSelectionPanel_Prefab)).GetComponent<TeamViewSelectionPanel>().sliderButton;
+		slider.BoxCollider = slider.GetComponent<BoxCollider>();
+		slider.BoxCollider.size = new Vector3(600f, 60f, 1f);
+		slider.transform.localPosition = new Vector3(350f, 0f, 0f);
 		// the express's stage row: its proceed button is a button of its own beside the row's text, in front of the row
 		GameObject proceed = new GameObject("proceedBtn");
 		proceed.transform.parent = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ScrollMenuOptionExpressStage_Prefab)).transform;

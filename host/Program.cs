@@ -62,6 +62,7 @@ public static class Program
 		camera.farClipPlane = 200000f;
 		touch.transform.position = new Vector3(Screen.width / 2, -Screen.height / 2, -100000f);
 		touch.AddComponent<iTouch>();
+		touch.tag = "MainCamera";   // the scene's main camera: the menus read finger points by it (SF.getRelativeVector)
 		// the menus stay while the battle's scene is loaded: views and dialogs are shown over the battle, and the
 		// battle's end switches back to them
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -169,6 +170,7 @@ public static class Program
 		bool _missionCompleted, _gameEntered, _root;
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
 		readonly GamePlayScene.BattleWatch _battle = new GamePlayScene.BattleWatch();
+		readonly MiniGameWatch _miniGame = new MiniGameWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -181,6 +183,7 @@ public static class Program
 			foreach (string exception in _exceptions.Take()) print("frame " + frame + ": " + exception);
 			_views.Check(frame, print);
 			_battle.Check(frame, print);
+			_miniGame.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

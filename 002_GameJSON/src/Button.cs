@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A touch target on a collider. iTouch reports the finger going down on it, moving, sliding off and coming up;
 /// the button turns these into its handlers: down, move and up with the finger's position, tap when the finger
-/// comes up on it, long tap when it is held, leave when it slides off. While pressed it shows its hover look
+/// comes up on it, long tap when it is held, leave when it slides off or comes up. While pressed it shows its hover look
 /// (the hover sprite of the tk2d sprite on it), and the normal one again afterwards.
 /// </summary>
 public class Button : iMonoBehaviour {
@@ -73,7 +73,7 @@ public class Button : iMonoBehaviour {
 	}
 
 	/// <summary>
-	/// The finger came up on this button: the up handler, then the tap, unless a long tap was taken.
+	/// The finger came up on this button: the up handler, then the tap, unless a long tap was taken, then the leave.
 	/// </summary>
 	public void FingerUp(Vector2 fingerPos) {
 		if (!enable) {
@@ -88,6 +88,9 @@ public class Button : iMonoBehaviour {
 		}
 		if (!longTapped && onTap != null) {
 			onTap();
+		}
+		if (onLeave != null) {
+			onLeave();   // the finger is off the button as it comes up (a slider takes its tap here)
 		}
 	}
 

@@ -40,7 +40,7 @@ public class DetectGUIButton : MonoBehaviour {
 	bool Hit(out RaycastHit hit, out GUI_Button button) {
 		button = null;
 		Camera cam = myCamera != null ? myCamera : Camera.main;
-		if (cam == null) {
+		if (cam == null || !cam.enabled) {   // a camera switched off (the battle's, while a mini-game is played) sees no finger
 			hit = new RaycastHit();
 			return false;
 		}

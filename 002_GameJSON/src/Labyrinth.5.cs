@@ -13,7 +13,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     /// Does nothing when the target has no data or is hidden. An element of -1 means the attacker's
     /// own element.
     /// </summary>
-    // ignorePlayerAttackEvents / ignoreAimPower: this path raises no player-attack event and uses damage as given (no aim power), so both hold already.
+    // ignoreAimPower: this path uses damage as given (no aim power), so it holds already.
     public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int element = -1, int attackType = 8, bool useAnimation = true, bool ignorePlayerAttackEvents = false, bool ignoreAimPower = false) {
         if (aimEnemy.mData == null || aimEnemy.hided) {
             return;
@@ -26,6 +26,9 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         if (useAnimation)
             attacker.attackEffect.Play(false);
         attacker.SetHadAttack(true);
+        // the attack's event (a rune charged by its card's attacks hears it), unless the caller's attack raises none
+        if (!ignorePlayerAttackEvents && SkillInstance.gemAttackEvent != null)
+            SkillInstance.gemAttackEvent(attacker, element, damage, false);
 
         if (attacker.GetMonsterEffectProperty().GetAttackEffectType() != MonsterEffectProperty.AttackEffectType.SIMPLE) {
             AttackingBall.Add((RestoreGameplay.gameObjectDestoryEachGameT.gameObject.AddComponent<AttackProcess>()).PlayerAttackProcess(attacker.GetPlayerAttackEffect().GetHitDelayTime(false), damage, element, aimEnemy, attacker, considerDefence, canZero, ignoreElement, attackType));
@@ -78,6 +81,8 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             if (isExtraAttack) {
                 SkillInstance.ExtraAttackEvent(BattleZoneEnemy[i], ref basePower, ref overrideAttackValue, element);
             }
+            if (SkillInstance.gemAttackEvent != null)
+                SkillInstance.gemAttackEvent(attacker, element, basePower, isExtraAttack);
 
             if (attacker.GetMonsterEffectProperty().GetAttackEffectType() != MonsterEffectProperty.AttackEffectType.SIMPLE) {
                 // The longer all-attack delay is used only when that delay is positive and the

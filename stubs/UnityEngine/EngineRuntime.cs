@@ -186,6 +186,14 @@ namespace UnityEngine
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			go.AttachRaw(c);
+			// a box collider added beside a mesh is sized to the mesh's bounds, as the engine fits it
+			BoxCollider box = c as BoxCollider;
+			MeshFilter filter = go.GetComponent<MeshFilter>();
+			if ((object)box != null && (object)filter != null && (object)filter.sharedMesh != null && filter.sharedMesh.vertexCount > 0)
+			{
+				box.center = filter.sharedMesh.bounds.center;
+				box.size = filter.sharedMesh.bounds.size;
+			}
 			MonoBehaviour mb = c as MonoBehaviour;
 			if ((object)mb != null) s_Behaviours.Add(mb);
 			if (go.activeInHierarchy) ActivateComponent(c);

@@ -83,7 +83,14 @@ public class MiniGameTests
 			Assert.Equal(MiniGame_FloorAttribute.ButtonState.NotReady, fever.currentButtonState);
 			Assert.Equal(3, fever.canUseTimeLeft);
 
-			fever.AddPoint(100f);   // as the rune's charge pattern adds points
+			// the leader's attack charges the bar by its rune's pattern (8 an attack); the rest as further attacks would
+			EnemyInstance enemy = Labyrinth.BattleZoneEnemy[0];
+			float hp = enemy.mData.mCurrentHP;
+			Labyrinth.PlayerMonsterAttack(enemy, Labyrinth.LevelPlayerMonster[0], 1f);
+			Assert.Equal(8f, fever.currectPoint);
+			for (int i = 0; i < 300 && enemy.mData.mCurrentHP == hp; i++) EngineHost.Step(0.02f);   // its hit lands
+			Assert.True(enemy.mData.mCurrentHP < hp);
+			fever.AddPoint(92f);
 			Assert.Equal(MiniGame_FloorAttribute.ButtonState.Ready, fever.currentButtonState);
 			Tap(GUILibObject.guiCamera, fever.buttonT.position);
 			Assert.Equal(MiniGame_FloorAttribute.ButtonState.Playing, fever.currentButtonState);
@@ -106,6 +113,20 @@ public class MiniGameTests
 			Assert.True(fever.lastScore >= 2000, "score " + fever.lastScore);
 			Assert.Equal(1, Labyrinth.statusFeverCounter);   // tier 1 of the rune: the team's attack up
 			Assert.True(GUILibObject.guiCamera.enabled);
+		});
+	}
+
+	[Fact]
+	public void BattleEndTearsTheMiniGameDown()
+	{
+		Run(server =>
+		{
+			Enter(server, 2);
+			Assert.NotNull(MiniGameHandler.miniGameUI);   // made as the attribute activated, with its camera (off until played)
+			Labyrinth.instance.GiveUpRetry();   // the floor given up: the battle is left
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && Labyrinth.instance != null; ) EngineHost.Step(0.02f);
+			EngineHost.RunFrames(10, 0.02f);
+			Assert.Null(MiniGameHandler.miniGameUI);   // MiniGameHandler.DestroyAll ran as the battle was left
 		});
 	}
 
