@@ -227,6 +227,7 @@ namespace GameServer
 				break;
 			}
 			NewTeams(uid);
+			NewGuildMember(uid);
 			return uid;
 		}
 
