@@ -228,6 +228,7 @@ namespace GameServer
 				break;
 			}
 			NewTeams(uid);
+			NewGuildMember(uid);
 			return uid;
 		}
 
