@@ -228,7 +228,6 @@ namespace GameServer
 				break;
 			}
 			NewTeams(uid);
-			NewGuildMember(uid);
 			return uid;
 		}
 
@@ -258,8 +257,7 @@ namespace GameServer
 				_users[each.Key] = new Dictionary<string, object>();
 				foreach (KeyValuePair<string, JsonElement> field in each.Value)
 				{
-					_users[each.Key][field.Key] = field.Value.ValueKind == JsonValueKind.Number ? field.Value.GetInt32()
-						: field.Value.ValueKind == JsonValueKind.Object ? field.Value.Clone() : (object)field.Value.GetString();   // an object (the guild) as read
+					_users[each.Key][field.Key] = field.Value.ValueKind == JsonValueKind.Number ? field.Value.GetInt32() : (object)field.Value.GetString();
 				}
 			}
 		}
