@@ -2,6 +2,7 @@
 // IRC server, the push service): each is started here unless its setting already names one, so a second program started with
 // the printed settings (the game server's too: its users are one server's) meets the first's players and guild.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 public static class LocalServices
@@ -21,9 +22,10 @@ public static class LocalServices
 	}
 
 	static string _room, _coop;
+	static int _chat;
 
 	// The co-op or multiplayer room shown in the waiting room, printed as it changes: its code and its players (the
-	// master marked, then each one's status); then the co-op battle's phase.
+	// master marked, then each one's status); then the co-op battle's phase; the guild chat's lines.
 	public static void Check(int frame, Action<string> print)
 	{
 		string room = null;
@@ -41,5 +43,8 @@ public static class LocalServices
 			? "co-op " + CoopModeController.instance.phase + " (this program's player " + CoopModeController.instance.clientPlayerIndex + ")" : null;
 		if (coop != null && coop != _coop) print("frame " + frame + ": " + coop);
 		_coop = coop;
+		// the guild chat's lines as they come, sent or received (the sender's uid)
+		IList<ChatManager.IncomingMessage> chat = ChatManager.history;
+		for (_chat = Math.Min(_chat, chat.Count); _chat < chat.Count; _chat++) print("frame " + frame + ": chat u" + chat[_chat].sender + ": " + chat[_chat].text);
 	}
 }

@@ -481,6 +481,8 @@ public static class ViewPrefabs
 		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.Grid_Prefab)).GetComponent<GridPrefab>().dragDetectionLayer.passThrough = true;
+		GameObject chatCamera = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ChatCam_Prefab);
+		if (chatCamera.GetComponent<Camera>() == null) chatCamera.AddComponent<Camera>();   // the chat's own camera
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
 		AudioList sounds = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.AudioList_Prefab)).GetComponent<AudioList>();
 		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));

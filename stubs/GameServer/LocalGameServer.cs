@@ -228,6 +228,7 @@ namespace GameServer
 				break;
 			}
 			NewTeams(uid);
+			NewGuildMember(uid);
 			return uid;
 		}
 
@@ -257,7 +258,8 @@ namespace GameServer
 				_users[each.Key] = new Dictionary<string, object>();
 				foreach (KeyValuePair<string, JsonElement> field in each.Value)
 				{
-					_users[each.Key][field.Key] = field.Value.ValueKind == JsonValueKind.Number ? field.Value.GetInt32() : (object)field.Value.GetString();
+					_users[each.Key][field.Key] = field.Value.ValueKind == JsonValueKind.Number ? field.Value.GetInt32()
+						: field.Value.ValueKind == JsonValueKind.Object ? field.Value.Clone() : (object)field.Value.GetString();   // an object (the guild) as read
 				}
 			}
 		}
