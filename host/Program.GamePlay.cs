@@ -9,7 +9,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 
-public static class GamePlayScene
+public static class GamePlaySceneBuilder
 {
 	public static void Build()
 	{

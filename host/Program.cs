@@ -39,7 +39,7 @@ public static class Program
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("BootLoader", BuildBootLoaderScene);
-		EngineHost.RegisterScene("GamePlay", GamePlayScene.Build);
+		EngineHost.RegisterScene("GamePlay", GamePlaySceneBuilder.Build);
 		new GameObject("Scene").AddComponent<Scene>();
 		_watch = new Watch();
 	}
@@ -169,7 +169,7 @@ public static class Program
 		string _scene, _dialog;
 		bool _missionCompleted, _gameEntered, _root;
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
-		readonly GamePlayScene.BattleWatch _battle = new GamePlayScene.BattleWatch();
+		readonly GamePlaySceneBuilder.BattleWatch _battle = new GamePlaySceneBuilder.BattleWatch();
 		readonly MiniGameWatch _miniGame = new MiniGameWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 

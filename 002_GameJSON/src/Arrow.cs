@@ -54,16 +54,7 @@ public class Arrow : MonoBehaviour {
 		}
 	}
 
-	/// <summary>An arrow pointing down (the one-argument callers pair it with a down arrow above it).</summary>
-	public static Arrow Create(Vector3 position) {
-		return Create(position, direction.DOWN, 0);
-	}
-
-	public static Arrow Create(Vector3 position, direction d) {
-		return Create(position, d, 0);
-	}
-
-	public static Arrow Create(Vector3 position, direction d, int length) {
+	public static Arrow Create(Vector3 position, direction d = direction.DOWN, int length = 0) {
 		Arrow arrow = ResourcesManager.PrefabLoader.Load<Arrow>(ResourcesManager.PrefabLoader.ID.Tutorial_Arrow_Prefab);
 		if (arrow == null) {
 			GameObject go = new GameObject("Tutorial_Arrow");

@@ -40,15 +40,10 @@ public class ChatBubbleController : MonoBehaviour
 		get { return _instance; }
 	}
 
-	public static void Activate()
-	{
-		Activate(true);
-	}
-
 	/// <summary>
 	/// Shows the bubble (popping in with animate) unless it is switched off.
 	/// </summary>
-	public static void Activate(bool animate)
+	public static void Activate(bool animate = true)
 	{
 		if (!_isEnabled)
 		{
@@ -76,15 +71,10 @@ public class ChatBubbleController : MonoBehaviour
 		}
 	}
 
-	public static void ActivateEnable()
-	{
-		ActivateEnable(true);
-	}
-
 	/// <summary>
 	/// Switches the bubble back on; with activateNow it is shown at once.
 	/// </summary>
-	public static void ActivateEnable(bool activateNow)
+	public static void ActivateEnable(bool activateNow = true)
 	{
 		_isEnabled = true;
 		if (activateNow && (ViewController.currentView == null || !noBubbleViews.Contains(ViewController.currentView.viewIdentifier)))
@@ -93,16 +83,11 @@ public class ChatBubbleController : MonoBehaviour
 		}
 	}
 
-	public static void DeactivateUnable()
-	{
-		DeactivateUnable(true);
-	}
-
 	/// <summary>
 	/// Hides the bubble and keeps it off until ActivateEnable; keepBadge false also counts every
 	/// message so far as read.
 	/// </summary>
-	public static void DeactivateUnable(bool keepBadge)
+	public static void DeactivateUnable(bool keepBadge = true)
 	{
 		_isEnabled = false;
 		if (!keepBadge)

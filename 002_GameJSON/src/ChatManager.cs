@@ -167,7 +167,7 @@ public class ChatManager : iIrc
 	/// Sends a line of this type to the guild; content is its text (a shared room, floor or
 	/// other object in its string form) and extra any additional field. Nothing is sent offline.
 	/// </summary>
-	public static void SendIrcMessage(MessageType type, object content, string extra)
+	public static void SendIrcMessage(MessageType type, object content, string extra = "")
 	{
 		if (!_isOnline)
 		{
@@ -181,11 +181,6 @@ public class ChatManager : iIrc
 		message.time = DateTime.Now;
 		_client.SendMessage(message.sender + "|" + (int)type + "|" + Uri.EscapeDataString(message.extra) + "|" + message.text.Replace("\n", " ").Replace("\r", " "));
 		Receive(message);
-	}
-
-	public static void SendIrcMessage(MessageType type, MPRoomInfo_GuildChat room)
-	{
-		SendIrcMessage(type, room, string.Empty);
 	}
 
 	/// <summary>

@@ -45,16 +45,9 @@ public class ContainerObject : iMonoBehaviour {
 	}
 
 	/// <summary>
-	/// Out at once: stops any slide and puts the panel at ORIGIN_X.
-	/// </summary>
-	public void ForceOut() {
-		ForceOut(0f);
-	}
-
-	/// <summary>
 	/// Out over the given time (at once for 0).
 	/// </summary>
-	public void ForceOut(float time) {
+	public void ForceOut(float time = 0f) {
 		iTween.Stop(gameObject);
 		if (time <= 0f) {
 			_SetX(ORIGIN_X);

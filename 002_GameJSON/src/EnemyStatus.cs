@@ -63,12 +63,7 @@ public class EnemyStatus
 	}
 
 	/// <summary>Puts the status on one enemy, with the effect shown at the enemy (if given).</summary>
-	public static void AddToSingle(EnemyInstance enemyInstance, EnemyStatus status)
-	{
-		AddToSingle(enemyInstance, status, null);
-	}
-
-	public static void AddToSingle(EnemyInstance enemyInstance, EnemyStatus status, GameObject effectPrefab)
+	public static void AddToSingle(EnemyInstance enemyInstance, EnemyStatus status, GameObject effectPrefab = null)
 	{
 		if (enemyInstance == null || status == null)
 		{
@@ -80,12 +75,7 @@ public class EnemyStatus
 	}
 
 	/// <summary>Gives every living enemy of the battle zone its own copy of the status.</summary>
-	public static void AddToAll(EnemyStatus status)
-	{
-		AddToAll(status, null);
-	}
-
-	public static void AddToAll(EnemyStatus status, GameObject effectPrefab)
+	public static void AddToAll(EnemyStatus status, GameObject effectPrefab = null)
 	{
 		if (status == null)
 		{

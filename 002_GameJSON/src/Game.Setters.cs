@@ -136,16 +136,6 @@ public partial class Game
 		}
 	}
 
-	public static void UpdateIsNewStackableMonsters(int[] monsterIds)
-	{
-		UpdateIsNewStackableMonsters((IEnumerable<int>)monsterIds);
-	}
-
-	public static void UpdateIsNewStackableMonsters(List<int> monsterIds)
-	{
-		UpdateIsNewStackableMonsters((IEnumerable<int>)monsterIds);
-	}
-
 	/// <summary>
 	/// Marks the cards just gained as new.
 	/// </summary>

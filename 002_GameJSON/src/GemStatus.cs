@@ -60,12 +60,7 @@ public class GemStatus
 		return clone;
 	}
 
-	public void Activate(PuzzleGem gem)
-	{
-		Activate(gem, null, null);
-	}
-
-	public void Activate(PuzzleGem gem, PlayerMonsterInstance caster, EnemyInstance enemyInstance)
+	public void Activate(PuzzleGem gem, PlayerMonsterInstance caster = null, EnemyInstance enemyInstance = null)
 	{
 		puzzleGem = gem;
 		if (caster != null)

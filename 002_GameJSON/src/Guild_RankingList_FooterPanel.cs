@@ -41,12 +41,8 @@ public class Guild_RankingList_FooterPanel : FooterInfoPanel {
 		}
 	}
 
-	public void MoveToY(int y) {
-		MoveToY(y, null);
-	}
-
 	/// <summary>Moves the panel to local height y (at once), then onComplete.</summary>
-	public void MoveToY(int y, Action onComplete) {
+	public void MoveToY(int y, Action onComplete = null) {
 		Vector3 p = transform.localPosition;
 		transform.localPosition = new Vector3(p.x, y, p.z);
 		if (onComplete != null) {

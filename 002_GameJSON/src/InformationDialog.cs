@@ -90,12 +90,8 @@ public class InformationDialog : iMonoBehaviour {
 		transform.localScale = Vector3.one;
 	}
 
-	public void Hide() {
-		Hide(false);
-	}
-
 	/// <summary>Takes the dialog down; with destroy it is removed for good.</summary>
-	public void Hide(bool destroy) {
+	public void Hide(bool destroy = false) {
 		_shown = false;
 		gameObject.SetActive(false);
 		if (destroy) {

@@ -18,13 +18,8 @@ public abstract class IntInterface
 	{
 	}
 
-	public void Activate()
-	{
-		Activate(null);
-	}
-
 	/// <summary>A monster set earlier through SetPlayerMonsterInstance wins over the caster.</summary>
-	public void Activate(PlayerMonsterInstance caster)
+	public void Activate(PlayerMonsterInstance caster = null)
 	{
 		if (_playerMonsterInstance == null)
 		{

@@ -388,9 +388,12 @@ public abstract class Inventory_Selection_View : Inventory_BaseGrid_View {
     /// <summary>
     /// Toggles a card: if already selected (a slot with its id and no ingredient) it is removed,
     /// and with shifting later slots move left; otherwise it takes the first empty slot. Returns
-    /// false only when adding and no slot is free.
+    /// false only when adding and no slot is free, or when the card is selected and the grid may not unselect it.
     /// </summary>
     bool _SelectCard (int cardId) {
+        if (!Game.runtimeData.selectionGridView.canUnselectSelectedItems && Game.runtimeData.selectionGridView.selectedIds.Contains(cardId)) {
+            return false;
+        }
         int firstSelectableIndex = -1;
         int firstDeselectIndex = -1;
         for (int i = 0; i < Game.runtimeData.selectionGridView.selectedIds.Length; i++) {

@@ -24,11 +24,7 @@ public class PlayConfirm_FooterPanel : FooterInfoPanel {
 		if (message_TC != null) message_TC.Text = string.Empty;
 	}
 
-	public void Setup(Stage stage, Floor floor, Team currentTeam, Card helperCard) {
-		Setup(stage, floor, currentTeam, helperCard, null);
-	}
-
-	public void Setup(Stage stage, Floor floor, Team currentTeam, Card helperCard, string message) {
+	public void Setup(Stage stage, Floor floor, Team currentTeam, Card helperCard, string message = null) {
 		Setup();
 		if (floor == null || stage == null) {
 			return;

@@ -168,11 +168,7 @@ public class PresetAnimation : MonoBehaviour {
 			Start(tc, texts == null ? null : texts.ToArray());
 		}
 
-		public static void Stop(TextContent tc) {
-			Stop(tc, null);
-		}
-
-		public static void Stop(TextContent tc, string text) {
+		public static void Stop(TextContent tc, string text = null) {
 			if (tc == null) {
 				return;
 			}

@@ -38,14 +38,10 @@ public class ProgressBar : MonoBehaviour {
 		_Apply(_percent);
 	}
 
-	public void ChangeTo(float percent) {
-		ChangeTo(percent, false, 0f);
-	}
-
 	/// <summary>
 	/// Fills to percent; animated, the fill slides there from where it is over time seconds.
 	/// </summary>
-	public void ChangeTo(float percent, bool animated, float time) {
+	public void ChangeTo(float percent, bool animated = false, float time = 0f) {
 		iTween.Stop(gameObject);
 		if (!animated || time <= 0f) {
 			_Apply(percent);

@@ -693,13 +693,8 @@ public class Puzzle : JO
 		}
 	}
 
-	public static void SkillChangeNotHide(int[] indices)
-	{
-		SkillChangeNotHide(indices, true);
-	}
-
 	/// <summary>Shows the hidden gems again.</summary>
-	public static void SkillChangeNotHide(int[] indices, bool updateAppearance)
+	public static void SkillChangeNotHide(int[] indices, bool updateAppearance = true)
 	{
 		for (int i = 0; i < indices.Length; i++)
 		{
@@ -1095,13 +1090,8 @@ public class Puzzle : JO
 		detect();
 	}
 
-	public void endPlayerRoundFromTimeBar()
-	{
-		endPlayerRoundFromTimeBar(null);
-	}
-
 	/// <summary>The move time ran out (t is the time bar that ended it, if any).</summary>
-	public void endPlayerRoundFromTimeBar(Transform t)
+	public void endPlayerRoundFromTimeBar(Transform t = null)
 	{
 		endPlayerRound();
 	}
@@ -1440,17 +1430,12 @@ public class Puzzle : JO
 		return -1;
 	}
 
-	public static void endWholeRound()
-	{
-		endWholeRound(false);
-	}
-
 	/// <summary>
 	/// The whole round is over (force: the battle zone ended, whatever was running): the board is
 	/// no longer checked and the move flags drop. The round's results (combos, erased elements,
 	/// full charges, haveMoved) stay readable until the next move starts.
 	/// </summary>
-	public static void endWholeRound(bool force)
+	public static void endWholeRound(bool force = false)
 	{
 		if (!force && blockExtraRound > 0)
 		{

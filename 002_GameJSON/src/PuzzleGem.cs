@@ -131,13 +131,8 @@ public class PuzzleGem : MonoBehaviour
 	}
 
 	#region element
-	public void changeElement(int newElement)
-	{
-		changeElement(newElement, 8);
-	}
-
 	/// <summary>Takes a new element; the appearance code says how the change is shown.</summary>
-	public void changeElement(int newElement, int appearance)
+	public void changeElement(int newElement, int appearance = 8)
 	{
 		element = newElement;
 		UpdateAppearance(appearance);
@@ -204,16 +199,11 @@ public class PuzzleGem : MonoBehaviour
 	#endregion
 
 	#region appearance
-	public void UpdateAppearance()
-	{
-		UpdateAppearance(8);
-	}
-
 	/// <summary>
 	/// Shows the picture of the element and level (hidden gems keep the hidden picture). The code
 	/// only tells the animation used by the engine for the change.
 	/// </summary>
-	public void UpdateAppearance(int appearance)
+	public void UpdateAppearance(int appearance = 8)
 	{
 		if (_appearanceHided || isHided)
 		{
@@ -298,15 +288,10 @@ public class PuzzleGem : MonoBehaviour
 	#endregion
 
 	#region status
-	public void AddStatus(GemStatus status)
-	{
-		AddStatus(status, null);
-	}
-
 	/// <summary>
 	/// Puts a status on the gem; a status of the same class already on it is replaced first.
 	/// </summary>
-	public void AddStatus(GemStatus status, EnemyInstance enemyInstance)
+	public void AddStatus(GemStatus status, EnemyInstance enemyInstance = null)
 	{
 		if (status == null)
 		{

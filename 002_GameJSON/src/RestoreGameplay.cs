@@ -219,16 +219,11 @@ public static class RestoreGameplay
 		isFirstTime = false;
 	}
 
-	public static void End()
-	{
-		End(true, true, true);
-	}
-
 	/// <summary>
 	/// The battle is over: the save is deleted and (each when asked) the temporary objects are
 	/// destroyed, the disabled objects switched off, and the menu given back.
 	/// </summary>
-	public static void End(bool destroyObjects, bool disableObjects, bool enableMenu)
+	public static void End(bool destroyObjects = true, bool disableObjects = true, bool enableMenu = true)
 	{
 		Game.SetGamePlayData(string.Empty);
 		GameStateManager.Commit(GameStateManager.CommitLevel.GAMEPLAY);
@@ -288,13 +283,6 @@ public static class RestoreGameplay
 
 	#region save
 	private static int[] _freeSaveData = new int[0];
-	public static bool lastSaveIfOnlyInLevel;
-	public static bool lastSaveGameCallback = true;
-
-	public static void SaveGame()
-	{
-		SaveGame(false);
-	}
 
 	/// <summary>
 	/// Writes the battle to the save: state, rounds, seed, the board's gems (element, level), the
@@ -304,9 +292,7 @@ public static class RestoreGameplay
 	/// </summary>
 	public static void SaveGame(bool ignoreCountdown = false, bool ifOnlyInLevel = false, bool saveGameCallback = true)
 	{
-		// ifOnlyInLevel / saveGameCallback: kept as the last save asked; nothing here says what they change.
-		lastSaveIfOnlyInLevel = ifOnlyInLevel;
-		lastSaveGameCallback = saveGameCallback;
+		// Nothing settles ifOnlyInLevel / saveGameCallback.
 		if (blockSave > 0 || isRestoring)
 		{
 			return;

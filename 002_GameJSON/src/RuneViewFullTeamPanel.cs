@@ -17,11 +17,7 @@ public class RuneViewFullTeamPanel : iMonoBehaviour {
 	readonly Rune[] _runes = new Rune[HELPER_SLOT + 1];
 	Team _team;
 
-	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune) {
-		Setup(team, showHelper, helperCard, helperRune, null);
-	}
-
-	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune, Action<int, Rune> onTap) {
+	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune, Action<int, Rune> onTap = null) {
 		_team = team;
 		for (int slot = 0; slot < HELPER_SLOT; slot++) {
 			Rune r = null;

@@ -18,15 +18,10 @@ public class ScrollMenuOptionMerchandise : ScrollMenuOption
 	private bool _showNewMark;
 	private bool _iconTouchEnabled = true;
 
-	public void Init(Merchandise merchandise)
-	{
-		Init(merchandise, true);
-	}
-
 	/// <summary>
 	/// Shows merchandise at once (not through a list); showNew marks it new.
 	/// </summary>
-	public void Init(Merchandise merchandise, bool showNew)
+	public void Init(Merchandise merchandise, bool showNew = true)
 	{
 		_showNewMark = showNew;
 		_showNew = showNew;

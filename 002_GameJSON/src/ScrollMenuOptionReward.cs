@@ -11,15 +11,10 @@ public class ScrollMenuOptionReward : ScrollMenuOption
 		get { return data as Reward; }
 	}
 
-	public void Init(Reward reward)
-	{
-		Init(reward, false);
-	}
-
 	/// <summary>
 	/// Shows reward at once (not through a list); showNew marks it new.
 	/// </summary>
-	public void Init(Reward reward, bool showNew)
+	public void Init(Reward reward, bool showNew = false)
 	{
 		_showNew = showNew;
 		data = reward;

@@ -35,11 +35,7 @@ public class SkillDescriptionText : MonoBehaviour {
 		}
 	}
 
-	public void Setup(string text) {
-		Setup(text, true, false);
-	}
-
-	public void Setup(string text, bool resetPosition, bool autoScroll = false) {
+	public void Setup(string text, bool resetPosition = true, bool autoScroll = false) {
 		if (text_TC == null) {
 			text_TC = GetComponentInChildren<TextContent>();
 			if (text_TC == null) {

@@ -318,11 +318,6 @@ public abstract partial class SkillInstance
 		return result.ToArray();
 	}
 
-	public static int[] GetPuzzleGemIndexByType(PuzzleGemIndexGetType type, int[] args)
-	{
-		return GetPuzzleGemIndexByType(type, args, false, false, null);
-	}
-
 	/// <summary>
 	/// The race a gem stands for: race gems carry their race in the element number above 6
 	/// (7 and up map to races 1 and up); ordinary gems have none (0).

@@ -39,17 +39,12 @@ public class SocialSharing
 		get { return SocialSharingController.GetInstance().CanShareToGuildChatRoom(_type); }
 	}
 
-	public void Share()
-	{
-		Share(null, 0);
-	}
-
 	/// <summary>
 	/// Shares where the type may go: asks first when the type wants a dialog, else posts to the
 	/// guild chat at once. onComplete runs when done (after the dialog closes when one is shown).
 	/// dialogIndex places the dialog among others (0: at once).
 	/// </summary>
-	public void Share(Action onComplete, int dialogIndex = 0)
+	public void Share(Action onComplete = null, int dialogIndex = 0)
 	{
 		SocialSharingController controller = SocialSharingController.GetInstance();
 		if (!controller.CanShare(_type))
@@ -81,15 +76,10 @@ public class SocialSharing
 		_Run(onComplete);
 	}
 
-	public void ShowSelectionDialog()
-	{
-		ShowSelectionDialog(null);
-	}
-
 	/// <summary>
 	/// Offers each platform the type may go to, and a cancel button; each runs onComplete.
 	/// </summary>
-	public void ShowSelectionDialog(Action onComplete)
+	public void ShowSelectionDialog(Action onComplete = null)
 	{
 		DialogBuilder dialog = new DialogBuilder();
 		if (CanShareFacebook)

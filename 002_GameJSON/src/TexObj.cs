@@ -25,13 +25,8 @@ public class TexObj : MonoBehaviour
 		return texObj;
 	}
 
-	public void ReInit(int id, float width)
-	{
-		ReInit(id, width, null);
-	}
-
 	/// <summary>Shows the image at the given width, with the sheet's material (or the shader's).</summary>
-	public void ReInit(int id, float width, Shader shader)
+	public void ReInit(int id, float width, Shader shader = null)
 	{
 		Setup();
 		texID = id;

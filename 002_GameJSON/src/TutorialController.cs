@@ -78,18 +78,10 @@ public class TutorialController
 	}
 
 	/// <summary>
-	/// On to the next step, skipping the numbers no step has (so Continue from the last step of
+	/// stepCount steps on, skipping the numbers no step has (so Continue from the last step of
 	/// a phase reaches the first of the next).
 	/// </summary>
-	public static void Continue()
-	{
-		Continue(1);
-	}
-
-	/// <summary>
-	/// stepCount steps on.
-	/// </summary>
-	public static void Continue(int stepCount)
+	public static void Continue(int stepCount = 1)
 	{
 		for (int i = 0; i < stepCount && _currentStepIndex < (int)Step.PHASE_OVER; i++)
 		{

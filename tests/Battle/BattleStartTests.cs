@@ -24,7 +24,7 @@ public class BattleStartTests
 		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
 		bool loggedIn = false;
 		Game.Login(() => loggedIn = true);
-		for (int i = 0; i < 200 && !loggedIn; i++) EngineHost.Step(0.02f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !loggedIn; ) EngineHost.Step(0.02f);
 		Assert.True(loggedIn);
 	}
 

@@ -32,16 +32,8 @@ public class RestoreTests
 			string wave, teamHP, enemies, board;
 			try
 			{
-				Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 				Restart(false);
-				ResourcesManager.PatchManager.Reset();
-				Program.Boot();
-				Program.Run(3, _ => { });
-				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch comes
-				Until(() => ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE);
-				bool loggedIn = false;
-				Game.Login(() => loggedIn = true);
-				Until(() => loggedIn);
+				BattleStartTests.Login(server);
 				// stage 1's floor 1 chosen, the first helper the server offers (the helper selection's steps), the floor
 				// entered with the user's first team (the play-confirm view's)
 				Floor floor = Game.database.floors[1];

@@ -11,7 +11,7 @@ using Xunit;
 public class LoginTests
 {
 	// patch: storage access allowed at the first start's dialog, the patch (with the locale: "OK" for LABEL_OK) comes.
-	static LocalGameServer _Start(List<string> printed, bool patch = false)
+	internal static LocalGameServer _Start(List<string> printed, bool patch = false)
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N")));
 		LocalGameServer server = LocalGameServer.Start();
@@ -23,7 +23,7 @@ public class LoginTests
 	}
 
 	// The program started again on the same device: a fresh Game, the boot scene, up to the landing view.
-	static void _Restart(List<string> printed)
+	internal static void _Restart(List<string> printed)
 	{
 		BootLoader.missionCompleted = false;
 		BootLoader.gameEntered = false;
@@ -33,7 +33,7 @@ public class LoginTests
 		Program.Run(60, printed.Add);
 	}
 
-	static void _Input(List<string> printed, params string[] lines)
+	internal static void _Input(List<string> printed, params string[] lines)
 	{
 		foreach (string line in lines) Program.Command(line, printed.Add);
 	}

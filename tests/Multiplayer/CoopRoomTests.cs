@@ -31,22 +31,12 @@ public class CoopRoomTests
 		return done();
 	}
 
-	// Logged in as the program does, against this test's game server and Photon server.
+	// Logged in as the program does (BattleStartTests.Login), against this test's game server and Photon server.
 	static void _LogIn(LocalGameServer server, LocalPhotonServer photon)
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "coop-test-" + Guid.NewGuid().ToString("N")));
-		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 		Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
-		BootLoader.missionCompleted = false;
-		ResourcesManager.PatchManager.Reset();
-		Game.Destory();
-		Program.Boot();
-		Program.Run(3, _ => { });
-		PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' stamina) comes
-		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-		bool loggedIn = false;
-		Game.Login(() => loggedIn = true);
-		Assert.True(_Until(() => loggedIn));
+		BattleStartTests.Login(server);
 		MPLobbyLogic.GetInstance().Disconnect();
 	}
 

@@ -28,15 +28,9 @@ public class PushTests
 		using (LocalGameServer server = LocalGameServer.Start())
 		using (LocalPushService push = LocalPushService.Start())
 		{
-			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 			Environment.SetEnvironmentVariable(LocalPushService.AddressVariable, push.Address);
 			server.SetData("monsters", "1001|1|1|2|0|3|4|4");
-			Game.Destory();
-			Program.Boot();
-			Program.Run(3, _ => { });
-			bool booted = false;
-			Game.Login(() => booted = true);
-			Assert.True(_Until(() => booted));
+			BattleStartTests.Login(server);
 
 			Game.Config.notificationOn = true;
 			Assert.False(string.IsNullOrEmpty(Game.remoteNotificationToken));

@@ -2,40 +2,19 @@
 // first battle's result ahead); the same device started again logs in as a known user, past the tutorial.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using Xunit;
 
 public class TutorialTests
 {
-	static void _Input(List<string> printed, params string[] lines)
-	{
-		foreach (string line in lines) Program.Command(line, printed.Add);
-	}
-
-	static void _Boot(List<string> printed)
-	{
-		BootLoader.missionCompleted = false;
-		BootLoader.gameEntered = false;
-		ResourcesManager.PatchManager.Reset();
-		Game.Destory();
-		Program.Boot();
-		Program.Run(60, printed.Add);
-	}
-
 	[Fact]
 	public void NewUsersFirstFloorRunsInTheTutorialAndAKnownUserIsPastIt()
 	{
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "tutorial-test-" + Guid.NewGuid().ToString("N")));
 		List<string> printed = new List<string>();
-		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalGameServer server = LoginTests._Start(printed, true))   // the boot, storage access allowed, the patch
 		{
-			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-			_Boot(printed);
-			_Input(printed, "tap LABEL_OK");
-			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-			_Input(printed, "tap TouchStart", "tap OK", "tap OK", "type Ann", "tap OK", "tap OK", "tap MONSTER_5", "tap OK", "frames 60");
+			LoginTests._Input(printed, "tap TouchStart", "tap OK", "tap OK", "type Ann", "tap OK", "tap OK", "tap MONSTER_5", "tap OK", "frames 60");
 			Assert.True(printed.Exists(line => line.EndsWith(": view WORLDMAP_WORLD_MAP shown")), string.Join("\n", printed));
 
 			// the first floor (stage 1's floor 1) entered as BattleStartTests does
@@ -46,7 +25,7 @@ public class TutorialTests
 			Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
 			ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
 			Program.Run(100, printed.Add);
-			_Input(printed, "tap MENU_21");
+			LoginTests._Input(printed, "tap MENU_21");
 			// the floor's data comes over the network: waited for in real time, as a loaded machine is slow
 			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !printed.Exists(line => line.Contains(": wave 1/")); ) Program.Run(10, printed.Add);
 			Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -56,8 +35,8 @@ public class TutorialTests
 			PlayerPrefs.Save();
 
 			// the same device again: a known user
-			_Boot(printed);
-			_Input(printed, "tap TouchStart", "frames 60");
+			LoginTests._Restart(printed);
+			LoginTests._Input(printed, "tap TouchStart", "frames 60");
 			Assert.Contains("api/user/login", server.Requests);
 			Assert.False(Game.tutorialMode);
 			Assert.DoesNotContain(printed, line => line.Contains("Exception:"));
