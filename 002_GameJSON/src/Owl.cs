@@ -14,12 +14,7 @@ public class Owl : MonoBehaviour
 	private float _time;
 	private bool _animating;
 
-	public static void Create()
-	{
-		Create(true);
-	}
-
-	public static void Create(bool animate)
+	public static void Create(bool animate = true)
 	{
 		instance.Kill();
 		instance = ResourcesManager.PrefabLoader.Load<Owl>(ResourcesManager.PrefabLoader.ID.UI_Owl_Prefab);

@@ -12,12 +12,7 @@ namespace UnityEngine
 		float m_NormalizedTime;
 
 		// Goes to the state of that name (nothing is animated; the state is kept and read back).
-		public void Play(string stateName)
-		{
-			Play(stateName, -1, 0f);
-		}
-
-		public void Play(string stateName, int layer, float normalizedTime)
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
 			m_State = stateName;
 			m_NormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
@@ -79,12 +74,7 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public float mass { get; set; } = 1f;
 
-		public void AddForce(Vector3 force)
-		{
-			AddForce(force, ForceMode.Force);
-		}
-
-		public void AddForce(Vector3 force, ForceMode mode)
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic)
 				return;

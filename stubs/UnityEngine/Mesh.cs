@@ -72,8 +72,7 @@ namespace UnityEngine
 			m_Bounds = b;
 		}
 
-		public void Clear() { Clear(true); }
-		public void Clear(bool keepVertexLayout)
+		public void Clear(bool keepVertexLayout = true)
 		{
 			m_Vertices = new Vector3[0];
 			m_Normals = new Vector3[0];

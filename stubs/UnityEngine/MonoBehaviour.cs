@@ -17,8 +17,7 @@ namespace UnityEngine
 			return EngineRuntime.StartCoroutine(this, routine, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
 			IEnumerator routine = EngineRuntime.CallByName(this, methodName, value) as IEnumerator;
 			if (routine == null)
@@ -40,8 +39,7 @@ namespace UnityEngine
 			if (repeatRate <= 0.00001f && repeatRate != 0f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F");
 			EngineRuntime.AddInvoke(this, methodName, time, repeatRate);
 		}
-		public void CancelInvoke() { EngineRuntime.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineRuntime.CancelInvoke(this, methodName); }
+		public void CancelInvoke(string methodName = null) { EngineRuntime.CancelInvoke(this, methodName); }
 	}
 
 	public partial class YieldInstruction

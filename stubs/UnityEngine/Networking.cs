@@ -76,7 +76,7 @@ namespace UnityEngine
 
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType = null)
 		{
 			m_Multipart = true;
 			m_Names.Add(fieldName);
@@ -84,7 +84,6 @@ namespace UnityEngine
 			m_FileNames.Add(fileName ?? "file.dat");
 			m_Types.Add(mimeType ?? "application/octet-stream");
 		}
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
 
 		internal string contentType
 		{

@@ -113,14 +113,12 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_Playing; } }
 
-		public void Play() { Play(true); }
-		public void Play(bool withChildren)
+		public void Play(bool withChildren = true)
 		{
 			foreach (ParticleSystem ps in Systems(withChildren)) ps.m_Playing = true;
 		}
 
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren)
+		public void Stop(bool withChildren = true)
 		{
 			foreach (ParticleSystem ps in Systems(withChildren)) ps.m_Playing = false;
 		}

@@ -136,12 +136,11 @@ namespace UnityEngine
 			return hits;
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit2D> hits = CastAll(origin, direction, distance, layerMask);
 			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
 		}
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 
 		// A box swept along the direction: each collider's box is grown by the half size of the cast box.
 		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)

@@ -74,12 +74,11 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 
-		public static int GetInt(string key, int defaultValue)
+		public static int GetInt(string key, int defaultValue = 0)
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static float GetFloat(string key, float defaultValue)
 		{
@@ -87,12 +86,11 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, ""); }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }

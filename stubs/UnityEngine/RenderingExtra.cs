@@ -178,7 +178,7 @@ namespace UnityEngine
 		public bool done { get; internal set; }
 		internal static TouchScreenKeyboard s_Focused;
 
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false)
 		{
 			TouchScreenKeyboard k = new TouchScreenKeyboard();
 			k.text = text ?? "";
@@ -186,10 +186,6 @@ namespace UnityEngine
 			s_Focused = k;
 			return k;
 		}
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline) { return Open(text, keyboardType, autocorrection, multiline, false); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) { return Open(text, keyboardType, autocorrection, false, false); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false); }
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false); }
 	}
 
 	public partial class AssetBundle : Object

@@ -49,7 +49,7 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type systemTypeInstance = null)
 		{
 			if (path == null) return null;
 			string key = path + "|" + (systemTypeInstance == null ? "" : systemTypeInstance.FullName);
@@ -60,7 +60,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		public static void UnloadAsset(Object assetToUnload)
