@@ -383,6 +383,7 @@ public static class ViewPrefabs
 			{ "threePlayerButtonPos", 3 }, { "bgs", 1 } } },
 		// the co-op team selection's footer: five card and rune places
 		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
+		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.

@@ -11,7 +11,6 @@ public partial class Game
 {
 	public partial class RuntimeData
 	{
-		public List<Helper> arenaHelpers = new List<Helper>();
 		public List<Helper> guildWarHelpers = new List<Helper>();
 		public GameJSON.ArenaFloorList arenaFloorList;
 		public GameJSON.ArenaFloorList arenaDanFloorList;
@@ -26,7 +25,6 @@ public partial class Game
 		public GameJSON.PlayerMissionProgress missionProgress;
 		public List<string> repeatChallengeData = new List<string>();
 		public List<Merchandise> stagePurchaseList = new List<Merchandise>();
-		public List<Merchandise> guildStagePurchaseList = new List<Merchandise>();
 		public GameJSON.PartyModeBasic partyModeBasic;
 	}
 
@@ -225,7 +223,7 @@ public partial class Game
 
 	public static void SetArenaHelper(GameJSON.AllUserList json)
 	{
-		runtimeData.arenaHelpers = GetHelperList(json == null || json.data == null ? null : json.data.alluserList);
+		ArenaManager.GetInstance().helpers = GetHelperList(json == null || json.data == null ? null : json.data.alluserList);
 	}
 
 	public static void SetGuildWarHelperList(GameJSON.AllUserList json)
@@ -243,6 +241,8 @@ public partial class Game
 		{
 			runtimeData.guildMembers[helper.uid] = helper;
 		}
+		// the members the guild's views list (user.guild.members)
+		if (runtimeData.user != null && runtimeData.user.guild != null) runtimeData.user.guild.members = runtimeData.guildMembers;
 		if (!restoring)
 		{
 			GameStateManager.Write("RUNTIME_USER_GUILD_MEMBERS", JsonFx.Json.JsonWriter.Serialize(users ?? new string[0]));
@@ -351,14 +351,22 @@ public partial class Game
 		ArenaManager.GetInstance().SetArenaUser(arenaUser, false, true);
 	}
 
+	// The buildings listed are the ones the arena's facility views show (ArenaManager.basicFloorList).
 	public static void SetArenaFloorList(GameJSON.ArenaFloorList json)
 	{
 		runtimeData.arenaFloorList = json;
+		ArenaManager.GetInstance().basicFloorList = _ArenaFloors(json);
 	}
 
 	public static void SetArenaDanFloorList(GameJSON.ArenaFloorList json)
 	{
 		runtimeData.arenaDanFloorList = json;
+		ArenaManager.GetInstance().basicFloorList = _ArenaFloors(json);
+	}
+
+	static List<GameJSON.ArenaFloorBasic> _ArenaFloors(GameJSON.ArenaFloorList json)
+	{
+		return json == null || json.data == null || json.data.floorInfo == null ? new List<GameJSON.ArenaFloorBasic>() : json.data.floorInfo.ToList();
 	}
 
 	public static void SetArenaFloorDetail(GameJSON.ArenaFloorDetails json)
@@ -458,7 +466,7 @@ public partial class Game
 
 	public static void SetStageForGuildPurchaseData(GameJSON.StagePurchaseList json)
 	{
-		runtimeData.guildStagePurchaseList = _Merchandises(json == null || json.data == null ? null : json.data.stagePurchaseList);
+		runtimeData.guildPurchaseStages = _Merchandises(json == null || json.data == null ? null : json.data.stagePurchaseList);
 	}
 
 	public static void SetStoryLineData(StoryTimeLine json)

@@ -1,5 +1,6 @@
-// Stands in for the game's server: its guild. It keeps one guild (id 1; chosen, as no data set gives guilds), which each new
-// user joins (the user's "guildId" and "guild"), so the users of one server are members of one guild and meet in its chat.
+// Stands in for the game's server: its guild. Each new user joins the data set's first guild (the "guilds" lines,
+// LocalGameServer.GuildJoin.cs; the user's "guildId" and "guild"), so the users of one server are members of one guild and
+// meet in its chat.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -8,8 +9,10 @@ namespace GameServer
 	{
 		void NewGuildMember(int uid)
 		{
-			_users[uid]["guildId"] = 1;
-			_users[uid]["guild"] = new Dictionary<string, object>() { { "guildId", 1 } };
+			string[] guilds;
+			if (!_data.TryGetValue("guilds", out guilds) || guilds.Length == 0) return;
+			_users[uid]["guildId"] = int.Parse(guilds[0]);
+			_users[uid]["guild"] = new Dictionary<string, object>() { { "guildId", int.Parse(guilds[0]) } };
 		}
 	}
 }

@@ -190,6 +190,9 @@ namespace GameServer
 				if (topic == null) topic = CompleteReply(path, param, user);
 				if (topic == null) topic = MultiplayReply(path, param, user);
 				if (topic == null) topic = SocialReply(path, user);
+				if (topic == null) topic = ArenaReply(path, user);
+				if (topic == null) topic = GuildJoinReply(path, param, user);
+				if (topic == null) topic = MerchantReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

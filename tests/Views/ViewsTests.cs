@@ -42,6 +42,35 @@ public class ViewsTests
 			return data; } },
 		// Social_Reawrd_V17_View.TopButtonOnTapAction: the history asked for first
 		{ ViewIndex.SOCIAL_REWARD_HISTORY, () => { _Wait(done => Game.GetRewardHistory(done, null)); return null; } },
+		// the shortcut menu's guild entry (ShortcutButton)
+		{ ViewIndex.GUILD_MAIN, () => _Guild() },
+		{ ViewIndex.GUILD_SEARCH_SETTING, () => _Guild() },
+		// Guild_Main_View's buttons
+		{ ViewIndex.GUILD_MEMBER_LIST, () => _GuildMembers() },
+		// Guild_MemberList_View (its red reward button): the members asked for there
+		{ ViewIndex.GUILD_MEMBER_REDREWARD_LIST, () => _GuildMembers() },
+		{ ViewIndex.GUILD_CHANGE_NAME, () => _Guild() },
+		{ ViewIndex.GUILD_EDIT_DESCRIPTION, () => _Guild() },
+		{ ViewIndex.GUILD_EDIT_ANNOUNCEMENT, () => { _Guild(); View.ViewData data = new View.ViewData(); data.setParamInt(Guild_Main_View.GUILDANNOUNCEMENTKEY, 0); return data; } },
+		// the guild's stages for sale asked for, as the screen asks again after a purchase (no screen switches there)
+		{ ViewIndex.GUILD_GOLDSTORE_STAGE, () => { _Guild(); _Wait(done => Game.GetGuildStagePurchaseList(done, null)); return null; } },
+		// the merchant's menu: its goods asked for first
+		{ ViewIndex.SHOP_SOUL_MENU, () => { _Wait(done => Game.GetMerchandiseList(done, null)); return null; } },
+		// Arena_CombatReward_View (the arena shop's goods asked for, Game.GetArenaMerchantList): the goods chosen
+		{ ViewIndex.SHOP_MERCHANT_MULTI_PURCHASE, () => { View.ViewData data = _Arena(done => Game.GetArenaMerchantList(done, null));
+			Game.runtimeData.selectedMerchandise = ArenaManager.GetInstance().arenaMerchant[0];
+			data.setParamInt("ShopMode", 1);
+			return data; } },
+		// Arena_Menu_View's buttons, after ArenaManager.EnterArenaMainView signed in to the arena: what each asks for first
+		{ ViewIndex.ARENA_FACILITY_LIST, () => _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null)) },
+		{ ViewIndex.ARENA_SETTING, () => _Arena(done => Game.ArenaSettingPage(done, null)) },
+		{ ViewIndex.ARENA_DEFENSE_FACILITY_LIST, () => _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null, true)) },
+		{ ViewIndex.ARENA_LAST_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
+		{ ViewIndex.ARENA_CURRENT_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
+		// Flow.EnterAnrenaFloor: the arena's helpers asked for, then the team screen's helper button
+		{ ViewIndex.ARENA_SELECT_HELPER, () => { View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetArenaHelper(done, null));
+			data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM;
+			return data; } },
 	};
 
 	// runs a call of the game until it answers (as a caller waits for it before it switches)
@@ -49,8 +78,29 @@ public class ViewsTests
 	{
 		bool done = false;
 		call(() => done = true);
-		for (int i = 0; i < 200 && !done; i++) EngineHost.Step(0.02f);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !done; ) EngineHost.Step(0.02f);
 		Assert.True(done);
+	}
+
+	// the shortcut menu syncs the user, a member of the server's guild from the start (LocalGameServer.Guild.cs)
+	static View.ViewData _Guild()
+	{
+		_Wait(done => Game.SyncUserInfo(done));
+		return null;
+	}
+
+	static View.ViewData _GuildMembers()
+	{
+		_Guild();
+		_Wait(done => Game.GuildSystem.GetMemberList(done, null));
+		return null;
+	}
+
+	static View.ViewData _Arena(Action<Action> call)
+	{
+		_Wait(done => Game.ArenaUserLogin(done, null));
+		_Wait(call);
+		return new View.ViewData() { backViewIndex = ViewIndex.ARENA_MENU };
 	}
 
 	static void _Stage()
@@ -89,13 +139,13 @@ public class ViewsTests
 			try
 			{
 				BootLoader.missionCompleted = false;
+				ResourcesManager.PatchManager.Reset();
 				Game.Destory();
 				Program.Boot();
-				Program.Run(240, _ => { });
-				bool done = false;
-				Game.Login(() => done = true);
-				for (int i = 0; i < 200 && !done; i++) EngineHost.Step(0.02f);
-				Assert.True(done);
+				Program.Run(3, _ => { });
+				PopUpDialog.instance.GetComponentsInChildren<SingleButton>()[0].Tap();   // storage access: the patch (the levels' tables) comes
+				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
+				_Wait(done => Game.Login(done));
 				List<ViewIndex> order = new List<ViewIndex>(PRIORITY);
 				foreach (ViewIndex index in ViewPrefabs.paths.Keys)
 					if (!order.Contains(index) && Array.IndexOf(STILL_FAILING, index) < 0) order.Add(index);
@@ -113,7 +163,13 @@ public class ViewsTests
 					}
 				}
 			}
-			finally { Console.SetError(stderr); }
+			finally
+			{
+				Console.SetError(stderr);
+				ResourcesManager.PatchManager.Reset();   // the next test's start finds no patch taken, as a fresh start does
+				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
+				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			}
 		}
 		Assert.True(failed.Count == 0, string.Join("\n=====\n", failed));
 	}
@@ -129,32 +185,32 @@ public class ViewsTests
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
 		ViewIndex.INVENTORY_CONVERT_INGREDIENT,
 		ViewIndex.PREFERENCES_GENERIC_MENU, ViewIndex.SHOP_DRAWCARDS_RESULT,
-		ViewIndex.SHOP_MERCHANT_MULTI_PURCHASE, ViewIndex.SHOP_SOUL_MENU,
+
 		ViewIndex.WORLDMAP_STORYLIST, ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM, ViewIndex.WORLDMAP_FLOOR_RECORD,
-		ViewIndex.GUILD_MAIN, ViewIndex.GUILD_MEMBER_LIST, ViewIndex.GUILD_GOLDSTORE_STAGE,
+
 		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.GUILD_WARFARE_SELECT_TEAM, ViewIndex.GUILD_WARFARE_SELECT_HELPER, ViewIndex.GUILD_WARFARE_MAP,
-		ViewIndex.GUILD_WARFARE_FLOOR, ViewIndex.GUILD_MEMBER_REDREWARD_LIST,
+		ViewIndex.GUILD_WARFARE_FLOOR,
 		ViewIndex.PARTY_MODE_FLOOR_SELECT, ViewIndex.PARTY_MODE_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.PARTY_MODE_SELECT_TEAM, ViewIndex.PARTY_MODE_SELECT_HELPER, ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
-		ViewIndex.BUDO_BATTLE_SELECT_TEAM, ViewIndex.BUDO_BATTLE_SELECT_HELPER, ViewIndex.GUILD_SEARCH_SETTING,
-		ViewIndex.GUILD_CHANGE_NAME, ViewIndex.GUILD_EDIT_DESCRIPTION, ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_LOBBY,
+		ViewIndex.BUDO_BATTLE_SELECT_TEAM, ViewIndex.BUDO_BATTLE_SELECT_HELPER,
+		ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_LOBBY,
 		ViewIndex.COOPPLAY_TEAM_SELECTION_SINGLE, ViewIndex.COOPPLAY_ROOMSETTING,
 		ViewIndex.COOPPLAY_RANKINGLIST, ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNES_UPGRADE_SELECTION_MULTI_VIEW,
 		ViewIndex.RUNES_SELECTION_SINGLE, ViewIndex.RUNES_ESSENCE_SELL, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.RUNES_EQUIPMENT_FURNACE,
 		ViewIndex.RUNES_EQUIPMENT_UPGRADE_SELECTION_MULTI_VIEW, ViewIndex.ARENA_FACILITY_DETAIL,
-		ViewIndex.ARENA_FACILITY_LIST, ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING, ViewIndex.ARENA_SETTING,
-		ViewIndex.ARENA_SELECT_HELPER, ViewIndex.ARENA_SELECT_SINGLE_DEFENSE_TEAMMATE,
-		ViewIndex.ARENA_DEFENSE_FACILITY_LIST, ViewIndex.ARENA_LAST_SEASON, ViewIndex.ARENA_CURRENT_SEASON,
+		ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING,
+		ViewIndex.ARENA_SELECT_SINGLE_DEFENSE_TEAMMATE,
+
 		ViewIndex.ARENA_SELECT_MULTI_DEFENSE_TEAMMATE, ViewIndex.ARENA_PAST_RECORD_DETAIL,
 		ViewIndex.ARENA_CURRENT_RECORD_DETAIL, ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.ARENA_DAN_FACILITY_LIST, ViewIndex.OFFLINE_MODE_FLOOR_LIST, ViewIndex.OFFLINE_MODE_FLOOR_RECORD_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
 		ViewIndex.DRAWCARD_FRIEND_DRAW,
 		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
-		ViewIndex.GUILD_EDIT_ANNOUNCEMENT, ViewIndex.GUILD_GOLDSTORE_HELPER,
+		ViewIndex.GUILD_GOLDSTORE_HELPER,
 		ViewIndex.BUDO_BATTLE_SELECT_SINGLE_ATTACK_TEAMMATE, ViewIndex.BUDO_BATTLE_MAIN,
 		ViewIndex.RUNES_SELL, ViewIndex.RUNES_SELECTION_MULTI, ViewIndex.RUNES_ESSENCE_UPGRADE_SELECTION_MULTI_VIEW,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
