@@ -647,6 +647,7 @@ public partial class Labyrinth
 		bool skipEnd = false;   // none of its handlers sets it
 		if (SkillInstance.exitGameplayEvent != null) SkillInstance.exitGameplayEvent(ref skipEnd);
 		Raise(SkillInstance.actualExitGameplayEvent);
+		DeActivateAllFeverStatus();   // the mini-game's fever skills end with their battle
 		LevelPlayerMonster.Clear();
 		BattleZoneEnemy.Clear();
 		ViewController.SwitchView(view);
