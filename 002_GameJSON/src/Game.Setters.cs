@@ -74,6 +74,7 @@ public partial class Game
 		}
 		user.inventory.SetCapacity(user.inventoryCapacity);
 		user.runesInventory.SetCapacity(user.runesInventoryCapacity);
+		user.runesEssenceInventory.SetCapacity(user.runesInventoryCapacity);   // the essences' box is the runes' size (as ExtendRuneBox sets it)
 
 		if (json.cards != null) user.SetCards(json.cards, user.uid);
 		if (json.crafts != null) user.SetRunes(json.crafts, user.uid);   // before the teams, which hold runes

@@ -478,6 +478,9 @@ public class GameStateManager
                     case "API_DATA_DRAGON_LIST_JSON":
                         Game.SetFeverData(JsonFx.Json.JsonReader.Deserialize<string[]>(currentValue), true);
                         break;
+                    case "API_DATA_RUNE_ESSENCE_GENUS_LIST_JSON":
+                        Game.SetRuneEssenceGenusData(JsonFx.Json.JsonReader.Deserialize<string[]>(currentValue), true);
+                        break;
                     case "PARTY_MODE_BASIC":
                         Game.SetPartyModeBasic(JsonFx.Json.JsonReader.Deserialize<GameJSON.PartyModeBasic>(currentValue), true);
                         break;

@@ -170,6 +170,7 @@ namespace GameServer
 					{ "user", user },
 					{ "cards", _cards[uid] },
 					{ "crafts", Crafts() },
+					{ "essences", Essences() },
 				};
 			}
 			else

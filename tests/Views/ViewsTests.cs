@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using GameServer;
+using Photon;
 using UnityEngine;
 using Xunit;
 
@@ -22,11 +23,27 @@ public class ViewsTests
 		// WorldMap_HelperSelection_View.OnItemTapped: the helper chosen
 		{ ViewIndex.WORLDMAP_PLAY_CONFIRM, () => { View.ViewData data = _Floor(); Game.SetCurrentSelectedHelper(_Helper()); return data; } },
 		// WorldMap_PlayConfirm_View.SetupTitleBar (its title bar button): the teams and the team in play
-		{ ViewIndex.TEAM_SELECTION_MULTI, () => { View.ViewData data = _Floor(); Game.SetCurrentSelectedHelper(_Helper());
-			List<Team> teams = Common.GetTeams();
-			data.setParamObject("KEY_TEMPORARY_TEAMS", teams);
-			data.setParamObject("KEY_TEMPORARY_TEAM", teams[Game.runtimeData.uiTeamIndex]);
-			data.backViewIndex = ViewIndex.WORLDMAP_PLAY_CONFIRM;
+		{ ViewIndex.TEAM_SELECTION_MULTI, () => _Teams() },
+		// Team_SetTeam_View.RightPressed: the team screen's own data (the teams and the team in play)
+		{ ViewIndex.RUNES_SELECTION_MULTI, () => _Teams() },
+		// WorldMap_PlayConfirm_View.OnRuneTap: the teams, the team in play and the rune slot tapped
+		{ ViewIndex.RUNES_SELECTION_SINGLE, () => { View.ViewData data = _Teams();
+			Team team = data.paramObject<Team>("KEY_TEMPORARY_TEAM");
+			data.setParamObject("KEY_TARGET_SLOT", new TeamSlot(0, team.runes[0]));
+			return data; } },
+		// CoopPlayRoomSetting_Prefab.confirmOnclicked: the co-op room created (its joining opens the waiting room)
+		{ ViewIndex.COOPPLAY_LOBBY, () => _Room() },
+		// CoopPlay_Lobby_View.OnTeamTap: the room's team (the waiting room's), back to the waiting room
+		{ ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI, () => { _Room();
+			return new View.ViewData() { backViewIndex = ViewIndex.COOPPLAY_LOBBY }; } },
+		// (no screen enters it but itself) the room's team, the slot tapped
+		{ ViewIndex.COOPPLAY_TEAM_SELECTION_SINGLE, () => { _Room();
+			View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.COOPPLAY_LOBBY };
+			data.setParamObject("KEY_TARGET_SLOT", new TeamSlot(0, MultiPlay_Lobby_View_Data.GetInstance().coopTeam.cards[0]));
+			return data; } },
+		// CoopPlay_NormalMenu_View.GotoCreateRoom (MPLobbyLogic.EnterCoopPlayRoomSettingView): the room to create
+		{ ViewIndex.COOPPLAY_ROOMSETTING, () => { View.ViewData data = new View.ViewData();
+			data.setParamObject("viewType", MPLobbyLogic.SettingView.CreateRoom);
 			return data; } },
 		// ShareTeamAssignPopUpDialog._OnCardIconSelect: the teams and the slot tapped
 		{ ViewIndex.TEAM_SELECTION_SINGLE, () => { View.ViewData data = new View.ViewData();
@@ -70,6 +87,33 @@ public class ViewsTests
 		return data;
 	}
 
+	static View.ViewData _Teams()
+	{
+		View.ViewData data = _Floor();
+		Game.SetCurrentSelectedHelper(_Helper());
+		List<Team> teams = Common.GetTeams();
+		data.setParamObject("KEY_TEMPORARY_TEAMS", teams);
+		data.setParamObject("KEY_TEMPORARY_TEAM", teams[Game.runtimeData.uiTeamIndex]);
+		data.backViewIndex = ViewIndex.WORLDMAP_PLAY_CONFIRM;
+		return data;
+	}
+
+	// the co-op room, created from the room setting screen (its confirm); joining it opens the waiting room
+	// (MPLobbyLogic.OnJoinedWaitingRoom)
+	static View.ViewData _Room()
+	{
+		MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
+		if (lobby.GetCurrentRoom() != null) return null;
+		View.ViewData data = new View.ViewData();
+		data.setParamObject("viewType", MPLobbyLogic.SettingView.CreateRoom);
+		ViewController.SwitchView(ViewIndex.COOPPLAY_ROOMSETTING, data);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.COOPPLAY_ROOMSETTING); ) EngineHost.Step(0.02f);
+		lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 1, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, false);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.COOPPLAY_LOBBY); ) EngineHost.Step(0.02f);
+		Assert.NotNull(lobby.GetCurrentRoom());
+		return null;
+	}
+
 	static Helper _Helper()
 	{
 		return new Helper() { helperCard = Game.runtimeData.user.helperCard };
@@ -83,8 +127,10 @@ public class ViewsTests
 		StringWriter logged = new StringWriter();
 		List<string> failed = new List<string>();
 		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalPhotonServer photon = LocalPhotonServer.Start())   // the co-op screens' room
 		{
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+			Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
 			Console.SetError(logged);
 			try
 			{
@@ -113,7 +159,12 @@ public class ViewsTests
 					}
 				}
 			}
-			finally { Console.SetError(stderr); }
+			finally
+			{
+				Console.SetError(stderr);
+				MPLobbyLogic.GetInstance().Disconnect();
+				Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, null);
+			}
 		}
 		Assert.True(failed.Count == 0, string.Join("\n=====\n", failed));
 	}
@@ -138,13 +189,10 @@ public class ViewsTests
 		ViewIndex.PARTY_MODE_FLOOR_SELECT, ViewIndex.PARTY_MODE_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.PARTY_MODE_SELECT_TEAM, ViewIndex.PARTY_MODE_SELECT_HELPER, ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
 		ViewIndex.BUDO_BATTLE_SELECT_TEAM, ViewIndex.BUDO_BATTLE_SELECT_HELPER, ViewIndex.GUILD_SEARCH_SETTING,
-		ViewIndex.GUILD_CHANGE_NAME, ViewIndex.GUILD_EDIT_DESCRIPTION, ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_LOBBY,
-		ViewIndex.COOPPLAY_TEAM_SELECTION_SINGLE, ViewIndex.COOPPLAY_ROOMSETTING,
-		ViewIndex.COOPPLAY_RANKINGLIST, ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI,
-		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNES_UPGRADE_SELECTION_MULTI_VIEW,
-		ViewIndex.RUNES_SELECTION_SINGLE, ViewIndex.RUNES_ESSENCE_SELL, ViewIndex.RUNE_EMBED,
-		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.RUNES_EQUIPMENT_FURNACE,
-		ViewIndex.RUNES_EQUIPMENT_UPGRADE_SELECTION_MULTI_VIEW, ViewIndex.ARENA_FACILITY_DETAIL,
+		ViewIndex.GUILD_CHANGE_NAME, ViewIndex.GUILD_EDIT_DESCRIPTION, ViewIndex.MULTIPLAY_LOBBY,
+		ViewIndex.COOPPLAY_RANKINGLIST,
+		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
+		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.ARENA_FACILITY_DETAIL,
 		ViewIndex.ARENA_FACILITY_LIST, ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING, ViewIndex.ARENA_SETTING,
 		ViewIndex.ARENA_SELECT_HELPER, ViewIndex.ARENA_SELECT_SINGLE_DEFENSE_TEAMMATE,
 		ViewIndex.ARENA_DEFENSE_FACILITY_LIST, ViewIndex.ARENA_LAST_SEASON, ViewIndex.ARENA_CURRENT_SEASON,
@@ -156,7 +204,6 @@ public class ViewsTests
 		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
 		ViewIndex.GUILD_EDIT_ANNOUNCEMENT, ViewIndex.GUILD_GOLDSTORE_HELPER,
 		ViewIndex.BUDO_BATTLE_SELECT_SINGLE_ATTACK_TEAMMATE, ViewIndex.BUDO_BATTLE_MAIN,
-		ViewIndex.RUNES_SELL, ViewIndex.RUNES_SELECTION_MULTI, ViewIndex.RUNES_ESSENCE_UPGRADE_SELECTION_MULTI_VIEW,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
 		ViewIndex.OFFLINE_MODE_MAIN };
 
