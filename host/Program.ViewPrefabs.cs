@@ -483,6 +483,9 @@ public static class ViewPrefabs
 		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.Grid_Prefab)).GetComponent<GridPrefab>().dragDetectionLayer.passThrough = true;
+		// the play-confirm footer: the party and budo team screens place it by its renderer's bounds
+		GameObject footer = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.PlayConfirm_FooterPanel);
+		if (footer.GetComponent<Renderer>() == null) Placeholders.Add(footer, typeof(MeshRenderer));
 		GameObject chatCamera = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ChatCam_Prefab);
 		if (chatCamera.GetComponent<Camera>() == null) chatCamera.AddComponent<Camera>();   // the chat's own camera
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)

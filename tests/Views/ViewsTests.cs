@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GameServer;
 using Photon;
@@ -44,6 +45,18 @@ public class ViewsTests
 		// CoopPlay_NormalMenu_View.GotoCreateRoom (MPLobbyLogic.EnterCoopPlayRoomSettingView): the room to create
 		{ ViewIndex.COOPPLAY_ROOMSETTING, () => { View.ViewData data = new View.ViewData();
 			data.setParamObject("viewType", MPLobbyLogic.SettingView.CreateRoom);
+			return data; } },
+		// PartyMode_Floor_View.OnItemTapped (Flow.EnterPartyModeFloor): the party floor chosen, its helpers asked
+		{ ViewIndex.PARTY_MODE_SELECT_TEAM, () => _PartyFloor() },
+		// PartyMode_SelectTeam_View's helper slot tapped: the floor's helpers
+		{ ViewIndex.PARTY_MODE_SELECT_HELPER, () => _PartyFloor() },
+		// PartyMode_SelectTeam_View.OnTeamTap (a member's slot): the teams, the slot
+		{ ViewIndex.PARTY_MODE_SELECT_SINGLE_ATTACK_TEAMMATE, () => { _PartyFloor(); return _TeamTap(); } },
+		// BuDoBattle_SelectTeam_View.OnTeamTap (a member's slot, the helper's: the helpers Flow.EnterBuDoBattleFloor asked)
+		{ ViewIndex.BUDO_BATTLE_SELECT_SINGLE_ATTACK_TEAMMATE, () => _TeamTap() },
+		{ ViewIndex.BUDO_BATTLE_SELECT_HELPER, () => { View.ViewData data = _TeamTap();
+			_Wait(done => Game.GetBudoHelperList(Game.database.floors[1].floorId, helpers => done(), () => { }));
+			data.setParamObject("KEY_HELPERLIST", BudoBattleManager.GetInstance().helpers);
 			return data; } },
 		// ShareTeamAssignPopUpDialog._OnCardIconSelect: the teams and the slot tapped
 		{ ViewIndex.TEAM_SELECTION_SINGLE, () => { View.ViewData data = new View.ViewData();
@@ -164,6 +177,34 @@ public class ViewsTests
 		return null;
 	}
 
+	// the party floor chosen (PartyMode_Floor_View.OnItemTapped) and entered (Flow.EnterPartyModeFloor): its helpers asked
+	static View.ViewData _PartyFloor()
+	{
+		Floor floor = PartyModeManager.GetInstance().GetFloorList().Values.First();
+		PartyModeManager.GetInstance().selectedPartyModeFloorId = floor.floorId;
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		List<Helper> helpers = null;
+		_Wait(done => Game.GetHelperList(floor.floorId, list => { helpers = list; done(); }, () => { }));
+		PartyModeManager.GetInstance().helpers = helpers;
+		View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.PARTY_MODE_FLOOR_SELECT };
+		data.setParamObject("KEY_HELPERLIST", helpers);
+		return data;
+	}
+
+	// a team screen's OnTeamTap on its leader's slot: the teams, the slot, whether it holds the team's last card
+	static View.ViewData _TeamTap()
+	{
+		View.ViewData data = new View.ViewData();
+		List<Team> teams = Common.GetTeams();
+		Team team = teams[Game.runtimeData.uiTeamIndex];
+		data.setParamObject("KEY_TEMPORARY_TEAMS", teams);
+		data.setParamObject("KEY_TARGET_SLOT", new TeamSlot(0, team.cards[0]));
+		data.setParamObject("KEY_LAST_OF_TEAM", team.cards[0] != null && team.count < 2);
+		return data;
+	}
+
 	static Helper _Helper()
 	{
 		return new Helper() { helperCard = Game.runtimeData.user.helperCard };
@@ -200,7 +241,8 @@ public class ViewsTests
 					int from = logged.GetStringBuilder().Length;
 					Func<View.ViewData> prepare;
 					ViewController.SwitchView(index, null, PREPARED.TryGetValue(index, out prepare) ? prepare() : null);
-					for (int i = 0; i < 100 && !_Shown(index); i++) EngineHost.Step(0.02f);
+					// in real time: leaving a screen may wait for a reply (the party and budo team screens save the teams)
+					for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end && !_Shown(index); ) EngineHost.Step(0.02f);
 					string text = logged.ToString().Substring(from);
 					if (!_Shown(index) || text.Contains("Exception"))
 					{
@@ -237,9 +279,8 @@ public class ViewsTests
 		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.GUILD_WARFARE_SELECT_TEAM, ViewIndex.GUILD_WARFARE_SELECT_HELPER, ViewIndex.GUILD_WARFARE_MAP,
 		ViewIndex.GUILD_WARFARE_FLOOR,
-		ViewIndex.PARTY_MODE_FLOOR_SELECT, ViewIndex.PARTY_MODE_SELECT_SINGLE_ATTACK_TEAMMATE,
-		ViewIndex.PARTY_MODE_SELECT_TEAM, ViewIndex.PARTY_MODE_SELECT_HELPER, ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
-		ViewIndex.BUDO_BATTLE_SELECT_TEAM, ViewIndex.BUDO_BATTLE_SELECT_HELPER,
+		ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
+		ViewIndex.BUDO_BATTLE_SELECT_TEAM,
 		ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_RANKINGLIST,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.ARENA_FACILITY_DETAIL,
@@ -250,8 +291,7 @@ public class ViewsTests
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
 		ViewIndex.DRAWCARD_FRIEND_DRAW,
 		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
-		ViewIndex.GUILD_GOLDSTORE_HELPER,
-		ViewIndex.BUDO_BATTLE_SELECT_SINGLE_ATTACK_TEAMMATE, ViewIndex.BUDO_BATTLE_MAIN,
+		ViewIndex.GUILD_GOLDSTORE_HELPER, ViewIndex.BUDO_BATTLE_MAIN,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
 		ViewIndex.OFFLINE_MODE_MAIN };
 
