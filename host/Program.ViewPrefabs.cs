@@ -368,6 +368,7 @@ public static class ViewPrefabs
 		{ typeof(Shop_Gacha_Collection_View), new Dictionary<string, Type[]> { { "pagePrefab", new[] { typeof(Shop_Gacha_Collection_Page) } } } },
 		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } } } },   // measured by its collider
 		{ typeof(PartyMode_Main_View), new Dictionary<string, Type[]> { { "eventMessagePanel_GO", new[] { typeof(tk2dSlicedSprite) } } } },   // the event message's panel
+		{ typeof(DrawCardEffect2), new Dictionary<string, Type[]> { { "Effect_GO", new[] { typeof(Animation) } } } },   // the draw machine's animation
 	};
 
 	// Inspector arrays the code indexes, with the length the prefab gives them.
@@ -385,6 +386,8 @@ public static class ViewPrefabs
 		// the co-op team selection's footer: five card and rune places
 		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
 		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
+		{ typeof(DailyCheckinV13_Prefab), new Dictionary<string, int> { { "oneDayIcons", 7 } } },   // a week's days (dailyCheckinV13Max)
+		{ typeof(StoryPanel), new Dictionary<string, int> { { "panel_Sprites", 13 } } },   // a story's cover and its zone's stage items
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -413,7 +416,7 @@ public static class ViewPrefabs
 		Dictionary<string, int> arrays;
 		if (ARRAYS.TryGetValue(component.GetType(), out arrays))
 			foreach (KeyValuePair<string, int> array in arrays)
-				if (((Array)component.GetType().GetField(array.Key).GetValue(component)).Length == 0)
+				if (((System.Collections.ICollection)component.GetType().GetField(array.Key).GetValue(component)).Count == 0)
 					Placeholders.FillArray(component, array.Key, array.Value, component.transform);
 	}
 

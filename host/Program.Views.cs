@@ -217,9 +217,10 @@ public static class Placeholders
 	public static void FillArray(object target, string field, int count, Transform holder)
 	{
 		FieldInfo info = target.GetType().GetField(field);
-		Array array = Array.CreateInstance(info.FieldType.GetElementType(), count);
-		for (int i = 0; i < count; i++) array.SetValue(Make(info.FieldType.GetElementType(), field + i, holder), i);
-		info.SetValue(target, array);
+		Type element = info.FieldType.IsArray ? info.FieldType.GetElementType() : info.FieldType.GetGenericArguments()[0];   // an array or a List
+		Array array = Array.CreateInstance(element, count);
+		for (int i = 0; i < count; i++) array.SetValue(Make(element, field + i, holder), i);
+		info.SetValue(target, info.FieldType.IsArray ? array : Activator.CreateInstance(info.FieldType, array));
 	}
 
 	// The objects being filled, outermost first.

@@ -330,7 +330,7 @@ public partial class Game : IProfilingDelegate
 
         public bool enablePurchasePackage;
         public GameJSON.FloorClear clearFloorData;
-        public StageBonusList stageBonusList;
+        public StageBonusList stageBonusList = new StageBonusList(new GameJSON.StageBonus());   // no reply carries the stage bonuses (GameJSON.StageBonus): none
 
         public bool isDailyUpdate;
 
@@ -528,7 +528,7 @@ public partial class Game : IProfilingDelegate
         /// <summary>
         ///IOS 1.3 Next checkin mgr here;
         /// </summary>
-        public DailyCheckinV13Manager dailyCheckinV13Mgr;
+        public DailyCheckinV13Manager dailyCheckinV13Mgr = new DailyCheckinV13Manager();   // no reply carries the check-in schedule (GameJSON.V13CheckinData): none
 
         public bool isUnlimitLoopVictory = false;
         public int purchaseEffectCount;

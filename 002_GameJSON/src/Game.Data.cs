@@ -222,7 +222,7 @@ public partial class Game
 		database.storiesData = new Dictionary<int, GameJSON.Story>();
 		foreach (GameJSON.Story each in _ParseLines<GameJSON.Story>(lines))
 		{
-			database.stories[each.storyId] = new Story();
+			database.stories[each.storyId] = new Story() { storyId = each.storyId, name = each.name, relatedFloorId = each.relatedFloorId, storyIndex = each.storyIndex };
 			database.storiesData[each.storyId] = each;
 		}
 		_WriteJson("API_DATA_STORY_JSON", lines ?? new string[0], restoring);

@@ -18,7 +18,6 @@ public class ViewsTests
 	{
 		// WorldMap_Stage (Flow.ToStage): the zone and stage chosen
 		{ ViewIndex.WORLDMAP_FLOOR, () => { _Stage(); return new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_STAGE }; } },
-		{ ViewIndex.WORLDMAP_FLOOR_RECORD, () => { _Stage(); return null; } },
 		// Flow.EnterFloor: the floor entered, the helpers the server lists
 		{ ViewIndex.WORLDMAP_HELPER_SELECTION, () => _Floor() },
 		// WorldMap_HelperSelection_View.OnItemTapped: the helper chosen
@@ -100,6 +99,42 @@ public class ViewsTests
 		// Flow.EnterAnrenaFloor: the arena's helpers asked for, then the team screen's helper button
 		{ ViewIndex.ARENA_SELECT_HELPER, () => { View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetArenaHelper(done, null));
 			data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM;
+			return data; } },
+		// the offline mode (OfflineMode_Main_View.ShouldEnterScene inits its manager): the main screen's stage bar opens
+		// the day's floors, its sorting options a group's records, a record row (its OnItemTapped) the floor's record, the
+		// one a won offline floor keeps (OfflineModeManager.GetFloorClearData, UpdateFloorScoreRecord: no battle calls them yet)
+		{ ViewIndex.OFFLINE_MODE_FLOOR_LIST, () => _Offline(0) },
+		{ ViewIndex.OFFLINE_MODE_FLOOR_RECORD_LIST, () => _Offline(1) },
+		{ ViewIndex.OFFLINE_MODE_FLOOR_RECORD, () => { _Offline(1);
+			Floor floor = Game.database.floors[OfflineModeManager.GetInstance().floorIds[0]];
+			OfflineModeManager.GetInstance().selectedPartyModeFloorId = floor.floorId;
+			OfflineModeManager.GetInstance().selectedOfflineModeFloor = floor;
+			OfflineModeManager.GetInstance().GetFloorClearData();
+			OfflineModeManager.GetInstance().UpdateFloorScoreRecord();
+			View.ViewData data = new View.ViewData();
+			data.setParamInt("Selected_Session_Id", 1);
+			return data; } },
+		// the inventory list's sell and convert buttons (Inventory_Inventory_View), with the cards a draw gave
+		{ ViewIndex.INVENTORY_SELL, () => { _Drawn(); return null; } },
+		{ ViewIndex.INVENTORY_CONVERT_INGREDIENT, () => { _Drawn(); return new View.ViewData() { backViewIndex = ViewIndex.INVENTORY_TAB_LIST }; } },
+		// a reward's draw (Social_Reawrd_V17_View: the collected monsters kept, the reward claimed, its cards drawn) plays
+		// on the draw screen, whose effect shows several cards on the result screen (DrawCardEffect2)
+		{ ViewIndex.DRAWCARD_FRIEND_DRAW, () => _Draw() },
+		{ ViewIndex.SHOP_DRAWCARDS_RESULT, () => _Draw() },
+		// WorldMap_Floor_View's record option: the floor's re-challenge records asked for (Game.ReChallengeRecord)
+		{ ViewIndex.WORLDMAP_FLOOR_RECORD, () => { _Stage();
+			Floor floor = Game.database.floors[1];
+			List<RankingRecord> records = new List<RankingRecord>();
+			_Wait(done => Game.ReChallengeRecord(floor.floorId, () => {
+				foreach (GameJSON.RankingRecord record in floor.rechallengeRecordList.data.record) records.Add(new RankingRecord(record, true));
+				done(); }, () => { }));
+			View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_FLOOR };
+			data.setParamObject("KEY_RECHALLENGE_RECORD", records);
+			data.setParamObject("KEY_FLOOR", new RankingFloor(floor));
+			return data; } },
+		// CoopPlay_RankingFloor_View: a co-op floor chosen (the screen asks its ranking, ranking/records)
+		{ ViewIndex.COOPPLAY_RANKINGLIST, () => { View.ViewData data = new View.ViewData();
+			data.setParamObject("KEY_FLOOR", new RankingFloor(Game.database.floors[1]));
 			return data; } },
 	};
 
@@ -205,6 +240,32 @@ public class ViewsTests
 		return data;
 	}
 
+	// the offline mode's main screen inits its manager (its groups of floors); stage 1602 is the one its bar shows
+	static View.ViewData _Offline(int group)
+	{
+		OfflineModeManager.GetInstance().Init();
+		Game.SetCurrentStage(Game.database.stages[1602]);
+		View.ViewData data = new View.ViewData();
+		data.setParamInt("Selected_Floor_GpId", group);
+		return data;
+	}
+
+	// a draw's reply carries the user's cards (Game.LuckyDraw gives them to Game.SetUser): the login's and two drawn
+	static List<int> _Drawn()
+	{
+		if (Game.runtimeData.user.inventory.cards.Count < 3)
+			Game.SetUser(new GameJSON.BaseJson() { respond = 1, cards = Game.runtimeData.userJson.cards.Concat(new[] { "2|9|0|1|1|0", "3|101|0|1|1|0" }).ToArray() });
+		return new List<int>() { 2, 3 };
+	}
+
+	static View.ViewData _Draw()
+	{
+		View.ViewData data = new View.ViewData();
+		Game.runtimeData.storedCollectedMonstersId = Game.runtimeData.user.collectedMonsterIds.ToList();
+		data.setParamObject("KEY_LUCKYDRAW_OBJECT", new Luckydraw(TOS.DrawMachineType.DIAMOND, _Drawn(), null, 0, 0, ViewIndex.SOCIAL_REWARD_V17_LIST, false, Game.runtimeData.drawMachineEffectType, false));
+		return data;
+	}
+
 	static Helper _Helper()
 	{
 		return new Helper() { helperCard = Game.runtimeData.user.helperCard };
@@ -257,6 +318,7 @@ public class ViewsTests
 				ResourcesManager.PatchManager.Reset();   // the next test's start finds no patch taken, as a fresh start does
 				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
 				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				typeof(OfflineModeManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);   // nor the offline mode
 				MPLobbyLogic.GetInstance().Disconnect();
 				Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, null);
 			}
@@ -271,29 +333,25 @@ public class ViewsTests
 
 	// The screens that still fail, each for the reason the README gives.
 	static readonly ViewIndex[] STILL_FAILING = {
-		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_SELL,
+		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
-		ViewIndex.INVENTORY_CONVERT_INGREDIENT,
-		ViewIndex.PREFERENCES_GENERIC_MENU, ViewIndex.SHOP_DRAWCARDS_RESULT,
-		ViewIndex.WORLDMAP_STORYLIST, ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM, ViewIndex.WORLDMAP_FLOOR_RECORD,
+		ViewIndex.PREFERENCES_GENERIC_MENU,
+		ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM,
 		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.GUILD_WARFARE_SELECT_TEAM, ViewIndex.GUILD_WARFARE_SELECT_HELPER, ViewIndex.GUILD_WARFARE_MAP,
 		ViewIndex.GUILD_WARFARE_FLOOR,
 		ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
 		ViewIndex.BUDO_BATTLE_SELECT_TEAM,
-		ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_RANKINGLIST,
+		ViewIndex.MULTIPLAY_LOBBY,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.ARENA_FACILITY_DETAIL,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING, ViewIndex.ARENA_SELECT_SINGLE_DEFENSE_TEAMMATE,
 		ViewIndex.ARENA_SELECT_MULTI_DEFENSE_TEAMMATE, ViewIndex.ARENA_PAST_RECORD_DETAIL,
 		ViewIndex.ARENA_CURRENT_RECORD_DETAIL, ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE,
-		ViewIndex.ARENA_DAN_FACILITY_LIST, ViewIndex.OFFLINE_MODE_FLOOR_LIST, ViewIndex.OFFLINE_MODE_FLOOR_RECORD_LIST,
+		ViewIndex.ARENA_DAN_FACILITY_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
-		ViewIndex.DRAWCARD_FRIEND_DRAW,
-		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
 		ViewIndex.GUILD_GOLDSTORE_HELPER, ViewIndex.BUDO_BATTLE_MAIN,
-		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
-		ViewIndex.OFFLINE_MODE_MAIN };
+		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL };
 
 	static bool _Shown(ViewIndex index)
 	{
