@@ -82,8 +82,9 @@ public class MiniGameTests
 			{
 				foreach (GUI_Button cell in cells)
 				{
-					if (cell != null) Tap(mini.cam, cell.transform.position, 0.01f);   // a quick finger
+					if (cell != null && !GUILibObject.guiCamera.enabled) Tap(mini.cam, cell.transform.position, 0.01f);   // a quick finger, while the battle's camera is off
 				}
+				if (GUILibObject.guiCamera.enabled) EngineHost.RunFrames(10, 0.02f);   // the time up: no more taps, or the battle's board takes them
 			}
 			Assert.Equal(MiniGame_FloorAttribute.ButtonState.NotReady, fever.currentButtonState);
 			Assert.True(fever.lastScore >= 2000, "score " + fever.lastScore);
