@@ -4,6 +4,10 @@ using System.Collections.Generic;
 /// Enemy skill that puts a gem status (detonation, electric ...) on random gems: num gems when
 /// the enemy appears, then numPerRound more at the end of every whole round, never more than
 /// maxNum marked gems on the board at once. Gems that cannot take the status are skipped.
+/// useAsWaveSkill gives the wave-skill icon (HealPlayerEveryTurnEA's direct _DeActivate of a wave skill adds
+/// nothing here: the base runs it whenever the handler is on). Nothing settles statusParam (3, 0, 18: no
+/// reader) nor the rest: every caller passes element -1, no outcomes or condition, delay, extra value or
+/// keepAfterDeath.
 /// </summary>
 public class BombGemV3EA : NewEnemyAttribute
 {
@@ -14,19 +18,8 @@ public class BombGemV3EA : NewEnemyAttribute
 	int _numPerRound { get { return _e_numPerRound.Value; } set { _e_numPerRound.Value = value; } }
 	OBDEZA.MIntParam _e_maxNum = new OBDEZA.MIntParam();
 	int _maxNum { get { return _e_maxNum.Value; } set { _e_maxNum.Value = value; } }
-	readonly int _statusParam;
 	readonly bool _onlyNormalGem;
 	readonly bool _addOnActivate;
-	readonly int _element;
-	readonly SkillOutcome _outcomeWhenTouched;
-	readonly int _delayRound;
-	readonly int _extraValue;
-	readonly SkillOutcome _outcomeWhenNotErased;
-	readonly SkillCondition _condition;
-	readonly bool _useCondition;
-	readonly int _conditionValue;
-	readonly bool _useAsWaveSkill;
-	readonly bool _keepAfterDeath;
 
 	public BombGemV3EA(GemStatus gemStatus, int num, int numPerRound, int maxNum, int statusParam, bool onlyNormalGem, bool addOnActivate,
 		int element = -1, SkillOutcome outcomeWhenTouched = null, int delayRound = 0, int extraValue = 0,
@@ -37,19 +30,8 @@ public class BombGemV3EA : NewEnemyAttribute
 		_num = num;
 		_numPerRound = numPerRound;
 		_maxNum = maxNum;
-		_statusParam = statusParam;
 		_onlyNormalGem = onlyNormalGem;
 		_addOnActivate = addOnActivate;
-		_element = element;
-		_outcomeWhenTouched = outcomeWhenTouched;
-		_delayRound = delayRound;
-		_extraValue = extraValue;
-		_outcomeWhenNotErased = outcomeWhenNotErased;
-		_condition = condition;
-		_useCondition = useCondition;
-		_conditionValue = conditionValue;
-		_useAsWaveSkill = useAsWaveSkill;
-		_keepAfterDeath = keepAfterDeath;
 		if (useAsWaveSkill && waveSkillIconId != 0)
 		{
 			WaveSkillIconId = waveSkillIconId;
@@ -113,7 +95,6 @@ public class BombGemV3EA : NewEnemyAttribute
 		for (int i = 0; i < gems.Length; i++)
 		{
 			if (gems[i] == null) continue;
-			if (_element >= 0 && gems[i].element != _element) continue;
 			if (_onlyNormalGem && gems[i].element == (int)Element.ID.HEART) continue;
 			if (!GemStatus.CanAddStatus(gems[i], _gemStatus)) continue;
 			candidates.Add(i);

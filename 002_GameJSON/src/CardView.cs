@@ -37,13 +37,11 @@ public class CardView : iMonoBehaviour {
 	public const int SHOW_ANIMATION_STAR = 4;
 
 	Card _card;
-	bool _isAwakeningHint;
 	Vector3 _inventoryButtonCenter = new Vector3(170f, -900f, 0f);
 
-	/// <summary>Shows the card (hidden until a pop-up). isAwakeningHint marks the awakening button pop-up.</summary>
+	/// <summary>Shows the card (hidden until a pop-up). Nothing settles isAwakeningHint (every caller: false).</summary>
 	public void Setup(Card card, bool isAwakeningHint) {
 		_card = card;
-		_isAwakeningHint = isAwakeningHint;
 		if (cardFrame != null) {
 			cardFrame.Setup(card);
 		}
@@ -135,9 +133,8 @@ public class CardView : iMonoBehaviour {
 		}, iTween.EaseType.easeOutBack);
 	}
 
-	/// <summary>The pop-up for the awakening button: as PopUp, marked as the awakening hint.</summary>
+	/// <summary>The pop-up for the awakening button: as PopUp.</summary>
 	public void AwakeningIconPopUp(Vector3 startCenter, CardViewController.Flow flow, bool noDelay) {
-		_isAwakeningHint = true;
 		PopUp(startCenter, flow, noDelay);
 	}
 

@@ -14,10 +14,7 @@ public class CardView_CardObject : iMonoBehaviour {
 	public ParticleSystem rainbow_PS;
 	public ParticleSystem explosion_PS;
 
-	Card _card;
-
 	public void Setup(Card card) {
-		_card = card;
 		if (cardMonster != null) {
 			cardMonster.Setup(card);
 		}

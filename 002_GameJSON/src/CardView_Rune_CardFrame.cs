@@ -12,10 +12,7 @@ public class CardView_Rune_CardFrame : MonoBehaviour {
 	public TextContent chargingType_TC;
 	public tk2dSprite[] star_Sprites;
 
-	Rune _rune;
-
 	public void Setup(Rune rune) {
-		_rune = rune;
 		if (rune == null) {
 			return;
 		}

@@ -2,17 +2,15 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// One essence slot of a rune on the embed screen: its index, the kind of slot, and the essence
-/// set in it (none when empty); a tap on a filled slot runs its action.
+/// One essence slot of a rune on the embed screen: the essence set in it (the id is also its
+/// genus, as Rune builds its essences; none when empty); a tap on a filled slot runs its action.
+/// Nothing settles index and slotType (no reader).
 /// </summary>
 public class EssenceEmbedSlot : MonoBehaviour
 {
 	public Button slot_Btn;
 	public Transform essenceContainer_T;
 
-	private int _index;
-	private int _essenceId;
-	private Fever.SlotType _slotType;
 	private EssenceIcon _icon;
 
 	public static EssenceEmbedSlot Create()
@@ -22,13 +20,11 @@ public class EssenceEmbedSlot : MonoBehaviour
 
 	public void Setup(int index, int essenceId, Fever.SlotType slotType, Action onTap)
 	{
-		_index = index;
-		_essenceId = essenceId;
-		_slotType = slotType;
 		if (_icon == null)
 		{
 			_icon = EssenceIcon.Create(essenceContainer_T != null ? essenceContainer_T : transform);
 		}
+		_icon.Init(new RuneEssence(essenceId, essenceId));
 		_icon.gameObject.SetActive(true);
 		if (slot_Btn != null)
 		{
@@ -38,9 +34,6 @@ public class EssenceEmbedSlot : MonoBehaviour
 
 	public void SetupEmpty(int index, Fever.SlotType slotType)
 	{
-		_index = index;
-		_essenceId = 0;
-		_slotType = slotType;
 		if (_icon != null)
 		{
 			_icon.gameObject.SetActive(false);

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The footer of the guild's member lists: the player's place in the list as it is sorted now (sort type shown
-/// by the list), out of how many members, and a button that goes to the player's row. It slides in and out as a
+/// The footer of the guild's member lists: the player's place in the list as it is sorted now (nothing settles
+/// what sortType would change: the place is the one in the list given), out of how many members, and a button that goes to the player's row. It slides in and out as a
 /// ContainerObject and can be moved up or down (MoveToY).
 /// </summary>
 public class Guild_RankingList_FooterPanel : FooterInfoPanel {
@@ -15,11 +15,9 @@ public class Guild_RankingList_FooterPanel : FooterInfoPanel {
 
 	public const float MOVE_TIME = 0.25f;
 
-	SortType _sortType;
 	int _myRank;
 
 	public void Setup(SortType sortType, List<Helper> members, Action onGoToMyRank) {
-		_sortType = sortType;
 		_myRank = 0;
 		int uid = Game.runtimeData != null && Game.runtimeData.user != null ? Game.runtimeData.user.uid : 0;
 		int count = members == null ? 0 : members.Count;

@@ -5,7 +5,6 @@
 public class HideEnemy_EA : NewEnemyAttribute
 {
 	EnemyAttribute _enemyAttribute;
-	bool _hidden;
 
 	public HideEnemy_EA(EnemyAttribute enemyAttribute = null)
 	{
@@ -40,7 +39,6 @@ public class HideEnemy_EA : NewEnemyAttribute
 
 	protected override void _Activate()
 	{
-		_hidden = true;
 		if (_enemyAttribute != null)
 		{
 			_enemyAttribute.Activate(_enemyInstance);
@@ -49,7 +47,6 @@ public class HideEnemy_EA : NewEnemyAttribute
 
 	protected override void _DeActivate()
 	{
-		_hidden = false;
 		if (_enemyAttribute != null)
 		{
 			bool skipEnd = false;

@@ -15,7 +15,6 @@ public class Icon : MonoBehaviour {
 	public tk2dSprite icon_Sprite;
 
 	IconIndex _iconIndex = IconIndex.NONE;
-	IconAnchor _anchor = IconAnchor.MiddleCenter;
 	bool _cameraScale = true;
 	float _scale = 1f;
 
@@ -57,7 +56,6 @@ public class Icon : MonoBehaviour {
 
 	/// <summary>Moves the picture so that the anchor point of the icon is at the object's origin.</summary>
 	void SetAnchor(IconAnchor anchor) {
-		_anchor = anchor;
 		if (icon_Sprite == null || icon_Sprite.transform == transform) {
 			return;
 		}

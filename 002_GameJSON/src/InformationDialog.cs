@@ -21,7 +21,6 @@ public class InformationDialog : iMonoBehaviour {
 
 	InformationDialogData _data;
 	readonly List<SingleButton> _buttons = new List<SingleButton>();
-	bool _shown;
 
 	public InformationDialogData data {
 		get { return _data; }
@@ -85,14 +84,12 @@ public class InformationDialog : iMonoBehaviour {
 	}
 
 	public void Show() {
-		_shown = true;
 		gameObject.SetActive(true);
 		transform.localScale = Vector3.one;
 	}
 
 	/// <summary>Takes the dialog down; with destroy it is removed for good.</summary>
 	public void Hide(bool destroy = false) {
-		_shown = false;
 		gameObject.SetActive(false);
 		if (destroy) {
 			aliveInstances.Remove(this);

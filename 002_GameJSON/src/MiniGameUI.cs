@@ -27,7 +27,6 @@ public class MiniGameUI
 	public bool puzzleMaskDropping;
 	public int timeBarAniCount;
 
-	private Cam2DControl _camControl;
 	private GameObject _rootGO;
 	private GameObject _backgroundGO;
 	private Transform _timeBarT;
@@ -35,7 +34,6 @@ public class MiniGameUI
 	/// <summary>Builds the frame under the camera.</summary>
 	public void Create(Cam2DControl camControl)
 	{
-		_camControl = camControl;
 		_rootGO = new GameObject("MiniGameUI");
 		if (camControl != null)
 		{
@@ -130,6 +128,5 @@ public class MiniGameUI
 			Object.Destroy(_rootGO);
 			_rootGO = null;
 		}
-		_camControl = null;
 	}
 }

@@ -10,12 +10,10 @@ public class MiniPlayerInfoPanel : MonoBehaviour
 	public GameObject ready_GO;
 	public Transform iconContainer_T;
 
-	private MPRoomPlayer _player;
 	private GridViewDataCardIcon _icon;
 
 	public void Setup(MPRoomPlayer player)
 	{
-		_player = player;
 		if (player == null)
 		{
 			return;

@@ -1,7 +1,8 @@
 /// <summary>
 /// How one monster's attack looks in battle: whether it plays a cut-in, which attack effect it uses and the
 /// direction its skill art runs. MonsterEffectPropertyManager keeps one per monster id; skills may change the
-/// effect type for a while (SetAttackEffectType) and set it back.
+/// effect type for a while (SetAttackEffectType) and set it back. Nothing reads the cut-in or the direction
+/// (no battle art is drawn from them): only the effect type is kept.
 /// </summary>
 public class MonsterEffectProperty
 {
@@ -28,17 +29,11 @@ public class MonsterEffectProperty
 	/// </summary>
 	public const int Bleed = 1001;
 
-	private readonly bool _haveCutIn;
-
 	private MonsterAttackEffectType _attackEffectType;
-
-	private readonly Direction _direction;
 
 	public MonsterEffectProperty(bool haveCutIn, MonsterAttackEffectType attackEffectType, Direction direction)
 	{
-		_haveCutIn = haveCutIn;
 		_attackEffectType = attackEffectType;
-		_direction = direction;
 	}
 
 	public MonsterAttackEffectType GetAttackEffectType()

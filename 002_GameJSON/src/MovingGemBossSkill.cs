@@ -5,21 +5,18 @@ using UnityEngine;
 /// Boss skill that leaves a trail (fire, or slime when stopRepeatMove) on every cell the player's
 /// gem passes. Passing a cell of the trail again hurts the player by repeatDamage (or stops the
 /// move for slime). At most maxNum cells keep a trail; the oldest one is dropped first. The trail
-/// is cleared when the move ends.
+/// is cleared when the move ends. useAsWaveSkill gives the wave-skill icon; nothing settles delayRound
+/// (every caller passes 0).
 /// </summary>
 public class MovingGemBossSkill : MovingGemBossSkillParent
 {
 	readonly bool _hurtOnFirstTouch;
-	readonly bool _useAsWaveSkill;
-	readonly int _delayRound;
 	List<GameObject> _trailGO = new List<GameObject>();
 
 	public MovingGemBossSkill(float repeatDamage, bool stopRepeatMove, int maxNum, bool hurtOnFirstTouch, int type, bool useAsWaveSkill = false, int waveSkillIconId = 0, int delayRound = 0)
 		: base(repeatDamage, stopRepeatMove, maxNum, type)
 	{
 		_hurtOnFirstTouch = hurtOnFirstTouch;
-		_useAsWaveSkill = useAsWaveSkill;
-		_delayRound = delayRound;
 		if (useAsWaveSkill && waveSkillIconId != 0)
 		{
 			WaveSkillIconId = waveSkillIconId;

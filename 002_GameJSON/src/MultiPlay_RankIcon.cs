@@ -8,7 +8,6 @@ public class MultiPlay_RankIcon : MonoBehaviour {
 
 	public tk2dSprite sprite;
 
-	int _rankGroup;
 	bool _isSmall;
 
 	public static MultiPlay_RankIcon Create(int rankGroup, bool isSmall, Transform parent) {
@@ -23,7 +22,6 @@ public class MultiPlay_RankIcon : MonoBehaviour {
 	}
 
 	public void init(int rankGroup, bool isSmall) {
-		_rankGroup = rankGroup;
 		_isSmall = isSmall;
 		if (sprite == null) {
 			sprite = GetComponentInChildren<tk2dSprite>();

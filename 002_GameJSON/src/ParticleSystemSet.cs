@@ -9,20 +9,16 @@ public class ParticleSystemSet : MonoBehaviour
 {
 	public ParticleSystem[] particleSystems = new ParticleSystem[0];
 
-	private bool _active;
-
 	public void Init()
 	{
 		if (particleSystems == null || particleSystems.Length == 0)
 		{
 			particleSystems = GetComponentsInChildren<ParticleSystem>(true);
 		}
-		_active = gameObject.activeSelf;
 	}
 
 	public void SetActive(bool active)
 	{
-		_active = active;
 		gameObject.SetActive(active);
 		foreach (ParticleSystem particle in particleSystems)
 		{

@@ -6,6 +6,7 @@ using UnityEngine;
 /// The footer of the play-confirm screens: the floor's name, its stamina and waves and its limitations (one line
 /// each), an extra message when given, the floor's monster icon (a picture only: no long tap, no hover) and the
 /// start button (FooterInfoPanel's). Setup() clears it; SetupPVEItem shows the stamina a PVE item floor needs.
+/// Nothing settles what the footer would do with the team and helper it is given (the screens check them).
 /// </summary>
 public class PlayConfirm_FooterPanel : FooterInfoPanel {
 

@@ -12,21 +12,21 @@ public class RankingPopUpPanel : MonoBehaviour
 	public Button report_Btn;
 	public Button back_Btn;
 
-	private Team _team;
-	private Card _helperCard;
-	private Rune _helperRune;
 	private Action _onReport;
 	private bool _reportHidden;
 
 	/// <summary>
-	/// hideReport hides the report button (one's own record); showHelper, showRune choose the
-	/// parts shown with the team; closeOnBack lets the back button dismiss the panel.
+	/// hideReport hides the report button (one's own record); showHelper adds the helper card to the team
+	/// shown (nothing settles showRune and helperRune: the one caller shows no rune); closeOnBack lets the
+	/// back button dismiss the panel.
 	/// </summary>
 	public void Prompt(Team team, Card helperCard, Rune helperRune, Action onReport, bool hideReport = false, bool showHelper = true, bool showRune = false, bool closeOnBack = true)
 	{
-		_team = team;
-		_helperCard = showHelper ? helperCard : null;
-		_helperRune = showRune ? helperRune : null;
+		TeamViewFullTeamPanel teamPanel = ResourcesManager.PrefabLoader.Load<TeamViewFullTeamPanel>(ResourcesManager.PrefabLoader.ID.TeamFullTeamPanel_Prefab, contentContainer_GO != null ? contentContainer_GO.transform : transform);
+		if (teamPanel != null)
+		{
+			teamPanel.Setup(team, showHelper ? helperCard : null);
+		}
 		_onReport = onReport;
 		_reportHidden = hideReport;
 		if (report_Btn != null)

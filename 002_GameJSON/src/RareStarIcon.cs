@@ -10,10 +10,7 @@ public class RareStarIcon : MonoBehaviour {
 	public ParticleSystem effectFlash_PS;
 	public ParticleSystem effectBright_PS;
 
-	int _rare;
-
 	public void SetRare(int rare) {
-		_rare = rare;
 		tk2dSprite sprite = GetComponent<tk2dSprite>();
 		if (sprite != null) {
 			sprite.SetSprite(rare > 0 ? "rareStar" + rare : "rareStar0");

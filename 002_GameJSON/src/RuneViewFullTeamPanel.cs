@@ -15,10 +15,8 @@ public class RuneViewFullTeamPanel : iMonoBehaviour {
 
 	readonly RuneIcon[] _icons = new RuneIcon[HELPER_SLOT + 1];
 	readonly Rune[] _runes = new Rune[HELPER_SLOT + 1];
-	Team _team;
 
 	public void Setup(Team team, bool showHelper, Card helperCard, Rune helperRune, Action<int, Rune> onTap = null) {
-		_team = team;
 		for (int slot = 0; slot < HELPER_SLOT; slot++) {
 			Rune r = null;
 			if (team != null && team.runes != null) {

@@ -1,19 +1,17 @@
 /// <summary>
-/// Checks the player's HP share (current / max) against percent: by default valid at or above it;
-/// flee asks for at least percent (1 = full HP); below100 asks for less than percent (1 = not
+/// Checks the player's HP share (current / max) against percent: by default valid at or above it
+/// (flee, its callers' "HP 100%", asks the same); below100 asks for less than percent (1 = not
 /// at full HP).
 /// </summary>
 public class SC_HP : SkillCondition
 {
 	readonly float _percent;
 	readonly bool _below100;
-	readonly bool _flee;
 
 	public SC_HP(float percent, bool below100 = false, bool flee = false)
 	{
 		_percent = percent;
 		_below100 = below100;
-		_flee = flee;
 	}
 
 	protected override void _Activate()

@@ -6,7 +6,8 @@ using UnityEngine;
 /// monsters is multiplied at each player attack (a rate of 0 stops their attack), their recovery
 /// is multiplied, and their HP multiplier is set. Rates are fixed numbers or FloatInterface values
 /// read at attack time. Outcomes with the same id (not -1) do not stack: only the first one
-/// switched on works until it is switched off.
+/// switched on works until it is switched off. A rate of 0 stops the attack as SO_IncreaseAbility_V3 does;
+/// nothing settles stopAttackWhenZero or recoverAtAttack (every caller passes false).
 /// </summary>
 public class SO_IncreaseAbility : PlayerMonsterSkillOutcome
 {

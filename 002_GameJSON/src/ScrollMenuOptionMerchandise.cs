@@ -15,15 +15,12 @@ public class ScrollMenuOptionMerchandise : ScrollMenuOption
 	public Button icon_Btn;
 
 	private Merchandise _merchandise;
-	private bool _showNewMark;
-	private bool _iconTouchEnabled = true;
 
 	/// <summary>
 	/// Shows merchandise at once (not through a list); showNew marks it new.
 	/// </summary>
 	public void Init(Merchandise merchandise, bool showNew = true)
 	{
-		_showNewMark = showNew;
 		_showNew = showNew;
 		data = merchandise;
 		_Init();
@@ -70,7 +67,6 @@ public class ScrollMenuOptionMerchandise : ScrollMenuOption
 	/// </summary>
 	public void SetEnableIconTouch(bool enable)
 	{
-		_iconTouchEnabled = enable;
 		if (icon_Btn != null)
 		{
 			icon_Btn.enable = enable;

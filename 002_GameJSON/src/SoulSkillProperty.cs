@@ -1,5 +1,6 @@
 /// <summary>
-/// One soul skill's values, kept by SoulSkillPropertyController under its index.
+/// One soul skill's values, kept by SoulSkillPropertyController under its index. Nothing settles
+/// isAwakenSkill and awakenBonus (no reader).
 /// </summary>
 public partial class SoulSkillProperty
 {
@@ -10,8 +11,6 @@ public partial class SoulSkillProperty
 	int _time;
 	int _value1;
 	int _value2;
-	int _isAwakenSkill;
-	float _awakenBonus;
 	int _floorId;
 
 	public SoulSkillProperty(int index, SoulSkillType type, int damage, int time, int value1, int value2, int isAwakenSkill, float awakenBonus, int floorId)
@@ -22,8 +21,6 @@ public partial class SoulSkillProperty
 		_time = time;
 		_value1 = value1;
 		_value2 = value2;
-		_isAwakenSkill = isAwakenSkill;
-		_awakenBonus = awakenBonus;
 		_floorId = floorId;
 	}
 }

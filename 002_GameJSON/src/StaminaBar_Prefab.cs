@@ -10,17 +10,12 @@ public class StaminaBar_Prefab : MonoBehaviour
 	public TextContent stamina_TC;
 	public Button bar_Btn;
 
-	private int _stamina = -1;
-	private bool _showMax;
-
 	/// <summary>
 	/// onTap runs on a tap (none: no tap); stamina below 0 leaves the number to the game's stamina
-	/// display; showMax adds the maximum.
+	/// display; nothing settles showMax (its one caller: false, no maximum shown).
 	/// </summary>
 	public void Setup(Action onTap, int stamina, bool showMax)
 	{
-		_stamina = stamina;
-		_showMax = showMax;
 		if (bar_Btn != null)
 		{
 			bar_Btn.onTap = onTap;

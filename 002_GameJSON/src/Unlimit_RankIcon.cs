@@ -8,8 +8,6 @@ public class Unlimit_RankIcon : MonoBehaviour {
 
 	public tk2dSprite sprite;
 
-	int _rank;
-
 	public static Unlimit_RankIcon Create(int rank, Transform parent) {
 		Unlimit_RankIcon icon = ResourcesManager.PrefabLoader.Load<Unlimit_RankIcon>(ResourcesManager.PrefabLoader.ID.Unlimit_RankIcon, parent);
 		if (icon == null) {
@@ -22,7 +20,6 @@ public class Unlimit_RankIcon : MonoBehaviour {
 	}
 
 	public void init(int rank) {
-		_rank = rank;
 		if (sprite == null) {
 			sprite = GetComponentInChildren<tk2dSprite>();
 		}

@@ -12,7 +12,6 @@ public class UpgradeExpBar : MonoBehaviour {
 	public tk2dSlicedSprite add_Sprite;
 
 	Rect _inner = new Rect(0, 0, 100, 10);
-	Vector2 _size = new Vector2(100, 20);
 	float _current;
 	float _next;
 	bool _levelUp;
@@ -24,7 +23,6 @@ public class UpgradeExpBar : MonoBehaviour {
 			transform.localScale = Vector3.one;
 		}
 		_inner = inner;
-		_size = size;
 		if (border_Sprite != null) {
 			border_Sprite.dimensions = size;
 		}

@@ -58,8 +58,6 @@ public class WorldMap_GamePlayResult_Panel_Result : MonoBehaviour
 	public int extraGain;
 	public int[] guildWarfareLeaders = new int[0];
 
-	private bool _isSpecial;
-
 	public void Setup()
 	{
 		expGain = 0;
@@ -107,7 +105,6 @@ public class WorldMap_GamePlayResult_Panel_Result : MonoBehaviour
 
 	private void _SetLayout(bool special)
 	{
-		_isSpecial = special;
 		if (normalLayout_GO != null) normalLayout_GO.SetActive(!special);
 		if (specialLayout_GO != null) specialLayout_GO.SetActive(special);
 	}
