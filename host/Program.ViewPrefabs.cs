@@ -385,6 +385,8 @@ public static class ViewPrefabs
 		// the co-op team selection's footer: five card and rune places
 		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
 		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
+		{ typeof(GuildWarfare_Map_View), new Dictionary<string, int> { { "_floorsLocation", 25 } } },   // the war map's 25 floor places
+		{ typeof(GuildWarfare_Map_TopBar), new Dictionary<string, int> { { "showingTime_TS", 4 }, { "pendingTime_TS", 4 } } },   // its timer's four digits
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -436,6 +438,7 @@ public static class ViewPrefabs
 			view.viewIdentifier = entry.Key;
 			Placeholders.Fill(view, prefab.transform);
 			if (BESIDE.TryGetValue(entry.Key, out type)) Placeholders.Fill(prefab.AddComponent(type), prefab.transform);
+			view.titleBar.gameObject.SetActive(false);   // its placeholder would stand over the shared one's buttons
 			view.titleBar = null;   // left empty in the prefabs: the view controller's shared ones serve (View.Setup)
 			view.backBtn = null;
 			view.infoBtn = null;
@@ -447,6 +450,7 @@ public static class ViewPrefabs
 			// the play-confirm's team strip, across the screen at y 180 from the top (behind the placeholders' buttons): a
 			// finger on it picks a team
 			if (view is WorldMap_PlayConfirm_View) ((WorldMap_PlayConfirm_View)view).selectionPanelContainer_T.localPosition = new Vector3(0f, -180f, 10f);
+			if (view is Guild_Main_View) view.viewType = View.ViewType.GUILD;   // a guild screen (its title bar's warfare button works there only)
 		}
 		SharedObjects();
 	}

@@ -18,10 +18,6 @@ public partial class Game
 		public GameJSON.ArenaSettings arenaSettings;
 		public GameJSON.GuildWarInfoData guildWarData;
 		public GameJSON.GuildWarMissionItem[] guildWarMissionItems = new GameJSON.GuildWarMissionItem[0];
-		public GameJSON.GuildWarfareUser guildWarfareUser;
-		public GameJSON.GuildWarfareDetail guildWarfareDetail;
-		public GameJSON.GuildWarfareInfo guildWarfareInfo;
-		public GameJSON.GuildWarfareFloorDetails guildWarfareFloorDetails;
 		public GameJSON.PlayerMissionProgress missionProgress;
 		public List<string> repeatChallengeData = new List<string>();
 		public List<Merchandise> stagePurchaseList = new List<Merchandise>();
@@ -398,24 +394,26 @@ public partial class Game
 		runtimeData.isGuildWarMissionEnable = runtimeData.guildWarMissionItems.Length > 0;
 	}
 
+	// The guild warfare replies go to GuildWarfareManager, where the warfare screens read them.
 	public static void SetGuildWarfareUser(GameJSON.GuildWarfareUser warfareUser)
 	{
-		runtimeData.guildWarfareUser = warfareUser;
+		GuildWarfareManager.GetInstance().warfareUser = warfareUser;
 	}
 
 	public static void SetGuildWarfareDetail(GameJSON.GuildWarfareDetail detail)
 	{
-		runtimeData.guildWarfareDetail = detail;
+		GuildWarfareManager.GetInstance().warfareDetail = detail;
 	}
 
 	public static void SetGuildWarfareInfo(GameJSON.GuildWarfareInfo json)
 	{
-		runtimeData.guildWarfareInfo = json;
+		GuildWarfareManager.GetInstance().currEventAnnouncement = json.data.announcement ?? string.Empty;
 	}
 
+	// The reply's floorList (the group's floors) is read by no screen: the map's list stays the login's.
 	public static void SetGuildWarfareFloorInfo(GameJSON.GuildWarfareFloorDetails json)
 	{
-		runtimeData.guildWarfareFloorDetails = json;
+		GuildWarfareManager.GetInstance().SetFloorInfos(json.data.floorInfo);
 	}
 
 	/// <summary>

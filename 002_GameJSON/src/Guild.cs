@@ -29,5 +29,7 @@ public partial class Guild {
 	public Guild(GameJSON.Guild data) {
 		this.guildId = data.guildId;
 		this.totalRequests = data.totalRequests;
+		this.warfareStartTime = data.warfareStartTime;
+		this.warfareEndTime = data.warfareEndTime;
 	}
 }

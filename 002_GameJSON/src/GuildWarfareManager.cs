@@ -209,6 +209,19 @@ public class GuildWarfareManager
 		return floors;
 	}
 
+	// The floors' scores of a group's area (Game.GuildWarfareFloorInfo), by floor id.
+	public void SetFloorInfos(GameJSON.GuildWarfareFloorInfo[] infos)
+	{
+		if (infos == null)
+		{
+			return;
+		}
+		foreach (GameJSON.GuildWarfareFloorInfo info in infos)
+		{
+			_floorInfos[info.floorId] = info;
+		}
+	}
+
 	public Floor GetSelectedFloor()
 	{
 		Floor floor;

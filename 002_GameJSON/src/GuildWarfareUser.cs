@@ -1,11 +1,4 @@
-/// <summary>
-/// The signed-in user's side in the guild warfare, as the screens outside GameJSON name it: the
-/// server's GameJSON.GuildWarfareUser (guild score and rank, the user's group, bonus and battle
-/// end times, raid floors, limited attack monsters, wave and defense points).
-/// </summary>
-public class GuildWarfareUser : GameJSON.GuildWarfareUser
-{
-	public GuildWarfareUser()
-	{
-	}
-}
+// The signed-in user's side in the guild warfare (guild score and rank, the user's group, bonus and battle end times,
+// raid floors, limited attack monsters, wave and defense points), as the screens outside GameJSON name it: the
+// server's own GameJSON.GuildWarfareUser, as Game's guild warfare requests set it (GuildWarfareManager.warfareUser).
+global using GuildWarfareUser = GameJSON.GuildWarfareUser;

@@ -195,6 +195,7 @@ namespace GameServer
 				if (topic == null) topic = GuildJoinReply(path, param, user);
 				if (topic == null) topic = MerchantReply(path, user);
 				if (topic == null) topic = BudoReply(path, user);
+				if (topic == null) topic = GuildWarfareReply(path, param, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

@@ -97,6 +97,19 @@ public class ViewsTests
 		{ ViewIndex.ARENA_DEFENSE_FACILITY_LIST, () => _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null, true)) },
 		{ ViewIndex.ARENA_LAST_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
 		{ ViewIndex.ARENA_CURRENT_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
+		// the guild's warfare button (MenuTitleBar.EnableGoGuildWarfareAction): the warfare login, then the map; its list
+		// button; a group's land (GuildWarfare_Map_View.GoToWarfare): the group's floors asked for; a floor of the land
+		// (GuildWarfare_Floor_View.OnItemTapped, Flow.EnterGuildWarfareFloor); the team screen's OnTeamTap (helper, member)
+		{ ViewIndex.GUILD_WARFARE_MAP, () => _Warfare() },
+		{ ViewIndex.GUILD_WARFARE_INFO, () => _Warfare() },
+		{ ViewIndex.GUILD_WARFARE_FLOOR, () => { _Warfare(); GuildWarfareManager.GetInstance().selectedGuildWarfareGroup = 1;
+			_Wait(done => Game.GuildWarfareFloorInfo(1, done, null)); return null; } },
+		{ ViewIndex.GUILD_WARFARE_SELECT_TEAM, () => _WarfareFloor() },
+		{ ViewIndex.GUILD_WARFARE_SELECT_HELPER, () => { _WarfareFloor(); View.ViewData data = new View.ViewData();
+			data.setParamObject("KEY_TEMPORARY_TEAMS", Common.GetTeams());
+			data.setParamObject("KEY_HELPERLIST", GuildWarfareManager.GetInstance().helpers);
+			return data; } },
+		{ ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE, () => { _WarfareFloor(); return _TeamTap(); } },
 		// Flow.EnterAnrenaFloor: the arena's helpers asked for, then the team screen's helper button
 		{ ViewIndex.ARENA_SELECT_HELPER, () => { View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetArenaHelper(done, null));
 			data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM;
@@ -124,6 +137,30 @@ public class ViewsTests
 		_Guild();
 		_Wait(done => Game.GuildSystem.GetMemberList(done, null));
 		return null;
+	}
+
+	static View.ViewData _Warfare()
+	{
+		_Guild();
+		_Wait(done => GuildWarfareManager.GetInstance().GetGuildWarfareLogin(done));
+		return null;
+	}
+
+	// the first floor of the blue land (group 1, the data set's guildWarfareFloors) chosen and entered, its helpers asked
+	static View.ViewData _WarfareFloor()
+	{
+		_Warfare();
+		GuildWarfareManager manager = GuildWarfareManager.GetInstance();
+		manager.selectedGuildWarfareGroup = 1;
+		manager.selectedGuildWarfareFloorId = manager.GetFloorWithSelectedArea(1)[0].id;
+		Floor floor = manager.GetSelectedFloor();
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		_Wait(done => manager.GetGuildWarfareHelper(list => done()));
+		View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.GUILD_WARFARE_FLOOR };
+		data.setParamObject("KEY_HELPERLIST", manager.helpers);
+		return data;
 	}
 
 	static View.ViewData _Arena(Action<Action> call)
@@ -257,6 +294,7 @@ public class ViewsTests
 				ResourcesManager.PatchManager.Reset();   // the next test's start finds no patch taken, as a fresh start does
 				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
 				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				typeof(GuildWarfareManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				MPLobbyLogic.GetInstance().Disconnect();
 				Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, null);
 			}
@@ -276,9 +314,6 @@ public class ViewsTests
 		ViewIndex.INVENTORY_CONVERT_INGREDIENT,
 		ViewIndex.PREFERENCES_GENERIC_MENU, ViewIndex.SHOP_DRAWCARDS_RESULT,
 		ViewIndex.WORLDMAP_STORYLIST, ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM, ViewIndex.WORLDMAP_FLOOR_RECORD,
-		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
-		ViewIndex.GUILD_WARFARE_SELECT_TEAM, ViewIndex.GUILD_WARFARE_SELECT_HELPER, ViewIndex.GUILD_WARFARE_MAP,
-		ViewIndex.GUILD_WARFARE_FLOOR,
 		ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
 		ViewIndex.BUDO_BATTLE_SELECT_TEAM,
 		ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_RANKINGLIST,

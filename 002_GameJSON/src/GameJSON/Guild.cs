@@ -8,5 +8,8 @@ namespace GameJSON
         public int guildId;
         public int totalRequests;
         public GuildWarfareUser warfareUser;
+        // When the guild's warfare runs (server seconds; -1: none scheduled).
+        public int warfareStartTime = -1;
+        public int warfareEndTime = -1;
     }
 }
