@@ -404,7 +404,8 @@ public partial class Game
 			{
 				string text = each.level;
 				int level = MParser.ParseToInt(ref text);
-				database.guildLevelSettings[level] = new Guild.GuildLevelSettings();
+				string rent = each.rentHelperMax;
+				database.guildLevelSettings[level] = new Guild.GuildLevelSettings() { level = level, rentHelperMax = MParser.ParseToInt(ref rent) };
 				database.guildLevels[level] = each;
 			}
 		}
@@ -439,11 +440,12 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// The login reply's data, kept whole (runtimeLoginData).
+	/// The login reply's data, kept whole (runtimeLoginData); its budo tournament's state goes to BudoBattleManager.
 	/// </summary>
 	public static void SetData(GameJSON.Login.Data data, bool restoring = false)
 	{
 		runtimeData.runtimeLoginData = data ?? new GameJSON.Login.Data();
+		BudoBattleManager.GetInstance().SetBudoLoginInfo(runtimeData.runtimeLoginData.budoBattle);
 		_WriteJson("API_DATA_JSON", runtimeData.runtimeLoginData, restoring);
 	}
 

@@ -2,14 +2,15 @@
 // The client reaches it only through the GAME_SERVER_URL environment variable (Core.Config builds
 // its base URLs from it). It answers each request in the form the client parses:
 //   GET  /config/...        the settings reply (GameJSON.Config form: no envelope), api_url = <base>/api/
-//   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...},"cards":[...]} - a new user per unknown
+//   *    /api/user/login    {"respond":1,"user":{"uid":..,"session":..,...},"cards":[...],"data":{..}} - a new user per unknown
 //                           deviceKey, starting with one card (the first monster of the "monsters" lines) as helper
 //   *    /api/user/register the same reply for a new user of that deviceKey, named as asked, whose card is the first
 //                           monster of the partner's attribute ("attribute", the monster line's 6th field)
 //   *    /tosapi/<name>     data downloads: {"respond":1,"data":{"<name>":[...lines...]}} from the data set (empty when unset)
 // The data set: one file per table in data/ beside this file (data/<name>.txt, one line per record, in the line form
 // the client's setter for that table parses), loaded as the server starts; SetData replaces a table's lines. The
-// table "waves" is no download: lines "floorId|monsterId[:characteristic],...|level", one per wave of the floor, in order.
+// table "guildLevels" has one JSON object a line (GameJSON.GuildLevel). The table "waves" is no download: lines
+// "floorId|monsterId[:characteristic],...|level", one per wave of the floor, in order.
 //   *    /api/<other>       {"respond":1,"user":{...}} for the calling uid/session; respond 0 for an unknown session
 //   GET  /patch/...         the patch list and bundles (LocalGameServer.Patch.cs)
 // Every reply carries the header HASH = MD5 of its body, as the client's respond check expects.
@@ -143,7 +144,7 @@ namespace GameServer
 				if (!_data.TryGetValue(name, out lines)) lines = new string[0];
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
-					{ "data", new Dictionary<string, object>() { { name, lines } } },
+					{ "data", new Dictionary<string, object>() { { name, Array.ConvertAll(lines, line => line.StartsWith("{") ? (object)JsonDocument.Parse(line).RootElement : line) } } },
 				};
 			}
 			if (path.StartsWith("patch/")) return PatchReply(path);
@@ -171,6 +172,7 @@ namespace GameServer
 					{ "cards", _cards[uid] },
 					{ "crafts", Crafts() },
 					{ "essences", Essences() },
+					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() } } },
 				};
 			}
 			else

@@ -58,6 +58,12 @@ public class ViewsTests
 			_Wait(done => Game.GetBudoHelperList(Game.database.floors[1].floorId, helpers => done(), () => { }));
 			data.setParamObject("KEY_HELPERLIST", BudoBattleManager.GetInstance().helpers);
 			return data; } },
+		// BuDoBattle_Top_Bar's left button, on the budo main (whose ShouldEnterScene asked for the tournament, Game.GetBudoInfo)
+		{ ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET, () => { _Wait(done => Game.GetBudoInfo(done, null)); return null; } },
+		// the bracket's proceed: its next opponent's floor chosen and entered (Flow.EnterBuDoBattleFloor)
+		{ ViewIndex.BUDO_BATTLE_SELECT_TEAM, () => _BudoFloor() },
+		// the guild gold store menu (a plain view), the guild synced (ShortcutButton)
+		{ ViewIndex.GUILD_GOLDSTORE_HELPER, () => _Guild() },
 		// ShareTeamAssignPopUpDialog._OnCardIconSelect: the teams and the slot tapped
 		{ ViewIndex.TEAM_SELECTION_SINGLE, () => { View.ViewData data = new View.ViewData();
 			List<Team> teams = Common.GetTeams();
@@ -193,6 +199,23 @@ public class ViewsTests
 		return data;
 	}
 
+	// the bracket's next opponent (its one other slot) chosen (BuDoBattle_Tournament_Bracket_View.WaitforAnimBeforeProceed) and
+	// its floor entered (Flow.EnterBuDoBattleFloor): the helpers asked
+	static View.ViewData _BudoFloor()
+	{
+		BudoBattleManager manager = BudoBattleManager.GetInstance();
+		_Wait(done => Game.GetBudoInfo(done, null));
+		manager.selectedBudoBattleFloorId = manager.GetBudoFloorInfo()[1].floorId;
+		Floor floor = manager.GetSelectedFloor();
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		_Wait(done => Game.GetBudoHelperList(floor.floorId, helpers => done(), () => { }));
+		View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET };
+		data.setParamObject("KEY_HELPERLIST", manager.helpers);
+		return data;
+	}
+
 	// a team screen's OnTeamTap on its leader's slot: the teams, the slot, whether it holds the team's last card
 	static View.ViewData _TeamTap()
 	{
@@ -257,6 +280,8 @@ public class ViewsTests
 				ResourcesManager.PatchManager.Reset();   // the next test's start finds no patch taken, as a fresh start does
 				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
 				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				// nor the budo tournament (the login's flags, the bracket, the floor chosen)
+				typeof(BudoBattleManager).GetField("myInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				MPLobbyLogic.GetInstance().Disconnect();
 				Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, null);
 			}
@@ -279,8 +304,6 @@ public class ViewsTests
 		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.GUILD_WARFARE_SELECT_TEAM, ViewIndex.GUILD_WARFARE_SELECT_HELPER, ViewIndex.GUILD_WARFARE_MAP,
 		ViewIndex.GUILD_WARFARE_FLOOR,
-		ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
-		ViewIndex.BUDO_BATTLE_SELECT_TEAM,
 		ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_RANKINGLIST,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.ARENA_FACILITY_DETAIL,
@@ -291,7 +314,6 @@ public class ViewsTests
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
 		ViewIndex.DRAWCARD_FRIEND_DRAW,
 		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
-		ViewIndex.GUILD_GOLDSTORE_HELPER, ViewIndex.BUDO_BATTLE_MAIN,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
 		ViewIndex.OFFLINE_MODE_MAIN };
 

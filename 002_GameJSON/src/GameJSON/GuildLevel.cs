@@ -16,5 +16,8 @@ namespace GameJSON
         public string userExpBonus;
         public string userCoinBonus;
         public string userMergeBonus; 
+        // the helpers the guild may rent (Guild.GuildLevelSettings.rentHelperMax); the name is chosen: no first-commit
+        // reader names the level's key
+        public string rentHelperMax;
     }
 }

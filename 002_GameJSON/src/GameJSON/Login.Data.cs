@@ -18,6 +18,9 @@ namespace GameJSON
             public string[] guildMembers;
             public Limitations limitations;
             public string dailyMessage;
+            // the budo tournament's state (BudoBattleManager.SetBudoLoginInfo); the key's name is chosen: no first-commit
+            // reader names it
+            public BudoLoginData budoBattle;
         }
     }
 }
