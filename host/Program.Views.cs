@@ -47,6 +47,7 @@ public static class BootLoaderScene
 		library.ScrollBarDialog = Prefab<ScrollBarDialog>("ScrollBarDialog");
 		library.p_ProgressPart = Prefab<ProgressPart>("p_ProgressPart");
 		library.p_InputBox = Prefab<InputBox>("p_InputBox");
+		if (library.p_InputBox.GetComponent<BoxCollider>() == null) library.p_InputBox.AddComponent<BoxCollider>();   // a dialog places its input box by its collider
 		library.p_NotificationBar = Prefab<NotificationBar>("p_NotificationBar");
 		foreach (System.Reflection.FieldInfo field in typeof(Boot_Prefab_Library).GetFields())
 		{
