@@ -39,7 +39,6 @@ public class ChatUIPanelButton : MonoBehaviour
 	public Transform filterButtonsContainer_T;
 	public float filterButtonGap = 60f;
 
-	private CloseButtonType _closeButtonType = CloseButtonType.QUIT;
 	private readonly List<ChatFilterButton> _filterButtons = new List<ChatFilterButton>();
 	private bool _filterButtonsShown;
 
@@ -73,7 +72,6 @@ public class ChatUIPanelButton : MonoBehaviour
 
 	public void SetBackButton(Action onTap, CloseButtonType type)
 	{
-		_closeButtonType = type;
 		if (backButton != null)
 		{
 			backButton.onTap = onTap;

@@ -470,7 +470,9 @@ public class EnemyInstance : MonoBehaviour
 	/// <summary>
 	/// The enemy takes damage (element: the attack's element; attacker may be null). Defence is taken off
 	/// when considerDefence, the element bonus applies unless ignoreElement; under 1 the damage is 1 (0 when
-	/// canZero). Returns the damage dealt.
+	/// canZero). Returns the damage dealt. The hit goes to getHurtDamageEvent with its attackType (the
+	/// attributes reacting to a kind of attack read it there); with countDamage it counts in the run's
+	/// total damage to enemies and hit count. Nothing settles isSingleAttack (no reader).
 	/// </summary>
 	public float Hurt(float damage, int element = 0, PlayerMonsterInstance attacker = null, bool considerDefence = true, GameObject hitEffect = null, bool showDamage = true, bool ignoreElement = false, bool canZero = false, bool isSingleAttack = false, int attackType = 8, bool countDamage = true)
 	{
@@ -499,6 +501,15 @@ public class EnemyInstance : MonoBehaviour
 			Destroy(Instantiate(hitEffect, effectPos, Quaternion.identity), 2f);
 		}
 		ApplyDamage(finalDamage, showDamage);
+		if (countDamage)
+		{
+			Game.runtimeData.totalDamageToEnemy += finalDamage;
+			Game.runtimeData.totalDamageCountToEnemy++;
+		}
+		if (SkillInstance.getHurtDamageEvent != null)
+		{
+			SkillInstance.getHurtDamageEvent(attacker, this, finalDamage, element, attackType);
+		}
 		return finalDamage;
 	}
 

@@ -6,7 +6,8 @@ using UnityEngine;
 /// down from 0 (GetLocalPosition gives the next free one); the list puts one box
 /// (MessageBox_Base) per line into movingContainer, which an iScroll drags, reusing boxes between
 /// rebuilds. Subclasses pick the box prefab (CreateMessageBox), the gap between lines and the
-/// scroll bar's placement.
+/// scroll bar's placement. Nothing settles the ChatRoomType the callers pass (no reader; the guild
+/// chat's online list is given GUILD and FRIEND).
 /// </summary>
 public class ScrollMessageList : MonoBehaviour, IScrollMessageList
 {
@@ -30,7 +31,6 @@ public class ScrollMessageList : MonoBehaviour, IScrollMessageList
 	private readonly List<MessageBox_Base> _allBoxes = new List<MessageBox_Base>();
 	private readonly Stack<MessageBox_Base> _freeBoxes = new Stack<MessageBox_Base>();
 	private List<MessageData_Base> _datas = new List<MessageData_Base>();
-	private ChatRoomType _roomType;
 	private float _contentHeight;
 
 	protected virtual float _gap
@@ -68,7 +68,6 @@ public class ScrollMessageList : MonoBehaviour, IScrollMessageList
 
 	public void Setup(List<MessageData_Base> datas, ChatRoomType type)
 	{
-		_roomType = type;
 		if (movingContainer == null)
 		{
 			movingContainer = new GameObject("MovingContainer");
@@ -89,7 +88,6 @@ public class ScrollMessageList : MonoBehaviour, IScrollMessageList
 
 	public void RefreshMessages(List<MessageData_Base> datas, bool goToBottom, ChatRoomType type)
 	{
-		_roomType = type;
 		_datas = datas != null ? new List<MessageData_Base>(datas) : new List<MessageData_Base>();
 		ReBuildMessages();
 		if (removeMessageAdjustBuffer != 0f && movingContainer != null)
@@ -223,7 +221,6 @@ public class ScrollMessageList : MonoBehaviour, IScrollMessageList
 	/// </summary>
 	public void ResetMovingContainer(ChatRoomType type)
 	{
-		_roomType = type;
 		GoToBottom();
 	}
 

@@ -145,6 +145,9 @@ public class RoundTests
 		// the water card's 120 attack times the gems (3 of 3), the combo rate (1 + 0.25 for one combo), water on fire
 		// (1.5), less the enemy's defence (10): 120 * 1 * 1.25 * 1.5 - 10 = 215
 		Assert.Equal(90000f - 215f, Labyrinth.BattleZoneEnemy.Single().mData.mCurrentHP);
+		// the hit counts in the run's figures the result sends ("au", "av")
+		Assert.Equal(215f, Game.runtimeData.totalDamageToEnemy);
+		Assert.Equal(1, Game.runtimeData.totalDamageCountToEnemy);
 		Done();
 	}
 
