@@ -388,6 +388,8 @@ public static class ViewPrefabs
 		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
 		{ typeof(DailyCheckinV13_Prefab), new Dictionary<string, int> { { "oneDayIcons", 7 } } },   // a week's days (dailyCheckinV13Max)
 		{ typeof(StoryPanel), new Dictionary<string, int> { { "panel_Sprites", 13 } } },   // a story's cover and its zone's stage items
+		{ typeof(GuildWarfare_Map_View), new Dictionary<string, int> { { "_floorsLocation", 25 } } },   // the war map's 25 floor places
+		{ typeof(GuildWarfare_Map_TopBar), new Dictionary<string, int> { { "showingTime_TS", 4 }, { "pendingTime_TS", 4 } } },   // its timer's four digits
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -439,6 +441,7 @@ public static class ViewPrefabs
 			view.viewIdentifier = entry.Key;
 			Placeholders.Fill(view, prefab.transform);
 			if (BESIDE.TryGetValue(entry.Key, out type)) Placeholders.Fill(prefab.AddComponent(type), prefab.transform);
+			view.titleBar.gameObject.SetActive(false);   // its placeholder would stand over the shared one's buttons
 			view.titleBar = null;   // left empty in the prefabs: the view controller's shared ones serve (View.Setup)
 			view.backBtn = null;
 			view.infoBtn = null;
@@ -450,6 +453,7 @@ public static class ViewPrefabs
 			// the play-confirm's team strip, across the screen at y 180 from the top (behind the placeholders' buttons): a
 			// finger on it picks a team
 			if (view is WorldMap_PlayConfirm_View) ((WorldMap_PlayConfirm_View)view).selectionPanelContainer_T.localPosition = new Vector3(0f, -180f, 10f);
+			if (view is Guild_Main_View) view.viewType = View.ViewType.GUILD;   // a guild screen (its title bar's warfare button works there only)
 		}
 		SharedObjects();
 	}

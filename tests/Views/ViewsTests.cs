@@ -57,6 +57,12 @@ public class ViewsTests
 			_Wait(done => Game.GetBudoHelperList(Game.database.floors[1].floorId, helpers => done(), () => { }));
 			data.setParamObject("KEY_HELPERLIST", BudoBattleManager.GetInstance().helpers);
 			return data; } },
+		// BuDoBattle_Top_Bar's left button, on the budo main (whose ShouldEnterScene asked for the tournament, Game.GetBudoInfo)
+		{ ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET, () => { _Wait(done => Game.GetBudoInfo(done, null)); return null; } },
+		// the bracket's proceed: its next opponent's floor chosen and entered (Flow.EnterBuDoBattleFloor)
+		{ ViewIndex.BUDO_BATTLE_SELECT_TEAM, () => _BudoFloor() },
+		// the guild gold store menu (a plain view), the guild synced (ShortcutButton)
+		{ ViewIndex.GUILD_GOLDSTORE_HELPER, () => _Guild() },
 		// ShareTeamAssignPopUpDialog._OnCardIconSelect: the teams and the slot tapped
 		{ ViewIndex.TEAM_SELECTION_SINGLE, () => { View.ViewData data = new View.ViewData();
 			List<Team> teams = Common.GetTeams();
@@ -96,6 +102,19 @@ public class ViewsTests
 		{ ViewIndex.ARENA_DEFENSE_FACILITY_LIST, () => _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null, true)) },
 		{ ViewIndex.ARENA_LAST_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
 		{ ViewIndex.ARENA_CURRENT_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
+		// the guild's warfare button (MenuTitleBar.EnableGoGuildWarfareAction): the warfare login, then the map; its list
+		// button; a group's land (GuildWarfare_Map_View.GoToWarfare): the group's floors asked for; a floor of the land
+		// (GuildWarfare_Floor_View.OnItemTapped, Flow.EnterGuildWarfareFloor); the team screen's OnTeamTap (helper, member)
+		{ ViewIndex.GUILD_WARFARE_MAP, () => _Warfare() },
+		{ ViewIndex.GUILD_WARFARE_INFO, () => _Warfare() },
+		{ ViewIndex.GUILD_WARFARE_FLOOR, () => { _Warfare(); GuildWarfareManager.GetInstance().selectedGuildWarfareGroup = 1;
+			_Wait(done => Game.GuildWarfareFloorInfo(1, done, null)); return null; } },
+		{ ViewIndex.GUILD_WARFARE_SELECT_TEAM, () => _WarfareFloor() },
+		{ ViewIndex.GUILD_WARFARE_SELECT_HELPER, () => { _WarfareFloor(); View.ViewData data = new View.ViewData();
+			data.setParamObject("KEY_TEMPORARY_TEAMS", Common.GetTeams());
+			data.setParamObject("KEY_HELPERLIST", GuildWarfareManager.GetInstance().helpers);
+			return data; } },
+		{ ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE, () => { _WarfareFloor(); return _TeamTap(); } },
 		// Flow.EnterAnrenaFloor: the arena's helpers asked for, then the team screen's helper button
 		{ ViewIndex.ARENA_SELECT_HELPER, () => { View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetArenaHelper(done, null));
 			data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM;
@@ -159,6 +178,30 @@ public class ViewsTests
 		_Guild();
 		_Wait(done => Game.GuildSystem.GetMemberList(done, null));
 		return null;
+	}
+
+	static View.ViewData _Warfare()
+	{
+		_Guild();
+		_Wait(done => GuildWarfareManager.GetInstance().GetGuildWarfareLogin(done));
+		return null;
+	}
+
+	// the first floor of the blue land (group 1, the data set's guildWarfareFloors) chosen and entered, its helpers asked
+	static View.ViewData _WarfareFloor()
+	{
+		_Warfare();
+		GuildWarfareManager manager = GuildWarfareManager.GetInstance();
+		manager.selectedGuildWarfareGroup = 1;
+		manager.selectedGuildWarfareFloorId = manager.GetFloorWithSelectedArea(1)[0].id;
+		Floor floor = manager.GetSelectedFloor();
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		_Wait(done => manager.GetGuildWarfareHelper(list => done()));
+		View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.GUILD_WARFARE_FLOOR };
+		data.setParamObject("KEY_HELPERLIST", manager.helpers);
+		return data;
 	}
 
 	static View.ViewData _Arena(Action<Action> call)
@@ -225,6 +268,23 @@ public class ViewsTests
 		PartyModeManager.GetInstance().helpers = helpers;
 		View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.PARTY_MODE_FLOOR_SELECT };
 		data.setParamObject("KEY_HELPERLIST", helpers);
+		return data;
+	}
+
+	// the bracket's next opponent (its one other slot) chosen (BuDoBattle_Tournament_Bracket_View.WaitforAnimBeforeProceed) and
+	// its floor entered (Flow.EnterBuDoBattleFloor): the helpers asked
+	static View.ViewData _BudoFloor()
+	{
+		BudoBattleManager manager = BudoBattleManager.GetInstance();
+		_Wait(done => Game.GetBudoInfo(done, null));
+		manager.selectedBudoBattleFloorId = manager.GetBudoFloorInfo()[1].floorId;
+		Floor floor = manager.GetSelectedFloor();
+		Game.SetCurrentZone(floor.stage.zoneId);
+		Game.SetCurrentStage(floor.stage);
+		Game.SetCurrentFloor(floor);
+		_Wait(done => Game.GetBudoHelperList(floor.floorId, helpers => done(), () => { }));
+		View.ViewData data = new View.ViewData() { backViewIndex = ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET };
+		data.setParamObject("KEY_HELPERLIST", manager.helpers);
 		return data;
 	}
 
@@ -319,6 +379,9 @@ public class ViewsTests
 				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
 				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				typeof(OfflineModeManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);   // nor the offline mode
+				typeof(GuildWarfareManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				// nor the budo tournament (the login's flags, the bracket, the floor chosen)
+				typeof(BudoBattleManager).GetField("myInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				MPLobbyLogic.GetInstance().Disconnect();
 				Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, null);
 			}
@@ -337,11 +400,6 @@ public class ViewsTests
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
 		ViewIndex.PREFERENCES_GENERIC_MENU,
 		ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM,
-		ViewIndex.GUILD_WARFARE_INFO, ViewIndex.GUILD_WARFARE_SELECT_SINGLE_ATTACK_TEAMMATE,
-		ViewIndex.GUILD_WARFARE_SELECT_TEAM, ViewIndex.GUILD_WARFARE_SELECT_HELPER, ViewIndex.GUILD_WARFARE_MAP,
-		ViewIndex.GUILD_WARFARE_FLOOR,
-		ViewIndex.BUDO_BATTLE_TOURNAMENT_BRACKET,
-		ViewIndex.BUDO_BATTLE_SELECT_TEAM,
 		ViewIndex.MULTIPLAY_LOBBY,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.ARENA_FACILITY_DETAIL,
@@ -350,7 +408,6 @@ public class ViewsTests
 		ViewIndex.ARENA_CURRENT_RECORD_DETAIL, ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE,
 		ViewIndex.ARENA_DAN_FACILITY_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
-		ViewIndex.GUILD_GOLDSTORE_HELPER, ViewIndex.BUDO_BATTLE_MAIN,
 		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL };
 
 	static bool _Shown(ViewIndex index)
