@@ -300,8 +300,8 @@ public static class ViewPrefabs
 		{ PrefabLoader.ID.RuneIcon_Prefab, typeof(RuneIcon) },
 		{ PrefabLoader.ID.ScrollMenuChooseOneLuckyDrawReward_Prefab, typeof(ScrollMenuChooseOneLuckyDrawReward) },
 		{ PrefabLoader.ID.ScrollMenuChooseOneReward_Prefab, typeof(ScrollMenuChooseOneReward) },
-		{ PrefabLoader.ID.ScrollMenuOptionArenaDanFacilityOwner_Prefab, typeof(MonoBehaviour) },
-		{ PrefabLoader.ID.ScrollMenuOptionArenaFacilityOwner_Prefab, typeof(MonoBehaviour) },
+		{ PrefabLoader.ID.ScrollMenuOptionArenaDanFacilityOwner_Prefab, typeof(ScrollMenuOptionArenaDanFacilityOwner) },   // loaded as a MonoBehaviour, the row's class got from it
+		{ PrefabLoader.ID.ScrollMenuOptionArenaFacilityOwner_Prefab, typeof(ScrollMenuOptionArenaFacilityOwner) },
 		{ PrefabLoader.ID.ScrollMenuOptionBuDoBattleReward_Prefab, typeof(ScrollMenuOptionBuDoBattleReward) },
 		{ PrefabLoader.ID.ScrollMenuOptionFloor_Prefab, typeof(ScrollMenuOptionFloor) },
 		{ PrefabLoader.ID.ScrollMenuOptionFriend_Prefab, typeof(ScrollMenuOptionFriend) },
@@ -368,6 +368,11 @@ public static class ViewPrefabs
 		{ typeof(Shop_Gacha_Collection_View), new Dictionary<string, Type[]> { { "pagePrefab", new[] { typeof(Shop_Gacha_Collection_Page) } } } },
 		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } } } },   // measured by its collider
 		{ typeof(PartyMode_Main_View), new Dictionary<string, Type[]> { { "eventMessagePanel_GO", new[] { typeof(tk2dSlicedSprite) } } } },   // the event message's panel
+		// the arena's health bars, copied from a bar prefab (a building's, a building owner's row, the dan list's, the defense detail's)
+		{ typeof(Arena_Facility), new Dictionary<string, Type[]> { { "BarPrefab", new[] { typeof(ProgressBar) } } } },
+		{ typeof(Arena_DanFacilityList_View), new Dictionary<string, Type[]> { { "BarPrefab", new[] { typeof(ProgressBar) } } } },
+		{ typeof(ScrollMenuOptionArenaFacilityOwner), new Dictionary<string, Type[]> { { "progressBar_Prefab", new[] { typeof(ProgressBar) } } } },
+		{ typeof(Arena_SelfDefenseTeamDetail_View), new Dictionary<string, Type[]> { { "progressBar_Prefab", new[] { typeof(ProgressBar) } } } },
 	};
 
 	// Inspector arrays the code indexes, with the length the prefab gives them.
@@ -385,6 +390,14 @@ public static class ViewPrefabs
 		// the co-op team selection's footer: five card and rune places
 		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
 		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
+		// the arena's building lists: five building places; a defense team's five slots (its detail, the picker's footer)
+		{ typeof(Arena_FacilityList_View), new Dictionary<string, int> { { "facilities", 5 } } },
+		{ typeof(Arena_DefenseFacilityList_View), new Dictionary<string, int> { { "facilities", 5 } } },
+		{ typeof(Arena_DanFacilityList_View), new Dictionary<string, int> { { "facilities", 5 } } },
+		{ typeof(Arena_MultiButtonTopMenuBar), new Dictionary<string, int> { { "buttons", 3 }, { "buttons_Sprite", 3 }, { "buttons_TC", 3 } } },   // the records' tabs
+		{ typeof(Arena_DefenseTeamDetail), new Dictionary<string, int> { { "slotContainer", 5 }, { "cardIconContainer", 5 }, { "eaIconContainer", 5 },
+			{ "monsterDetailContainer", 5 }, { "hp_TC", 5 }, { "attack_TC", 5 } } },
+		{ typeof(Arena_DefenseTeamMultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "menuIconsContainer_T", 5 }, { "warningGrow_PS", 5 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.

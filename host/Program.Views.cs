@@ -253,9 +253,9 @@ public static class Placeholders
 		}
 		if (type == typeof(Material)) return new Material((Shader)null);   // a blank material asset
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)) return null;
-		// a [Serializable] class of the game's own (as MenuLayer.MenuButtons)
-		if (type.IsClass && !type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly == typeof(BootLoader).Assembly
-			&& type.GetConstructor(Type.EmptyTypes) != null && !_filling.Exists(o => o.GetType() == type))
+		// a [Serializable] class or struct of the game's own (as MenuLayer.MenuButtons, an arena list's building places)
+		if (!type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly == typeof(BootLoader).Assembly
+			&& (type.IsValueType && !type.IsEnum || type.IsClass && type.GetConstructor(Type.EmptyTypes) != null) && !_filling.Exists(o => o.GetType() == type))
 		{
 			object made = Activator.CreateInstance(type);
 			Fill(made, holder);

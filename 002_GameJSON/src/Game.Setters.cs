@@ -360,9 +360,13 @@ public partial class Game
 		return json == null || json.data == null || json.data.floorInfo == null ? new List<GameJSON.ArenaFloorBasic>() : json.data.floorInfo.ToList();
 	}
 
+	// The building chosen (the list's tap asked for it) is the reply's; its ranking lines (rankingList) are read by
+	// no first-commit code, so rankingUserList keeps what it holds.
 	public static void SetArenaFloorDetail(GameJSON.ArenaFloorDetails json)
 	{
 		runtimeData.arenaFloorDetails = json;
+		ArenaManager.GetInstance().selectedArenaFloor = json.data.floorDetails;
+		ArenaManager.GetInstance().selectedFloorPlayerInfo = json.data.playerInfo;
 	}
 
 	public static void SetArenaDefaultTeam(GameJSON.ArenaSettings json)

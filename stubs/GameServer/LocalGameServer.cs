@@ -191,7 +191,7 @@ namespace GameServer
 				if (topic == null) topic = CompleteReply(path, param, user);
 				if (topic == null) topic = MultiplayReply(path, param, user);
 				if (topic == null) topic = SocialReply(path, user);
-				if (topic == null) topic = ArenaReply(path, user);
+				if (topic == null) topic = ArenaReply(path, param, uid, user);
 				if (topic == null) topic = GuildJoinReply(path, param, user);
 				if (topic == null) topic = MerchantReply(path, user);
 				if (topic == null) topic = BudoReply(path, user);

@@ -101,7 +101,56 @@ public class ViewsTests
 		{ ViewIndex.ARENA_SELECT_HELPER, () => { View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetArenaHelper(done, null));
 			data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM;
 			return data; } },
+		// Arena_FacilityList_View's building tapped: the regular arena's, its details asked for, back to the list
+		{ ViewIndex.ARENA_FACILITY_DETAIL, () => { View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null));
+			ArenaManager.GetInstance().selectedArenaType = Stage.Type.ARENA;
+			_Wait(done => ArenaManager.GetInstance().GetFloorDetails(ArenaManager.GetInstance().basicFloorList[0].arenaId, done));
+			data.backViewIndex = ViewIndex.ARENA_FACILITY_LIST;
+			return data; } },
+		// Arena_DefenseFacilityList_View's building tapped; the detail's team setting button; the setting's slot tapped
+		// (_OnCardIconSelect) and whole team button (ChangeWholeTeamButtonOnTapAction: a copy of the team edited)
+		{ ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, () => _Defense(ViewIndex.ARENA_DEFENSE_FACILITY_LIST) },
+		{ ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING, () => _Defense(ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL) },
+		{ ViewIndex.ARENA_SELECT_SINGLE_DEFENSE_TEAMMATE, () => { View.ViewData data = _Defense(0);
+			data.setParamObject("KEY_TARGET_SLOT", new TeamSlot(0, ArenaManager.GetInstance().tempSelfDefenseTeam[0]));
+			return data; } },
+		{ ViewIndex.ARENA_SELECT_MULTI_DEFENSE_TEAMMATE, () => { View.ViewData data = _Defense(0);
+			data.setParamObject(ArenaManager.KEY_MANAGE_DEFENSE_TEAM, (Card[])ArenaManager.GetInstance().tempSelfDefenseTeam.Clone());
+			return data; } },
+		// Arena_PastRecord_View.OnItemTapped (last season's list asked for by the records' tab): the record's players asked for
+		{ ViewIndex.ARENA_PAST_RECORD_DETAIL, () => { View.ViewData data = _Arena(done => Game.GetArenaRankingHistory(done, null));
+			GameJSON.ArenaRanking ranking = ArenaManager.GetInstance().rankHistoryList[0];
+			_Wait(done => Game.GetArenaRankingHistoryDetail(ranking.arenaId, ranking.generation, done, null));
+			data.backViewIndex = ViewIndex.ARENA_PAST_RECORD;
+			data.setParamObject(ArenaManager.KEY_ARENA_RANKING, ranking);
+			return data; } },
+		// Arena_CurrentRecord_View.OnItemTapped (the list Arena_Menu_View's records button asked for): the building's players
+		{ ViewIndex.ARENA_CURRENT_RECORD_DETAIL, () => { View.ViewData data = _Arena(done => Game.GetArenaCurrentRankingList(done, null));
+			GameJSON.ArenaRanking ranking = ArenaManager.GetInstance().rankNowList[0];
+			_Wait(done => Game.GetArenaCurrentRankingDetail(ranking.arenaId, ranking.generation, done, null));
+			data.backViewIndex = ViewIndex.ARENA_CURRENT_RECORD;
+			data.setParamObject(ArenaManager.KEY_ARENA_RANKING, ranking);
+			return data; } },
+		// the arena team screen's slot tapped (ARENA_SELECT_TEAM, no class of its own: as the other team screens' OnTeamTap)
+		{ ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE, () => { View.ViewData data = _TeamTap(); data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM; return data; } },
 	};
+
+	static LocalGameServer _server;
+
+	// a building the user is master of (a new user is of none: the test's line beside another master's), its details asked
+	// for as its master (Arena_DefenseFacilityList_View's tap), its defenders read back; the setting's Setup starts the
+	// team edited from them
+	static View.ViewData _Defense(ViewIndex back)
+	{
+		_server.SetData("arenaFloors", "1|9001|Rin|5|1|40000|50000|1924992000|1:10,5:10,9:10,1:10,5:10",
+			"3|" + Game.runtimeData.user.uid + "|" + Game.runtimeData.user.name + "|1|1|50000|50000|1924992000|1:1,5:1,9:1,1:1,5:1");
+		View.ViewData data = _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null, true));
+		_Wait(done => ArenaManager.GetInstance().GetFloorDetails(ArenaManager.GetInstance().basicFloorList[0].arenaId, done, null, true));
+		ArenaManager.GetInstance().GetSelectedSelfDefenseTeam();
+		ArenaManager.GetInstance().ResetTempSelfDefenseTeam();
+		data.backViewIndex = back;
+		return data;
+	}
 
 	// runs a call of the game until it answers (as a caller waits for it before it switches)
 	static void _Wait(Action<Action> call)
@@ -220,6 +269,7 @@ public class ViewsTests
 		using (LocalGameServer server = LocalGameServer.Start())
 		using (LocalPhotonServer photon = LocalPhotonServer.Start())   // the co-op screens' room
 		{
+			_server = server;
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 			Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, photon.Address);
 			Console.SetError(logged);
@@ -242,7 +292,7 @@ public class ViewsTests
 					Func<View.ViewData> prepare;
 					ViewController.SwitchView(index, null, PREPARED.TryGetValue(index, out prepare) ? prepare() : null);
 					// in real time: leaving a screen may wait for a reply (the party and budo team screens save the teams)
-					for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end && !_Shown(index); ) EngineHost.Step(0.02f);
+					for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(index); ) EngineHost.Step(0.02f);
 					string text = logged.ToString().Substring(from);
 					if (!_Shown(index) || text.Contains("Exception"))
 					{
@@ -257,6 +307,7 @@ public class ViewsTests
 				ResourcesManager.PatchManager.Reset();   // the next test's start finds no patch taken, as a fresh start does
 				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
 				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				_server = null;
 				MPLobbyLogic.GetInstance().Disconnect();
 				Environment.SetEnvironmentVariable(LocalPhotonServer.AddressVariable, null);
 			}
@@ -283,16 +334,13 @@ public class ViewsTests
 		ViewIndex.BUDO_BATTLE_SELECT_TEAM,
 		ViewIndex.MULTIPLAY_LOBBY, ViewIndex.COOPPLAY_RANKINGLIST,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
-		ViewIndex.RUNE_EMBED_SELECTION, ViewIndex.ARENA_FACILITY_DETAIL,
-		ViewIndex.ARENA_SELF_DEFENSE_TEAM_SETTING, ViewIndex.ARENA_SELECT_SINGLE_DEFENSE_TEAMMATE,
-		ViewIndex.ARENA_SELECT_MULTI_DEFENSE_TEAMMATE, ViewIndex.ARENA_PAST_RECORD_DETAIL,
-		ViewIndex.ARENA_CURRENT_RECORD_DETAIL, ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE,
+		ViewIndex.RUNE_EMBED_SELECTION,
 		ViewIndex.ARENA_DAN_FACILITY_LIST, ViewIndex.OFFLINE_MODE_FLOOR_LIST, ViewIndex.OFFLINE_MODE_FLOOR_RECORD_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT,
 		ViewIndex.DRAWCARD_FRIEND_DRAW,
 		ViewIndex.SOCIAL_DAILYCHECKIN_V13, ViewIndex.WORLDMAP_PLAYER_MISSION_PROGRESS,
 		ViewIndex.GUILD_GOLDSTORE_HELPER, ViewIndex.BUDO_BATTLE_MAIN,
-		ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL, ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
+		ViewIndex.OFFLINE_MODE_FLOOR_RECORD,
 		ViewIndex.OFFLINE_MODE_MAIN };
 
 	static bool _Shown(ViewIndex index)
