@@ -40,7 +40,8 @@ public static class LocalServices
 		_room = room;
 		// the co-op battle's phase as it changes (a move is played while it is MoveGemAndComboCount, 12 s of frames)
 		string coop = Game.runtimeData.isCoopMode && CoopModeController.HadInit() && CoopModeController.instance.phase != CoopModeController.Phase.None
-			? "co-op " + CoopModeController.instance.phase + " (this program's player " + CoopModeController.instance.clientPlayerIndex + ")" : null;
+			? "co-op " + CoopModeController.instance.phase + " (this program's player " + CoopModeController.instance.clientPlayerIndex
+			+ ", the turn of player " + CoopModeController.instance.controlPlayerIndex + ")" : null;
 		if (coop != null && coop != _coop) print("frame " + frame + ": " + coop);
 		_coop = coop;
 		// the guild chat's lines as they come, sent or received (the sender's uid)

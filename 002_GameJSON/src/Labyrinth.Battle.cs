@@ -432,6 +432,12 @@ public partial class Labyrinth
 		Puzzle.endWholeRound();
 		CalculateDisplayKiller();
 		RestoreGameplay.SaveGame(false);   // the round as it ended: a restart resumes from here
+		if (Game.runtimeData.isCoopMode && BattleZoneEnemy.Count > 0)
+		{
+			// co-op: this player's round is over; the next starts when every player's is (CoopModeController.PhaseUpdate), the turn passed on
+			MPGameLogic.GetInstance().CoopPlayerStatusUpdate(MPGame.CoopPlayerStatus.EndWholeRound);
+			CoopModeController.instance.ShouldStartRound();
+		}
 		CheckEndBattleZone();
 	}
 
@@ -589,6 +595,14 @@ public partial class Labyrinth
 	public void Victory2()
 	{
 		RestoreGameplay.gameState = 1;
+		if (Game.runtimeData.isMultiPlay)
+		{
+			// a multiplay floor is won with its room: "multiplay/complete" with the room's players, whose reply shows the result
+			MPGameLogic.GetInstance().GameVictory();
+			MPGameLogic.GetInstance().GameCompletedAndReportToServer();
+			LeaveBattle(null);
+			return;
+		}
 		Game.ClearCurrentFloor(() => LeaveBattle(ViewIndex.WORLDMAP_GAME_PLAY_RESULT));
 	}
 
@@ -638,9 +652,9 @@ public partial class Labyrinth
 
 	/// <summary>
 	/// The battle is over: the saved battle is dropped, the skills and floor attributes hear the gameplay is left, and the menus
-	/// switch to view.
+	/// switch to view (none: the multiplay report switches them).
 	/// </summary>
-	private void LeaveBattle(ViewIndex view)
+	private void LeaveBattle(ViewIndex? view)
 	{
 		GUILibObject.DisableGUIButton();
 		RestoreGameplay.End();
@@ -649,7 +663,7 @@ public partial class Labyrinth
 		Raise(SkillInstance.actualExitGameplayEvent);
 		LevelPlayerMonster.Clear();
 		BattleZoneEnemy.Clear();
-		ViewController.SwitchView(view);
+		if (view != null) ViewController.SwitchView(view.Value);
 		Destroy(gameObject);
 	}
 
