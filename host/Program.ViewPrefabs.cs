@@ -378,11 +378,13 @@ public static class ViewPrefabs
 		{ typeof(Arena_Menu_View), new Dictionary<string, int> { { "MenuBtns", 6 } } },   // the six arena menu buttons
 		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
 		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 } } },   // the three material slots
+		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 } } },   // its two material slots
 		// the co-op waiting room: a warning and an overlay per team slot (six), the players' button places for two and three
 		{ typeof(CoopPlay_Lobby_View), new Dictionary<string, int> { { "warning_PS", 6 }, { "overlay", 6 }, { "twoPlayerButtonPos", 2 },
 			{ "threePlayerButtonPos", 3 }, { "bgs", 1 } } },
 		// the co-op team selection's footer: five card and rune places
 		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
+		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -481,6 +483,9 @@ public static class ViewPrefabs
 		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.Grid_Prefab)).GetComponent<GridPrefab>().dragDetectionLayer.passThrough = true;
+		// the play-confirm footer: the party and budo team screens place it by its renderer's bounds
+		GameObject footer = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.PlayConfirm_FooterPanel);
+		if (footer.GetComponent<Renderer>() == null) Placeholders.Add(footer, typeof(MeshRenderer));
 		GameObject chatCamera = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ChatCam_Prefab);
 		if (chatCamera.GetComponent<Camera>() == null) chatCamera.AddComponent<Camera>();   // the chat's own camera
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
