@@ -21,11 +21,11 @@ public static class LocalServices
 			+ " " + Push.LocalPushService.AddressVariable + "=" + Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable));
 	}
 
-	static string _room, _coop;
+	static string _room, _coop, _won;
 	static int _chat;
 
 	// The co-op or multiplayer room shown in the waiting room, printed as it changes: its code and its players (the
-	// master marked, then each one's status); then the co-op battle's phase; the guild chat's lines.
+	// master marked, then each one's status); then the co-op battle's phase and its players' wins; the guild chat's lines.
 	public static void Check(int frame, Action<string> print)
 	{
 		string room = null;
@@ -44,6 +44,11 @@ public static class LocalServices
 			+ ", the turn of player " + CoopModeController.instance.controlPlayerIndex + ")" : null;
 		if (coop != null && coop != _coop) print("frame " + frame + ": " + coop);
 		_coop = coop;
+		// the co-op players who won, as this program hears it (its own win, the others' victory messages)
+		MPGameRoom game = MPGameLogic.GetInstance().gameRoom;
+		string won = game == null ? null : string.Join(", ", game.GetPlayerList().Where(p => p.isVictory).Select(p => p.name));
+		if (!string.IsNullOrEmpty(won) && won != _won) print("frame " + frame + ": co-op won: " + won);
+		_won = won;
 		// the guild chat's lines as they come, sent or received (the sender's uid)
 		IList<ChatManager.IncomingMessage> chat = ChatManager.history;
 		for (_chat = Math.Min(_chat, chat.Count); _chat < chat.Count; _chat++) print("frame " + frame + ": chat u" + chat[_chat].sender + ": " + chat[_chat].text);

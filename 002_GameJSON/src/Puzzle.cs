@@ -1433,8 +1433,7 @@ public class Puzzle : JO
 	/// <summary>
 	/// The whole round is over (force: the battle zone ended, whatever was running): the board is
 	/// no longer checked and the move flags drop. The round's results (combos, erased elements,
-	/// full charges) stay readable until the next move starts; haveMoved (the round had a move) is
-	/// read by the round's end handlers, then drops: a whole round ended without a move has none.
+	/// full charges, haveMoved) stay readable until the next move starts.
 	/// </summary>
 	public static void endWholeRound(bool force = false)
 	{
@@ -1456,7 +1455,6 @@ public class Puzzle : JO
 			SkillInstance.beforeEndWholeRoundEvent();
 		}
 		SkillInstance.EndWholeRoundEvent();
-		protectedData.haveMoved = false;
 	}
 
 	/// <summary>A new move starts: the last round's results are cleared.</summary>

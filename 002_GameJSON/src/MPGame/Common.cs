@@ -6,7 +6,7 @@ namespace MPGame
 {
 	/// <summary>
 	/// Encoding helpers of the multiplayer messages: text to bytes and back (UTF-8), compressed
-	/// text (GZip) for the floor data, and message objects to bytes and back (JSON text).
+	/// text (GZip) for the floor data, and message structs to bytes and back (their packed layout).
 	/// </summary>
 	public static class Common
 	{
@@ -46,14 +46,20 @@ namespace MPGame
 			}
 		}
 
-		public static byte[] SerializeMessage<T>(T message)
+		/// <summary>
+		/// A message as its bytes: the struct's packed layout (Pack = 1: the fields in order, no padding), as the
+		/// senders write it ("binary"). Read unaligned: a packed field (a long after three ints) is not aligned.
+		/// </summary>
+		public static byte[] SerializeMessage<T>(T message) where T : struct
 		{
-			return StringToBinary(Newtonsoft.Json.JsonConvert.SerializeObject(message));
+			byte[] data = new byte[System.Runtime.CompilerServices.Unsafe.SizeOf<T>()];
+			System.Runtime.InteropServices.MemoryMarshal.Write(data, in message);
+			return data;
 		}
 
-		public static T DeserializeMsg<T>(byte[] data)
+		public static T DeserializeMsg<T>(byte[] data) where T : struct
 		{
-			return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(BinaryToString(data));
+			return System.Runtime.InteropServices.MemoryMarshal.Read<T>(data);
 		}
 	}
 
