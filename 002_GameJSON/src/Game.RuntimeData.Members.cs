@@ -361,7 +361,7 @@ public partial class Game
 
 		public bool shouldShowStagePurchase
 		{
-			get { return stagePurchaseList != null && stagePurchaseList.Count > 0; }
+			get { return purchaseStages != null && purchaseStages.Count > 0; }
 		}
 
 		public bool inviteOldUserAvailable;

@@ -20,7 +20,6 @@ public partial class Game
 		public GameJSON.GuildWarMissionItem[] guildWarMissionItems = new GameJSON.GuildWarMissionItem[0];
 		public GameJSON.PlayerMissionProgress missionProgress;
 		public List<string> repeatChallengeData = new List<string>();
-		public List<Merchandise> stagePurchaseList = new List<Merchandise>();
 		public GameJSON.PartyModeBasic partyModeBasic;
 	}
 
@@ -442,9 +441,9 @@ public partial class Game
 
 	#region Stage purchase, merchant, story, repeat challenge
 
-	static List<Merchandise> _Merchandises(GameJSON.Merchandise[] list)
+	static List<Merchandise> _Merchandises(GameJSON.Merchandise[] list, Merchandise.MerchantType type = Merchandise.MerchantType.MERCHANT)
 	{
-		return list == null ? new List<Merchandise>() : list.Select(m => new Merchandise(m)).ToList();
+		return list == null ? new List<Merchandise>() : list.Select(m => new Merchandise(m, type)).ToList();
 	}
 
 	public static void SetMerchandiseData(GameJSON.Merchandise[] merchandises)
@@ -454,7 +453,8 @@ public partial class Game
 
 	public static void SetStageForPurchaseData(GameJSON.StagePurchaseList json)
 	{
-		runtimeData.stagePurchaseList = _Merchandises(json == null || json.data == null ? null : json.data.stagePurchaseList);
+		// the stages on sale, which the sale's lobby lists (StageSelling_NormalMenu_15_0_View)
+		runtimeData.purchaseStages = _Merchandises(json == null || json.data == null ? null : json.data.stagePurchaseList, Merchandise.MerchantType.PURCHASE_STAGE);
 	}
 
 	public static void SetStageForGuildPurchaseData(GameJSON.StagePurchaseList json)

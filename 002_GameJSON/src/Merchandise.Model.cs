@@ -28,8 +28,9 @@ public partial class Merchandise {
 	public bool userLiked;
 	public int category;
 	public int subCategory;
-	// The stage group a stage purchase is listed under, and the icon it shows in place of its own.
-	public int stageCategory;
+	// The stage group a stage purchase is listed under (the reply's category), and the icon it shows in place of its own
+	// (no reply gives one).
+	public int stageCategory { get { return category; } }
 	public string overrideIconValue = string.Empty;
 	// The cards (or things) the requirement asks for, and how many of each.
 	public List<object> requireValueContent = new List<object>();

@@ -187,6 +187,24 @@ public class ViewsTests
 			return data; } },
 		// the arena team screen's slot tapped (ARENA_SELECT_TEAM, no class of its own: as the other team screens' OnTeamTap)
 		{ ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE, () => { View.ViewData data = _TeamTap(); data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM; return data; } },
+		// the screens a new user is refused: ShortcutButton's stage sale entry asks for the stages on sale
+		// (Game.GetPurchaseStageList), in the sale's window (runtimeData.purchaseStage: no reply carries a GameJSON.StagePurchase)
+		{ ViewIndex.STAGESELLING_LOBBY_15_0, () => { Game.runtimeData.purchaseStage = new Game.PurchaseStage(new GameJSON.StagePurchase()
+			{ startTime = Common.getTimeStamp() - 3600, endTime = Common.getTimeStamp() + 3600 });
+			_Wait(done => Game.GetPurchaseStageList(done, null));
+			return new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_WORLD_MAP }; } },
+		// MPGameLogic's floor end (Game.ClearCurrentFloor): the floor's closing stories (none: nothing fills floorCompleteAVGs)
+		// and what follows them (the caller's goes on to WORLDMAP_GAME_PLAY_RESULT, which needs a battle's result)
+		{ ViewIndex.WORLDMAP_AVG, () => { View.ViewData data = new View.ViewData();
+			data.setParamObject(WorldMap_AVG_View.KEY_AVG_LIST, Game.runtimeData.floorCompleteAVGs);
+			data.setParamObject(WorldMap_AVG_View.KEY_AVG_ON_COMPLETE_ACTION, (Action)(() => { }));
+			return data; } },
+		// (no screen enters it but itself, with a sub menu: the preferences main menu has no class) a menu of the config
+		// reply's form (GameJSON.Config.menuItems, which nothing keeps)
+		{ ViewIndex.PREFERENCES_GENERIC_MENU, () => { View.ViewData data = new View.ViewData();
+			data.setParamObject(Preferences_GenericMenu_View.KEY_MENUITEMS, new PreferenceMenuItem(new GameJSON.Config.MenuItem() { name = "Help",
+				subMenu = new List<GameJSON.Config.MenuItem>() { new GameJSON.Config.MenuItem() { name = "FAQ", url = "http://127.0.0.1/" } } }));
+			return data; } },
 	};
 
 	static LocalGameServer _server;
@@ -430,6 +448,7 @@ public class ViewsTests
 				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				typeof(OfflineModeManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);   // nor the offline mode
 				_server = null;
+				Game.runtimeData.purchaseStage = new Game.PurchaseStage();   // nor a stage sale's window
 				typeof(GuildWarfareManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				// nor the budo tournament (the login's flags, the bracket, the floor chosen)
 				typeof(BudoBattleManager).GetField("myInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -449,10 +468,9 @@ public class ViewsTests
 	static readonly ViewIndex[] STILL_FAILING = {
 		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
-		ViewIndex.PREFERENCES_GENERIC_MENU,
-		ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM,
+		ViewIndex.WORLDMAP_ROOM,
 		ViewIndex.MULTIPLAY_LOBBY,
-		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
+		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION,
 		ViewIndex.ARENA_DAN_FACILITY_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT };
