@@ -385,6 +385,7 @@ public static class ViewPrefabs
 		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
 		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 } } },   // the three material slots
 		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 } } },   // its two material slots
+		{ typeof(Rune_Embed_View), new Dictionary<string, int> { { "essenceEmbedSlots", 3 } } },   // a rune's three essence slots
 		// the co-op waiting room: a warning and an overlay per team slot (six), the players' button places for two and three
 		{ typeof(CoopPlay_Lobby_View), new Dictionary<string, int> { { "warning_PS", 6 }, { "overlay", 6 }, { "twoPlayerButtonPos", 2 },
 			{ "threePlayerButtonPos", 3 }, { "bgs", 1 } } },

@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// One essence slot of a rune on the embed screen: the essence set in it (the id is also its
-/// genus, as Rune builds its essences; none when empty); a tap on a filled slot runs its action.
-/// Nothing settles index and slotType (no reader).
+/// genus, as Rune builds its essences; none when empty); a tap on a filled slot runs its action, on
+/// an empty one lists the essences of the slot's rarity to set in it (Rune_Embed_Selection_View).
+/// Nothing settles a filled slot's index and slotType (no reader).
 /// </summary>
 public class EssenceEmbedSlot : MonoBehaviour
 {
@@ -40,7 +41,12 @@ public class EssenceEmbedSlot : MonoBehaviour
 		}
 		if (slot_Btn != null)
 		{
-			slot_Btn.onTap = null;
+			slot_Btn.onTap = delegate
+			{
+				Game.runtimeData.targetEmbedSlotIndex = index;
+				Game.runtimeData.targetEmbedSlotType = slotType;
+				ViewController.SwitchView(ViewIndex.RUNE_EMBED_SELECTION);
+			};
 		}
 	}
 }

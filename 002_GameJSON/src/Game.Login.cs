@@ -117,6 +117,8 @@ public partial class Game
 		if (data.appearedMonsterIds != null) SetAppearedMonster(data.appearedMonsterIds);
 		if (data.guildMembers != null) SetUserGuildMembers(data.guildMembers);
 		if (!string.IsNullOrEmpty(data.dailyMessage)) runtimeData.dailyMessage = data.dailyMessage;
+		// the co-op emoji chosen on this device (CoopPlay_Emoji_Setting_View.SaveSettings), else the preset nine
+		runtimeData.selectedEmoji = GameStateManager.StringToIntArray(IMPlayerPrefManager.GetString("RUNTIME_EMOJI_SETTING", Emoji.defaultEmojiSetting));
 		Core.MarkDailyUpdated();
 	}
 

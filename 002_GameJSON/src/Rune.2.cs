@@ -416,9 +416,9 @@ public partial class Rune : Fever {
       }
       feverSkills = skillList.ToArray();
       SetSkillList(feverSkills);
+      // The rune's own slots: GetInfoInDB assigned the master Fever's list by reference.
+      essenceSlotTypes = new List<Fever.SlotType>();
       for (int i = 0; i < runeData.typeOfRuneEssenceSlots.Count; i++) {
-        // Appends to essenceSlotTypes, which GetInfoInDB assigned by reference from the master
-        // Fever, so the shared master list is also extended.
         essenceSlotTypes.Add((Fever.SlotType)runeData.typeOfRuneEssenceSlots[i]);
       }
     }

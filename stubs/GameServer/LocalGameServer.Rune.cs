@@ -1,6 +1,7 @@
 // Stands in for the game's server: the user's runes (crafts; a piece of LocalGameServer). Every user has the runes of
 // the "crafts" lines (data/crafts.txt, or SetData), in the form ObjectParser.ParseRune reads with '#'
-// ("runeId#created#createType#feverId#craftType#..."; craftType 0: the rune is its fever's, the "dragonList" lines);
+// ("runeId#created#createType#feverId#craftType#..."; craftType 0: the rune is its fever's, the "dragonList" lines;
+// 1: crafted from essences, with its own essence ids and slot rarities, the line's last two fields);
 // the login and registration replies carry them as "crafts". A new user's second team has the first of them on its
 // leader (LocalGameServer.Team.cs).
 namespace GameServer

@@ -185,6 +185,15 @@ public class ViewsTests
 			data.backViewIndex = ViewIndex.ARENA_CURRENT_RECORD;
 			data.setParamObject(ArenaManager.KEY_ARENA_RANKING, ranking);
 			return data; } },
+		// the runes list's rune chosen (RUNES_TAB_LIST has no class: the user's essence-crafted rune, as its option would);
+		// the embed screen's empty slot tapped (EssenceEmbedSlot.SetupEmpty): the slot and its rarity
+		{ ViewIndex.RUNE_EMBED, () => { _EmbedRune(); return null; } },
+		{ ViewIndex.RUNE_EMBED_SELECTION, () => { _EmbedRune();
+			ViewController.SwitchView(ViewIndex.RUNE_EMBED);
+			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.RUNE_EMBED); ) EngineHost.Step(0.02f);
+			((Rune_Embed_View)ViewController.currentView).essenceEmbedSlots[0].slot_Btn.onTap();
+			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.RUNE_EMBED_SELECTION); ) EngineHost.Step(0.02f);
+			return null; } },
 		// the arena team screen's slot tapped (ARENA_SELECT_TEAM, no class of its own: as the other team screens' OnTeamTap)
 		{ ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE, () => { View.ViewData data = _TeamTap(); data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM; return data; } },
 	};
@@ -375,6 +384,11 @@ public class ViewsTests
 		return data;
 	}
 
+	static void _EmbedRune()
+	{
+		Game.runtimeData.selectedToBeEmbedRune = Game.runtimeData.user.runesInventory.runes.Values.First(rune => rune.isEmbedRune);
+	}
+
 	static Helper _Helper()
 	{
 		return new Helper() { helperCard = Game.runtimeData.user.helperCard };
@@ -452,8 +466,7 @@ public class ViewsTests
 		ViewIndex.PREFERENCES_GENERIC_MENU,
 		ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM,
 		ViewIndex.MULTIPLAY_LOBBY,
-		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
-		ViewIndex.RUNE_EMBED_SELECTION,
+		ViewIndex.STAGESELLING_LOBBY_15_0,
 		ViewIndex.ARENA_DAN_FACILITY_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT };
 
