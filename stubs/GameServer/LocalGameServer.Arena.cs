@@ -16,6 +16,12 @@
 //                                  "arenaId|generation|arenaName|masterUid|masterIcon|masterRank|hp|uid:name:icon:score,.."
 //                                  the players by place); past/details the players of "arenaId" and "generation"
 //   *    /api/arena/helpers        the same with "data":{"alluserList":[..]}: the data set's "helpers" lines (LocalGameServer.Floor.cs)
+//   *    /api/arena/upgrade/list   the same with "data":{"floorInfo":[..]}: the dan buildings of the user's dan level, the data
+//                                  set's "arenaDanFloors" lines "arenaId|danLevel|name|startTime|expiry|waveCount|retryTicketRequire"
+//                                  (none challenged: the server keeps no battles)
+// A user's arena record is a line of the data set's "arenaUsers" (none shipped: only data raises a user there, the server
+// keeps no arena battles) "uid|level|exp|danLevel|danExp|retryTicket|challengeStartTime|challengeEndTime"; without one,
+// the player who has not fought there yet.
 using System;
 using System.Collections.Generic;
 
@@ -117,6 +123,16 @@ namespace GameServer
 					}
 					data = new Dictionary<string, object>() { { path == "api/arena/past/list" ? "rankings" : "rankingUserDetails", list } };
 					break;
+				case "api/arena/upgrade/list":
+					foreach (string[] f in _ArenaLines("arenaDanFloors"))
+						if (f[1] == _ArenaUser(uid)[3])
+							list.Add(new Dictionary<string, object>() {
+								{ "arenaId", int.Parse(f[0]) }, { "masterName", f[2] }, { "startTime", int.Parse(f[3]) },
+								{ "expiry", int.Parse(f[4]) }, { "waveCount", int.Parse(f[5]) }, { "retryTicketRequire", int.Parse(f[6]) },
+								{ "isDanFloor", true }, { "dan_isChallenged", false },
+							});
+					data = new Dictionary<string, object>() { { "floorInfo", list } };
+					break;
 				case "api/arena/helpers":
 					string[] helpers;
 					data = new Dictionary<string, object>() { { "alluserList", _data.TryGetValue("helpers", out helpers) ? helpers : new string[0] } };
@@ -125,14 +141,16 @@ namespace GameServer
 					return null;
 			}
 			object helperCardId;
+			int[] a = Array.ConvertAll(_ArenaUser(uid), int.Parse);
 			return new Dictionary<string, object>() {
 				{ "respond", 1 },
 				{ "user", user },
 				{ "arenaUser", new Dictionary<string, object>() {
 					{ "helperCardId", user.TryGetValue("helperCardId", out helperCardId) ? helperCardId : 0 },
-					{ "level", 1 }, { "exp", 0 }, { "rank", 0 }, { "rankScore", 0 }, { "talent", new int[0] },
+					{ "level", a[1] }, { "exp", a[2] }, { "rank", 0 }, { "rankScore", 0 }, { "talent", new int[0] },
 					{ "streak", new Dictionary<string, object>() { { "count", 0 }, { "bonus", 0 }, { "endTime", 0 } } },
-					{ "subLevel", new Dictionary<string, object>() { { "level", 0 }, { "exp", 0 } } },
+					{ "subLevel", new Dictionary<string, object>() { { "level", a[3] }, { "exp", a[4] }, { "retryTicket", a[5] },
+						{ "challengeStartTime", a[6] }, { "challengeEndTime", a[7] } } },
 				} },
 				{ "data", data },
 			};
@@ -142,6 +160,12 @@ namespace GameServer
 		{
 			string[] lines;
 			return _data.TryGetValue(table, out lines) ? new List<string>(lines).ConvertAll(line => line.Split('|')) : new List<string[]>();
+		}
+
+		// the user's arena record: its "arenaUsers" line, else level 1 with nothing yet
+		string[] _ArenaUser(int uid)
+		{
+			return _ArenaLines("arenaUsers").Find(u => u[0] == uid.ToString()) ?? new[] { uid.ToString(), "1", "0", "0", "0", "0", "0", "0" };
 		}
 
 		// a building's defenders: the team its master sent, else its line's

@@ -102,6 +102,12 @@ public class ViewsTests
 		{ ViewIndex.ARENA_DEFENSE_FACILITY_LIST, () => _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null, true)) },
 		{ ViewIndex.ARENA_LAST_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
 		{ ViewIndex.ARENA_CURRENT_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
+		// MenuTitleBarButton.SetArenaHomeBtn's upgrade button (arena level 10 in the dan challenge window: the server's
+		// "arenaUsers" line for the user, cleared once read): the dan buildings asked for
+		{ ViewIndex.ARENA_DAN_FACILITY_LIST, () => { _server.SetData("arenaUsers", Game.runtimeData.user.uid + "|10|2700|0|0|1|0|1924992000");
+			View.ViewData data = _Arena(done => Game.ArenaGetDanFloors(done, null));
+			_server.SetData("arenaUsers");
+			return data; } },
 		// the guild's warfare button (MenuTitleBar.EnableGoGuildWarfareAction): the warfare login, then the map; its list
 		// button; a group's land (GuildWarfare_Map_View.GoToWarfare): the group's floors asked for; a floor of the land
 		// (GuildWarfare_Floor_View.OnItemTapped, Flow.EnterGuildWarfareFloor); the team screen's OnTeamTap (helper, member)
@@ -454,7 +460,6 @@ public class ViewsTests
 		ViewIndex.MULTIPLAY_LOBBY,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION,
-		ViewIndex.ARENA_DAN_FACILITY_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT };
 
 	static bool _Shown(ViewIndex index)
