@@ -369,6 +369,11 @@ public static class ViewPrefabs
 		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } } } },   // measured by its collider
 		{ typeof(PartyMode_Main_View), new Dictionary<string, Type[]> { { "eventMessagePanel_GO", new[] { typeof(tk2dSlicedSprite) } } } },   // the event message's panel
 		{ typeof(DrawCardEffect2), new Dictionary<string, Type[]> { { "Effect_GO", new[] { typeof(Animation) } } } },   // the draw machine's animation
+		{ typeof(UpgradeAnimation_View), new Dictionary<string, Type[]> { { "upgradeEffect", new[] { typeof(Animation) } } } },   // the power-up's animation
+		{ typeof(UpgradeResult_Prefab), new Dictionary<string, Type[]> { { "expBar_Prefab", new[] { typeof(ProgressBar) } } } },   // the exp bar it copies
+		// a card's frame: the skill panel's middle is laid out by its sprite, the skill text's area by its collider
+		{ typeof(CardView_CardFrame), new Dictionary<string, Type[]> { { "skill_Midpoint", new[] { typeof(tk2dSprite) } },
+			{ "frameComponents.skillDescription_TC", new[] { typeof(BoxCollider) } }, { "frameComponents.leaderSkillDescription_TC", new[] { typeof(BoxCollider) } } } },
 		// the arena's health bars, copied from a bar prefab (a building's, a building owner's row, the dan list's, the defense detail's)
 		{ typeof(Arena_Facility), new Dictionary<string, Type[]> { { "BarPrefab", new[] { typeof(ProgressBar) } } } },
 		{ typeof(Arena_DanFacilityList_View), new Dictionary<string, Type[]> { { "BarPrefab", new[] { typeof(ProgressBar) } } } },
@@ -404,6 +409,10 @@ public static class ViewPrefabs
 		{ typeof(Arena_DefenseTeamMultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "menuIconsContainer_T", 5 }, { "warningGrow_PS", 5 } } },
 		{ typeof(GuildWarfare_Map_View), new Dictionary<string, int> { { "_floorsLocation", 25 } } },   // the war map's 25 floor places
 		{ typeof(GuildWarfare_Map_TopBar), new Dictionary<string, int> { { "showingTime_TS", 4 }, { "pendingTime_TS", 4 } } },   // its timer's four digits
+		{ typeof(PowerUpEffect), new Dictionary<string, int> { { "food_GO", 5 }, { "food_GORend", 5 } } },   // the power-up's five material slots
+		// a card's frame: its five element sprites, its five refine level marks
+		{ typeof(CardView_CardFrame), new Dictionary<string, int> { { "element_SpriteNames", 5 }, { "frameComponents.refineLevelSprite", 5 } } },
+		{ typeof(EvoluteEffect2), new Dictionary<string, int> { { "food_GOs", 5 } } },   // the evolve's five material slots
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -411,7 +420,7 @@ public static class ViewPrefabs
 		typeof(Inventory_Sell_Ingredients_View), typeof(Shop_Merchant_Multi_Purchase_View), typeof(Arena_SelectMultiDefenseTeammate_View),
 		typeof(Inventory_Inventory_View), typeof(RunesEssence_Sell_View), typeof(Runes_Sell_View), typeof(Inventory_Sell_View),
 		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View), typeof(Social_Reward_History_View),
-		typeof(Social_Reawrd_V17_View) };
+		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2) };
 
 	static void Shape(Component component)
 	{
@@ -422,7 +431,7 @@ public static class ViewPrefabs
 		{
 			object value = component;
 			foreach (string name in shape.Key.Split('.')) value = value.GetType().GetField(name).GetValue(value);
-			foreach (Type type in shape.Value) Placeholders.Add((GameObject)value, type);
+			foreach (Type type in shape.Value) Placeholders.Add(value as GameObject ?? ((Component)value).gameObject, type);
 		}
 	}
 
@@ -432,8 +441,13 @@ public static class ViewPrefabs
 		Dictionary<string, int> arrays;
 		if (ARRAYS.TryGetValue(component.GetType(), out arrays))
 			foreach (KeyValuePair<string, int> array in arrays)
-				if (((System.Collections.ICollection)component.GetType().GetField(array.Key).GetValue(component)).Count == 0)
-					Placeholders.FillArray(component, array.Key, array.Value, component.transform);
+			{
+				object target = component;   // a field of the component, or of a part it holds ("part.field")
+				string[] path = array.Key.Split('.');
+				for (int i = 0; i < path.Length - 1; i++) target = target.GetType().GetField(path[i]).GetValue(target);
+				System.Collections.ICollection value = (System.Collections.ICollection)target.GetType().GetField(path[path.Length - 1]).GetValue(target);
+				if (value == null || value.Count == 0) Placeholders.FillArray(target, path[path.Length - 1], array.Value, component.transform);
+			}
 	}
 
 	// What a screen's prefab holds beside its View: the game-play result's actions and panels (WorldMap/Result_VP).
@@ -478,7 +492,8 @@ public static class ViewPrefabs
 		foreach (KeyValuePair<PrefabLoader.ID, Type> widget in WIDGETS)
 		{
 			GameObject prefab = (GameObject)Resources.Load("Prefabs/" + widget.Key);
-			if (!widget.Value.IsAbstract && prefab.GetComponent(widget.Value) == null) Shape(Placeholders.Add(prefab, widget.Value));
+			if (!widget.Value.IsAbstract && prefab.GetComponent(widget.Value) == null)
+				foreach (Component part in Placeholders.Add(prefab, widget.Value).GetComponentsInChildren<Component>(true)) Shape(part);   // the widget and its parts
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();   // a widget is touched (and laid out) by its collider
 		}
 		// the list rows ListPrefab copies by ID (ScrollMenuOptionFloor_Prefab ...): each holds the class of its name
@@ -514,10 +529,11 @@ public static class ViewPrefabs
 		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
 	}
 
-	// The BootLoader scene's objects that views find there: each sets its instance as it starts.
+	// The BootLoader scene's objects that views find there: each sets its instance as it starts (the shared materials:
+	// a card view's monster shadow, CardView_CardMonster).
 	static void SharedObjects()
 	{
-		foreach (Type type in new[] { typeof(CardOptions_View), typeof(SortingOptions) })
+		foreach (Type type in new[] { typeof(CardOptions_View), typeof(SortingOptions), typeof(MaterialLib) })
 		{
 			GameObject go = new GameObject(type.Name);
 			go.SetActive(false);
@@ -526,5 +542,6 @@ public static class ViewPrefabs
 			Shape(shared);
 			go.SetActive(true);
 		}
+		EngineHost.SetResource("GameplayAssetBundleResources/gameplay_texture_T512_RGBA4_R", new Texture2D(2, 2));   // the shadows' sheet (blank)
 	}
 }

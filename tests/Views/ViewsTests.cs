@@ -200,6 +200,30 @@ public class ViewsTests
 			((Rune_Embed_View)ViewController.currentView).essenceEmbedSlots[0].slot_Btn.onTap();
 			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.RUNE_EMBED_SELECTION); ) EngineHost.Step(0.02f);
 			return null; } },
+		// the tutorial's shop step (WorldMap_GamePlayResult_Actions) switches to the patcher while the patch is not done (the
+		// test took it at the boot): the patcher takes it and goes on to the world map once it is done
+		{ ViewIndex.PATCHER, () => { for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end && ResourcesManager.PatchManager.onFinish != null; )
+				EngineHost.Step(0.02f);   // the boot's patch over (its end runs on a timer)
+			ResourcesManager.PatchManager.SwitchStatus(ResourcesManager.PatchManager.Status.IDLE);
+			return null; } },
+		{ ViewIndex.WORLDMAP_WORLD_MAP, () => { for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end
+			&& (ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE || !_Shown(ViewIndex.WORLDMAP_WORLD_MAP)); ) EngineHost.Step(0.02f);
+			return null; } },
+		// the upgrade screen's merge (INVENTORY_UPGRADE, no class of its own) on the card the inventory's upgrade option chose;
+		// its animation goes on to the result once it is over (PowerUpEffect)
+		{ ViewIndex.INVENTORY_UPGRADE_ANIM, () => _Upgrade() },
+		// the evolve screen's evolve (INVENTORY_EVOLVE, no class of its own) on the card the inventory's evolution option
+		// chose; its card view, the evolved card shown, tapped away goes on to the inventory
+		{ ViewIndex.INVENTORY_EVOLVE_ANIM, () => _Evolve() },
+		{ ViewIndex.INVENTORY_TAB_LIST, () => { CardView card = null;
+			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && ViewController.currentView != null
+				&& ViewController.currentView.viewIdentifier == ViewIndex.INVENTORY_EVOLVE_ANIM
+				&& ((card = (CardView)UnityEngine.Object.FindObjectOfType(typeof(CardView))) == null || !card.tapDetection.gameObject.activeSelf); ) EngineHost.Step(0.02f);
+			if (card != null) card.tapDetection.Tap();
+			return null; } },
+		{ ViewIndex.INVENTORY_UPGRADE_RESULT, () => { for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end
+			&& !_Shown(ViewIndex.INVENTORY_UPGRADE_RESULT); ) EngineHost.Step(0.02f);
+			return _Shown(ViewIndex.INVENTORY_UPGRADE_RESULT) ? ViewController.currentView.viewData : null; } },   // the data it passed on
 		// the arena team screen's slot tapped (ARENA_SELECT_TEAM, no class of its own: as the other team screens' OnTeamTap)
 		{ ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE, () => { View.ViewData data = _TeamTap(); data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM; return data; } },
 		// the screens a new user is refused: ShortcutButton's stage sale entry asks for the stages on sale
@@ -400,6 +424,44 @@ public class ViewsTests
 		return new List<int>() { 2, 3 };
 	}
 
+	// the inventory's upgrade option (Inventory_Inventory_View.PopUpOverlay) on the user's first card, a card fed to it
+	// (the materials' screen has no class) and the card's figures kept before the merge (UpgradeCardInformation); the
+	// merge's reply carries the user's cards (Game.SetUser): the material gone, the card with the material's merge exp
+	static View.ViewData _Upgrade()
+	{
+		_Drawn();
+		string[] cards = Game.runtimeData.userJson.cards;
+		Game.SetUser(new GameJSON.BaseJson() { respond = 1, cards = cards.Concat(new[] { "4|101|0|1|1|0" }).ToArray() });
+		Card card = Game.runtimeData.user.inventory.GetCard(1);
+		Game.runtimeData.monsterUpgradeTarget = card;
+		Game.ResetMonsterUpgradeChildren();
+		Card material = Game.runtimeData.monsterUpgradeChildrens[0] = Game.runtimeData.user.inventory.GetCard(4);
+		Game.runtimeData.updradeCardInformation = new UpgradeCardInformation(card);
+		string[] merged = (string[])cards.Clone();
+		string[] fields = merged[0].Split('|');
+		fields[2] = (card.exp + material.mergeExp).ToString();
+		merged[0] = string.Join("|", fields);
+		Game.SetUser(new GameJSON.BaseJson() { respond = 1, cards = merged });
+		View.ViewData data = new View.ViewData();
+		data.setParamInt("NEXT_SELECTION_VIEW", (int)ViewIndex.INVENTORY_UPGRADE_SELECTION_MULTI_VIEW);   // the materials' screen to go back to
+		return data;
+	}
+
+	// the inventory's evolution option (Inventory_Inventory_View.PopUpOverlay) on a card that evolves (the data set's
+	// monster 102: into 103 with a 101) and its material chosen (the evolve screen's); the evolve's reply carries the
+	// user's cards (Game.SetUser): the card evolved, the material gone
+	static View.ViewData _Evolve()
+	{
+		_Drawn();
+		string[] cards = Game.runtimeData.userJson.cards;
+		Game.SetUser(new GameJSON.BaseJson() { respond = 1, cards = cards.Concat(new[] { "5|102|0|1|1|0", "6|101|0|1|1|0" }).ToArray() });
+		Game.runtimeData.monsterEvolveTarget = Game.runtimeData.user.inventory.GetCard(5);
+		Game.ResetMonsterUpgradeChildren();
+		Game.runtimeData.monsterEvolveSacrificesList.Add("6");
+		Game.SetUser(new GameJSON.BaseJson() { respond = 1, cards = cards.Concat(new[] { "5|103|0|1|1|0" }).ToArray() });
+		return null;
+	}
+
 	static View.ViewData _Draw()
 	{
 		View.ViewData data = new View.ViewData();
@@ -479,18 +541,19 @@ public class ViewsTests
 		Assert.True(failed.Count == 0, string.Join("\n=====\n", failed));
 	}
 
-	static readonly ViewIndex[] PRIORITY = { ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM, ViewIndex.INVENTORY_TAB_LIST,
+	static readonly ViewIndex[] PRIORITY = { ViewIndex.PATCHER, ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM,
+		ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_TAB_LIST,
 		ViewIndex.SHOP_MENU, ViewIndex.SOCIAL_MENU, ViewIndex.PREFERENCES_MAINMENU, ViewIndex.WORLDMAP_ZONE, ViewIndex.WORLDMAP_STAGE,
 		ViewIndex.WORLDMAP_FLOOR, ViewIndex.WORLDMAP_HELPER_SELECTION, ViewIndex.REGISTER_TYPESELECTION,
-		ViewIndex.REGISTER_PARTNERSELECTION, ViewIndex.REGISTER_PARTNERCONFIRM, ViewIndex.REGISTER_NAMEINPUT, ViewIndex.REGISTER_EMAIL };
+		ViewIndex.REGISTER_PARTNERSELECTION, ViewIndex.REGISTER_PARTNERCONFIRM, ViewIndex.REGISTER_NAMEINPUT, ViewIndex.REGISTER_EMAIL,
+		ViewIndex.INVENTORY_UPGRADE_ANIM, ViewIndex.INVENTORY_UPGRADE_RESULT };
 
 	// The screens that still fail, each for the reason the README gives.
 	static readonly ViewIndex[] STILL_FAILING = {
-		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
-		ViewIndex.INVENTORY_UPGRADE_ANIM,
+		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT,
 		ViewIndex.WORLDMAP_ROOM,
 		ViewIndex.MULTIPLAY_LOBBY,
-		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT };
+		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU };
 
 	static bool _Shown(ViewIndex index)
 	{
