@@ -134,6 +134,9 @@ public class MPLobbyLogic : IMPWaitingRoomListener
 				leader != null ? leader.skinId : 0, string.Empty,
 				user.currentTeam != null ? user.currentTeam.ToByteArray() : null,
 				0, 0, string.Empty, RankHash(MPGame.GameMode.Ranking), string.Empty);
+			// the friends and guild members whose rooms the lobby asks for once connected
+			_internal.UpdateFriendList(Game.runtimeData.friends.ConvertAll(friend => friend.uid.ToString()).ToArray(),
+				new List<int>(Game.runtimeData.guildMembers.Keys).ConvertAll(uid => uid.ToString()).ToArray());
 		}
 		_internal.Connect();
 	}

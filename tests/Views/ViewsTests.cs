@@ -45,6 +45,25 @@ public class ViewsTests
 		{ ViewIndex.COOPPLAY_ROOMSETTING, () => { View.ViewData data = new View.ViewData();
 			data.setParamObject("viewType", MPLobbyLogic.SettingView.CreateRoom);
 			return data; } },
+		// the normal-mode menu's friends' rooms (the menu has no class): the friends asked for (Social_FriendList_View), one
+		// (the data set's Mei) in a normal-mode room as her program makes it; the lobby connected finds her room
+		{ ViewIndex.WORLDMAP_ROOM, () => { _Wait(done => Game.GetFriends(friends => done(), () => { }));
+			FieldInfo existing = typeof(MPLobbyLogicInternal).GetField("_existingInstance", BindingFlags.NonPublic | BindingFlags.Static);
+			object own = existing.GetValue(null);
+			User user = Game.runtimeData.user;
+			Game.runtimeData.user = new User() { uid = Game.runtimeData.friends[0].uid, name = Game.runtimeData.friends[0].name };
+			MPLobbyLogic friend = (MPLobbyLogic)Activator.CreateInstance(typeof(MPLobbyLogic), true);
+			friend.Connect();
+			Game.runtimeData.user = user;
+			existing.SetValue(null, own);   // her lobby is no lobby of this program
+			friend.CreateRoom(MPGame.GameMode.Normal, false, 1, MPGame.TeamMode.SelfTeam, MPGame.StaminaOption.Normal, false);
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && friend.GetCurrentRoom() == null; ) EngineHost.Step(0.02f);
+			MPLobbyLogic.GetInstance().Disconnect();
+			MPLobbyLogic.GetInstance().Connect();
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end
+				&& MPLobbyLogic.GetInstance().GetFriendRoomListWithGameMode(MPGame.GameMode.Normal).Count == 0; ) EngineHost.Step(0.02f);
+			friend.Disconnect();
+			return null; } },
 		// PartyMode_Floor_View.OnItemTapped (Flow.EnterPartyModeFloor): the party floor chosen, its helpers asked
 		{ ViewIndex.PARTY_MODE_SELECT_TEAM, () => _PartyFloor() },
 		// PartyMode_SelectTeam_View's helper slot tapped: the floor's helpers
@@ -468,7 +487,6 @@ public class ViewsTests
 	static readonly ViewIndex[] STILL_FAILING = {
 		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
-		ViewIndex.WORLDMAP_ROOM,
 		ViewIndex.MULTIPLAY_LOBBY,
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION,
