@@ -121,6 +121,12 @@ public class ViewsTests
 		{ ViewIndex.ARENA_DEFENSE_FACILITY_LIST, () => _Arena(done => ArenaManager.GetInstance().GetFloorBasicList(done, null, true)) },
 		{ ViewIndex.ARENA_LAST_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
 		{ ViewIndex.ARENA_CURRENT_SEASON, () => _Arena(done => Game.ArenaRewardList(done, null)) },
+		// MenuTitleBarButton.SetArenaHomeBtn's upgrade button (arena level 10 in the dan challenge window: the server's
+		// "arenaUsers" line for the user, cleared once read): the dan buildings asked for
+		{ ViewIndex.ARENA_DAN_FACILITY_LIST, () => { _server.SetData("arenaUsers", Game.runtimeData.user.uid + "|10|2700|0|0|1|0|1924992000");
+			View.ViewData data = _Arena(done => Game.ArenaGetDanFloors(done, null));
+			_server.SetData("arenaUsers");
+			return data; } },
 		// the guild's warfare button (MenuTitleBar.EnableGoGuildWarfareAction): the warfare login, then the map; its list
 		// button; a group's land (GuildWarfare_Map_View.GoToWarfare): the group's floors asked for; a floor of the land
 		// (GuildWarfare_Floor_View.OnItemTapped, Flow.EnterGuildWarfareFloor); the team screen's OnTeamTap (helper, member)
@@ -204,6 +210,15 @@ public class ViewsTests
 			data.backViewIndex = ViewIndex.ARENA_CURRENT_RECORD;
 			data.setParamObject(ArenaManager.KEY_ARENA_RANKING, ranking);
 			return data; } },
+		// the runes list's rune chosen (RUNES_TAB_LIST has no class: the user's essence-crafted rune, as its option would);
+		// the embed screen's empty slot tapped (EssenceEmbedSlot.SetupEmpty): the slot and its rarity
+		{ ViewIndex.RUNE_EMBED, () => { _EmbedRune(); return null; } },
+		{ ViewIndex.RUNE_EMBED_SELECTION, () => { _EmbedRune();
+			ViewController.SwitchView(ViewIndex.RUNE_EMBED);
+			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.RUNE_EMBED); ) EngineHost.Step(0.02f);
+			((Rune_Embed_View)ViewController.currentView).essenceEmbedSlots[0].slot_Btn.onTap();
+			for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.RUNE_EMBED_SELECTION); ) EngineHost.Step(0.02f);
+			return null; } },
 		// the arena team screen's slot tapped (ARENA_SELECT_TEAM, no class of its own: as the other team screens' OnTeamTap)
 		{ ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE, () => { View.ViewData data = _TeamTap(); data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM; return data; } },
 		// the screens a new user is refused: ShortcutButton's stage sale entry asks for the stages on sale
@@ -412,6 +427,11 @@ public class ViewsTests
 		return data;
 	}
 
+	static void _EmbedRune()
+	{
+		Game.runtimeData.selectedToBeEmbedRune = Game.runtimeData.user.runesInventory.runes.Values.First(rune => rune.isEmbedRune);
+	}
+
 	static Helper _Helper()
 	{
 		return new Helper() { helperCard = Game.runtimeData.user.helperCard };
@@ -488,9 +508,6 @@ public class ViewsTests
 		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
 		ViewIndex.MULTIPLAY_LOBBY,
-		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.RUNE_EMBED,
-		ViewIndex.RUNE_EMBED_SELECTION,
-		ViewIndex.ARENA_DAN_FACILITY_LIST,
 		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT };
 
 	static bool _Shown(ViewIndex index)
