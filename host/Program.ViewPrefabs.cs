@@ -366,7 +366,8 @@ public static class ViewPrefabs
 		{ typeof(CardOptions_View), new Dictionary<string, Type[]> {   // its panels are laid out by their colliders' heights
 			{ "userInfoContainer_GO", new[] { typeof(BoxCollider) } }, { "cardInfoContainer_GO", new[] { typeof(BoxCollider) } } } },
 		{ typeof(Shop_Gacha_Collection_View), new Dictionary<string, Type[]> { { "pagePrefab", new[] { typeof(Shop_Gacha_Collection_Page) } } } },
-		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } } } },   // measured by its collider
+		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } },
+			{ "cardInfoContainer_GO", new[] { typeof(BoxCollider) } } } },   // measured by their colliders
 		{ typeof(PartyMode_Main_View), new Dictionary<string, Type[]> { { "eventMessagePanel_GO", new[] { typeof(tk2dSlicedSprite) } } } },   // the event message's panel
 		{ typeof(DrawCardEffect2), new Dictionary<string, Type[]> { { "Effect_GO", new[] { typeof(Animation) } } } },   // the draw machine's animation
 		// the arena's health bars, copied from a bar prefab (a building's, a building owner's row, the dan list's, the defense detail's)

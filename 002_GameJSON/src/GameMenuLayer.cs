@@ -2,8 +2,8 @@ using System;
 
 /// <summary>
 /// The battle's menu overlay: Show opens the in-game main menu (and remembers what to do when it closes), Hide
-/// closes it (and does that once), PromptDiamond opens the diamond menu and AfterDiamond comes back from it: on a
-/// purchase to the action given, otherwise back to the main menu when the menu was open.
+/// closes it (and does that once), PromptDiamond opens the diamond menu and AfterDiamond comes back from it: to the
+/// action given, otherwise back to the main menu when the menu was open.
 /// </summary>
 public static class GameMenuLayer {
 
@@ -35,10 +35,14 @@ public static class GameMenuLayer {
 			() => PresetDialog.Create.Payment_Not_Available(() => AfterDiamond(false)));
 	}
 
+	/// <summary>
+	/// The diamond menu passes false on each exit, a purchase's too (its success goes through BackPressed), so purchased
+	/// settles nothing: the action kept runs either way (the retry checks the diamonds again and asks anew).
+	/// </summary>
 	public static void AfterDiamond(bool purchased) {
 		Action a = _afterPurchase;
 		_afterPurchase = null;
-		if (purchased && a != null) {
+		if (a != null) {
 			a();
 		} else if (_isShowing) {
 			ViewController.SwitchView(ViewIndex.OVERLAY_GAMEPLAY_MAINMENU);

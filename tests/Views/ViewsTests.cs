@@ -187,7 +187,41 @@ public class ViewsTests
 			return data; } },
 		// the arena team screen's slot tapped (ARENA_SELECT_TEAM, no class of its own: as the other team screens' OnTeamTap)
 		{ ViewIndex.ARENA_SELECT_SINGLE_ATTACK_TEAMMATE, () => { View.ViewData data = _TeamTap(); data.backViewIndex = ViewIndex.ARENA_SELECT_TEAM; return data; } },
+		// a battle in play (_Battle), last (IN_BATTLE): the retry's purchase (Labyrinth.PromptPurchase, GameMenuLayer.PromptDiamond:
+		// the store's options asked for), the battle's menu button (Labyrinth.CallMenuFunction, GameMenuLayer.Show), the last
+		// wave won (Labyrinth.Victory: "floor/complete", then the battle left for the result, which the program switches to)
+		{ ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, () => { _Battle();
+			Game.AttachIAPEvents();   // the test's Game was made before the boot's new world: its billing is started again in this one
+			EngineHost.Step(0.02f);
+			_Wait(done => Game.GetPurchaseOptions(done, null, null));
+			return null; } },
+		{ ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, () => _Battle() },
+		{ ViewIndex.WORLDMAP_GAME_PLAY_RESULT, () => { _Battle(); Labyrinth.instance.Victory();
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.WORLDMAP_GAME_PLAY_RESULT); ) EngineHost.Step(0.02f);
+			return null; } },
 	};
+
+	static readonly ViewIndex[] IN_BATTLE = { ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT };
+
+	// floor 1 entered from the play-confirm's button (MENU_21: "floor/enter", the GamePlay scene), as BattleStartTests does,
+	// until its first wave stands; once (the result's win leaves it)
+	static View.ViewData _Battle()
+	{
+		if (Labyrinth.instance != null) return null;
+		Labyrinth.BattleZoneEnemy.Clear();   // a battle test's battle left in the battle's static lists (as RoundTests)
+		Labyrinth.LevelPlayerMonster.Clear();
+		Labyrinth.isDuringBattlePhase = false;
+		OfflineModeManager.GetInstance().isOfflineMode = false;   // the offline screens' mode (nothing in the program leaves it)
+		View.ViewData data = _Floor();
+		data.backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION;
+		Game.SetCurrentSelectedHelper(_Helper());
+		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, data);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.WORLDMAP_PLAY_CONFIRM); ) EngineHost.Step(0.02f);
+		Program.Command("tap MENU_21", _ => { });
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
+		Assert.True(Labyrinth.isDuringBattlePhase);
+		return null;
+	}
 
 	static LocalGameServer _server;
 
@@ -406,7 +440,8 @@ public class ViewsTests
 				_Wait(done => Game.Login(done));
 				List<ViewIndex> order = new List<ViewIndex>(PRIORITY);
 				foreach (ViewIndex index in ViewPrefabs.paths.Keys)
-					if (!order.Contains(index) && Array.IndexOf(STILL_FAILING, index) < 0) order.Add(index);
+					if (!order.Contains(index) && Array.IndexOf(STILL_FAILING, index) < 0 && Array.IndexOf(IN_BATTLE, index) < 0) order.Add(index);
+				order.AddRange(IN_BATTLE);
 				foreach (ViewIndex index in order)
 				{
 					int from = logged.GetStringBuilder().Length;
@@ -447,7 +482,7 @@ public class ViewsTests
 
 	// The screens that still fail, each for the reason the README gives.
 	static readonly ViewIndex[] STILL_FAILING = {
-		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT, ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
+		ViewIndex.PATCHER, ViewIndex.INVENTORY_EVOLVE_ANIM,
 		ViewIndex.INVENTORY_UPGRADE_ANIM,
 		ViewIndex.PREFERENCES_GENERIC_MENU,
 		ViewIndex.WORLDMAP_AVG, ViewIndex.WORLDMAP_ROOM,
@@ -455,7 +490,7 @@ public class ViewsTests
 		ViewIndex.COOPPLAY_EMOJI_SETTING, ViewIndex.STAGESELLING_LOBBY_15_0, ViewIndex.RUNE_EMBED,
 		ViewIndex.RUNE_EMBED_SELECTION,
 		ViewIndex.ARENA_DAN_FACILITY_LIST,
-		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.INVENTORY_UPGRADE_RESULT };
+		ViewIndex.INVENTORY_UPGRADE_RESULT };
 
 	static bool _Shown(ViewIndex index)
 	{
