@@ -263,7 +263,41 @@ public class ViewsTests
 			data.setParamObject(Preferences_GenericMenu_View.KEY_MENUITEMS, new PreferenceMenuItem(new GameJSON.Config.MenuItem() { name = "Help",
 				subMenu = new List<GameJSON.Config.MenuItem>() { new GameJSON.Config.MenuItem() { name = "FAQ", url = "http://127.0.0.1/" } } }));
 			return data; } },
+		// a battle in play (_Battle), last (IN_BATTLE): the retry's purchase (Labyrinth.PromptPurchase, GameMenuLayer.PromptDiamond:
+		// the store's options asked for), the battle's menu button (Labyrinth.CallMenuFunction, GameMenuLayer.Show), the last
+		// wave won (Labyrinth.Victory: "floor/complete", then the battle left for the result, which the program switches to)
+		{ ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, () => { _Battle();
+			Game.AttachIAPEvents();   // the test's Game was made before the boot's new world: its billing is started again in this one
+			EngineHost.Step(0.02f);
+			_Wait(done => Game.GetPurchaseOptions(done, null, null));
+			return null; } },
+		{ ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, () => _Battle() },
+		{ ViewIndex.WORLDMAP_GAME_PLAY_RESULT, () => { _Battle(); Labyrinth.instance.Victory();
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.WORLDMAP_GAME_PLAY_RESULT); ) EngineHost.Step(0.02f);
+			return null; } },
 	};
+
+	static readonly ViewIndex[] IN_BATTLE = { ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU, ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT };
+
+	// floor 1 entered from the play-confirm's button (MENU_21: "floor/enter", the GamePlay scene), as BattleStartTests does,
+	// until its first wave stands; once (the result's win leaves it)
+	static View.ViewData _Battle()
+	{
+		if (Labyrinth.instance != null) return null;
+		Labyrinth.BattleZoneEnemy.Clear();   // a battle test's battle left in the battle's static lists (as RoundTests)
+		Labyrinth.LevelPlayerMonster.Clear();
+		Labyrinth.isDuringBattlePhase = false;
+		OfflineModeManager.GetInstance().isOfflineMode = false;   // the offline screens' mode (nothing in the program leaves it)
+		View.ViewData data = _Floor();
+		data.backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION;
+		Game.SetCurrentSelectedHelper(_Helper());
+		ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, data);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.WORLDMAP_PLAY_CONFIRM); ) EngineHost.Step(0.02f);
+		Program.Command("tap MENU_21", _ => { });
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
+		Assert.True(Labyrinth.isDuringBattlePhase);
+		return null;
+	}
 
 	static LocalGameServer _server;
 
@@ -525,7 +559,8 @@ public class ViewsTests
 				_Wait(done => Game.Login(done));
 				List<ViewIndex> order = new List<ViewIndex>(PRIORITY);
 				foreach (ViewIndex index in ViewPrefabs.paths.Keys)
-					if (!order.Contains(index) && Array.IndexOf(STILL_FAILING, index) < 0) order.Add(index);
+					if (!order.Contains(index) && Array.IndexOf(STILL_FAILING, index) < 0 && Array.IndexOf(IN_BATTLE, index) < 0) order.Add(index);
+				order.AddRange(IN_BATTLE);
 				foreach (ViewIndex index in order)
 				{
 					int from = logged.GetStringBuilder().Length;
@@ -569,9 +604,7 @@ public class ViewsTests
 
 	// The screens that still fail, each for the reason the README gives.
 	static readonly ViewIndex[] STILL_FAILING = {
-		ViewIndex.OVERLAY_GAMEPLAY_MAINMENU, ViewIndex.WORLDMAP_GAME_PLAY_RESULT,
-		ViewIndex.MULTIPLAY_LOBBY,
-		ViewIndex.OVERLAY_GAMEPLAY_DIAMOND_MENU };
+		ViewIndex.MULTIPLAY_LOBBY };
 
 	static bool _Shown(ViewIndex index)
 	{
