@@ -199,7 +199,6 @@ namespace GameServer
 				if (topic == null) topic = BudoReply(path, user);
 				if (topic == null) topic = RecordsReply(path, param, user);
 				if (topic == null) topic = GuildWarfareReply(path, param, user);
-				if (topic == null) topic = StagePurchaseReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
