@@ -33,6 +33,8 @@ public class ViewsTests
 			return data; } },
 		// CoopPlayRoomSetting_Prefab.confirmOnclicked: the co-op room created (its joining opens the waiting room)
 		{ ViewIndex.COOPPLAY_LOBBY, () => _Room() },
+		// RoomSetting_Prefab.confirmOnclicked (normal mode): the multiplayer room created
+		{ ViewIndex.MULTIPLAY_LOBBY, () => _Room(MPGame.GameMode.Normal) },
 		// CoopPlay_Lobby_View.OnTeamTap: the room's team (the waiting room's), back to the waiting room
 		{ ViewIndex.COOPPLAY_TEAM_SELECTION_MULTI, () => { _Room();
 			return new View.ViewData() { backViewIndex = ViewIndex.COOPPLAY_LOBBY }; } },
@@ -398,19 +400,23 @@ public class ViewsTests
 		return data;
 	}
 
-	// the co-op room, created from the room setting screen (its confirm); joining it opens the waiting room
-	// (MPLobbyLogic.OnJoinedWaitingRoom)
-	static View.ViewData _Room()
+	// the co-op room (or a multiplayer one), created from the room setting screen (its confirm); joining it opens the
+	// waiting room (MPLobbyLogic.OnJoinedWaitingRoom); a room of the other kind is left first, as its lobby's back does
+	static View.ViewData _Room(MPGame.GameMode mode = MPGame.GameMode.Coop2Players)
 	{
 		MPLobbyLogic lobby = MPLobbyLogic.GetInstance();
-		if (lobby.GetCurrentRoom() != null) return null;
+		bool coop = mode == MPGame.GameMode.Coop2Players;
+		if (lobby.GetCurrentRoom() != null && lobby.GetCurrentRoom().gameMode == mode) return null;
+		if (lobby.GetCurrentRoom() != null) MultiPlay_Lobby_View_Data.GetInstance().LeaveMultiPlayUI();
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && lobby.GetCurrentRoom() != null; ) EngineHost.Step(0.02f);
 		View.ViewData data = new View.ViewData();
 		data.setParamObject("viewType", MPLobbyLogic.SettingView.CreateRoom);
-		ViewController.SwitchView(ViewIndex.COOPPLAY_ROOMSETTING, data);
-		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.COOPPLAY_ROOMSETTING); ) EngineHost.Step(0.02f);
-		lobby.CreateRoom(MPGame.GameMode.Coop2Players, true, 1, MPGame.TeamMode.CoopSplit, MPGame.StaminaOption.Normal, false);
-		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(ViewIndex.COOPPLAY_LOBBY); ) EngineHost.Step(0.02f);
+		ViewController.SwitchView(coop ? ViewIndex.COOPPLAY_ROOMSETTING : ViewIndex.MULTIPLAY_ROOMSETTING, data);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(coop ? ViewIndex.COOPPLAY_ROOMSETTING : ViewIndex.MULTIPLAY_ROOMSETTING); ) EngineHost.Step(0.02f);
+		lobby.CreateRoom(mode, true, 1, coop ? MPGame.TeamMode.CoopSplit : MPGame.TeamMode.SelfTeam, MPGame.StaminaOption.Normal, !coop);
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !_Shown(coop ? ViewIndex.COOPPLAY_LOBBY : ViewIndex.MULTIPLAY_LOBBY); ) EngineHost.Step(0.02f);
 		Assert.NotNull(lobby.GetCurrentRoom());
+		if (!coop) Assert.Equal(3, ((MultiPlay_Lobby_View)ViewController.currentView).miniPlayerInfoPanels.Count);   // the others' seats of four
 		return null;
 	}
 
@@ -559,7 +565,7 @@ public class ViewsTests
 				_Wait(done => Game.Login(done));
 				List<ViewIndex> order = new List<ViewIndex>(PRIORITY);
 				foreach (ViewIndex index in ViewPrefabs.paths.Keys)
-					if (!order.Contains(index) && Array.IndexOf(STILL_FAILING, index) < 0 && Array.IndexOf(IN_BATTLE, index) < 0) order.Add(index);
+					if (!order.Contains(index) && Array.IndexOf(IN_BATTLE, index) < 0) order.Add(index);
 				order.AddRange(IN_BATTLE);
 				foreach (ViewIndex index in order)
 				{
@@ -601,10 +607,6 @@ public class ViewsTests
 		ViewIndex.WORLDMAP_FLOOR, ViewIndex.WORLDMAP_HELPER_SELECTION, ViewIndex.REGISTER_TYPESELECTION,
 		ViewIndex.REGISTER_PARTNERSELECTION, ViewIndex.REGISTER_PARTNERCONFIRM, ViewIndex.REGISTER_NAMEINPUT, ViewIndex.REGISTER_EMAIL,
 		ViewIndex.INVENTORY_UPGRADE_ANIM, ViewIndex.INVENTORY_UPGRADE_RESULT };
-
-	// The screens that still fail, each for the reason the README gives.
-	static readonly ViewIndex[] STILL_FAILING = {
-		ViewIndex.MULTIPLAY_LOBBY };
 
 	static bool _Shown(ViewIndex index)
 	{
