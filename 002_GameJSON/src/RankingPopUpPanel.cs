@@ -17,7 +17,7 @@ public class RankingPopUpPanel : MonoBehaviour
 
 	/// <summary>
 	/// hideReport hides the report button (one's own record); showHelper adds the helper card to the team
-	/// shown (nothing settles showRune and helperRune: the one caller shows no rune); closeOnBack lets the
+	/// shown (nothing settles showRune and helperRune: no caller shows a rune); closeOnBack lets the
 	/// back button dismiss the panel.
 	/// </summary>
 	public void Prompt(Team team, Card helperCard, Rune helperRune, Action onReport, bool hideReport = false, bool showHelper = true, bool showRune = false, bool closeOnBack = true)
