@@ -530,6 +530,9 @@ public static class ViewPrefabs
 		sounds.audio_AudC = Array.ConvertAll((TOS.SfxId[])Enum.GetValues(typeof(TOS.SfxId)), id => (AudioClip)Resources.Load("Sounds/" + id, typeof(AudioClip)));
 	}
 
+	// The scene's card options (the host prints the options it shows).
+	public static CardOptions_View cardOptions;
+
 	// The BootLoader scene's objects that views find there: each sets its instance as it starts (the shared materials:
 	// a card view's monster shadow, CardView_CardMonster).
 	static void SharedObjects()
@@ -542,6 +545,7 @@ public static class ViewPrefabs
 			Placeholders.Fill(shared, go.transform);
 			Shape(shared);
 			go.SetActive(true);
+			if (shared is CardOptions_View) cardOptions = (CardOptions_View)shared;
 		}
 		EngineHost.SetResource("GameplayAssetBundleResources/gameplay_texture_T512_RGBA4_R", new Texture2D(2, 2));   // the shadows' sheet (blank)
 	}

@@ -77,6 +77,9 @@ public static class BootLoaderScene
 		if (header.GetComponent<tk2dSprite>() == null) Placeholders.Add(header.gameObject, typeof(tk2dSprite));
 		header.normal.materials = new[] { new Material((Shader)null) };
 		header.multi.materials = new[] { new Material((Shader)null) };
+		// the helper's card icon (MenuLayer.Start makes it in helperContainer_T): at the header's right, under its top
+		// (the header walks in to y 1): screen point 540,900
+		header.helperContainer_T.localPosition = new Vector3(540f - header.transform.localPosition.x, -61f, 0f);
 		go.SetActive(true);
 		return menuLayer;
 	}

@@ -162,11 +162,11 @@ public static class Program
 	}
 
 	// What the program shows, watched frame by frame: the scene loaded, the boot's progress, the root that keeps the
-	// managers, each view shown, each dialog's text and each exception logged.
+	// managers, each view shown, each dialog's text, the card options shown and each exception logged.
 	class Watch
 	{
 		int _frame;
-		string _scene, _dialog;
+		string _scene, _dialog, _options;
 		bool _missionCompleted, _gameEntered, _root;
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
 		readonly GamePlaySceneBuilder.BattleWatch _battle = new GamePlaySceneBuilder.BattleWatch();
@@ -214,6 +214,12 @@ public static class Program
 			}
 			if (dialog != _dialog && dialog != null) print("frame " + frame + ": " + dialog);
 			_dialog = dialog;
+			// the card options shown (CardOptions_View.Prompt): their buttons' labels
+			CardOptions_View cardOptions = ViewPrefabs.cardOptions;
+			string options = cardOptions != null && cardOptions.gameObject.activeSelf ? string.Concat(cardOptions.optionsContainer_GO
+				.GetComponentsInChildren<ScrollMenuOptionCardOption>().Select(o => " [" + o.title_TM.text + "]")) : null;
+			if (options != _options && !string.IsNullOrEmpty(options)) print("frame " + frame + ": card options" + options);
+			_options = options;
 		}
 	}
 
