@@ -624,13 +624,21 @@ public partial class Labyrinth
 
 	/// <summary>
 	/// The player gives up after falling: the server is told the floor is lost ("floor/fail"), then the battle
-	/// is left for the floors of the world map.
+	/// is left for the floors of the world map; a multiplay floor is reported with its room and left for its menu.
 	/// </summary>
 	public void GiveUpRetry()
 	{
 		RestoreGameplay.gameState = 2;
 		isDuringBattlePhase = false;
 		UpdateControl.myEvent -= UpdateRoundTextColor;
+		if (Game.runtimeData.isMultiPlay)
+		{
+			// "multiplay/fail" with the room's players; BackToLobby: the co-op menu (a co-op room is left)
+			MPGameLogic.GetInstance().GameFailedAndReportToServer();
+			LeaveBattle(null);
+			MPGameLogic.GetInstance().BackToLobby();
+			return;
+		}
 		Game.FailCurrentFloor(() => LeaveBattle(ViewIndex.WORLDMAP_FLOOR));
 	}
 

@@ -1,6 +1,7 @@
 // Stands in for the game's server: its answers to a multiplayer floor entered ("multiplay/enter", in the FloorEnter
 // reply form: the floor's waves from the "waves" lines "floorId|monsterId,monsterId,...|level", a new floor hash)
-// and won ("multiplay/complete": the rewards as for a floor won, see LocalGameServer.Complete.cs).
+// and won ("multiplay/complete": the rewards as for a floor won, see LocalGameServer.Complete.cs); lost ("multiplay/fail")
+// gets the plain reply, as "floor/fail" does.
 using System;
 using System.Collections.Generic;
 

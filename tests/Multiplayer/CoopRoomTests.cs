@@ -1,7 +1,8 @@
 // Co-op over the Photon stand-in: one player creates a room by taps (the co-op menu, the room setting), a second client (a
 // second lobby, as a second program would make) finds it by its code and joins; both waiting rooms
 // list both players, the master known; the second is ready, the master starts: the master enters the
-// floor (multiplay/enter) and the gameplay scene, the second receives the start and the floor data; the co-op battle stands.
+// floor (multiplay/enter) and the gameplay scene, the second receives the start and the floor data; the co-op battle stands;
+// the team falls and the floor lost is reported with the room (multiplay/fail), back to the co-op menu.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,10 +111,16 @@ public class CoopRoomTests
 			Assert.Equal(RestoreGameplay.GameState.Running_Wait_For_Coop, RestoreGameplay.gameState);
 			Assert.True(RandLib.isOverride);
 			Assert.Equal(first.helperCard.monsterId, Labyrinth.playerLeader.mData.mData.monsterId);
-			// The co-op play is left: its controller goes, the refills are the player's own again.
-			MPGameLogic.GetInstance().ExitGamePlay(false);
+			// The team falls: no retry in co-op; the dialog's OK reports the floor lost with the room (multiplay/fail), the
+			// co-op play is left (its controller goes, the refills are the player's own again), back to the co-op menu.
+			Labyrinth.instance.ApplyEffectToPlayer(-PlayerData.mMaxHP);
+			Assert.True(_Until(() => PopUpDialog.isShowing() && PopUpDialog.instance.title == Locale.t("DIALOG_272")));
+			PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == Locale.t("LABEL_OK")).Tap();
+			Assert.True(_Until(() => server.Requests.Contains("api/multiplay/fail") && ViewController.currentViewIndex == ViewIndex.COOPPLAY_NORMALMENU, 1000));
+			Assert.DoesNotContain("api/floor/fail", server.Requests);
 			Assert.False(CoopModeController.HadInit());
 			Assert.False(RandLib.isOverride);
+			Assert.False(MPGameLogic.GetInstance().isMultiplay);
 
 			// The master leaves: the other player becomes the master.
 			lobby.Disconnect();
