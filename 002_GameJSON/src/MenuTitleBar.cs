@@ -88,9 +88,10 @@ public class MenuTitleBar : iMonoBehaviour {
     /// </summary>
     public void EnableButton(string title, ButtonType buttonType, System.Action action, int buttonBadge = 0)
     {
-        if (ViewController.currentView.viewType == View.ViewType.ARENA)
+        // With no current view (between two views) the layout is left as it was, as Setup leaves it.
+        if (ViewController.currentView != null && ViewController.currentView.viewType == View.ViewType.ARENA)
             button.SetArenaHomeBtn(true);
-        else
+        else if (ViewController.currentView != null)
         {
             button.transform.localPosition = new Vector3(0, -85, -60);
             button.buttonIcon.transform.localScale = new Vector3(1, 1, 1);
@@ -112,9 +113,10 @@ public class MenuTitleBar : iMonoBehaviour {
     /// </summary>
     public void EnableButton()
     {
-        if (ViewController.currentView.viewType == View.ViewType.ARENA)
+        // With no current view (between two views) the layout is left as it was, as Setup leaves it.
+        if (ViewController.currentView != null && ViewController.currentView.viewType == View.ViewType.ARENA)
             button.SetArenaHomeBtn(true);
-        else
+        else if (ViewController.currentView != null)
         {
             button.transform.localPosition = new Vector3(0, -85, -60);
             button.buttonIcon.transform.localScale = new Vector3(1, 1, 1);

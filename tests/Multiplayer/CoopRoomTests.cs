@@ -122,6 +122,45 @@ public class CoopRoomTests
 		}
 	}
 
+	// The team confirmed, the co-op lobby takes the room's messages from its Setup on: one that comes between the team
+	// screen's end and the lobby's start (no current view) redraws the lobby, its title bar's button with it.
+	[Fact]
+	public void RoomMessageBetweenTheTeamScreenAndTheLobbyIsTaken()
+	{
+		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalPhotonServer photon = LocalPhotonServer.Start())
+		{
+			_LogIn(server, photon);
+			List<string> printed = new List<string>();
+			foreach (string line in new[] { "view COOPPLAY_NORMALMENU", "tap MENU_131", "tap confirmButton" }) Program.Command(line, printed.Add);
+			Assert.True(_Until(() => { Program.Run(1, printed.Add); return ViewController.currentView is CoopPlay_Lobby_View; }));
+			MPWaitingRoom room = MPLobbyLogic.GetInstance().GetCurrentRoom();
+			MPLobbyLogic other = _OtherLobby(2, "Bob");
+			Assert.True(other.JoinRoomByCode(room.code));
+			Assert.True(_Until(() => other.GetCurrentRoom() != null && room.PlayerCount() == 2));
+			foreach (string line in new[] { "tap CachedCardIcon - 0", "tap <color=#ffffffff>Lv.1</color>" }) Program.Command(line, printed.Add);
+			((Team_SetCoopTeam_View)ViewController.currentView).SetTeamConfirm();
+			Assert.True(_Until(() => ViewController.currentView == null));
+
+			// Bob confirms and submits his team meanwhile; his messages are handed out in the next frame.
+			MPRoomPlayer bob = other.GetCurrentRoom().GetPlayerByUid(2);
+			other.GetCurrentRoom().SetCoopPlayerIndex(bob.pid, 2);
+			other.SendLobby_PlayerStatusChanged(MPGame.PlayerStatus.CoopTeamSubmitted);
+			Thread.Sleep(500);
+			TextWriter stderr = Console.Error;
+			StringWriter logged = new StringWriter();
+			Console.SetError(logged);
+			try { EngineHost.Step(0.02f); }
+			finally { Console.SetError(stderr); }
+			Assert.DoesNotContain("Exception", logged.ToString());
+			Assert.Null(ViewController.currentView);
+			Assert.Equal(MPGame.PlayerStatus.CoopTeamSubmitted, room.GetPlayerByUid(2).playerStatusDetails);
+			Assert.True(_Until(() => ViewController.currentView is CoopPlay_Lobby_View));
+			other.Disconnect();
+			MPLobbyLogic.GetInstance().Disconnect();
+		}
+	}
+
 	[Fact]
 	public void JoinByACodeNoRoomHasFails()
 	{
