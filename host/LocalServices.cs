@@ -21,7 +21,7 @@ public static class LocalServices
 			+ " " + Push.LocalPushService.AddressVariable + "=" + Environment.GetEnvironmentVariable(Push.LocalPushService.AddressVariable));
 	}
 
-	static string _room, _coop, _won;
+	static string _room, _coop, _won, _damage;
 	static int _chat;
 
 	// The co-op or multiplayer room shown in the waiting room, printed as it changes: its code and its players (the
@@ -44,6 +44,10 @@ public static class LocalServices
 			+ ", the turn of player " + CoopModeController.instance.controlPlayerIndex + ")" : null;
 		if (coop != null && coop != _coop) print("frame " + frame + ": " + coop);
 		_coop = coop;
+		// the round's attacks by team slot, this player's sent and the others' heard (CoopModeController.coopPlayerDamage)
+		string damage = coop != null && CoopModeController.instance.coopPlayerDamage.Any(d => d != 0) ? string.Join("|", CoopModeController.instance.coopPlayerDamage) : null;
+		if (damage != null && damage != _damage) print("frame " + frame + ": co-op attacks by slot: " + damage);
+		_damage = damage;
 		// the co-op players who won, as this program hears it (its own win, the others' victory messages)
 		MPGameRoom game = MPGameLogic.GetInstance().gameRoom;
 		string won = game == null ? null : string.Join(", ", game.GetPlayerList().Where(p => p.isVictory).Select(p => p.name));

@@ -300,6 +300,7 @@ public class CoopModeController: MonoBehaviour {
       SkillInstance.actualFingerUpEvent+= PlayerMoveGemFinish;
       SkillInstance.eatComboEvent+= EatComboFunc;
       SkillInstance.eventCalledBeforeNewGemMoveDown+= FirstGemMoveDownFunc;
+      SkillInstance.endWholeRoundEvent+= EndWholeRoundFunction;
       hasInitEvent = true;
     }
   }
@@ -639,6 +640,7 @@ public class CoopModeController: MonoBehaviour {
       Debug.Log("Actor id " + player.actorId + " player uid " + player.uid + " coop player status " + player.coopPlayerStatus + " player status " + player.playerStatusDetails);
     }
 
+    Puzzle.StartNewRound();   // no move yet in this phase: the last round's results (haveMoved, combos, full charges) go, as a move's start clears them
     Puzzle.puzzleStartDetectButtonGO.SetActive(true);
     coopStatusUI.StartCoutDown(12,"OK","multiplay_counter_button_green",false,EndMoveGemAndComboCount);
   }
@@ -1064,6 +1066,7 @@ public class CoopModeController: MonoBehaviour {
     SkillInstance.useSkillEvent-=UseSkillAddTime;
     SkillInstance.eatComboEvent-= EatComboFunc;
     SkillInstance.eventCalledBeforeNewGemMoveDown-= FirstGemMoveDownFunc;
+    SkillInstance.endWholeRoundEvent-= EndWholeRoundFunction;
     coopStatusUI.Stop();
     UpdateControl.myEvent-=MonsterBoardColorUpdate;
     EmojiController.instance.DeActivate();

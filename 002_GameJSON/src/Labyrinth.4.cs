@@ -476,6 +476,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     // The save counter is reset and the whole round is ended before the wave index moves.
     RestoreGameplay.numCalledSave = 0;
     Puzzle.endWholeRound(true);
+    // co-op: the whole round's end started a round (EndWholeRoundFunction: this player Ready); the zone is over, so this
+    // player's round stays ended (EndWholeRound) for the wait below and the others' CheckEndBattleZone2
+    if (Game.runtimeData.isCoopMode)
+      MPGameLogic.GetInstance().CoopPlayerStatusUpdate(MPGame.CoopPlayerStatus.EndWholeRound);
     Game.runtimeData.maxCombo = RestoreGameplay.maxCombo;
     Game.runtimeData.maxAttack = RestoreGameplay.maxPlayerAttack;
     GUILibObject.DisableGUIButton();
@@ -507,8 +511,8 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       if (Game.runtimeData.isCoopMode)
       {
         CoopModeController.instance.coopPlayerDamage = new int[6];
-        // Blocks the calling thread until every coop player reports EndWholeRound; nothing inside
-        // the loop yields, so readiness must be set from another thread or the frame stalls here.
+        // Every coop player reported EndWholeRound (CheckEndBattleZone2 waited for it, this player's
+        // is reported again above); nothing inside the loop yields.
         while (!CoopModeController.instance.IsAllCoopPlayerReady(MPGame.CoopPlayerStatus.EndWholeRound))
           ;
         if (!CoopModeController.instance.isSkipEnd)

@@ -236,11 +236,18 @@ public partial class Labyrinth
 			{
 				continue;
 			}
+			// co-op: a player's board charges its own monsters only (their slots' player, CoopModeController.monsterIndex; alone: all)
+			float share = PlayerData.ValuePercent(monster);
+			if (share <= 0f)
+			{
+				continue;
+			}
 			float power = monster.mData.mAttack * magnitude;
 			if (numOfRaceGems != null && monster.mData.race >= 0 && monster.mData.race < numOfRaceGems.Length && numOfRaceGems[monster.mData.race] > 0)
 			{
 				power += monster.mData.mAttack * numOfRaceGems[monster.mData.race] * raceGemFactor;
 			}
+			power *= share;
 			MagicBall ball = BriviriaParticleBank.instance.GetMagicBall(element).InitChargePlayer(monster.myT.position, pos, power, monster);
 			chargesLandAt = Mathf.Max(chargesLandAt, Time.time + ball.aimFlyingTime);
 		}
@@ -347,6 +354,29 @@ public partial class Labyrinth
 		Raise(SkillInstance.calculatePlayerAttackEvent);
 		Raise(SkillInstance.beforePerformPlayerAttackEvent);
 		Raise(SkillInstance.performPlayerAttackEvent);
+		if (Game.runtimeData.isCoopMode)
+		{
+			// co-op: this player's attacks (by team slot) go to the others; once every player has had the others'
+			// (AttackSynced), each monster attacks with all players' attacks on its slot added up (coopPlayerDamage)
+			int[] atkValue = new int[6];
+			foreach (PlayerMonsterInstance monster in LevelPlayerMonster)
+			{
+				atkValue[monster._team] = Mathf.RoundToInt(monster.mData.mAimPower);
+			}
+			CoopModeController.instance.SetCoopPlayerAtkValue(atkValue);
+			while (!CoopModeController.instance.IsAllCoopPlayerReady(MPGame.CoopPlayerStatus.AttackSynced))
+			{
+				yield return null;
+			}
+			foreach (PlayerMonsterInstance monster in LevelPlayerMonster)
+			{
+				monster.mData.mAimPower = CoopModeController.instance.coopPlayerDamage[monster._team];
+			}
+			Raise(SkillInstance.performPlayerAttackAfterSyncEvent);
+			Raise(SkillInstance.performPlayerAttackAfterSync1Event);
+			Raise(SkillInstance.performPlayerAttackAfterSync2Event);
+			Raise(SkillInstance.performPlayerAttackAfterSync3Event);
+		}
 		if (delayPlayerAttack)
 		{
 			// a skill changed the power: its number is shown a moment before the attack (the pause is chosen)
@@ -429,15 +459,24 @@ public partial class Labyrinth
 			yield return null;
 		}
 		Raise(SkillInstance.afterEnemyAttackEvent);
-		Puzzle.endWholeRound();
+		if (Game.runtimeData.isCoopMode)
+		{
+			// co-op: this player's round is over (the turn passed on while enemies stand); the whole round ends when every
+			// player's is, or when another's whole round end started the next round (this player's status is Ready then)
+			MPGameLogic.GetInstance().CoopPlayerStatusUpdate(MPGame.CoopPlayerStatus.EndWholeRound);
+			if (BattleZoneEnemy.Count > 0)
+			{
+				CoopModeController.instance.ShouldStartRound();
+			}
+			MPRoomPlayer self = MPGameLogic.GetInstance().gameRoom.GetPlayerByUid(Game.runtimeData.user.uid);
+			while (!CoopModeController.instance.IsAllCoopPlayerReady(MPGame.CoopPlayerStatus.EndWholeRound) && self.coopPlayerStatus == MPGame.CoopPlayerStatus.EndWholeRound)
+			{
+				yield return null;
+			}
+		}
+		Puzzle.endWholeRound();   // co-op: the next round starts for all (CoopModeController.EndWholeRoundFunction)
 		CalculateDisplayKiller();
 		RestoreGameplay.SaveGame(false);   // the round as it ended: a restart resumes from here
-		if (Game.runtimeData.isCoopMode && BattleZoneEnemy.Count > 0)
-		{
-			// co-op: this player's round is over; the next starts when every player's is (CoopModeController.PhaseUpdate), the turn passed on
-			MPGameLogic.GetInstance().CoopPlayerStatusUpdate(MPGame.CoopPlayerStatus.EndWholeRound);
-			CoopModeController.instance.ShouldStartRound();
-		}
 		CheckEndBattleZone();
 	}
 

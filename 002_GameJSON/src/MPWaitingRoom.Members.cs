@@ -433,7 +433,8 @@ public partial class MPWaitingRoom : IMPNetworkEventListener
 			game.ReceiveCoopRoundStartUseSkill(senderUid);
 			return true;
 		case MPGame.Msg.Game_CoopPlayerRoundStartEvent:
-			if (CoopModeController.instance != null)
+			// a round starts only while an enemy stands, as CoopModeController.PhaseUpdate sends it (a zone's end starts none)
+			if (CoopModeController.instance != null && Labyrinth.BattleZoneEnemy.Count > 0)
 			{
 				CoopModeController.instance.PlayerRoundStart();
 			}

@@ -1457,8 +1457,8 @@ public class Puzzle : JO
 		SkillInstance.EndWholeRoundEvent();
 	}
 
-	/// <summary>A new move starts: the last round's results are cleared.</summary>
-	private static void StartNewRound()
+	/// <summary>A new move starts (co-op: the move phase starts): the last round's results are cleared.</summary>
+	public static void StartNewRound()
 	{
 		protectedData.comboTextCounter = 0;
 		protectedData.comboTextDisplayNum = 0;

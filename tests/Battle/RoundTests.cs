@@ -79,7 +79,7 @@ public class RoundTests
 	}
 
 	// The finger down on cell from, over the cells given, up on the last: a touch on the board's screen points.
-	static void Drag(params int[] cells)
+	internal static void Drag(params int[] cells)
 	{
 		Camera camera = GUILibObject.guiCamera;
 		for (int i = 0; i < cells.Length; i++)
