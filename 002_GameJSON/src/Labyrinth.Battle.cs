@@ -364,7 +364,9 @@ public partial class Labyrinth
 				atkValue[monster._team] = Mathf.RoundToInt(monster.mData.mAimPower);
 			}
 			CoopModeController.instance.SetCoopPlayerAtkValue(atkValue);
-			while (!CoopModeController.instance.IsAllCoopPlayerReady(MPGame.CoopPlayerStatus.AttackSynced))
+			// (a player synced may have ended its round, EndWholeRound, before this program looks: both statuses came at once)
+			while (!CoopModeController.instance.IsAllCoopPlayerReady(MPGame.CoopPlayerStatus.AttackSynced)
+				&& !System.Linq.Enumerable.All(MPGameLogic.GetInstance().gameRoom.GetPlayerList(), p => p.coopPlayerStatus == MPGame.CoopPlayerStatus.AttackSynced || p.coopPlayerStatus == MPGame.CoopPlayerStatus.EndWholeRound))
 			{
 				yield return null;
 			}

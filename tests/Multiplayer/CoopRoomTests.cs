@@ -191,7 +191,7 @@ public class CoopRoomTests
 	// skill wait, his round's attacks (as SetCoopPlayerAtkValue writes them). Ann's round (her move: a line of three water
 	// gems) charges her card only; it is played with both players' attacks once both have them; the
 	// whole round ends when both rounds have, and the next starts at once (EndWholeRoundFunction) with Bob's turn; its move
-	// time run out ends a round again.
+	// time run out ends a round again, though Bob's round ended first.
 	[Fact]
 	public void CoopRoundIsPlayedWithEveryPlayersAttacks()
 	{
@@ -247,7 +247,13 @@ public class CoopRoomTests
 			Assert.True(_Until(() => coop.phase == CoopModeController.Phase.SkillActive, 1000));
 			other.SendGame_CoopPlayerStatusChanged(MPGame.CoopPlayerStatus.MoveGemStart);
 			Assert.True(_Until(() => coop.phase == CoopModeController.Phase.MoveGemAndComboCount, 2000));
+			// Bob's round is over before hers (his AttackSynced already his EndWholeRound as she looks): hers is still played,
+			// the whole round ends.
+			other.SendGame_CoopPlayerAtkValueUpdate(MPGame.Common.StringToBinary(packet));
+			other.SendGame_CoopPlayerStatusChanged(MPGame.CoopPlayerStatus.AttackSynced);
+			other.SendGame_CoopPlayerStatusChanged(MPGame.CoopPlayerStatus.EndWholeRound);
 			Assert.True(_Until(() => Puzzle.duringPuzzleRound, 1000));
+			Assert.True(_Until(() => ann.coopPlayerStatus == MPGame.CoopPlayerStatus.Ready && !Puzzle.duringPuzzleRound, 2000));
 
 			MPGameLogic.GetInstance().ExitGamePlay(false);
 			other.Disconnect();
