@@ -28,6 +28,7 @@ public class LoginTests
 		BootLoader.missionCompleted = false;
 		BootLoader.gameEntered = false;
 		ResourcesManager.PatchManager.Reset();
+		API.last_request_url = string.Empty;   // a new process: the last call, which API refuses again within the second, is forgotten
 		Game.Destory();   // a fresh Game (its events), runtime data and database
 		Program.Boot();   // EngineHost.Reset (the preferences read again), then the boot scene
 		Program.Run(60, printed.Add);

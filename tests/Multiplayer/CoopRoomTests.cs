@@ -200,6 +200,7 @@ public class CoopRoomTests
 		{
 			MPLobbyLogic lobby, other;
 			MPWaitingRoom joined;
+			Array.Clear(RandLib._additionalSeed, 0, RandLib._additionalSeed.Length);   // as a new program has them: the board below
 			_CoopBattle(server, photon, out lobby, out other, out joined).enabled = false;
 			CoopModeController coop = CoopModeController.instance;
 			MPRoomPlayer ann = MPGameLogic.GetInstance().gameRoom.GetPlayerByUid(Game.runtimeData.user.uid);

@@ -322,6 +322,7 @@ public class ViewsTests
 	static void _Wait(Action<Action> call)
 	{
 		bool done = false;
+		API.last_request_url = string.Empty;   // a player's taps are seconds apart: API refuses a call repeated within the second
 		call(() => done = true);
 		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !done; ) EngineHost.Step(0.02f);
 		Assert.True(done);
