@@ -73,6 +73,7 @@ public partial class User : BaseUser {
 		this.coin = user.coin;
 		this.diamond = user.diamond;
 		this.currentStamina = user.currentStamina;
+		this.currentMultiplayStamina = user.currentMultiplayStamina;
 		this.inventoryCapacity = user.inventoryCapacity;
 		this.runesInventoryCapacity = user.runesInventoryCapacity;
 

@@ -54,7 +54,6 @@ namespace GameServer
 			}
 			user["guildId"] = int.Parse(guildId);
 			user["guild"] = new Dictionary<string, object>() { { "guildId", int.Parse(guildId) } };
-			Save();
 			return new Dictionary<string, object>() {
 				{ "respond", 1 },
 				{ "user", user },

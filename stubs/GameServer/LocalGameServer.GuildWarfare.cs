@@ -43,7 +43,6 @@ namespace GameServer
 					{ "guildId", guildId }, { "warfareStartTime", start }, { "warfareEndTime", start + int.Parse(line[3]) * 3600 },
 					{ "warfareUser", new Dictionary<string, object>() { { "userGroup", group }, { "guildRank", rank },
 						{ "raidFloorIds", new int[0] }, { "limitedAttackMonsters", new int[0] } } } };
-				Save();
 				if (path == "api/guild/warfare/login")
 					data["warfareDetail"] = new Dictionary<string, object>() { { "displayName", line[0] }, { "floorList", floors } };
 				else

@@ -119,6 +119,7 @@ namespace GameServer
 			{
 				_requests.Add(path);
 				reply = Reply(path, param);
+				Save();   // every change to a user is kept
 			}
 			if (reply == null)
 			{
@@ -165,7 +166,6 @@ namespace GameServer
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
-				Save();
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
@@ -223,6 +223,7 @@ namespace GameServer
 				{ "inventoryCapacity", 20 },   // the box sizes a new user starts with (chosen: no table gives them)
 				{ "runesInventoryCapacity", 20 },
 				{ "currentStamina", LevelStamina(1) },   // full: the stamina the patch's level table gives level 1
+				{ "currentMultiplayStamina", 5 },   // full: the client's maxMultiplayStamina (no table gives it)
 			};
 			// the starting card, in the card line form "cardId|monsterId|exp|level|skillLevel|created"
 			_cards[uid] = new List<string>();
