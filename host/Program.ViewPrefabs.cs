@@ -523,6 +523,16 @@ public static class ViewPrefabs
 		// the play-confirm footer: the party and budo team screens place it by its renderer's bounds
 		GameObject footer = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.PlayConfirm_FooterPanel);
 		if (footer.GetComponent<Renderer>() == null) Placeholders.Add(footer, typeof(MeshRenderer));
+		// the sort menu's filter: its result strip copies filter buttons, its sample's and its reset button (both filter
+		// buttons in the prefab)
+		FilterObject filter = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.InventoryFilter_Prefab)).GetComponent<FilterObject>();
+		Placeholders.Add(filter.resultSample, typeof(InventoryFilterButton));
+		GameObject reset = filter.reset_Button.gameObject;
+		UnityEngine.Object.DestroyImmediate(filter.reset_Button);
+		filter.reset_Button = (Button)Placeholders.Add(reset, typeof(InventoryFilterButton));
+		// the sort menu's choice: its label on its button
+		SortingOptionButton sortChoice = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.SortingOptionButton_Prefab)).GetComponent<SortingOptionButton>();
+		sortChoice.button_TC.transform.parent = sortChoice.button.transform;
 		GameObject chatCamera = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ChatCam_Prefab);
 		if (chatCamera.GetComponent<Camera>() == null) chatCamera.AddComponent<Camera>();   // the chat's own camera
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
@@ -547,6 +557,8 @@ public static class ViewPrefabs
 			go.SetActive(true);
 			if (shared is CardOptions_View) cardOptions = (CardOptions_View)shared;
 		}
+		// the card options' extra buttons stand in a row: the lock's beside the bookmark's
+		cardOptions.extraOptionL2_T.localPosition = cardOptions.extraOptionL1_T.localPosition + new Vector3(140f, 0f, 0f);
 		EngineHost.SetResource("GameplayAssetBundleResources/gameplay_texture_T512_RGBA4_R", new Texture2D(2, 2));   // the shadows' sheet (blank)
 	}
 }

@@ -37,8 +37,12 @@ public partial class Card {
 	// The inventory shows its bookmark / sticky marks.
 	public bool showBookmark;
 	public bool showSticky;
-	// Kept in place (not sold or used up) by the user.
-	public bool sticky;
+	// Kept in place (not sold or used up) by the user: in the user's sticky set.
+	public bool sticky {
+		get {
+			return Game.runtimeData.userStickyCards.Contains(cardId);
+		}
+	}
 	// The card's notes (where it comes from), when it has any.
 	public string reference = string.Empty;
 
@@ -581,10 +585,15 @@ public partial class Card {
 		if (!marks.Remove(cardId)) {
 			marks.Add(cardId);
 		}
+		Game.SetStar();
 	}
 
 	public void ChangeStickyFlag() {
-		sticky = !sticky;
+		List<int> marks = Game.runtimeData.userStickyCards;
+		if (!marks.Remove(cardId)) {
+			marks.Add(cardId);
+		}
+		Game.SetSticky();
 	}
 
 	// The card is the user's own (in the signed-in user's inventory).

@@ -15,6 +15,24 @@ public partial class Game
 		return string.Join(",", ids.Select(i => i.ToString()).ToArray());
 	}
 
+	// The ids kept on the device under key (empty when none are).
+	static List<int> _ReadIds(string key)
+	{
+		List<int> ids = new List<int>();
+		foreach (string each in IMPlayerPrefManager.GetString(key, string.Empty).Split(','))
+		{
+			int id;
+			if (int.TryParse(each, out id)) ids.Add(id);
+		}
+		return ids;
+	}
+
+	public static void SetStar()
+	{
+		IMPlayerPrefManager.SetString("USER_BOOKMARK", _Ids(runtimeData.userBookmarkCards));
+		Config.isMyFavChanged = true;
+	}
+
 	public static void SetSticky()
 	{
 		IMPlayerPrefManager.SetString("USER_STICKY", _Ids(runtimeData.userStickyCards));

@@ -49,13 +49,14 @@ public partial class Game
 		public GameJSON.FloorEnter.Data currentFloorEnterData;
 
 		/// <summary>
-		/// The bookmarked and sticky id lists, each empty until ids are added.
+		/// The bookmarked and sticky id lists, each read at first use from the device, where
+		/// Game.SetStar / SetSticky (and their rune and essence forms) keep them.
 		/// </summary>
 		public List<int> userBookmarkCards
 		{
 			get
 			{
-				if (_userBookmarkCards == null) _userBookmarkCards = new List<int>();
+				if (_userBookmarkCards == null) _userBookmarkCards = _ReadIds("USER_BOOKMARK");
 				return _userBookmarkCards;
 			}
 		}
@@ -64,7 +65,7 @@ public partial class Game
 		{
 			get
 			{
-				if (_userStickyCards == null) _userStickyCards = new List<int>();
+				if (_userStickyCards == null) _userStickyCards = _ReadIds("USER_STICKY");
 				return _userStickyCards;
 			}
 		}
@@ -73,7 +74,7 @@ public partial class Game
 		{
 			get
 			{
-				if (_userBookmarkRunes == null) _userBookmarkRunes = new List<int>();
+				if (_userBookmarkRunes == null) _userBookmarkRunes = _ReadIds("USER_BOOKMARK_RUNE");
 				return _userBookmarkRunes;
 			}
 		}
@@ -82,7 +83,7 @@ public partial class Game
 		{
 			get
 			{
-				if (_userStickyRunes == null) _userStickyRunes = new List<int>();
+				if (_userStickyRunes == null) _userStickyRunes = _ReadIds("USER_STICKY_RUNE");
 				return _userStickyRunes;
 			}
 		}
@@ -91,7 +92,7 @@ public partial class Game
 		{
 			get
 			{
-				if (_userBookmarkEssences == null) _userBookmarkEssences = new List<int>();
+				if (_userBookmarkEssences == null) _userBookmarkEssences = _ReadIds("USER_BOOKMARK_ESSENCE");
 				return _userBookmarkEssences;
 			}
 		}
@@ -100,7 +101,7 @@ public partial class Game
 		{
 			get
 			{
-				if (_userStickyEssences == null) _userStickyEssences = new List<int>();
+				if (_userStickyEssences == null) _userStickyEssences = _ReadIds("USER_STICKY_ESSENCE");
 				return _userStickyEssences;
 			}
 		}

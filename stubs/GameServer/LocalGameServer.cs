@@ -166,6 +166,8 @@ namespace GameServer
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
+				GiveUserCards(uid);
+				KeepMarks(param, user);
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
@@ -185,6 +187,7 @@ namespace GameServer
 				{
 					return new Dictionary<string, object>() { { "respond", 0 } };
 				}
+				KeepMarks(param, user);
 				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
 				object topic = null;
 				if (topic == null) topic = DiamondReply(path, param, uid, user);

@@ -1,0 +1,31 @@
+// What the host prints of the card grids (the inventory, the cards to sell): the sort the title bar's button names
+// and the cards in the order shown, each with the marks its icon shows (GridViewDataCardIcon: bookmark, lock), as
+// they change; and the sort menu's choices as it opens (SortingOptions).
+using System;
+using System.Linq;
+
+public class InventoryWatch
+{
+	string _grid, _sorts;
+
+	public void Check(int frame, Action<string> print)
+	{
+		GridView view = ViewController.currentView as GridView;
+		string grid = null;
+		if (view != null && view.gridPrefab != null && view.titleBar != null)
+		{
+			string[] cards = view.gridPrefab.GetItems().Where(o => o != null && o.data is DataCardIcon && ((DataCardIcon)o.data).card != null
+					&& ((DataCardIcon)o.data).card.cardId != 0)
+				.Select(o => ((DataCardIcon)o.data).card)
+				.Select(c => "card " + c.cardId + " (monster " + c.monsterId + ")" + (c.bookmark && c.showBookmark ? " bookmark" : "")
+					+ (c.sticky && c.showSticky ? " lock" : "")).ToArray();
+			if (cards.Length > 0) grid = "grid " + view.viewIdentifier + " by " + view.titleBar.buttonTitle.Text + ": " + string.Join(", ", cards);
+		}
+		if (grid != null && grid != _grid) print("frame " + frame + ": " + grid);
+		_grid = grid;
+		string sorts = SortingOptions.isShown ? string.Concat(SortingOptions._instance.optionsContainer_CO.GetComponentsInChildren<SortingOptionButton>()
+			.Select(b => " [" + b.button_TC.Text + "]")) : null;
+		if (sorts != null && sorts != _sorts) print("frame " + frame + ": sort menu" + sorts);
+		_sorts = sorts;
+	}
+}
