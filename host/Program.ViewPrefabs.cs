@@ -483,6 +483,7 @@ public static class ViewPrefabs
 			// finger on it picks a team
 			if (view is WorldMap_PlayConfirm_View) ((WorldMap_PlayConfirm_View)view).selectionPanelContainer_T.localPosition = new Vector3(0f, -180f, 10f);
 			if (view is Guild_Main_View) view.viewType = View.ViewType.GUILD;   // a guild screen (its title bar's warfare button works there only)
+			ArenaPrefabs.Shape(view);   // the arena's buttons placed and named (host/Program.Arena.cs)
 		}
 		SharedObjects();
 	}

@@ -15,8 +15,26 @@ public class WorldMap_WorldMap_View : View
 	public bool ZoneChangeSoundPlayed;
 	public Zone.Type _currentZoneType = Zone.Type.NONE;
 
+	public WorldMap_Arena arena;   // the arena's button on the map
+
 	private string _label = string.Empty;
 	private bool _labelShown;
+
+	/// <summary>
+	/// The map's arena button is set up and enters the arena (signed in first) when tapped; its label is the arena
+	/// menu's title (no caller names one).
+	/// </summary>
+	public override void Setup(ViewData data)
+	{
+		base.Setup(data);
+		arena.SetWorldMapLabel(this, Locale.t("LABEL_1190"));
+		arena.Setup();
+		arena.onTap = () =>
+		{
+			arena.Click();
+			ArenaManager.GetInstance().EnterArenaMainView();
+		};
+	}
 
 	/// <summary>
 	/// A zone button is hovered: its zone's name is shown when the zone is open.

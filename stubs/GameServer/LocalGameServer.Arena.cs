@@ -20,8 +20,9 @@
 //                                  set's "arenaDanFloors" lines "arenaId|danLevel|name|startTime|expiry|waveCount|retryTicketRequire"
 //                                  (none challenged: the server keeps no battles)
 // A user's arena record is a line of the data set's "arenaUsers" (none shipped: only data raises a user there, the server
-// keeps no arena battles) "uid|level|exp|danLevel|danExp|retryTicket|challengeStartTime|challengeEndTime"; without one,
-// the player who has not fought there yet.
+// keeps no arena battles) "uid|level|exp|danLevel|danExp|retryTicket|challengeStartTime|challengeEndTime[|dailyBattleRemain]";
+// without one, the player who has not fought there yet. The attacks left today: the line's last field, else all 5 (the
+// client's dailyBattleMax; no table gives it).
 using System;
 using System.Collections.Generic;
 
@@ -147,7 +148,8 @@ namespace GameServer
 				{ "user", user },
 				{ "arenaUser", new Dictionary<string, object>() {
 					{ "helperCardId", user.TryGetValue("helperCardId", out helperCardId) ? helperCardId : 0 },
-					{ "level", a[1] }, { "exp", a[2] }, { "rank", 0 }, { "rankScore", 0 }, { "talent", new int[0] },
+					{ "level", a[1] }, { "exp", a[2] }, { "dailyBattleRemain", a.Length > 8 ? a[8] : 5 }, { "rank", 0 }, { "rankScore", 0 },
+					{ "talent", new int[0] },
 					{ "streak", new Dictionary<string, object>() { { "count", 0 }, { "bonus", 0 }, { "endTime", 0 } } },
 					{ "subLevel", new Dictionary<string, object>() { { "level", a[3] }, { "exp", a[4] }, { "retryTicket", a[5] },
 						{ "challengeStartTime", a[6] }, { "challengeEndTime", a[7] } } },

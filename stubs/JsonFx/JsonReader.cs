@@ -97,7 +97,7 @@ namespace JsonFx.Json
 		}
 
 		/// <summary>Objects: public read/write properties, then public fields, written in that order; read
-		/// by exact name (where a name repeats, the last such member), other keys skipped. Members with no
+		/// by exact name (where a derived class hides a name, its member, as C# reads it), other keys skipped. Members with no
 		/// key keep their declared values.</summary>
 		private partial class MemberConverter : JsonConverter
 		{
@@ -115,6 +115,8 @@ namespace JsonFx.Json
 				members.AddRange(type.GetFields(BindingFlags.Public | BindingFlags.Instance));
 				foreach (MemberInfo member in members)
 				{
+					MemberInfo hiding;
+					if (writable.TryGetValue(member.Name, out hiding) && hiding.DeclaringType.IsSubclassOf(member.DeclaringType)) continue;   // hidden by a derived class's member
 					if (!(member is FieldInfo) || !((FieldInfo)member).IsInitOnly) writable[member.Name] = member;
 				}
 			}

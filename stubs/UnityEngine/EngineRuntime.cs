@@ -545,7 +545,8 @@ namespace UnityEngine
 			Object o = v as Object;
 			if ((object)o != null) { Object m; return map.TryGetValue(o, out m) ? m : o; }
 			Type vt = v.GetType();
-			if (vt.IsPrimitive || vt.IsEnum || vt == typeof(string) || vt.IsValueType) return v;
+			// a struct of the engine's is plain data; the game's own structs have their references pointed at the copy too
+			if (vt.IsPrimitive || vt.IsEnum || vt == typeof(string) || vt.IsValueType && (vt.Assembly == s_EngineAssembly || !IsSerializableType(vt, false))) return v;
 			Array a = v as Array;
 			if (a != null)
 			{
@@ -560,7 +561,8 @@ namespace UnityEngine
 				return list;
 			}
 			if (depth > 10 || !IsSerializableType(vt, true)) return null;
-			object obj = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+			object obj = vt.IsValueType ? v   // the boxed copy, its references pointed below
+				: vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(vt, true)
 				: RuntimeHelpers.GetUninitializedObject(vt);
 			for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
