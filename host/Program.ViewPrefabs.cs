@@ -364,6 +364,9 @@ public static class ViewPrefabs
 			{ "p_Selection", new[] { typeof(Register_ParnterSelection_Prefab), typeof(ContainerObject) } },
 			{ "p_Button", new[] { typeof(SingleButton) } } } },
 		{ typeof(CardOptions_View), new Dictionary<string, Type[]> {   // its panels are laid out by their colliders' heights
+			{ "userInfoContainer_GO", new[] { typeof(BoxCollider) } }, { "cardInfoContainer_GO", new[] { typeof(BoxCollider) } },
+			{ "helperInformation_GO", new[] { typeof(BoxCollider), typeof(Overlay_Helper_Information) } } } },   // a helper's (a member's, a friend's)
+		{ typeof(GuildOptionPanel), new Dictionary<string, Type[]> {   // the guild's options, laid out as the card options
 			{ "userInfoContainer_GO", new[] { typeof(BoxCollider) } }, { "cardInfoContainer_GO", new[] { typeof(BoxCollider) } } } },
 		{ typeof(Shop_Gacha_Collection_View), new Dictionary<string, Type[]> { { "pagePrefab", new[] { typeof(Shop_Gacha_Collection_Page) } } } },
 		{ typeof(Overlay_GamePlay_MainMenu_View), new Dictionary<string, Type[]> { { "attributeRestraint_GO", new[] { typeof(BoxCollider) } },
@@ -414,6 +417,9 @@ public static class ViewPrefabs
 		// a card's frame: its five element sprites, its five refine level marks
 		{ typeof(CardView_CardFrame), new Dictionary<string, int> { { "element_SpriteNames", 5 }, { "frameComponents.refineLevelSprite", 5 } } },
 		{ typeof(EvoluteEffect2), new Dictionary<string, int> { { "food_GOs", 5 } } },   // the evolve's five material slots
+		// the slot machine's three columns and three attempt digits; its result's three icons and their particles' colours
+		{ typeof(WorldMap_SlotMachineController), new Dictionary<string, int> { { "iconColumns", 3 }, { "digits", 3 } } },
+		{ typeof(WorldMap_SlotMachineItems_Animation), new Dictionary<string, int> { { "iconsContainer", 3 }, { "psForColorize", 3 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -421,7 +427,9 @@ public static class ViewPrefabs
 		typeof(Inventory_Sell_Ingredients_View), typeof(Shop_Merchant_Multi_Purchase_View), typeof(Arena_SelectMultiDefenseTeammate_View),
 		typeof(Inventory_Inventory_View), typeof(RunesEssence_Sell_View), typeof(Runes_Sell_View), typeof(Inventory_Sell_View),
 		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View), typeof(Social_Reward_History_View),
-		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2) };
+		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2), typeof(PersonalProfile_View) };
+	// The views whose code uses the shared left button without turning it on (the profile's background button).
+	static readonly Type[] LEFT_BUTTON = { typeof(PersonalProfile_View) };
 
 	static void Shape(Component component)
 	{
@@ -477,6 +485,7 @@ public static class ViewPrefabs
 			view.menuBtn_R = null;
 			view.menuBtn_L = null;
 			view.haveRightButton = Array.Exists(RIGHT_BUTTON, type => type.IsInstanceOfType(view));
+			view.haveLeftButton = Array.Exists(LEFT_BUTTON, type => type.IsInstanceOfType(view));
 			foreach (Component component in prefab.GetComponentsInChildren<Component>(true)) Shape(component);   // the view and the widgets it holds
 			view.haveInfoButton = entry.Key == ViewIndex.WORLDMAP_FLOOR || entry.Key == ViewIndex.WORLDMAP_SLOTMACHINE;   // the two whose Setup wires it
 			// the play-confirm's team strip, across the screen at y 180 from the top (behind the placeholders' buttons): a
@@ -523,6 +532,10 @@ public static class ViewPrefabs
 		// the play-confirm footer: the party and budo team screens place it by its renderer's bounds
 		GameObject footer = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.PlayConfirm_FooterPanel);
 		if (footer.GetComponent<Renderer>() == null) Placeholders.Add(footer, typeof(MeshRenderer));
+		// a guild member's row, 122 high (Guild_MemberList_View places its rows so), as the list steps its rows by the row's collider
+		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ScrollMenuOptionGuildMember_Prefab)).GetComponent<BoxCollider>().size = new Vector3(600f, 122f, 1f);
+		// the slot machine's icons, one above the other in a column, as high as its prefab sets them apart
+		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.WorldMap_SlotMachine_Prefab)).GetComponent<WorldMap_SlotMachineController>().iconSizeY = 100f;
 		GameObject chatCamera = (GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ChatCam_Prefab);
 		if (chatCamera.GetComponent<Camera>() == null) chatCamera.AddComponent<Camera>();   // the chat's own camera
 		// the built-in sounds, one slot per SfxId, as AudioLoader indexes them (a blank clip each)
@@ -545,8 +558,15 @@ public static class ViewPrefabs
 			Placeholders.Fill(shared, go.transform);
 			Shape(shared);
 			go.SetActive(true);
-			if (shared is CardOptions_View) cardOptions = (CardOptions_View)shared;
+			if (!(shared is CardOptions_View)) continue;
+			cardOptions = (CardOptions_View)shared;
+			go.transform.SetParent(((MenuLayer)UnityEngine.Object.FindObjectOfType(typeof(MenuLayer)))._menuContainer_T, false);   // a pop-up panel
 		}
 		EngineHost.SetResource("GameplayAssetBundleResources/gameplay_texture_T512_RGBA4_R", new Texture2D(2, 2));   // the shadows' sheet (blank)
+		// the sound effects the menus play too (the slot machine's coin): blank clips, as the battle's scene has them
+		foreach (Sound1.Sound1AudioClip clip in Enum.GetValues(typeof(Sound1.Sound1AudioClip)))
+			EngineHost.SetResource("PreloadedSound1/" + clip, Resources.Load<AudioClip>("PreloadedSound1/" + clip));
+		GameObject sound = new GameObject("Sound1");
+		Placeholders.Fill(sound.AddComponent<Sound1>(), sound.transform);
 	}
 }

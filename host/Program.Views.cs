@@ -80,6 +80,9 @@ public static class BootLoaderScene
 		// the helper's card icon (MenuLayer.Start makes it in helperContainer_T): at the header's right, under its top
 		// (the header walks in to y 1): screen point 540,900
 		header.helperContainer_T.localPosition = new Vector3(540f - header.transform.localPosition.x, -61f, 0f);
+		// the pop-up panels' container (the guild's options, the card options): at the screen's origin, in front of the
+		// views (the panels come forward to z 2000 in it) and behind the dialogs (z -10000)
+		menuLayer._menuContainer_T.localPosition = new Vector3(0f, 0f, -5000f);
 		go.SetActive(true);
 		return menuLayer;
 	}

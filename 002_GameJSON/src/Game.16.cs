@@ -432,70 +432,78 @@ public static void RequestPreEnterFloor (Action onSuccess, Action onFail)
 							}
 							Game.SetUser (json);
 
-							if (json.data != null)
-							{
-								runtimeData.slotmachineReward.resultPattern = json.data.displayPattern;
-
-								Dictionary<Eppy.Tuple<int, int>, Reward> rewardTable = new Dictionary<Eppy.Tuple<int, int>, Reward>();
-								if (json.data.rewards != null)
-								{
-									foreach (SlotMachineReward each in json.data.rewards)
-									{
-										Reward tmpReward = new Reward();
-										tmpReward.rewardType = (TOS.RewardType) each.type;
-										int cardStackQty = 0;
-										// Card rewards whose value is not a plain integer get
-										// value -1 with the parsed number taken as stack quantity.
-										if (tmpReward.rewardType == TOS.RewardType.CARD || tmpReward.rewardType == TOS.RewardType.CARD_UNCOLLECTED)
-										{
-											if (!int.TryParse(each.value, out tmpReward.rewardValue))
-											{
-												cardStackQty = MParser.ParseToInt(ref each.value);
-												tmpReward.rewardValue = -1;
-												tmpReward.rewardQuantity = cardStackQty;
-											}		
-										}
-										else
-										{
-											if (!int.TryParse(each.value, out tmpReward.rewardValue))
-											{
-												tmpReward.rewardValue = -1;
-											}	
-											tmpReward.rewardQuantity = each.qty;
-										}
-										
-
-										// Rewards are merged by (type, value); a duplicate
-										// increments the existing quantity by one rather than
-										// adding its qty.
-										KeyValuePair<Eppy.Tuple<int, int>, Reward> result = rewardTable.Where(p => p.Key.Item1 == (int)tmpReward.rewardType && p.Key.Item2 == tmpReward.rewardValue).FirstOrDefault();
-									
-										// A default KeyValuePair means no match was found, since
-										// FirstOrDefault on a struct never returns null.
-										Reward r = (result.Equals(default(KeyValuePair<Eppy.Tuple<int, int>, Reward>)) ? null : result.Value);
-
-										if (r != null)
-										{
-											result.Value.rewardQuantity ++;
-										}
-										else
-										{
-											rewardTable.Add(new Eppy.Tuple<int, int>((int)tmpReward.rewardType, tmpReward.rewardValue), tmpReward);
-										}
-									} // END foreach (SlotMachineReward each in json.data.rewards)
-								}
-
-
-								// Dictionary value order is not guaranteed to follow the server's
-								// order.
-								runtimeData.slotmachineReward.rewards = rewardTable.Values.ToList();
-							}
+							SetWorldMapSlotMachineReward(json);
 							RunAction (onSucess);
 					});
 				});
 		}));
 		
 		processHandler();
+	}
+
+	/// <summary>
+	/// The slot machine's draw in its reply: the icons it stops at and the rewards, as the machine shows them.
+	/// </summary>
+	static void SetWorldMapSlotMachineReward(WorldmapSlotMachine json)
+	{
+		if (json.data != null)
+		{
+			runtimeData.slotmachineReward.resultPattern = json.data.displayPattern;
+
+			Dictionary<Eppy.Tuple<int, int>, Reward> rewardTable = new Dictionary<Eppy.Tuple<int, int>, Reward>();
+			if (json.data.rewards != null)
+			{
+				foreach (SlotMachineReward each in json.data.rewards)
+				{
+					Reward tmpReward = new Reward();
+					tmpReward.rewardType = (TOS.RewardType) each.type;
+					int cardStackQty = 0;
+					// Card rewards whose value is not a plain integer get
+					// value -1 with the parsed number taken as stack quantity.
+					if (tmpReward.rewardType == TOS.RewardType.CARD || tmpReward.rewardType == TOS.RewardType.CARD_UNCOLLECTED)
+					{
+						if (!int.TryParse(each.value, out tmpReward.rewardValue))
+						{
+							cardStackQty = MParser.ParseToInt(ref each.value);
+							tmpReward.rewardValue = -1;
+							tmpReward.rewardQuantity = cardStackQty;
+						}		
+					}
+					else
+					{
+						if (!int.TryParse(each.value, out tmpReward.rewardValue))
+						{
+							tmpReward.rewardValue = -1;
+						}	
+						tmpReward.rewardQuantity = each.qty;
+					}
+					
+
+					// Rewards are merged by (type, value); a duplicate
+					// increments the existing quantity by one rather than
+					// adding its qty.
+					KeyValuePair<Eppy.Tuple<int, int>, Reward> result = rewardTable.Where(p => p.Key.Item1 == (int)tmpReward.rewardType && p.Key.Item2 == tmpReward.rewardValue).FirstOrDefault();
+				
+					// A default KeyValuePair means no match was found, since
+					// FirstOrDefault on a struct never returns null.
+					Reward r = (result.Equals(default(KeyValuePair<Eppy.Tuple<int, int>, Reward>)) ? null : result.Value);
+
+					if (r != null)
+					{
+						result.Value.rewardQuantity ++;
+					}
+					else
+					{
+						rewardTable.Add(new Eppy.Tuple<int, int>((int)tmpReward.rewardType, tmpReward.rewardValue), tmpReward);
+					}
+				} // END foreach (SlotMachineReward each in json.data.rewards)
+			}
+
+
+			// Dictionary value order is not guaranteed to follow the server's
+			// order.
+			runtimeData.slotmachineReward.rewards = rewardTable.Values.ToList();
+		}
 	}
 
 	#endregion // END WORLD MAP SLOT MACHINE

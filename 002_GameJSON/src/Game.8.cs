@@ -476,10 +476,11 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 		NetworkWaiting();
 		API.Request( "user/worldmapslotmachinedraw", delegate ( URLRequest request ) {
 
-			RespondChecker.Validate < BaseJson > ( request, delegate ( int respondCode, BaseJson json ) {
+			RespondChecker.Validate < WorldmapSlotMachine > ( request, delegate ( int respondCode, WorldmapSlotMachine json ) {
 				NetworkCompleted();
 
 				SetUser( json );
+				SetWorldMapSlotMachineReward( json );
 				RunAction( onSuccess );
 			});
 		}, API.Mode.NORMAL);

@@ -445,6 +445,7 @@ public partial class Game
 	public static void SetData(GameJSON.Login.Data data, bool restoring = false)
 	{
 		runtimeData.runtimeLoginData = data ?? new GameJSON.Login.Data();
+		runtimeData.collectedWallpaper = new List<int>(runtimeData.runtimeLoginData.collectedWallpaper ?? new int[0]);
 		BudoBattleManager.GetInstance().SetBudoLoginInfo(runtimeData.runtimeLoginData.budoBattle);
 		_WriteJson("API_DATA_JSON", runtimeData.runtimeLoginData, restoring);
 	}

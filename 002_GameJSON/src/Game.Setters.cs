@@ -225,6 +225,7 @@ public partial class Game
 		runtimeData.guildMembers = new Dictionary<int, Helper>();
 		foreach (Helper helper in GetHelperList(users))
 		{
+			helper.isSelf = runtimeData.user != null && helper.uid == runtimeData.user.uid;   // the user's own row
 			runtimeData.guildMembers[helper.uid] = helper;
 		}
 		// the members the guild's views list (user.guild.members)

@@ -29,6 +29,7 @@ public partial class Guild {
 	public Guild(GameJSON.Guild data) {
 		this.guildId = data.guildId;
 		this.totalRequests = data.totalRequests;
+		this.isWorldGuild = data.isWorldGuild;
 		this.warfareStartTime = data.warfareStartTime;
 		this.warfareEndTime = data.warfareEndTime;
 	}

@@ -21,7 +21,12 @@ public partial class Helper {
 	public int allMaxCount;
 	public int challengeDualMax;
 	public int mainStorySeal;
-	public Conversation conversation;
+	// The mail conversation with the player (one, made as it is first asked for).
+	Conversation _conversation;
+	public Conversation conversation {
+		get { return _conversation ?? (_conversation = new Conversation(this)); }
+		set { _conversation = value; }
+	}
 	public bool isGM;
 	// Rented for the coins of the helper shop, or from the guild's rent options, until rentHelperEndTime.
 	public bool isRentHelper;

@@ -93,5 +93,6 @@ public partial class User : BaseUser {
 		}
 		this.helperCardId = user.helperCardId;
 		this.helperCraftId = user.helperCraftId;
+		if (user.worldmapSlotMachineData != null) this.worldmapSlotMachineData = user.worldmapSlotMachineData;
 	}
 }

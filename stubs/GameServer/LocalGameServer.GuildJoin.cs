@@ -5,7 +5,11 @@
 //   *    /api/guild/request/send  the posted "guildId" joined: {"respond":1,"user":{..}}; respond 0 for a guild not served
 //   *    /api/guild/member/list   {"respond":1,"user":{..},"data":{"alluserList":[..]}} - the members of the user's guild
 //                                 in the helper line form of the "helpers" lines (LocalGameServer.Floor.cs): the user
-//                                 with its helper card, then the data set's "guildMembers" lines
+//                                 with its guild helper card (LocalGameServer.Helper.cs), then the data set's
+//                                 "guildMembers" lines
+//   *    /api/guild/leave         the user leaves its guild for the world guild, which every user without a guild is in
+//                                 (the data set's "worldGuild" line, its id; the guild {"guildId":..,"isWorldGuild":true}),
+//                                 from which it joins again; the config gives no leaver's penalty, so none is kept
 using System.Collections.Generic;
 
 namespace GameServer
@@ -32,18 +36,24 @@ namespace GameServer
 			if (path == "api/guild/member/list")
 			{
 				List<string> members = new List<string>();
-				object helperCardId;
-				string card = "0|0|0|1|1|0";
-				foreach (string line in _cards[(int)user["uid"]])
-					if (user.TryGetValue("helperCardId", out helperCardId) && line.Split('|')[0] == helperCardId.ToString()) card = line;
-				string[] c = card.Split('|');
-				members.Add(user["uid"] + "|" + user["name"] + "|0|" + user["level"] + "|0|50|0|" + c[0] + "|1|" + c[1] + "|" + c[3] + "|" + c[4] + "|0");
+				members.Add(HelperLine(user, "guildHelperCardId"));
 				string[] others;
 				if (_data.TryGetValue("guildMembers", out others)) members.AddRange(others);
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
 					{ "data", new Dictionary<string, object>() { { "alluserList", members } } },
+				};
+			}
+			if (path == "api/guild/leave")
+			{
+				string[] world;
+				if (!_data.TryGetValue("worldGuild", out world) || world.Length == 0) return null;
+				user["guildId"] = int.Parse(world[0]);
+				user["guild"] = new Dictionary<string, object>() { { "guildId", int.Parse(world[0]) }, { "isWorldGuild", true } };
+				return new Dictionary<string, object>() {
+					{ "respond", 1 },
+					{ "user", user },
 				};
 			}
 			if (path != "api/guild/request/send") return null;

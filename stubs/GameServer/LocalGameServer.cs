@@ -166,13 +166,14 @@ namespace GameServer
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
+				GiveStartingFields(user);
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
 					{ "cards", _cards[uid] },
 					{ "crafts", Crafts() },
 					{ "essences", Essences() },
-					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() } } },
+					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() }, { "collectedWallpaper", Wallpapers() } } },
 				};
 			}
 			else
@@ -199,6 +200,9 @@ namespace GameServer
 				if (topic == null) topic = BudoReply(path, user);
 				if (topic == null) topic = RecordsReply(path, param, user);
 				if (topic == null) topic = GuildWarfareReply(path, param, user);
+				if (topic == null) topic = FriendRequestReply(path, param, user);
+				if (topic == null) topic = HelperReply(path, param, user);
+				if (topic == null) topic = SlotMachineReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

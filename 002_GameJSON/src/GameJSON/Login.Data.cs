@@ -15,6 +15,8 @@ namespace GameJSON
             public int[] lockedFloorIds;
             public int[] collectedMonsterIds;
             public int[] appearedMonsterIds;
+            // The profile backgrounds the user has collected (their 1-based ids).
+            public int[] collectedWallpaper;
             public string[] guildMembers;
             public Limitations limitations;
             public string dailyMessage;

@@ -17,6 +17,8 @@ namespace GameJSON
         public int helperCardId;
         public int helperCraftId;
         public int rentHelperSpecialOfferAmount;
+        // The world map slot machine's attempts left.
+        public WorldmapSlotMachineInfo worldmapSlotMachineData;
         public KuJiDrawUser[] kujiDraw;
         public ConsumeOptions consumeOptions;
         /// <summary>
