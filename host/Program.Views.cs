@@ -83,6 +83,7 @@ public static class BootLoaderScene
 		// the pop-up panels' container (the guild's options, the card options): at the screen's origin, in front of the
 		// views (the panels come forward to z 2000 in it) and behind the dialogs (z -10000)
 		menuLayer._menuContainer_T.localPosition = new Vector3(0f, 0f, -5000f);
+		Placeholders.Add(header.sparkAnimation_Prefab, typeof(RuneIcon_s_SparkAnimation));   // the helper rune's spark, copied as a rune is set
 		go.SetActive(true);
 		return menuLayer;
 	}

@@ -1,0 +1,34 @@
+// The world map's slot machine, by taps from the header's helper icon: a spin with an attempt of the data set draws
+// ("user/worldmapslotmachinedraw"), the machine stops at the reply's icons and shows its reward, the reward is the user's
+// and an attempt is taken; with none left its button shows the code's dialog and draws nothing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using Xunit;
+
+public class SlotMachineTests
+{
+	[Fact]
+	public void SpinDrawsTheRewardAndTakesAnAttempt()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "slot-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			server.SetData("newUser", "worldmapSlotMachineData|{\"worldmapSlotMachineCount\":1,\"completeMissionId\":[]}");
+			server.SetData("slotMachine", "4,4,4|1|5|1");   // three of icon 4: 5 diamonds
+			List<string> printed = new List<string>();
+			GuildMembershipTests.WorldMap(server, printed);
+			int diamonds = Game.runtimeData.user.diamond;
+			GuildMembershipTests.Do("drag 540,900", "card options", printed);
+			GuildMembershipTests.Do("tap MENU_246", "slot machine: attempts 1", printed);
+			GuildMembershipTests.Do("tap startButton", "slot machine: attempts 0", printed);
+			GuildMembershipTests.Do("frames 2000", "slot machine: attempts 0; stopped at icons 3,3,3, rewards DIAMOND 5 x1", printed);
+			Assert.Equal(diamonds + 5, Game.runtimeData.user.diamond);
+
+			Program.Run(300, printed.Add);   // the reward shown, the button back
+			GuildMembershipTests.Do("tap startButton", "\"LABEL_1269\"", printed);
+			Assert.Single(server.Requests, "api/user/worldmapslotmachinedraw");
+		}
+	}
+}
