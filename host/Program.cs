@@ -172,6 +172,7 @@ public static class Program
 		readonly GamePlaySceneBuilder.BattleWatch _battle = new GamePlaySceneBuilder.BattleWatch();
 		readonly MiniGameWatch _miniGame = new MiniGameWatch();
 		readonly InventoryWatch _inventory = new InventoryWatch();
+		readonly SlotMachineWatch _slotMachine = new SlotMachineWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -186,6 +187,7 @@ public static class Program
 			_battle.Check(frame, print);
 			_miniGame.Check(frame, print);
 			_inventory.Check(frame, print);
+			_slotMachine.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

@@ -168,13 +168,14 @@ namespace GameServer
 				user["session"] = Guid.NewGuid().ToString("N");
 				GiveUserCards(uid);
 				KeepMarks(param, user);
+				GiveStartingFields(user);
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
 					{ "cards", _cards[uid] },
 					{ "crafts", Crafts() },
 					{ "essences", Essences() },
-					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() } } },
+					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() }, { "collectedWallpaper", Wallpapers() } } },
 				};
 			}
 			else
@@ -202,6 +203,9 @@ namespace GameServer
 				if (topic == null) topic = BudoReply(path, user);
 				if (topic == null) topic = RecordsReply(path, param, user);
 				if (topic == null) topic = GuildWarfareReply(path, param, user);
+				if (topic == null) topic = FriendRequestReply(path, param, user);
+				if (topic == null) topic = HelperReply(path, param, user);
+				if (topic == null) topic = SlotMachineReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
