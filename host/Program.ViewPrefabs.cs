@@ -414,6 +414,8 @@ public static class ViewPrefabs
 		// a card's frame: its five element sprites, its five refine level marks
 		{ typeof(CardView_CardFrame), new Dictionary<string, int> { { "element_SpriteNames", 5 }, { "frameComponents.refineLevelSprite", 5 } } },
 		{ typeof(EvoluteEffect2), new Dictionary<string, int> { { "food_GOs", 5 } } },   // the evolve's five material slots
+		// the budo bracket: sixteen participants (their paths: BudoBracket.Paths), the entered team's five places
+		{ typeof(BuDoBattle_Tournament_Bracket_View), new Dictionary<string, int> { { "participants", 16 }, { "teamPosition", 5 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -484,6 +486,7 @@ public static class ViewPrefabs
 			if (view is WorldMap_PlayConfirm_View) ((WorldMap_PlayConfirm_View)view).selectionPanelContainer_T.localPosition = new Vector3(0f, -180f, 10f);
 			if (view is Guild_Main_View) view.viewType = View.ViewType.GUILD;   // a guild screen (its title bar's warfare button works there only)
 		}
+		BudoBracket.Paths();
 		SharedObjects();
 	}
 

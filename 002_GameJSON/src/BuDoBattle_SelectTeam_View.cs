@@ -406,6 +406,7 @@ public class BuDoBattle_SelectTeam_View : View
 		}
 		else
 		{
+			viewData.backViewIndex = ViewIndex.BUDO_BATTLE_SELECT_TEAM;   // the helper chosen comes back here, as a rune does
 			viewData.setParamObject("KEY_TEMPORARY_TEAMS" , _temporaryTeams);
 			viewData.setParamObject("KEY_HELPERLIST", BudoBattleManager.GetInstance().helpers);
 			ViewController.SwitchView(ViewIndex.BUDO_BATTLE_SELECT_HELPER, viewData);

@@ -127,14 +127,21 @@ public partial class Game
 			onSuccess, onFail);
 	}
 
+	/// <summary>
+	/// The user's bouts won back to none; the reply is the tournament after it, which the bracket reopened shows.
+	/// </summary>
 	public static void ResetBudoBattle(Action onSuccess, Action onFail)
 	{
-		_Request<GameJSON.BaseJson>("floor/budobattle/reset", null, null, onSuccess, onFail);
+		_Request<GameJSON.BuDoBattleData>("floor/budobattle/reset", null, json => BudoBattleManager.GetInstance().SetBudoBattleInfo(json), onSuccess, onFail);
 	}
 
+	/// <summary>
+	/// The name of the user's own bracket slot; the reply is the tournament with it, which the bracket reopened shows.
+	/// </summary>
 	public static void SetBudoBattleName(string name, Action onSuccess, Action onFail)
 	{
-		_Request<GameJSON.BaseJson>("floor/budobattle/name", new Dictionary<string, object>() { { "name", name ?? string.Empty } }, null, onSuccess, onFail);
+		_Request<GameJSON.BuDoBattleData>("floor/budobattle/name", new Dictionary<string, object>() { { "name", name ?? string.Empty } },
+			json => BudoBattleManager.GetInstance().SetBudoBattleInfo(json), onSuccess, onFail);
 	}
 
 	/// <summary>
@@ -452,6 +459,7 @@ public partial class Game
 		};
 		_Request<GameJSON.FloorClear>(isMultiplay ? "multiplay/complete" : "floor/complete", _FloorResult(option), json => {
 			runtimeData.clearFloorData = json;
+			if (json.data != null) BudoBattleManager.GetInstance().SetBudoBattleFloor(json.data.budoFloorInfo);   // a budo bout's bracket after it
 			runtimeData.inGamePlay = false;
 			GameStateManager.Commit(GameStateManager.CommitLevel.FULL);
 		}, onSuccess, null);

@@ -1,7 +1,8 @@
 // Stands in for the game's server: its answer to a floor won ("floor/complete"), in the FloorClear reply form the
 // client parses. The rewards come from the floor's line of the "floors" data ("floorId|stageId|floorIndex|
 // monsterId|stamina|waveCount|..."): the stand-in's own rule (the real server's is not known here) gives 10 exp
-// per stamina point the floor costs and 50 coins per wave; both are added to the user's.
+// per stamina point the floor costs and 50 coins per wave; both are added to the user's. A budo floor's reply also
+// carries the bracket ("budoFloorInfo", LocalGameServer.Budo.cs).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -26,10 +27,13 @@ namespace GameServer
 			object exp, coin;
 			user["exp"] = (user.TryGetValue("exp", out exp) ? (int)exp : 0) + expGain;
 			user["coin"] = (user.TryGetValue("coin", out coin) ? (int)coin : 0) + coinGain;
+			Dictionary<string, object> data = new Dictionary<string, object>() { { "expGain", expGain }, { "coinGain", coinGain } };
+			List<object> bracket = BudoComplete(floorId, user);   // a budo floor: the bracket (LocalGameServer.Budo.cs)
+			if (bracket != null) data["budoFloorInfo"] = bracket;
 			return new Dictionary<string, object>() {
 				{ "respond", 1 },
 				{ "user", user },
-				{ "data", new Dictionary<string, object>() { { "expGain", expGain }, { "coinGain", coinGain } } },
+				{ "data", data },
 			};
 		}
 	}
