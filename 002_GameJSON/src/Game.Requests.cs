@@ -127,12 +127,9 @@ public partial class Game
 			onSuccess, onFail);
 	}
 
-	/// <summary>
-	/// The user's bouts won back to none; the reply is the tournament after it, which the bracket reopened shows.
-	/// </summary>
 	public static void ResetBudoBattle(Action onSuccess, Action onFail)
 	{
-		_Request<GameJSON.BuDoBattleData>("floor/budobattle/reset", null, json => BudoBattleManager.GetInstance().SetBudoBattleInfo(json), onSuccess, onFail);
+		_Request<GameJSON.BaseJson>("floor/budobattle/reset", null, null, onSuccess, onFail);
 	}
 
 	/// <summary>

@@ -12,7 +12,6 @@
 //                                      "budoCards" line ("monsterId|level") whose monster it has none of (the team screen
 //                                      takes five monsters, each once: BudoBattleManager.ValidateTeam), the next card ids;
 //                                      the reply is floor/budobattle's with the user's cards ("cards")
-//   *    /api/floor/budobattle/reset   the user's wins back to 0 (the name kept); the reply is floor/budobattle's
 //   *    /api/floor/budobattle/helpers {"respond":1,"user":{...},"data":{"alluserList":[..]}} - the players offered as
 //                                      helpers on a budo floor: the data set's "helpers" lines (LocalGameServer.Floor.cs)
 //   *    /api/floor/budoenter          floor/enter's reply for the floor (LocalGameServer.Floor.cs: its waves, its
@@ -28,8 +27,7 @@ namespace GameServer
 	{
 		object BudoReply(string path, Dictionary<string, string> param, int uid, Dictionary<string, object> user)
 		{
-			if (path == "api/floor/budobattle/reset") user["budoWins"] = 0;
-			if (path == "api/floor/budobattle" || path == "api/floor/budobattle/name" || path == "api/floor/budobattle/reset")
+			if (path == "api/floor/budobattle" || path == "api/floor/budobattle/name")
 			{
 				string[] budo = _data.TryGetValue("budo", out budo) && budo.Length > 0 ? budo[0].Split('|') : new[] { "0", "0", "0", "", "" };
 				string name;
