@@ -420,6 +420,8 @@ public static class ViewPrefabs
 		// the slot machine's three columns and three attempt digits; its result's three icons and their particles' colours
 		{ typeof(WorldMap_SlotMachineController), new Dictionary<string, int> { { "iconColumns", 3 }, { "digits", 3 } } },
 		{ typeof(WorldMap_SlotMachineItems_Animation), new Dictionary<string, int> { { "iconsContainer", 3 }, { "psForColorize", 3 } } },
+		// the budo bracket: sixteen participants (their paths: BudoBracket.Paths), the entered team's five places
+		{ typeof(BuDoBattle_Tournament_Bracket_View), new Dictionary<string, int> { { "participants", 16 }, { "teamPosition", 5 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
@@ -494,6 +496,7 @@ public static class ViewPrefabs
 			if (view is Guild_Main_View) view.viewType = View.ViewType.GUILD;   // a guild screen (its title bar's warfare button works there only)
 			ArenaPrefabs.Shape(view);   // the arena's buttons placed and named (host/Program.Arena.cs)
 		}
+		BudoBracket.Paths();
 		SharedObjects();
 	}
 

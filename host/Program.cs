@@ -173,6 +173,7 @@ public static class Program
 		readonly MiniGameWatch _miniGame = new MiniGameWatch();
 		readonly InventoryWatch _inventory = new InventoryWatch();
 		readonly SlotMachineWatch _slotMachine = new SlotMachineWatch();
+		readonly BudoWatch _budo = new BudoWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -188,6 +189,7 @@ public static class Program
 			_miniGame.Check(frame, print);
 			_inventory.Check(frame, print);
 			_slotMachine.Check(frame, print);
+			_budo.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{
