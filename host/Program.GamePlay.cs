@@ -43,6 +43,7 @@ public static class GamePlaySceneBuilder
 		cameraParent.AddComponent<Animation>();   // the camera's shake (a boss comes, a heavy hit)
 		Scene<LabyrinthCamera>("LabyrinthCamera", null, cameraParent.transform, typeof(Camera));
 		Scene<SkillEffect>("SkillEffect", null);   // the skills' full-screen effects
+		Scene<TextAni1>("TextAni1", null);   // the board's combo counter and the party bonus line (TextAni1.instanse)
 		Scene<Labyrinth>("Labyrinth", lab => Placeholders.Fill(lab.WaveSkillIconBase.AddComponent<WaveSkillIconBase>(), lab.WaveSkillIconBase.transform));
 		Scene<Puzzle>("Puzzle", puzzle => Drawn(puzzle.handTKPrefab.gameObject.AddComponent<tk2dSprite>().gameObject));   // the game guide's hand
 		Scene<MovePuzzleGem>("MovePuzzleGem", move => move.enabled = false);   // on while gems fall

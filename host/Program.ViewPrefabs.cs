@@ -399,6 +399,8 @@ public static class ViewPrefabs
 		{ typeof(Inventory_MultiSelection_FooterPanel), new Dictionary<string, int> { { "cardIcons_T", 5 }, { "runeIcons_T", 5 }, { "warningGrow_PS", 5 } } },
 		{ typeof(MerchandiseGridOption), new Dictionary<string, int> { { "specialFlare", 2 } } },   // a good's two turning flares
 		{ typeof(DailyCheckinV13_Prefab), new Dictionary<string, int> { { "oneDayIcons", 7 } } },   // a week's days (dailyCheckinV13Max)
+		// the party event's main screen: a score and a battle count for each of the three groups (PartyModeManager.Team)
+		{ typeof(PartyMode_Main_View), new Dictionary<string, int> { { "teamScores_TC", 3 }, { "teamRemainingBattle_TC", 3 } } },
 		{ typeof(StoryPanel), new Dictionary<string, int> { { "panel_Sprites", 13 } } },   // a story's cover and its zone's stage items
 		// the arena's building lists: five building places; a defense team's five slots (its detail, the picker's footer)
 		{ typeof(Arena_FacilityList_View), new Dictionary<string, int> { { "facilities", 5 } } },

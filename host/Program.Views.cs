@@ -85,11 +85,13 @@ public static class BootLoaderScene
 	}
 
 	// The shortcut menu's buttons: one per feature that ShortcutButton.Setup tells apart by its object's name
-	// (ShortcutButton.cs:403), fifteen, as the menu's five rows of three hold.
-	static readonly string[] SHORTCUTS = { "PartyModeSprite", "OfflineModeSprite", "ReturningUserSprite",
-		"SinglePlayerPvESprite", "BlackholeSprite", "GuildPvESprite", "StageSellingLobbySprite", "GuildShowcaseSprite",
-		"GuildWarfareSprite", "AnnouncementSprite", "GiftPackSprite", "MerchantMarketSprite", "CheckInSprite",
-		"GallerySprite", "PersonalMissionSprite" };
+	// (ShortcutButton.cs:403), fifteen, as the menu's five rows of three hold: the menu lays button i out on row i / 3
+	// by the count of the shortcuts Setup finds on that row (rowAvailable), so each row's three are the features
+	// Setup counts on it, row 0 (the lowest) first.
+	static readonly string[] SHORTCUTS = { "CheckInSprite", "GallerySprite", "PersonalMissionSprite",
+		"AnnouncementSprite", "GiftPackSprite", "MerchantMarketSprite", "StageSellingLobbySprite", "GuildShowcaseSprite",
+		"GuildWarfareSprite", "SinglePlayerPvESprite", "BlackholeSprite", "GuildPvESprite", "PartyModeSprite",
+		"OfflineModeSprite", "ReturningUserSprite" };
 
 	static void ShortcutButtons(MenuLayerShortcutMenu menu)
 	{
@@ -98,9 +100,17 @@ public static class BootLoaderScene
 		{
 			GameObject button = new GameObject(SHORTCUTS[i]);
 			button.transform.parent = menu.OptionsPanel.transform;
-			menu.shortcutButtons[i] = button.AddComponent<ShortcutButton>();
-			Placeholders.Fill(menu.shortcutButtons[i], button.transform);
+			ShortcutButton shortcut = menu.shortcutButtons[i] = button.AddComponent<ShortcutButton>();
+			// its Button (with the collider the menu turns on and off, and the sprite it fades) is on the shortcut's own
+			// object, which holds its title: a tap finds it by the feature's name or its label
+			shortcut.button = (Button)Placeholders.Add(button, typeof(Button));
+			shortcut.boxCollider = button.GetComponent<BoxCollider>();
+			shortcut.sprite = button.GetComponent<tk2dSprite>();
+			Placeholders.Fill(shortcut, button.transform);
 		}
+		// the rows rise from the idle button's top, 70 apart (ShowSimpleButtonAnimation): on the screen, row 0 at
+		// screen y 290, row 4 at 570
+		menu.OptionsPanel.transform.position = new Vector3(menu.OptionsPanel.transform.position.x, -680f, 0f);
 	}
 
 	// The view controller, and the prefabs it copies in Setup (each holds the component that Setup asks of it).

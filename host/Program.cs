@@ -171,6 +171,7 @@ public static class Program
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
 		readonly GamePlaySceneBuilder.BattleWatch _battle = new GamePlaySceneBuilder.BattleWatch();
 		readonly MiniGameWatch _miniGame = new MiniGameWatch();
+		readonly PartyWatch _party = new PartyWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -184,6 +185,7 @@ public static class Program
 			_views.Check(frame, print);
 			_battle.Check(frame, print);
 			_miniGame.Check(frame, print);
+			_party.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

@@ -542,7 +542,7 @@ public partial class Game : IProfilingDelegate
         /// <summary>
         /// Package manager to handle package function
         /// </summary>
-        public PackageManager PackageMgr;
+        public PackageManager PackageMgr = new PackageManager();
 
         public bool multiplayEnable = false;
         public bool refreshRewardList = false;

@@ -440,12 +440,14 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// The login reply's data, kept whole (runtimeLoginData); its budo tournament's state goes to BudoBattleManager.
+	/// The login reply's data, kept whole (runtimeLoginData); its budo tournament's state goes to BudoBattleManager, its
+	/// party event's to SetPartyModeBasic.
 	/// </summary>
 	public static void SetData(GameJSON.Login.Data data, bool restoring = false)
 	{
 		runtimeData.runtimeLoginData = data ?? new GameJSON.Login.Data();
 		BudoBattleManager.GetInstance().SetBudoLoginInfo(runtimeData.runtimeLoginData.budoBattle);
+		if (runtimeData.runtimeLoginData.partyMode != null) SetPartyModeBasic(runtimeData.runtimeLoginData.partyMode, restoring);
 		_WriteJson("API_DATA_JSON", runtimeData.runtimeLoginData, restoring);
 	}
 

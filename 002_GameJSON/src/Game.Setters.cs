@@ -20,7 +20,6 @@ public partial class Game
 		public GameJSON.GuildWarMissionItem[] guildWarMissionItems = new GameJSON.GuildWarMissionItem[0];
 		public GameJSON.PlayerMissionProgress missionProgress;
 		public List<string> repeatChallengeData = new List<string>();
-		public GameJSON.PartyModeBasic partyModeBasic;
 	}
 
 	#region User
@@ -476,10 +475,16 @@ public partial class Game
 
 	#region Party mode
 
+	/// <summary>
+	/// The party event's times (runtimeData.partyMode, which its screens read); its enable flag and the user's party
+	/// group go to PartyModeManager.
+	/// </summary>
 	public static void SetPartyModeBasic(GameJSON.PartyModeBasic basic, bool restoring = false)
 	{
-		runtimeData.partyModeBasic = basic;
-		_WriteJson("PARTY_MODE_BASIC", basic, restoring);
+		runtimeData.partyMode = basic ?? new GameJSON.PartyModeBasic();
+		PartyModeManager.GetInstance().isServerEnabled = runtimeData.partyMode.enable != 0;
+		PartyModeManager.GetInstance().partyGpId = runtimeData.partyMode.partyGpId;
+		_WriteJson("PARTY_MODE_BASIC", runtimeData.partyMode, restoring);
 	}
 
 	public static void SetPartyModeInfo(GameJSON.PartyModeInfo info, bool restoring = false)

@@ -493,6 +493,8 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 		if(PartyModeManager.GetInstance().isEnabled && PartyModeManager.GetInstance().isInGameplay)
 		{
 			money_JText.myR.enabled = false;
+			// the floor's scores bound to the HUD made above, while its icons are still on (a resumed battle's wave kept)
+			PartyModeManager.GetInstance().InitGameplayObject(Game.runtimeData.passGameplayRestoreData);
 			PartyModeManager.GetInstance().SetupDisplayAndLogo();
 		}
 		else

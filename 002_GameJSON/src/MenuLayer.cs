@@ -664,6 +664,8 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 			_instance.menuLayerShortcutMenu.IdleButtonSprite.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
 			_instance.menuLayerShortcutMenu.HideOptionsImmediate();
 			_instance.menuLayerShortcutMenu.gameObject.SetActive(show && !isTutorial); 
+			// each shortcut's state and tap, as the menu is shown (nothing else set them up)
+			if (show && !isTutorial) _instance.menuLayerShortcutMenu.SetUp();
 		}
 	}
 	public static void SetAnnouncementPopUpButtonSpriteAlpha(float alphaValue){

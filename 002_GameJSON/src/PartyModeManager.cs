@@ -91,13 +91,14 @@ public class PartyModeManager : MonoBehaviour
 
 	/// <summary>
 	/// Creates a GameObject on first call when no instance is assigned. Later calls return the same
-	/// component.
+	/// component; it is kept across scene loads, as the battle's scene reads the state the menus set.
 	/// </summary>
 	public static PartyModeManager GetInstance()
 	{
 		if (_instance == null)
 		{
 			GameObject go = new GameObject("[PartyModeManager]");
+			DontDestroyOnLoad(go);
 			_instance = go.AddComponent<PartyModeManager>();
 		}
 		return _instance;

@@ -395,6 +395,7 @@ public class PartyMode_SelectTeam_View : PartyMode_View, TOSProfiler.IProfilingD
         }
         else
         {
+            viewData.backViewIndex = ViewIndex.PARTY_MODE_SELECT_TEAM;
             viewData.setParamObject("KEY_TEMPORARY_TEAMS", _temporaryTeams);
             viewData.setParamObject("KEY_HELPERLIST", PartyModeManager.GetInstance().helpers);
             ViewController.SwitchView(ViewIndex.PARTY_MODE_SELECT_HELPER, viewData);

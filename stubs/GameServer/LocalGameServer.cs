@@ -172,7 +172,8 @@ namespace GameServer
 					{ "cards", _cards[uid] },
 					{ "crafts", Crafts() },
 					{ "essences", Essences() },
-					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() } } },
+					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() },
+						{ "partyMode", PartyLogin(uid) } } },
 				};
 			}
 			else
@@ -199,6 +200,8 @@ namespace GameServer
 				if (topic == null) topic = BudoReply(path, user);
 				if (topic == null) topic = RecordsReply(path, param, user);
 				if (topic == null) topic = GuildWarfareReply(path, param, user);
+				if (topic == null) topic = PartyReply(path, param, user);
+				if (topic == null) topic = GuildShowRoomReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

@@ -21,6 +21,8 @@ namespace GameJSON
             // the budo tournament's state (BudoBattleManager.SetBudoLoginInfo); the key's name is chosen: no first-commit
             // reader names it
             public BudoLoginData budoBattle;
+            // the party event's times and the user's party group (Game.SetPartyModeBasic); the key's name is chosen
+            public PartyModeBasic partyMode;
         }
     }
 }
