@@ -174,6 +174,7 @@ public static class Program
 		readonly InventoryWatch _inventory = new InventoryWatch();
 		readonly SlotMachineWatch _slotMachine = new SlotMachineWatch();
 		readonly BudoWatch _budo = new BudoWatch();
+		readonly PartyWatch _party = new PartyWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -190,6 +191,7 @@ public static class Program
 			_inventory.Check(frame, print);
 			_slotMachine.Check(frame, print);
 			_budo.Check(frame, print);
+			_party.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

@@ -175,7 +175,8 @@ namespace GameServer
 					{ "cards", _cards[uid] },
 					{ "crafts", Crafts() },
 					{ "essences", Essences() },
-					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() }, { "collectedWallpaper", Wallpapers() } } },
+					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() }, { "collectedWallpaper", Wallpapers() },
+						{ "partyMode", PartyLogin(uid) } } },
 				};
 			}
 			else
@@ -206,6 +207,8 @@ namespace GameServer
 				if (topic == null) topic = FriendRequestReply(path, param, user);
 				if (topic == null) topic = HelperReply(path, param, user);
 				if (topic == null) topic = SlotMachineReply(path, user);
+				if (topic == null) topic = PartyReply(path, param, user);
+				if (topic == null) topic = GuildShowRoomReply(path, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
