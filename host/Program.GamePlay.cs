@@ -71,7 +71,9 @@ public static class GamePlaySceneBuilder
 			WorldMap_GamePlayResult_Panel_Result panel = ViewController.currentView == null ? null
 				: ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>();
 			string result = panel == null ? null : "result: " + panel.stage_TC.Text + " / " + panel.floor_TC.Text + ", " + panel.level_TC.Text
-				+ " exp " + panel.exp_TC.Text + ", exp gained " + panel.expGain_TC.Text + ", coins gained " + panel.goldGain_TC.Text;
+				+ " exp " + panel.exp_TC.Text + ", exp gained " + panel.expGain_TC.Text + ", coins gained " + panel.goldGain_TC.Text
+				+ (panel.modeResult_TC == null || string.IsNullOrEmpty(panel.modeResult_TC.Text) ? "" : ", mode result \"" + panel.modeResult_TC.Text.Replace("\n", "|")
+					+ "\"" + (panel.guildWarfareLeaders.Length == 0 ? "" : " (leading: group " + string.Join(", ", panel.guildWarfareLeaders) + ")"));   // a mode's own result (the guild warfare's scores)
 			if (result != _result) _resultSince = frame;
 			else if (result != null && frame == _resultSince + 30) print("frame " + frame + ": " + result);   // once it stays as counted up
 			_result = result;

@@ -28,7 +28,7 @@ public class GuildWarfareManager
 	}
 
 	public bool isServerEnabled = true;
-	// True while a guild warfare screen or battle is open.
+	// True while a guild warfare screen is open (the team screen clears it as the battle is entered).
 	public bool isEnabled;
 
 	public GuildWarfareUser warfareUser = new GuildWarfareUser();
@@ -61,13 +61,13 @@ public class GuildWarfareManager
 	public int floorCompleteSoulAmount;
 
 	/// <summary>
-	/// A guild warfare battle is being played: the current zone is the guild's.
+	/// A guild warfare battle is being played: the current zone is the guild's (the team screen sets it).
 	/// </summary>
 	public bool isGuildWarfareGamePlay
 	{
 		get
 		{
-			return isServerEnabled && isEnabled && Game.runtimeData != null && Game.runtimeData.currentStage != null
+			return isServerEnabled && Game.runtimeData != null && Game.runtimeData.currentStage != null
 				&& Game.runtimeData.currentZone != null && Game.runtimeData.currentZone.type == Zone.Type.GUILD;
 		}
 	}
@@ -220,6 +220,25 @@ public class GuildWarfareManager
 		{
 			_floorInfos[info.floorId] = info;
 		}
+	}
+
+	/// <summary>
+	/// What the won floor brought (its complete reply): the battle's and the groups' scores, the user's side after
+	/// it, bonus time gained (the bonus end moved since the battle was entered) and the souls gained.
+	/// </summary>
+	public void SetFloorComplete(GameJSON.FloorClear json)
+	{
+		if (json.data != null && json.data.guildWarfare != null)
+		{
+			floorCompleteBattleScore = json.data.guildWarfare.battleScore;
+			floorCompleteGroupScore = json.data.guildWarfare.groupScore ?? new string[0];
+		}
+		if (json.user != null && json.user.guild != null && json.user.guild.warfareUser != null)
+		{
+			warfareUser = json.user.guild.warfareUser;
+		}
+		floorCompleteHasBonusTime = warfareUser.bonusEndTime != previousBonusTime;
+		floorCompleteSoulAmount = Mathf.Max(0, Game.runtimeData.user.soul - previousSoulAmount);
 	}
 
 	public Floor GetSelectedFloor()

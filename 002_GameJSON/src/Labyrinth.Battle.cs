@@ -665,7 +665,8 @@ public partial class Labyrinth
 
 	/// <summary>
 	/// The player gives up after falling: the server is told the floor is lost ("floor/fail"), then the battle
-	/// is left for the floors of the world map; a multiplay floor is reported with its room and left for its menu.
+	/// is left for the floors of the world map; a multiplay floor is reported with its room and left for its menu, a
+	/// guild warfare floor left for the war map.
 	/// </summary>
 	public void GiveUpRetry()
 	{
@@ -678,6 +679,12 @@ public partial class Labyrinth
 			MPGameLogic.GetInstance().GameFailedAndReportToServer();
 			LeaveBattle(null);
 			MPGameLogic.GetInstance().BackToLobby();
+			return;
+		}
+		if (GuildWarfareManager.GetInstance().isGuildWarfareGamePlay)
+		{
+			// "guild/warfare/fail"; back to the war map, as its result leaves (WorldMap_GamePlayResult_Actions)
+			Game.FailCurrentFloor(() => { LeaveBattle(null); GuildWarfareManager.GetInstance().EnterGuildWarfareMainView(); });
 			return;
 		}
 		Game.FailCurrentFloor(() => LeaveBattle(ViewIndex.WORLDMAP_FLOOR));
