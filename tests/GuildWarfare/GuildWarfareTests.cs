@@ -53,6 +53,9 @@ public class GuildWarfareTests
 				API.last_request_url = string.Empty;
 				Flow.EnterGuildWarfareFloor(manager.GetSelectedFloor(), ViewIndex.GUILD_WARFARE_FLOOR);
 				_WaitForView(ViewIndex.GUILD_WARFARE_SELECT_TEAM);
+				Labyrinth.BattleZoneEnemy.Clear();   // an earlier test's battle left in the battle's static lists
+				Labyrinth.LevelPlayerMonster.Clear();
+				Labyrinth.isDuringBattlePhase = false;
 				List<string> printed = new List<string>();
 				Program.Run(100, printed.Add);
 				foreach (string line in new[] { "tap CachedCardIcon - 1", "tap Rin", "tap MENU_39", "frames 60", "tap MENU_21" }) Program.Command(line, printed.Add);
