@@ -454,8 +454,8 @@ public partial class Game
 			helper = runtimeData.currentSelectedHelper, user = before, stage = runtimeData.currentStage, floor = runtimeData.currentFloor,
 			team = runtimeData.user.currentTeam, collectedMonstersId = new List<int>(runtimeData.user.collectedMonsterIds),
 		};
-		bool isGuildWarfare = GuildWarfareManager.GetInstance().isGuildWarfareGamePlay;   // its own complete, as its enter (Game.4.cs)
-		_Request<GameJSON.FloorClear>(isMultiplay ? "multiplay/complete" : isGuildWarfare ? "guild/warfare/complete" : "floor/complete", _FloorResult(option), json => {
+		bool isGuildWarfare = GuildWarfareManager.GetInstance().isGuildWarfareGamePlay;   // the reply's guild warfare part
+		_Request<GameJSON.FloorClear>(isMultiplay ? "multiplay/complete" : "floor/complete", _FloorResult(option), json => {
 			runtimeData.clearFloorData = json;
 			if (json.data != null) BudoBattleManager.GetInstance().SetBudoBattleFloor(json.data.budoFloorInfo);   // a budo bout's bracket after it
 			if (isGuildWarfare) GuildWarfareManager.GetInstance().SetFloorComplete(json);
@@ -469,7 +469,7 @@ public partial class Game
 	/// </summary>
 	public static void FailCurrentFloor(Action onSuccess, MPGame.MultiplayCompleteOption option = null)
 	{
-		_Request<GameJSON.BaseJson>(option != null ? "multiplay/fail" : GuildWarfareManager.GetInstance().isGuildWarfareGamePlay ? "guild/warfare/fail" : "floor/fail", _FloorResult(option), json => {
+		_Request<GameJSON.BaseJson>(option != null ? "multiplay/fail" : "floor/fail", _FloorResult(option), json => {
 			runtimeData.inGamePlay = false;
 		}, onSuccess, null);
 	}

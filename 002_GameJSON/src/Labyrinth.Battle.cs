@@ -683,7 +683,7 @@ public partial class Labyrinth
 		}
 		if (GuildWarfareManager.GetInstance().isGuildWarfareGamePlay)
 		{
-			// "guild/warfare/fail"; back to the war map, as its result leaves (WorldMap_GamePlayResult_Actions)
+			// "floor/fail"; back to the war map, as its result leaves (WorldMap_GamePlayResult_Actions)
 			Game.FailCurrentFloor(() => { LeaveBattle(null); GuildWarfareManager.GetInstance().EnterGuildWarfareMainView(); });
 			return;
 		}

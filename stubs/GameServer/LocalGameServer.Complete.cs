@@ -2,7 +2,7 @@
 // client parses. The rewards come from the floor's line of the "floors" data ("floorId|stageId|floorIndex|
 // monsterId|stamina|waveCount|..."): the stand-in's own rule (the real server's is not known here) gives 10 exp
 // per stamina point the floor costs and 50 coins per wave; both are added to the user's. A budo floor's reply also
-// carries the bracket ("budoFloorInfo", LocalGameServer.Budo.cs).
+// carries the bracket ("budoFloorInfo", LocalGameServer.Budo.cs), a guild war floor's its scores ("guildWarfare").
 using System.Collections.Generic;
 
 namespace GameServer
@@ -30,6 +30,8 @@ namespace GameServer
 			Dictionary<string, object> data = new Dictionary<string, object>() { { "expGain", expGain }, { "coinGain", coinGain } };
 			List<object> bracket = BudoComplete(floorId, user);   // a budo floor: the bracket (LocalGameServer.Budo.cs)
 			if (bracket != null) data["budoFloorInfo"] = bracket;
+			Dictionary<string, object> warfare = WarfareComplete(floorId, user);   // a war floor (LocalGameServer.GuildWarfare.cs)
+			if (warfare != null) data["guildWarfare"] = warfare;
 			return new Dictionary<string, object>() {
 				{ "respond", 1 },
 				{ "user", user },

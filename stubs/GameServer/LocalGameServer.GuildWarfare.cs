@@ -21,11 +21,9 @@
 //   *    /api/guild/warfare/helpers    {"respond":1,"user":{..},"data":{"alluserList":[..]}} - the data set's "helpers" lines
 //   *    /api/guild/warfare/selectMode the stamina paid ("staminaCount"): {"respond":1,"user":{..}}
 //   *    /api/guild/warfare/enter      the floor's waves, as floor/enter gives them (LocalGameServer.Floor.cs)
-//   *    /api/guild/warfare/complete   the floor won, as floor/complete (LocalGameServer.Complete.cs), with the battle's
-//                                       score ("guildWarfare":{"battleScore","groupScore":["group|score",..]}): a floor
-//                                       of another group's land (or neutral) its waves times the wave points, one of the
-//                                       user's own land the defense score
-//   *    /api/guild/warfare/fail       the plain reply, as floor/fail
+// floor/complete of a war floor (LocalGameServer.Complete.cs) also carries the battle's score ("guildWarfare":
+// {"battleScore","groupScore":["group|score",..]}): a floor of another group's land (or neutral) its waves times the
+// wave points, one of the user's own land the defense score.
 // A user of no guild, or a server with no war, is refused (respond 0).
 using System;
 using System.Collections.Generic;
@@ -59,23 +57,12 @@ namespace GameServer
 				user["warfareStaminaUseTime"] = now;
 				if (staminaCount >= WarfareBonusCost) user["warfareBonusEndTime"] = now + WarfareBonusTime;
 			}
-			else if (path == "api/guild/warfare/enter" || path == "api/guild/warfare/complete")
+			else if (path == "api/guild/warfare/enter")
 			{
 				string floorId;
 				param.TryGetValue("floorId", out floorId);
-				int index = Array.FindIndex(floors, f => f.Split('|')[0] == floorId);
-				if (index < 0) return new Dictionary<string, object>() { { "respond", 0 } };
-				if (path == "api/guild/warfare/enter") return FloorReply("api/floor/enter", param, user);
-				// the user's own land: defense; the others' (and the neutral floors): offense, by the waves won
-				int score = index >= 10 + (group - 1) * 5 && index < 15 + (group - 1) * 5 ? int.Parse(line[5])
-					: int.Parse(line[4]) * int.Parse(_Lines("floors", floorId)[0][5]);
-				user["warfareScore"] = _Int(user, "warfareScore") + score;
-				Dictionary<string, object> complete = (Dictionary<string, object>)CompleteReply("api/floor/complete", param, user);
-				if (!complete.ContainsKey("data")) return complete;
-				((Dictionary<string, object>)complete["data"])["guildWarfare"] = new Dictionary<string, object>() {
-					{ "battleScore", score }, { "groupScore", _WarfareGroupScores(group) } };
-				user["guild"] = _WarfareGuild(user, guildId, line, floors, now);
-				return complete;
+				if (Array.FindIndex(floors, f => f.Split('|')[0] == floorId) < 0) return new Dictionary<string, object>() { { "respond", 0 } };
+				return FloorReply("api/floor/enter", param, user);
 			}
 			user["guild"] = _WarfareGuild(user, guildId, line, floors, now);
 			if (path == "api/guild/warfare/login")
@@ -110,6 +97,28 @@ namespace GameServer
 				{ "user", user },
 				{ "data", data },
 			};
+		}
+
+		/// <summary>
+		/// floor/complete of a war floor: the battle's score added to the user's, the user's side after it; the reply's
+		/// "guildWarfare" part (null: no war floor).
+		/// </summary>
+		Dictionary<string, object> WarfareComplete(string floorId, Dictionary<string, object> user)
+		{
+			string[] war, floors;
+			object guildId;
+			if (!_data.TryGetValue("guildWarfare", out war) || war.Length == 0 || !_data.TryGetValue("guildWarfareFloors", out floors)
+				|| !user.TryGetValue("guildId", out guildId) || Convert.ToInt32(guildId) == 0) return null;
+			int index = Array.FindIndex(floors, f => f.Split('|')[0] == floorId);
+			if (index < 0) return null;
+			string[] line = war[0].Split('|');
+			int group = int.Parse(line[1]);
+			// the user's own land: defense; the others' (and the neutral floors): offense, by the waves won
+			int score = index >= 10 + (group - 1) * 5 && index < 15 + (group - 1) * 5 ? int.Parse(line[5])
+				: int.Parse(line[4]) * int.Parse(_Lines("floors", floorId)[0][5]);
+			user["warfareScore"] = _Int(user, "warfareScore") + score;
+			user["guild"] = _WarfareGuild(user, guildId, line, floors, (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			return new Dictionary<string, object>() { { "battleScore", score }, { "groupScore", _WarfareGroupScores(group) } };
 		}
 
 		/// <summary>The user's guild with the war's times and the user's side in it ("warfareUser").</summary>

@@ -1,7 +1,7 @@
 // A guild warfare floor (issue 32): logged in as the program does, the war signed in to and a land's stamina paid
 // (guild/warfare/selectMode), a floor of the user's own land chosen as the land's floor list does, the team screen's
-// button: the floor is entered by its own request ("guild/warfare/enter"), the battle won is reported by its own
-// ("guild/warfare/complete") and the result shows the battle's and the groups' scores the reply brought.
+// button: the floor is entered by its own request ("guild/warfare/enter"), the battle won is reported
+// ("floor/complete", its guild warfare part) and the result shows the battle's and the groups' scores the reply brought.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,8 +70,7 @@ public class GuildWarfareTests
 				WorldMap_GamePlayResult_Panel_Result panel = ViewController.currentView.GetComponentInChildren<WorldMap_GamePlayResult_Panel_Result>();
 				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && string.IsNullOrEmpty(panel.modeResult_TC.Text); ) EngineHost.Step(0.02f);
 
-				Assert.Contains("api/guild/warfare/complete", server.Requests);
-				Assert.DoesNotContain("api/floor/complete", server.Requests);
+				Assert.Contains("api/floor/complete", server.Requests);
 				// a defense: the data set's defense score; the groups: the data set's scores, the user's group with it
 				Assert.Equal(300, manager.floorCompleteBattleScore);
 				Assert.Equal(new[] { "1|300", "2|450", "3|200" }, manager.floorCompleteGroupScore);
