@@ -28,7 +28,8 @@ public class BudoWatch
 
 	public void Check(int frame, Action<string> print)
 	{
-		if (ViewController.currentView is BuDoBattle_SelectTeam_View && ViewController.switchFlowStep == ViewController.SwitchFlowStep.STAND_BY)
+		BuDoBattle_SelectTeam_View teamScreen = ViewController.currentView as BuDoBattle_SelectTeam_View;   // (a view of an engine gone: none)
+		if (teamScreen != null && ViewController.switchFlowStep == ViewController.SwitchFlowStep.STAND_BY)
 		{
 			Floor floor = BudoBattleManager.GetInstance().GetSelectedFloor();
 			string team = "budo team screen: floor " + floor.floorId + " " + floor.name;
