@@ -516,6 +516,7 @@ public static class ViewPrefabs
 		proceed.transform.parent = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.ScrollMenuOptionExpressStage_Prefab)).transform;
 		proceed.transform.localPosition = new Vector3(200f, 0f, -1f);
 		proceed.transform.parent.GetComponent<ScrollMenuOptionExpressStage>().proceedBtn = (Button)Placeholders.Add(proceed, typeof(Button));
+		proceed.transform.parent.GetComponent<BoxCollider>().size = new Vector3(600f, 150f, 1f);   // a row's height: the list lays its rows out by it
 		// the list's drag layer lets a finger through to the row behind it (the row is tapped, the list scrolls)
 		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;

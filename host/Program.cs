@@ -162,7 +162,8 @@ public static class Program
 	}
 
 	// What the program shows, watched frame by frame: the scene loaded, the boot's progress, the root that keeps the
-	// managers, each view shown, each dialog's text, the card options shown and each exception logged.
+	// managers, each view shown, each dialog's text, the card options shown, the footer's stamina and the header's coins,
+	// the records listed and each exception logged.
 	class Watch
 	{
 		int _frame;
@@ -171,6 +172,7 @@ public static class Program
 		readonly BootLoaderScene.ViewWatch _views = new BootLoaderScene.ViewWatch();
 		readonly GamePlaySceneBuilder.BattleWatch _battle = new GamePlaySceneBuilder.BattleWatch();
 		readonly MiniGameWatch _miniGame = new MiniGameWatch();
+		readonly ProgressWatch _progress = new ProgressWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -184,6 +186,7 @@ public static class Program
 			_views.Check(frame, print);
 			_battle.Check(frame, print);
 			_miniGame.Check(frame, print);
+			_progress.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

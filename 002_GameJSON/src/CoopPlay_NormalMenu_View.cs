@@ -185,9 +185,9 @@ public class CoopPlay_NormalMenu_View : ListView
 	
 	private void gotoRanking()
 	{
-		// With no casual floors the ranking screen has nothing to list, so a dialog is shown and
+		// With no co-op floors the ranking screen has nothing to list, so a dialog is shown and
 		// OK reloads this menu.
-		if (Game.runtimeData.multiplayFloorCasualList == null || Game.runtimeData.multiplayFloorCasualList.Count == 0) {
+		if (Game.runtimeData.multiplayFloorCoopList == null || Game.runtimeData.multiplayFloorCoopList.Count == 0) {
 			var floorDialog = new DialogBuilder();
 			floorDialog.SetTitle(Locale.t("DIALOG_344"), 0F, 0F);
 			floorDialog.AddButton(Locale.t("LABEL_OK"), delegate {

@@ -98,6 +98,7 @@ public partial class Game
 			kept.user.coin = user.coin;
 			kept.user.diamond = user.diamond;
 			kept.user.currentStamina = user.currentStamina;
+			kept.user.lastStaminaRecharge = Watchdog.GetTimeStamp(user.lastStaminaRecharge) + runtimeData.serverTimeOffset;   // after the stamina read: its points recovered
 			kept.user.inventoryCapacity = user.inventoryCapacity;
 			kept.user.runesInventoryCapacity = user.runesInventoryCapacity;
 		}

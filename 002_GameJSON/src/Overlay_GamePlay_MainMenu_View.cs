@@ -226,6 +226,7 @@ public class Overlay_GamePlay_MainMenu_View : View
 					{
 						PushChat.instance.ImmediateForceQuit ();
 					}
+					Labyrinth.instance.GiveUpRetry ();	// the floor given up ("floor/fail"), back to the floors
 	            
 				}
 			);

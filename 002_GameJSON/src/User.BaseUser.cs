@@ -73,6 +73,9 @@ public partial class User : BaseUser {
 		this.coin = user.coin;
 		this.diamond = user.diamond;
 		this.currentStamina = user.currentStamina;
+		if (user.lastStaminaRecharge > 0) {
+			this.lastStaminaRecharge = Watchdog.GetDateTime(user.lastStaminaRecharge - Game.runtimeData.serverTimeOffset);   // on this device's clock
+		}
 		this.currentMultiplayStamina = user.currentMultiplayStamina;
 		this.inventoryCapacity = user.inventoryCapacity;
 		this.runesInventoryCapacity = user.runesInventoryCapacity;

@@ -26,7 +26,6 @@ public partial class User {
 	public int diamond;
 	public int friendPoint;
 	public int soul;
-	public int currentStamina;
 	public int inventoryCapacity;
 	public int runesInventoryCapacity;
 	public int runesEssenceInventoryCapacity;

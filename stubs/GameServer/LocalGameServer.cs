@@ -166,6 +166,7 @@ namespace GameServer
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
+				RechargeStamina(user);
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
@@ -185,6 +186,7 @@ namespace GameServer
 				{
 					return new Dictionary<string, object>() { { "respond", 0 } };
 				}
+				RechargeStamina(user);   // the points recovered since the last call (LocalGameServer.Stamina.cs)
 				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
 				object topic = null;
 				if (topic == null) topic = DiamondReply(path, param, uid, user);

@@ -122,6 +122,24 @@ public partial class User {
 
 	// ---- stamina ----
 
+	int _currentStamina;
+
+	// The stamina now: a point is added every runtimeData.staminaRechargeSpan seconds since the last one, up to
+	// maxStamina (the server's stand-in recovers it by the same rule).
+	public int currentStamina {
+		get {
+			int span = Game.runtimeData.staminaRechargeSpan;
+			while (_currentStamina < maxStamina && (DateTime.UtcNow - lastStaminaRecharge).TotalSeconds >= span) {
+				_currentStamina++;
+				lastStaminaRecharge = lastStaminaRecharge.AddSeconds(span);
+			}
+			return _currentStamina;
+		}
+		set {
+			_currentStamina = value;
+		}
+	}
+
 	public bool isStaminaFull {
 		get {
 			return currentStamina >= maxStamina;

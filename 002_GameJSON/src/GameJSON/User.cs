@@ -9,6 +9,10 @@ namespace GameJSON
         public int coin;
         public int diamond;
         public int currentStamina;
+        /// <summary>
+        /// When a stamina point was last added (a time stamp of the server's clock).
+        /// </summary>
+        public int lastStaminaRecharge;
         public int currentMultiplayStamina;
         public int inventoryCapacity;
         public int runesInventoryCapacity;
