@@ -162,7 +162,8 @@ public static class Program
 	}
 
 	// What the program shows, watched frame by frame: the scene loaded, the boot's progress, the root that keeps the
-	// managers, each view shown, each dialog's text, the card options shown and each exception logged.
+	// managers, each view shown, each dialog's text, the card options shown, the footer's stamina and the header's coins,
+	// the records listed and each exception logged.
 	class Watch
 	{
 		int _frame;
@@ -175,6 +176,7 @@ public static class Program
 		readonly SlotMachineWatch _slotMachine = new SlotMachineWatch();
 		readonly BudoWatch _budo = new BudoWatch();
 		readonly PartyWatch _party = new PartyWatch();
+		readonly ProgressWatch _progress = new ProgressWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -192,6 +194,7 @@ public static class Program
 			_slotMachine.Check(frame, print);
 			_budo.Check(frame, print);
 			_party.Check(frame, print);
+			_progress.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

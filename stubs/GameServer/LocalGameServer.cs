@@ -169,6 +169,7 @@ namespace GameServer
 				GiveUserCards(uid);
 				KeepMarks(param, user);
 				GiveStartingFields(user);
+				RechargeStamina(user);
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
 					{ "user", user },
@@ -190,6 +191,7 @@ namespace GameServer
 					return new Dictionary<string, object>() { { "respond", 0 } };
 				}
 				KeepMarks(param, user);
+				RechargeStamina(user);   // the points recovered since the last call (LocalGameServer.Stamina.cs)
 				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
 				object topic = null;
 				if (topic == null) topic = DiamondReply(path, param, uid, user);
