@@ -587,8 +587,6 @@ public class ViewsTests
 			{
 				Console.SetError(stderr);
 				ResourcesManager.PatchManager.Reset();   // the next test's start finds no patch taken, as a fresh start does
-				// nor a user signed in to the arena (the menu's arena header would read the patch's arena levels)
-				typeof(ArenaManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				typeof(OfflineModeManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);   // nor the offline mode
 				_server = null;
 				Game.runtimeData.purchaseStage = new Game.PurchaseStage();   // nor a stage sale's window
