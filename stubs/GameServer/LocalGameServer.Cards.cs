@@ -1,7 +1,7 @@
 // Stands in for the game's server: the user's box beside its starting card, and the marks it keeps on its cards (a piece
-// of LocalGameServer). Every user also has the cards of the "userCards" lines (data/userCards.txt, or SetData), in the
-// card line form "cardId|monsterId|exp|level|skillLevel|created" (ids from 2), added to its cards at the login and
-// registration where it lacks them (a line whose monster is not in the "monsters" lines is left out). The
+// of LocalGameServer). A new user also gets the cards of the "userCards" lines (data/userCards.txt, or SetData) once, in
+// the card line form "cardId|monsterId|exp|level|skillLevel|created" (ids from 2), added to its cards as it is made where
+// it lacks them (a line whose monster is not in the "monsters" lines is left out); it keeps its own from then on. The
 // bookmarks and locked cards a call posts ("bookmarks", "stickyCards": "id,id,...", as the client keeps them on the
 // device) are kept on the user, as "bookmarks" and "stickyCards".
 using System.Collections.Generic;

@@ -166,7 +166,6 @@ namespace GameServer
 				}
 				user = _users[uid];
 				user["session"] = Guid.NewGuid().ToString("N");
-				GiveUserCards(uid);
 				KeepMarks(param, user);
 				GiveStartingFields(user);
 				RechargeStamina(user);
@@ -174,8 +173,8 @@ namespace GameServer
 					{ "respond", 1 },
 					{ "user", user },
 					{ "cards", _cards[uid] },
-					{ "crafts", Crafts() },
-					{ "essences", Essences() },
+					{ "crafts", Crafts(uid) },
+					{ "essences", Essences(uid) },
 					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() }, { "collectedWallpaper", Wallpapers() },
 						{ "partyMode", PartyLogin(uid) } } },
 				};
@@ -249,6 +248,7 @@ namespace GameServer
 				_users[uid]["helperCardId"] = 1;
 				break;
 			}
+			GiveUserCards(uid);
 			NewTeams(uid);
 			NewGuildMember(uid);
 			return uid;
@@ -261,12 +261,14 @@ namespace GameServer
 			public Dictionary<string, int> Devices { get; set; }
 			public Dictionary<int, Dictionary<string, JsonElement>> Info { get; set; }
 			public Dictionary<int, List<string>> Cards { get; set; }
+			public Dictionary<int, List<string>> Crafts { get; set; }
+			public Dictionary<int, List<string>> Essences { get; set; }
 		}
 
 		void Save()
 		{
 			if (_usersFile == null) return;
-			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards }));
+			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards, Crafts = _crafts, Essences = _essences }));
 		}
 
 		void Load(string json)
@@ -275,6 +277,8 @@ namespace GameServer
 			_nextUid = users.NextUid;
 			foreach (KeyValuePair<string, int> each in users.Devices) _deviceUsers[each.Key] = each.Value;
 			foreach (KeyValuePair<int, List<string>> each in users.Cards) _cards[each.Key] = each.Value;
+			foreach (KeyValuePair<int, List<string>> each in users.Crafts ?? _crafts) _crafts[each.Key] = each.Value;   // none in a file of before
+			foreach (KeyValuePair<int, List<string>> each in users.Essences ?? _essences) _essences[each.Key] = each.Value;
 			foreach (KeyValuePair<int, Dictionary<string, JsonElement>> each in users.Info)
 			{
 				_users[each.Key] = new Dictionary<string, object>();
