@@ -23,9 +23,11 @@ public static class LocalServices
 
 	static string _room, _coop, _won, _damage;
 	static int _chat;
+	static List<string> _mails = new List<string>();
 
 	// The co-op or multiplayer room shown in the waiting room, printed as it changes: its code and its players (the
-	// master marked, then each one's status); then the co-op battle's phase and its players' wins; the guild chat's lines.
+	// master marked, then each one's status); then the co-op battle's phase and its players' wins; the guild chat's lines;
+	// a friend's mail lines.
 	public static void Check(int frame, Action<string> print)
 	{
 		string room = null;
@@ -56,5 +58,10 @@ public static class LocalServices
 		// the guild chat's lines as they come, sent or received (the sender's uid)
 		IList<ChatManager.IncomingMessage> chat = ChatManager.history;
 		for (_chat = Math.Min(_chat, chat.Count); _chat < chat.Count; _chat++) print("frame " + frame + ": chat u" + chat[_chat].sender + ": " + chat[_chat].text);
+		// a friend's mail lines as the open mail chat lists them (not the waiting one): the sender's name
+		List<string> mails = !FriendChatUIController.isEnabled ? new List<string>() : FriendChatUIController.messageDatas.Where(m => !m.extraInfo.ContainsKey("Loading")).Select(m => "mail " + m.data.sender.name + ": " + m.data.message).ToList();
+		if (mails.Count < _mails.Count || !mails.Take(_mails.Count).SequenceEqual(_mails)) _mails.Clear();
+		foreach (string mail in mails.Skip(_mails.Count)) print("frame " + frame + ": " + mail);
+		_mails = mails;
 	}
 }

@@ -278,6 +278,7 @@ public static class ViewPrefabs
 		{ PrefabLoader.ID.MerchandiseGiftPackDialogItem_Prefab, typeof(MerchandiseGiftPackDialogItem) },
 		{ PrefabLoader.ID.MerchandiseGiftPackDialog_Prefab, typeof(MerchandiseGiftPackDialog) },
 		{ PrefabLoader.ID.MessageBox_Prefab, typeof(MessageBox_Base) },
+		{ PrefabLoader.ID.MessageBox_Friend, typeof(MessageBox_Base) },   // a friend's mail line (FriendChatList)
 		{ PrefabLoader.ID.MiniPlayerInfoPanel, typeof(MiniPlayerInfoPanel) },
 		{ PrefabLoader.ID.MultiPlay_RankIcon, typeof(MultiPlay_RankIcon) },
 		{ PrefabLoader.ID.OptionDialog_Prefab, typeof(OptionDialog_Prefab) },
