@@ -2,14 +2,14 @@
 // frame: the footer's stamina (MenuLayerFooter's "current" and "/max" labels, with its countdown to the next point)
 // and the header's coins (MenuLayerHeader's gold label; the stamina in the co-op look), printed once settled (their
 // changes are tweened over 0.4 s); and the rows of a ranking or record list shown (ScrollMenuOptionRanking:
-// rank|name|score).
+// rank|name|score); the header's name when it changes.
 using System;
 using System.Linq;
 using UnityEngine;
 
 public class ProgressWatch
 {
-	string _printed, _seen, _rows;
+	string _printed, _seen, _rows, _name;
 	int _since;
 
 	public void Check(int frame, Action<string> print)
@@ -22,6 +22,10 @@ public class ProgressWatch
 
 		MenuLayer menuLayer = MenuLayer.GetInstance();
 		if (menuLayer == null || menuLayer.menuLayerFooter == null || menuLayer.menuLayerHeader == null) return;
+		// the header's name as it changes once shown (a name changed)
+		string name = menuLayer.menuLayerHeader.name_TM.text;
+		if (_name != null && name.Length > 0 && name != _name) print("frame " + frame + ": header name " + name);
+		if (name.Length > 0) _name = name;
 		MenuLayerFooter footer = menuLayer.menuLayerFooter;
 		string stamina = footer.staminaCurrent_TM.text + footer.staminaMax_TM.text;
 		string gold = menuLayer.menuLayerHeader.goldTextMesh.text;   // the coins; in the co-op look the stamina (SetCoorp)

@@ -120,6 +120,7 @@ public partial class Game
 		// the co-op emoji chosen on this device (CoopPlay_Emoji_Setting_View.SaveSettings), else the preset nine
 		runtimeData.selectedEmoji = GameStateManager.StringToIntArray(IMPlayerPrefManager.GetString("RUNTIME_EMOJI_SETTING", Emoji.defaultEmojiSetting));
 		Core.MarkDailyUpdated();
+		if (Config.chatOn) ChatManager.InstantConnect();   // the chat on: a signed-in member joins its guild's chat, as the setting's switch does
 	}
 
 	/// <summary>

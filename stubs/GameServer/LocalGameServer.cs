@@ -212,6 +212,7 @@ namespace GameServer
 				if (topic == null) topic = PartyReply(path, param, user);
 				if (topic == null) topic = GuildShowRoomReply(path, user);
 				if (topic == null) topic = MailReply(path, param, user);
+				if (topic == null) topic = AccountReply(path, param, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
