@@ -1,5 +1,5 @@
-// Guild chat over the IRC stand-in: the signed-in member joins the guild's channel as the chat settings
-// switch does, a line sent the way the chat view sends reaches another member of the guild on the channel,
+// Guild chat over the IRC stand-in: the signed-in member joins the guild's channel at the login (the chat setting on,
+// as it is at first), a line sent the way the chat view sends reaches another member of the guild on the channel,
 // and that member's line reaches the game's chat list (ChatUIController, which Game attaches to the chat).
 using System;
 using System.IO;
@@ -38,23 +38,22 @@ public class GuildChatTests
 			bool booted = false;
 			Game.Login(() => booted = true);
 			Assert.True(_Until(() => booted));
-			Game.runtimeData.user.guild = new Guild(new GameJSON.Guild { guildId = 5 });
+			Assert.True(_Until(() => ChatManager.isOnline));
+			int guildId = Game.runtimeData.user.guild.guildId;
 			// The chat list's measuring box, as its prefab (MessageBox_Prefab, not built by the host) would give it.
 			ChatMessageList.messageBoxInstance = new GameObject("MessageBox").AddComponent<MessageBox_Base>();
 
-			// The other member, in guild 5's channel.
+			// The other member, in the guild's channel.
 			string[] address = irc.Address.Split(':');
 			IrcClient other = new IrcClient();
 			string received = null;
 			bool otherIn = false;
 			other.onConnected += (h, p, n, c) => otherIn = true;
 			other.onMessage += (line, buffering) => received = line;
-			Assert.True(other.Connect(address[0], int.Parse(address[1]), "u2", "#guild5"));
+			Assert.True(other.Connect(address[0], int.Parse(address[1]), "u2", "#guild" + guildId));
 			Assert.True(_Until(() => otherIn));
 
-			ChatManager.InstantConnect();
-			Assert.True(_Until(() => ChatManager.isOnline));
-			Assert.Contains("2", ChatManager.onlineUids);
+			Assert.True(_Until(() => ChatManager.onlineUids.Contains("2")));
 
 			ChatManager.SendIrcMessage(ChatManager.MessageType.NORMAL, "hello guild", string.Empty);
 			Assert.True(_Until(() => received != null));
@@ -67,6 +66,7 @@ public class GuildChatTests
 			ChatManager.InstantDisconnect();
 			other.Disconnect();
 			Assert.False(ChatManager.isOnline);
+			Environment.SetEnvironmentVariable(LocalIrcServer.AddressVariable, null);   // a later test's login joins no chat of a server gone
 		}
 	}
 }
