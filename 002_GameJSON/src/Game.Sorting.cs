@@ -62,6 +62,43 @@ public partial class Game
 				result = y.inDeck.CompareTo(x.inDeck);
 				if (result == 0) result = y.star.CompareTo(x.star);
 				break;
+			case SortType.HP:
+				result = y.HP.CompareTo(x.HP);
+				break;
+			case SortType.ATTACK:
+				result = y.attack.CompareTo(x.attack);
+				break;
+			case SortType.RECOVER:
+				result = y.recover.CompareTo(x.recover);
+				break;
+			case SortType.RACE:
+				result = x.type.CompareTo(y.type);
+				break;
+			case SortType.SIZE:
+				result = y.size.CompareTo(x.size);
+				break;
+			case SortType.ID:
+				result = x.monsterId.CompareTo(y.monsterId);
+				break;
+			case SortType.CANREFINE:
+				result = y.canRefine.CompareTo(x.canRefine);
+				break;
+			case SortType.CANEVOLVE:
+				result = y.availableForEvolve.CompareTo(x.availableForEvolve);
+				break;
+			case SortType.CANUPGRADE:
+				result = y.readyForUpgrade.CompareTo(x.readyForUpgrade);
+				break;
+			case SortType.SELL_COIN:
+				result = y.sellCoin.CompareTo(x.sellCoin);
+				break;
+			case SortType.EXTRACTABLE_SOUL:
+				result = y.extractableSoul.CompareTo(x.extractableSoul);
+				break;
+			case SortType.ARENA_DEFENSE_CARD_BOSS_SKILL:
+				result = y.arenaBossSkillType.CompareTo(x.arenaBossSkillType);
+				break;
+			// RECOMMAND_MERGE: no member of Card names it; it falls to the ties.
 		}
 		if (result == 0) result = x.monsterId.CompareTo(y.monsterId);
 		if (result == 0) result = x.cardId.CompareTo(y.cardId);
@@ -107,6 +144,14 @@ public partial class Game
 			case SortType.LAST_ONLINE:
 				result = y.lastlogin.CompareTo(x.lastlogin);
 				break;
+			case SortType.USED_TIME:
+				result = y.used.CompareTo(x.used);
+				break;
+			// The member's shared guild-event score (Guild_MemberList_View._kickMember reads it so).
+			case SortType.GUILD_EVENT_POINT:
+				result = (y.guild == null ? 0 : y.guild.nonRootScore).CompareTo(x.guild == null ? 0 : x.guild.nonRootScore);
+				break;
+			// DONATE_COIN, GUILD_WAR_COMPLETED: no member of Helper names them; they fall to the card's order.
 			default:
 				result = _CompareCards(type, x.helperCard, y.helperCard);
 				break;
@@ -146,7 +191,7 @@ public partial class Game
 	}
 
 	/// <summary>
-	/// Ranking records by rank (best first) or, for the unlimited floors, by how far they got.
+	/// Ranking records by the sort type's figure, then rank (best first); for the unlimited floors, first by how far they got.
 	/// </summary>
 	public static List<RankingRecord> SortRankingList(List<RankingRecord> records, SortType type, bool isUnlimited, bool isUnlimitedLoop)
 	{
@@ -160,11 +205,30 @@ public partial class Game
 				int yWave = y.extras == null ? 0 : y.extras.endWave;
 				result = yWave.CompareTo(xWave);
 			}
-			if (result == 0 && type == SortType.RankPoint) result = y.score.CompareTo(x.score);
+			if (result == 0) result = _CompareRecords(type, x, y);
 			if (result == 0) result = x.rank.CompareTo(y.rank);
 			return result;
 		});
 		return sorted;
+	}
+
+	/// <summary>
+	/// Record order for a sort type, the better figure first (fewer turns, less time).
+	/// </summary>
+	static int _CompareRecords(SortType type, RankingRecord x, RankingRecord y)
+	{
+		RankingRecord.Extras a = x.extras ?? new RankingRecord.Extras(), b = y.extras ?? new RankingRecord.Extras();
+		switch (type)
+		{
+			case SortType.RankPoint: return y.score.CompareTo(x.score);
+			case SortType.RANK_CLEAR_INDEX: return x.rank.CompareTo(y.rank);
+			case SortType.RANK_TURNS: return a.rounds.CompareTo(b.rounds);
+			case SortType.RANK_DAMAGE: return b.maxAttack.CompareTo(a.maxAttack);
+			case SortType.RANK_TIME: return a.gamePlayTime.CompareTo(b.gamePlayTime);
+			case SortType.RANK_COMBO: return b.maxCombo.CompareTo(a.maxCombo);
+			case SortType.RANK_STAR: return b.floorStarsCount.CompareTo(a.floorStarsCount);
+			default: return 0;
+		}
 	}
 
 	/// <summary>
@@ -222,12 +286,16 @@ public partial class Game
 			essences = essences.Where(e => !e.sticky);
 		}
 		List<RuneEssence> sorted = essences.ToList();
+		// SKILL sorts by the type chosen before it, as SortRuneInventory does with _lastType.
+		SortType key = _sortType == SortType.SKILL ? _sortType2 : _sortType;
 		Comparison<RuneEssence> byType = (x, y) => {
-			switch (_sortType)
+			switch (key)
 			{
 				case SortType.NEW_GET: return y.created.CompareTo(x.created);
 				case SortType.SELL_COIN: return y.sellCoin.CompareTo(x.sellCoin);
 				case SortType.FAVOUR: return y.bookmark.CompareTo(x.bookmark);
+				case SortType.RARITY: return y.rare.CompareTo(x.rare);
+				// RECOMMAND_MERGE: no member of RuneEssence names it; it falls to the ties.
 				default: return 0;
 			}
 		};
