@@ -45,7 +45,7 @@ public class InventoryFlagsTests
 			Assert.True(card.bookmark);
 			Assert.True(card.sticky);
 			Assert.Equal(ViewIndex.INVENTORY_SELL, ViewController.currentView.viewIdentifier);
-			Assert.Equal(new[] { 2 }, Game.GetFilteredInventory().ConvertAll(c => c.cardId).ToArray());   // card 1 in the team, card 3 locked
+			Assert.Equal(new[] { 2, 7 }, Game.GetFilteredInventory().ConvertAll(c => c.cardId).ToArray());   // card 1 in the team, card 3 locked
 			Assert.DoesNotContain(printed, line => line.Contains("Exception:"));
 		}
 	}
