@@ -424,6 +424,8 @@ public static class ViewPrefabs
 		{ typeof(WorldMap_SlotMachineItems_Animation), new Dictionary<string, int> { { "iconsContainer", 3 }, { "psForColorize", 3 } } },
 		// the budo bracket: sixteen participants (their paths: BudoBracket.Paths), the entered team's five places
 		{ typeof(BuDoBattle_Tournament_Bracket_View), new Dictionary<string, int> { { "participants", 16 }, { "teamPosition", 5 } } },
+		// the reward box's three tabs (mission, time-limited, normal)
+		{ typeof(Reward_MultiButtonTopMenuBar), new Dictionary<string, int> { { "buttons", 3 }, { "buttons_Sprite", 3 }, { "buttons_TC", 3 } } },
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.

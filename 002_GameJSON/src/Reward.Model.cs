@@ -69,10 +69,10 @@ public partial class Reward {
 		return groups;
 	}
 
-	// Not claimed, not expired, and not past its expiry time.
+	// Not expired, and not past its expiry time (the history lists claimed rewards by it).
 	public bool isAvailable {
 		get {
-			return !claimed && !expired && (!hasExpireTime || expireTime > Common.UtcNow);
+			return !expired && (!hasExpireTime || expireTime > Common.UtcNow);
 		}
 	}
 

@@ -211,6 +211,7 @@ namespace GameServer
 				if (topic == null) topic = SlotMachineReply(path, user);
 				if (topic == null) topic = PartyReply(path, param, user);
 				if (topic == null) topic = GuildShowRoomReply(path, user);
+				if (topic == null) topic = RewardReply(path, param, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
