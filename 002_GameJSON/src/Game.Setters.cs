@@ -189,6 +189,7 @@ public partial class Game
 	public static void SetFriendList(string[] users)
 	{
 		runtimeData.friends = GetHelperList(users);
+		foreach (Helper friend in runtimeData.friends) friend.isFriend = true;   // the friend list's players are the user's friends
 		if (runtimeData.user != null) runtimeData.user.totalFriends = runtimeData.friends.Count;
 	}
 

@@ -1,13 +1,20 @@
-// Stands in for the game's server: the players a user knows and the rewards claimed (a piece of LocalGameServer).
-//   *    /api/user/friend/list    {"respond":1,"user":{...},"data":{"alluserList":[..]}} - the data set's "friends" lines
-//   *    /api/user/request/list   the same from the "friendRequests" lines (players asking to become friends), then the
-//                                 users of this server who sent the user a request
+// Stands in for the game's server: the players a user knows (a piece of LocalGameServer). A user's friends and the
+// requests it was sent are kept as its "friends" and "friendRequests" fields (lines in the helper line form of the "helpers"
+// lines, LocalGameServer.Floor.cs, joined by '\n'), first the data set's "friends" and "friendRequests" lines, given once as
+// the user first asks for them; after that the user keeps what it has.
+//   *    /api/user/friend/list    {"respond":1,"user":{...},"data":{"alluserList":[..]}} - the user's friends
+//   *    /api/user/request/list   the same from the user's requests, then the users of this server who sent the user a
+//                                 request
 //   *    /api/user/request/send   the request to the posted "targetUid" is kept (the sender's "friendRequestsSent", uids
 //                                 joined by ','): {"respond":1,"user":{...}}
-//   *    /api/mail/contacts       the same from the "mailContacts" lines (players the user has mails with)
-//                                 each line in the helper line form of the "helpers" lines (LocalGameServer.Floor.cs)
-//   *    /api/user/reward/history {"respond":1,"user":{...},"data":{"rewards":[..]}} - the "rewardHistory" lines
-//                                 "rewardId|rewardType|rewardValue|title|claimedTime" as claimed rewards
+//   *    /api/user/request/accept the request of the posted "targetUid" becomes a friend (a user of this server: each the
+//                                 other's), /api/user/request/remove it is dropped; /api/user/friend/remove the friend of
+//                                 the posted "targetUid" is dropped (a user of this server: each from the other's); each
+//                                 {"respond":1,"user":{...}} ("totalFriends" the friends kept), respond 0 for none such
+//   *    /api/user/search         {"respond":1,"user":{...},"data":{"user":{..}}} - the user of this server, or the player of
+//                                 the data set's lines, of the posted "targetUid" (GameJSON.Helper: its helper card as
+//                                 "cards"); no "user" for none such
+//   *    /api/mail/contacts       the data set's "mailContacts" lines (players the user has mails with) as the lists above
 using System;
 using System.Collections.Generic;
 
@@ -27,7 +34,7 @@ namespace GameServer
 			string[] lines;
 			if (SOCIAL_LISTS.TryGetValue(path, out table))
 			{
-				List<string> users = new List<string>(_data.TryGetValue(table, out lines) ? lines : new string[0]);
+				List<string> users = table == "mailContacts" ? new List<string>(_data.TryGetValue(table, out lines) ? lines : new string[0]) : Kept(user, table);
 				if (path == "api/user/request/list")
 					foreach (Dictionary<string, object> sender in _users.Values)
 						if (Array.IndexOf(RequestsSent(sender), user["uid"].ToString()) >= 0) users.Add(HelperLine(sender));
@@ -37,37 +44,87 @@ namespace GameServer
 					{ "data", new Dictionary<string, object>() { { "alluserList", users } } },
 				};
 			}
-			if (path != "api/user/reward/history") return null;
-			List<object> rewards = new List<object>();
-			if (_data.TryGetValue("rewardHistory", out lines))
-			{
-				foreach (string line in lines)
-				{
-					string[] fields = line.Split('|');
-					if (fields.Length < 5) continue;
-					rewards.Add(new Dictionary<string, object>() {
-						{ "rewardId", fields[0] }, { "rewardType", int.Parse(fields[1]) }, { "rewardValue", fields[2] },
-						{ "title", fields[3] }, { "claimed", 1 }, { "claimedTime", int.Parse(fields[4]) },
-					});
-				}
-			}
-			return new Dictionary<string, object>() {
-				{ "respond", 1 },
-				{ "user", user },
-				{ "data", new Dictionary<string, object>() { { "rewards", rewards } } },
-			};
+			return null;
 		}
 
 		object FriendRequestReply(string path, Dictionary<string, string> param, Dictionary<string, object> user)
 		{
 			string target;
-			if (path != "api/user/request/send" || !param.TryGetValue("targetUid", out target)) return null;
+			if (!param.TryGetValue("targetUid", out target)) return null;
+			if (path == "api/user/search") return SearchReply(target, user);
+			if (path == "api/user/request/accept" || path == "api/user/request/remove" || path == "api/user/friend/remove")
+				return FriendReply(path, target, user);
+			if (path != "api/user/request/send") return null;
 			List<string> sent = new List<string>(RequestsSent(user));
 			if (!sent.Contains(target)) sent.Add(target);
 			user["friendRequestsSent"] = string.Join(",", sent);
 			return new Dictionary<string, object>() {
 				{ "respond", 1 },
 				{ "user", user },
+			};
+		}
+
+		/// <summary>A request accepted or dropped, a friend dropped: the user's kept lists and, a user of this server, its.</summary>
+		object FriendReply(string path, string target, Dictionary<string, object> user)
+		{
+			Dictionary<string, object> other = null;
+			int uid;
+			if (int.TryParse(target, out uid)) _users.TryGetValue(uid, out other);
+			string me = user["uid"].ToString();
+			List<string> friends = Kept(user, "friends"), requests = Kept(user, "friendRequests");
+			List<string> list = path == "api/user/friend/remove" ? friends : requests;
+			string line = list.Find(each => each.Split('|')[0] == target);
+			List<string> sent = other == null ? new List<string>() : new List<string>(RequestsSent(other));
+			if (path != "api/user/friend/remove" && sent.Remove(me))
+			{
+				other["friendRequestsSent"] = string.Join(",", sent);   // a request of a user of this server
+				line = HelperLine(other);
+			}
+			else if (line == null) return new Dictionary<string, object>() { { "respond", 0 } };
+			list.RemoveAll(each => each.Split('|')[0] == target);
+			if (path == "api/user/request/accept") friends.Add(line);
+			if (other != null && path != "api/user/request/remove")
+			{
+				List<string> theirs = Kept(other, "friends");
+				theirs.RemoveAll(each => each.Split('|')[0] == me);
+				if (path == "api/user/request/accept") theirs.Add(HelperLine(user));
+				other["friends"] = string.Join("\n", theirs);
+				other["totalFriends"] = theirs.Count;
+			}
+			user["friends"] = string.Join("\n", friends);
+			user["friendRequests"] = string.Join("\n", requests);
+			user["totalFriends"] = friends.Count;
+			return new Dictionary<string, object>() {
+				{ "respond", 1 },
+				{ "user", user },
+			};
+		}
+
+		/// <summary>The user or data set player of that uid in the client's GameJSON.Helper form, with its helper card.</summary>
+		object SearchReply(string target, Dictionary<string, object> user)
+		{
+			Dictionary<string, object> data = new Dictionary<string, object>();
+			Dictionary<string, object> other;
+			int uid;
+			string found = null;
+			string[] lines;
+			if (int.TryParse(target, out uid) && _users.TryGetValue(uid, out other)) found = HelperLine(other);
+			foreach (string table in new[] { "helpers", "friends", "friendRequests", "mailContacts" })
+				if (found == null && _data.TryGetValue(table, out lines)) found = Array.Find(lines, each => each.Split('|')[0] == target);
+			if (found != null)
+			{
+				string[] f = found.Split('|');
+				data["user"] = new Dictionary<string, object>() {
+					{ "uid", int.Parse(f[0]) }, { "name", f[1] }, { "lastLogin", int.Parse(f[2]) }, { "level", int.Parse(f[3]) },
+					{ "totalFriends", int.Parse(f[4]) }, { "friendsCapacity", int.Parse(f[5]) },
+					{ "cards", new[] { new Dictionary<string, object>() { { "cardId", int.Parse(f[7]) }, { "monsterId", int.Parse(f[9]) },
+						{ "level", int.Parse(f[10]) }, { "skillLevel", int.Parse(f[11]) }, { "refineLevel", int.Parse(f[12]) } } } },
+				};
+			}
+			return new Dictionary<string, object>() {
+				{ "respond", 1 },
+				{ "user", user },
+				{ "data", data },
 			};
 		}
 
@@ -88,7 +145,9 @@ namespace GameServer
 			string[] c = card.Split('|');
 			object capacity;
 			if (!user.TryGetValue("friendsCapacity", out capacity)) capacity = 0;
-			return user["uid"] + "|" + user["name"] + "|0|" + user["level"] + "|0|" + capacity + "|0|" + c[0] + "|1|" + c[1] + "|" + c[3] + "|" + c[4] + "|0";
+			object friends;
+			if (!user.TryGetValue("totalFriends", out friends)) friends = 0;
+			return user["uid"] + "|" + user["name"] + "|0|" + user["level"] + "|" + friends + "|" + capacity + "|0|" + c[0] + "|1|" + c[1] + "|" + c[3] + "|" + c[4] + "|0";
 		}
 	}
 }
