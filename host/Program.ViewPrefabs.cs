@@ -259,6 +259,7 @@ public static class ViewPrefabs
 		{ PrefabLoader.ID.GuildOptionPanel_Prefab, typeof(GuildOptionPanel) },
 		{ PrefabLoader.ID.GuildPostIcon_Prefab, typeof(GuildPostIcon) },
 		{ PrefabLoader.ID.GuildRedRewardPopUpDialog_Prefab, typeof(GuildRedRewardPopUpDialog) },
+		{ PrefabLoader.ID.CA_GuildCanSendReward_Prefab, typeof(CA_Basic) },   // the leader's red rewards to send: no class of its own
 		{ PrefabLoader.ID.GuildWarfare_PlayConfirmFooterPanel_Prefab, typeof(GuildWarfare_PlayConfirmFooterPanel) },
 		{ PrefabLoader.ID.GuildWarfare_UseStaminaOption_Prefab, typeof(GuildWarfare_UseStamina_Option) },
 		{ PrefabLoader.ID.GuildWarfare_Floor_Prefab, typeof(GuildWarfare_Floor_Option) },
@@ -431,7 +432,9 @@ public static class ViewPrefabs
 		typeof(Inventory_Sell_Ingredients_View), typeof(Shop_Merchant_Multi_Purchase_View), typeof(Arena_SelectMultiDefenseTeammate_View),
 		typeof(Inventory_Inventory_View), typeof(RunesEssence_Sell_View), typeof(Runes_Sell_View), typeof(Inventory_Sell_View),
 		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View), typeof(Social_Reward_History_View),
-		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2), typeof(PersonalProfile_View) };
+		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2), typeof(PersonalProfile_View),
+		typeof(Guild_EditAnnouncement_View),   // the guild's texts saved by the right button
+		typeof(Guild_EditDescription_View) };
 	// The views whose code uses the shared left button without turning it on (the profile's background button).
 	static readonly Type[] LEFT_BUTTON = { typeof(PersonalProfile_View) };
 

@@ -177,6 +177,7 @@ public static class Program
 		readonly BudoWatch _budo = new BudoWatch();
 		readonly PartyWatch _party = new PartyWatch();
 		readonly ProgressWatch _progress = new ProgressWatch();
+		readonly GuildWatch _guild = new GuildWatch();
 		readonly Exceptions _exceptions = new Exceptions();
 
 		public void Frame(Action<string> print)
@@ -195,6 +196,7 @@ public static class Program
 			_budo.Check(frame, print);
 			_party.Check(frame, print);
 			_progress.Check(frame, print);
+			_guild.Check(frame, print);
 			LocalServices.Check(frame, print);
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != _scene)
 			{

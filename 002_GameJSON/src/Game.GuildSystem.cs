@@ -174,7 +174,7 @@ public partial class Game
 		}
 
 		/// <summary>
-		/// The guild's announcement (type 0) or recruiting text (type 1).
+		/// The guild's announcement (type 0) or the one fixed on top (type 1).
 		/// </summary>
 		public static void SetAnnouncement(string text, Action onSuccess, int announcementType)
 		{

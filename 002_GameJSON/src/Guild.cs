@@ -32,5 +32,23 @@ public partial class Guild {
 		this.isWorldGuild = data.isWorldGuild;
 		this.warfareStartTime = data.warfareStartTime;
 		this.warfareEndTime = data.warfareEndTime;
+		this.name = data.name ?? string.Empty;
+		this.level = data.level;
+		this.exp = data.exp;
+		this.coins = data.coins;
+		this.totalMembers = data.totalMembers;
+		this.announcement = data.announcement ?? string.Empty;
+		this.fixAnnouncement = data.fixAnnouncement ?? string.Empty;
+		this.description = data.description ?? string.Empty;
+		this.leaderUid = data.leaderUid;
+		this.creatorUid = data.creatorUid;
+		if (data.committeeUids != null) this.committeeUids = new List<int>(data.committeeUids);
+		if (data.powerCommitteeUids != null) this.powerCommitteeUids = new List<int>(data.powerCommitteeUids);
+		this.joinTime = data.joinTime;
+		this.redReward = data.redReward;
+		this.redRewardCount = data.redRewardCount;
+		// the server's guild carries no members: those listed of the same guild (guild/member/list) stay
+		if (Game.runtimeData != null && Game.runtimeData.user != null && Game.runtimeData.user.guild != null
+			&& Game.runtimeData.user.guild.guildId == data.guildId) this.members = Game.runtimeData.user.guild.members;
 	}
 }

@@ -11,8 +11,8 @@ namespace GameServer
 		{
 			string[] guilds;
 			if (!_data.TryGetValue("guilds", out guilds) || guilds.Length == 0) return;
-			_users[uid]["guildId"] = int.Parse(guilds[0]);
-			_users[uid]["guild"] = new Dictionary<string, object>() { { "guildId", int.Parse(guilds[0]) } };
+			_users[uid]["guildId"] = GuildLineId(guilds[0]);
+			_users[uid]["guild"] = new Dictionary<string, object>() { { "guildId", GuildLineId(guilds[0]) } };
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stands in for the game's server: guilds to join (a piece of LocalGameServer). The guilds are the data set's
-// "guilds" lines (a guild id each); each takes every join request at once: the user becomes its member (the user's
+// "guilds" lines (a guild id first, LocalGameServer.GuildInfo.cs); each takes every join request at once: the user becomes its member (the user's
 // "guildId" and "guild" {"guildId":..}).
-//   *    /api/guild/list          {"respond":1,"user":{..},"data":{"guilds":[{"guildId":..,"totalRequests":0},..]}}
+//   *    /api/guild/list          {"respond":1,"user":{..},"data":{"guilds":[{"guildId":..,"name":..,"totalRequests":0},..]}}
 //   *    /api/guild/request/send  the posted "guildId" joined: {"respond":1,"user":{..}}; respond 0 for a guild not served
 //   *    /api/guild/member/list   {"respond":1,"user":{..},"data":{"alluserList":[..]}} - the members of the user's guild
 //                                 in the helper line form of the "helpers" lines (LocalGameServer.Floor.cs): the user
@@ -25,7 +25,7 @@ namespace GameServer
 				List<object> guilds = new List<object>();
 				foreach (string line in lines)
 				{
-					guilds.Add(new Dictionary<string, object>() { { "guildId", int.Parse(line) }, { "totalRequests", 0 } });
+					guilds.Add(new Dictionary<string, object>() { { "guildId", GuildLineId(line) }, { "name", Guild(GuildLineId(line)).Name }, { "totalRequests", 0 } });
 				}
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
@@ -49,6 +49,7 @@ namespace GameServer
 			{
 				string[] world;
 				if (!_data.TryGetValue("worldGuild", out world) || world.Length == 0) return null;
+				if (user.ContainsKey("guildId")) GuildLeaderLeaves(_Int(user, "uid"), _Int(user, "guildId"));
 				user["guildId"] = int.Parse(world[0]);
 				user["guild"] = new Dictionary<string, object>() { { "guildId", int.Parse(world[0]) }, { "isWorldGuild", true } };
 				return new Dictionary<string, object>() {
@@ -58,7 +59,7 @@ namespace GameServer
 			}
 			if (path != "api/guild/request/send") return null;
 			string guildId;
-			if (!param.TryGetValue("guildId", out guildId) || System.Array.IndexOf(lines, guildId) < 0)
+			if (!param.TryGetValue("guildId", out guildId) || !System.Array.Exists(lines, line => line.Split('|')[0] == guildId))
 			{
 				return new Dictionary<string, object>() { { "respond", 0 } };
 			}

@@ -119,6 +119,7 @@ namespace GameServer
 			{
 				_requests.Add(path);
 				reply = Reply(path, param);
+				UserGuilds();   // each user's guild as it is now (LocalGameServer.GuildInfo.cs)
 				Save();   // every change to a user is kept
 			}
 			if (reply == null)
@@ -211,6 +212,7 @@ namespace GameServer
 				if (topic == null) topic = SlotMachineReply(path, user);
 				if (topic == null) topic = PartyReply(path, param, user);
 				if (topic == null) topic = GuildShowRoomReply(path, user);
+				if (topic == null) topic = GuildInfoReply(path, param, uid, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
@@ -261,12 +263,13 @@ namespace GameServer
 			public Dictionary<string, int> Devices { get; set; }
 			public Dictionary<int, Dictionary<string, JsonElement>> Info { get; set; }
 			public Dictionary<int, List<string>> Cards { get; set; }
+			public Dictionary<int, GuildState> Guilds { get; set; }
 		}
 
 		void Save()
 		{
 			if (_usersFile == null) return;
-			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards }));
+			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards, Guilds = _guilds }));
 		}
 
 		void Load(string json)
@@ -275,6 +278,7 @@ namespace GameServer
 			_nextUid = users.NextUid;
 			foreach (KeyValuePair<string, int> each in users.Devices) _deviceUsers[each.Key] = each.Value;
 			foreach (KeyValuePair<int, List<string>> each in users.Cards) _cards[each.Key] = each.Value;
+			if (users.Guilds != null) foreach (KeyValuePair<int, GuildState> each in users.Guilds) _guilds[each.Key] = each.Value;
 			foreach (KeyValuePair<int, Dictionary<string, JsonElement>> each in users.Info)
 			{
 				_users[each.Key] = new Dictionary<string, object>();

@@ -1,0 +1,39 @@
+// The host's part of issue 43: what the guild's screens show of the guild, printed as it changes: on GUILD_MAIN the guild
+// header's name, the announcement shown and the leader's edit buttons that stand; on the texts' edit screens their title
+// and text; on the guild's options panel its rename button and options (ScrollMenuOptionCardOption titles); a cutscene's
+// message (the leader's red rewards to send, the coins of those claimed).
+using System;
+using System.Linq;
+using UnityEngine;
+
+public class GuildWatch
+{
+	string _shown;
+
+	public void Check(int frame, Action<string> print)
+	{
+		string shown = null;
+		View current = ViewController.isEnable() && ViewController.switchFlowStep == ViewController.SwitchFlowStep.STAND_BY ? ViewController.currentView : null;
+		Guild_Main_View main = current as Guild_Main_View;
+		if (main != null)
+		{
+			MenuLayerGuildHeader header = UnityEngine.Object.FindObjectsOfType<MenuLayerGuildHeader>().FirstOrDefault();
+			ScrollMessage message = main.announcement_Message.textRoot.GetComponentsInChildren<ScrollMessage>().LastOrDefault();
+			shown = "guild \"" + (header != null ? header.guildName_TC.Text : "") + "\": announcement \"" + (message != null ? message.text_TM.text : "") + "\""
+				+ (main.announcementEdit_Btn.gameObject.activeSelf ? " [announcementEdit_Btn]" : "")
+				+ (main.fixAnnouncementEdit_Btn.gameObject.activeSelf ? " [fixAnnouncementEdit_Btn]" : "");
+		}
+		Guild_EditAnnouncement_View announcement = current as Guild_EditAnnouncement_View;
+		if (announcement != null) shown = "guild text [" + current.titleBar.mainTitle.Text + "] \"" + announcement.scrollMessage.text_TM.text + "\"";
+		Guild_EditDescription_View description = current as Guild_EditDescription_View;
+		if (description != null) shown = "guild text [" + current.titleBar.mainTitle.Text + "] \"" + description.scrollMessage.text_TM.text + "\"";
+		GuildOptionPanel panel = UnityEngine.Object.FindObjectsOfType<GuildOptionPanel>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+		if (panel != null)
+			shown = "guild options" + (panel.nameChange_Btn.gameObject.activeSelf ? " [nameChange_Btn]" : "") + " "
+				+ string.Join(" ", panel.optionsContainer_GO.GetComponentsInChildren<ScrollMenuOptionCardOption>().Select(o => "[" + o.title_TM.text + "]"));
+		CutsceneAnimationCanvas cutscene = UnityEngine.Object.FindObjectsOfType<CutsceneAnimationCanvas>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+		if (cutscene != null) shown = "cutscene \"" + cutscene.message_TC.Text + "\"";
+		if (shown != null && shown != _shown) print("frame " + frame + ": " + shown.Replace("\n", "\\n"));   // a text's lines on one line
+		_shown = shown;
+	}
+}
