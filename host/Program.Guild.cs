@@ -10,9 +10,31 @@ public class GuildWatch
 {
 	string _shown;
 
+	// The red reward pop-up puts itself at (-9465, -10445, -6900), where a camera of the scene (not written) shows it: it
+	// is brought to the menu layer's pop-up container, in front of the views, its buttons side by side (its amount's
+	// minus, plus, +10 and clear above, the OK and the close below), and printed as its amount changes.
+	static string RedRewardPopUp()
+	{
+		GuildRedRewardPopUpDialog popUp = UnityEngine.Object.FindObjectsOfType<GuildRedRewardPopUpDialog>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+		if (popUp == null) return null;
+		if (popUp.transform.position == new Vector3(-9465f, -10445f, -6900f))
+		{
+			popUp.transform.parent = MenuLayer.GetInstance()._menuContainer_T;
+			popUp.transform.localPosition = Vector3.zero;
+			Button[] buttons = { popUp.minusBtn, popUp.plusBtn, popUp.addTenBtn, popUp.clearBtn, popUp.confirmBtn, popUp.closeBtn };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				buttons[i].transform.localPosition = new Vector3(-300f + 150f * (i % 4), i < 4 ? 100f : -100f, -10f);
+				BoxCollider collider = buttons[i].GetComponent<BoxCollider>() ?? buttons[i].gameObject.AddComponent<BoxCollider>();
+				collider.size = new Vector3(100f, 60f, 1f);
+			}
+		}
+		return "red reward to " + popUp.name_TC.Text + ": " + popUp.currAmount_TC.Text + ", remain " + popUp.remaining_TC.Text;
+	}
+
 	public void Check(int frame, Action<string> print)
 	{
-		string shown = null;
+		string shown = RedRewardPopUp();
 		View current = ViewController.isEnable() && ViewController.switchFlowStep == ViewController.SwitchFlowStep.STAND_BY ? ViewController.currentView : null;
 		Guild_Main_View main = current as Guild_Main_View;
 		if (main != null)

@@ -1,6 +1,6 @@
 // Leaving the guild and joining one again, by taps as the player does from the world map: the header's helper icon, the
 // guild, its emblem's options, the leave screen's confirmations ("guild/leave": the server stand-in puts the user in the
-// world guild), then the world guild's recommend button ("guild/list") and a guild of the list ("guild/request/send").
+// world guild; the server's first user leads the guild, so it hands the guild on first), then the world guild's recommend button ("guild/list") and a guild of the list ("guild/request/send").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,7 +41,9 @@ public class GuildMembershipTests
 			Do("tap LABEL_184", "view GUILD_MAIN shown", printed);
 			Program.Command("tap [RM]EmblemIcon_Prefab", printed.Add);
 			Do("tap LABEL_197", "view GUILD_QUIT shown", printed);
-			Do("tap LABEL_198", "[LABEL_199 (", printed);
+			Do("tap LABEL_198", "[LABEL_415 (", printed);   // the leader's: the guild handed on (Guild_Double_Confirm_Leader_Transfer)
+			Do("frames 600", "[LABEL_415] [Cancel]", printed);
+			Do("tap LABEL_415", "[LABEL_199 (", printed);
 			Do("frames 600", "[LABEL_199] [Cancel]", printed);   // the count-down over
 			Do("tap LABEL_199", "\"LABEL_257\"", printed);
 			Assert.Contains("api/guild/leave", server.Requests);
