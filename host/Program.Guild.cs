@@ -10,9 +10,25 @@ public class GuildWatch
 {
 	string _shown;
 
-	// The red reward pop-up puts itself at (-9465, -10445, -6900), where a camera of the scene (not written) shows it: it
-	// is brought to the menu layer's pop-up container, in front of the views, its buttons side by side (its amount's
-	// minus, plus, +10 and clear above, the OK and the close below), and printed as its amount changes.
+	// The red reward pop-up's buttons: each its own object beside the others (its amount's minus, plus, +10 and clear
+	// above, the OK and the close below), in front of the pop-up.
+	public static void RedRewardPopUpButtons()
+	{
+		GameObject prefab = (GameObject)Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.GuildRedRewardPopUpDialog_Prefab);
+		GuildRedRewardPopUpDialog popUp = prefab.GetComponent<GuildRedRewardPopUpDialog>();
+		string[] names = { "minusBtn", "plusBtn", "addTenBtn", "clearBtn", "confirmBtn", "closeBtn" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			GameObject button = new GameObject(names[i]);
+			button.transform.parent = prefab.transform;
+			button.transform.localPosition = new Vector3(-300f + 150f * (i % 4), i < 4 ? 100f : -100f, -10f);
+			typeof(GuildRedRewardPopUpDialog).GetField(names[i]).SetValue(popUp, Placeholders.Add(button, typeof(Button)));
+			button.AddComponent<BoxCollider>().size = new Vector3(100f, 60f, 1f);
+		}
+	}
+
+	// The pop-up puts itself at (-9465, -10445, -6900), where a camera of the scene (not written) shows it: it is brought
+	// to the menu layer's pop-up container, in front of the views, and printed as its amount changes.
 	static string RedRewardPopUp()
 	{
 		GuildRedRewardPopUpDialog popUp = UnityEngine.Object.FindObjectsOfType<GuildRedRewardPopUpDialog>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
@@ -21,13 +37,6 @@ public class GuildWatch
 		{
 			popUp.transform.parent = MenuLayer.GetInstance()._menuContainer_T;
 			popUp.transform.localPosition = Vector3.zero;
-			Button[] buttons = { popUp.minusBtn, popUp.plusBtn, popUp.addTenBtn, popUp.clearBtn, popUp.confirmBtn, popUp.closeBtn };
-			for (int i = 0; i < buttons.Length; i++)
-			{
-				buttons[i].transform.localPosition = new Vector3(-300f + 150f * (i % 4), i < 4 ? 100f : -100f, -10f);
-				BoxCollider collider = buttons[i].GetComponent<BoxCollider>() ?? buttons[i].gameObject.AddComponent<BoxCollider>();
-				collider.size = new Vector3(100f, 60f, 1f);
-			}
 		}
 		return "red reward to " + popUp.name_TC.Text + ": " + popUp.currAmount_TC.Text + ", remain " + popUp.remaining_TC.Text;
 	}

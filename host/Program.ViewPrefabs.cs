@@ -515,6 +515,7 @@ public static class ViewPrefabs
 				foreach (Component part in Placeholders.Add(prefab, widget.Value).GetComponentsInChildren<Component>(true)) Shape(part);   // the widget and its parts
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();   // a widget is touched (and laid out) by its collider
 		}
+		GuildWatch.RedRewardPopUpButtons();
 		// the list rows ListPrefab copies by ID (ScrollMenuOptionFloor_Prefab ...): each holds the class of its name
 		foreach (PrefabLoader.ID id in Enum.GetValues(typeof(PrefabLoader.ID)))
 		{
