@@ -1,7 +1,7 @@
 // Stands in for the game's server: guilds to join (a piece of LocalGameServer). The guilds are the data set's
 // "guilds" lines (a guild id first, LocalGameServer.GuildInfo.cs); each takes every join request at once: the user becomes its member (the user's
 // "guildId" and "guild" {"guildId":..}).
-//   *    /api/guild/list          {"respond":1,"user":{..},"data":{"guilds":[{"guildId":..,"name":..,"totalRequests":0},..]}}
+//   *    /api/guild/list          {"respond":1,"user":{..},"data":{"guilds":[{"guildId":..,"name":..,"description":..,"totalMembers":..,"totalRequests":0},..]}}
 //   *    /api/guild/request/send  the posted "guildId" joined: {"respond":1,"user":{..}}; respond 0 for a guild not served
 //   *    /api/guild/member/list   {"respond":1,"user":{..},"data":{"alluserList":[..]}} - the members of the user's guild
 //                                 in the helper line form of the "helpers" lines (LocalGameServer.Floor.cs): the user
@@ -25,7 +25,8 @@ namespace GameServer
 				List<object> guilds = new List<object>();
 				foreach (string line in lines)
 				{
-					guilds.Add(new Dictionary<string, object>() { { "guildId", GuildLineId(line) }, { "name", Guild(GuildLineId(line)).Name }, { "totalRequests", 0 } });
+					guilds.Add(new Dictionary<string, object>() { { "guildId", GuildLineId(line) }, { "name", Guild(GuildLineId(line)).Name },
+						{ "description", Guild(GuildLineId(line)).Description }, { "totalMembers", GuildMemberUids(GuildLineId(line)).Count }, { "totalRequests", 0 } });
 				}
 				return new Dictionary<string, object>() {
 					{ "respond", 1 },
