@@ -119,6 +119,7 @@ namespace GameServer
 			{
 				_requests.Add(path);
 				reply = Reply(path, param);
+				UserGuilds();   // each user's guild as it is now (LocalGameServer.GuildInfo.cs)
 				Save();   // every change to a user is kept
 			}
 			if (reply == null)
@@ -213,6 +214,7 @@ namespace GameServer
 				if (topic == null) topic = MailReply(path, param, user);
 				if (topic == null) topic = AccountReply(path, param, user);
 				if (topic == null) topic = RewardReply(path, param, user);
+				if (topic == null) topic = GuildInfoReply(path, param, uid, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {
@@ -266,12 +268,13 @@ namespace GameServer
 			public Dictionary<int, List<string>> Cards { get; set; }
 			public Dictionary<int, List<string>> Crafts { get; set; }
 			public Dictionary<int, List<string>> Essences { get; set; }
+			public Dictionary<int, GuildState> Guilds { get; set; }
 		}
 
 		void Save()
 		{
 			if (_usersFile == null) return;
-			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards, Crafts = _crafts, Essences = _essences }));
+			File.WriteAllText(_usersFile, JsonSerializer.Serialize(new { NextUid = _nextUid, Devices = _deviceUsers, Info = _users, Cards = _cards, Crafts = _crafts, Essences = _essences, Guilds = _guilds }));
 		}
 
 		void Load(string json)
@@ -282,6 +285,7 @@ namespace GameServer
 			foreach (KeyValuePair<int, List<string>> each in users.Cards) _cards[each.Key] = each.Value;
 			foreach (KeyValuePair<int, List<string>> each in users.Crafts ?? _crafts) _crafts[each.Key] = each.Value;   // none in a file of before
 			foreach (KeyValuePair<int, List<string>> each in users.Essences ?? _essences) _essences[each.Key] = each.Value;
+			if (users.Guilds != null) foreach (KeyValuePair<int, GuildState> each in users.Guilds) _guilds[each.Key] = each.Value;
 			foreach (KeyValuePair<int, Dictionary<string, JsonElement>> each in users.Info)
 			{
 				_users[each.Key] = new Dictionary<string, object>();
