@@ -215,6 +215,7 @@ public class GridPrefab : iMonoBehaviour {
 			}
 			option.CleanEvents();
 			if (_pool != null) {
+				iTween.Stop(option.gameObject);   // a slide still running would move it again once reused
 				option.Hide();
 				option.gameObject.SetActive(false);
 				option.transform.parent = null;
