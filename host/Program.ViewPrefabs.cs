@@ -194,6 +194,7 @@ public static class ViewPrefabs
 		{ PrefabLoader.ID.BlackHoleWorld_Transition_Prefab, typeof(BlackHoleWorld_Transition) },
 		{ PrefabLoader.ID.CardChangedAnimation_Prefab, typeof(CardView_CardChangedAnimation) },
 		{ PrefabLoader.ID.CardGetAnimation_Prefab, typeof(CardView_CardGetAnimation) },
+		{ PrefabLoader.ID.CA_MonsterPurchase_Prefab, typeof(CutsceneAnimationObject) },   // a purchase's cut scene (no class of its own)
 		{ PrefabLoader.ID.CardIcon_Prefab, typeof(CardIcon) },
 		{ PrefabLoader.ID.CardOption_Prefab, typeof(ScrollMenuOptionCardOption) },
 		{ PrefabLoader.ID.CardSkinOption_Prefab, typeof(CardSkinOption) },
@@ -532,6 +533,17 @@ public static class ViewPrefabs
 		proceed.transform.localPosition = new Vector3(200f, 0f, -1f);
 		proceed.transform.parent.GetComponent<ScrollMenuOptionExpressStage>().proceedBtn = (Button)Placeholders.Add(proceed, typeof(Button));
 		proceed.transform.parent.GetComponent<BoxCollider>().size = new Vector3(600f, 150f, 1f);   // a row's height: the list lays its rows out by it
+		// the soul shop's purchase popup (itself a button): its close, plus, minus and confirm buttons are buttons of their
+		// own, side by side in front of it (filled, each would be the popup, hidden with the plus and minus)
+		SoulPurchasePopUpDialog soulPurchase = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.SoulPurchasePopUpDialog_Prefab)).GetComponent<SoulPurchasePopUpDialog>();
+		string[] soulButtons = { "closeBtn", "plusBtn", "minusBtn", "confirmBtn" };
+		for (int i = 0; i < soulButtons.Length; i++)
+		{
+			GameObject soulButton = new GameObject(soulButtons[i]);
+			soulButton.transform.parent = soulPurchase.transform;
+			soulButton.transform.localPosition = new Vector3(-240f + 160f * i, -200f, -1f);
+			typeof(SoulPurchasePopUpDialog).GetField(soulButtons[i]).SetValue(soulPurchase, Placeholders.Add(soulButton, typeof(Button)));
+		}
 		// the list's drag layer lets a finger through to the row behind it (the row is tapped, the list scrolls)
 		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;

@@ -72,6 +72,7 @@ public partial class User : BaseUser {
 		this.teamRoom = user.teamRoom;
 		this.coin = user.coin;
 		this.diamond = user.diamond;
+		this.soul = user.soul;
 		this.currentStamina = user.currentStamina;
 		if (user.lastStaminaRecharge > 0) {
 			this.lastStaminaRecharge = Watchdog.GetDateTime(user.lastStaminaRecharge - Game.runtimeData.serverTimeOffset);   // on this device's clock

@@ -201,7 +201,7 @@ namespace GameServer
 				if (topic == null) topic = SocialReply(path, user);
 				if (topic == null) topic = ArenaReply(path, param, uid, user);
 				if (topic == null) topic = GuildJoinReply(path, param, user);
-				if (topic == null) topic = MerchantReply(path, user);
+				if (topic == null) topic = MerchantReply(path, param, uid, user);
 				if (topic == null) topic = SellReply(path, param, uid, user);
 				if (topic == null) topic = BudoReply(path, param, uid, user);
 				if (topic == null) topic = RecordsReply(path, param, user);

@@ -8,6 +8,7 @@ namespace GameJSON
         public int servertime;
         public int coin;
         public int diamond;
+        public int soul;
         public int currentStamina;
         /// <summary>
         /// When a stamina point was last added (a time stamp of the server's clock).
