@@ -19,6 +19,12 @@ public class InventoryWatch
 				.Select(o => ((DataCardIcon)o.data).card)
 				.Select(c => "card " + c.cardId + " (monster " + c.monsterId + ")" + (c.bookmark && c.showBookmark ? " bookmark" : "")
 					+ (c.sticky && c.showSticky ? " lock" : "")).ToArray();
+			// a rune grid's runes (by id, with their fever), an essence grid's essences, the monster gallery's monsters
+			if (cards.Length == 0) cards = view.gridPrefab.GetItems().Where(o => o != null && o.data is DataCardIcon)
+				.Select(o => (DataCardIcon)o.data).Where(d => d.rune != null || d.essence != null || d.type == DataCardIcon.Type.GALLERY
+					|| d.type == DataCardIcon.Type.UNSEEN)
+				.Select(d => d.rune != null ? "rune " + d.rune.runeId + " (fever " + d.rune.feverId + ")" : d.essence != null ? "essence "
+					+ d.essence.runeEssenceId : "monster " + d.setupIndex + (d.type == DataCardIcon.Type.UNSEEN ? " unseen" : "")).ToArray();
 			if (cards.Length > 0) grid = "grid " + view.viewIdentifier + " by " + view.titleBar.buttonTitle.Text + ": " + string.Join(", ", cards);
 		}
 		if (grid != null && grid != _grid) print("frame " + frame + ": " + grid);

@@ -431,9 +431,16 @@ public static class ViewPrefabs
 		typeof(Inventory_Sell_Ingredients_View), typeof(Shop_Merchant_Multi_Purchase_View), typeof(Arena_SelectMultiDefenseTeammate_View),
 		typeof(Inventory_Inventory_View), typeof(RunesEssence_Sell_View), typeof(Runes_Sell_View), typeof(Inventory_Sell_View),
 		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View), typeof(Social_Reward_History_View),
-		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2), typeof(PersonalProfile_View) };
+		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2), typeof(PersonalProfile_View),
+		// the galleries' sides, the furnaces' material selections' OK, the contact form's send
+		typeof(Preferences_Gallery_View), typeof(Runes_Gallery_View), typeof(Photo_Gallery_View),
+		typeof(Runes_Upgrade_Selection_Multi_View), typeof(RunesEssence_Upgrade_Selection_Multi_View),
+		typeof(RunesEquipment_Upgrade_Selection_Multi_View), typeof(Preferences_ContactContent_View),
+		};
 	// The views whose code uses the shared left button without turning it on (the profile's background button).
-	static readonly Type[] LEFT_BUTTON = { typeof(PersonalProfile_View) };
+	static readonly Type[] LEFT_BUTTON = { typeof(PersonalProfile_View),
+		typeof(Preferences_Gallery_View), typeof(Runes_Gallery_View), typeof(Photo_Gallery_View),   // the galleries' sides
+		};
 
 	static void Shape(Component component)
 	{

@@ -19,6 +19,7 @@ public abstract class Photo_BaseGrid_View : GridView
 	public override void SetupTitleBar()
 	{
 		base.SetupTitleBar();
+		SortingOptions.Setup(_CreateSortingOptions());
 		titleBar.EnableButton();
 		// The title bar button opens the sorting prompt; confirming it rebuilds the adapter so the
 		// new order is shown.

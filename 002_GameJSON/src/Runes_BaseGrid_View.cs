@@ -28,6 +28,7 @@ public abstract class Runes_BaseGrid_View : GridView
     public override void SetupTitleBar()
     {
         base.SetupTitleBar();
+        SortingOptions.Setup(_CreateSortingOptions());
         titleBar.EnableButton();
         titleBar.SetButtonAction(() =>
             {

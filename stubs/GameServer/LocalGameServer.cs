@@ -176,7 +176,7 @@ namespace GameServer
 					{ "crafts", Crafts(uid) },
 					{ "essences", Essences(uid) },
 					{ "data", new Dictionary<string, object>() { { "budoBattle", BudoLogin() }, { "collectedWallpaper", Wallpapers() },
-						{ "partyMode", PartyLogin(uid) } } },
+						{ "partyMode", PartyLogin(uid) }, { "appearedMonsterIds", Seen(uid) } } },
 				};
 			}
 			else
@@ -193,6 +193,7 @@ namespace GameServer
 				RechargeStamina(user);   // the points recovered since the last call (LocalGameServer.Stamina.cs)
 				// the calls of one topic each answer in their own piece (LocalGameServer.<Topic>.cs)
 				object topic = null;
+				if (topic == null) topic = SeenReply(path, param, uid);   // answers none: keeps the floor's enemies as seen
 				if (topic == null) topic = DiamondReply(path, param, uid, user);
 				if (topic == null) topic = FloorReply(path, param, user);
 				if (topic == null) topic = TeamReply(path, param, user);
@@ -210,6 +211,7 @@ namespace GameServer
 				if (topic == null) topic = SlotMachineReply(path, user);
 				if (topic == null) topic = PartyReply(path, param, user);
 				if (topic == null) topic = GuildShowRoomReply(path, user);
+				if (topic == null) topic = FurnaceReply(path, param, uid, user);
 				if (topic != null) return topic;
 			}
 			return new Dictionary<string, object>() {

@@ -73,8 +73,8 @@ public partial class User {
 	// UserSuspendType as the server numbers it.
 	public int userSuspend;
 	public int[] ownedSkinId = new int[0];
-	// Monsters and runes the user has seen (the gallery).
-	public List<int> appearedMonsterIds = new List<int>();
+	// Monsters and runes the user has seen (the gallery); the monsters are the login's list (Game.SetAppearedMonster).
+	public List<int> appearedMonsterIds { get { return Game.runtimeData.appearedMonsterIds; } }
 	public List<int> appearedRuneIds = new List<int>();
 	public GameJSON.WorldmapSlotMachineInfo worldmapSlotMachineData = new GameJSON.WorldmapSlotMachineInfo() { completeMissionId = new int[0] };
 
