@@ -392,8 +392,11 @@ public static class ViewPrefabs
 		{ typeof(WorldMap_TOSExpress), new Dictionary<string, int> { { "tabs", 4 }, { "tabNames", 4 }, { "newTabs", 4 }, { "tabsButton", 4 } } },   // its four tabs
 		{ typeof(Arena_Menu_View), new Dictionary<string, int> { { "MenuBtns", 6 } } },   // the six arena menu buttons
 		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
-		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 } } },   // the three material slots
-		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 } } },   // its two material slots
+		// the three material slots, the orbits' start angles of two and three materials
+		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 },
+			{ "twoMaterialInitialLocalAngularPosition", 2 }, { "threeMaterialInitialLocalAngularPosition", 3 } } },
+		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 },   // its two material slots
+			{ "twoMaterialInitialLocalAngularPosition", 2 } } },
 		{ typeof(Rune_Embed_View), new Dictionary<string, int> { { "essenceEmbedSlots", 3 } } },   // a rune's three essence slots
 		// the co-op waiting room: a warning and an overlay per team slot (six), the players' button places for two and three
 		{ typeof(CoopPlay_Lobby_View), new Dictionary<string, int> { { "warning_PS", 6 }, { "overlay", 6 }, { "twoPlayerButtonPos", 2 },
