@@ -7,6 +7,7 @@ using System.Linq;
 public class InventoryWatch
 {
 	string _grid, _sorts;
+	Card _cardView;
 
 	public void Check(int frame, Action<string> print)
 	{
@@ -22,9 +23,9 @@ public class InventoryWatch
 			// a rune grid's runes (by id, with their fever), an essence grid's essences, the monster gallery's monsters
 			if (cards.Length == 0) cards = view.gridPrefab.GetItems().Where(o => o != null && o.data is DataCardIcon)
 				.Select(o => (DataCardIcon)o.data).Where(d => d.rune != null || d.essence != null || d.type == DataCardIcon.Type.GALLERY
-					|| d.type == DataCardIcon.Type.UNSEEN)
+					|| d.type == DataCardIcon.Type.UNSEEN || d.type == DataCardIcon.Type.GALLERY_RUNES_UNSEEN)
 				.Select(d => d.rune != null ? "rune " + d.rune.runeId + " (fever " + d.rune.feverId + ")" : d.essence != null ? "essence "
-					+ d.essence.runeEssenceId : "monster " + d.setupIndex + (d.type == DataCardIcon.Type.UNSEEN ? " unseen" : "")).ToArray();
+					+ d.essence.runeEssenceId : d.type == DataCardIcon.Type.GALLERY_RUNES_UNSEEN ? "fever " + d.setupIndex + " unseen" : "monster " + d.setupIndex + (d.type == DataCardIcon.Type.UNSEEN ? " unseen" : "")).ToArray();
 			if (cards.Length > 0) grid = "grid " + view.viewIdentifier + " by " + view.titleBar.buttonTitle.Text + ": " + string.Join(", ", cards);
 		}
 		if (grid != null && grid != _grid) print("frame " + frame + ": " + grid);
@@ -33,5 +34,11 @@ public class InventoryWatch
 			.Select(b => " [" + b.button_TC.Text + "]")) : null;
 		if (sorts != null && sorts != _sorts) print("frame " + frame + ": sort menu" + sorts);
 		_sorts = sorts;
+		// a card view shown (a gallery's monster tapped): its card's monster
+		CardView cardView = (CardView)UnityEngine.Object.FindObjectOfType(typeof(CardView));
+		Card shown = cardView == null || !cardView.gameObject.activeInHierarchy ? null
+			: (Card)typeof(CardView).GetField("_card", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cardView);
+		if (shown != null && shown != _cardView) print("frame " + frame + ": card view: monster " + shown.monsterId);
+		_cardView = shown;
 	}
 }

@@ -394,7 +394,10 @@ public static class ViewPrefabs
 		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
 		// the three material slots, the orbits' start angles of two and three materials
 		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 },
-			{ "twoMaterialInitialLocalAngularPosition", 2 }, { "threeMaterialInitialLocalAngularPosition", 3 } } },
+			{ "twoMaterialInitialLocalAngularPosition", 2 }, { "threeMaterialInitialLocalAngularPosition", 3 },
+			// its report's rows: a rune's three types and the rest, an essence's six skills
+			{ "runePatternIcon", 4 }, { "runePatternLbl", 4 }, { "runePatternTxt", 4 },
+			{ "essenceSkillIcon", 6 }, { "essenceSkillLbl", 6 }, { "essenceSkillTxt", 6 } } },
 		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 },   // its two material slots
 			{ "twoMaterialInitialLocalAngularPosition", 2 } } },
 		{ typeof(Rune_Embed_View), new Dictionary<string, int> { { "essenceEmbedSlots", 3 } } },   // a rune's three essence slots

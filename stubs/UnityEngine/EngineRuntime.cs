@@ -152,7 +152,14 @@ namespace UnityEngine
 				MethodInfo m = FindMethod(mb.GetType(), name, -1);
 				if (m == null) continue;
 				received = true;
-				object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
+				ParameterInfo[] parameters = m.GetParameters();
+				if (parameters.Length == 1 && value != null && !parameters[0].ParameterType.IsInstanceOfType(value))
+				{
+					// as the engine does: a value of another type is not passed (an error is logged, the sender goes on)
+					Debug.LogError("Failed to call function " + name + " of class " + mb.GetType().Name + ": its parameter is no " + value.GetType().Name);
+					continue;
+				}
+				object[] args = parameters.Length == 1 ? new object[] { value } : null;
 				Invoke(m, mb, args);
 			}
 			return received;
