@@ -5,7 +5,8 @@
 //   *    /api/card/craft_preview     {"respond":1,"user":{...},"data":{"rareRate":[{"rare":..,"rate":100}],
 //                                    "feverTypeRate":[{"type":..,"rate":100}]}} - what a merge of the materials gives
 //   *    /api/card/craft_merge       {"respond":1,"user":{...},"crafts":[...],"essences":[...],"data":{"targetType":0,
-//                                    "targetId":..}} - the materials gone from the user, the merge's rune added
+//                                    "targetId":..}} - the materials gone from the user (a rune from its teams too),
+//                                    the merge's rune added
 //   *    /api/card/craftweapon_preview {"respond":1,"user":{...},"data":{"outputFeverId":..}}
 //   *    /api/card/craftweapon_merge   {"respond":1,"user":{...},"crafts":[...],"data":{"outputCraftId":..}}
 // The materials are posted as "sourceType" (0: a rune, 1: an essence, one per id) and "sourceIds" (a rune's runeId,
@@ -13,9 +14,10 @@
 // card the equipment is for, kept). The rule of the merge: its rarity is the materials' highest (a crafted rune's
 // own "rare" field, a fever rune's its fever's, the "dragonList" line's 2nd field; an essence's its 1st field); the
 // merge gives a new rune (id one past the user's highest, createType 1, craftType 0) of the first "dragonList" fever
-// of that rarity, so the preview tells that rarity and that fever's type (its line's 9th field) at 100 %. A material
-// the user lacks, or no such fever, answers respond 0; the essence a merge of targetType 1 would make
-// (its preview is card/essence_preview) is not served: respond 0.
+// of the highest rarity up to that one, so the preview tells that rarity and that fever's type (its line's 9th field)
+// at 100 %. A material the user lacks, or no such fever, answers respond 0; the essence a merge of targetType 1 would
+// make (its preview is card/essence_preview) is not served: respond 0, and "targetRare" (an essence's rarity) bears on
+// none of these.
 using System;
 using System.Collections.Generic;
 
@@ -59,6 +61,15 @@ namespace GameServer
 				foreach (string line in Crafts(uid)) id = Math.Max(id, int.Parse(line.Split('#')[0]));
 				id++;
 				foreach (string line in runes) Crafts(uid).Remove(line);
+				// a rune merged leaves the teams that held it (their rune places, LocalGameServer.Team.cs)
+				List<string> gone = runes.ConvertAll(line => line.Split('#')[0]);
+				object teams;
+				if (user.TryGetValue("teams", out teams) && teams is string)
+					user["teams"] = string.Join(";", Array.ConvertAll(((string)teams).Split(';'), team => {
+						string[] parts = team.Split('|');
+						if (parts.Length > 1) parts[1] = string.Join(",", Array.ConvertAll(parts[1].Split(','), id => gone.Contains(id) ? "0" : id));
+						return string.Join("|", parts);
+					}));
 				foreach (string line in essences) Essences(uid).Remove(line);
 				Crafts(uid).Add(id + "#" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "#1#" + fever[0] + "#0");
 				data = weapon ? new Dictionary<string, object>() { { "outputCraftId", id } }
