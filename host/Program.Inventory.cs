@@ -1,6 +1,7 @@
 // What the host prints of the card grids (the inventory, the cards to sell): the sort the title bar's button names
 // and the cards in the order shown, each with the marks its icon shows (GridViewDataCardIcon: bookmark, lock), as
-// they change; and the sort menu's choices as it opens (SortingOptions).
+// they change (a rune grid's runes, an essence grid's essences, a gallery's monsters and fevers the same); the sort
+// menu's choices as it opens (SortingOptions); and a card view shown (its card's monster).
 using System;
 using System.Linq;
 

@@ -67,7 +67,7 @@ namespace GameServer
 				if (user.TryGetValue("teams", out teams) && teams is string)
 					user["teams"] = string.Join(";", Array.ConvertAll(((string)teams).Split(';'), team => {
 						string[] parts = team.Split('|');
-						if (parts.Length > 1) parts[1] = string.Join(",", Array.ConvertAll(parts[1].Split(','), id => gone.Contains(id) ? "0" : id));
+						if (parts.Length > 1) parts[1] = string.Join(",", Array.ConvertAll(parts[1].Split(','), rune => gone.Contains(rune) ? "0" : rune));
 						return string.Join("|", parts);
 					}));
 				foreach (string line in essences) Essences(uid).Remove(line);
