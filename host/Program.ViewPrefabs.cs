@@ -395,8 +395,14 @@ public static class ViewPrefabs
 		{ typeof(WorldMap_TOSExpress), new Dictionary<string, int> { { "tabs", 4 }, { "tabNames", 4 }, { "newTabs", 4 }, { "tabsButton", 4 } } },   // its four tabs
 		{ typeof(Arena_Menu_View), new Dictionary<string, int> { { "MenuBtns", 6 } } },   // the six arena menu buttons
 		{ typeof(WorldMap_Seal8_SealPanel), new Dictionary<string, int> { { "item_Sprites", 5 } } },   // the five relic slots
-		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 } } },   // the three material slots
-		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 } } },   // its two material slots
+		// the three material slots, the orbits' start angles of two and three materials
+		{ typeof(Runes_Furnace_New_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 3 },
+			{ "twoMaterialInitialLocalAngularPosition", 2 }, { "threeMaterialInitialLocalAngularPosition", 3 },
+			// its report's rows: a rune's three types and the rest, an essence's six skills
+			{ "runePatternIcon", 4 }, { "runePatternLbl", 4 }, { "runePatternTxt", 4 },
+			{ "essenceSkillIcon", 6 }, { "essenceSkillLbl", 6 }, { "essenceSkillTxt", 6 } } },
+		{ typeof(RunesEquipment_Furnace_View), new Dictionary<string, int> { { "materialSlot_Icon_Containers", 2 },   // its two material slots
+			{ "twoMaterialInitialLocalAngularPosition", 2 } } },
 		{ typeof(Rune_Embed_View), new Dictionary<string, int> { { "essenceEmbedSlots", 3 } } },   // a rune's three essence slots
 		// the co-op waiting room: a warning and an overlay per team slot (six), the players' button places for two and three
 		{ typeof(CoopPlay_Lobby_View), new Dictionary<string, int> { { "warning_PS", 6 }, { "overlay", 6 }, { "twoPlayerButtonPos", 2 },
@@ -438,9 +444,16 @@ public static class ViewPrefabs
 		typeof(Inventory_Convert_Ingredients_View), typeof(CoopPlay_Emoji_Setting_View), typeof(Social_Reward_History_View),
 		typeof(Social_Reawrd_V17_View), typeof(Inventory_Upgrade_ResultV2), typeof(PersonalProfile_View),
 		typeof(Guild_EditAnnouncement_View),   // the guild's texts saved by the right button
-		typeof(Guild_EditDescription_View) };
+		typeof(Guild_EditDescription_View),
+		// the galleries' sides, the furnaces' material selections' OK, the contact form's send
+		typeof(Preferences_Gallery_View), typeof(Runes_Gallery_View), typeof(Photo_Gallery_View),
+		typeof(Runes_Upgrade_Selection_Multi_View), typeof(RunesEssence_Upgrade_Selection_Multi_View),
+		typeof(RunesEquipment_Upgrade_Selection_Multi_View), typeof(Preferences_ContactContent_View),
+		};
 	// The views whose code uses the shared left button without turning it on (the profile's background button).
-	static readonly Type[] LEFT_BUTTON = { typeof(PersonalProfile_View) };
+	static readonly Type[] LEFT_BUTTON = { typeof(PersonalProfile_View),
+		typeof(Preferences_Gallery_View), typeof(Runes_Gallery_View), typeof(Photo_Gallery_View),   // the galleries' sides
+		};
 
 	static void Shape(Component component)
 	{
