@@ -111,7 +111,8 @@ public class PlayerMonsterData
 		for (int i = 0; i < count; i++)
 		{
 			NormalSkill skill = card.normalSkillWithIndex(i);
-			if (skill != null)
+			// A skill id 0 is no skill: the card's screens show it (its cooldown), the battle has none.
+			if (skill != null && skill.skillId > 0)
 			{
 				skills.Add(skill);
 			}
