@@ -424,6 +424,7 @@ public static class ViewPrefabs
 		{ typeof(WorldMap_SlotMachineItems_Animation), new Dictionary<string, int> { { "iconsContainer", 3 }, { "psForColorize", 3 } } },
 		// the budo bracket: sixteen participants (their paths: BudoBracket.Paths), the entered team's five places
 		{ typeof(BuDoBattle_Tournament_Bracket_View), new Dictionary<string, int> { { "participants", 16 }, { "teamPosition", 5 } } },
+		{ typeof(RuneViewFullTeamPanel), new Dictionary<string, int> { { "slotContainers_T", 6 } } },   // a team's rune panel: its six slots
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.

@@ -4,14 +4,14 @@ using UnityEngine;
 /// <summary>
 /// The runes of a team beside its cards (RuneFullTeamPanel_Prefab): slots 0 (leader) to 4 show the team's runes
 /// and slot 5 the helper's rune (when showHelper; the helper's slot is hidden otherwise, or when there is no
-/// helper card); an empty slot shows no icon. A tap on a slot gives its index and rune to onTap.
+/// helper card); an empty slot shows an empty icon. A tap on a slot gives its index and rune (null: empty) to onTap.
 /// </summary>
 public class RuneViewFullTeamPanel : iMonoBehaviour {
 
 	public const int HELPER_SLOT = 5;
 
 	/// <summary>Holders of the six slots: leader, members 1 to 4, helper.</summary>
-	public Transform[] slotContainers_T = new Transform[HELPER_SLOT + 1];
+	public Transform[] slotContainers_T;
 
 	readonly RuneIcon[] _icons = new RuneIcon[HELPER_SLOT + 1];
 	readonly Rune[] _runes = new Rune[HELPER_SLOT + 1];
@@ -28,12 +28,17 @@ public class RuneViewFullTeamPanel : iMonoBehaviour {
 	}
 
 	void SetupSlot(int slot, Rune rune, bool visible, Action<int, Rune> onTap) {
+		// RuneIcon.Init(null) keeps the sprites of the rune it showed: an empty slot gets a fresh icon.
+		if (rune == null && _icons[slot] != null && _runes[slot] != null) {
+			Destroy(_icons[slot].gameObject);
+			_icons[slot] = null;
+		}
 		_runes[slot] = visible ? rune : null;
 		Transform holder = slotContainers_T != null && slot < slotContainers_T.Length ? slotContainers_T[slot] : null;
 		if (holder != null) {
 			holder.gameObject.SetActive(visible);
 		}
-		if (!visible || rune == null) {
+		if (!visible) {
 			if (_icons[slot] != null) {
 				_icons[slot].gameObject.SetActive(false);
 			}
