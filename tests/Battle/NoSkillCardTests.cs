@@ -1,0 +1,45 @@
+// A team holding a card of a monster with no skill (the data set's card 3, monster 101: normal skill id 0): the battle
+// starts with it, its card in the wave line, and no skill of id 0 among the battle's skills.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class NoSkillCardTests
+{
+	[Fact]
+	public void TeamWithACardOfNoSkillStartsItsBattle()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N")));
+		TextWriter stderr = Console.Error;
+		StringWriter logged = new StringWriter();
+		Console.SetError(logged);
+		try
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				BattleStartTests.Login(server);
+				// card 3 in team 1's first member slot, as the team screens leave it
+				Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[3];
+				Floor floor = Game.database.floors[1];
+				Game.SetCurrentZone(floor.stage.zoneId);
+				Game.SetCurrentStage(floor.stage);
+				Game.SetCurrentFloor(floor);
+				Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+				Game.runtimeData.storedUiTeamIndex = 0;
+				List<string> printed = new List<string>();
+				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
+				Program.Run(100, printed.Add);
+				Program.Command("tap MENU_21", printed.Add);
+				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !printed.Exists(line => line.Contains(": wave 1/")); ) Program.Run(10, printed.Add);
+
+				Assert.Contains(printed, line => line.Contains(": wave 1/2: team HP 900/900 (monster 1 HP 300, monster 101 HP 300, monster 1 HP 300)"));
+				Assert.Empty(Labyrinth.LevelPlayerMonster[1].overrideActiveSkills);
+			}
+		}
+		finally { Console.SetError(stderr); }
+		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+	}
+}
