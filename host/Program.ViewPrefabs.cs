@@ -435,6 +435,7 @@ public static class ViewPrefabs
 		{ typeof(BuDoBattle_Tournament_Bracket_View), new Dictionary<string, int> { { "participants", 16 }, { "teamPosition", 5 } } },
 		// the reward box's three tabs (mission, time-limited, normal)
 		{ typeof(Reward_MultiButtonTopMenuBar), new Dictionary<string, int> { { "buttons", 3 }, { "buttons_Sprite", 3 }, { "buttons_TC", 3 } } },
+		{ typeof(RuneViewFullTeamPanel), new Dictionary<string, int> { { "slotContainers_T", 6 } } },   // a team's rune panel: its six slots
 	};
 
 	// The views whose code uses the shared right button without turning it on: their prefabs have it on.
