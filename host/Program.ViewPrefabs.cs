@@ -470,6 +470,12 @@ public static class ViewPrefabs
 	}
 
 	// The inspector arrays of a component (a screen, a widget or a part of theirs) that its code indexes, once.
+	// The arrays and widgets made in cells of their own (Placeholders.Aside), so the screens' points stay where they were.
+	static readonly HashSet<Type> ASIDE_ARRAYS = new HashSet<Type> { typeof(Reward_MultiButtonTopMenuBar), typeof(Runes_Furnace_New_View),
+		typeof(RunesEquipment_Furnace_View), typeof(RuneViewFullTeamPanel) };
+	static readonly HashSet<PrefabLoader.ID> ASIDE_WIDGETS = new HashSet<PrefabLoader.ID> { PrefabLoader.ID.CA_MonsterPurchase_Prefab,
+		PrefabLoader.ID.CA_GuildCanSendReward_Prefab, PrefabLoader.ID.MessageBox_Friend };
+
 	public static void Arrays(Component component)
 	{
 		Dictionary<string, int> arrays;
@@ -480,7 +486,9 @@ public static class ViewPrefabs
 				string[] path = array.Key.Split('.');
 				for (int i = 0; i < path.Length - 1; i++) target = target.GetType().GetField(path[i]).GetValue(target);
 				System.Collections.ICollection value = (System.Collections.ICollection)target.GetType().GetField(path[path.Length - 1]).GetValue(target);
-				if (value == null || value.Count == 0) Placeholders.FillArray(target, path[path.Length - 1], array.Value, component.transform);
+				if (value != null && value.Count > 0) continue;
+				if (ASIDE_ARRAYS.Contains(component.GetType())) Placeholders.Aside(() => Placeholders.FillArray(target, path[path.Length - 1], array.Value, component.transform));
+				else Placeholders.FillArray(target, path[path.Length - 1], array.Value, component.transform);
 			}
 	}
 
@@ -529,11 +537,13 @@ public static class ViewPrefabs
 		foreach (KeyValuePair<PrefabLoader.ID, Type> widget in WIDGETS)
 		{
 			GameObject prefab = (GameObject)Resources.Load("Prefabs/" + widget.Key);
+			Action make = () => { foreach (Component part in Placeholders.Add(prefab, widget.Value).GetComponentsInChildren<Component>(true)) Shape(part); };   // the widget and its parts
 			if (!widget.Value.IsAbstract && prefab.GetComponent(widget.Value) == null)
-				foreach (Component part in Placeholders.Add(prefab, widget.Value).GetComponentsInChildren<Component>(true)) Shape(part);   // the widget and its parts
+				if (ASIDE_WIDGETS.Contains(widget.Key)) Placeholders.Aside(make);
+				else make();
 			if (prefab.GetComponent<Collider>() == null) prefab.AddComponent<BoxCollider>();   // a widget is touched (and laid out) by its collider
 		}
-		GuildWatch.RedRewardPopUpButtons();
+		Placeholders.Aside(GuildWatch.RedRewardPopUpButtons);
 		// the list rows ListPrefab copies by ID (ScrollMenuOptionFloor_Prefab ...): each holds the class of its name
 		foreach (PrefabLoader.ID id in Enum.GetValues(typeof(PrefabLoader.ID)))
 		{
@@ -558,13 +568,15 @@ public static class ViewPrefabs
 		// own, side by side in front of it (filled, each would be the popup, hidden with the plus and minus)
 		SoulPurchasePopUpDialog soulPurchase = ((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.SoulPurchasePopUpDialog_Prefab)).GetComponent<SoulPurchasePopUpDialog>();
 		string[] soulButtons = { "closeBtn", "plusBtn", "minusBtn", "confirmBtn" };
-		for (int i = 0; i < soulButtons.Length; i++)
-		{
-			GameObject soulButton = new GameObject(soulButtons[i]);
-			soulButton.transform.parent = soulPurchase.transform;
-			soulButton.transform.localPosition = new Vector3(-240f + 160f * i, -200f, -1f);
-			typeof(SoulPurchasePopUpDialog).GetField(soulButtons[i]).SetValue(soulPurchase, Placeholders.Add(soulButton, typeof(Button)));
-		}
+		Placeholders.Aside(() => {
+			for (int i = 0; i < soulButtons.Length; i++)
+			{
+				GameObject soulButton = new GameObject(soulButtons[i]);
+				soulButton.transform.parent = soulPurchase.transform;
+				soulButton.transform.localPosition = new Vector3(-240f + 160f * i, -200f, -1f);
+				typeof(SoulPurchasePopUpDialog).GetField(soulButtons[i]).SetValue(soulPurchase, Placeholders.Add(soulButton, typeof(Button)));
+			}
+		});
 		// the list's drag layer lets a finger through to the row behind it (the row is tapped, the list scrolls)
 		// (a list's, a grid's)
 		((GameObject)Resources.Load("Prefabs/" + PrefabLoader.ID.List_Prefab)).GetComponent<ListPrefab>().dragDetectionLayer.GetComponent<Button>().passThrough = true;

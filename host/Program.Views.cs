@@ -327,7 +327,18 @@ public static class Placeholders
 		return child;
 	}
 
-	static int _placed;
+	static int _placed, _aside = 320 * 90 + 50;
+
+	// Made in cells of their own (from the grid's row 90 on, x 101): what make adds moves nothing made after it, so the screen
+	// points that the README's lines take stay.
+	public static void Aside(Action make)
+	{
+		int placed = _placed;
+		_placed = _aside;
+		make();
+		_aside = _placed;
+		_placed = placed;
+	}
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{

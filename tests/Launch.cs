@@ -1,6 +1,6 @@
 // Each test begins as a new process of the program would, where the battle's static state is concerned: no handler
 // an earlier test hooked on the skills', the frame's or the touch's events, no player status, and the random sequences
-// at their start, and no arena user signed in.
+// at their start, no arena user signed in, and the menu layer's header that of a normal screen.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -22,6 +22,7 @@ public class LaunchAttribute : BeforeAfterTestAttribute
 			}
 		typeof(RandLib).TypeInitializer.Invoke(null, null);
 		typeof(ArenaManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		MenuLayer.currentViewType = View.ViewType.NORMAL;   // no guild header left walking in by a test that ended on a guild screen
 		Labyrinth.statusCounter = Labyrinth.statusBadCounter = Labyrinth.statusFeverCounter = 0;   // no player status yet
 		foreach (PlayerStatus[] statuses in new[] { Labyrinth.status, Labyrinth.statusBad, Labyrinth.statusFever }) Array.Clear(statuses, 0, statuses.Length);
 	}

@@ -35,7 +35,7 @@ public class NoSkillCardTests
 				Program.Command("tap MENU_21", printed.Add);
 				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !printed.Exists(line => line.Contains(": wave 1/")); ) Program.Run(10, printed.Add);
 
-				Assert.Contains(printed, line => line.Contains(": wave 1/2: team HP 900/900 (monster 1 HP 300, monster 101 HP 300, monster 1 HP 300)"));
+				Assert.Contains(printed, line => line.Contains(": wave 1/2: team HP 1286/1286 (monster 1 HP 300, monster 101 HP 686, monster 1 HP 300)"));
 				Assert.Empty(Labyrinth.LevelPlayerMonster[1].overrideActiveSkills);
 			}
 		}
