@@ -211,6 +211,6 @@ public class ChatUIPanelButton : MonoBehaviour
 					sprite.color = new Color(color.r, color.g, color.b, (float)value);
 				}
 			}),
-			"oncomplete", (Action)(() => target.SetActive(to > 0f))));
+			"oncomplete", (Action<object>)(value => target.SetActive(to > 0f))));
 	}
 }
