@@ -61,11 +61,17 @@ public class ChatUIPanelButton : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// All but the back button (it leaves the panel in view).
+	/// </summary>
 	public void DisableButtons()
 	{
 		foreach (Button button in _buttons)
 		{
-			button.enable = false;
+			if (button != backButton)
+			{
+				button.enable = false;
+			}
 		}
 		HideFilterButtons();
 	}
