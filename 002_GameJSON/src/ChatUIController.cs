@@ -111,6 +111,7 @@ public class ChatUIController : MonoBehaviour
 				reconnect_Btn.onTap = () => {
 					AudioController.sfx.Play(SfxId.MENUOPTION_CLICK);
 					Game.Config.chatOn = true;
+					ChatManager.InstantConnect();
 					_CheckChatStatus();
 				};
 			}

@@ -1,7 +1,9 @@
 // Guild chat over the IRC stand-in: the signed-in member joins the guild's channel at the login (the chat setting on,
 // as it is at first), a line sent the way the chat view sends reaches another member of the guild on the channel,
-// and that member's line reaches the game's chat list (ChatUIController, which Game attaches to the chat).
+// and that member's line reaches the game's chat list (ChatUIController, which Game attaches to the chat); the chat
+// switched off on the chat's settings panel, and on again by the offline panel's button.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -62,6 +64,18 @@ public class GuildChatTests
 			other.SendMessage("2|0||hi Ann");
 			Assert.True(_Until(() => ChatUIController.messageDatas.Any(m => m.baseMessage.text == "hi Ann")));
 			Assert.Equal("2", ChatUIController.messageDatas.Last().baseMessage.sender);
+
+			// The chat switched off on its settings panel: offline; the offline panel's button (LABEL_308) brings it back.
+			List<string> printed = new List<string>();
+			ChatUIController.GetInstance();
+			LoginTests._Input(printed, "tap settingButton", "tap setting_chat_Btn");
+			Assert.False(ChatManager.isOnline);
+			LoginTests._Input(printed, "tap backButton", "frames 60", "tap LABEL_308");
+			Assert.True(_Until(() => ChatManager.isOnline));
+			LoginTests._Input(printed, "tap keyboardField", "type hello again");
+			Assert.True(_Until(() => received.EndsWith("|hello again")));
+			Assert.DoesNotContain(printed, line => line.Contains("Exception:") || line.StartsWith("no button"));
+			ChatUIController.Kill();
 
 			ChatManager.InstantDisconnect();
 			other.Disconnect();
