@@ -102,6 +102,7 @@ public class ChatUIController : MonoBehaviour
 
 
 			if (Game.Config.chatOn) {
+				ChatManager.InstantConnect();
 				reconnect_Btn.SetUp(Locale.t("LABEL_307"));
 				reconnect_Btn.IsBlocked = true;
 				reconnect_Btn.onTap = null;

@@ -61,11 +61,17 @@ public class ChatUIPanelButton : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// All but the back button (it leaves the panel in view).
+	/// </summary>
 	public void DisableButtons()
 	{
 		foreach (Button button in _buttons)
 		{
-			button.enable = false;
+			if (button != backButton)
+			{
+				button.enable = false;
+			}
 		}
 		HideFilterButtons();
 	}
@@ -177,17 +183,11 @@ public class ChatUIPanelButton : MonoBehaviour
 		HideFilterButtons();
 	}
 
-	/// <summary>
-	/// All but the back button come back (it returns with FadeInBackButton).
-	/// </summary>
 	public void FadeInButtons()
 	{
 		foreach (Button button in _buttons)
 		{
-			if (button != backButton)
-			{
-				_Fade(button.gameObject, 0f, 1f);
-			}
+			_Fade(button.gameObject, 0f, 1f);
 		}
 	}
 
@@ -211,6 +211,6 @@ public class ChatUIPanelButton : MonoBehaviour
 					sprite.color = new Color(color.r, color.g, color.b, (float)value);
 				}
 			}),
-			"oncomplete", (Action<object>)(o => target.SetActive(to > 0f))));
+			"oncomplete", (Action<object>)(value => target.SetActive(to > 0f))));
 	}
 }
