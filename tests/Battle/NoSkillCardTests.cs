@@ -1,5 +1,6 @@
 // A team holding a card of a monster with no skill (the data set's card 3, monster 101: normal skill id 0): the battle
-// starts with it, its card in the wave line, and no skill of id 0 among the battle's skills.
+// starts with it, its card in the wave line, and no skill of id 0 among the battle's skills. The data set's crafted
+// rune (4: its limits the server's) goes on its card.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,7 @@ public class NoSkillCardTests
 				BattleStartTests.Login(server);
 				// card 3 in team 1's first member slot, as the team screens leave it
 				Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[3];
+				Assert.True(Game.runtimeData.user.runesInventory.runes[4].usable(Game.runtimeData.user.inventory.cards[3]));
 				Floor floor = Game.database.floors[1];
 				Game.SetCurrentZone(floor.stage.zoneId);
 				Game.SetCurrentStage(floor.stage);
