@@ -34,6 +34,27 @@ public class LoginTests
 		Program.Run(60, printed.Add);
 	}
 
+	// A known device (issue 12's first run: the storage access's patch, the first login), the program started again on
+	// it; the server keeps its users in the device folder's users.json.
+	internal static LocalGameServer _KnownDevice(List<string> printed, out string users)
+	{
+		string device = Path.Combine(Path.GetTempPath(), "device-test-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", device);
+		Directory.CreateDirectory(device);
+		users = Path.Combine(device, "users.json");
+		LocalGameServer server = LocalGameServer.Start(users);
+		Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+		_Restart(printed);
+		_Input(printed, "tap LABEL_OK");   // storage access: the patch (the locale) comes
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
+		bool done = false;
+		Game.Login(() => done = true);   // the device's first run
+		for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
+		PlayerPrefs.Save();
+		_Restart(printed);
+		return server;
+	}
+
 	internal static void _Input(List<string> printed, params string[] lines)
 	{
 		foreach (string line in lines) Program.Command(line, printed.Add);

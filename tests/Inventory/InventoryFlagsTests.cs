@@ -15,21 +15,9 @@ public class InventoryFlagsTests
 	public void BookmarkAndLockAreKeptAcrossAStartSentToTheServerAndTheLockedCardIsNotSold()
 	{
 		List<string> printed = new List<string>();
-		string device = Path.Combine(Path.GetTempPath(), "flags-test-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", device);
-		Directory.CreateDirectory(device);
-		string users = Path.Combine(device, "users.json");
-		using (LocalGameServer server = LocalGameServer.Start(users))
+		string users;
+		using (LocalGameServer server = LoginTests._KnownDevice(printed, out users))
 		{
-			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-			LoginTests._Restart(printed);
-			LoginTests._Input(printed, "tap LABEL_OK");   // storage access: the patch (the locale) comes
-			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-			bool done = false;
-			Game.Login(() => done = true);   // the device's first run
-			for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
-			PlayerPrefs.Save();
-			LoginTests._Restart(printed);
 
 			// the third card of the grid (the data set's card 3, in no team): bookmark, lock; the floor's helpers asked next
 			LoginTests._Input(printed, "tap TouchStart", "tap Inventory_Btn", "drag 327,547", "tap LABEL_26", "tap LABEL_856", "tap Cancel",

@@ -15,21 +15,9 @@ public class InventorySellTests
 	public void ACardSoldIsGoneFromTheUserAndItsCoinsAreAdded()
 	{
 		List<string> printed = new List<string>();
-		string device = Path.Combine(Path.GetTempPath(), "sell-test-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", device);
-		Directory.CreateDirectory(device);
-		string users = Path.Combine(device, "users.json");
-		using (LocalGameServer server = LocalGameServer.Start(users))
+		string users;
+		using (LocalGameServer server = LoginTests._KnownDevice(printed, out users))
 		{
-			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-			LoginTests._Restart(printed);
-			LoginTests._Input(printed, "tap LABEL_OK");   // storage access: the patch (the locale) comes
-			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-			bool done = false;
-			Game.Login(() => done = true);   // the device's first run
-			for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
-			PlayerPrefs.Save();
-			LoginTests._Restart(printed);
 
 			// the sell grid's first cell (card 2, monster 9: 50 coins at level 1), at its laid-out point
 			LoginTests._Input(printed, "tap TouchStart", "tap Inventory_Btn", "tap LABEL_494", "drag 77,632", "tap LABEL_493 (1)", "tap OK");

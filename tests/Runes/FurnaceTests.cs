@@ -31,21 +31,9 @@ public class FurnaceTests
 	public void ThreeRunesChosenAndMergedLeaveTheUserAndItsNewRuneIsKept()
 	{
 		List<string> printed = new List<string>();
-		string device = Path.Combine(Path.GetTempPath(), "furnace-test-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", device);
-		Directory.CreateDirectory(device);
-		string users = Path.Combine(device, "users.json");
-		using (LocalGameServer server = LocalGameServer.Start(users))
+		string users;
+		using (LocalGameServer server = LoginTests._KnownDevice(printed, out users))
 		{
-			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
-			LoginTests._Restart(printed);
-			LoginTests._Input(printed, "tap LABEL_OK");   // storage access: the patch (the locale) comes
-			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-			bool done = false;
-			Game.Login(() => done = true);   // the device's first run
-			for (int i = 0; i < 100 && !done; i++) EngineHost.Step(0.02f);
-			PlayerPrefs.Save();
-			LoginTests._Restart(printed);
 
 			// the furnace's first slot, runes as materials: the selection; its first three runes, its OK
 			LoginTests._Input(printed, "tap TouchStart", "frames 60", "view RUNE_FURNACE_NEW", "frames 60");
