@@ -18,7 +18,6 @@ public class InventoryFlagsTests
 		string users;
 		using (LocalGameServer server = LoginTests._KnownDevice(printed, out users))
 		{
-
 			// the third card of the grid (the data set's card 3, in no team): bookmark, lock; the floor's helpers asked next
 			LoginTests._Input(printed, "tap TouchStart", "tap Inventory_Btn", "drag 327,547", "tap LABEL_26", "tap LABEL_856", "tap Cancel",
 				"tap WorldMap_Btn", "tap expressBtn", "tap tabsButton3", "tap proceedBtn", "tap Forest Edge");

@@ -18,7 +18,6 @@ public class InventorySellTests
 		string users;
 		using (LocalGameServer server = LoginTests._KnownDevice(printed, out users))
 		{
-
 			// the sell grid's first cell (card 2, monster 9: 50 coins at level 1), at its laid-out point
 			LoginTests._Input(printed, "tap TouchStart", "tap Inventory_Btn", "tap LABEL_494", "drag 77,632", "tap LABEL_493 (1)", "tap OK");
 			Assert.Null(Game.runtimeData.user.inventory.GetCard(2));

@@ -34,7 +34,6 @@ public class FurnaceTests
 		string users;
 		using (LocalGameServer server = LoginTests._KnownDevice(printed, out users))
 		{
-
 			// the furnace's first slot, runes as materials: the selection; its first three runes, its OK
 			LoginTests._Input(printed, "tap TouchStart", "frames 60", "view RUNE_FURNACE_NEW", "frames 60");
 			View furnace = ViewController.currentView;
