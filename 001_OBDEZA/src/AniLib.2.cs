@@ -57,6 +57,8 @@ public class AniOnce_AniCurve : AniOne
 
         timePassed += Time.deltaTime;
         myT.position = new Vector3(curveX.Evaluate(timePassed), curveY.Evaluate(timePassed),myT.position.z);
+        if (timePassed >= aimTime)
+            End();
     }
 
     public void UpdatePosition()
@@ -343,7 +345,7 @@ public class Self_AniCurve : AniOne
     {
         timePassed = 0;
         bool isContinue = false;
-        _del(0, ref isContinue);
+        _del(curve.Evaluate(0), ref isContinue);
     }
 
     public void MyUpdate()

@@ -102,6 +102,7 @@ public class AniLib
         function.curveX = new AnimationCurve(keyframeX);
         function.curveY = new AnimationCurve(keyframeY);
         function.myT = t;
+        function.aimTime = keyframeX[keyframeX.Length - 1].time;
 
         UpdateControl.myEvent += function.UpdatePositionXY;
         function.updateFunction = function.UpdatePositionXY;
