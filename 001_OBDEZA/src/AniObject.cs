@@ -52,7 +52,8 @@ public class AniOne : Ani
         switch (_aniEndAction)
         {
             case AniEndAction.destroyGO:
-                Destroy(myT.gameObject);
+                if (myT != null)
+                    Destroy(myT.gameObject);
                 break;
                 
             case AniEndAction.destroyScript:
