@@ -53,6 +53,7 @@ public class ButtonDetection : PluginMonoBehaviour {
           tmpMyGUIButton.ButtonUpEvent(clickedPoint.transform, -1);
         }
       }
+      currentDownGUIButton = null;
 		} else if(InputHandler.GetMouseButton()) {
       ray = myCamera.ScreenPointToRay(InputHandler.mousePosition);
       if(Physics.Raycast(ray, out clickedPoint, float.PositiveInfinity, (1<<8) + (1<<9))) {
