@@ -151,6 +151,10 @@ public abstract class CamControl : PluginMonoBehaviour {
       if(buttonDetection != null)
       {
         buttonDetections = ArrayLib.Add(buttonDetections, buttonDetection);
+        if(!isInputEnabled.isTrue)
+        {
+          buttonDetection.Disable(staticKey);
+        }
       }
 
       _isInited = true;
