@@ -104,7 +104,7 @@ public class DisplayText_Briviria : PluginMonoBehaviour {
 
 					// For example, with 6 columns m = 14 gives column 2 and row 2.
 					int currentW = m % templateStringWidth;
-					int currentT = m / templateStringHeight;
+					int currentT = m / templateStringWidth;
 
 					Vector2[] uv = new Vector2[4];
 					// Cell size uses integer division. For example, 256 px / 6 gives 42 px cells,
