@@ -69,7 +69,8 @@ public class DisplayText : MonoBehaviour {
 			for (int n=0; n<letter_R.Length; n++) {
 				// Renderer.material gives each letter its own material instance, so textMaterial
 				// itself is not recoloured.
-				letter_R [n].material.color = value;
+				if ( letter_R [n] != null )
+					letter_R [n].material.color = value;
 			}
 			_color = value;
 		} get {

@@ -42,7 +42,8 @@ public class JTextSeparate : JTextParent {
 	public Color color {
 		set {
 			for (int n=0; n<letter_R.Length; n++) {
-				letter_R [n].material.color = value;
+				if ( letter_R [n] != null )
+					letter_R [n].material.color = value;
 			}
 			_color = value;
 		} get {
