@@ -706,8 +706,9 @@ public class ModifyMesh : PluginMonoBehaviour
 		Vector3[] vertices = mesh.vertices;
 		for(int i = 0; i < vertices.Length; i ++)
 		{
-			vertices[i] = trsToZero.MultiplyPoint3x4(vertices[i]);
+			vertices[i] = trsToZero.MultiplyPoint3x4(vertices[i] - pivotoint) + pivotoint;
 		}
+		mesh.vertices = vertices;
 	}
 	
 	/// <summary>
@@ -1080,12 +1081,12 @@ public class ModifyMesh : PluginMonoBehaviour
 								newMeshInfoU[currU ++] = meshInfo[(j * squareRoot + i) * 4 + 3];
 								
 								newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-								newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+								newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 							}
 							else
 							{
 								newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-								newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+								newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 								
 								
 								newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4];
@@ -1102,12 +1103,12 @@ public class ModifyMesh : PluginMonoBehaviour
 								newMeshInfoU[currU ++] = meshInfo[(j * squareRoot + i) * 4 + 3];
 								
 								newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-								newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+								newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 							}
 							else
 							{
 								newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-								newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+								newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 								
 								
 								newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4];
@@ -1122,13 +1123,13 @@ public class ModifyMesh : PluginMonoBehaviour
 						newMeshInfoU[currU ++] = meshInfo[(j * squareRoot + i) * 4 + 3];
 						
 						newMeshInfoU[currU ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-						newMeshInfoU[currU ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+						newMeshInfoU[currU ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 					}
 					else if(i < j && squareRoot - i - 1 > j)
 					{
 						// on down triangle
 						newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-						newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+						newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 						
 						newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4];
 						newMeshInfoD[currD ++] = meshInfo[(j * squareRoot + i) * 4 + 3];
@@ -1140,13 +1141,13 @@ public class ModifyMesh : PluginMonoBehaviour
 						newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 3];
 						
 						newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-						newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+						newMeshInfoR[currR ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 					}
 					else
 					{
 						// on left triangle
 						newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4 + 2];
-						newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4 + 4];
+						newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4 + 1];
 						
 						newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4];
 						newMeshInfoL[currL ++] = meshInfo[(j * squareRoot + i) * 4 + 3];
@@ -1175,7 +1176,7 @@ public class ModifyMesh : PluginMonoBehaviour
 		{
 			for(int i = 0; i < this.uvs.Length; i ++)
 			{
-				if(pixels[ (int)Mathf.Round( texWidth * this.uvs[i].x ) + (int)Mathf.Round( texHeight * texWidth * this.uvs[i].y ) ].a == 0)
+				if(pixels[ Mathf.Min( (int)Mathf.Round( texWidth * this.uvs[i].x ), texWidth - 1 ) + texWidth * Mathf.Min( (int)Mathf.Round( texHeight * this.uvs[i].y ), texHeight - 1 ) ].a == 0)
 				{
 					return true;
 				}
