@@ -321,12 +321,12 @@ public partial class RandLib {
 	}
 	
 	/// <summary>
-	/// Reads the table at extraSeed directly and moves no cursor, so the same argument repeats the
-	/// same value. extraSeed must not be negative.
+	/// Outside override mode, reads the table at extraSeed directly and moves no cursor, so the same
+	/// argument repeats the same value. extraSeed must not be negative.
 	/// </summary>
 	public static float RangeWithOverrideSeed(float minExclusive, float maxExclusive, int extraSeed)
 	{
-		OverrideCurrentSequence(ref extraSeed);
+		if (isOverride) return Range(minExclusive, maxExclusive, overrideSequence);
 		
 		if (extraSeed >= _randomArray.Length) extraSeed = extraSeed % _randomArray.Length;
 		return _randomArray[extraSeed] * (maxExclusive - minExclusive) + minExclusive;
@@ -336,7 +336,7 @@ public partial class RandLib {
 	#region Range
 	public static int RangeWithOverrideSeed(int minExclusive, int maxExclusive, int extraSeed)
 	{
-		OverrideCurrentSequence(ref extraSeed);
+		if (isOverride) return Range(minExclusive, maxExclusive, overrideSequence);
 		
 		if (extraSeed >= _randomArray.Length) extraSeed = extraSeed % _randomArray.Length;
 		return (int)(_randomArray[extraSeed] * (maxExclusive - minExclusive) ) + minExclusive;
