@@ -69,7 +69,7 @@ public class APICalltoTestlater : MonoBehaviour
 	public static APICalltoTestlater SetInstance(string testlaterToken, string apkFullPath, string remarkText, bool isDevBuild, int testing = 0, string project = "TOS")
 	{
 		// Later calls return the first instance and ignore their new arguments.
-		if (_instance == null)
+		if (ReferenceEquals(_instance, null))
 		{
 			_instance = new APICalltoTestlater(testlaterToken, apkFullPath, remarkText, isDevBuild, testing, project);
 
@@ -114,7 +114,7 @@ public class APICalltoTestlater : MonoBehaviour
 	private bool _Send()
 	{
 		var www = UnityWebRequest.Post(this.url, this.postForm);
-		www.uploadHandler.contentType = "application/json";
+		www.uploadHandler.contentType = this.postForm.headers["Content-Type"];
 		www.useHttpContinue = false;
 		www.SendWebRequest();
 

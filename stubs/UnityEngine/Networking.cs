@@ -90,6 +90,11 @@ namespace UnityEngine
 			get { return m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded"; }
 		}
 
+		public Dictionary<string, string> headers
+		{
+			get { return new Dictionary<string, string> { { "Content-Type", contentType } }; }
+		}
+
 		// The body: url-encoded fields, or multipart when binary data was added.
 		public byte[] data
 		{
