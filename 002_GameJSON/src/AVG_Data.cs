@@ -142,7 +142,7 @@ public class AVG_Data {
 		// the name explicitly.
 		if (temp2.Length == (isNotRewrite ? 2 : 1))	{
 			temp2[0] = delWords(temp2[0]);
-			iconID = -1;
+			iconID = ICONTYPE_NONE;
 			iconLR = Direction.NONE;
 			name = string.Empty;
 			text = ModifyText(temp2[0]);
