@@ -12,6 +12,7 @@ public class AccumulateDamageThenAttack_OnOffAS : OnOffActiveSkill
     MFloatParam _attackRate;
     MIntParam _turnToClear;
     MIntParam _maxValue;
+    float _baseAttackRate;
     MIntParam _turnPassed;
     bool _offAnyTimeToAttack;
     bool _willNotAttackWhenTurnEnds;
@@ -23,6 +24,7 @@ public class AccumulateDamageThenAttack_OnOffAS : OnOffActiveSkill
         _turnPassed = new MIntParam(0);
         canOffAnyTime = offAnyTimeToAttack;
         _attackRate = new MFloatParam(attackRate);
+        _baseAttackRate = attackRate;
         _turnToClear = new MIntParam(turnToClear);
 		_offAnyTimeToAttack = offAnyTimeToAttack;
 		_willNotAttackWhenTurnEnds = willNotAttackWhenTurnEnds;
@@ -33,6 +35,7 @@ public class AccumulateDamageThenAttack_OnOffAS : OnOffActiveSkill
 
     protected override void ActivateToOn(PlayerMonsterInstance playerMonster)
     {
+        _attackRate.Value = _baseAttackRate;
         _turnPassed.Value = 0;
         _damageAccumulated.Value = 0;
         // Counters reset on each switch-on, so every activation accumulates from zero.
