@@ -31,6 +31,7 @@ public class BlockActiveSkillEA : NewEnemyAttribute
     /// six monsters, or UnLock and Load index past the end.
     /// </summary>
     bool[] _unlockedIndex = new bool[6];
+    bool[] _chainedIndex = new bool[6];
     PlayerMonsterGetType _type;
     int[] _args;
     PlayerMonsterInstance[] availableInstance;
@@ -142,6 +143,7 @@ public class BlockActiveSkillEA : NewEnemyAttribute
                             addCount++; 
                             CoroutineControl.instance.StartCoroutine(DelayEffect(i));
                             Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.SetFalse(this);
+                            _chainedIndex[i] = true;
                             if(_skillOutcome != null)
                             {
                                 // Each chained slot gets its own clone of the outcome, so each one
@@ -361,7 +363,11 @@ public class BlockActiveSkillEA : NewEnemyAttribute
                     {
                         _unlockedIndex[i] = true;
                         Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.SetTrue(this);
-                        addCount--;
+                        if (_chainedIndex[i])
+                        {
+                            _chainedIndex[i] = false;
+                            addCount--;
+                        }
                         if (_skillOutcome != null && _skillOutcomeForMonster[i] != null)
                         {
                             _skillOutcomeForMonster[i].DeActivate();
@@ -439,6 +445,7 @@ public class BlockActiveSkillEA : NewEnemyAttribute
                         // While monsters are merging, the chain is recreated without its lock
                         // animation.
                         CoroutineControl.instance.StartCoroutine(DelayEffect(i, RestoreGameplay.isMergingMonster));
+                        _chainedIndex[i] = true;
                         Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.SetFalse(this);
                         addCount++;
                         if (_skillOutcome != null)
@@ -483,6 +490,7 @@ public class BlockActiveSkillEA_v2 : NewEnemyAttribute
     SkillOutcome _skillOutcome;
     SkillOutcome[] _skillOutcomeForMonster;
     bool[] _unlockedIndex = new bool[6];
+    bool[] _chainedIndex = new bool[6];
     public BlockActiveSkillEA_v2(int race = 0,
         int[] element = null,
         bool useOtherEffect = false,
@@ -556,6 +564,7 @@ public class BlockActiveSkillEA_v2 : NewEnemyAttribute
                         addCount++;
                         CoroutineControl.instance.StartCoroutine(DelayEffect(i));
                         Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.SetFalse(this);
+                        _chainedIndex[i] = true;
                         if (_skillOutcome != null)
                         {
                             if (_skillOutcomeForMonster[i] == null)
@@ -651,6 +660,8 @@ public class BlockActiveSkillEA_v2 : NewEnemyAttribute
             _chainCount--;
             for (int i = 0; i < chainEffect2.Count; i++)
             {
+                if (chainEffect2[i] == null)
+                    continue;
                 chainEffect2[i].UnLockChain(_chainCount);
                 if (_chainCount <= 0)
                 {
@@ -733,20 +744,31 @@ public class BlockActiveSkillEA_v2 : NewEnemyAttribute
                     {
                         _unlockedIndex[i] = true;
                         Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.SetTrue(this);
-                        addCount--;
+                        if (_chainedIndex[i])
+                        {
+                            _chainedIndex[i] = false;
+                            addCount--;
+                        }
                         if (_skillOutcome != null && _skillOutcomeForMonster[i] != null)
                         {
                             _skillOutcomeForMonster[i].DeActivate();
                         }
 
-                        // Only single chain effects are searched here, whichever effect style is
-                        // in use.
+                        // Both single and stacked chain effects are searched here.
                         for (int j = 0; j < chainEffect.Count; j++)
                         {
                             if (chainEffect[j] != null && chainEffect[j].PlayerMonsterInstance == Labyrinth.LevelPlayerMonster[i])
                             {
                                 chainEffect[j].UnLockEffect();
                                 chainEffect[j] = null;
+                            }
+                        }
+                        for (int j = 0; j < chainEffect2.Count; j++)
+                        {
+                            if (chainEffect2[j] != null && chainEffect2[j].PlayermonsterInstance == Labyrinth.LevelPlayerMonster[i])
+                            {
+                                chainEffect2[j].UnLockEffect();
+                                chainEffect2[j] = null;
                             }
                         }
                     }
@@ -782,6 +804,7 @@ public class BlockActiveSkillEA_v2 : NewEnemyAttribute
                     if (!_unlockedIndex[i] && Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.isTrue && Labyrinth.LevelPlayerMonster[i].mData.mElement == _elementArr[j])
                     {
                         CoroutineControl.instance.StartCoroutine(DelayEffect(i, RestoreGameplay.isMergingMonster));
+                        _chainedIndex[i] = true;
                         Labyrinth.LevelPlayerMonster[i].playerCanUseSkill.SetFalse(this);
                         addCount++;
                         if (_skillOutcome != null)
