@@ -23,7 +23,7 @@ public class AddAttackToMultiAttackAS_TS : PartySkill
                 }
                 else if (validMonsters[i].overrideActiveSkills[k] is MultipleDamageSkill)
                 {
-                    ((SingleMultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= 2.5f;
+                    ((MultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= 2.5f;
                     return;
                 }
             }
