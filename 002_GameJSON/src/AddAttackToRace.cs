@@ -12,12 +12,12 @@ public class AddAttackToRace : PartySkill
     protected override void _Activate()
     {
         // Strength grows by 0.1 for each activated monster, e.g. 3 monsters give 1.3x; the race
-        // filters are fixed and do not use the constructor arrays.
+        // filters come from the constructor arrays.
         SkillOutcome modifyPlayerAbility = new SO_IncreaseDamageToEnemy(SO_IncreaseDamageToEnemy.Type.baseOnRace,
-            new int[]{8},
+            _enemyRace,
             1f + _numActivatedMonsters / 10f,
             PlayerMonsterGetType.BASE_ON_RACE,
-            new int[]{8});
+            _playerRace);
 
         modifyPlayerAbility.Activate();
     }
