@@ -41,9 +41,7 @@ public class AddAttack_moveGemTime : PassiveSkill2
     public override void DeActivate(PlayerMonsterInstance caster)
     {
         SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
-        // Unsubscribes from endWholeRoundEvent, though Activate registered through
-        // AddChangePuzzleTimeFunc.
-        SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+        Puzzle.RemoveChangePuzzleTimeFunc(EndWholeRoundFunc);
     }
 
     void EndWholeRoundFunc()

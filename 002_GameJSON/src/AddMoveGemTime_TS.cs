@@ -37,9 +37,7 @@ public class AddMoveGemTime_TS : PartySkill
     {
         if (_floatInterfaceAddedTime != null)
             _floatInterfaceAddedTime.DeActivate();
-        // This unsubscribes from endWholeRoundEvent, but the handler was registered through
-        // Puzzle.AddChangePuzzleTimeFunc.
-        SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+        Puzzle.RemoveChangePuzzleTimeFunc(EndWholeRoundFunc);
     }
 
     private void EndWholeRoundFunc()

@@ -55,9 +55,9 @@ public class DecreaseTimeAddAttack : PassiveSkill2
 
     public override void DeActivate(PlayerMonsterInstance caster)
     {
-        // Adds back _decreasedTime, which this class never sets, and the registered time function
-        // is not removed.
+        // Adds back _decreasedTime, which this class never sets.
         Puzzle.protectedData.timeBarCountDownTime += _decreasedTime;
+        Puzzle.RemoveChangePuzzleTimeFunc(DecreaseTime);
         SkillInstance.performPlayerAttackEvent -= PlayerAttack;
         AlreadyHaveThisGroupID(false);
     }

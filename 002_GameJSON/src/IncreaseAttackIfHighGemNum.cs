@@ -91,6 +91,7 @@ public class IncreaseAttackIfHighGemNum : PassiveSkill2
     {
         SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
         SkillInstance.eatComboEvent -= EatComboFunc;
+        Puzzle.RemoveChangePuzzleTimeFunc(EndWholeRoundFunc);
     }
 
     void EndWholeRoundFunc()

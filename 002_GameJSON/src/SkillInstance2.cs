@@ -869,7 +869,7 @@ public class DecreaseTimeAddAttackV2 : PassiveSkill2
     public override void DeActivate(PlayerMonsterInstance caster)
     {
         Puzzle.protectedData.timeBarCountDownTime += _decreasedTime;
-        SkillInstance.endWholeRoundEvent -= DecreaseTime;
+        Puzzle.RemoveChangePuzzleTimeFunc(DecreaseTime);
         SkillInstance.performPlayerAttackEvent -= PlayerAttack;
         // Passing false releases the group claim taken during Activate.
         AlreadyHaveThisGroupID(false);
