@@ -151,7 +151,7 @@ public class AddElementAttackIfContinueEatGem : PassiveSkill2
 		
 		if (_canIncreaseMoreThanOneTimeInOneTurn)
 		{
-			_floatBaseOnNumElementCombo = new FloatBaseOnNumElementCombo(_elements, true, true, new float[]{
+			_floatBaseOnNumElementCombo = new FloatBaseOnNumElementCombo(_elementsErase, true, true, new float[]{
 				0,
 				1,
 				2,
