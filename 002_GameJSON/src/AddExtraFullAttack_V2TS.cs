@@ -61,7 +61,7 @@ public class AddExtraFullAttack_V2TS : PartySkill
 		{
 			// Solo play checks the puzzle's own eaten-gem flag; co-op asks the controller whether
 			// either side's team ate a gem, so an attack with no gems eaten adds nothing.
-			if ((!Game.runtimeData.isCoopMode && Puzzle.haveEatenGem) || (Game.runtimeData.isCoopMode && (CoopModeController.instance.TargetPlayerHadAteGem(Labyrinth.playerLeader._team) || CoopModeController.instance.TargetPlayerHadAteGem(Labyrinth.playerHelper._team))))
+			if ((!Game.runtimeData.isCoopMode && Puzzle.haveEatenGem) || (Game.runtimeData.isCoopMode && ((Labyrinth.playerLeader != null && CoopModeController.instance.TargetPlayerHadAteGem(Labyrinth.playerLeader._team)) || (Labyrinth.playerHelper != null && CoopModeController.instance.TargetPlayerHadAteGem(Labyrinth.playerHelper._team)))))
 			{
                 // Post-increment: this instance takes the current shared count as its queue slot
                 // and bumps it for the next skill. With two such skills the slots are 0 and 1.
