@@ -43,11 +43,13 @@ public class AddIDAttackCriticalHPPS : PartySkill {
 				}
 			}
 		}
+		SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
 		SkillInstance.performPlayerAttackEvent += PerformPlayerAttackFunc;
 		validPlayerMonsters = GetValidPlayerMonster(_cardIDs);
 	}
 	
 	public override void DeActivate() {
+		SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
 	}
 	
 	void PerformPlayerAttackFunc() {
