@@ -34,8 +34,8 @@ public class AddSpecificDamageByGemCount : PassiveSkill2
     private void Reset()
     {
 
-        // Reset sets the count to 10, not 0.
-        gemCount = 10;
+        // Reset sets the count back to 0.
+        gemCount = 0;
 
     }
 
