@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -229,6 +230,33 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 		this._iconIndex = (IconIndex)saveArray[saveArrayCounter++];
 		ActiveSkill activeSkill = ActiveSkill.SkillInit(this.id);
 		System.Type type = activeSkill.GetType();
+		AllElementAlsoActAsMonsterElement skill = SkillInstance.GetActiveSkillFromMultiActiveSkill<AllElementAlsoActAsMonsterElement>(activeSkill);
+		if (skill != null)
+		{
+			if (skill._skillOutcome != null && skill._skillOutcome2 != null)
+			{
+				this._skillOutcome = new SkillOutcome[] { skill._skillOutcome, skill._skillOutcome2 };
+			}
+			else if (skill._skillOutcome != null)
+			{
+				this._skillOutcome = new SkillOutcome[] { skill._skillOutcome };
+			}
+			else if (skill._skillOutcome2 != null)
+			{
+				this._skillOutcome = new SkillOutcome[] { skill._skillOutcome2 };
+			}
+			this._skillConditionToRemoveStatus = skill._skillConditionToRemoveStatus;
+			FieldInfo freezeCdField = typeof(AllElementAlsoActAsMonsterElement).GetField("_freezeCd", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (freezeCdField != null)
+			{
+				this._freezeCd = (bool)freezeCdField.GetValue(skill);
+			}
+		}
+		// The removal condition's own state follows the icon index, as Save writes it.
+		if (this._skillConditionToRemoveStatus != null)
+		{
+			this._skillConditionToRemoveStatus.Load(saveArray, ref saveArrayCounter);
+		}
 		int num3 = saveArray[saveArrayCounter++];
 		this.grouping = new int[num3];
 		for (int k = 0; k < num3; k++)
