@@ -281,6 +281,7 @@ public class AnimateOnceSimple_Scale : AnimateEffect
 		enlargeRate = enlargeRatePerSecond;
 		if(timeUntilDestroy > 0)
 		{
+			this.aniEndAction = AniEndAction;
 			StartCoroutine (endBehavior(timeUntilDestroy));
 			this.functionCalledWhenFinish = functionCalledWhenFinish;
 		}
