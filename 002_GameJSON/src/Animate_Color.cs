@@ -68,7 +68,7 @@ public class Animate_Color : AnimateEffect {
 
 		this.timeInBetween = timeInBetween;
 		
-		if(curveMode == CurveMode.curve1){
+		{
 			for(i=0; i<colors.Length-1; i++) velocity[i] = (colors[i+1] - colors[i])/timeInBetween;
 			velocity[colors.Length-1] = (colors[0] - colors[colors.Length-1])/timeInBetween;
 		}
