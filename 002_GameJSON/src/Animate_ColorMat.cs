@@ -66,7 +66,7 @@ public class Animate_ColorMat : AnimateEffect {
         StopAllCoroutines();
         this.timeInBetween = timeInBetween;
 
-        if (curveMode == CurveMode.normal) {
+        {
             for (i = 0; i < colors.Length - 1; i++) {
                 velocity[i] = (colors[i + 1] - colors[i]) / timeInBetween;
             }
