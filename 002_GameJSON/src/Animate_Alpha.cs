@@ -56,10 +56,10 @@ public class Animate_Alpha : AnimateEffect {
 			break;
 		case CurveMode.curve4:
 			velocity = new float[alpha.Length-1];
-			// curve4 velocities all lead from alpha[0]; maxCounter is length-2 so the counter
-			// cycles over all but the last velocity.
+			// curve4 velocities all lead from alpha[0]; maxCounter is length-1 so the counter
+			// cycles over every velocity.
 			for(i=1; i<alpha.Length; i++) velocity[i-1] = (alpha[i] - alpha[0])/timeInBetween;
-			maxCounter = alpha.Length-2;
+			maxCounter = alpha.Length-1;
 			break;
 		}
 		
@@ -91,6 +91,8 @@ public class Animate_Alpha : AnimateEffect {
 		if(curveMode == CurveMode.curve1){
 			for(i=0; i<alpha.Length-1; i++) velocity[i] = (alpha[i+1] - alpha[i])/timeInBetween;
 			velocity[alpha.Length-1] = (alpha[0] - alpha[alpha.Length-1])/timeInBetween;
+		}else if(curveMode == CurveMode.curve4){
+			for(i=1; i<alpha.Length; i++) velocity[i-1] = (alpha[i] - alpha[0])/timeInBetween;
 		}
 		
 		if(timeUntilDestroy > 0){

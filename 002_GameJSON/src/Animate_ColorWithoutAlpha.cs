@@ -54,8 +54,8 @@ public class Animate_ColorWithoutAlpha : AnimateEffect {
 			for (i=1;i<colors.Length;i++) {
 				velocity[i-1] = (colors[i] - colors[0])/timeInBetween;
 			}
-			// Counter runs 0..Length-3. With 4 colours it takes only 0 and 1.
-			maxCounter = colors.Length - 2;
+			// Counter runs 0..Length-2. With 4 colours it takes 0, 1 and 2.
+			maxCounter = colors.Length - 1;
 			break;
 		}
 
@@ -93,6 +93,10 @@ public class Animate_ColorWithoutAlpha : AnimateEffect {
 				velocity[i] = (colors[i+1] - colors[i])/timeInBetween;
 			}
 			velocity[colors.Length-1] = (colors[0] - colors[colors.Length-1])/timeInBetween;
+		} else if (curveMode == CurveMode.once) {
+			for (i=1;i<colors.Length;i++) {
+				velocity[i-1] = (colors[i] - colors[0])/timeInBetween;
+			}
 		}
 		if (timeUntilDestroy > 0) {
 			aniEndAction = AniEndAction;
@@ -138,10 +142,10 @@ public class Animate_ColorWithoutAlpha : AnimateEffect {
 		case CurveMode.normal:
 		case CurveMode.once:
 			if (istkText) {
-				tk2dTextMeshScript.color += new Color(velocity[counter].r, velocity[counter].g, velocity[counter].b, tk2dTextMeshScript.color.a) * Time.deltaTime;
+				tk2dTextMeshScript.color += new Color(velocity[counter].r, velocity[counter].g, velocity[counter].b, 0f) * Time.deltaTime;
 				tk2dTextMeshScript.Commit();
 			} else
-				myMaterial.color += new Color(velocity[counter].r, velocity[counter].g, velocity[counter].b, myMaterial.color.a) * Time.deltaTime;
+				myMaterial.color += new Color(velocity[counter].r, velocity[counter].g, velocity[counter].b, 0f) * Time.deltaTime;
 			break;
 		}
 	}

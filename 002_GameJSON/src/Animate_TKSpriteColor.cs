@@ -51,8 +51,8 @@ public class Animate_TKSpriteColor : AnimateEffect {
 			for (i=1;i<colors.Length;i++) {
 				velocity[i-1] = (colors[i] - colors[0])/timeInBetween;
 			}
-			// Counter runs 0..Length-3. With 4 colours it takes only 0 and 1.
-			maxCounter = colors.Length - 2;
+			// Counter runs 0..Length-2. With 4 colours it takes 0, 1 and 2.
+			maxCounter = colors.Length - 1;
 			break;
 		}
 
@@ -92,7 +92,7 @@ public class Animate_TKSpriteColor : AnimateEffect {
 			for (i=1;i<colors.Length;i++) {
 				velocity[i-1] = (colors[i] - colors[0])/timeInBetween;
 			}
-			maxCounter = colors.Length - 2;
+			maxCounter = colors.Length - 1;
 			break;
 		}
 
@@ -124,6 +124,10 @@ public class Animate_TKSpriteColor : AnimateEffect {
                 velocity[i] = (colors[i + 1] - colors[i]) / timeInBetween;
             }
             velocity[colors.Length - 1] = (colors[0] - colors[colors.Length - 1]) / timeInBetween;
+        } else if (curveMode == CurveMode.once) {
+            for (i = 1; i < colors.Length; i++) {
+                velocity[i - 1] = (colors[i] - colors[0]) / timeInBetween;
+            }
         }
 
         if (timeUntilDestroy > 0) {
