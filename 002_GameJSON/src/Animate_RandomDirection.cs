@@ -33,6 +33,7 @@ public class Animate_RandomDirection : AnimateEffect {
 	public Animate_RandomDirection init (float distance, float overHowMuchTime, float timeUntilDestroy = -1, AniEndAction AniEndAction = AniEndAction.setActiveFalse, VoidDelegateT functionCalledWhenFinish = null) {
         curveMode = CurveMode.normal;
 		enabled = true;
+		timePassed = 0;
 		this.distance = distance;
 		this.overHowMuchTime = overHowMuchTime;
 		// Speed needed to cover the distance. A distance of 4 over 2 seconds gives 2 units per
@@ -80,8 +81,7 @@ public class Animate_RandomDirection : AnimateEffect {
             xVelocity = -xVelocity;
         }
 
-        xVelocity = velocity;
-        yVelocity = 0;
+        curveMode = CurveMode.double_;
 
         timeUntilTurningPoint = overHowMuchTime * normalisedTimeUntilCurveTurningPoint;
         xAcceleration = 2 * Mathf.Cos(Mathf.Atan2(yVelocity, xVelocity)) * distance * normalisedDistanceUntilTurningPoint / (timeUntilTurningPoint * timeUntilTurningPoint);
