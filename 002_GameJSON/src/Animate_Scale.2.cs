@@ -70,6 +70,9 @@ public class Animate_Scale : AnimateEffect {
 			if (scalesCounter >= scales.Length) {
 				scalesCounter = 0;
 			}
+			if (curveMode != CurveMode.normal) {
+				myT.localScale = scales[scalesCounter];
+			}
 			timePassed -= timePassed;
 		}
 	
