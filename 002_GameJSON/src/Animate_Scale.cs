@@ -80,13 +80,13 @@ public class AnimateScaleOnce_Spring : AniOne
         // Spring pull plus decay, where decay is scaled by frame time.
         velocity += (targetValue - currentValue) * springiness - velocity * decay * Time.deltaTime;
         currentValue += velocity * Time.deltaTime;
-        // Null check lets the spring keep running after the transform is destroyed.
+        // Null check skips a destroyed transform; a timed spring then ends below.
         if(myT!=null)myT.localScale = new Vector3(1f + currentValue, 1f + currentValue, 1f + currentValue);
         if (timeUntilDestroy > 0f && (timeElapsed >= timeUntilDestroy))
         {
-            // End is reached only when a finish callback was given; otherwise the spring keeps
-            // updating.
-            if (_functionCalledWhenFinish != null) End();
+            // End is reached when a finish callback was given or the transform is gone; otherwise
+            // the spring keeps updating.
+            if (_functionCalledWhenFinish != null || myT == null) End();
         }
     }
 }
