@@ -155,7 +155,7 @@ public class Animate_TKSpriteColor : AnimateEffect {
 			timePassed-=timePassed;
 		}
 		for (int i=0;i<tkSprite.Length;i++) {
-			if (tkSprite[i] != null) {
+			if (tkSprite[i] != null && (curveMode == CurveMode.normal || curveMode == CurveMode.once)) {
 				tkSprite[i].color += velocity[counter] * Time.deltaTime;
 			}
 		}
