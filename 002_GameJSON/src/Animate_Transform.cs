@@ -39,7 +39,7 @@ public class Animate_Transform : AnimateEffect {
             for (i = 1; i < positions.Length; i++) {
                 velocity[i-1] = (positions[i] - positions[0]) / timeInBetween;
             }
-            maxCounter = positions.Length - 2;
+            maxCounter = positions.Length - 1;
             break;
         }
 
