@@ -139,7 +139,7 @@ public class AreaDamageSkill : ActiveSkill
         {
             _element = _overrideAttackElement;
         }
-        // The handler is removed at the end of every AttackAllEnemies call, so it is added again
+        // The handler is removed after the last hit of each activation, so it is added again
         // on each activation.
         if(_ignoreEnemySkills)
         {
@@ -195,9 +195,12 @@ public class AreaDamageSkill : ActiveSkill
         {
             EnemyAttribute.RemoveBlockEnemeyAttributeType(EnemyAttributeType.suckDamageBombGem);
         }
-        // After the first hit the handler is gone, so later hits of a multi-hit attack are not
-        // altered by it.
-        SkillInstance.alterToEnemyDamageAfterDefenceEvent -= AlterEnemyAttackAfterDefense;
+        // The handler is removed only after the last hit, the one that checks for deaths, so every
+        // hit of a multi-hit attack is altered by it.
+        if (checkDie)
+        {
+            SkillInstance.alterToEnemyDamageAfterDefenceEvent -= AlterEnemyAttackAfterDefense;
+        }
     }
     IEnumerator AttackMultipleTimes(int attackTime, PlayerMonsterInstance playerMonster)
     {
