@@ -271,21 +271,18 @@ public class Arena_CombatReward_View : Arena_ListPrefab_View
 
 				//Check if claim cards will bring the inventory to full
 				if(_selectedMerchandise.merchandiseType == RewardType.CARD
-					&& ((Game.runtimeData.user.inventory.currentCapacity- _selectedMerchandise.requireAny) 
-						> Game.runtimeData.user.inventory.maxCapacity))
+					&& Game.runtimeData.user.inventory.isFull)
 				{
 					DisplayInsufficientInventorySpace();
 				}
 				else if((_selectedMerchandise.merchandiseType == RewardType.RUNE_CUSTOM 
 						|| _selectedMerchandise.merchandiseType ==RewardType.RUNE_INVENTORY)
-					&& (Game.runtimeData.user.runesInventory.currentCapacity- _selectedMerchandise.requireAny) 
-						> Game.runtimeData.user.runesInventory.maxCapacity)
+					&& Game.runtimeData.user.runesInventory.isFull)
 				{
 					DisplayInsufficientInventorySpace();
 				}
 				else if(_selectedMerchandise.merchandiseType == RewardType.RUNE_ESSENCE 
-						&& (Game.runtimeData.user.runesEssenceInventory.currentCapacity- _selectedMerchandise.requireAny) 
-						> Game.runtimeData.user.runesEssenceInventory.maxCapacity)
+						&& Game.runtimeData.user.runesEssenceInventory.isFull)
 				{
 					DisplayInsufficientInventorySpace();
 				}
