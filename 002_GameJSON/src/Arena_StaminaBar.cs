@@ -84,7 +84,7 @@ public class Arena_StaminaBar : MonoBehaviour
 
     void _AutoRechargeTimer()
     {
-        SetStamina(Game.runtimeData.user.currentMultiplayStamina, Game.runtimeData.user.maxMultiplayStamina);
+        SetStamina(ArenaManager.GetInstance().arenaUser.dailyBattleRemain, ArenaManager.GetInstance().dailyBattleMax);
     }
 
     void SetStamina(float in_curStamina, float in_maxStamina)
