@@ -748,7 +748,7 @@ public class ChangePuzzleLvAndRaceGemActiveSkill : ChangeGemElementActiveSkillPa
 
 	public override bool CheckCanUse()
 	{
-		return this._CheckCanUse((PuzzleGem gem) => this.changeElement.Contains(gem.element) && gem.gemLv == 1);
+		return this._CheckCanUse((PuzzleGem gem) => (this.changeElement.Length == 0 || this.changeElement[0] == 0 || this.changeElement.Contains(gem.element)) && gem.gemLv == 1);
 	}
 
 	public override void Activate(PlayerMonsterInstance playerMonster)
