@@ -84,18 +84,18 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIds : PassiveSkill2
 	}
 
 	/// <summary>
-	/// Resubscribes after a cancel; if the handler is still attached this adds a second copy and it
-	/// fires twice.
+	/// Resubscribes after a cancel; any copy still attached is removed first so the handler is
+	/// attached only once.
 	/// </summary>
 	void AfterSkillCancelEvent()
     {
+        SkillInstance.beforeUseActiveSkillEvent -= BeforeUseActiveSkillFunc;
         SkillInstance.beforeUseActiveSkillEvent += BeforeUseActiveSkillFunc;
     }
 
     public override void Save(int[] saveArray, ref int saveArrayCounter)
     {
         // boolean element = 1 int
-        _attackAdded = new bool[6];
         for (int i = 0; i < _attackAdded.Length; ++i)
         {
             saveArray[saveArrayCounter++] = _attackAdded[i] ? 1 : 0;
