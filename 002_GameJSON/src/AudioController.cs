@@ -191,7 +191,7 @@ public partial class AudioController : iMonoBehaviour {
                 fileName = IMPlayerPrefManager.GetString(BGMSelection_Menu_View.nightBGMKey, "MAIN_THEME_NIGHT");
             }
 
-            if (string.IsNullOrEmpty(fileName))
+            if (string.IsNullOrEmpty(fileName) || string.Compare(fileName, "BGM_") == 0)
             {
                 fileName = "MAIN_THEME_NIGHT";
             }
