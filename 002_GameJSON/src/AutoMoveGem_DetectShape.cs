@@ -18,7 +18,7 @@ public class AutoMoveGem_DetectShape : MonoBehaviour {
     Animate_Color[] flashingAni3;
     bool[] blocked;
 
-    public AutoMoveGem_DetectShape() {
+    void Awake() {
         flashShader = Shader.Find("Custom/Flash");
     }
     Vector3[] GetGemPos(int[] gemPos) {
@@ -807,7 +807,10 @@ public class AutoMoveGem_DetectShape : MonoBehaviour {
             int width = maxWidth - minWidth + 1;
             int height = maxHeight - minHeight + 1;
 
-            int[] wholeArray = null;
+            int size = Mathf.Max(width, height);
+            int[] wholeArray = new int[size * size];
+            for (int i = 0; i < wholeArray.Length; i++)
+                wholeArray[i] = (minHeight + i / size) * 6 + minWidth + i % size;
             return Rotate(wholeArray, partialArrayToBeRotate, Mathf.Max(width, height));
         }
 
