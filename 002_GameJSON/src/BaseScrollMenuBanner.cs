@@ -290,9 +290,9 @@ public class ScrollMenuBannerStore {
 			}
 		}
 		if (!alreadyDownloadThisPic) {
-			// Add throws if the key already exists with a different URL.
-			dictOfBannerImageURL.Add (key, imgURL);
-			keyToKeyOfPics.Add(key, key);
+			// An existing key is pointed at the new URL.
+			dictOfBannerImageURL[key] = imgURL;
+			keyToKeyOfPics[key] = key;
 		} else {
 			for (int j = 0; j < dictOfBannerImageURL.Values.Count; j++) {
 				if (dictOfBannerImageURL.Values.ToList () [j].Equals (imgURL)) {
