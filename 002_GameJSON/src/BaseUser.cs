@@ -256,10 +256,11 @@ public class BaseUser {
 		this.banned = user.banned == 1;
 		_guildId = user.guildId;
 
-		// The guild is only replaced, never cleared, so an earlier Guild object survives a payload
-		// with no guild.
+		// The guild is rebuilt from the payload and cleared when the payload has no guild.
 		if(user.guild != null)
 			this.guild = new Guild(user.guild);
+		else
+			this.guild = null;
 
         this.checkupRecommendBadge = user.checkupRecommendBadge;
 
