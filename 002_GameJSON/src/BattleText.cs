@@ -116,7 +116,7 @@ public class BattleText : MonoBehaviour
 		Battle.SetActive(true);
 		// Index 0 is Battle itself, so index 1 is the first child object; it is switched on again
 		// here.
-		Battle.GetComponentsInChildren<Transform>()[1].gameObject.SetActive(true);
+		Battle.GetComponentsInChildren<Transform>(true)[1].gameObject.SetActive(true);
 
 		string _animationName = "Battle";
 		if(battleNumberString.Length <= 2)
