@@ -27,10 +27,11 @@ public class BlockActiveSkill_EA : EnemyAttribute
     int maxRound;
 
     /// <summary>
-    /// Static, so every instance shares it; Activate replaces it, which clears locks recorded by
-    /// any other enemy of this type.
+    /// Static, so every instance shares it; Activate replaces it only in a new battle or when the
+    /// team size changes, so locks recorded by another enemy of this type are kept.
     /// </summary>
     static bool[] hadLock;
+    static Labyrinth hadLockBattle;
     /// <summary>
     /// Marks only the locks this enemy placed, so UnBlock never re-enables a skill that another
     /// enemy locked.
@@ -133,7 +134,9 @@ public class BlockActiveSkill_EA : EnemyAttribute
 
         blockedSkillRoundCounter = new int[Labyrinth.LevelPlayerMonster.Count];
 
-        hadLock = new bool[Labyrinth.LevelPlayerMonster.Count];
+        if (hadLock == null || hadLock.Length != Labyrinth.LevelPlayerMonster.Count || hadLockBattle != Labyrinth.instance)
+            hadLock = new bool[Labyrinth.LevelPlayerMonster.Count];
+        hadLockBattle = Labyrinth.instance;
         thisEnemyLock = new bool[Labyrinth.LevelPlayerMonster.Count];
 
 
