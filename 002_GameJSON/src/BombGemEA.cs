@@ -227,7 +227,7 @@ public class BombGemEA : BombGemParent
 		// A negative time left ends the current move when the bomb is touched.
 		Puzzle.timeBar.timeLeft = -1;
 		if (bombEffect != null)
-				Object.Instantiate(bombEffect, bombT.position + new Vector3(0, 0, -1), Quaternion.identity);
+				Object.Instantiate(bombEffect, (_useHandSymbol ? bombGem.myT.position : bombT.position) + new Vector3(0, 0, -1), Quaternion.identity);
 		
 		// These handlers are added only on touch and are removed at round end once the player has
 		// moved, so each touch affects one round.
