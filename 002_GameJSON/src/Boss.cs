@@ -50,6 +50,7 @@ public class RemoveAllPlayerSkillEA : NewEnemyAttribute
     protected override void _DeActivate()
     {
         SkillInstance.enterBattleZoneEvent -= EnterBattleZoneFunc;
+        SkillInstance.enemyChangedHPBarEvent -= EnterBattleZoneFunc;
         if(_skillCondition != null){
             _skillCondition.DeActivate();
         }
@@ -557,6 +558,9 @@ public class EatSomeElementGemCanAttack:NewEnemyAttribute{
                 _elementArray[i] = rand;
                 allElement.Remove(rand);
             }        
+            if(_elementEat.Length != _elementArray.Length){
+                _elementEat = new bool[_elementArray.Length];
+            }
         }
         // The field is built only once per round. RemoveEffect nulls lotusFieldControl at round
         // end so the next gem move rebuilds it.
