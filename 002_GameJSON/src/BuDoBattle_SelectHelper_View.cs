@@ -73,6 +73,7 @@ public class BuDoBattle_SelectHelper_View : ListView
 
             if (this._helpers == null)
             {
+                _helpers = new List<Helper>();
                 BudoBattleManager.GetInstance().GetBudoHelper(
                 (helpers) =>
                 {
