@@ -224,7 +224,7 @@ public class BuDoBattle_Top_Bar : MonoBehaviour
 			if (in_time == 0)
 			{
 				// Reaching zero plays the fade-in and particles once. recharged then blocks
-				// repeats on later ticks at zero. Nothing in this class sets it back to false.
+				// repeats on later ticks at zero. A tick with time left sets it back to false.
 				if (!recharged)
 				{
 					bigCrystal_PS2.Play();
@@ -247,6 +247,7 @@ public class BuDoBattle_Top_Bar : MonoBehaviour
 			}
 			else
 			{
+				recharged = false;
 				hour_TM.text = string.Format("{0:00}", Mathf.Min(60, in_time / 60));
 				hour_TM.Commit();
 				min_TM.text = string.Format("{0:00}", Mathf.Min(60, in_time % 60));
