@@ -170,7 +170,7 @@ public class BurningStatus_V2 : EnemyStatus {
 		if (partialDeactivated&&enemyAttackedAfterPartialDeActivate) {
 			return true;
 		}
-		if (turnLeft<=0) {
+		if (turnLeft<=0 && !partialDeactivated) {
 			DeActivate();
 			partialDeactivated = true;
 			if (haveAttacked) {
