@@ -127,6 +127,14 @@ public class CanSurviveWhenHPOver : PassiveSkill2
                 // Lets non-lethal direct hits counter with the last stored positive amount.
                 if (_reflectDamage && enemyInstance != null && directAttack && StaticData.CanSurviveHandler.GetDamage() > 0)
                 {
+                    if (Puzzle.duringPuzzleRound)
+                    {
+                        Labyrinth.blockEndWholeRoundCounter++;
+                    }
+                    else
+                    {
+                        GUILibObject.DisableGUIButton();
+                    }
                     CoroutineControl.instance.StartCoroutine(Attack(enemyInstance, StaticData.CanSurviveHandler.GetDamage()));
                 }
             }
