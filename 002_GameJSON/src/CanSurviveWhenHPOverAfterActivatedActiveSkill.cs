@@ -210,6 +210,14 @@ public class CanSurviveWhenHPOverAfterActivatedActiveSkill : PassiveSkill2
                 // positive.
                 if (_reflectDamage && enemyInstance != null && directAttack && StaticData.CanSurviveHandler.GetDamage() > 0)
                 {
+                    if (Puzzle.duringPuzzleRound)
+                    {
+                        Labyrinth.blockEndWholeRoundCounter++;
+                    }
+                    else
+                    {
+                        GUILibObject.DisableGUIButton();
+                    }
                     CoroutineControl.instance.StartCoroutine(Attack(enemyInstance, StaticData.CanSurviveHandler.GetDamage()));
                 }
             }
