@@ -47,7 +47,7 @@ public class CanSurviveWhenHPOver_V2 : PassiveSkill2
     }
 
     /// <summary>
-    /// surviveTime is never stored, so _surviveTime keeps the MIntParam default rather than -1; -1
+    /// surviveTime is stored in _surviveTime; -1
     /// means unlimited survivals per round.
     /// </summary>
     public CanSurviveWhenHPOver_V2(float overPercent, bool reflectDamage = false, ReflectElementType reflectElement = ReflectElementType.MONSTER_ELEMENT, int element = -1, int surviveTime = -1)
@@ -56,6 +56,7 @@ public class CanSurviveWhenHPOver_V2 : PassiveSkill2
         _reflectDamage   = reflectDamage;
         _reflectElement  = reflectElement;
         _element         = element;
+        _surviveTime     = surviveTime;
         _currentSurviveTime = 0;
     }
     #region ReflectElementType
@@ -110,8 +111,11 @@ public class CanSurviveWhenHPOver_V2 : PassiveSkill2
                 damage = ( - PlayerData.mCurrentHP + 1f);
                 // Records the absorbed amount, positive: -599 minus -700 gives 101, which later
                 // becomes the reflected damage.
-                StaticData.CanSurviveHandler.SetDamage(damage - prevDamage);
-                _currentSurviveTime++;
+                if (!isTesting)
+                {
+                    StaticData.CanSurviveHandler.SetDamage(damage - prevDamage);
+                    _currentSurviveTime++;
+                }
                 if (!isTesting && _reflectDamage && enemyInstance != null && directAttack)
                 {
                     // Blocks round end or the GUI until the delayed counterattack releases it;
@@ -139,6 +143,14 @@ public class CanSurviveWhenHPOver_V2 : PassiveSkill2
             }
             else if(!isTesting && _reflectDamage && enemyInstance != null && directAttack && StaticData.CanSurviveHandler.GetDamage() > 0f)
             {
+                if (Puzzle.duringPuzzleRound)
+                {
+                    Labyrinth.blockEndWholeRoundCounter++;
+                }
+                else
+                {
+                    GUILibObject.DisableGUIButton();
+                }
                 CoroutineControl.instance.StartCoroutine(Attack(enemyInstance, StaticData.CanSurviveHandler.GetDamage()));
             }
         }
