@@ -579,6 +579,7 @@ public class CardOptions_View : MonoBehaviour, OBDEZA.IMNotificationObserver
 	{
 		base.gameObject.SetActive(true);
 		_SetForCardPrompt();
+		runeInfoContainer_GO.SetActive(true);
 		_prompted = true;
 		_user = user;
 		_rune = rune;
