@@ -12,11 +12,12 @@ public class CardVFXManager : MonoBehaviour {
 	public GameObject light_GO;
 
 	/// <summary>
-	/// _effectType starts at 0, so a first call with 0 returns at once and sets up nothing.
+	/// _effectType starts at 0, so a first call with 0 returns at once and sets up nothing while
+	/// its effect is shown; after Close the same type is set up again.
 	/// </summary>
 	public void SetUp(int effectType)
 	{
-		if(_effectType == effectType)
+		if(_effectType == effectType && VFX[_effectType].activeSelf)
 			return;
 		
 		if(cardEffectList == null)
