@@ -204,7 +204,15 @@ public class CardView_CardFrame : MonoBehaviour
         {
             if (frameComponents.rareStarIcons == null || frameComponents.rareStarIcons.Length < _maxStar)
             {
-                frameComponents.rareStarIcons = new RareStarIcon[_maxStar];
+                System.Array.Resize(ref frameComponents.rareStarIcons, _maxStar);
+            }
+            // Icons beyond _maxStar, kept from a card with more stars, are hidden; the rest are shown.
+            for (int i = 0; i < frameComponents.rareStarIcons.Length; i++)
+            {
+                if (frameComponents.rareStarIcons[i] != null)
+                {
+                    frameComponents.rareStarIcons[i].gameObject.SetActive(i < _maxStar);
+                }
             }
             // Lit stars flash one after another, with a delay of 1 + 0.15 * i seconds. Star 0
             // starts at 1.0 s and star 3 at 1.45 s.
