@@ -46,6 +46,7 @@ public class CardView_Enlarge : iMonoBehaviour {
 		// Ratio stays 0 when the scale is 1; a scale of 1.21875 gives exactly 1, so offsets grow
 		// linearly with the scale.
 		extraRatio	= (Common.IHATEDOGULAR_SCALE-1f) / 0.21875f;
+		specialYOffset = 0;
 		if(card.rare == Monster.RareType.KONOSUBA){
 			// Example: at scale 1 the offset is -135; at scale 1.21875 it is -135 - 65 = -200.
 			specialYOffset = -135 + -65 * extraRatio;
