@@ -56,13 +56,20 @@ public class CardView_RuneEssenceObject : iMonoBehaviour {
 
 	private void _Setup(RuneEssence runeEssence , bool forceReal=false) {
 
-		// Removes the previous icon texture, so calling Setup again does not stack icons. The glow
-		// object is not removed here.
+		// Removes the previous icon texture and glow object, so calling Setup again does not stack
+		// icons.
 		if(texture_GO != null){
 
 			Destroy(texture_GO);
 
 		}
+		if(textureFullGlow_GO != null){
+
+			Destroy(textureFullGlow_GO);
+
+		}
+		textureFullGlow_GO = null;
+		rendererForFullGlowTexture = null;
 		if(runeEssence != null){
 			// An ID below 1 counts as empty and uses the off texture, with no glow and no flare.
 			if(runeEssence.runeEssenceId < 1 && !forceReal) {
