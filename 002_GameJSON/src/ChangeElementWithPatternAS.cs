@@ -1914,7 +1914,7 @@ public class ChangeElementWithPatternAS : ChangeGemElementActiveSkillParent {
                             } else {
                                 recordAppear = new int[] { randIndex + 6, randIndex + 12, (randIndex + 1) + 6, (randIndex + 1) + 12, randIndex + 1 };
                             }
-                        } else if (randIndyPick == 5) {
+                        } else if (randIndyPick == 4) {
                             if (randIndxPick == 5) {
                                 recordAppear = new int[] { randIndex - 6, randIndex - 12, (randIndex - 1) - 6, (randIndex - 1) - 12, randIndex - 1 };
                             } else {
