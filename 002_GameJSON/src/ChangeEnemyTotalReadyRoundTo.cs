@@ -60,7 +60,10 @@ public class ChangeEnemyTotalReadyRoundTo : NewEnemyAttribute
         if (_skillCondition != null && !_skillCondition.IsValid()) return;
         // The total is captured before overwriting so deactivation and the round limit can put it
         // back.
-        _oriNum = _enemyInstance.mData.mTotalReadyRound;
+        if (!_activated)
+        {
+            _oriNum = _enemyInstance.mData.mTotalReadyRound;
+        }
         _enemyInstance.mData.mTotalReadyRound = _num;
         // The countdown is reset only on first activation; when Load reactivates with _activated
         // set, the restored current countdown is kept.
@@ -113,7 +116,7 @@ public class ChangeEnemyTotalReadyRoundTo : NewEnemyAttribute
 
     protected override void _DeActivate()
     {
-        if (_enemyInstance != null)
+        if (_enemyInstance != null && _activated)
         {
             _enemyInstance.mData.mTotalReadyRound = _oriNum;
             _enemyInstance.UpdateRoundDisplay();
