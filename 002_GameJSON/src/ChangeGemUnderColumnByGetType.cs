@@ -54,7 +54,7 @@ public class ChangeGemUnderColumnByGetType : ChangeGemElementActiveSkillParent
 				// raised to level 2 or given a different race.
 				if(_toElement != 0 && gem.element == toAcutalElement)
 				{
-					if(!_toLv2 || gem.gemLv == 1 )
+					if(_toLv2 && gem.gemLv == 1 )
 					{
 						return true;
 					}
