@@ -101,7 +101,7 @@ public class ChangeGuildName_View : View {
                                 // matters while the view is not exited again: the next entry skips
                                 // the automatic keyboard.
                                 string oldName = Game.runtimeData.user.guild.name;
-                                string newName = this.str;
+                                string newName = newGuildName;
                                 string broadcastMessage = Locale.t("LABEL_1461", "@name1", oldName, "@name2", newName);
                                 SocialSharing sc = new SocialSharing(ChatManager.MessageType.GUILD_NAME_CHANGE, broadcastMessage);
                                 sc.Share();
