@@ -26,14 +26,13 @@ public class ChangePlayerToElementEA : NewEnemyAttribute
         _oriElements = new Dictionary<int, int>();
         PlayerMonsterInstance[] selectedMonsters = SkillInstance.GetPlayerMonstersByType(_type, _args);
         RenderTextureController.instance.UnloadRenderTexture();
-        // Only the number of selected monsters is used; changes go to the first that many entries
-        // of LevelPlayerMonster.
+        // Changes go to each of the selected monsters.
         for (int i = 0; i < selectedMonsters.Length; i++)
         {
-            _oriElements.Add(Labyrinth.LevelPlayerMonster[i].mData.id, Labyrinth.LevelPlayerMonster[i].mData.mElement);
-            Labyrinth.LevelPlayerMonster[i].mData.mElement = _toElement;
-            Labyrinth.LevelPlayerMonster[i].mText.fixedColor = _toElement;
-            Labyrinth.LevelPlayerMonster[i].SetBorder(_toElement);
+            _oriElements.Add(selectedMonsters[i].mData.id, selectedMonsters[i].mData.mElement);
+            selectedMonsters[i].mData.mElement = _toElement;
+            selectedMonsters[i].mText.fixedColor = _toElement;
+            selectedMonsters[i].SetBorder(_toElement);
         }
     }
 
@@ -47,11 +46,11 @@ public class ChangePlayerToElementEA : NewEnemyAttribute
         {
             foreach (KeyValuePair<int, int> oriElement in _oriElements)
             {
-                if (oriElement.Key == Labyrinth.LevelPlayerMonster[i].mData.id)
+                if (oriElement.Key == selectedMonsters[i].mData.id)
                 {
-                    Labyrinth.LevelPlayerMonster[i].mData.mElement = oriElement.Value;
-                    Labyrinth.LevelPlayerMonster[i].mText.fixedColor = oriElement.Value;
-                    Labyrinth.LevelPlayerMonster[i].SetBorder(oriElement.Value);
+                    selectedMonsters[i].mData.mElement = oriElement.Value;
+                    selectedMonsters[i].mText.fixedColor = oriElement.Value;
+                    selectedMonsters[i].SetBorder(oriElement.Value);
                 }
             }
         }
