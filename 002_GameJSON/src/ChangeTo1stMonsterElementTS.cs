@@ -142,12 +142,11 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 					bool isSpecificMonsters2 = this._isSpecificMonsters;
 					if (isSpecificMonsters2)
 					{
-						bool flag9 = this._specificMonsterIds.Contains(Labyrinth.LevelPlayerMonster[j].mData.mData.monsterId);
+						bool flag9 = this._specificMonsterIds.Contains(cards[j].monsterId);
 						if (flag9)
 						{
 							cards[j].attribute = this._element;
 						}
-						cards[j].attribute = this._element;
 					}
 					else
 					{
