@@ -142,7 +142,7 @@ public class ChangeOdinElement3PS : PartySkill {
 			newElement = (int)cards[5].element;
 		}
 		if (newElement != -1) {
-			intMonsterIDs = new int[] { 287, 739 };
+			intMonsterIDs = new int[] { 287, 739, 1309, 1310 };
 			for (int j = 0; j < cards.Length; j++) { //find the Odins
 				if (cards[j] != null && intMonsterIDs.Contains(cards[j].monsterId)) {
 					cards[j].attribute = newElement;
