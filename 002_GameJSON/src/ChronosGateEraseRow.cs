@@ -48,6 +48,7 @@ public class ChronosGateEraseRow : EraseGemBase {
 
 		// Collects every FixedPosEffect attribute on the battle-zone enemies, both direct ones and
 		// those nested in a MultiEnemyAttributeEA, so their row effects can follow the drag.
+		tempEnemyAttributeList.Clear();
 		for (int i=0; i<Labyrinth.BattleZoneEnemy.Count; i++) {
 			EnemyAttribute enemyAttr = Labyrinth.BattleZoneEnemy[i].mData.enemyAttribute;
 			if (enemyAttr is MultiEnemyAttributeEA) {
@@ -90,19 +91,21 @@ public class ChronosGateEraseRow : EraseGemBase {
 
 	public void ResetGemPos() {
 		// Effects are put back only in the pressed row. The index j counts within one attribute,
-		// while the saved position lists are flat across all attributes. This matches only when a
-		// single attribute is present.
+		// so an offset maps it into the saved position lists, which are flat across all attributes.
 		if (_removeEffect) {
+			int offset = 0, offset3 = 0;
 			for (int i=0; i<tempEnemyAttributeList.Count; i++) {
 				for (int j=0; j<tempEnemyAttributeList[i].effectGO.Count; j++) {
 					if (tempEnemyAttributeList[i].effectGOPos[j]/6 == rowIndex)
-						tempEnemyAttributeList[i].effectGO[j].transform.position = effectGOOriPos[j];
+						tempEnemyAttributeList[i].effectGO[j].transform.position = effectGOOriPos[offset+j];
 				}
 				for (int j=0; j<tempEnemyAttributeList[i].effectGOExtra3Line.Count; j++) {
 					if (tempEnemyAttributeList[i].effectGOExtra3LinePos[j]/6 == rowIndex) {
-						tempEnemyAttributeList[i].effectGOExtra3Line[j].transform.position = effectGOExtra3LineOriPos[j];
+						tempEnemyAttributeList[i].effectGOExtra3Line[j].transform.position = effectGOExtra3LineOriPos[offset3+j];
 					}
 				}
+				offset += tempEnemyAttributeList[i].effectGO.Count;
+				offset3 += tempEnemyAttributeList[i].effectGOExtra3Line.Count;
 			}
 		}
 		// The board is 6 gems per row, so i/6 is the row. For example, gem 14 is in row 2.
@@ -115,6 +118,7 @@ public class ChronosGateEraseRow : EraseGemBase {
 
 	public void MyUpdate() {
 		if (InputHandler.GetMouseButtonDown()) {
+			rowIndex = -1;
 			RaycastHit hit; 
 			Ray ray = DetectGUIButton.instance.camera.ScreenPointToRay(InputHandler.mousePosition);
 			// Layer mask 768 tests layers 8 and 9 only, where the row buttons are expected to be.
@@ -164,16 +168,19 @@ public class ChronosGateEraseRow : EraseGemBase {
 				}
 			}
 			if (_removeEffect) {
+				int offset = 0, offset3 = 0;
 				for (int i=0; i<tempEnemyAttributeList.Count; i++) {
 					for (int j=0; j<tempEnemyAttributeList[i].effectGO.Count; j++) {
 						if (tempEnemyAttributeList[i].effectGOPos[j]/6 == rowIndex)
-							tempEnemyAttributeList[i].effectGO[j].transform.position = effectGOOriPos[j] + new Vector3(move,0,0);
+							tempEnemyAttributeList[i].effectGO[j].transform.position = effectGOOriPos[offset+j] + new Vector3(move,0,0);
 					}
 					for (int j=0; j<tempEnemyAttributeList[i].effectGOExtra3Line.Count; j++) {
 						if (tempEnemyAttributeList[i].effectGOExtra3LinePos[j]/6 == rowIndex) {
-							tempEnemyAttributeList[i].effectGOExtra3Line[j].transform.position = effectGOExtra3LineOriPos[j] + new Vector3(move,0,0);
+							tempEnemyAttributeList[i].effectGOExtra3Line[j].transform.position = effectGOExtra3LineOriPos[offset3+j] + new Vector3(move,0,0);
 						}
 					}
+					offset += tempEnemyAttributeList[i].effectGO.Count;
+					offset3 += tempEnemyAttributeList[i].effectGOExtra3Line.Count;
 				}
 			}
 		}
@@ -229,26 +236,29 @@ public class ChronosGateEraseRow : EraseGemBase {
 
 		float moveTime;
 		if (_removeEffect) {
+			int offset = 0, offset3 = 0;
 			for (int i=0; i<tempEnemyAttributeList.Count; i++) {
 				for (int j=0; j<tempEnemyAttributeList[i].effectGO.Count; j++) {
 					if (tempEnemyAttributeList[i].effectGOPos[j]/6 == rowIndex) {
 						// The time is scaled by the distance still left. A row already dragged 2
 						// of 4 units takes 0.25 s instead of 0.5 s, so everything arrives
 						// together.
-						moveTime = ((effectGOOriPos[j]+move).x - tempEnemyAttributeList[i].effectGO[j].transform.position.x) / move.x * moveGemTime;
-						iTween.MoveTo(tempEnemyAttributeList[i].effectGO[j], iTween.Hash("position", effectGOOriPos[j]+move, "time", moveTime, "easetype", "linear", "onupdate", new System.Action<object>((object newVal)=>{
+						moveTime = ((effectGOOriPos[offset+j]+move).x - tempEnemyAttributeList[i].effectGO[j].transform.position.x) / move.x * moveGemTime;
+						iTween.MoveTo(tempEnemyAttributeList[i].effectGO[j], iTween.Hash("position", effectGOOriPos[offset+j]+move, "time", moveTime, "easetype", "linear", "onupdate", new System.Action<object>((object newVal)=>{
 					    }), "oncomplete", new System.Action<object>((object newVal)=>{
 					    })));
 					}
 				}
 				for (int j=0; j<tempEnemyAttributeList[i].effectGOExtra3Line.Count; j++) {
 					if (tempEnemyAttributeList[i].effectGOExtra3LinePos[j]/6 == rowIndex) {
-						moveTime = ((effectGOExtra3LineOriPos[j]+move).x - tempEnemyAttributeList[i].effectGOExtra3Line[j].transform.position.x) / move.x * moveGemTime;
-						iTween.MoveTo(tempEnemyAttributeList[i].effectGOExtra3Line[j], iTween.Hash("position", effectGOExtra3LineOriPos[j]+move, "time", moveTime, "easetype", "linear", "onupdate", new System.Action<object>((object newVal)=>{
+						moveTime = ((effectGOExtra3LineOriPos[offset3+j]+move).x - tempEnemyAttributeList[i].effectGOExtra3Line[j].transform.position.x) / move.x * moveGemTime;
+						iTween.MoveTo(tempEnemyAttributeList[i].effectGOExtra3Line[j], iTween.Hash("position", effectGOExtra3LineOriPos[offset3+j]+move, "time", moveTime, "easetype", "linear", "onupdate", new System.Action<object>((object newVal)=>{
 					    }), "oncomplete", new System.Action<object>((object newVal)=>{
 					    })));
 					}
 				}
+				offset += tempEnemyAttributeList[i].effectGO.Count;
+				offset3 += tempEnemyAttributeList[i].effectGOExtra3Line.Count;
 			}
 		}
 		for (int i=0; i<Puzzle.instance.puzzleGems.Length; i++) {
