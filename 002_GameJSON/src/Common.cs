@@ -281,7 +281,7 @@ public static partial class Common
 		if (floor.limitationGroupA.Count > 0) {
 			for (int i = 0; i < floor.limitationGroupA.Count ; i++)
 			{
-				stamina[0] = Common.ColorText (floor.limitationGroupA.ElementAt (i).Value.description, 255, 200, 0);
+				stamina[0] = (i == 0 ? "" : stamina[0] + " ") + Common.ColorText (floor.limitationGroupA.ElementAt (i).Value.description, 255, 200, 0);
 			}
 		}
 		if (floor.limitationGroupB.Count > 0) {
