@@ -295,8 +295,7 @@ public class CoopModeController: MonoBehaviour {
     if(!hasInitEvent){
       SkillInstance.useSkillEvent+=UseSkillAddTime;
       UpdateControl.myEvent+=MonsterBoardColorUpdate;
-      // Destory does not remove this handler, so it stays attached after the controller is
-      // destroyed.
+      // Destory removes this handler along with the others.
       SkillInstance.actualFingerUpEvent+= PlayerMoveGemFinish;
       SkillInstance.eatComboEvent+= EatComboFunc;
       SkillInstance.eventCalledBeforeNewGemMoveDown+= FirstGemMoveDownFunc;
@@ -501,6 +500,7 @@ public class CoopModeController: MonoBehaviour {
                         MPGameLogic.GetInstance().CoopSendStart();
                         isSkillReadySent = false;
                         isEndWholeRoundSent = true;
+                        break;
                       }
                     }
                   }
@@ -782,9 +782,12 @@ public class CoopModeController: MonoBehaviour {
     MPRoomPlayer selfActor = MPGameLogic.GetInstance().gameRoom.GetPlayerByUid(Game.runtimeData.user.uid);
 
     CoopPlayerInfo player = new CoopPlayerInfo();
-    // TryGetValue sets player to null when the key is missing, so the else branch below then fails
-    // on player.actorId.
+    // TryGetValue sets player to null when the key is missing, so a new entry is made for the else
+    // branch below.
     coopPlayerInfoList.TryGetValue(selfActor.actorId, out player);
+    if (player == null) {
+      player = new CoopPlayerInfo();
+    }
     if (player != null && player.actorId != 0) {
       int[] puzzle = MParser.ParseToIntArray(ref emelentString,',');
       player.actorPuzzle = puzzle;
@@ -918,6 +921,9 @@ public class CoopModeController: MonoBehaviour {
 
     CoopPlayerInfo player = new CoopPlayerInfo();
     coopPlayerInfoList.TryGetValue(selfPlayer.actorId, out player);
+    if (player == null) {
+      player = new CoopPlayerInfo();
+    }
     if (player != null && player.actorId != 0) {
       int[] puzzle = MParser.ParseToIntArray(ref puzzleSeed,',');
       int[] lv2G = MParser.ParseToIntArray(ref lv2GemString,',');
@@ -1001,7 +1007,10 @@ public class CoopModeController: MonoBehaviour {
       player.lv2Gem = lv2Gem;
       coopPlayerInfoList[actorId] = player;
     }else{
-      // When no entry exists, player is null after TryGetValue, so this branch throws.
+      // When no entry exists, player is null after TryGetValue, so a new one is made here.
+      if (player == null) {
+        player = new CoopPlayerInfo();
+      }
       player.actorId = actorId;
       player.actorPuzzle = puzzleGem;
       player.randomSeed = randomSeed;
@@ -1064,6 +1073,7 @@ public class CoopModeController: MonoBehaviour {
     Debug.Log("remove coop mode controller");
     Labyrinth.instance.ActivateTopLeftIcons(this);
     SkillInstance.useSkillEvent-=UseSkillAddTime;
+    SkillInstance.actualFingerUpEvent-= PlayerMoveGemFinish;
     SkillInstance.eatComboEvent-= EatComboFunc;
     SkillInstance.eventCalledBeforeNewGemMoveDown-= FirstGemMoveDownFunc;
     SkillInstance.endWholeRoundEvent-= EndWholeRoundFunction;
@@ -1209,14 +1219,23 @@ public class CoopModeController: MonoBehaviour {
           }
         }
         Debug.Log("player disconnet , update count to " + playerCount);
-        // Survivors are renumbered 1..n and this client becomes player 1. The count comes from
-        // room statuses, which include the entry updated just above.
+        // Survivors are renumbered 1..n and this client takes its rank among them by original
+        // index. The count comes from room statuses, which include the entry updated just above.
         _playerCount = new MIntParam(playerCount);
         playerIndexs.Clear();
         for (int i = 0; i < playerCount; i++) {
           playerIndexs.Add(i+1);
         }
-        _clientPlayerIndex = new MIntParam(1);
+        MPRoomPlayer selfRoomPlayer = MPGameLogic.GetInstance().gameRoom.GetPlayerByUid(Game.runtimeData.user.uid);
+        int selfRank = 1;
+        if (selfRoomPlayer != null) {
+          foreach (var player in players) {
+            if(player.coopPlayerStatus != MPGame.CoopPlayerStatus.Disconnected && player.coopPlayerIndex < selfRoomPlayer.coopPlayerIndex){
+              selfRank++;
+            }
+          }
+        }
+        _clientPlayerIndex = new MIntParam(selfRank);
         if (Game.runtimeData.isCoopMode)
         {
             MPGameLogic.GetInstance().CoopSendPlayerStatus(MPGame.Common.StringToBinary(sendBattleData));
