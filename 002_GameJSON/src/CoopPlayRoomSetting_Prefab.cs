@@ -114,9 +114,6 @@ public class CoopPlayRoomSetting_Prefab : iMonoBehaviour, IMPViewListener, IMPWa
 			_ReloadFloorIcon();
 		}
 
-		// This runs before myRadioButtons is filled, so its deselect loop finds nothing. It also
-		// re-resolves floor by floorID through ChangeFloorDataAfterRoomUpdate.
-		Set2PlayerMode();
 		// A stored value overrides the default of true: 0 turns the display off, and any other
 		// value turns it on.
 		if(_viewDataCache.containsParamWithKey(DataKey_IS_DETAILED_DISPLAY))
@@ -127,6 +124,9 @@ public class CoopPlayRoomSetting_Prefab : iMonoBehaviour, IMPViewListener, IMPWa
 			else
 				isDetailedDisplay = true;
 		}
+		// This runs before myRadioButtons is filled, so its deselect loop finds nothing. It also
+		// re-resolves floor by floorID through ChangeFloorDataAfterRoomUpdate.
+		Set2PlayerMode();
 
 		myRadioButtons.Add(radioButtonGroup._coop2_buttonr);
 		myButtons.Add(buttonGroup._coop2_button);
@@ -482,6 +482,7 @@ public class CoopPlayRoomSetting_Prefab : iMonoBehaviour, IMPViewListener, IMPWa
 	/// </summary>
 	public void OnRoomSettingUpdated (MPWaitingRoom room, int changedProperties) {
 		floor = Game.database.floors[MPLobbyLogic.GetInstance().GetCurrentRoom().floorId];
+		floorID = floor.floorId;
 		_ReloadFloorText();
 		_ReloadFloorIcon();
 	}
