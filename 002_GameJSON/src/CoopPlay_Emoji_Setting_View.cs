@@ -213,9 +213,9 @@ public class CoopPlay_Emoji_Setting_View : Shop_Merchant_Selection_View
 						notSelectedItem.Add(Game.runtimeData.collectedEmojiList[i].id + 1);
 					}
 				}
-				// This assumes selected ids are packed at the front. It throws if fewer than
-				// maxItem distinct emoji are collected.
-				for(int i = selectedItem.Count;i<maxItem;i++)
+				// This assumes selected ids are packed at the front. Filling stops once no
+				// unchosen collected emoji remain.
+				for(int i = selectedItem.Count;i<maxItem && notSelectedItem.Count > 0;i++)
 				{
 					// Each pick is removed after use, so no emoji is chosen twice.
 					int idx = UnityEngine.Random.Range(0, notSelectedItem.Count);
