@@ -484,6 +484,7 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 			this.selectionType = CoopPlay_Lobby_View.SelectionType.LINE;
 			option2.selected = true;
 		});
+		options.Add(option2);
 		int index = 0;
 		options.ForEach(delegate(LuckyDrawFriendOption option)
 		{
