@@ -82,6 +82,7 @@ public class CoopPlay_RankingList_View : ListView
 		if (_rankingFloor == null)
 		{
 			PresetDialog.Show.Action_Fail(ViewIndex.COOPPLAY_RANKINGGROUPEDSTAGE);
+			return false;
 		}
 		else
 		{
