@@ -53,13 +53,14 @@ public class CoopStatusUI : MonoBehaviour {
         ChangeTimeText();
         if (_time < 0.5f) {
             text_tk2ds.SetSprite(defaultStatusText);
-            if(_endFunc != null) {
-                _endFunc();
-                // Cleared before disabling so the callback can never run twice, even if AddTime
-                // re-enables the countdown.
-                _endFunc = null;
-            }
             enabled = false;
+            if(_endFunc != null) {
+                VoidDelegate endFunc = _endFunc;
+                // Cleared before the call so the callback can never run twice, even if AddTime
+                // re-enables the countdown, and a countdown it starts keeps its own callback.
+                _endFunc = null;
+                endFunc();
+            }
         }
     }
 
@@ -70,13 +71,14 @@ public class CoopStatusUI : MonoBehaviour {
     void ButtonUpFunc(Transform t, int i = -1) {
         button_tk2ds.SetSprite("multiplay_counter_button_yellow");
 
-        // Pressing the button ends the countdown early; the time check avoids a second call once
-        // Update has already fired it.
-        if (_endFunc != null && _time > 0.5f) {
-            _endFunc();
-            _endFunc = null;
-        }
         enabled = false;
+        // Pressing the button ends the countdown early; the time check avoids a second call once
+        // Update has already fired it. A countdown the callback starts keeps its own callback.
+        if (_endFunc != null && _time > 0.5f) {
+            VoidDelegate endFunc = _endFunc;
+            _endFunc = null;
+            endFunc();
+        }
     }
 
     void ButtonExitFunc(Transform t) {
