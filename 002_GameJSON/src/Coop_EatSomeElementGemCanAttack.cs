@@ -99,8 +99,8 @@ public class Coop_EatSomeElementGemCanAttack : NewEnemyAttribute {
 					if((_elementEat[i] &&
 						(_elementArray[i] == attacker.mData.mElement ||
 	                   		(Element1AlsoActAsElementTotal.instance != null && //元素1可以代替其他元素
-	                   		Element1AlsoActAsElementTotal.instance.element1AlsoActAsElementList[i,attacker.mData.mElement] > 0 &&
-	                   		(_lv2GemElement == null || Array.IndexOf(_lv2GemElement,i) == -1 || _lv2GemElementEaten.Contains(i))))) || //lv2元素必须被消除
+	                   		Element1AlsoActAsElementTotal.instance.element1AlsoActAsElementList[_elementArray[i],attacker.mData.mElement] > 0 &&
+	                   		(_lv2GemElement == null || Array.IndexOf(_lv2GemElement,_elementArray[i]) == -1 || _lv2GemElementEaten.Contains(_elementArray[i]))))) || //lv2元素必须被消除
 							(_heartGemEaten && Element1AlsoActAsElementTotal.instance != null && //元素1可以代替其他元素
 	                   		Element1AlsoActAsElementTotal.instance.element1AlsoActAsElementList[Element.heart,attacker.mData.mElement] > 0 &&
 	                   		(_lv2GemElement == null || Array.IndexOf(_lv2GemElement,Element.heart) == -1 || _lv2GemElementEaten.Contains(Element.heart))))
@@ -183,7 +183,7 @@ public class Coop_EatSomeElementGemCanAttack : NewEnemyAttribute {
 				if(i == Element.heart){
 					_heartGemEaten = true; 
 				}
-				if(Array.IndexOf(_lv2GemElement,_elementArray[i]) > 0){
+				if(Array.IndexOf(_lv2GemElement,_elementArray[i]) != -1){
 					_lv2GemElementEaten.Add(_elementArray[i]);
 				}
 				// An element counts as eaten once any single player matches it. The lv2 flag is
