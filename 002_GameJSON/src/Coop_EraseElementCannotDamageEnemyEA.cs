@@ -127,7 +127,7 @@ public class Coop_EraseElementCannotDamageEnemyEA : NewEnemyAttribute {
 	}
 
 	void AlterToEnemyDamageAfterDefenceFunc(PlayerMonsterInstance attacker,ref float damage, ref float oldDamage, int element,EnemyInstance enemyInstance,bool isTesting,int attackType){
-		if(_isDisplayingDefenceMC){
+		if(_isDisplayingDefenceMC && enemyInstance == _enemyInstance){
 			// The cap applies only while the shield is displayed.
 			if(damage > 1){
 				damage = 1; 
