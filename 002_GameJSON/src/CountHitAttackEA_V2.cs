@@ -349,12 +349,16 @@ public class CountHitAttackEA_V2 : NewEnemyAttribute
         _hitCount = saveArray[0];
         canAttack = saveArray[1] == 1;
 
-        // When the saved state had broken shields and damage already open, only the smoke is
-        // restored and no shields are rebuilt.
-        if (_hitCount == _hitAmount && canAttack)
+        // When the saved state had all shields broken, only the smoke is restored and no shields
+        // are rebuilt; if damage was not yet open, the end of the round is awaited again.
+        if (_hitCount == _hitAmount)
         {
             effectState = 2;
             SkillInstance.separateEnemyAttackEvent += EnemyAttack;
+            if (!canAttack)
+            {
+                SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
+            }
 
             SmokeEffect();
         }
