@@ -30,7 +30,7 @@ public class BlackHoleGrassTerrain : RepeatTerrain {
 
 		towerZDifference = 6.5f;
 		for(int i=0; i<4; i++){
-			floor_T[i] = (Transform)Instantiate(roadPrefab, new Vector3(-12.0f, 4.2099996f, 3.2845f+48.812f*1f*i), Quaternion.Euler(-90.0f, 0.0f, 0.0f));
+			floor_T[i] = (Transform)Instantiate(roadPrefab, new Vector3(-12.0f, 4.2099996f, 3.2845f+33.48f*1f*i), Quaternion.Euler(-90.0f, 0.0f, 0.0f));
 			floor_T[i].localScale = new Vector3(1.0f,1.0f,1.0f);
 			floor_T[i].parent = MyTerrain.myT;
 		}
@@ -88,8 +88,7 @@ public class BlackHoleGrassTerrain : RepeatTerrain {
 			floor_T[i].position = new Vector3(floor_T[i].position.x, floor_T[i].position.y, floor_T[i].position.z - MyTerrain.moveSpeed*Time.deltaTime);
 		}
 
-		// Recycling jumps 33.48 although tiles spawn 48.812 apart, so the gaps between tiles
-		// change after the first wrap.
+		// Recycling jumps 33.48, the same spacing the tiles spawn with.
 		if(floor_T[_lowestFloorID].position.z < -30.1955f){
 			floor_T[_lowestFloorID].position = new Vector3(floor_T[_highestFloorID].position.x, floor_T[_highestFloorID].position.y, floor_T[_highestFloorID].position.z + 33.48f);
 			

@@ -61,8 +61,8 @@ public class CrashFeverTerrain : RepeatTerrain
 
         for (int i = 0; i < 4; i++)
         {
-            // Segments start 43.812 apart along z. For example, i = 3 gives z = 134.7205.
-            floor_T[i] = Instantiate(roadPrefab, new Vector3(-10, 2.67f, 3.2845f + 43.812f * i), Quaternion.Euler(-90, 0, 0));
+            // Segments start 33.48 apart along z. For example, i = 3 gives z = 103.7245.
+            floor_T[i] = Instantiate(roadPrefab, new Vector3(-10, 2.67f, 3.2845f + 33.480f * i), Quaternion.Euler(-90, 0, 0));
             floor_T[i].localScale = new Vector3(1f, 1f, 1f);
             floor_T[i].parent = MyTerrain.myT;
         }

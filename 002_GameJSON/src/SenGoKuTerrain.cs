@@ -55,7 +55,7 @@ public class SenGoKuTerrain : RepeatTerrain
 
 		for (int i = 0; i < 4; i++)
 		{
-			floor_T[i] = Instantiate(roadPrefab, new Vector3(-10f, 7.2f, 3.2845f + 43.812f * i), Quaternion.Euler(0, 180, 0)) as Transform;
+			floor_T[i] = Instantiate(roadPrefab, new Vector3(-10f, 7.2f, 3.2845f + 33.48f * i), Quaternion.Euler(0, 180, 0)) as Transform;
 			floor_T[i].localScale = new Vector3(1, 1, 1);
 			floor_T[i].parent = MyTerrain.myT;
 		}
