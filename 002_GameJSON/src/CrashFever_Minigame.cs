@@ -90,9 +90,12 @@ public class CrashFever_Minigame : CommonSpecialMiniGame
         }
         else if (CheckReleaseTouch())
         {
+            // A release during the shatter coroutine is ignored so the same chain is not shattered twice.
+            if (isDestroying)
+                return;
             currentPressedRunestoneCollider = null;
-            // Runs every release, even with an empty chain, because DestroyRunestone is also what
-            // unfreezes the physics.
+            // Runs on every other release, even with an empty chain, because DestroyRunestone is
+            // also what unfreezes the physics.
             CoroutineControl.instance.StartCoroutine(DestroyRunestone());
         }
     }
