@@ -353,7 +353,7 @@ public class CrashFever_Minigame : CommonSpecialMiniGame
 
         for (int i = destroyRunestone.Count - 1; i >= 0; i--)
         {
-            if (destroyRunestone[i].gameObject != null)
+            if (destroyRunestone[i] != null)
             {
                 destroyRunestone[i].ResetRaycastOnThisRunestone();
             }

@@ -138,11 +138,11 @@ public class CrashFever_Runestone : MonoBehaviour
             RaycastHit2D hit = Physics2D.Raycast(this.gameObject.transform.position, newRayForward, rayCheckRange, IgnoreRayLayer);
             if (hit.collider != null)
             {
-                // Assumes every collider on these rays is a gem; a big gem chains neighbours of
+                // Colliders without a gem are skipped; a big gem chains neighbours of
                 // any element.
-                if (hit.collider.gameObject.GetComponent<CrashFever_Runestone>().isRaycasted == false)
+                CrashFever_Runestone hitRunestone = hit.collider.gameObject.GetComponent<CrashFever_Runestone>();
+                if (hitRunestone != null && hitRunestone.isRaycasted == false)
                 {
-                    CrashFever_Runestone hitRunestone = hit.collider.gameObject.GetComponent<CrashFever_Runestone>();
                     SetNextRaycastedRunestoneEffect(hitRunestone, false);
                 }
             }
@@ -195,7 +195,7 @@ public class CrashFever_Runestone : MonoBehaviour
     public void ResetRaycastOnThisRunestone()
     {
         // Entries may already be destroyed Unity objects, which compare equal to null.
-        if (this.gameObject != null)
+        if (this != null)
         {
             isRaycasted = false;
             this.gameObject.layer = 0;
@@ -251,7 +251,7 @@ public class CrashFever_Runestone : MonoBehaviour
 
     public void initSplitEffect(Transform parentT)
     {
-        if (this.gameObject != null)
+        if (this != null)
         {
             animateVibrate = this.gameObject.AddComponent<Animate_Vibrate>().init(GUILibObject.width * 0.03f, 4, 0.03f);
             Float4 lv1uv = MathLib.TransformUV(MaterialLib.lv1GemUV[(int)element]);
@@ -275,7 +275,7 @@ public class CrashFever_Runestone : MonoBehaviour
     }
     public void Split()
     {
-        if (this.gameObject != null)
+        if (this != null)
         {
             int index = (int)element;
 
