@@ -37,6 +37,11 @@ public class CriticalHitByAteElementGem : PassiveSkill2
 	/// </summary>
 	static bool helperFlash = false;
 
+	/// <summary>
+	/// The copy whose roll handler is currently subscribed to the attack event.
+	/// </summary>
+	static CriticalHitByAteElementGem _subscribedCopy;
+
 	public CriticalHitByAteElementGem(float chance, float damagePercent, int requiredElementEatenForCritical, int[] thisElementCanCritical = null, SkillCondition skillCondition = null, bool needLv2 = false)
 	{
 		groupId = GroupId.CriticalHitByAteElementGem;
@@ -74,6 +79,7 @@ public class CriticalHitByAteElementGem : PassiveSkill2
         if (!AlreadyHaveThisGroupID(true))
         {
             SkillInstance.performPlayerAttackEvent += theFunction;
+            _subscribedCopy = this;
 
             helperFlash = false;
         }
@@ -98,7 +104,8 @@ public class CriticalHitByAteElementGem : PassiveSkill2
 
         if (!AlreadyHaveThisGroupID(false))
         {
-            SkillInstance.performPlayerAttackEvent -= theFunction;
+            SkillInstance.performPlayerAttackEvent -= (_subscribedCopy ?? this).theFunction;
+            _subscribedCopy = null;
         }
         else
         {

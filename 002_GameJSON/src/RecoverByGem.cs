@@ -19,6 +19,11 @@ public class RecoverByGem : PassiveSkill2
     // Other Variables
     PlayerMonsterInstance _caster;
 
+    /// <summary>
+    /// The instance whose handlers are subscribed to the events.
+    /// </summary>
+    static RecoverByGem _subscribedCopy;
+
     # region Battle Variables
 
     private float _percent
@@ -80,6 +85,7 @@ public class RecoverByGem : PassiveSkill2
 
         SkillInstance.eatComboEvent += EatGemFunc;
         SkillInstance.startProcessPlayerRoundEvent += Heal;
+        _subscribedCopy = this;
     }
 
     public override void DeActivate(PlayerMonsterInstance caster)
@@ -88,8 +94,10 @@ public class RecoverByGem : PassiveSkill2
         {
             return;
         }
-        SkillInstance.eatComboEvent -= EatGemFunc;
-        SkillInstance.startProcessPlayerRoundEvent -= Heal;
+        RecoverByGem subscribedCopy = _subscribedCopy ?? this;
+        SkillInstance.eatComboEvent -= subscribedCopy.EatGemFunc;
+        SkillInstance.startProcessPlayerRoundEvent -= subscribedCopy.Heal;
+        _subscribedCopy = null;
     }
 
     void EatGemFunc(int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent, ref float additonalPercentToMagnitude)
