@@ -30,6 +30,11 @@ public class CriticalHitByAteElementGem2 : PassiveSkill2
     }
     private static OBDEZA.MFloatParam _e_totalChance = new OBDEZA.MFloatParam();
 
+    /// <summary>
+    /// The instance whose handler is subscribed to the attack event.
+    /// </summary>
+    private static CriticalHitByAteElementGem2 _subscriber;
+
     # region Battle Variables
 
     private float _chance
@@ -84,7 +89,10 @@ public class CriticalHitByAteElementGem2 : PassiveSkill2
         // Only the first instance of the group subscribes, so the multiplier is applied once per
         // attack however many copies are active.
         if (!AlreadyHaveThisGroupID(true))
+        {
             SkillInstance.performPlayerAttackEvent += theFunction;
+            _subscriber = this;
+        }
 
         if (_skillCondition != null)
             _skillCondition.Activate(caster);
@@ -98,8 +106,11 @@ public class CriticalHitByAteElementGem2 : PassiveSkill2
     public override void DeActivate(PlayerMonsterInstance caster)
     {
         _totalChance -= _chance;
-        if (!AlreadyHaveThisGroupID(false))
-            SkillInstance.performPlayerAttackEvent -= theFunction;
+        if (!AlreadyHaveThisGroupID(false) && _subscriber != null)
+        {
+            SkillInstance.performPlayerAttackEvent -= _subscriber.theFunction;
+            _subscriber = null;
+        }
 
         if (_skillCondition != null)
             _skillCondition.DeActivate();
