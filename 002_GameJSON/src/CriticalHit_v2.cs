@@ -24,6 +24,7 @@ public class CriticalHit_V2 : PassiveSkill2
     /// </summary>
     int[] sameLeaderSkillid = new int[2] { 1422, 1423 };
     float[] sameLeaderSkill_chance = new float[2] { 0.5f, 0.5f };
+    float _addedLeaderChance;
 
     public CriticalHit_V2(float chance, float damagePercent, PlayerMonsterGetType type = PlayerMonsterGetType.NONE, int[] args = null, SkillCondition[] skillCondition = null)
     {
@@ -48,11 +49,14 @@ public class CriticalHit_V2 : PassiveSkill2
             return;
         }
         // A team-0 caster gains the paired bonus chance when the last monster carries one of these
-        // skills, e.g. 0.3 + 0.5 = 0.8. _chance is changed in place, so each further Activate adds
-        // the bonus again.
+        // skills, e.g. 0.3 + 0.5 = 0.8. Any bonus from an earlier Activate is removed first, so the
+        // bonus is applied only once.
+        _chance -= _addedLeaderChance;
+        _addedLeaderChance = 0f;
         if (_caster._team == 0 && System.Array.IndexOf(sameLeaderSkillid, Labyrinth.LevelPlayerMonster[Labyrinth.LevelPlayerMonster.Count - 1].mData.mPassiveSkill.skillId) != -1)
         {
-            _chance += sameLeaderSkill_chance[System.Array.IndexOf(sameLeaderSkillid, Labyrinth.LevelPlayerMonster[Labyrinth.LevelPlayerMonster.Count - 1].mData.mPassiveSkill.skillId)];
+            _addedLeaderChance = sameLeaderSkill_chance[System.Array.IndexOf(sameLeaderSkillid, Labyrinth.LevelPlayerMonster[Labyrinth.LevelPlayerMonster.Count - 1].mData.mPassiveSkill.skillId)];
+            _chance += _addedLeaderChance;
         }
 
         // NONE means the whole team; the target list is fixed here and is not refreshed during
