@@ -314,6 +314,16 @@ public class IncreaseAbilityTS : PartySkill
         // Null slots are skipped and stay null in _skillOutcomes.
         if (skillOutcome != null && _validPMI != null)
         {
+            if (_skillOutcomes != null)
+            {
+                for (int i = 0; i < _skillOutcomes.Length; i++)
+                {
+                    if (_skillOutcomes[i] != null)
+                    {
+                        _skillOutcomes[i].DeActivate();
+                    }
+                }
+            }
             _skillOutcomes = new SkillOutcome[_validPMI.Length];
             for (int i = 0; i < _validPMI.Length; i++)
             {
@@ -348,6 +358,7 @@ public class IncreaseAbilityTS : PartySkill
                         _skillOutcomes[i].DeActivate();
                     }
                 }
+                _skillOutcomes = null;
             }
         }
     }
