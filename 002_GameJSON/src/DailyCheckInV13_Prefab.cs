@@ -90,7 +90,7 @@ public class DailyCheckinV13_Prefab : MonoBehaviour
                 // count of 10 gives index 1, which the message shows as block 2. This uses the
                 // runtime count, not the manager's CheckinCount.
                 int seven_day_reward_id = Game.runtimeData.dailyCheckinV13Count / 7;				
-                if (dailyCheckinV13Manager.SevenDayRewards != null && dailyCheckinV13Manager.SevenDayRewards.Count > 0) {
+                if (dailyCheckinV13Manager.SevenDayRewards != null && dailyCheckinV13Manager.SevenDayRewards.Count > seven_day_reward_id) {
                     DailyCheckinV13Manager.V13DailyReward reward = dailyCheckinV13Manager.SevenDayRewards[seven_day_reward_id];
                     if (reward != null) {
                         var dialog = new DialogBuilder ();
@@ -115,7 +115,7 @@ public class DailyCheckinV13_Prefab : MonoBehaviour
                 // Same scheme as the 7-day button, in 14-day blocks. For example, a count of 20
                 // gives index 1.
                 int fourteen_day_reward_id = Game.runtimeData.dailyCheckinV13Count / 14;				
-                if (dailyCheckinV13Manager.FourteenDayRewards != null && dailyCheckinV13Manager.FourteenDayRewards.Count > 0) {
+                if (dailyCheckinV13Manager.FourteenDayRewards != null && dailyCheckinV13Manager.FourteenDayRewards.Count > fourteen_day_reward_id) {
                     DailyCheckinV13Manager.V13DailyReward reward = dailyCheckinV13Manager.FourteenDayRewards[fourteen_day_reward_id];
                     if (reward != null) {
                         var dialog = new DialogBuilder ();
@@ -139,7 +139,7 @@ public class DailyCheckinV13_Prefab : MonoBehaviour
                 Debug.Log("28 day btn clicked");
                 // Same scheme again, in 28-day blocks. For example, a count of 30 gives index 1.
                 int twenty_eight_day_reward_id = Game.runtimeData.dailyCheckinV13Count / 28;				
-                if (dailyCheckinV13Manager.TwentyEightDayRewards != null && dailyCheckinV13Manager.TwentyEightDayRewards.Count > 0) {
+                if (dailyCheckinV13Manager.TwentyEightDayRewards != null && dailyCheckinV13Manager.TwentyEightDayRewards.Count > twenty_eight_day_reward_id) {
                     DailyCheckinV13Manager.V13DailyReward reward = dailyCheckinV13Manager.TwentyEightDayRewards[twenty_eight_day_reward_id];
                     if (reward != null) {
                         var dialog = new DialogBuilder ();
@@ -248,8 +248,8 @@ public class DailyCheckinV13_Prefab : MonoBehaviour
             {
                 rewardId = 0;
             }
-            // With no 14-day rewards, the icon keeps whatever state the prefab gave it.
-            bool isHasFourteenDayReward = (dailyCheckinV13Manager.FourteenDayRewards.Count > 0);
+            // With no 14-day reward for this block, the icon keeps whatever state the prefab gave it.
+            bool isHasFourteenDayReward = (dailyCheckinV13Manager.FourteenDayRewards.Count > rewardId);
 
             if (isHasFourteenDayReward)
             {
