@@ -118,10 +118,8 @@ public class DailyCheckinV13Manager
 							//Add To List
 							if(mCard != null)
 							{
-								// Indexed by the reward position i, not the monster sub-list
-								// count, so this only lines up when every earlier entry was also
-								// MONSTER_SKIN; otherwise it hits the wrong list or throws.
-								FourteenDayRewardMonsters[i].Add(mCard);
+								// Added to the sub-list created for this MONSTER_SKIN reward.
+								FourteenDayRewardMonsters[FourteenDayRewardMonsters.Count - 1].Add(mCard);
 							}
 						}
 					}
@@ -157,9 +155,9 @@ public class DailyCheckinV13Manager
 							//Add To List
 							if(mCard != null)
 							{
-								// Same index rule as the fourteen-day list: i must match the
-								// number of monster sub-lists added so far.
-								TwentyEightDayRewardMonsters[i].Add(mCard);
+								// Same rule as the fourteen-day list: added to the sub-list
+								// created for this reward.
+								TwentyEightDayRewardMonsters[TwentyEightDayRewardMonsters.Count - 1].Add(mCard);
 							}
 						}
 					}
