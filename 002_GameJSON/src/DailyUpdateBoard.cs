@@ -54,10 +54,10 @@ public class DailyUpdateBoard : iMonoBehaviour {
 				needDownloadCount++;
 			}
 
-			// needDownloadCount is still a running total here. The first entry without an image
-			// sets downloadCompleted to true before later entries are counted. Waiting then shows
-			// the board on its first tick without waiting for those later downloads.
-			if (needDownloadCount <= 0) {
+			// needDownloadCount is a running total here and is final only on the last entry. With
+			// no image URLs at all, downloadCompleted is set to true there, so Waiting shows
+			// the board on its first tick.
+			if (i == announcementInfo.Length - 1 && needDownloadCount <= 0) {
 				DailyUpdateBoard.downloadCompleted = true;
 			}
 
