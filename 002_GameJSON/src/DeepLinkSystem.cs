@@ -380,7 +380,8 @@ public class Redeem_DL
         char[] tmpSplit = { '&' };
         // Example: "?Campaign=a&redeem=X1" gives ["Campaign=a", "redeem=X1"]. Values are not
         // URL-decoded.
-        string[] tmpStrings = _deepLinkData.Query.Substring(1).Split(tmpSplit);
+        string tmpQuery = _deepLinkData.Query.Length > 0 ? _deepLinkData.Query.Substring(1) : string.Empty;
+        string[] tmpStrings = tmpQuery.Split(tmpSplit);
 
         tmpSplit = new char[] { '=' };
 
