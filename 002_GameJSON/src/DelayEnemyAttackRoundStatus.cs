@@ -109,6 +109,7 @@ public class DelayEnemyAttackRoundStatus : EnemyStatus
                 _enemyInstance.mData.mReadyRound += _delayRound;
             }
             CoroutineControl.instance.StartCoroutine(_DisplayClock());
+            partialDeactivated = false;
         }
     }
 
