@@ -71,9 +71,9 @@ public class DesignatedTeamSkillConditionUIGroup : iMonoBehaviour {
 
         /// Format the team skill condition string
         /// since textmesh dosen't recognize the \n format, we need to replace the \n into ""
-        model.teamSkill.conditionDescription.Replace("\n", "");
+        string conditionDescription = model.teamSkill.conditionDescription.Replace("\n", "");
         TeamSkillConditionDescriptionTextView.lineLength = LineLength;
-        TeamSkillConditionDescriptionTextView.Text = model.teamSkill.conditionDescription;
+        TeamSkillConditionDescriptionTextView.Text = conditionDescription;
         TeamSkillConditionDescriptionTextView.gameObject.transform.localPosition = new Vector3(TeamSkillDescriptionBoxLocalX, -1.0f * this.TeamSkillConditionTopPadding, TeamSkillConditionDescriptionTextView.gameObject.transform.localPosition.z);
         float nextIconLocalX = TeamSkillConditionBoxLocalX;
         // Icons start below the rendered height of the condition text plus LinePadding, so the
