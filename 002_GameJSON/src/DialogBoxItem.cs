@@ -130,8 +130,8 @@ public class DialogBoxItem {
 			tkText[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(0,0.15f);
 		}				
 		
-		// Destroys only the first part, after the fade; the other parts are not destroyed here.
-		GameObject.Destroy(myT[0].gameObject,0.15f);
+		// Destroys the parent object, and with it every part, after the fade.
+		GameObject.Destroy(parentT.gameObject,0.15f);
 	}
 	
 	public void Enable() {
