@@ -764,7 +764,7 @@ public class DialogBuilder
         if (haveProgress)
         {
             instance = ProgressDialog.Create(this);
-            instance.isPatcher = isPatcher;
+            if (instance != null) instance.isPatcher = isPatcher;
 
             if (instance != null)
             {
@@ -793,7 +793,7 @@ public class DialogBuilder
                     instance = PopUpDialog.Create(this, DialogType.AVG);
                 }
             }
-            instance.isPatcher = isPatcher;
+            if (instance != null) instance.isPatcher = isPatcher;
 
             if (instance != null)
             {
@@ -809,7 +809,7 @@ public class DialogBuilder
 
         // Title centering is applied after Show, so it overrides whatever alignment the dialog set
         // up.
-        if (instance.title_TM != null && titleInCenter)
+        if (instance != null && instance.title_TM != null && titleInCenter)
         {
             instance.title_TM.alignment = TextAlignment.Center;
         }
