@@ -103,7 +103,8 @@ public class DiffTimeDiffAbility : PassiveSkill2
     
     void EndWholeRoundEvent()
     {
-        // Runs every round end even without a move, and fails if no finger-up event happened yet.
-        _finalSkillOutcome.DeActivate();
+        // Runs every round end even without a move, and does nothing if no finger-up event happened yet.
+        if (_finalSkillOutcome != null)
+            _finalSkillOutcome.DeActivate();
     }
 }
