@@ -333,11 +333,16 @@ public class DrawCardEffect2 : iMonoBehaviour, DrawCard_OptionPart.DrawCardOptio
 					
 	            }
 			}
-            // Spring-back: the card moves a fixed step per frame. Once _now_pointy passes zero,
-            // the clamp in the drag branch is not applied here.
+            // Spring-back: the card moves a fixed step per frame. Once _now_pointy reaches zero,
+            // the card is set exactly at rest and the spring-back ends.
             if(_card_positiony != card_T.position.y && _returnspeed != 0.0f && tapCard == false)
             {
                 _now_pointy -= _returnspeed;
+                if(_now_pointy * _returnspeed <= 0.0f)
+                {
+                    _now_pointy = 0.0f;
+                    _returnspeed = 0.0f;
+                }
                 card_T.position = new Vector3(card_T.position.x,_card_positiony + _now_pointy,card_T.position.z);
 				moveDistance += (_returnspeed);
 				if (moveDistance > 60.0f || moveDistance < -60.0f)
@@ -709,6 +714,7 @@ public class DrawCardEffect2 : iMonoBehaviour, DrawCard_OptionPart.DrawCardOptio
 				}
 			}
 			mode = 3;
+			enabled = true;
 			animation.Play("ReadyGoToResult");
 		}
 		
