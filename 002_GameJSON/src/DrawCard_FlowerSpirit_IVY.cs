@@ -31,7 +31,7 @@ public class DrawCard_FlowerSpirit_IVY : MonoBehaviour
             float p = percent * speed;
             // Each point lags the head by i*interval, clamped to 0..1, so the vine grows out from
             // the start of the path as percent*speed rises.
-            Vector3 point = iTween.PointOnPath(path, Mathf.Min(Mathf.Max(p + 1 -( i * positionInterval), 0), 1));
+            Vector3 point = iTween.PointOnPath(path, Mathf.Min(Mathf.Max(p -( i * positionInterval), 0), 1));
             line.SetPosition(i, point);
         }
     }
