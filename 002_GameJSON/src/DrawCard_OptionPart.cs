@@ -58,7 +58,7 @@ public abstract class DrawCard_OptionPart : MonoBehaviour
 	/// Every machine's destruction fades the background music back in and unloads the textures of
 	/// option_Mat, so option_Mat must be assigned.
 	/// </summary>
-	private void OnDestroy()
+	protected virtual void OnDestroy()
 	{
 		AudioController.bgm.FadeIn(null);
 		Resources.UnloadAsset(option_Mat.mainTexture);

@@ -400,4 +400,12 @@ public class DrawCard_OptionPart_Monopoly : DrawCard_OptionPart
     {
         yield break;
     }
+
+    protected override void OnDestroy ()
+    {
+        FingerGestures.OnDragBegin -= this.FingerGestures_OnDragBegin;
+        FingerGestures.OnDragMove -= this.FingerGestures_OnDragMove;
+        FingerGestures.OnDragEnd -= this.FingerGestures_OnDragEnd;
+        base.OnDestroy ();
+    }
 }
