@@ -159,6 +159,10 @@ public class BuffSelfAccumEndWholeRoundAndResetAfterAttackEA_ForDecrease_V2 : Ne
 			SkillInstance.separateEnemyAttackEvent += SeparateEnemyAttackFunc;
 			SkillInstance.alterToEnemyDamageEvent += AlterToEnemyDamageFunc;
 			_enemyInstance.dieEvent += RemoveFieldAnimation;
+			_enemyInstance.mData.mAttackManager.Multiply (_currentAccumAttackPercent, this);
+			if (!_defenseIsPercentReduction) {
+				_enemyInstance.mData.mDefenceManager.Multiply (_currentAccumDefensePercent, this);
+			}
 			InitFieldAnimation (_enemyInstance);
 			if (_showDefenseMagicCircle) {
 				SetDefenseMagicCircleEffect ();
@@ -218,6 +222,8 @@ public class BuffSelfAccumEndWholeRoundAndResetAfterAttackEA_ForDecrease_V2 : Ne
 		}
 		// When an attack is pending, the multipliers are not restored here. The round-end reset
 		// removes and reapplies them with fresh values.
+		_enemyInstance.mData.mAttackManager.Remove (this);
+		_enemyInstance.mData.mDefenceManager.Remove (this);
 		if (!_attackedThisTurn) {
 			_enemyInstance.mData.mAttackManager.Multiply (_currentAccumAttackPercent, this);
 			if (!_defenseIsPercentReduction) {
@@ -252,6 +258,13 @@ public class BuffSelfAccumEndWholeRoundAndResetAfterAttackEA_ForDecrease_V2 : Ne
 				eInstance.dieEvent -= RemoveFieldAnimation;
 				RemoveFieldAnimation (eInstance);
 			}
+		}
+
+		if (_enemyInstance != null) {
+			_enemyInstance.mData.mAttackManager.Remove (this);
+			_enemyInstance.mData.mDefenceManager.Remove (this);
+			_enemyInstance.dieEvent -= RemoveFieldAnimation;
+			RemoveFieldAnimation (_enemyInstance);
 		}
 
 		SkillInstance.alterToEnemyDamageEvent -= AlterToEnemyDamageFunc;
@@ -467,6 +480,7 @@ public class DamageSelf_EA_V2 : NewEnemyAttribute
 
 	private void AfterSkillCancelEvent ()
 	{
+		SkillInstance.beforeUseActiveSkillEvent -= BeforeUseActiveSkillFunc;
 		SkillInstance.beforeUseActiveSkillEvent += BeforeUseActiveSkillFunc;
 	}
 
