@@ -64,14 +64,14 @@ public class EatGemAddExtraFullAttack : PassiveSkill2
 	/// <summary>
 	/// Removal builds the same ExtraAttackData shape as the add, so it relies on value equality;
 	/// with activeElementAsAttackElement false the add used each monster's own element, which this
-	/// removal does not match.
+	/// removal also uses.
 	/// </summary>
 	void EndWholeRoundFunc(){
 		for (int i = 0; i < _elementAte.Length; ++i) {
 			if( _elementAte[i] ){
 				for (var j = 0; j < Labyrinth.LevelPlayerMonster.Count; ++j) {
 					Labyrinth.LevelPlayerMonster[j].haveExtraAttack.SetFalse(this);
-					Labyrinth.LevelPlayerMonster[j].extraAttackElement.Remove (new ExtraAttackData(_activeElement[i],1.0f,true,false,-1));
+					Labyrinth.LevelPlayerMonster[j].extraAttackElement.Remove (new ExtraAttackData((_activeElementAsAttackElement?_activeElement[i]:Labyrinth.LevelPlayerMonster[j].mData.mElement),1.0f,true,false,-1));
 				}
 				_elementAte[i] = false;
 			}
