@@ -208,8 +208,8 @@ public class EatGemHurtPlayer : NewEnemyAttribute
         SkillInstance.endWholeRoundEvent -= EndRound;
         SkillInstance.eatComboEvent -= EatComboFunc;
         SkillInstance.alterPlayerHPEvent -= AlterPlayerHPFunc;
-        // Only slots 0 to 29 are cleared here, even on the layout that tags slots 18 to 47.
-        for (int i = 0; i < 30; i++)
+        // Slots 0 to 29 are cleared, or 0 to 47 on the layout that tags slots 18 to 47.
+        for (int i = 0; i < (Puzzle.vertLineCount > 5 ? 48 : 30); i++)
         {
             if (Puzzle.protectedInstance.puzzleGems[i] != null && Puzzle.protectedInstance.puzzleGems[i].HaveStatus<HurtByRecoveryStatus>())
             {
