@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class EleLightControl : MonoBehaviour
@@ -36,9 +37,9 @@ public class EleLightControl : MonoBehaviour
 		}
 		if (next)
 		{
-			// Steps only while current is negative; once a part at step zero or above is full, the
-			// object is destroyed.
-			if (current < 0)
+			// Steps while current is below the highest step in order; once a part at the last step
+			// is full, the object is destroyed.
+			if (current < order.Max())
 			{
 				current++;
 				next = false;
