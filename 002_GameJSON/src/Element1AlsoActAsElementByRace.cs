@@ -74,9 +74,9 @@ public class ElementAlsoActAsElementByRaceTotal
 		
 	public void AddPower (int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent, ref float additonalPercentToMagnitude)
 	{
-        // Conversion runs only while at least one object is in this list; an empty list turns
-        // every call into a no-op.
-        if (bockSkillList.Count == 0)
+        // Conversion is skipped while at least one object is in this list; an empty list lets
+        // conversion run.
+        if (bockSkillList.Count != 0)
             return;
 
 		List<int> convertedPushedGemListIndex = new List<int> ();
@@ -146,7 +146,7 @@ public class Element1AlsoActAsElementByRace : PassiveSkill2
             {
                 // Adds the negated percent, cancelling exactly what Activate added for each race
                 // and element pair.
-                ElementAlsoActAsElementByRaceTotal.instance.SetValue(_raceArray[i], _elements[j], -_extraElementPercent, _countForActualErased);
+                ElementAlsoActAsElementByRaceTotal.instance.SetValue(_raceArray[i], _elements[j], -_extraElementPercent, -_countForActualErased);
 
             }
         }
