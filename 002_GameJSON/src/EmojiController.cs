@@ -203,6 +203,10 @@ public class EmojiController : MonoBehaviour {
     /// Stops running icon tweens before the camera and all its children are destroyed.
     /// </summary>
     public void DeActivate() {
+        if(isShowMenu) {
+            SkillInstance.RemoveBlock(this);
+            isShowMenu = false;
+        }
         for(int i = 0; i < emojiIcon.Length; i++) {
             if(emojiIcon[i] != null && emojiIcon[i].textureContainer_GO != null) {
                 iTween.Stop(emojiIcon[i].textureContainer_GO);
@@ -459,8 +463,8 @@ public class EmojiController : MonoBehaviour {
         EnableAllEmojiButton();
         emojiMenuButtonSprite.SetSprite(emojiMenuButton_SpriteName_Hover);
         iTween.MoveTo(bottomMask_GO, iTween.Hash("y", 200f, "time", 0.3f, "islocal", true, "onupdate", (Action<object>)(newVal => {
-            // Background height tracks the mask gap each frame: (topY - 200)*2.
-            emojiMenuSprite.dimensions = new Vector2(emojiMenuSprite.dimensions.x, (topMask_GO.transform.localPosition.y - 200) * 2);
+            // Background height tracks the mask gap each frame: (topY - bottomY)*2.
+            emojiMenuSprite.dimensions = new Vector2(emojiMenuSprite.dimensions.x, (topMask_GO.transform.localPosition.y - bottomMask_GO.transform.localPosition.y) * 2);
         }), "oncomplete", (Action<object>)(newVal => {
         })));
     }
@@ -471,7 +475,7 @@ public class EmojiController : MonoBehaviour {
         DisableAllEmojiButton();
         emojiMenuButtonSprite.SetSprite(emojiMenuButton_SpriteName);
         iTween.MoveTo(bottomMask_GO, iTween.Hash("y", 470f, "time", 0.3f, "islocal", true, "onupdate", (Action<object>)(newVal => {
-            emojiMenuSprite.dimensions = new Vector2(emojiMenuSprite.dimensions.x, (topMask_GO.transform.localPosition.y - 200) * 2);
+            emojiMenuSprite.dimensions = new Vector2(emojiMenuSprite.dimensions.x, (topMask_GO.transform.localPosition.y - bottomMask_GO.transform.localPosition.y) * 2);
         }), "oncomplete", (Action<object>)(newVal => {
         })));
     }
