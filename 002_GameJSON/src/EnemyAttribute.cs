@@ -122,7 +122,7 @@ public abstract partial class EnemyAttribute
         }
         if (numbOfBlockRate != 0)
         {
-            ArrayLib.RemoveRange(blockRate, numbOfBlockRate, blockRate.Length - 
+            blockRate = ArrayLib.RemoveRange(blockRate, numbOfBlockRate, blockRate.Length - 
                 numbOfBlockRate);
             return true;
         }
