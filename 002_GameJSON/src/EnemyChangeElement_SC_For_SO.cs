@@ -292,7 +292,7 @@ public class EnemyChangeElement_SC_For_SO : NewEnemyAttribute
         // The old particle object is kept so it can be hidden after the new one has played for 2
         // seconds.
         GameObject oElementPlayParticle_GO = elementPlayParticle_GO;
-        if (oElementPlayParticle_GO != null )
+        if (oElementPlayParticle_GO != null && oElementPlayParticle_GO != elementStateParticle_T[_enemyInstance.mData.mElement].gameObject)
         {
             if (oElementPlayParticle_GO.GetComponentsInParent<ParticleSystem>() != null)
             {
@@ -306,7 +306,7 @@ public class EnemyChangeElement_SC_For_SO : NewEnemyAttribute
         elementPlayParticle_GO = elementStateParticle_T[_enemyInstance.mData.mElement].gameObject;
         elementPlayParticle_GO.SetActive(true);
         yield return new WaitForSeconds(2f);
-        if(oElementPlayParticle_GO != null)
+        if(oElementPlayParticle_GO != null && oElementPlayParticle_GO != elementPlayParticle_GO)
         oElementPlayParticle_GO.SetActive(false);
 
     }
