@@ -204,7 +204,7 @@ public class EraseColumnAmendDropGemPS_V3 : PassiveSkill2
                         {
                             tempList.Add(availablePlayerMonsterInstance[u]);
                         }
-                        if (!tempList.Contains(Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex))) {
+                        if (Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex) != null && !tempList.Contains(Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex))) {
                             tempList.Add(Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex));
                         }
                         availablePlayerMonsterInstance = tempList.ToArray();
@@ -214,7 +214,7 @@ public class EraseColumnAmendDropGemPS_V3 : PassiveSkill2
                         {
                             tempList2.Add(oriAvailablePlayerMonsterInstance[u]);
                         }
-                        if (!tempList2.Contains(Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex))) {
+                        if (Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex) != null && !tempList2.Contains(Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex))) {
                             tempList2.Add(Labyrinth.LevelPlayerMonster.FirstOrDefault(m => m != null && m._team == eatenGem[j].colIndex));
                         }
                         oriAvailablePlayerMonsterInstance = tempList2.ToArray();
