@@ -13,6 +13,7 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
         _skillCondition = skillConditon;
 
         _id = id;
+        _toElement = toElement;
 
         // A null or empty list means every element from 1 to 6 counts.
         if (eraseElement == null || eraseElement.Length == 0)
@@ -42,6 +43,7 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
 
     private OBDEZA.MIntParam[] _eraseElement;
     private bool _isHaveSameGroupID;
+    private readonly int _toElement;
 
     bool _isDuringFirstDetect = true;
     bool _isAmend1stBottomGem = true;
@@ -163,32 +165,32 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
                     {
                         if (curIndex > 0 && curIndex < 5)
                         {
-                            columnPerLine[curIndex + 1]++;
-                            columnPerLine[curIndex - 1]++;
+                            IncreaseColumnCount(columnPerLine, curIndex + 1);
+                            IncreaseColumnCount(columnPerLine, curIndex - 1);
                         }
                         else if (curIndex == 5)
                         {
-                            columnPerLine[curIndex + 1]++;
+                            IncreaseColumnCount(columnPerLine, curIndex - 1);
                         }
                         else if (curIndex == 0)
                         {
-                            columnPerLine[curIndex - 1]++;
+                            IncreaseColumnCount(columnPerLine, curIndex + 1);
                         }
                     }
                     else
                     {
                         if (curIndex > 0 && curIndex < 5)
                         {
-                            columnPerLine.Add(curIndex + 1, 1);
-                            columnPerLine.Add(curIndex - 1, 1);
+                            IncreaseColumnCount(columnPerLine, curIndex + 1);
+                            IncreaseColumnCount(columnPerLine, curIndex - 1);
                         }
                         else if (curIndex == 5)
                         {
-                            columnPerLine[curIndex + 1]++;
+                            IncreaseColumnCount(columnPerLine, curIndex - 1);
                         }
                         else if (curIndex == 0)
                         {
-                            columnPerLine[curIndex - 1]++;
+                            IncreaseColumnCount(columnPerLine, curIndex + 1);
                         }
                         columnPerLine.Add(curIndex, 1);
                     }
@@ -268,7 +270,7 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
             {
                 for (int i = 0; i < _columnIndices.Count; ++i)
                 {
-                    int element = 1;
+                    int element = _toElement;
 
                     if (element != 0 && _dropGemsList[element].Count > 0)
                     {
@@ -429,6 +431,13 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
     private bool IsGemIndexValid(int index)
     {
         return index >= 0 && index < Puzzle.numOfPuzzleGem;
+    }
+
+    private static void IncreaseColumnCount(Dictionary<int, int> columnPerLine, int index)
+    {
+        int count;
+        columnPerLine.TryGetValue(index, out count);
+        columnPerLine[index] = count + 1;
     }
 
     /// <summary>
