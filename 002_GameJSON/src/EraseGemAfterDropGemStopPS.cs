@@ -494,6 +494,7 @@ public class EraseGemAfterDropGemStopPS : EraseGemBasePS
                                     _actualPercent = _maxPercentage;
                                 }
                             }
+                            break;
                         }
                     }
                 }
@@ -587,6 +588,7 @@ public class EraseGemAfterDropGemStopPS : EraseGemBasePS
                     {
                         _actualPercent = _maxPercentage;
                     }
+                    break;
                 }
             }
         }
