@@ -52,7 +52,9 @@ public class EraseNumGemToDamageEA : NewEnemyAttribute
             if (_erasedGemNum >= _requireNum)
             {
                 RemoveEffect();
-                // The lethal hit waits until the player's normal damage has been dealt.
+                // The lethal hit waits until the player's normal damage has been dealt; the
+                // handler is held once however many combos follow.
+                SkillInstance.finishDamageEnemyEvent -= FinishDamageEnemyFunc;
                 SkillInstance.finishDamageEnemyEvent += FinishDamageEnemyFunc;
             }
             else
