@@ -161,8 +161,9 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
             }
             if (b2)
             {
-                // Subscribes on every matching combo; each subscription adds the handler again,
-                // and all are removed in EndWholeRoundFunc.
+                // Subscribes on a matching combo; any earlier subscription is removed first so the
+                // handler is held once until EndWholeRoundFunc.
+                SkillInstance.eventCalledBeforeNewGemMoveDown -= EventCalledBeforeNewGemMoveDownFunc;
                 SkillInstance.eventCalledBeforeNewGemMoveDown += EventCalledBeforeNewGemMoveDownFunc; 
                 var dictionary = new Dictionary<int, int>();
                 for (var j = 0; j < eatenGem.Length; j++)
@@ -201,8 +202,10 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
         {
             if (_attackRate != 1f)
             {
+                SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
                 SkillInstance.performPlayerAttackEvent += PerformPlayerAttackFunc;
             }
+            SkillInstance.alterToPlayerDamageEvent -= AlterToPlayerDamageFunc;
             SkillInstance.alterToPlayerDamageEvent += AlterToPlayerDamageFunc;
             if (_recoverRate != 1f)
             {
@@ -425,6 +428,7 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
         SkillInstance.eatComboEvent -= EatComboFunc;
         SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
         SkillInstance.alterToPlayerDamageEvent -= AlterToPlayerDamageFunc;
+        UnMultiplyRecover();
     }
 
     /// <summary>タトの入?判定
