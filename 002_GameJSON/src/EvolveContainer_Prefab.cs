@@ -286,6 +286,8 @@ public class EvolveContainer_Prefab : ContainerObject
 					ingredientStockIndex = ingredientInStock.Count - 1;
 				}
                 tempFakeCard = tempIngredient.CreateFakeCard();
+				Card slotFakeCard = tempFakeCard;
+				int slotIndex = ruleIndex;
 				
 				
 				iconData = null;
@@ -304,19 +306,18 @@ public class EvolveContainer_Prefab : ContainerObject
 						"@num", stock,
 					}));
 
-                    // The tap handler reads ruleIndex when it is tapped, not when it is set up, so
-                    // it sees whatever value the field holds at that moment.
-                    sacrificeList[ruleIndex].onTap  = delegate()
+                    // The tap handler uses the row index captured when the slot was set up.
+                    sacrificeList[slotIndex].onTap  = delegate()
 					{
-                        if(ruleIndex < 0 || ruleIndex >= sacrificeList.Length)
+                        if(slotIndex < 0 || slotIndex >= sacrificeList.Length)
                         {
                             return;
                         }
 
-                        if(sacrificeList[ruleIndex].cardIcon == null) {return;}
+                        if(sacrificeList[slotIndex].cardIcon == null) {return;}
 
-                        if(sacrificeList[ruleIndex].cardIcon.gameObject.activeSelf) {
-                            CardViewController.PopUp(tempFakeCard, prefab, delegate(){});
+                        if(sacrificeList[slotIndex].cardIcon.gameObject.activeSelf) {
+                            CardViewController.PopUp(slotFakeCard, prefab, delegate(){});
                         }
 					};
 				});
@@ -361,16 +362,17 @@ public class EvolveContainer_Prefab : ContainerObject
 
 		foreach(int child in children)
 		{
+			// A 0 child is skipped before the row check, as in the first pass, so row indexes
+			// stay in step with the first pass.
+			if(child == 0) continue;
 			if(fulfillIndex.Contains(ruleIndex))
 			{
 				ruleIndex++;
 				continue;
 			}
 
-			// Here a 0 child is skipped before ruleIndex is advanced, so row indexes can drift
-			// away from the first pass when 0 appears in the list.
-			if(child == 0) continue;
 			sacrificeList[ruleIndex].Dim(false);
+			int slotIndex = ruleIndex;
 
 			List<Card> childCards = Game.runtimeData.user.inventory.GetCardsByMonsterID(child);
 			if(childCards.Count <= 0)
@@ -402,16 +404,16 @@ public class EvolveContainer_Prefab : ContainerObject
 						"@num", stock,
 					}));
 
-                    sacrificeList[ruleIndex].onTap  = delegate()
+                    sacrificeList[slotIndex].onTap  = delegate()
 					{
-                        if(ruleIndex < 0 || ruleIndex >= sacrificeList.Length)
+                        if(slotIndex < 0 || slotIndex >= sacrificeList.Length)
                         {
                             return;
                         }
 
-                        if(sacrificeList[ruleIndex].cardIcon == null) {return;}
+                        if(sacrificeList[slotIndex].cardIcon == null) {return;}
 
-                        if(sacrificeList[ruleIndex].cardIcon.gameObject.activeSelf) {
+                        if(sacrificeList[slotIndex].cardIcon.gameObject.activeSelf) {
                             CardViewController.PopUp(childCards[i], prefab, delegate(){});
                         }
 					};
@@ -438,12 +440,13 @@ public class EvolveContainer_Prefab : ContainerObject
 		}
 
 		//no material led the evolution unable to execute, so display as missing
+		List<int> slotChildren = children.Where(c => c != 0).ToList();
 		for(int i=0; i < _listOfRuleNotSatisfy.Count; i++)
 		{
-			List<Card> childCards = Game.runtimeData.user.inventory.GetCardsByMonsterID(children[_listOfRuleNotSatisfy[i]]);
+			List<Card> childCards = Game.runtimeData.user.inventory.GetCardsByMonsterID(slotChildren[_listOfRuleNotSatisfy[i]]);
 			if(childCards.Count <= 0)
 			{
-				iconData		= new DataCardIcon(DataCardIcon.Type.MONSTER_CARD, children[_listOfRuleNotSatisfy[i]]);
+				iconData		= new DataCardIcon(DataCardIcon.Type.MONSTER_CARD, slotChildren[_listOfRuleNotSatisfy[i]]);
 				sacrificeList[_listOfRuleNotSatisfy[i]].Init(iconData);
 				sacrificeList[_listOfRuleNotSatisfy[i]].addOn.textBackground_Sprite.GetComponent<Renderer>().enabled	= true;
 				sacrificeList[_listOfRuleNotSatisfy[i]].addOn.BotText_TC.gameObject.SetActive(true);
@@ -471,6 +474,7 @@ public class EvolveContainer_Prefab : ContainerObject
 						"@num", stock,
 					}));
 
+					bool stockFound = false;
 					for(int stockIndex = 0; stockIndex < childCards.Count; stockIndex++)
 					{
 						if(childCards[stockIndex].inUse)
@@ -483,7 +487,8 @@ public class EvolveContainer_Prefab : ContainerObject
 							// A copy in use only dims the slot and gives 0. A bookmarked copy
 							// gives -1. Both are set inside the init action, so they take effect
 							// when the icon is initialised.
-							_canEvolve 	= 0;
+							_canEvolve 	= Mathf.Min(_canEvolve, 0);
+							stockFound = true;
 							break;
 						}
 						else if(childCards[stockIndex].bookmark)
@@ -492,8 +497,13 @@ public class EvolveContainer_Prefab : ContainerObject
 							prefab.SetBotText(Locale.t("LABEL_103"));
 							sacrificeList[_listOfRuleNotSatisfy[i]].addOn.BotText_TC.SetSharedMaterial(PresetAnimation.redBeatText_M);
 							_canEvolve = -1;
+							stockFound = true;
 							break;
 						}
+					}
+					if(!stockFound)
+					{
+						_canEvolve = -1;
 					}
 				});
 
