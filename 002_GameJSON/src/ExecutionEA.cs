@@ -83,7 +83,7 @@ public class ExecutionEA : NewEnemyAttribute
             }
         }
 
-        for (int i = 0; i < availableMonsterInstance.Length; i++)
+        for (int i = 0; availableMonsterInstance != null && i < availableMonsterInstance.Length; i++)
         {
             GameObject.Destroy(_effect[i]);
         }
