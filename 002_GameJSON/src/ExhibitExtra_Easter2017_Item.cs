@@ -77,7 +77,7 @@ public class ExhibitExtra_Easter2017_Item : Button
 			}
 			else
 			{
-				mIconSprite.SetSprite("ITEM_"+itemID+"_B");
+				mIconSprite.SetSprite("ITEM_"+itemID+"_A");
 				mIconSprite.color = new Color(1,1,1,1);
 			}
 		}
