@@ -69,7 +69,7 @@ public class ExhibitExtra_RobotIncomplete : MonoBehaviour {
 
     void OnDestroy()
     {
-		iTween.Stop () ;
+		if( deadBody != null ) iTween.Stop ( deadBody ) ;
 		CancelInvoke () ;
     }
 }
