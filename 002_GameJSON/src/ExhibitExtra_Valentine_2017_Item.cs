@@ -85,7 +85,7 @@ public class ExhibitExtra_Valentine_2017_Item : Button
     public void SetItemSprite()
     {
         // Only guild-claimed items get the "_B"/"_C" sprite, opaque white colour and an enabled
-        // collider. Otherwise the shared "ITEM_A" sprite replaces the item's own and the collider
+        // collider. Otherwise the item's own "_A" sprite is set and the collider
         // is left as it was.
         if (this.isGuildClaimed)
         {
@@ -110,7 +110,7 @@ public class ExhibitExtra_Valentine_2017_Item : Button
         }
         else
         {
-            mIconSprite.SetSprite("ITEM_A");
+            mIconSprite.SetSprite("ITEM_" + itemID.ToString() + "_A");
         }
     }
     public void SetItemClaimStatus(bool isGuildClaimed, bool isSelfClaimed)
