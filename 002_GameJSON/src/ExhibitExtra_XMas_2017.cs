@@ -64,12 +64,14 @@ public class ExhibitExtra_XMas_2017 : ExhibitExtra_Prefab
                     deltaX = -deltaX;
             }
 
-            // Snow is played again on a large x tilt or the A key; lastAccel is only set in SetUp,
-            // so the comparison is always against the tilt at setup time.
+            // Snow is played again on a large x tilt or the A key; lastAccel is updated every frame,
+            // so the comparison is against the tilt of the previous frame.
             if (Input.GetKeyDown(KeyCode.A) || deltaX > 0.3f)
             {
                 SnowEffectPlay();
             }
+
+            lastAccel = Input.acceleration;
         }
     }
 
