@@ -119,7 +119,17 @@ public class ExhibitExtra_XMas_2018Complete : MonoBehaviour
 
     private void OnDestroy()
     {
-        // iTween.Stop() with no arguments stops every tween in the scene, not just this object's.
-        iTween.Stop();
+        // Stop only the tweens this object started on its lights and mouth.
+        foreach (tk2dSprite light in lights)
+        {
+            if (light != null)
+            {
+                iTween.Stop(light.gameObject);
+            }
+        }
+        if (mouth != null)
+        {
+            iTween.Stop(mouth);
+        }
     }
 }
