@@ -180,7 +180,7 @@ public class ExhibitExtra_XMas_2018Incomplete : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Stops every running tween so no callback touches this object after it is destroyed.
-		iTween.Stop ();
+		// Stops this object's running tweens so no callback touches it after it is destroyed.
+		iTween.Stop (gameObject);
 	}
 }
