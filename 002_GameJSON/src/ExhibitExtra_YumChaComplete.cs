@@ -48,6 +48,11 @@ public class ExhibitExtra_YumChaComplete : MonoBehaviour
 
 	void OnDestroy()
 	{
-		iTween.Stop ();
+		if (summerCart != null) iTween.Stop (summerCart);
+		if (waitressCart != null) iTween.Stop (waitressCart);
+		for(int i = 0; i < dimSum_Sprite.Length; i++)
+		{
+			if (dimSum_Sprite[i] != null) iTween.Stop (dimSum_Sprite[i].gameObject);
+		}
 	}
 }
