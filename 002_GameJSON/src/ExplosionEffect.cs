@@ -21,8 +21,10 @@ public class ExplosionEffect : MonoBehaviour
 		Color color = new Color(1f, 1f, 1f, 0f);
 
 		cyclePart[0].transform.localScale = new Vector3(2f, 2f, 2f);
-		cyclePart[1].transform.localScale = new Vector3(2f, 2f, 2f);
-		cyclePart[2].transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+		if (_lv >= 2)
+			cyclePart[1].transform.localScale = new Vector3(2f, 2f, 2f);
+		if (_lv >= 3)
+			cyclePart[2].transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
 
 		for (int i = 0; i < _lv; i++)
 		{
@@ -40,18 +42,22 @@ public class ExplosionEffect : MonoBehaviour
 			tk2d.color = tk2d.color + new Color(0, 0, 0, Time.deltaTime * 2);
 		}
 
-		// The scale changes are per frame, not per second, so their speed depends on frame rate.
-		cyclePart[0].transform.localScale -= new Vector3(1.25f, 1.25f, 1.25f);
-		cyclePart[1].transform.localScale -= new Vector3(1.25f, 1.25f, 1.25f);
-		cyclePart[2].transform.localScale += new Vector3(0.55f, 0.55f, 0.55f);
+		// The scale changes are per second, scaled by frame time.
+		cyclePart[0].transform.localScale -= new Vector3(1.25f, 1.25f, 1.25f) * Time.deltaTime;
+		if (_lv >= 2)
+			cyclePart[1].transform.localScale -= new Vector3(1.25f, 1.25f, 1.25f) * Time.deltaTime;
+		if (_lv >= 3)
+			cyclePart[2].transform.localScale += new Vector3(0.55f, 0.55f, 0.55f) * Time.deltaTime;
 
 		// Only ring 0 is checked; all rings fade at the same rate.
 		if (cyclePart_tk2ds[0].color.a >= 1f)
 		{
 			UpdateControl.myEvent -= FadeIn;
 			cyclePart[0].transform.localScale = new Vector3(2f, 2f, 2f);
-			cyclePart[1].transform.localScale = new Vector3(2f, 2f, 2f);
-			cyclePart[2].transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+			if (_lv >= 2)
+				cyclePart[1].transform.localScale = new Vector3(2f, 2f, 2f);
+			if (_lv >= 3)
+				cyclePart[2].transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
 		}
 	}
 	public void FadeOut()
