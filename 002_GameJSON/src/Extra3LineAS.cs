@@ -354,6 +354,9 @@ public class Extra3LineAS : ActiveSkill {
         }
         Puzzle.movePuzzleGem.enabled = true;
         yield return new WaitForSeconds(0.6f);
+        if (!this.duringSkillRound) {
+            yield break;
+        }
 
         // Outside a puzzle round a touch is forced from gem 0 so the timer starts at once; inside
         // one it restarts only if nothing has moved yet.
