@@ -119,9 +119,9 @@ public class ExtraAttackStatus : PlayerStatus
 		base.iconIndex = this._iconIndex;
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
-			// The races test is outside the myselfOnly branch, so a race match adds extra attacks
-			// even when myselfOnly is set.
-			if ((this._myselfOnly && this._playerMonsterInstance == Labyrinth.LevelPlayerMonster[i]) || (!this._myselfOnly && Array.IndexOf<int>(this._elements, Labyrinth.LevelPlayerMonster[i].mData.mElement) != -1) || Array.IndexOf<int>(this._races, Labyrinth.LevelPlayerMonster[i].mData.race) != -1)
+			// The races test is inside the myselfOnly branch, so when myselfOnly is set only the
+			// owner receives extra attacks.
+			if ((this._myselfOnly && this._playerMonsterInstance == Labyrinth.LevelPlayerMonster[i]) || (!this._myselfOnly && (Array.IndexOf<int>(this._elements, Labyrinth.LevelPlayerMonster[i].mData.mElement) != -1 || Array.IndexOf<int>(this._races, Labyrinth.LevelPlayerMonster[i].mData.race) != -1)))
 			{
 				Labyrinth.LevelPlayerMonster[i].haveExtraAttack.SetTrue(this);
 				for (int j = 0; j < this._frequency; j++)
