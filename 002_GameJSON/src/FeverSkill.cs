@@ -380,7 +380,7 @@ public abstract class FeverSkill : SkillInstance
                 //rebound + defence
                 return new GenericPlayerStatusFS(index: index, skillCondition: new SkillCondition[] { null, null },
                     skillOutCome: new SkillOutcome[]{
-                        new SO_IncreaseAbility(PlayerMonsterGetType.WHOLE_TEAM, null, values[5] / 100f + 1, 1, 1, null, -1),
+                        new SO_IncreaseAbility(PlayerMonsterGetType.WHOLE_TEAM, null, 1, values[5] / 100f + 1, 1, null, -1),
                         new SO_RecoverHpByDamage(null,
                         null, values[6] / 100f, 0.5f,
                         false, false)},
