@@ -502,7 +502,7 @@ public class FilterObject : iMonoBehaviour {
         else if (type == Type.PHOTO_GALLERY) {
             bg_tk2dss.dimensions = new Vector2(470, 310 - buttonScrollDelta);
             confirmButtonContainer_T.localPosition = new Vector3(210, -300 + buttonScrollDelta, -30);
-            Game.runtimeData.filterObject.SetActive(false);
+            Game.runtimeData.filterObject.SetActive(true);
         }
 
         else {
