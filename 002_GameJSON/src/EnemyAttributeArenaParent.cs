@@ -158,6 +158,7 @@ public class EnemyAttributeArenaParent : EnemyAttribute
             allSaveArrays[i] = new int[200];
             int returnCounter = returnCounters[i];
             _enemyAttributes[i].Save(allSaveArrays[i], ref returnCounters[i]);
+            if (returnCounters[i] == returnCounter) returnCounters[i]++;
             counter += allSaveArrays[i][returnCounter];
         }
         // Example: children with 1 and 0 payload ints give 1 + 2 = 3.

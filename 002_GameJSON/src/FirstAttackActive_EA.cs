@@ -72,6 +72,8 @@ public class FirstAttackActive_EA : NewEnemyAttribute
     protected override void _DeActivate()
     {
         SkillInstance.alterToPlayerDamage3Event -= Hurt;
+        SkillInstance.separateEnemyAttackEvent -= _separateEnemeyAttakTime;
+        SkillInstance.endWholeRoundEvent -= EndWholeRound;
 
         // Children are switched off only if this trait turned them on, so an enemy that never
         // attacked does not switch them off.
@@ -209,8 +211,9 @@ public class FirstAttackActive_EA : NewEnemyAttribute
 
                 int saveStartIndex = childSaveArrayCounter[i];
                 _enemyAttributes[i].Save(childSaveArray[i], ref childSaveArrayCounter[i]);
+                if (childSaveArrayCounter[i] == saveStartIndex) childSaveArrayCounter[i]++;
                 // Each child's first written value is taken as its block length; a child whose
-                // Save writes nothing leaves that slot at zero.
+                // Save writes nothing gets a zero length in that slot.
                 totalLength += childSaveArray[i][saveStartIndex];
             }
 

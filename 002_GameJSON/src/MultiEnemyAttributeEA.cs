@@ -79,6 +79,7 @@ public class MultiEnemyAttributeEA : EnemyAttribute {
             int saveArrayLengthBefore = saveArrayLength[i];
 
             _enemyAttributes[i].Save(arrayArraySave[i], ref saveArrayLength[i]);
+            if (saveArrayLength[i] == saveArrayLengthBefore) saveArrayLength[i]++;
 
             // Reads the size header that the child wrote at the start of its block.
             skillArraySize += arrayArraySave[i][saveArrayLengthBefore];//skillArraySize of Array[i]
