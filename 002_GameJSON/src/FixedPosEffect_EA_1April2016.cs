@@ -229,7 +229,7 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
                 break;
 
         }
-        // Modes 3 to 6 snapshot the cells placed above so a retry can restore them.
+        // Modes 3 to 7 snapshot the cells placed above so a retry can restore them.
         switch(_activateTime)
         {
             case 3:
@@ -238,6 +238,11 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
             case 6:
                 {
                     oriIndex = new List<int>(index.ToArray());
+                }break;
+            case 7:
+                {
+                    oriIndex = new List<int>(index.ToArray());
+                    oriIndexExtra3Line = new List<int>(indexExtra3Line.ToArray());
                 }break;
         }
         // Mode 1 starts empty and only spreads when this enemy deals damage. It keeps oriIndex as
@@ -624,6 +629,8 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
             GameObject.Destroy(effectGOExtra3Line[i]);
         }
         effectGOExtra3Line.Clear();
+        effectGOPos.Clear();
+        effectGOExtra3LinePos.Clear();
         index.Clear();
         indexExtra3Line.Clear();
     }
