@@ -260,7 +260,7 @@ public class FixedShapeEA : NewEnemyAttribute
 	/// </summary>
 	private void skillChangeElementEvent(EnemyInstance enemyInstance, int element)
 	{
-		if (!Puzzle.duringPuzzleRound)
+		if (enemyInstance == _enemyInstance && !Puzzle.duringPuzzleRound)
 		{
 			NewCurrentShape(null, refresh: false, element);
 		}
