@@ -868,7 +868,7 @@ public class FixedShapeEA : NewEnemyAttribute
 		{
 			effectSquareMat.color = new Color(1f, 1f, 1f, 1f);
 		}
-		if (timeCount > 0.31f)
+		if (timeCount >= 0.3f)
 		{
 			UpdateControl.myEvent -= DisPLayUpdate;
 			timeCount = 0f;

@@ -111,7 +111,7 @@ public class FixedShapeEA_V2 : NewEnemyAttribute
 				{
 					case 1: effectTex = ResourcesManager.TextureLoader.LoadMiscTexture("combo_blog_gold_water_T128_RGBA4");
 						break;
-					case 2: effectTex = ResourcesManager.TextureLoader.LoadMiscTexture("combo_blog_gold_water_T128_RGBA4");
+					case 2: effectTex = ResourcesManager.TextureLoader.LoadMiscTexture("combo_blog_gold_fire_T128_RGBA4");
 						break;
 					case 3: effectTex = ResourcesManager.TextureLoader.LoadMiscTexture("combo_blog_gold_grass_T128_RGBA4");
 						break;
@@ -181,6 +181,7 @@ public class FixedShapeEA_V2 : NewEnemyAttribute
 	/// </summary>
 	void skillChangeElementEvent(EnemyInstance enemyInstance, int element)
 	{
+		if (enemyInstance != _enemyInstance) return;
 		NewCurrentShape(null, false, element);
 	}
 
@@ -317,12 +318,14 @@ public class FixedShapeEA_V2 : NewEnemyAttribute
                     modify = 1;
 
                 // The full pre-cut damage is banked for the counter-attack.
-                accumulatedDamage += damage;
+                if (!isTesting)
+                    accumulatedDamage += damage;
                 damage *=  modify;
             }
             else if (damage > 1)
 			{
-				accumulatedDamage += damage;
+				if (!isTesting)
+					accumulatedDamage += damage;
 				damage = 1;
 			}
 		}
@@ -844,7 +847,7 @@ public class FixedShapeEA_V2 : NewEnemyAttribute
 		else
 			effectSquareMat.color = new Color(1, 1, 1, 1);
 
-		if (timeCount > 0.31)
+		if (timeCount >= 0.3f)
 		{
 			UpdateControl.myEvent -= DisPLayUpdate;
 			timeCount = 0;
