@@ -405,6 +405,8 @@ public partial class Floor
 
 	public Dictionary<Limitation.Type, Limitation> limitationGroupC = new Dictionary<Limitation.Type, Limitation>();
 
+	private bool _dynamicMerged;
+
 	private string[] _startScript = new string[0];
 
 	private string[] _bossScript = new string[0];
@@ -938,9 +940,9 @@ public partial class Floor
 		if (!string.IsNullOrEmpty(data.startScript))
 		{
 			_startScript = data.startScript.Split('\n');
-			// The loop bound reads the startScript property, which returns an override when one is
-			// set. The element writes still go to _startScript.
-			for (int j = 0; j < startScript.Length; j++)
+			// The loop bound and the element writes both use _startScript, so an override set in
+			// runtime data does not affect trimming.
+			for (int j = 0; j < _startScript.Length; j++)
 			{
 				_startScript[j] = _startScript[j].Trim();
 			}
@@ -1024,6 +1026,14 @@ public partial class Floor
 	{
 		// Only entries added as dynamic (needUpdate) are removed before the new string is applied.
 		// Limits from the floor data stay in place.
+		if (_dynamicMerged)
+		{
+			_dynamicMerged = false;
+			limitationGroupA.Clear();
+			limitationGroupB.Clear();
+			limitationGroupC.Clear();
+			UpdateLimitations();
+		}
 		List<Limitation.Type> list = new List<Limitation.Type>();
 		foreach (KeyValuePair<Limitation.Type, Limitation> item in limitationGroupA)
 		{
@@ -1172,6 +1182,10 @@ public partial class Floor
 		if (limitationGroup.ContainsKey(type))
 		{
 			Limitation limitation = limitationGroup[type];
+			if (needUpdate && !limitation.needUpdate)
+			{
+				_dynamicMerged = true;
+			}
 			// The member range keeps one slot per side, and only positive values overwrite it. So
 			// "min 3" followed by "max 5" gives 3 and 5, and a later 0 leaves the earlier bound in
 			// place.
