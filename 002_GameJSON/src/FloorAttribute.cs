@@ -309,10 +309,11 @@ public abstract class FloorAttribute
 		/// for the next batch.
 		/// </summary>
 		public void UnDisplay(){
-			Vector3[] textPos = new Vector3[displayedIndex];
-			Vector3[] texObjPos = new Vector3[displayedIndex];
-			Vector3[] iconPos = new Vector3[displayedIndex];
-			for (int i=0;i<displayedIndex;i++){
+			int count = displayedIndex;
+			Vector3[] textPos = new Vector3[count];
+			Vector3[] texObjPos = new Vector3[count];
+			Vector3[] iconPos = new Vector3[count];
+			for (int i=0;i<count;i++){
 				textPos[i] = textT[i].position;
 				texObjPos[i] = texObj[i].myT.position;
 				iconPos[i] = iconT[i].position;
@@ -322,7 +323,7 @@ public abstract class FloorAttribute
 				Color c = new Color(1,1,1, v);
 				float v2  = 1.0f-v;
 				v2/=15;
-				for (int i=0;i<displayedIndex;i++){
+				for (int i=0;i<count;i++){
 					texObj[i].myR.material.color = c;
 					text[i].color = c;
 					text[i].Commit();
@@ -336,14 +337,16 @@ public abstract class FloorAttribute
 					iconT[i].position = iconPos[i] + new Vector3(v2, v2, 0);
 				}
 			},new Keyframe(0,1), new Keyframe(0.2f,0)).CreateEnd(AniEndAction.DestroyAni, delegate(Transform t){
-				for (int i=0;i<displayedIndex;i++){
+				for (int i=0;i<count;i++){
 					textR[i].enabled = false;
 					spriteR[i].enabled = false;
 					texObj[i].myR.enabled = false;
 					backgroundR[i].enabled = false;
 				}
 				
-				displayedIndex = 0;
+				if (displayedIndex == count){
+					displayedIndex = 0;
+				}
 				
 			});
 		}
