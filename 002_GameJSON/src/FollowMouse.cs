@@ -37,6 +37,8 @@ public class FollowMouse : iMonoBehaviour
 		if (Input.touchCount != 0)
 			myT.position = GUILib.screenToGUIWorldPos(Input.touches[0].position.x, Input.touches[0].position.y + GUILibObject.wholeScreenHeightInPixel * 0.03f, myT.position.z);
 
+		_camControl = camControl;
+
 		enabled = true;
 		myR.enabled = true;
 
