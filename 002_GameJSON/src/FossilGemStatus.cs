@@ -114,7 +114,7 @@ public class FossilGemStatus : GemStatus
 			BombTouched();
 		}
 
-		if(xIndex == puzzleGem.colIndex && yIndex == puzzleGem.rowIndex)
+		else if(xIndex == puzzleGem.colIndex && yIndex == puzzleGem.rowIndex)
 		{
 			instantStop = true;
 			BombTouched();
@@ -195,6 +195,8 @@ public class FossilGemStatus : GemStatus
 		SkillInstance.movingGemEvent 				-= MovingGemFunc;
 		SkillInstance.fingerDownEvent -= FingerDownFunc;
 		SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundEvent; 
+		if(cyg != null)
+			cyg.dieEvent -= DieFunc;
 	}
 	
 	protected override void _Save (int[] saveArray, ref int saveArrayCounter)
