@@ -99,9 +99,6 @@ public class FreezeEnemyAndChangeElementStatus : EnemyStatus {
             }
 		}
 
-		if(_attackPercent > 0){
-			SkillInstance.performPlayerAttackEvent += PerformPlayerAttackFunc;
-		}
         _isPureControlSkill = saveArray[saveArrayCounter++] == 0 ? false : true;
         _iconIndex = (IconIndex) saveArray[saveArrayCounter++];
 	}
@@ -291,7 +288,7 @@ public class FreezeEnemyAndChangeElementStatus : EnemyStatus {
 			}
 		}
 		// The enemy is restored now, and the status stays until its next attack is seen.
-		if(turnLeft <= 0){
+		if(turnLeft <= 0 && !partialDeactivated){
 			DeActivate();
 			partialDeactivated = true;
 			SkillInstance.separateEnemyAttackEvent += SeparateEnemyAttackFunc;
