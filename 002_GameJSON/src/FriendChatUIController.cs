@@ -234,6 +234,9 @@ public class FriendChatUIController : MonoBehaviour
 		if(!forceKill && isOnHolding){
 			return;
 		}
+		if(!isOnHolding){
+			sendQueue.Clear();
+		}
 		back_Btn.CleanEvents();
 
 		if(_onExit != null){
@@ -452,7 +455,7 @@ public class FriendChatUIController : MonoBehaviour
 			SetHoldUpState(false);
 		}
 		isOnHolding = false;
-		Watchdog.Log("FAIL!!! conversationObject.mailList.Count: " + conversationObject.mailList.Count);
+		Watchdog.Log("FAIL!!! conversationObject.mailList.Count: " + (conversationObject != null ? conversationObject.mailList.Count : 0));
 	}
 
 	public void SetHoldUpState(bool in_isHolding){
