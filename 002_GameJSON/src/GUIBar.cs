@@ -150,6 +150,7 @@ public class GUIBar : AnimateEffect {
 		// Stops any animation in progress; the bar stays at its partially animated size.
 		UpdateControl.myEvent -= _UpdateEnlarging;
 		UpdateControl.myEvent -= _UpdateShrinking;
+		_isUpdating = 0;
 		myR.enabled = false;
 		myR2.enabled = false;
 		myR3.enabled = false;
