@@ -189,7 +189,6 @@ public partial class GUILibObject : GUILibObjectPlugin
 	public static void DisableGUIButtonWithoutCount(){ //for dialog only, user can not reenable GUIButton by EnableGUIButton()
 		if(_enableGUIButtonCounter == 0){
 			detectGUIButton.enabled = false;
-			_enableGUIButtonCounter--;
 		}
 	}
 
