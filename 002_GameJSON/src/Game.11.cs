@@ -515,7 +515,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             // and a smaller id (-2) give +2, so x sorts after y.
             return 8 * x.expressDisplayType.CompareTo(y.expressDisplayType) + 4 * x.startTime.CompareTo(y.startTime) + 2 * x.stageId.CompareTo(y.stageId);
         }
-        return -1;
+        return (y != null && y.isAvailable) ? -1 : 0;
     }
 
     /// <summary>
@@ -557,7 +557,8 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 			fbCheckupImgTex = returnTexture;
 		}
 
-        GameObject.Destroy(fbCheckupImgTex);
+        if (fbCheckupImgTex != returnTexture)
+            GameObject.Destroy(fbCheckupImgTex);
         returnTexture = null;
         GameObject.Destroy(returnTexture);
     }
@@ -876,7 +877,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
     static public Wave FindWaveById(int index)
     {
 		// A negative index returns null.
-		if (index >= 0 && runtimeData.currentFloor.waves.Count > (index+1))
+		if (index >= 0 && runtimeData.currentFloor.waves.Count > index)
         {
 			return runtimeData.currentFloor.waves[index];
         }
