@@ -199,9 +199,10 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 		ChatManager.onMessage += ChatMessageArrived;
 
 		ChatManager.onMessage += ChatUIController.AddMessage;
-		// PushChat.Show is added on each connect, so every reconnect without a reset adds another
-		// copy and pushes each message once more.
+		// PushChat.Show is added on each connect after removing any earlier copy, so it stays
+		// subscribed only once across reconnects.
 		ChatManager.onConnected += () => {
+			ChatManager.onMessage -= PushChat.Show;
 			ChatManager.onMessage += PushChat.Show;
 		};
 	}
