@@ -809,9 +809,8 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                     {
                         ArenaManager.GetInstance().floorEnterDetail.GetLeaderUser().battlePoint = Game.runtimeData.currentFloor.floorBpMin;
                     }
-                    // Unlike the check above, floorEnterDetail is not null-checked here, so a null
-                    // detail throws when floorBpMin is positive.
-                    if (ArenaManager.GetInstance().floorEnterDetail.user != null)
+                    // As above, floorEnterDetail is null-checked before its user is read.
+                    if (ArenaManager.GetInstance().floorEnterDetail != null && ArenaManager.GetInstance().floorEnterDetail.user != null)
                     {
                         if (ArenaManager.GetInstance().floorEnterDetail.user.currentTeam != null)
                         {
