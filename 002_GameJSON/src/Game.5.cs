@@ -178,15 +178,15 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
                     // cardIds takes precedence, and a single card is used only when that list is
                     // missing. If neither is present, onSuccess gets an empty list.
-                    if (json.data.cardIds != null)
+                    if (json.data != null && json.data.cardIds != null)
                     {
                         cardIds = json.data.cardIds.ToList();
                     }
-                    else if (json.data.card != null)
+                    else if (json.data != null && json.data.card != null)
                     {
                         cardIds.Add(json.data.card.cardId);
                     }
-                    getCompensatedDiamond = json.data.cardCompensated;
+                    getCompensatedDiamond = json.data != null ? json.data.cardCompensated : 0;
                     SetUser(json);
                     RunAction(onSuccess, getCompensatedDiamond, cardIds);
                 }
