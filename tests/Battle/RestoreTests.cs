@@ -105,6 +105,23 @@ public class RestoreTests
 		Restart(true);
 	}
 
+	// A card's pending attack-up (its team's flag, set when a listed card used its skill) is saved as it stands and is
+	// still pending after the save (the battle saves after every skill and round).
+	[Fact]
+	public void PendingAttackUpIsSavedAndKept()
+	{
+		AttackUpAfterActivatedActiveSkillForMonsterIds skill = new AttackUpAfterActivatedActiveSkillForMonsterIds(new[] { -1 }, 1.5f);
+		int counter = 0;
+		skill.Load(new[] { 0, 1, 0, 0, 0, 0 }, ref counter);
+		int[] saved = new int[6], again = new int[6];
+		counter = 0;
+		skill.Save(saved, ref counter);
+		counter = 0;
+		skill.Save(again, ref counter);
+		Assert.Equal(new[] { 0, 1, 0, 0, 0, 0 }, saved);
+		Assert.Equal(saved, again);
+	}
+
 	// Frames until done, waited for in real time: the server's replies come over the network (a loaded machine is slow).
 	static void Until(Func<bool> done)
 	{

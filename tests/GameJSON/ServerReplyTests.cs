@@ -44,4 +44,17 @@ public class ServerReplyTests
 		Assert.NotSame(before, PopUpDialog.instance);
 		Assert.Equal(Locale.t("DIALOG_19"), PopUpDialog.instance.db.Message);
 	}
+
+	// The check-in schedule as the client reads it: a MONSTER_SKIN reward (33) after a reward of
+	// another type keeps its cards in its own monster list.
+	[Fact]
+	public void CheckinScheduleKeepsSkinCardsAfterOtherRewards()
+	{
+		var manager = new DailyCheckinV13Manager(new GameJSON.V13CheckinData {
+			fourteenDaysRewards = new[] { "14|1|100", "28|33|101,5,2,0#102,1,1,0" },
+			twentyEightDaysRewards = new[] { "28|1|100", "56|33|103,1,1,0" } });
+		Assert.Single(manager.FourteenDayRewardMonsters);
+		Assert.Equal(new[] { 101, 102 }, manager.FourteenDayRewardMonsters[0].ConvertAll(c => c.monsterId));
+		Assert.Equal(103, manager.TwentyEightDayRewardMonsters[0][0].monsterId);
+	}
 }

@@ -117,4 +117,14 @@ public class MiniGameTests
 			Assert.Null(GameObject.Find("MiniGameButton"));
 		});
 	}
+
+	[Fact]
+	public void ReboundAndDefenceFeverSkillRaisesRecoveryNotAttack()
+	{
+		// fever skill type 28 (rebound + defence): values[5] 50 -> defence (the recovery slot, as type 2) x1.5
+		FeverSkill.ValuesArray(new FeverSkillObject(28, "0,0,0,0,50,20", 0));
+		SO_IncreaseAbility up = (SO_IncreaseAbility)((GenericPlayerStatusFS)FeverSkill.FeverSkillInit(28, 0))._skillOutcome[0];
+		Assert.Equal(1f, up._attackRate);
+		Assert.Equal(1.5f, up._recoverRate);
+	}
 }

@@ -30,4 +30,24 @@ public class CoopEmojiTests
 			Assert.DoesNotContain(printed, line => line.Contains("Exception"));
 		}
 	}
+
+	// Issue 51: fewer than nine chosen and the fill-up confirmed, with no other collected emoji to fill with (the
+	// stand-in's login gives none): the chosen ones are saved as they are, nothing thrown.
+	[Fact]
+	public void FewerThanNineChosenAreSavedWhenNothingIsLeftToFillWith()
+	{
+		List<string> printed = new List<string>();
+		using (LocalGameServer server = LoginTests._Start(printed, true))
+		{
+			IMPlayerPrefManager.SetString("RUNTIME_EMOJI_SETTING", "3,2");
+			bool done = false;
+			Game.Login(() => done = true);
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !done; ) EngineHost.Step(0.02f);
+
+			LoginTests._Input(printed, "view COOPPLAY_NORMALMENU", "tap MENU_199", "tap OK", "tap OK");
+			Assert.EndsWith(": view COOPPLAY_NORMALMENU shown", printed.FindLast(line => line.Contains(": view ")));
+			Assert.Equal("3,2", IMPlayerPrefManager.GetString("RUNTIME_EMOJI_SETTING", string.Empty));
+			Assert.DoesNotContain(printed, line => line.Contains("Exception"));
+		}
+	}
 }

@@ -83,4 +83,15 @@ public class GuildChatTests
 			Environment.SetEnvironmentVariable(LocalIrcServer.AddressVariable, null);   // a later test's login joins no chat of a server gone
 		}
 	}
+
+	[Fact]
+	public void ChatPushIsAttachedOnceAcrossReconnects()
+	{
+		// Game's chat events as its start attaches them, then the chat connects and connects again (a dropped line):
+		// each arriving line is pushed once.
+		typeof(Game).GetMethod("AttachChatEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+		ChatManager.onConnected();
+		ChatManager.onConnected();
+		Assert.Single(ChatManager.onMessage.GetInvocationList(), d => d.Method.DeclaringType == typeof(PushChat));
+	}
 }

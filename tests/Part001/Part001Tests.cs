@@ -225,6 +225,20 @@ public class Part001Tests
 	}
 
 	[Fact]
+	public void RandLibOverrideSeedReadsTheOverrideCursorWhileOverriding()
+	{
+		// Co-op refills draw with a seed: while overriding, each draw takes the next override entry (23, then 24).
+		RandLib.isOverride = true;
+		RandLib.SetOverrideSequenceIndex(22);
+		int first = RandLib.RangeWithOverrideSeed(0, 10, 3);
+		float second = RandLib.RangeWithOverrideSeed(0f, 10f, 3);
+		RandLib.isOverride = false;
+		Assert.Equal(7, first);
+		Near(2.577491f, second);
+		Assert.Equal(24, RandLib._additionalSeed[RandLib.overrideSequence]);
+	}
+
+	[Fact]
 	public void ManagedFloatAndBoolCombineKeyedModifiers()
 	{
 		ManagedFloat mulFirst = new ManagedFloat(10), addFirst = new ManagedFloat(10, true);
@@ -304,6 +318,40 @@ public class Part001Tests
 		TouchAt(center, TouchPhase.Began);
 		Assert.False(detection.enabled);
 		Assert.Equal(new[] { "down button", "pos 0", "global up", "up -1" }, log.ToArray());
+	}
+
+	[Fact]
+	public void ButtonDetectionAndCamControlIgnoreStaleAndBlockedPresses()
+	{
+		EngineHost.Reset();
+		GameObject cam = new GameObject("cam");
+		cam.transform.position = new Vector3(0, 0, -10);
+		cam.AddComponent<Camera>().orthographic = true;
+		cam.AddComponent<ButtonDetection>();
+		GameObject button = new GameObject("button");
+		button.layer = 8;
+		button.AddComponent<BoxCollider>();
+		int ups = 0;
+		button.AddComponent<GUI_Button>().buttonUpEvent += (t, i) => ups++;
+		Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		// Pressed on the button and released off it, then pressed on empty space and released over it: no click.
+		TouchAt(center, TouchPhase.Began);
+		TouchAt(Vector2.zero, TouchPhase.Ended);
+		TouchAt(Vector2.zero, TouchPhase.Began);
+		TouchAt(center, TouchPhase.Ended);
+		Assert.Equal(0, ups);
+
+		// A camera set up while all input is off gets its detector off too, until input comes back.
+		CamControl.DisableAllInput("dialog");
+		GameObject late = new GameObject("late");
+		late.AddComponent<Camera>();
+		ButtonDetection lateDetection = late.AddComponent<ButtonDetection>();
+		TestCam lateCam = late.AddComponent<TestCam>();
+		lateCam.Init();
+		Assert.False(lateDetection.enabled);
+		CamControl.EnableAllInput("dialog");
+		Assert.True(lateDetection.enabled);
+		lateCam.Destroy();
 	}
 
 	class TestCam : CamControl

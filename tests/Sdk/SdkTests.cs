@@ -45,5 +45,15 @@ public class SdkTests
 		Assert.Equal(1, ended);
 		Assert.False(ui.enabled);
 		Assert.Equal("wait", ui.text_tk2ds.CurrentSprite.name);
+
+		// An end callback that starts the next countdown: that one runs and fires its own callback.
+		int chained = 0;
+		ui.StartCoutDown(1f, "skip", "multiplay_counter_button", false,
+			() => ui.StartCoutDown(2f, "OK", "multiplay_counter_button", false, () => chained++));
+		EngineHost.RunFrames(10, 0.1f);
+		Assert.True(ui.enabled);
+		Assert.Equal("OK", ui.text_tk2ds.CurrentSprite.name);
+		EngineHost.RunFrames(30, 0.1f);
+		Assert.Equal(1, chained);
 	}
 }

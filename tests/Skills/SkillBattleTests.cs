@@ -145,6 +145,32 @@ public class SkillBattleTests
 	}
 
 	[Fact]
+	public void MoveTimeSkillAddsTimeOnlyWhileActive()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 1, 1, 0, 1));
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];
+				Unmatched();
+				Move();
+				float plain = Puzzle.protectedData.timeBarCountDownTime;
+				// attack x1, 3 s more to move gems while active
+				AddAttack_moveGemTime skill = new AddAttack_moveGemTime(1f, 3f);
+				skill.Activate(card);
+				Unmatched();
+				Move();
+				Assert.Equal(plain + 3f, Puzzle.protectedData.timeBarCountDownTime);
+				skill.DeActivate(card);
+				Unmatched();
+				Move();
+				Assert.Equal(plain, Puzzle.protectedData.timeBarCountDownTime);
+			}
+		});
+	}
+
+	[Fact]
 	public void LeaderSkillDoublesTheTeamsHP()
 	{
 		Run(() =>
@@ -188,5 +214,149 @@ public class SkillBattleTests
 				Assert.Equal(570f, PlayerData.mCurrentHP);   // 5% of 600
 			}
 		});
+	}
+
+	// The HP bar's flash when a heal fills the team's HP (AddBlood, EraseGemAndDamage_V3, CreateOrChangeGemSkill): the
+	// bar's sprites step through the colours with the curve the callers name (one that keeps no drift), without an
+	// exception in any frame.
+	[Fact]
+	public void FullHPFlashStepsTheBarsColours()
+	{
+		Run(() =>
+		{
+			EngineHost.Reset();
+			GameObject bar = new GameObject("newHPBar");
+			tk2dSprite sprite = new GameObject("sprite").AddComponent<tk2dSprite>();
+			sprite.transform.parent = bar.transform;
+			Color[] colors = { new Color(1, 1, 1, 1), new Color(1, 1, 1, 0.5f), new Color(1, 1, 1, 1) };
+			bar.AddComponent<Animate_TKSpriteColor>().init(colors, 0.5f, CurveMode.SinCurve);
+			EngineHost.RunFrames(40);
+			Assert.Equal(colors[1], sprite.color);
+		});
+	}
+
+	[Fact]
+	public void SurvivePassiveKeepsItsLimitAndIgnoresPreviews()
+	{
+		VoidDelegateRefFloatMB1 kept = SkillInstance.alterToPlayerDamage3Event;
+		SkillInstance.alterToPlayerDamage3Event = null;
+		try
+		{
+			PlayerData.mMaxHP = 1000f;
+			PlayerData.mCurrentHP = 600f;
+			new CanSurviveWhenHPOver_V2(0.5f, surviveTime: 1).Activate(null);
+			// two previews of a lethal hit: each leaves 1 HP, and a preview uses up no survival
+			for (int i = 0; i < 2; i++)
+			{
+				float damage = -700f;
+				SkillInstance.alterToPlayerDamage3Event(ref damage, null, 1, false, 0, false, false, true);
+				Assert.Equal(-599f, damage);
+			}
+		}
+		finally
+		{
+			SkillInstance.alterToPlayerDamage3Event = kept;
+		}
+	}
+
+	// Issue 51: a card's pattern-45 skill with its six gems all on the bottom row: the centre is on the bottom row, so
+	// the gems gather upward from it (the centre and one beside it on the row, four in the two rows above), none off
+	// the board.
+	[Fact]
+	public void PatternSkillWithItsCentreOnTheBottomRowGathersUpward()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 1, 1, 0, 1));
+				Unmatched();
+				for (int cell = 24; cell < 30; cell++) Puzzle.instance.puzzleGems[cell].changeElement(6);
+				new ChangeElementWithPatternAS(6, 45, false, new ElectricGemStatus()).Activate(Labyrinth.LevelPlayerMonster[0]);
+
+				Assert.Equal(6, Count(6));
+				Assert.Equal(4, Puzzle.instance.puzzleGems.Take(24).Count(g => g.element == 6));
+			}
+		});
+	}
+
+	// A passive shared by its group on the leader and the helper, turned off in the order it was
+	// turned on (as PassiveSkill2.DeActivatePassiveSkill does): no handler of either copy stays.
+	[Fact]
+	public void GroupPassiveOnLeaderAndHelperLeavesNoHandlerWhenTurnedOff()
+	{
+		PassiveSkill2 leaderBefore = Labyrinth.leaderPassiveSkill, helperBefore = Labyrinth.helperPassiveSkill;
+		VoidDelegate attackBefore = SkillInstance.performPlayerAttackEvent;
+		VoidDelegateIntIntIntV3 eatBefore = SkillInstance.eatComboEvent;
+		try
+		{
+			foreach (var pair in new[] {
+				new PassiveSkill2[] { new CriticalHitByAteElementGem(0.2f, 2f, 1), new CriticalHitByAteElementGem(0.2f, 2f, 1) },
+				new PassiveSkill2[] { new RecoverByGem(1f, 1, 0), new RecoverByGem(1f, 1, 0) } })
+			{
+				Labyrinth.leaderPassiveSkill = pair[0];
+				Labyrinth.helperPassiveSkill = pair[1];
+				PassiveSkill2.activeAndRepeat[(int)pair[0].groupId] = 0;
+				pair[0].Activate(null);
+				pair[1].Activate(null);
+				pair[0].DeActivate(null);
+				pair[1].DeActivate(null);
+			}
+			Assert.Equal(attackBefore, SkillInstance.performPlayerAttackEvent);
+			Assert.Equal(eatBefore, SkillInstance.eatComboEvent);
+		}
+		finally
+		{
+			Labyrinth.leaderPassiveSkill = leaderBefore;
+			Labyrinth.helperPassiveSkill = helperBefore;
+			SkillInstance.performPlayerAttackEvent = attackBefore;
+			SkillInstance.eatComboEvent = eatBefore;
+		}
+	}
+
+	// A leader skill choosing its outcome when the finger lifts (DiffTimeDiffAbility): a whole round that ends before
+	// any lift since it started (the zone ended by a card's skill: Labyrinth.EndBattleZone) has nothing to undo.
+	[Fact]
+	public void TimeBarSkillRoundEndedWithoutAMove()
+	{
+		VoidDelegate others = SkillInstance.endWholeRoundEvent;
+		SkillInstance.endWholeRoundEvent = null;
+		DiffTimeDiffAbility skill = new DiffTimeDiffAbility(new SkillOutcome[6]);
+		try
+		{
+			skill.Activate(null);
+			SkillInstance.EndWholeRoundEvent();
+		}
+		finally
+		{
+			skill.DeActivate(null);
+			SkillInstance.endWholeRoundEvent = others;
+		}
+	}
+
+	[Fact]
+	public void ColumnDropTeamSkillWithNoColumnLeavesOtherForcedDrops()
+	{
+		// team skill 375 (water drops for erased columns): no column erased this move, while another skill already
+		// forces 3 fire drops
+		EraseColumnAmendDropGem_TS skill = new EraseColumnAmendDropGem_TS(null, 1, 5, true, false, 1, 5);
+		VoidDelegate before = SkillInstance.eventCalledBeforeNewGemMoveDown;
+		SkillInstance.eventCalledBeforeNewGemMoveDown = null;
+		int[] drops = Puzzle.protectedData.mustDropNumOfLv1.GetArray();
+		try
+		{
+			skill.Activate(0, null, 375, null);
+			Puzzle.protectedData.mustDropNumOfLv1.Set(new int[drops.Length]);
+			Puzzle.protectedData.mustDropNumOfLv1[2] = 3;
+			SkillInstance.eventCalledBeforeNewGemMoveDown();
+			Assert.Equal(0, Puzzle.protectedData.mustDropNumOfLv1[1]);
+			Assert.Equal(3, Puzzle.protectedData.mustDropNumOfLv1[2]);
+		}
+		finally
+		{
+			skill.DeActivate();
+			SkillInstance.eventCalledBeforeNewGemMoveDown = before;
+			Puzzle.protectedData.mustDropNumOfLv1.Set(drops);
+		}
 	}
 }

@@ -60,4 +60,15 @@ public class GuildMembershipTests
 			Assert.Equal(1, Game.runtimeData.user.guildId);
 		}
 	}
+
+	[Fact]
+	public void UserWithNoGuildInTheReplyIsNoMember()
+	{
+		BaseUser user = new BaseUser();
+		user.SetInfo(new GameJSON.BaseUser() { uid = 7, guildId = 3, guild = new GameJSON.Guild() { guildId = 3, leaderUid = 7 } });
+		Assert.True(user.isGuildLeader);
+		user.SetInfo(new GameJSON.BaseUser() { uid = 7 });
+		Assert.False(user.isGuildMember);
+		Assert.Equal(0, user.guildId);
+	}
 }
