@@ -223,8 +223,8 @@ public class ViewsTests
 			return null; } },
 		// the tutorial's shop step (WorldMap_GamePlayResult_Actions) switches to the patcher while the patch is not done (the
 		// test took it at the boot): the patcher takes it and goes on to the world map once it is done
-		{ ViewIndex.PATCHER, () => { for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end && ResourcesManager.PatchManager.onFinish != null; )
-				EngineHost.Step(0.02f);   // the boot's patch over (its end runs on a timer)
+		{ ViewIndex.PATCHER, () => { for (int frame = 0; frame < 100 && ResourcesManager.PatchManager.onFinish != null; frame++)
+				EngineHost.Step(0.02f);   // the boot's patch over (its end runs on a game-time timer, however slow the machine)
 			ResourcesManager.PatchManager.SwitchStatus(ResourcesManager.PatchManager.Status.IDLE);
 			return null; } },
 		{ ViewIndex.WORLDMAP_WORLD_MAP, () => { for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end
