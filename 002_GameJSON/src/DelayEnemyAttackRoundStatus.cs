@@ -139,7 +139,7 @@ public class DelayEnemyAttackRoundStatus : EnemyStatus
         }
         // Instead of ending, it waits for the enemy's attack so the delay is not lost
         // mid-countdown.
-        if (turnLeft <= 0)
+        if (turnLeft <= 0 && !partialDeactivated)
         {
             DeActivate();
             partialDeactivated = true;

@@ -72,7 +72,7 @@ public class HypnosisStatus : EnemyStatus
 		{
 			return true;
 		}
-		if (turnLeft <= 0)
+		if (turnLeft <= 0 && !partialDeactivated)
 		{
 			DeActivate();
 			partialDeactivated = true;

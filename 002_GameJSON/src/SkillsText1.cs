@@ -73,7 +73,7 @@ public class TurnEnemyStatus : EnemyStatus
         }
         // At zero turns the redirect handler is removed, and a second handler waits for this
         // enemy's next attack before the status may end.
-        if (turnLeft <= 0)
+        if (turnLeft <= 0 && !partialDeactivated)
         {
             DeActivate();
             partialDeactivated = true;
