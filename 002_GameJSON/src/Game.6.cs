@@ -463,7 +463,7 @@ public partial class Game : IProfilingDelegate
 						diamond = json.data.diamondCompensated;
 					}
 					
-					soulAmount = json.data.claimedSoul;
+					if (json.data != null) soulAmount = json.data.claimedSoul;
 					
 					// Runs after SetUser and SetRewards, so it sees the state both of them wrote.
 					StoreSimpleUserData();
@@ -651,6 +651,7 @@ public partial class Game : IProfilingDelegate
 			request => {
 			RespondChecker.Validate<GuildWarfareLogin> (
 				request, (respondCode, json) => {
+				NetworkCompleted (null);
 				switch (respondCode) {
 				case RespondChecker.RESULT_SUCCESS:
 					SetUser(json);
