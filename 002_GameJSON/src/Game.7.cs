@@ -577,12 +577,12 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                     }
                     RunAction(onSuccess, claimRewardResult);
                     break;
-                // This response code triggers onFail. Any other unlisted code calls neither
-                // callback, so the caller is never told of the failure.
+                // This response code triggers onFail, as does any other unlisted code.
                 case (int)API.RespondCode.UserRewardClaimAllRespond.BUMBER_ADDED:
                     RunAction(onFail);
                     break;
                 default:
+                    RunAction(onFail);
                     break;
                 }
             });
