@@ -318,10 +318,13 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 			postData.Add( "team", string.Join( ",", team.ToArray() ) );
 		}
 
-		// The response is applied without checking respondCode, and there is no
-		// NetworkWaiting/NetworkCompleted pair around this request.
+		// There is no NetworkWaiting/NetworkCompleted pair around this request.
 		API.Request( "arena/team/default", postData, delegate ( URLRequest request ) {
 			RespondChecker.Validate < GameJSON.ArenaSettings > ( request, delegate ( int respondCode, GameJSON.ArenaSettings json ) {
+				if( respondCode != RespondChecker.SUCCESS ) {
+					RunAction( onFail );
+					return;
+				}
 				SetArenaDefaultTeam( json );
 				RunAction( onSuccess );
 			});
