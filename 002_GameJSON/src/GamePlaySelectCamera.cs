@@ -98,6 +98,7 @@ public class GamePlaySelectCamera : iMonoBehaviour {
 					tmpMyGUIButton.ButtonUpEvent(clickedPoint.transform, -1);
 				}
 			}
+			currentDownGUIButton = null;
 		}
 		else if(InputHandler.GetMouseButton())
 		{
