@@ -22,6 +22,7 @@ public abstract class GamePlaySelect_UI : MonoBehaviour
 
     protected VoidDelegateMIntArray _actionForMultipleChoose;
     bool multipleReturned = false;
+    bool multipleMode = false;
 
     public virtual void Init()
     {
@@ -44,6 +45,7 @@ public abstract class GamePlaySelect_UI : MonoBehaviour
     public virtual void Show(OBDEZA.MBoolArray canSelect, VoidDelegateInt actionForSignleChoose)
     {
         value = new int[1];
+        multipleMode = false;
         _actionForSignleChoose = actionForSignleChoose;
         gameObject.SetActive(true);
         selectedNum = 0;
@@ -99,12 +101,12 @@ public abstract class GamePlaySelect_UI : MonoBehaviour
     {
         // A single choice of 0 or below is not returned, and the overlay stays open. Disable runs
         // before the callback, so the callback may show the overlay again.
-        if (value.Length == 1 && value[0] > 0)
+        if (!multipleMode && value.Length == 1 && value[0] > 0)
         {
             Disable();
             _actionForSignleChoose(value[0]);
         }
-        else if (value.Length > 1 && selectedNum == value.Length && !multipleReturned)
+        else if (multipleMode && selectedNum == value.Length && !multipleReturned)
         {
             // The flag stops a repeat once all slots are full. GUI buttons stay off for the 0.6 s
             // until ReturnForMultipleValue turns them back on. Invoke finds that method by name,
@@ -118,6 +120,7 @@ public abstract class GamePlaySelect_UI : MonoBehaviour
     public virtual void Show_ForMutlipleSelect(OBDEZA.MBoolArray canSelect, int selectTimes, VoidDelegateMIntArray actionForMultipleChoose)
     {
         value = new int[selectTimes];
+        multipleMode = true;
         _actionForMultipleChoose = actionForMultipleChoose;
         gameObject.SetActive(true);
 
