@@ -184,6 +184,7 @@ public class GameStateManager
                 string fullKey = _cacheKeyPrefix + key;
                 string newData = ZentaTix.Checksum.GetHash(value, Core.Config.HASH_VERSION > 0 ? Core.Config.HASH_VERSION.ToString() : string.Empty) + value;
                 IMPlayerPrefManager.SetString(fullKey, newData);
+                _cacheStrings[key] = newData;
             }
             // The marker makes later calls skip the migration.
             IMPlayerPrefManager.SetInt("MH_CACHE_HASH_SUPPORT", 1);
