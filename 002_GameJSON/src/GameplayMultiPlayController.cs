@@ -76,7 +76,7 @@ public class GameplayMultiPlayController : FloorAttribute
 
     /// <summary>
     /// Registers this as the live instance and wires every gameplay event; ExitGameplayFunc clears
-    /// _instance and removes only the exit handler.
+    /// _instance and removes the SkillInstance handlers.
     /// </summary>
     private void Init()
     {
@@ -392,6 +392,13 @@ public class GameplayMultiPlayController : FloorAttribute
         _instance = null;
         
         SkillInstance.exitGameplayEvent -= ExitGameplayFunc;
+        SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+        SkillInstance.gameOverEvent -= this.GameOverFunc;
+        SkillInstance.retrySuccessEvent -= this.RetrySuccessFunc;
+        SkillInstance.fingerUpEvent -= this.FingerUpFunc;
+        SkillInstance.endBattleZoneEvent -= this.EndBattleZoneFunc;
+        SkillInstance.enterBattleZoneEvent -= EnterBattleZoneFunc_ForceFirstUpdate;
+        SkillInstance.enterBattleZoneEvent -= EnterBattleZoneEvent;
 
         if (coRoutineObj != null)
             UnityEngine.Object.Destroy(coRoutineObj.gameObject);
