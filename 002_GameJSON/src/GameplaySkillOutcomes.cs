@@ -346,7 +346,7 @@ public class SO_EmptiveHideGem : SkillOutcome
 		{
 			return;
 		}
-		// The counter is not advanced here; the gem flags are read at the offset counter + 1 + i.
+		// The counter is advanced after the loop; the gem flags are read at the offset counter + 1 + i.
 		_activated = saveArray[saveArrayCounter] == 1 ? true : false;
 		for(int i = 0; i < Puzzle.numOfPuzzleGem; i++)
 		{
@@ -357,6 +357,7 @@ public class SO_EmptiveHideGem : SkillOutcome
 				Puzzle.protectedInstance.puzzleGems[i].ChangeMesh(MaterialLib.lv1GemUV[7]);
 			}
 		}
+		saveArrayCounter += 1 + Puzzle.numOfPuzzleGem;
 	}
 	private bool _isDieActive;
 	private bool _activated;
@@ -550,7 +551,7 @@ public class SO_BossAttackUP_V2 : SkillOutcome
 				// saved and used by the per-round growth.
 				_currentPercent += _percent;
 			
-				_enemyInstance.mData.mAttackManager.Multiply(_percent, this);
+				_enemyInstance.mData.mAttackManager.Multiply(_currentPercent, this);
 			    if (_showAttackEffect)
 			    {
 				    InitEffect();    
@@ -583,6 +584,11 @@ public class SO_BossAttackUP_V2 : SkillOutcome
 		// dies.
 		if (!_accumAttack)
 		{
+			SkillInstance.startProcessEnemyRoundEvent -= StartProcessEnemyRoundFunc;
+			if (_checkEveryRound)
+			{
+				_activated = false;
+			}
 			_enemyInstance.mData.mAttackManager.Remove(this);
 			if (_showAttackEffect)
 			{
@@ -777,6 +783,11 @@ public class SO_BossDefenseUPAlterToEnemyDamage : SkillOutcome
 	}
 	protected override void _DeActivate()
 	{
+		SkillInstance.alterToEnemyDamage00Event -= AlterToEnemyDamage;
+		SkillInstance.endWholeRoundEvent -= EndWholeRoundEvent;
+		SkillInstance.activateSkillAfterEnemyAppearEvent -= ActivateSkillAfterEnemyAppearEvent;
+		SkillInstance.endBattleZoneEvent -= EndBattleZoneEvent;
+		SkillInstance.dieEvent -= DieEvent;
 		_enemyInstance.mData.mDefenceManager.Remove(this);
 	}
 	private OBDEZA.MFloatParam _e_percent = new OBDEZA.MFloatParam();
