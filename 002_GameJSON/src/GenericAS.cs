@@ -52,7 +52,7 @@ public class GenericAS : ActiveSkill {
 	{
 		if(_skillOutcomes == null){
 			// Conditions and skills pair by index; a length mismatch silently does nothing.
-			if(_skillConditions.Length != _activeSkills.Length)
+			if(_skillConditions != null && _skillConditions.Length != _activeSkills.Length)
 				return;
 			if(this._skillConditions != null){
 				for(int i = 0; i < _skillConditions.Length; i++ ){
@@ -65,7 +65,7 @@ public class GenericAS : ActiveSkill {
 				}
 			}
 		}else{
-			if(_skillConditions.Length != _skillOutcomes.Length)
+			if(_skillConditions != null && _skillConditions.Length != _skillOutcomes.Length)
 				return;
 			if(this._skillConditions != null){
 				for(int i = 0; i < _skillOutcomes.Length; i++ ){
