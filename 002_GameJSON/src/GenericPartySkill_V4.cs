@@ -97,7 +97,7 @@ public class GenericPartySkill_V4 : PartySkill
         {
             // Depends on players being set by an earlier activation; the count must match the
             // count at load time.
-            for (int k = 0; k < players.Length; ++k)
+            for (int k = 0; players != null && k < players.Length; ++k)
             {
                 for (int j = 0; j < _skillOutcome.Length; ++j)
                 {
