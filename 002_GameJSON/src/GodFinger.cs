@@ -66,8 +66,9 @@ public class GodFinger : ActiveSkill
 
     void AfterSkillCancelEvent()
     {
-        // A cancelled skill re-adds this handler; repeated cancels without a use can add it more
-        // than once, and each copy reduces the cooldown.
+        // A cancelled skill re-adds this handler; any existing copy is removed first so it stays
+        // subscribed only once.
+        SkillInstance.beforeUseActiveSkillEvent -= BeforeUseActiveSkillFunc;
         SkillInstance.beforeUseActiveSkillEvent += BeforeUseActiveSkillFunc;
     }
 
@@ -265,6 +266,7 @@ public class GodFinger : ActiveSkill
         }
 
         SkillInstance.startProcessPlayerRoundEvent -= StartProcessPlayerRoundFunc;
+        SkillInstance.fingerUpEvent -= FingerUpFunc;
 
         for (int i = 0; i < go.Length; i++)
         {
