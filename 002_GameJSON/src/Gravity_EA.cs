@@ -50,6 +50,7 @@ public class Gravity_EA : NewEnemyAttribute
 
     protected override void _DeActivate()
     {
+        SkillInstance.movingGemEvent -= MoveGemFunc;
         for (int i = 0; i < goList.Count; i++)
         {
             GameObject.Destroy(goList[i]);
