@@ -92,14 +92,14 @@ public class GuildMission_SubmitCard : GuildMission
 				GuildMissionCardSlot slot = new GuildMissionCardSlot();
 				bool _done = false;
 				List<Card> cards = null;
-				// Ingredient fake cards are tried before owned cards and are not filtered by
-				// monsterId, so any unused ingredient card fills the slot first and is marked
+				// Ingredient fake cards of this monsterId are tried before owned cards, so an
+				// unused matching ingredient card fills the slot first and is marked
 				// AVAILABLE.
 				cards = Game.runtimeData.user.ingredientsInventory.CreateFakeCards();
 				cards.ForEach(delegate(Card card) {
 					// selectedCardIds is shared across all slots, so one card can fill only one
 					// slot even when several slots ask for the same monster.
-					if( !_done && !selectedCardIds.Contains(card.cardId) ){
+					if( !_done && card.monsterId == monsterId && !selectedCardIds.Contains(card.cardId) ){
 						selectedCardIds.Add( card.cardId );
 						slot.availableType = GuildMissionCardSlot.AvailableType.AVAILABLE;
 						slot.card = card;
