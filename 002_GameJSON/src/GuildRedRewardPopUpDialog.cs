@@ -238,9 +238,9 @@ public class GuildRedRewardPopUpDialog : Button
         {
             currItemCount = currItemCount + val;
         }
-        if (currItemCount >= this.maxCount)
+        if (currItemCount >= Math.Min(this.maxCount, selectedReward.remain))
         {
-            currItemCount = this.maxCount;
+            currItemCount = Math.Min(this.maxCount, selectedReward.remain);
         }
         else if (currItemCount < 0)
         {
