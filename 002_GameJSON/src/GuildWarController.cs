@@ -294,12 +294,13 @@ public class GuildWarController : MonoBehaviour, IManager, IMNotificationObserve
 		
 		if (missionItem != null)
 		{
-			// progress starts as the progress of the top battle, so SetProgress below records that
+			// progress starts as the listed progress of the same battle, so SetProgress below records that
 			// value as prevProgress before setting this item's own progress.
-			float currentProgress = 0;
-			if (_battleList.Count > 0)
+			float currentProgress = MParser.ParseToInt(ref missionItem.progress, 0);
+			foreach (GuildWarBattleInfo existing in _battleList)
 			{
-				currentProgress = _battleList[0].GetProgress(); 
+				if (existing.GetBattleId() == missionItem.battleId)
+					currentProgress = existing.GetProgress();
 			}
 			
 			string battleId = missionItem.battleId;
@@ -340,9 +341,6 @@ public class GuildWarController : MonoBehaviour, IManager, IMNotificationObserve
 		_userProfile = new GuildWarUserProfile();
 		_guildProfile = new GuildWarGuildProfile();
 		_battleList = new List<GuildWarBattleInfo>(2);
-		// Fills the profiles with fixed sample values, which stay in place until server data
-		// replaces them.
-		_TestData();
 	}
 	
 	void Start() {
