@@ -174,6 +174,9 @@ public class GuildWarfare_Info_View : GuildWarfare_ListView {
 	}
 
 	public void OnDestroy () {
+		detectArea.onFingerDown -= this._OnFingerDown;
+		iTouch.onGlobalFingerMove -= this._OnFingerMove;
+		iTouch.onGlobalFingerUp -= this._OnFingerUp;
 		_UnloadAssets();
 	}
 
@@ -188,8 +191,8 @@ public class GuildWarfare_Info_View : GuildWarfare_ListView {
 				scroll.SetEnable(false);
 				scrollRoot_T.localPosition = new Vector3(-605*index, scrollRoot_T.localPosition.y, scrollRoot_T.localPosition.z);
 			} else{
-				// Snaps toward -640 per page, while the pinned position and content width use 605.
-				scroll.OnUpdate(-640*index, false);
+				// Snaps toward -605 per page, matching the pinned position and content width.
+				scroll.OnUpdate(-605*index, false);
 			}
 		}
 	}
