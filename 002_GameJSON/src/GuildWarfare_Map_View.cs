@@ -49,17 +49,22 @@ public class GuildWarfare_Map_View : View {
     private int greenFloors = 0;
 
     private List<GuildWarfareMapFloor> _points = new List<GuildWarfareMapFloor>();
+    private bool _ratioApplied = false;
+    private bool _hoverApplied = false;
 	
 	public GuildWarfare_Map_View()
     {
 	}
 
     /// <summary>
-    /// Offsets are added to the current local positions, so every call shifts the map and container
-    /// again; it runs from both SetupTitleBar and Setup.
+    /// Offsets are added to the current local positions only on the first call; it runs from both
+    /// SetupTitleBar and Setup.
     /// </summary>
     private void SetRatio()
     {
+        if (_ratioApplied)
+            return;
+        _ratioApplied = true;
         map_GO.transform.localPosition = new Vector3(map_GO.transform.localPosition.x, map_GO.transform.localPosition.y + mapBufferY, map_GO.transform.localPosition.z);
 
         // The container's Y scale is assigned, not added, so repeated calls leave the scale
@@ -90,6 +95,11 @@ public class GuildWarfare_Map_View : View {
         blueFloors = 0;
         greenFloors = 0;
 
+        for (int lp = 0; lp < _points.Count; lp++)
+        {
+            if (_points[lp] != null)
+                Destroy(_points[lp].gameObject);
+        }
         _points.Clear();
         // Each floor entry is a '|'-separated string: field 0 is parsed as the floor id and field
         // 2 as the owning group. An entry with fewer than three fields throws, and the loop needs
@@ -206,8 +216,10 @@ public class GuildWarfare_Map_View : View {
                 gray_land_Tk2d.color = new Color(1, 1, 1, 0);
             };
 
-            // The hover offset is added to the current position, so each Setup call raises the
-            // highlight sprites again.
+            // The hover offset is added to the current position once per view instance.
+            if ( !_hoverApplied )
+            {
+            _hoverApplied = true;
             if ( red_land_Tk2d != null )
                 red_land_Tk2d.transform.localPosition = new Vector3(red_land_Tk2d.transform.localPosition.x, red_land_Tk2d.transform.localPosition.y + Common.GUILD_WARFARE_MAP_HOVER_Y, red_land_Tk2d.transform.localPosition.z );
             if ( blue_land_Tk2d != null )
@@ -216,6 +228,7 @@ public class GuildWarfare_Map_View : View {
                 green_land_Tk2d.transform.localPosition = new Vector3(green_land_Tk2d.transform.localPosition.x, green_land_Tk2d.transform.localPosition.y + Common.GUILD_WARFARE_MAP_HOVER_Y, green_land_Tk2d.transform.localPosition.z );
             if ( gray_land_Tk2d != null )
                 gray_land_Tk2d.transform.localPosition = new Vector3(gray_land_Tk2d.transform.localPosition.x, gray_land_Tk2d.transform.localPosition.y + Common.GUILD_WARFARE_MAP_HOVER_Y, gray_land_Tk2d.transform.localPosition.z );
+            }
 
             this.red_land_Btn.onFingerDown = Vector2 => {
                 red_land_Tk2d.color = new Color(1, 1, 1, 1);
@@ -230,9 +243,8 @@ public class GuildWarfare_Map_View : View {
                 gray_land_Tk2d.color = new Color(1, 1, 1, 1);
             };
 
-            // Uses += unlike the land buttons' plain assignment, so every Setup call adds another
-            // handler and one tap can trigger several reloads.
-            reloadButton.onTap += () => 
+            // Uses plain assignment like the land buttons, so a tap triggers a single reload.
+            reloadButton.onTap = () => 
             {
                 AudioController.sfx.Play(SfxId.MENUOPTION_CLICK);
                 ReloadPage();
