@@ -77,7 +77,8 @@ public class GuildWarfare_SelectHelper_View : GuildWarfare_ListView {
                 {
                     // On fetch failure an empty list makes ShouldEnterScene show the no-helper
                     // dialog and go back.
-                    _helpers = new List<Helper>();
+                    data.setParamObject(KEY_HELPERLIST, new List<Helper>());
+                    ViewController.SwitchView(ViewIndex.GUILD_WARFARE_SELECT_HELPER, data);
                 });
             }
         }
@@ -109,6 +110,12 @@ public class GuildWarfare_SelectHelper_View : GuildWarfare_ListView {
         if (Game.runtimeData.user.inventory.isAnyOneFull)
         {
             new InventoryRequire(() => { ViewController.SwitchView(viewIdentifier, _viewData); });
+            return false;
+        }
+
+        // While the helper fetch is pending, entry waits; the fetch callback switches back here.
+        if (_helpers == null)
+        {
             return false;
         }
 
