@@ -336,7 +336,7 @@ public class BuDoBattle_SelectTeam_View : View
 		List<TeamSkill> teamSkills = Team.GetAvailableTeamSkills(_currentTeam, _currentHelper);
 		titleBar.EnableButton(Locale.t("LABEL_448"), MenuTitleBar.ButtonType.TEAMSKILL, delegate()
 		{
-			_ShowTeamSkills(teamSkills);
+			_ShowTeamSkills(Team.GetAvailableTeamSkills(_currentTeam, _currentHelper));
 		});
 		titleBar.button.SetBlocked(teamSkills.Count <= 0);
 	}
@@ -759,7 +759,7 @@ public class BuDoBattle_SelectTeam_View : View
 			db.AddButton(Locale.t("LABEL_OK"), delegate{
 				Game.runtimeData.teamChanged = false;
 				ViewController.waiting = false;
-				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, _viewData);
+				ViewController.SwitchView(viewIdentifier, _viewData);
 			});
 			db.Show();
 		}
@@ -773,7 +773,7 @@ public class BuDoBattle_SelectTeam_View : View
 			db.AddButton(Locale.t("LABEL_OK"), delegate{
 				Game.runtimeData.teamChanged = false;
 				ViewController.waiting = false;
-				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, viewData);
+				ViewController.SwitchView(viewIdentifier, viewData);
 			});
 			db.Show();
 		}

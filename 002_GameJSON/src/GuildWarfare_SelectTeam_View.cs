@@ -313,7 +313,7 @@ public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProf
 
         titleBar.EnableButton(Locale.t("LABEL_448"), TOS.MenuTitleBar.ButtonType.TEAMSKILL, () =>
         {
-            _ShowTeamSkills(teamSkills);
+            _ShowTeamSkills(Team.GetAvailableTeamSkills(_currentTeam, _currentHelper));
         });
 
         titleBar.button.SetBlocked(teamSkills.Count <= 0);
@@ -680,7 +680,7 @@ public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProf
                 {
                     Game.runtimeData.teamChanged = false;
                     ViewController.waiting = false;
-                    ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, _viewData);
+                    ViewController.SwitchView(viewIdentifier, _viewData);
                 });
                 dialog.Show();
             }
@@ -695,7 +695,7 @@ public class GuildWarfare_SelectTeam_View : GuildWarfare_View, TOSProfiler.IProf
                     {
                         Game.runtimeData.teamChanged = false;
                         ViewController.waiting = false;
-                        ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, viewData);
+                        ViewController.SwitchView(viewIdentifier, viewData);
                     });
                     dialog.Show();
 

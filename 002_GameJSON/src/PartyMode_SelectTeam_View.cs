@@ -649,7 +649,7 @@ public class PartyMode_SelectTeam_View : PartyMode_View, TOSProfiler.IProfilingD
             db.AddButton(Locale.t("LABEL_OK"), () => {
                 Game.runtimeData.teamChanged = false;
                 ViewController.waiting = false;
-                ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, _viewData);
+                ViewController.SwitchView(viewIdentifier, _viewData);
             });
             db.Show();
             return;
@@ -665,7 +665,7 @@ public class PartyMode_SelectTeam_View : PartyMode_View, TOSProfiler.IProfilingD
             db.AddButton(Locale.t("LABEL_OK"), () => {
                 Game.runtimeData.teamChanged = false;
                 ViewController.waiting = false;
-                ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, viewData);
+                ViewController.SwitchView(viewIdentifier, viewData);
             });
             db.Show();
             return;
