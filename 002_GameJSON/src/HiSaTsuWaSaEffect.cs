@@ -122,7 +122,7 @@ public class HiSaTsuWaSaEffect : iMonoBehaviour
 		}
 		// Skill index of the active skill; a negative result selects the sound slot after the last
 		// normal skill.
-		int num2 = (mData != null) ? mData.mData.findNormalSkillIndexBySkillID(activeSkill.normalSkill.skillId) : 0;
+		int num2 = (mData != null && activeSkill != null) ? mData.mData.findNormalSkillIndexBySkillID(activeSkill.normalSkill.skillId) : 0;
 		if (isTransferEffect && (oriMData != null))
 		{
 			id = oriMData.mData.monsterId;
