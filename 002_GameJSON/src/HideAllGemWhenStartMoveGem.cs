@@ -78,7 +78,7 @@ public class HideAllGemWhenStartMoveGem : NewEnemyAttribute
         // The held gem is covered at touch unless it is of the exempt element.
         if (!_useMonsterElementNotHeart)
         {
-            if (Puzzle.protectedInstance.puzzleGems[index].element != 6)
+            if (!_exceptOneElement || Puzzle.protectedInstance.puzzleGems[index].element != 6)
             {
                 Puzzle.fakeCurrentGem.mesh.uv = currentUV;
             }
@@ -86,7 +86,7 @@ public class HideAllGemWhenStartMoveGem : NewEnemyAttribute
         else
         {
             _targetElement = _enemyInstance.mData.mElement;
-            if (Puzzle.protectedInstance.puzzleGems[index].element != _targetElement)
+            if (!_exceptOneElement || Puzzle.protectedInstance.puzzleGems[index].element != _targetElement)
             {
                 Puzzle.fakeCurrentGem.mesh.uv = currentUV;
             }
