@@ -100,7 +100,7 @@ public class HideGem_EA_V16 : HidedGemEA
         if (numHidden < _maxNumHided)
         {
             if (_specialPattern == 0 ||
-                _specialPattern == 2)
+                (_specialPattern == 2 && !_stopProduceHideGem))
             {
                 int usePerhideGemNo = _hideGemNoPerRound;
                 // Trimmed to the room left; for example, a cap of 5 with 4 hidden and 2 per round
@@ -121,8 +121,8 @@ public class HideGem_EA_V16 : HidedGemEA
         
     unhiddenGemIndex.Clear();        
 
-        // Pattern 2 sets the stop flag after its first hiding round, but nothing shown here reads
-        // that flag.
+        // Pattern 2 sets the stop flag after its first hiding round, so later rounds hide no more
+        // gems.
         if (_specialPattern == 2)
         {
             _stopProduceHideGem = true;
