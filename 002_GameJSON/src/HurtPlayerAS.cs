@@ -112,6 +112,7 @@ public class HurtPlayerAS : ActiveSkill
             for (int i = 0; i < avaiableInstance.Length; i++)
                 avaiableInstance[i].mData.mAttackManager.Remove(this);
             SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc;
+            _addedToAttack = false;
 
             RestoreGameplay.SaveGame();
         }
@@ -161,17 +162,11 @@ public class HurtPlayerAS : ActiveSkill
         _addedToAttack = saveArray[saveArrayCounter++] == 1 ? true : false;
         _damage = saveArray[saveArrayCounter++];
         int casterIndex = saveArray[saveArrayCounter++];
-        // Reapplies the attack bonus and the round-end hook directly, without going through
-        // managedAttributeChange.
+        // Reapplies the attack bonus and the round-end hook through managedAttributeChange.
         if (_addedToAttack && casterIndex != -1)
         {
             _caster = Labyrinth.LevelPlayerMonster[casterIndex];
-            avaiableInstance = SkillInstance.GetPlayerMonstersByType(_playerMonsterGetType, _args, _caster);
-            for (int i = 0; i < avaiableInstance.Length; i++)
-            {
-                avaiableInstance[i].mData.mAttackManager.Add(-1f * _damage, this);
-            }
-            SkillInstance.beforeEndWholeRoundEvent += BeforeEndWholeRoundFunc;
+            PlayerData.managedAttributeChange.Activate(ActivateAttackDelegate, DeactivateAttackDelegate, -99, this);
         }
     }
 }
