@@ -78,7 +78,7 @@ public class IncreaseAttackByCombo : NewEnemyAttribute
             }
             else if (i == _comboAmount.Length - 1)
             {
-                if (_comboCount >= _comboAmount[i])
+                if (_comboCount > _comboAmount[i - 1])
                 {
                     _increasePercent = _percent[i];
                     break;
@@ -86,9 +86,8 @@ public class IncreaseAttackByCombo : NewEnemyAttribute
             }
             else
             {
-                // A count between the first threshold and the second one matches no branch and
-                // keeps the previous percent.
-                if (_comboCount >= _comboAmount[i] && _comboCount < _comboAmount[i + 1])
+                // A count above the previous threshold and below the next one uses this percent.
+                if (_comboCount > _comboAmount[i - 1] && _comboCount < _comboAmount[i + 1])
                 {
                     _increasePercent = _percent[i];
                     break;
