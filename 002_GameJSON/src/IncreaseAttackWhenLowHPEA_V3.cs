@@ -163,7 +163,7 @@ public class IncreaseAttackWhenLowHPEA_V3 : NewEnemyAttribute
 	private void CalculateDefence(EnemyInstance enemyInstance)
 	{
 		float percent = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
-		if (this._isLevel2)
+		if (this._isCountDefence)
 		{
 			// The previous multiplier is removed first so they never stack across rounds.
 			enemyInstance.mData.mDefenceManager.Remove(this);
