@@ -84,12 +84,15 @@ public class InfectionGemStatus : GemStatus
                     // Treats the board as 6 columns by 5 rows, so indexes run 0 to 29.
                     int rowFormula = puzzleGem.colIndex + puzzleGem.rowIndex * 6;
                     for (int i = -1; i <= 1; i++) {
+                        if (i == 0) {
+                            continue;
+                        }
                         if (rowFormula + i >= 0 && rowFormula + i < 30 &&
-                            (rowFormula + i) / 6 == rowFormula) {
-                            nearGemIndex.Add(rowFormula);
+                            (rowFormula + i) / 6 == puzzleGem.rowIndex) {
+                            nearGemIndex.Add(rowFormula + i);
                         }
                         if (rowFormula + i * 6 >= 0 && rowFormula + i * 6 < 30) {
-                            nearGemIndex.Add(rowFormula);
+                            nearGemIndex.Add(rowFormula + i * 6);
                         }
                         // Stops looking once args[0] entries have been gathered.
                         if (nearGemIndex.Count >= _args [0]) {
@@ -110,7 +113,7 @@ public class InfectionGemStatus : GemStatus
                     }
                     // Only gems that are neither this gem nor already infected are candidates.
                     int[] shuffledIndex = RandLib.Shuffle (new OBDEZA.MIntArray(randomGemIndex.ToArray()), randomGemIndex.Count, 1, UnityEngine.Random.Range (0, 5)).ToIntArray();
-                    new GemStatus_EA (new InfectionGemStatus(InfectionType.Random_Gem, _args), new GetPuzzleGemIndex (PuzzleGemIndexGetType.INDEX, shuffledIndex));
+                    new GemStatus_EA (new InfectionGemStatus(InfectionType.Random_Gem, _args), new GetPuzzleGemIndex (PuzzleGemIndexGetType.INDEX, shuffledIndex)).Activate (null);
                     break;
             }
         }
