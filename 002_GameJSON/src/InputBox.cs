@@ -129,8 +129,8 @@ public class InputBox : MonoBehaviour
         }
 
         char[] strOrg = str.ToCharArray();
-        // Filled by the same index as strOrg, so skipped slots stay '\0' inside the string that
-        // may be built from this array.
+        // Filled by the same index as strOrg, so skipped slots stay '\0' in this array and are
+        // dropped when a string is built from it.
         char[] strNew = new char[MaxLength];
 
         //remove illegal input
@@ -138,11 +138,11 @@ public class InputBox : MonoBehaviour
         CharacterInfo cInfo = new CharacterInfo();
         for (int i = 0; i < strOrg.Length; i++)
         {
-            // Checked before the current character is counted, so str is only rebuilt once a later
-            // character sees the budget already exceeded.
+            // Checked before the current character is counted, so str is rebuilt once a later
+            // character, or the check after this loop, sees the budget already exceeded.
             if (newStrCount > MaxLength)
             {
-                str = new string(strNew);
+                str = new string(strNew).Replace("\0", string.Empty);
                 break;
             }
 
@@ -186,6 +186,11 @@ public class InputBox : MonoBehaviour
             {
                 text_TC.textmesh.gameObject.transform.localPosition = new Vector3(-(strNewLength - _boundsOfInputBoxCollider.size.x) / 2, text_TC.gameObject.transform.localPosition.y, text_TC.gameObject.transform.localPosition.z);
             }
+        }
+
+        if (newStrCount > MaxLength)
+        {
+            str = new string(strNew).Replace("\0", string.Empty);
         }
 
         //remove emoji
