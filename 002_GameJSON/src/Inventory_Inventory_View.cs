@@ -1001,7 +1001,9 @@ public class Inventory_Inventory_View : Inventory_BaseGrid_View, OBDEZA.IMNotifi
 			},
 			() =>
 			{
+				Game.ResetFloorEnterData ();
 				Game.ResetOverrideTeam ();
+				Game.runtimeData.preEnterFloorScript = string.Empty;
 				ViewController.SwitchView (viewIdentifier);
 			});
 	}
