@@ -419,6 +419,13 @@ public abstract class Inventory_Selection_View : Inventory_BaseGrid_View {
                 if (Game.runtimeData.selectionGridView.isShiftItems) {
                     Game.runtimeData.selectionGridView.selectedIds[firstDeselectIndex] = Game.runtimeData.selectionGridView.selectedIds[i];
                     Game.runtimeData.selectionGridView.selectedIngredients[firstDeselectIndex] = Game.runtimeData.selectionGridView.selectedIngredients[i];
+                    foreach (KeyValuePair<object, GridOption> kv in gridPrefab.GetAvailableItems()) {
+                        var gridViewDataCardIcon = (GridViewDataCardIcon) kv.Value;
+                        if (gridViewDataCardIcon.addOn.ingredientIndices.Contains(i)) {
+                            gridViewDataCardIcon.addOn.ingredientIndices.Remove(i);
+                            gridViewDataCardIcon.addOn.ingredientIndices.Add(firstDeselectIndex);
+                        }
+                    }
 					Game.runtimeData.selectionGridView.selectedIds[i] = -1;
                     Game.runtimeData.selectionGridView.selectedIds = Game.runtimeData.selectionGridView.selectedIds;
                     Game.runtimeData.selectionGridView.selectedIngredients[i] = null;
