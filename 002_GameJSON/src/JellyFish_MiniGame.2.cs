@@ -50,7 +50,7 @@ public partial class JellyFish_MiniGame
 
             UpdateControl.myEvent -= CheckTimeUp;
             _camControl.buttonDetection.globalMouseUpEvent -= ButtonUpFunc;
-            UpdateControl.myEvent -= CheckTimeUp;
+            UpdateControl.myEvent -= UpdateCheckMove;
             touchedBlock = null;
             lineT = null;
             linePS = null;
@@ -405,7 +405,7 @@ public partial class JellyFish_MiniGame
                 int tmpGemType = touchedBlock[0].puzzleGemM.gemType;
                 for (int i = 0; i < puzzleBlock.Length; i++)
                 {
-                    if (puzzleBlock[i].puzzleGemM.gemType == tmpGemType && !touchedBlock.Contains(puzzleBlock[i]))
+                    if (puzzleBlock[i] != null && puzzleBlock[i].puzzleGemM.gemType == tmpGemType && !touchedBlock.Contains(puzzleBlock[i]))
                     {
                         touchedBlock.Add(puzzleBlock[i]);
                         if (!haveShownText)
@@ -601,6 +601,8 @@ public partial class JellyFish_MiniGame
         {
             int xIndex = startPos[startPos.Length - 1]%puzzleWidth;
             int yIndex = startPos[startPos.Length - 1]/puzzleWidth;
+            if (puzzleBlock[startPos[0]] == null)
+                return startPos;
             int gemType = puzzleBlock[startPos[0]].puzzleGemM.gemType;
 
             int[] nextIndex = new int[2];
@@ -612,7 +614,7 @@ public partial class JellyFish_MiniGame
             if (xIndex > 0)
             {
                 tmpIndex = xIndex - 1 + yIndex*puzzleWidth;
-                if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                 {
                     if (cnt < 2)
                         nextIndex[cnt] = tmpIndex;
@@ -623,7 +625,7 @@ public partial class JellyFish_MiniGame
             if (xIndex < puzzleWidth - 1)
             {
                 tmpIndex = xIndex + 1 + yIndex*puzzleWidth;
-                if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                 {
                     if (cnt < 2)
                         nextIndex[cnt] = tmpIndex;
@@ -634,7 +636,7 @@ public partial class JellyFish_MiniGame
             if (yIndex > 0)
             {
                 tmpIndex = xIndex + yIndex*puzzleWidth - puzzleWidth;
-                if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                 {
                     if (cnt < 2)
                         nextIndex[cnt] = tmpIndex;
@@ -645,7 +647,7 @@ public partial class JellyFish_MiniGame
             if (yIndex < puzzleHeight - 1)
             {
                 tmpIndex = xIndex + yIndex*puzzleWidth + puzzleWidth;
-                if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                 {
                     if (cnt < 2)
                         nextIndex[cnt] = tmpIndex;
@@ -661,7 +663,7 @@ public partial class JellyFish_MiniGame
                 if (cnt <= 3 && yIndex > 0)
                 {
                     tmpIndex = xIndex - 1 + yIndex*puzzleWidth - puzzleWidth;
-                    if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                    if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                     {
                         if (cnt < 2)
                             nextIndex[cnt] = tmpIndex;
@@ -671,7 +673,7 @@ public partial class JellyFish_MiniGame
                 if (cnt <= 3 && yIndex < puzzleHeight - 1)
                 {
                     tmpIndex = xIndex - 1 + yIndex*puzzleWidth + puzzleWidth;
-                    if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                    if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                     {
                         if (cnt < 2)
                             nextIndex[cnt] = tmpIndex;
@@ -684,7 +686,7 @@ public partial class JellyFish_MiniGame
                 if (cnt <= 3 && yIndex > 0)
                 {
                     tmpIndex = xIndex + 1 + yIndex*puzzleWidth - puzzleWidth;
-                    if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                    if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                     {
                         if (cnt < 2)
                             nextIndex[cnt] = tmpIndex;
@@ -694,7 +696,7 @@ public partial class JellyFish_MiniGame
                 if (cnt <= 3 && yIndex < puzzleHeight - 1)
                 {
                     tmpIndex = xIndex + 1 + yIndex*puzzleWidth + puzzleWidth;
-                    if (puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
+                    if (puzzleBlock[tmpIndex] != null && puzzleBlock[tmpIndex].puzzleGemM.gemType == gemType && Array.IndexOf(startPos, tmpIndex) == -1)
                     {
                         if (cnt < 2)
                             nextIndex[cnt] = tmpIndex;
