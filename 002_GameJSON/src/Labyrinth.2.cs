@@ -127,8 +127,13 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		{
 			if (Labyrinth.statusFever[num2] != null && Labyrinth.statusFever[num2].FunctionCalledEachEndRound())
 			{
-				Labyrinth.statusFever[num2] = null;
+				for (int f = num2; f < Labyrinth.statusFever.Length - 1; f++)
+				{
+					Labyrinth.statusFever[f] = Labyrinth.statusFever[f + 1];
+				}
+				Labyrinth.statusFever[Labyrinth.statusFever.Length - 1] = null;
 				Labyrinth.statusFeverCounter--;
+				num2--;
 			}
 		}
 		for (int num3 = 0; num3 < Labyrinth.playerMonsterStatus.Length; num3++)
@@ -514,6 +519,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		for (int i = 0; i < Labyrinth.statusFeverCounter; i++)
 		{
 			Labyrinth.statusFever[i].DeActivate();
+			Labyrinth.statusFever[i] = null;
 		}
 		Labyrinth.statusFeverCounter = 0;
 	}
