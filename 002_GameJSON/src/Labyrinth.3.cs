@@ -703,10 +703,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         {
             if (PlayerData.partySkills[s] != null)
             {
-                // throwAwayFlag starts at 0 and is only raised inside this branch. The first test,
-                // throwAwayFlag > elementCTeamSkillsToReference.Count, can therefore never be
-                // true, so every skill takes the else branch.
-                if (throwAwayFlag > elementCTeamSkillsToReference.Count && elementCTeamSkillsToReference[throwAwayFlag].skillType == teamSkillsToReference[s].skillType
+                // throwAwayFlag starts at 0 and is only raised inside this branch. It walks the
+                // element change list in order, so a skill already activated in the first pass
+                // reuses that instance instead of being activated again.
+                if (throwAwayFlag < elementCTeamSkillsToReference.Count && elementCTeamSkillsToReference[throwAwayFlag].skillType == teamSkillsToReference[s].skillType
                   && elementCTeamSkillsToReference[throwAwayFlag].type == teamSkillsToReference[s].type)
                 {
                     PlayerData.partySkills[s] = tempElementChangePartySkills[throwAwayFlag];
