@@ -309,7 +309,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
         // With forceTo1Hp, 50 HP and -80 damage, value becomes -(50 - 1) = -49, leaving the player
         // at 1 HP.
-        if (PlayerData.mCurrentHP + value < 0f && forceTo1Hp)
+        if (PlayerData.mCurrentHP + value <= 0f && forceTo1Hp)
             value = -((int)PlayerData.mCurrentHP - 1);
 
         ApplyEffectToPlayer(value);
