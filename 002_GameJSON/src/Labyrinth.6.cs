@@ -473,10 +473,13 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 		
 		GuildWarfareScoreAmount_JText.myR.enabled = false;
 		guildWarfareScoreAmountIconT.gameObject.SetActive(false);
-		// Loot is shown again after the arena block, so only the guild warfare and offline blocks
-		// below can hide it for good.
-		treasureIconT.gameObject.SetActive(true);
-		itemAmount_JText.myR.enabled = true;
+		// Loot is shown again here outside the arena, so besides the arena block only the guild
+		// warfare and offline blocks below can hide it for good.
+		if(!(ArenaManager.GetInstance().isArenaGamePlay || ArenaManager.GetInstance().isArenaDanGamePlay))
+		{
+			treasureIconT.gameObject.SetActive(true);
+			itemAmount_JText.myR.enabled = true;
+		}
 		
 		if(GuildWarfareManager.GetInstance().isGuildWarfareGamePlay)
 		{
