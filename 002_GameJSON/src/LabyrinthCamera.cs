@@ -17,7 +17,7 @@ public class LabyrinthCamera : iMonoBehaviour
 	/// </summary>
 	public static void _UpdateCameraDirection()
 	{
-		if( myT.eulerAngles.y < 10 && myT.eulerAngles.y > -10 )
+		if( myT.eulerAngles.y < 10 || myT.eulerAngles.y > 350 )
 		{
 			cameraDirection = 1;
 		}
