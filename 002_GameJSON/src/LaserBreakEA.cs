@@ -35,14 +35,14 @@ public class LaserBreakEA : NewEnemyAttribute
 			{
 				if (firstAndLastLineOnly)
 				{
-					// Picks either the first line (0) or the last one: the last row when
-					// horizontal, column 5 when vertical.
-					_column[i]	= RandLib.Range(0, 2, weightIndex: 1) > 0? (isHonrizontal)? Puzzle.vertLineCount- 1: 5: 0;
+					// Picks either the first line (0) or the last one: the last row of the
+					// 5-row band when horizontal, column 5 when vertical.
+					_column[i]	= RandLib.Range(0, 2, weightIndex: 1) > 0? (isHonrizontal)? 4: 5: 0;
 				}
 				else
 				{
-					// Rows range over vertLineCount; columns always over the 6 board columns.
-					_column[i]	= RandLib.Range(0, (isHonrizontal)? Puzzle.vertLineCount: 6, weightIndex: 1);
+					// Rows range over the 5-row band; columns always over the 6 board columns.
+					_column[i]	= RandLib.Range(0, (isHonrizontal)? 5: 6, weightIndex: 1);
 				}
 			}
 		}
@@ -136,11 +136,11 @@ public class LaserBreakEA : NewEnemyAttribute
             {
                 if (_firstAndLastLineOnly)
                 {
-                    _column[i] = RandLib.Range(0, 2, weightIndex: 1) > 0 ? _isHonrizontal ? Puzzle.vertLineCount - 1 : 5 : 0;
+                    _column[i] = RandLib.Range(0, 2, weightIndex: 1) > 0 ? _isHonrizontal ? 4 : 5 : 0;
                 }
                 else
                 {
-                    _column[i] = RandLib.Range(0, _isHonrizontal ? Puzzle.vertLineCount : 6, weightIndex: 1);
+                    _column[i] = RandLib.Range(0, _isHonrizontal ? 5 : 6, weightIndex: 1);
                 }
             }
         }
