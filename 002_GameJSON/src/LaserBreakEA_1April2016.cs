@@ -128,7 +128,7 @@ public class LaserBreakEA_1April2016 : NewEnemyAttribute
         }
         currentGemXIndex = xIndex;
         currentGemYIndex = yIndex;
-        if (activateColumn == xIndex || activateRow == yIndex)
+        if (activateColumn == xIndex || (activateRow != -1 && activateRow + (Puzzle.vertLineCount > 5 ? 3 : 0) == yIndex))
         {
             if (_damageHPPercent != 0)
             {
