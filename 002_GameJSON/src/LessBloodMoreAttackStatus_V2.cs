@@ -208,7 +208,10 @@ public class LessBloodMoreAttackStatus_V2 : PlayerStatus
         // the bonus small until HP is low.
         increasePercent = ratio * Mathf.Pow((PlayerData.mMaxHP - PlayerData.mCurrentHP) / PlayerData.mMaxHP, _increasePercentFactor) + _minIncreasePercent;
         // Kept in a field so EndWholeRoundFunc can divide the same value back out.
-        _multipliedPercent = increasePercent;
+        if (_fingerUpEvent == true)
+        {
+            _multipliedPercent = increasePercent;
+        }
         bool atk = false;
         for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
         {
