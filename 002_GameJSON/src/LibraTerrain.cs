@@ -98,14 +98,18 @@ public class LibraTerrain : RepeatTerrain {
     }
 
     public override void MoveToNextPoint() {
+        // Waves missing from the map count as the last wave.
+        int _waveIndex = Labyrinth.instance.displayTotalWave;
+        if (Labyrinth.instance.displayCurrentWaveIndex.ContainsKey(Game.runtimeData.currentWaveIndex))
+            _waveIndex = Labyrinth.instance.displayCurrentWaveIndex[Game.runtimeData.currentWaveIndex];
         if (Game.runtimeData.currentWaveIndex == 0) {
             // On wave index 0 the parent is set to remaining waves × 14.76, e.g. 2 left gives
             // 29.52.
-            int _toEndPoint = Labyrinth.instance.displayTotalWave - Labyrinth.instance.displayCurrentWaveIndex[Game.runtimeData.currentWaveIndex];
+            int _toEndPoint = Labyrinth.instance.displayTotalWave - _waveIndex;
             parent.localPosition = new Vector3(0, 0, _toEndPoint * 14.76f);
         }
 
-        if (Labyrinth.instance.displayCurrentWaveIndex[Game.runtimeData.currentWaveIndex] == Labyrinth.instance.displayTotalWave && Game.runtimeData.currentFloor.stage.scene == Stage.Scene.Libra) {
+        if (_waveIndex == Labyrinth.instance.displayTotalWave && Game.runtimeData.currentFloor.stage.scene == Stage.Scene.Libra) {
             // Started by name, so renaming EnterBossWave breaks this call without a compile error.
             StartCoroutine("EnterBossWave");
         } else {
