@@ -292,6 +292,9 @@ public class ListPrefab : iMonoBehaviour {
             _itemShowCount = _adapter.Count;
         }
 
+        // the pool cannot grow after setup
+        _itemShowCount = Mathf.Min(_itemShowCount, _itemList.Count);
+
     }
 
     // Setup all items data
