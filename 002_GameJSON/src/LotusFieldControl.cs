@@ -145,6 +145,11 @@ public class LotusFieldControl : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        UpdateControl.myEvent -= lv2Flash;
+    }
+
     void Update () {
         //動畫啟動
         offsetMove += Time.deltaTime;
