@@ -36,11 +36,14 @@ public class ActiveSkillNoDamageEA : NewEnemyAttribute
 
     protected override void _Activate()
     {
-        // The default icon is shown only when no icon was given. A given icon is stored but never
-        // displayed here.
+        // The given icon is shown, or the default one when no icon was given.
         if (_iconIndex == IconIndex.NONE)
         {
             _enemyInstance.DisplayBossIcon(IconIndex.ICON203);
+        }
+        else
+        {
+            _enemyInstance.DisplayBossIcon(_iconIndex);
         }
         SkillInstance.alterToEnemyDamageAfterDefenceEvent += AlterToEnemyDamageAfterDefenceFunc;
         SkillInstance.finishHurtEnemyEvent += getHurtDamage2Func;

@@ -42,6 +42,10 @@ public class LowerHPHigherAttackCountEA : NewEnemyAttribute
         {
             _enemyInstance.DisplayBossIcon(IconIndex.ICON018);
         }
+        else
+        {
+            _enemyInstance.DisplayBossIcon(_iconIndex);
+        }
         InitEffect();
         SkillInstance.finishHurtEnemyEvent += FinishHurtEnemyFunc;
         SkillInstance.separateEnemyAttackEvent += SeparateEnemyAttackFunc;
