@@ -518,7 +518,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 				gameOption.playerTeams.Add(waitingRoom.coopTeam);
 				gameOption.playerHelpers.Add(waitingRoom.coopHelper);
 			}
-			if(waitingRoom.gameMode == MPGame.GameMode.Coop2Players ||
+			else if(waitingRoom.gameMode == MPGame.GameMode.Coop2Players ||
 				waitingRoom.gameMode == MPGame.GameMode.Coop3Players)
 			{
 				gameOption.playerTeams.Add(waitingRoom.coopTeam);
@@ -1305,13 +1305,13 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 			}
 			else if(gameRoom.teamMode == MPGame.TeamMode.SuggestTeam)
 			{
-				gameOption.playerTeams.Add(waitingRoom.suggestedTeam);
-				gameOption.playerHelpers.Add(waitingRoom.suggestedHelper);
+				gameOption.playerTeams.Add(gameRoom.suggestedTeam);
+				gameOption.playerHelpers.Add(gameRoom.suggestedHelper);
 			}
 			else if(gameRoom.teamMode == MPGame.TeamMode.CoopSplit)
 			{
-				gameOption.playerTeams.Add(waitingRoom.coopTeam);
-				gameOption.playerHelpers.Add(waitingRoom.coopHelper);
+				gameOption.playerTeams.Add(gameRoom.coopTeam);
+				gameOption.playerHelpers.Add(gameRoom.coopHelper);
 			}
 		}
 		Game.RetryCurrentFloor(onSuccess, onInsufficentDiamond, gameOption);
@@ -1361,13 +1361,13 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 			}
 			else if(gameRoom.teamMode == MPGame.TeamMode.SuggestTeam)
 			{
-				gameOption.playerTeams.Add(waitingRoom.suggestedTeam);
-				gameOption.playerHelpers.Add(waitingRoom.suggestedHelper);
+				gameOption.playerTeams.Add(gameRoom.suggestedTeam);
+				gameOption.playerHelpers.Add(gameRoom.suggestedHelper);
 			}
 			else if(gameRoom.teamMode == MPGame.TeamMode.CoopSplit)
 			{
-				gameOption.playerTeams.Add(waitingRoom.coopTeam);
-				gameOption.playerHelpers.Add(waitingRoom.coopHelper);
+				gameOption.playerTeams.Add(gameRoom.coopTeam);
+				gameOption.playerHelpers.Add(gameRoom.coopHelper);
 			}
 		}
 
@@ -1422,13 +1422,13 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 			}
 			else if(gameRoom.teamMode == MPGame.TeamMode.SuggestTeam)
 			{
-				gameOption.playerTeams.Add(waitingRoom.suggestedTeam);
-				gameOption.playerHelpers.Add(waitingRoom.suggestedHelper);
+				gameOption.playerTeams.Add(gameRoom.suggestedTeam);
+				gameOption.playerHelpers.Add(gameRoom.suggestedHelper);
 			}
 			else if(gameRoom.teamMode == MPGame.TeamMode.CoopSplit)
 			{
-				gameOption.playerTeams.Add(waitingRoom.coopTeam);
-				gameOption.playerHelpers.Add(waitingRoom.coopHelper);
+				gameOption.playerTeams.Add(gameRoom.coopTeam);
+				gameOption.playerHelpers.Add(gameRoom.coopHelper);
 			}
 		}
 

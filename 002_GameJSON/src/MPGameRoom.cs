@@ -27,6 +27,10 @@ public class MPGameRoom
 
 	private Team _masterTeam;
 	private Helper _masterHelper;
+	private Team _suggestedTeam;
+	private Helper _suggestedHelper;
+	private Team _coopTeam;
+	private Helper _coopHelper;
 
 	public MPGameRoom()
 	{
@@ -43,6 +47,10 @@ public class MPGameRoom
 		gamePlayId = room.gamePlayId;
 		_masterTeam = room.masterTeam;
 		_masterHelper = room.masterHelper;
+		_suggestedTeam = room.suggestedTeam;
+		_suggestedHelper = room.suggestedHelper;
+		_coopTeam = room.coopTeam;
+		_coopHelper = room.coopHelper;
 		masterTeamBytes = room.masterTeam != null ? room.masterTeam.ToByteArray() : null;
 		MPRoomPlayer master = room.masterPlayer;
 		masterActorId = master != null ? master.actorId : 0;
@@ -67,6 +75,26 @@ public class MPGameRoom
 	public Helper masterHelper
 	{
 		get { return _masterHelper; }
+	}
+
+	public Team suggestedTeam
+	{
+		get { return _suggestedTeam; }
+	}
+
+	public Helper suggestedHelper
+	{
+		get { return _suggestedHelper; }
+	}
+
+	public Team coopTeam
+	{
+		get { return _coopTeam; }
+	}
+
+	public Helper coopHelper
+	{
+		get { return _coopHelper; }
 	}
 
 	public MPRoomPlayer mainPlayer
