@@ -1030,7 +1030,7 @@ public class MS_MiniGame : CommonSpecialMiniGame
                             {
                                 allyCollider = srcObstacleCol[i];
                             }
-                            else if (targetCollider == null)
+                            else if (srcObstacleCol[i].ally == null && targetCollider == null)
                             {
                                 targetCollider = srcObstacleCol[i];
                             }
