@@ -125,7 +125,7 @@ public class MText : MonoBehaviour {
 			}
 		}
 		// Blanks quads left over from longer earlier text instead of destroying them.
-		for(int extraCIndex=text.Length; extraCIndex<lastTextLength; extraCIndex++){
+		for(int extraCIndex=text.Length; extraCIndex<lastTextLength && extraCIndex<charMesh.Length; extraCIndex++){
 			charMesh[extraCIndex].vertices=emptyVertices;
 		}
 		lastTextLength=text.Length;
