@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Priority stack of activations; higher priority sits at lower index and is activated last.
+/// Priority stack of activations; higher priority sits at higher index and is activated last.
 /// </summary>
 public class ManagedActivation
 {
@@ -20,8 +20,8 @@ public class ManagedActivation
         int insertIndex = -1;
         for (int i = 0; i < prioritys.Count; ++i)
         {
-            // Strictly greater, so an equal priority goes after the existing ones.
-            if (priority > prioritys[i])
+            // Strictly less, so an equal priority goes after the existing ones.
+            if (priority < prioritys[i])
             {
                 insertIndex = i;
                 prioritys.Insert(i, priority);
@@ -58,7 +58,7 @@ public class ManagedActivation
         {
             return;
         }
-        // Unwinds from the lowest priority up to and including the removed entry, then reapplies
+        // Unwinds from the highest priority down to and including the removed entry, then reapplies
         // what remains.
         for (int i = prioritys.Count - 1; i >= index; --i)
         {
