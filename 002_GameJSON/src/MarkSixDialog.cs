@@ -97,8 +97,7 @@ public class MarkSixDialog : MonoBehaviour
     void _Destroy()
     {
         Destroy(this.image.GetComponent<MeshRenderer>().material.mainTexture);
-        Destroy(this.image.GetComponent<Texture2D>());
-        Destroy(this.image.GetComponent<Texture2D>());
+        Destroy(this.image.GetComponent<MeshRenderer>().material);
         this.gameObject.SetActive(false);
         // instance still holds the destroyed object, and Unity's == null treats a destroyed object
         // as null, so GetInstance loads a new prefab next time.
