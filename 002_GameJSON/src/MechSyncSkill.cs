@@ -668,7 +668,7 @@ public class MechSyncSkill : PartySkill
 
 				_syncIcons[Labyrinth.LevelPlayerMonster[a]._team].GetComponentInChildren<tk2dTextMesh>().Commit();
 			}
-			else
+			else if(Labyrinth.LevelPlayerMonster[a] != null)
 				_currentPercentages[Labyrinth.LevelPlayerMonster[a]._team] = -1;
 		}
 
