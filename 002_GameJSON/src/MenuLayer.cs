@@ -69,6 +69,7 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 	private int _currentHelpRuneId;
 	private CardIcon _helperCardIcon;
 	private CardIcon _dummyHelperCardIcon;
+	private Action _onHelperUserInfoUpdated;
 
 	// Contiains Game Object references to the menu layer (used to isolate for hiding)
 	public GameObject menulayerContainer;
@@ -240,6 +241,7 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 		// This unsubscribes the handlers added in Start, so the Game events do not keep calling
 		// into a destroyed layer.
 		Game.getInstance().onUserInfoUpdated -= ReloadUserInfo;
+		Game.getInstance().onUserInfoUpdated -= _onHelperUserInfoUpdated;
 		Game.getInstance().onReceivedRemoteNotification -= onReceivedRemoteNotification;
 
 		OBDEZA.MNotificationController.Instance().UnregisterObserver(this);
@@ -318,7 +320,7 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 			HelperCardIconOnTapAction();
 		};
 
-		Game.getInstance().onUserInfoUpdated += delegate(){
+		_onHelperUserInfoUpdated = delegate(){
 			// The helper refresh runs only when the chat card icon is configured or the player is
 			// not in gameplay. The arena header update at the end runs in every case.
 			if(Game.Config.isChatCardIconShow || !Game.runtimeData.inGamePlay){
@@ -409,6 +411,7 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 			}
 			menuLayerArenaHeader.UpdateAllInfo();
 		};
+		Game.getInstance().onUserInfoUpdated += _onHelperUserInfoUpdated;
 		
 		OBDEZA.MNotificationController.Instance().RegisterObserver(this,OBDEZA.MNotificationIndex.HelperCardChanged);
 
