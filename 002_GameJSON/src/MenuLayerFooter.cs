@@ -60,6 +60,8 @@ public class MenuLayerFooter : iMonoBehaviour {
 	/// </summary>
 	private int _storedStaMax = -1;
 	private int _storedStaCurrent = -1;
+	
+	private Coroutine _eventIconAnimation = null;
 
 	void OnEnable () {
 		Game.UserInfoUpdated();
@@ -232,11 +234,13 @@ public class MenuLayerFooter : iMonoBehaviour {
 			expUpEvent_Sprite.GetComponent<Renderer>().enabled = Game.runtimeData.upgradeBonus.HasUpgradeBonus();
 			soupUpEvent_Sprite.GetComponent<Renderer>().enabled = Game.runtimeData.soulBonus.HasSoulBonus();
 			
-			// A new coroutine starts on every call while both icons are active, so repeated badge
-			// reloads can run several animations at once.
+			// Each call while both icons are active replaces any running animation, so only one
+			// runs at a time.
 			if(soupUpEvent_Sprite.gameObject.activeSelf && expUpEvent_Sprite.gameObject.activeSelf && soupUpEvent_Sprite.enabled && expUpEvent_Sprite.enabled)
 			{
-				StartCoroutine(SoulUpAndExpUpAnimation());
+				if(_eventIconAnimation != null)
+					StopCoroutine(_eventIconAnimation);
+				_eventIconAnimation = StartCoroutine(SoulUpAndExpUpAnimation());
 			}
 			
 			
