@@ -359,7 +359,7 @@ public class Guild_Main_View : View
                                                 PresetDialog.Create.Network_Failed(() =>
                                                         {
                                                                 ViewController.SwitchView(ViewIndex.GUILD_MAIN);
-                                                        });
+                                                        }).Show();
                                         });
                         });
                 }, bgFlashSprat: (Game.runtimeData.sharedGuildMission != null && Game.runtimeData.sharedGuildMission.isAvailable));

@@ -351,7 +351,7 @@ public class MenuLayerFooterPopUpMenu : MonoBehaviour
 							// world map when the index is 0.
 							PresetDialog.Create.Network_Failed (() => {
 								ViewController.SwitchView (ViewController.currentViewIndex != 0 ? ViewController.currentViewIndex : ViewIndex.WORLDMAP_WORLD_MAP);
-							});
+							}).Show(false);
 						});
 					}
 				});

@@ -377,7 +377,7 @@ public class MenuLayerGuildHeader : iMonoBehaviour{
 				Game.RequestGuildShowRoomInfo(()=>{
 					ViewController.SwitchView(ViewIndex.GUILD_EXHIBIT_LIST);
 				},()=>{
-					PresetDialog.Create.Network_Failed(()=>{ViewController.SwitchView(ViewIndex.GUILD_MAIN);});
+					PresetDialog.Create.Network_Failed(()=>{ViewController.SwitchView(ViewIndex.GUILD_MAIN);}).Show();
 				});
 			});
 		}));
