@@ -197,12 +197,20 @@ public class MenuLayerGuildHeader : iMonoBehaviour{
 		}
 	}
 
+	Dictionary<tk2dTextMesh, Vector3> _baseScales = new Dictionary<tk2dTextMesh, Vector3>();
+
 	/// <summary>
 	/// Lays out the widest expected string first, then the real one. If the real text is wider,
 	/// both axes are scaled by the ratio. For example, 200 reference width against 250 real width
-	/// gives a scale of 0.8. This method only ever lowers the scale.
+	/// gives a scale of 0.8. The scale never goes above the label's first scale.
 	/// </summary>
 	void ScaleInsideTextMesh(tk2dTextMesh tc, string originText, string referenceText){
+		Vector3 baseScale;
+		if (!_baseScales.TryGetValue(tc, out baseScale)) {
+			baseScale = tc.scale;
+			_baseScales[tc] = baseScale;
+		}
+		tc.scale = baseScale;
 		tc.text = referenceText;
 		tc.Commit();
 		float referenceWidth = tc.gameObject.GetComponent<Renderer>().bounds.size.x;
