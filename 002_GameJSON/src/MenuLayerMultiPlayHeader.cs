@@ -185,7 +185,7 @@ public class MenuLayerMultiPlayHeader : iMonoBehaviour, MH.IMNotificationObserve
 					}
 					myIcon = IMIcon.Create(tex, icon_T);
 					myIcon.enable = true;
-					myIcon.onTap = CenterButtonAction;
+					myIcon.onTap = action;
 				}
 			}
 		}
@@ -233,7 +233,7 @@ public class MenuLayerMultiPlayHeader : iMonoBehaviour, MH.IMNotificationObserve
 			}
 			instance.myIcon = IMIcon.Create(tex, instance.icon_T);
 			instance.myIcon.enable = true;
-			instance.myIcon.onTap = CenterButtonAction;
+			instance.myIcon.onTap = action;
 		}
 	}
 	/// <summary>
