@@ -215,6 +215,7 @@ public class MenuLayerShortcutMenu : MonoBehaviour
 				this.shortcutButtons[tempI].outlineSprite.color = new Color(this.shortcutButtons[tempI].outlineSprite.color.r, this.shortcutButtons[tempI].outlineSprite.color.g, this.shortcutButtons[tempI].outlineSprite.color.b, alpha);
 			}
 		}
+		this.innerDarkGlow.transform.localScale = Vector3.one * 0f;
 		this.OptionsPanel.SetActive(false);
 		this.dismissButton.enable = true;
 		this.boxCollider.enabled = true;
@@ -461,6 +462,10 @@ public class MenuLayerShortcutMenu : MonoBehaviour
 
 				"oncomplete", new Action<System.Object>(delegate(System.Object newVal)
 			{
+				if (tempI != this.shortcutButtons.Length - 1)
+				{
+					return;
+				}
 				ShortcutButton[] array3 = this.shortcutButtons;
 				for (int k = 0; k < array3.Length; k++)
 				{
