@@ -17,8 +17,12 @@ public class MenuTitleBarBackButton : Button
 
 	private static Vector3 START_POSITION = new Vector3( -140, -80, -180);
 	private static Vector3 TARGET_POSITION = new Vector3( 0, -80, - 180);
+    private Vector3 defaultColliderCenter;
+    private Vector3 defaultColliderSize;
     public void Awake()
     {
+        defaultColliderCenter = boxCollider.center;
+        defaultColliderSize = boxCollider.size;
         // move to outside of camera;
         transform.localPosition = START_POSITION;
     }
@@ -40,6 +44,11 @@ public class MenuTitleBarBackButton : Button
                     AudioController.sfx.Play(TOS.SfxId.MENUOPTION_CLICK);
                     ViewController.InfoPressed();
                 };
+            }
+            else
+            {
+                boxCollider.center = defaultColliderCenter;
+                boxCollider.size = defaultColliderSize;
             }
             guildSprite.GetComponent<Renderer>().enabled = (ViewController.currentView.viewType == View.ViewType.GUILD) || (ViewController.currentView.viewType == View.ViewType.WARFARE);
             multiPlaySprite.GetComponent<Renderer>().enabled = (ViewController.currentView.viewType == View.ViewType.MULTIPLAY);
@@ -91,6 +100,11 @@ public class MenuTitleBarBackButton : Button
                     AudioController.sfx.Play(TOS.SfxId.MENUOPTION_CLICK);
                     ViewController.InfoPressed();
                 };
+            }
+            else
+            {
+                boxCollider.center = defaultColliderCenter;
+                boxCollider.size = defaultColliderSize;
             }
             guildSprite.GetComponent<Renderer>().enabled = (ViewController.currentView.viewType == View.ViewType.GUILD) || (ViewController.currentView.viewType == View.ViewType.WARFARE);
             multiPlaySprite.GetComponent<Renderer>().enabled = (ViewController.currentView.viewType == View.ViewType.MULTIPLAY);
