@@ -50,7 +50,7 @@ public class MerchandiseGiftPackDialogItem : iMonoBehaviour
 
         // Picks the lower (more negative) of the two bottoms, so the background covers whichever
         // of the icon or the text reaches further down.
-        var temp_background_min_Y = this.icon.transform.localPosition.y - this.GetComponent<Renderer>().bounds.size.y;
+        var temp_background_min_Y = this.icon.transform.localPosition.y - this.icon.GetComponentInChildren<Renderer>().bounds.size.y;
         var temp_quantity_min_Y = this.quantity_TC.transform.localPosition.y - Common.GetAccurateBoundHeight(this.quantity_TC.textmesh);
 
         this.background.dimensions = new Vector2(this.background.dimensions.x, ((temp_background_min_Y < temp_quantity_min_Y) ? temp_background_min_Y : temp_quantity_min_Y) - this.itemBottomMargin);
