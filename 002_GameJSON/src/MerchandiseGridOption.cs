@@ -80,6 +80,10 @@ public class MerchandiseGridOption : GridOption
             Destroy(this.iconPosition.gameObject.GetComponentInChildren<MenuIcon>().gameObject);
         }
 
+        if (this.iconPosition.gameObject.GetComponentInChildren<RuneIcon>() != null) {
+            Destroy(this.iconPosition.gameObject.GetComponentInChildren<RuneIcon>().gameObject);
+        }
+
         switch (this._merchandise.merchandiseType) {
             case RewardType.CARD:    // card 일때
             {
@@ -243,10 +247,10 @@ public class MerchandiseGridOption : GridOption
         this.enable = true;
 
         this.container_GO.SetActive(true);
-        // Show turns both flares on even for items that are not weekly specials or are sold out,
-        // undoing the choice made in Init.
-        this.specialFlare[0].gameObject.SetActive(true);
-        this.specialFlare[1].gameObject.SetActive(true);
+        // Show turns both flares on only for weekly specials that are still in stock.
+        bool showFlare = this._merchandise != null && this._merchandise.isWeeklySpecialMerchandise && this._merchandise.remaining > 0;
+        this.specialFlare[0].gameObject.SetActive(showFlare);
+        this.specialFlare[1].gameObject.SetActive(showFlare);
     }
 
     public override void Hide()
