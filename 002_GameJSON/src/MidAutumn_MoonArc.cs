@@ -91,6 +91,9 @@ public class MidAutumn_MoonArc : MonoBehaviour {
          if(r2_jump) {
             lapTime += 0.2f;
          }
+         if(r3_jump && lapTime == 0) {
+            lapTime += 0.2f;
+         }
         iTween.ValueTo ( this.gameObject, iTween.Hash("time", 1f + lapTime - 0.2f, "from", 0f , "to", 1f + lapTime - 0.2f,
             "onupdate", (System.Action<object>)((newVal) => {
                 // Each rabbit's progress is clamped to 0..1, so a delayed rabbit holds still until
