@@ -215,6 +215,8 @@ public class MiniGameHandler
     /// </summary>
     static void DestroyAll()
     {
+        SkillInstance.actualExitGameplayEvent -= DestroyAll;
+
         // resources
 
         buttonClickedEffectPrefab = null;
