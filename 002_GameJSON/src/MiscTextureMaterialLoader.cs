@@ -22,6 +22,8 @@ public class MiscTextureMaterialLoader: MonoBehaviour
     public Material Material;
     public bool UnloadOnDisable;
     public MiscTexture Type;
+    private bool mainTextureCounted;
+    private bool alphaTextureCounted;
     
     
     /// <summary>
@@ -45,14 +47,21 @@ public class MiscTextureMaterialLoader: MonoBehaviour
             {
                 if (loader == null) continue;
                 if (loader.MainTextureName == tex)
+                {
                     loader.Material.SetTexture("_MainTex", null);
+                    loader.mainTextureCounted = false;
+                }
                 if (loader.AlphaTextureName == tex)
+                {
                     loader.Material.SetTexture("_AlphaTex", null);
+                    loader.alphaTextureCounted = false;
+                }
             }
-            // Loaders using a freed texture are dropped so later disables do not touch the removed
-            // counts.
-            Loaders.RemoveAll(l => l == null || l.MainTextureName == tex || l.AlphaTextureName == tex);
         }
+        // Loaders using a freed texture are dropped so later disables do not touch the removed
+        // counts.
+        List<string> freed = LoadedTextureNameCache[type];
+        Loaders.RemoveAll(l => l == null || freed.Contains(l.MainTextureName) || freed.Contains(l.AlphaTextureName));
         LoadedTextureNameCache[type] = null;
         LoadedTextureNameCache.Remove(type);
 
@@ -108,13 +117,15 @@ public class MiscTextureMaterialLoader: MonoBehaviour
         if (Material != null)
         {
             bool loaded = false;
-            // Reuse a cached texture only if the slot is empty, so a material is never counted
-            // twice for one texture.
+            // Reuse a cached texture if the slot is empty or already holds it; each enabled loader
+            // counts once per texture.
             if (MainTextureName != null && MainTextureName != String.Empty && LoadedTextureCache.ContainsKey(MainTextureName) && LoadedTextureCache[MainTextureName] != null
-                && Material.HasProperty("_MainTex") && Material.GetTexture("_MainTex") == null)
+                && Material.HasProperty("_MainTex") && (Material.GetTexture("_MainTex") == null || Material.GetTexture("_MainTex") == LoadedTextureCache[MainTextureName]))
             {
                 Material.SetTexture("_MainTex", LoadedTextureCache[MainTextureName]);
                 LoadedTextureCount[MainTextureName] = LoadedTextureCount[MainTextureName] + 1;
+                mainTextureCounted = true;
+                loaded = true;
             }
             else if (MainTextureName != null && MainTextureName != String.Empty && Material.HasProperty("_MainTex") && !LoadedTextureCache.ContainsKey(MainTextureName))
             {
@@ -123,6 +134,7 @@ public class MiscTextureMaterialLoader: MonoBehaviour
                 Material.SetTexture("_MainTex", t);
                 LoadedTextureCache.Add(MainTextureName, t);
                 LoadedTextureCount.Add(MainTextureName, 1);
+                mainTextureCounted = true;
                 if (!LoadedTextureNameCache.ContainsKey(Type))
                 {
                     LoadedTextureNameCache.Add(Type, new List<string>());
@@ -131,10 +143,11 @@ public class MiscTextureMaterialLoader: MonoBehaviour
                 loaded = true;
             }
             if (AlphaTextureName != null && AlphaTextureName != String.Empty && LoadedTextureCache.ContainsKey(AlphaTextureName) && LoadedTextureCache[AlphaTextureName] != null
-                && Material.HasProperty("_AlphaTex") && Material.GetTexture("_AlphaTex") == null)
+                && Material.HasProperty("_AlphaTex") && (Material.GetTexture("_AlphaTex") == null || Material.GetTexture("_AlphaTex") == LoadedTextureCache[AlphaTextureName]))
             {
                 Material.SetTexture("_AlphaTex", LoadedTextureCache[AlphaTextureName]);
                 LoadedTextureCount[AlphaTextureName] = LoadedTextureCount[AlphaTextureName] + 1;
+                alphaTextureCounted = true;
                 loaded = true;
             }
             else if (AlphaTextureName != null && AlphaTextureName != String.Empty && Material.HasProperty("_AlphaTex") && !LoadedTextureCache.ContainsKey(AlphaTextureName))
@@ -143,6 +156,7 @@ public class MiscTextureMaterialLoader: MonoBehaviour
                 Material.SetTexture("_AlphaTex", t);
                 LoadedTextureCache.Add(AlphaTextureName, t);
                 LoadedTextureCount.Add(AlphaTextureName, 1);
+                alphaTextureCounted = true;
                 if (!LoadedTextureNameCache.ContainsKey(Type))
                 {
                     LoadedTextureNameCache.Add(Type, new List<string>());
@@ -164,10 +178,10 @@ public class MiscTextureMaterialLoader: MonoBehaviour
         {
             bool loaded = false;
             bool unload = false;
-            if (MainTextureName != null && MainTextureName != String.Empty && Material.HasProperty("_MainTex") && LoadedTextureCache.ContainsKey(MainTextureName))
+            if (mainTextureCounted && MainTextureName != null && MainTextureName != String.Empty && Material.HasProperty("_MainTex") && LoadedTextureCache.ContainsKey(MainTextureName))
             {
                 loaded = true;
-                // Every disable decrements, matching the increment or initial 1 from OnEnable.
+                // A disable decrements only when OnEnable counted this loader for the texture.
                 LoadedTextureCount[MainTextureName] = LoadedTextureCount[MainTextureName] - 1;
                 if (LoadedTextureCount[MainTextureName] == 0)
                 {
@@ -183,7 +197,7 @@ public class MiscTextureMaterialLoader: MonoBehaviour
                     if (UnloadOnDisable)
                     {
                         Material.SetTexture("_MainTex", null);
-                        if (LoadedTextureNameCache.ContainsKey(Type))
+                        if (Type != MiscTexture.Gameplay && LoadedTextureNameCache.ContainsKey(Type))
                         {
                             LoadedTextureNameCache[Type].RemoveAll(n => n == MainTextureName);
                         }
@@ -191,7 +205,7 @@ public class MiscTextureMaterialLoader: MonoBehaviour
                     }
                 }
             }
-            if (AlphaTextureName != null && AlphaTextureName != String.Empty && Material.HasProperty("_AlphaTex") && LoadedTextureCache.ContainsKey(AlphaTextureName))
+            if (alphaTextureCounted && AlphaTextureName != null && AlphaTextureName != String.Empty && Material.HasProperty("_AlphaTex") && LoadedTextureCache.ContainsKey(AlphaTextureName))
             {
                 loaded = true;
                 LoadedTextureCount[AlphaTextureName] = LoadedTextureCount[AlphaTextureName] - 1;
@@ -213,6 +227,8 @@ public class MiscTextureMaterialLoader: MonoBehaviour
                     }
                 }
             }
+            mainTextureCounted = false;
+            alphaTextureCounted = false;
             // Unused assets are purged only when a slot was actually cleared on disable.
             if (unload)
             {
