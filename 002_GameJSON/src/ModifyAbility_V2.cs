@@ -87,8 +87,8 @@ public class ModifyAbility_V2 : PassiveSkill2
                     Debug.LogError("[ModifyAbility_V2] _toPlayers must not be null");
                 }
 
-                // -1 marks a stat that was not looked up; it is only read when its percent is
-                // above zero.
+                // -1 marks a stat that was not looked up (percent 0 or no source); the targets then
+                // keep that stat.
                 float maxAttack = -1;
                 float maxRecover = -1;
                 float maxHP = -1;
@@ -112,7 +112,7 @@ public class ModifyAbility_V2 : PassiveSkill2
 
                 for (int i1 = 0; i1 < _availableToPlayerMonsterInstance.Length; ++i1)
                 {
-                    if (_attackPercent > 0)
+                    if (_attackPercent > 0 && maxAttack >= 0)
                     {
                         // Cancels the base attack and adds the copied value, so the net attack
                         // equals maxAttack * percent. Example: base 500, best 1200, percent 0.5
@@ -120,7 +120,7 @@ public class ModifyAbility_V2 : PassiveSkill2
                         _availableToPlayerMonsterInstance[i1].mData.mAttackManager.Add(-_availableToPlayerMonsterInstance[i1].mData.mOriAttack, this);
                         _availableToPlayerMonsterInstance[i1].mData.mAttackManager.Add(maxAttack * _attackPercent, this);
                     }
-                    if (_recoverPercent > 0) {
+                    if (_recoverPercent > 0 && maxRecover >= 0) {
                         _availableToPlayerMonsterInstance[i1].mData.mRecoverManager.Add(-_availableToPlayerMonsterInstance[i1].mData.mOriRecover, this);
                         _availableToPlayerMonsterInstance[i1].mData.mRecoverManager.Add(maxRecover * _recoverPercent, this);
                     }
