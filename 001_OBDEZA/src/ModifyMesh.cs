@@ -604,11 +604,10 @@ public class ModifyMesh : PluginMonoBehaviour
 	
 	public static void AddOffset( Mesh mesh, Vector3 v3 )
 	{
-		// v3 is appended as one extra vertex. Triangles and UVs are left as they are.
-		Vector3[] newVertices = new Vector3[mesh.vertices.Length + 1];
+		// v3 is added to every vertex. Triangles and UVs are left as they are.
+		Vector3[] newVertices = new Vector3[mesh.vertices.Length];
 		for(int i = 0; i < mesh.vertices.Length; i ++)
-			newVertices[i] = mesh.vertices[i];
-		newVertices[newVertices.Length - 1] = v3;
+			newVertices[i] = mesh.vertices[i] + v3;
 		
 		mesh.vertices = newVertices;
 	}

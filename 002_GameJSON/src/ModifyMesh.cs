@@ -75,11 +75,11 @@ public class ModifyMesh : MonoBehaviour {
 								bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
 								
 								dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-								dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+								dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 							} 
 							else{
 								cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-								cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+								cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 								
 								eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4];
 								eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
@@ -91,11 +91,11 @@ public class ModifyMesh : MonoBehaviour {
 								bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
 								
 								dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-								dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+								dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 							} 
 							else{
 								cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-								cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+								cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 								
 								eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4];
 								eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
@@ -106,11 +106,11 @@ public class ModifyMesh : MonoBehaviour {
 						bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4];
 						bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
 						bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-						bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+						bSideMeshInfo[aIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 					}
 					else if(i < j && squareRootLength - i - 1 > j){
 						cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-						cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+						cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 						cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4];
 						cSideMeshInfo[bIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
 					}
@@ -118,11 +118,11 @@ public class ModifyMesh : MonoBehaviour {
 						dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4];
 						dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
 						dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-						dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+						dSideMeshInfo[cIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 					}
 					else if(i < j && squareRootLength - i - 1 < j){
 						eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 2];
-						eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 4];
+						eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 1];
 						eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4];
 						eSideMeshInfo[dIndex++] = meshInfo[(j * squareRootLength + i) * 4 + 3];
 					}
@@ -151,8 +151,8 @@ public class ModifyMesh : MonoBehaviour {
 		
 		public bool haveVerticesPosTransparent(Color32[] pixels, int texWidth, int texHeight){
 			for(int i = 0 ; i < uvs.Length ; i++){
-				if(pixels[(int)Mathf.Round(texWidth * uvs[i].x) + 
-					(int)Mathf.Round(texHeight * texWidth * uvs[i].y)].a == 0)
+				if(pixels[Mathf.Min((int)Mathf.Round(texWidth * uvs[i].x), texWidth - 1) + 
+					Mathf.Min((int)Mathf.Round(texHeight * uvs[i].y), texHeight - 1) * texWidth].a == 0)
 					return true;
 			}
 			return false;
@@ -736,10 +736,9 @@ public class ModifyMesh : MonoBehaviour {
 	}
 	
 	public static void AddOffset(Mesh mesh, Vector3 v3){
-		Vector3[] vertices = new Vector3[mesh.vertices.Length + 1];
+		Vector3[] vertices = new Vector3[mesh.vertices.Length];
 		for(int i = 0 ; i < mesh.vertices.Length ; i++)
-			vertices[i] = mesh.vertices[i];
-		vertices[vertices.Length - 1] = v3;
+			vertices[i] = mesh.vertices[i] + v3;
 		mesh.vertices = vertices;
 	}
 	
@@ -803,7 +802,7 @@ public class ModifyMesh : MonoBehaviour {
 		Matrix4x4 trsMat = Matrix4x4.TRS(Vector3.zero, rotation, Vector3.one);
 		Vector3[] vertices = mesh.vertices;
 		for(int i = 0 ; i < vertices.Length ; i++){
-			vertices[i] = trsMat.MultiplyPoint3x4(vertices[i]);
+			vertices[i] = trsMat.MultiplyPoint3x4(vertices[i] - pivotoint) + pivotoint;
 		}
 		mesh.vertices = vertices;
 	}
