@@ -50,6 +50,8 @@ public class MonsterData
 		maxLv = maxLevel;
 		mSize = size;
 		mRegen = regen;		
+		mActiveSkill = ACID;
+		mPassiveSkill = PSID;
 		mName = in_Name;
 	}
 
@@ -67,6 +69,8 @@ public class MonsterData
 		maxLv = md.GetMaxLevel();
 		mSize = md.GetSize();
 		mRegen = md.GetRegen();		
+		mActiveSkill = md.GetActiveSkill();
+		mPassiveSkill = md.GetPassiveSkill();
 		mName = md.GetName();
 	}
 
