@@ -18,6 +18,9 @@ public class MoveMatOffSet : iMonoBehaviour {
 			Destroy(this);
 		}
 	}
+	void OnDestroy(){
+		if(mat!=null) inited=false;
+	}
 	void Update(){
 		Vector2 offSet=mat.GetTextureOffset("_MaskTex");
 		offSet+=new Vector2(xOffSetSpeed*Time.deltaTime,0);
