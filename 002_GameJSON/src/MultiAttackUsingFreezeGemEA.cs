@@ -26,8 +26,9 @@ public class MultiAttackUsingFreezeGemEA : NewEnemyAttribute
 
     void EnemyAttack(EnemyInstance enemyInstance, ref bool enemyStillPerformAttack, ref float additionalSeparateTime, ref float overrideDamage, ref float additionalTimeBeforeAttack)
     {
-        // Runs on every enemy's attack event, not only this enemy's, so freeze status gets cleared
-        // even when another enemy attacks.
+        // Runs on every enemy's attack event; only this enemy's attack clears freeze status.
+        if (enemyInstance != _enemyInstance)
+            return;
         int freezeGemFound = 0;
         bool is8ColumnMode = (Puzzle.vertLineCount == 8);
         for (int i = 0; i < 30; i++)
