@@ -32,6 +32,7 @@ public class MultiPassiveSkillByCondition : PassiveSkill2
                 return;
             }
         }
+        _canActive = true;
         for (int i=0;i< _passiveSkillArray.Length; i++)
         {
             _passiveSkillArray[i].Activate(caster);
