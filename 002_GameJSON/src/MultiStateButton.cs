@@ -65,8 +65,13 @@ public class MultiStateButton : Button
 			
 			case IterationMode.BackAndForth:
 				
-				// Direction flips only at the ends. This check runs before the upper-end check, so
-				// a single-entry list ends with the state moving backward.
+				// Direction flips only at the ends. A list with one entry or none keeps the state at 0.
+				if (spriteIDForState_List.Count <= 1)
+				{
+					CurrentState = 0;
+					break;
+				}
+				
 				if (CurrentState <= 0)
 				{
 					_stateMovingForward = true;
