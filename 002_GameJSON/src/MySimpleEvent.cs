@@ -18,6 +18,7 @@ public class MySimpleEvent {
 	}
 	public void Clear(){
 		myEvent=null;
+		_delegates.Clear();
 	}
 	public void Add(Delegate del){
 		_delegates.Add(del);
