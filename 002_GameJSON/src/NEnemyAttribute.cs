@@ -481,7 +481,8 @@ public class InvisibleBombGemEA : BombGemParent
     }
     /// <summary>
     /// Must run before _bombGemList.RemoveAt, because the gem is read by bombIndex. The X and Y
-    /// index lists are trimmed here, but _bombRList, _bombTList and _bombGOList are not.
+    /// index lists are trimmed here, and the entries of _bombRList, _bombTList and _bombGOList are
+    /// moved to the end so those lists keep their length.
     /// </summary>
     void BombEaten(int bombIndex)
     {
@@ -505,10 +506,16 @@ public class InvisibleBombGemEA : BombGemParent
         {
             _bombRList[bombIndex].enabled = false;
         }
+        _bombRList.Add(_bombRList[bombIndex]);
+        _bombRList.RemoveAt(bombIndex);
+        _bombTList.Add(_bombTList[bombIndex]);
+        _bombTList.RemoveAt(bombIndex);
+        _bombGOList.Add(_bombGOList[bombIndex]);
+        _bombGOList.RemoveAt(bombIndex);
     }
 
     /// <summary>
-    /// Only the first non-null bomb is uncovered here, because the loop breaks.
+    /// Every non-null bomb is uncovered here.
     /// </summary>
     void StartProcessPlayerRoundFunc()
     {
@@ -525,7 +532,6 @@ public class InvisibleBombGemEA : BombGemParent
                         _bombGemList[i].DestroyAppendIcon(_enemyInstance.fakeEnemyIndex);
                     }
                     _bombGemList[i].RemoveBlock();
-                    break;
                 }
 
 
@@ -537,6 +543,7 @@ public class InvisibleBombGemEA : BombGemParent
         if (_skillOutComeWhenAnyBombNotErased != null && _bombGemList.Count > 0)
         {
             _skillOutComeWhenAnyBombNotErased.Activate();
+            DestoryAllBomb();
             _bombXIndices = new List<OBDEZA.MIntParam>();
             _bombYIndices = new List<OBDEZA.MIntParam>();
             _bombGemList = new List<PuzzleGem>();
@@ -544,6 +551,7 @@ public class InvisibleBombGemEA : BombGemParent
             _bombGOList = new List<GameObject>();
             _bombRList = new List<Renderer>();
             _bombTList = new List<Transform>();
+            CreateBomb();
         }
     }
 
@@ -683,10 +691,11 @@ public class InvisibleBombGemEA : BombGemParent
     void DisplayBomb(int exceptIndexX, int exceptIndexY)
     {
         // With an overridden count, the bomb visuals are rebuilt each time so that the count is
-        // re-read from _overrideNOfBomb. The old lists are cleared without destroying their
-        // GameObjects.
+        // re-read from _overrideNOfBomb. The old GameObjects are destroyed and the lists are
+        // cleared.
         if (_overrideNOfBomb != null)
         {
+            DestoryAllBomb();
             _bombTList.Clear();
             _bombGOList.Clear();
             _bombRList.Clear();
