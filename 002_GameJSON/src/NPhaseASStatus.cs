@@ -217,7 +217,14 @@ public class NPhaseASStatus : PlayerStatus
         )
         {
             // Clamped so the phase index never passes the last outcome, however many hits land.
-            _currentPhase             = Mathf.Min( _currentPhase+1 , _phaseSkillOutcomeList.Length-1 );
+            int nextPhase             = Mathf.Min( _currentPhase+1 , _phaseSkillOutcomeList.Length-1 );
+
+            if(nextPhase != _currentPhase)
+            {
+                EndPreviousSkillOutcome();
+                _currentPhase         = nextPhase;
+                ActualActivate();
+            }
         }
     }
 
