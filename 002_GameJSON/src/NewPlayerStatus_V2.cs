@@ -85,6 +85,8 @@ public class NewPlayerStatus_V2 : PlayerStatus
 									if(loadSkill != null && loadSkill.CheckCanUse())
 										break;
 								}
+								if(loadSkill != null && loadSkill.CheckCanUse())
+									break;
 							}else{
 								loadSkill = mAS[i] as GenericPlayerStatusAS_V2;
 								if(loadSkill != null && loadSkill.CheckCanUse()){
@@ -228,6 +230,7 @@ public class NewPlayerStatus_V2 : PlayerStatus
 	private void FirstGemMoveDownFunc(){
 		switch(_activateTime){
 		case 1:
+			SkillInstance.eventCalledBeforeNewGemMoveDown -= FirstGemMoveDownFunc;
 			ActualActivate();
 			break;
 		case 2:
