@@ -50,7 +50,7 @@ public class NotificationBar : iMonoBehaviour
 		onClick = in_onClick;
 		if(onClick != null){
 			button.onTap = ()=>{
-				onClick();
+				in_onClick();
 				AudioController.sfx.Play(TOS.SfxId.MENUOPTION_CLICK);
 				// This cancels the pending five-second Kill so the bar closes at once instead of
 				// running two slide-outs.
@@ -92,8 +92,9 @@ public class NotificationBar : iMonoBehaviour
 
 		message = in_message;
 		icon = extraIcon;
-		// While a replacement is pending, later calls only overwrite message and icon, so the
-		// newest one is shown when the buffer fires.
+		NotificationBar.onClick = onClick;
+		// While a replacement is pending, later calls only overwrite message, icon and action, so
+		// the newest one is shown when the buffer fires.
 		if(!buffering)
 		{
 			if(instance == null)
@@ -119,6 +120,7 @@ public class NotificationBar : iMonoBehaviour
            {
 		                                        message = string.Empty;
                onClick = null;
+               buffering = false;
                // Destroying the bar makes instance compare equal to null, so the next Show builds
                // a fresh bar.
                Destroy(NotificationBar.instance.gameObject);}))
