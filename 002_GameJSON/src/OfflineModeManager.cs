@@ -394,8 +394,7 @@ public class OfflineModeManager : MonoBehaviour {
 		// Piecewise slope: above 100M adds 1 point per 200k; 50M-100M loses 1 per 50k from 5000.
 		// Example: 75M gives 5000 - 500 = 4500. Below 50M, the base steps down to 4000, then 3000.
 		if (maxAttack > 100000000f) {
-			damageDiff = Convert.ToInt32 (maxAttack - 100000000f);
-			damageFinalScore = 5000 + Math.Abs (damageDiff) / 200000;
+			damageFinalScore = 5000 + (int)Math.Min (5000f, (maxAttack - 100000000f) / 200000f);
 		} else if (maxAttack == 100000000f) {
 			damageFinalScore = 5000;
 		} else if (maxAttack >= 50000000f) {
