@@ -76,7 +76,6 @@ public class OfflineMode_Main_View : View
 	public override void Setup(View.ViewData data)
 	{
 		OfflineModeManager.GetInstance().isOfflineMode = true;
-		if (Game.runtimeData.user.guild != null)
 		{
 			_titleName = Locale.t("LABEL_1663");
 			string tmpTextStr = string.Empty;
