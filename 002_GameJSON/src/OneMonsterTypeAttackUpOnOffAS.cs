@@ -14,7 +14,10 @@ public class OneMonsterTypeAttackUpOnOffAS : OnOffActiveSkill {
 	List<PlayerMonsterInstance []> availablePlayerMonsterInstanceList = new List<PlayerMonsterInstance []>();
 	List<PlayerMonsterInstance []> oriAvailablePlayerMonsterInstanceList = new List<PlayerMonsterInstance []>();
 	
-	public OneMonsterTypeAttackUpOnOffAS(PlayerMonsterGetType type, int [] args) : base(PlayerMonsterGetType.WHOLE_TEAM,null){
+	public OneMonsterTypeAttackUpOnOffAS(PlayerMonsterGetType type, int [] args, float timeBarCountDownTime=1f) : base(PlayerMonsterGetType.WHOLE_TEAM,null){
+		_typeList.Add(type);
+		_argsList.Add(args);
+		_timeBarCountDownTime = timeBarCountDownTime;
 		onIconIndex = IconIndex.ICON240;
 		activeSkillType = 1;
 		onOffASGroup = OnOffActiveSkill.OnOffASGroup.IncreaseMoveGemTimeOnOffAS;
