@@ -114,8 +114,9 @@ public class Overlay_CardOptions_Refine : iMonoBehaviour
 				this.refineButtonClick_PS.Clear();
 			}
 		};
-		// Starts another looping arrow tween on every UpdatePanel call; the arrow swings 0 to 5
+		// Replaces any earlier looping arrow tween on each UpdatePanel call; the arrow swings 0 to 5
 		// units left over 0.5 s, ping-pong.
+		iTween.Stop(this.refineButtonArrow_GO);
 		iTween.ValueTo(this.refineButtonArrow_GO, iTween.Hash(new object[]
 		{
 			"from",
