@@ -47,7 +47,9 @@ public class Overlay_GamePlay_MainMenu_TopTips : iMonoBehaviour
 		
 		// First automatic step is scheduled before the panels are filtered; the panel list must be
 		// settled within the switchInterval delay.
-		Invoke ("Next", switchInterval);
+		if (!Game.tutorialMode) {
+			Invoke ("Next", switchInterval);
+		}
 
 		if (teamSkillText != null) {
 			teamSkillText.text = Locale.t ("LABEL_448");
@@ -85,6 +87,7 @@ public class Overlay_GamePlay_MainMenu_TopTips : iMonoBehaviour
 						// The index is decremented after removal so the next panel, now at this
 						// slot, is not skipped.
 						displayPanel.RemoveAt (i--);
+						break;
 					}
 					displayPanel [i].SetActive (false);
 					break;
@@ -109,6 +112,7 @@ public class Overlay_GamePlay_MainMenu_TopTips : iMonoBehaviour
 					} else {
 						displayPanel [i].SetActive(false);
 						displayPanel.RemoveAt (i--);
+						break;
 					}
 					displayPanel [i].SetActive (false);
 					break;
