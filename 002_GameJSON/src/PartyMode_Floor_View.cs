@@ -77,8 +77,8 @@ public class PartyMode_Floor_View : PartyMode_ListView
     public override void BackPressed()
     {
         AudioController.sfx.Play(SfxId.BACK_PRESS);
-        // With a back view set, go there. Otherwise PARTY_MODE_MAIN is requested, then the world
-        // map is requested after it.
+        // With a back view set, go there. Otherwise PARTY_MODE_MAIN is requested; without view
+        // data, the world map is requested.
         if (viewData != null)
         {
             if (viewData.backViewIndex != ViewIndex.NONE)
@@ -88,6 +88,8 @@ public class PartyMode_Floor_View : PartyMode_ListView
                 return;
             }
             ViewController.SwitchView(ViewIndex.PARTY_MODE_MAIN);
+            base.BackPressed();
+            return;
         }
         ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP);
         base.BackPressed();
