@@ -130,6 +130,11 @@ public class PartyMode_SelectHelper_View : PartyMode_ListView
 			return false;
 		}
 
+		if (_helpers == null)
+		{
+			return false;
+		}
+
 		if (_helpers.Count < 1)
 		{
 			DialogBuilder builder = new DialogBuilder ();
