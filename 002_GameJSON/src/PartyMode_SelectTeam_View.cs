@@ -330,9 +330,9 @@ public class PartyMode_SelectTeam_View : PartyMode_View, TOSProfiler.IProfilingD
     {
         base.SetupTitleBar();
         List<TeamSkill> teamSkills = Team.GetAvailableTeamSkills(_currentTeam, _currentHelper);
-        // The skill list is taken when the title bar is built, so the dialog shows the skills of
-        // the team and helper at that moment.
-        titleBar.EnableButton(Locale.t("LABEL_448"), MenuTitleBar.ButtonType.TEAMSKILL, () => { _ShowTeamSkills(teamSkills); }, 0);
+        // The skill list is taken when the button is tapped, so the dialog shows the skills of
+        // the current team and helper.
+        titleBar.EnableButton(Locale.t("LABEL_448"), MenuTitleBar.ButtonType.TEAMSKILL, () => { _ShowTeamSkills(Team.GetAvailableTeamSkills(_currentTeam, _currentHelper)); }, 0);
         titleBar.button.SetBlocked(teamSkills.Count <= 0);
     }
 
