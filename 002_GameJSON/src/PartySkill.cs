@@ -572,9 +572,9 @@ public abstract class PartySkill : SkillInstance
                 {
                     return new ReduceDamageByRaceMenberAndComboPS(0.6f, new FloatBaseOnRace(new[] { 8 }, new[] { 0f, 0f, 0.02f, 0.04f, 0.06f, 0.08f, 0.1f }), true);
                 }
-            // new int[8] is an array of eight zeros, not an array containing the value 8. Compare
-            // case 543, where new[] { 8 } is used instead.
-            case 317: return new ExtraAttack(-1, 0.3f, new GetPlayersObj(PlayerMonsterGetType.BASE_ON_RACE, new int[8]));
+            // new[] { 8 } is an array containing the value 8, the race to match, not an array of
+            // eight zeros.
+            case 317: return new ExtraAttack(-1, 0.3f, new GetPlayersObj(PlayerMonsterGetType.BASE_ON_RACE, new[] { 8 }));
             case 318: return new AddElementAttackToAllTeamSkill(new int[] { 4 }, 9);
             case 319: return new AddElementAttackToAllTeamSkill(new int[] { 5 }, 9);
             case 320: return new MustDropGemTS(1, false, true, false, 1, 1.1f, 9999);
