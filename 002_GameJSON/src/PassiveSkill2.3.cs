@@ -159,8 +159,9 @@ public class IncreaseSpecificRaceDamage : PassiveSkill2
             // multiplied; the percent is a multiplier, so 1.5 turns 200 into 300.
             if (Labyrinth.LevelPlayerMonster[i].mData.mAimPower > 0.1f)
             {
-                if (Labyrinth.LevelPlayerMonster[i].mData.IsRace(_race) ||
-                        Labyrinth.LevelPlayerMonster[i].mData.IsRace(_race2))
+                if ((Labyrinth.LevelPlayerMonster[i].mData.IsRace(_race) ||
+                        Labyrinth.LevelPlayerMonster[i].mData.IsRace(_race2)) &&
+                        (_element == -1 || Labyrinth.LevelPlayerMonster[i].mData.IsElement(_element)))
                 {
                     Labyrinth.LevelPlayerMonster[i].mData.mAimPower = Labyrinth.LevelPlayerMonster[i].mData.mAimPower *
                                                                       _acutalDamagePercent;
