@@ -120,14 +120,18 @@ public class PersonalProfile_View : View {
 		
 		bgIconInit();
 		
+		int iconIndex = 0;
 		for (int i=0; i<Game.runtimeData.collectedWallpaper.Count; i++) {
+			// Ids that produced no icon in bgIconInit are skipped here as well.
+			if (!profileIconDict.ContainsKey(Game.runtimeData.collectedWallpaper[i]-1)) continue;
 			// Copy of the loop index so each tap closure keeps its own value.
 			int tempI = i;
-			// Indexes mi by wallpaper position, which assumes every collected id produced an icon.
-			builder.AddSubView(mi[tempI].gameObject);
-			mi[tempI].enable = true;
+			// Indexes mi by icon position, counting only the collected ids that produced an icon.
+			int tempM = iconIndex++;
+			builder.AddSubView(mi[tempM].gameObject);
+			mi[tempM].enable = true;
 			// ダイアログアイコン選択で変更
-			mi[tempI].onTap = delegate {ChangeProfileBG(Game.runtimeData.collectedWallpaper[tempI]-1);};
+			mi[tempM].onTap = delegate {ChangeProfileBG(Game.runtimeData.collectedWallpaper[tempI]-1);};
 		}
 		
 		builder.AddButton(Locale.t("LABEL_1102"), null, false, true, 500);
