@@ -37,11 +37,11 @@ public class BlackHoleLavaTerrain : RepeatTerrain
         floor_T = new Transform[4];
         _highestFloorID = 3;
         towerZDifference = 6.5f;
-        // Segments start 48.812 apart along z. For example, i = 3 gives z = 3.2845 + 146.436 =
-        // 149.7205. Segment 3 is the farthest, which is why _highestFloorID starts at 3.
+        // Segments start 33.48 apart along z. For example, i = 3 gives z = 3.2845 + 100.44 =
+        // 103.7245. Segment 3 is the farthest, which is why _highestFloorID starts at 3.
         for (int i = 0; i < 4; i++)
         {
-            floor_T[i] = Instantiate(roadPrefab, new Vector3(-12, 4.21f, 3.2845f + 48.812f * i), Quaternion.Euler(-90, 0, 0));
+            floor_T[i] = Instantiate(roadPrefab, new Vector3(-12, 4.21f, 3.2845f + 33.48f * i), Quaternion.Euler(-90, 0, 0));
             floor_T[i].localScale = new Vector3(1f, 1f, 1f);
             floor_T[i].parent = MyTerrain.myT;
         }

@@ -40,8 +40,8 @@ public class PiliSecondTerrain : RepeatTerrain
 
         for (int i = 0; i < 4; i++)
         {
-            // Pieces start 48.812 apart, at z = 3.2845, 52.0965, 100.9085 and 149.7205.
-            floor_T[i] = (Transform)Object.Instantiate(roadPrefab, new Vector3(-12.0f, 4.21f, 3.2845f + (48.812f) * i), Quaternion.Euler(-90.0f, 0.0f, 0.0f));
+            // Pieces start 33.48 apart, at z = 3.2845, 36.7645, 70.2445 and 103.7245.
+            floor_T[i] = (Transform)Object.Instantiate(roadPrefab, new Vector3(-12.0f, 4.21f, 3.2845f + (33.48f) * i), Quaternion.Euler(-90.0f, 0.0f, 0.0f));
             floor_T[i].localScale = new Vector3(1, 1, 1);
             floor_T[i].parent = MyTerrain.myT;
         }
