@@ -40,9 +40,9 @@ public class PiliTerrain : RepeatTerrain
 
         for (int i = 0; i < 4; i++)
         {
-            // With 48.812 spacing, the four pieces begin at z = 3.2845, 52.0965, 100.9085 and
-            // 149.7205.
-            floor_T[i] = (Transform)Object.Instantiate(roadPrefab, new Vector3(-12.0f, 4.21f, 3.2845f + (48.812f) * i), Quaternion.Euler(-90.0f, 0.0f, 0.0f));
+            // With 33.48 spacing, the four pieces begin at z = 3.2845, 36.7645, 70.2445 and
+            // 103.7245.
+            floor_T[i] = (Transform)Object.Instantiate(roadPrefab, new Vector3(-12.0f, 4.21f, 3.2845f + (33.48f) * i), Quaternion.Euler(-90.0f, 0.0f, 0.0f));
             floor_T[i].localScale = new Vector3(1, 1, 1);
             floor_T[i].parent = MyTerrain.myT;
         }
