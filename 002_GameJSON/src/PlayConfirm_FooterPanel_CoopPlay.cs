@@ -127,16 +127,19 @@ public class PlayConfirm_FooterPanel_CoopPlay : FooterInfoPanel
 				break;
 			}
 		}
-		// This reads the global current floor, not the floor passed in, and it runs even when
-		// floor is null.
+		if (floor == null)
+		{
+			this.countDown_TC.Text = string.Empty;
+			return;
+		}
+		// This reads the global current floor, not the floor passed in.
 		if (Game.runtimeData.currentFloor.activeSkillLimitation == 1)
 		{
 			this._AddStone("no-skill");
 		}
 		if (this.cardIcon == null)
 		{
-			// A null floor gets through the earlier check but fails here, because floor.monsterId
-			// is read.
+			// floor.monsterId is read here, so a null floor returns before this point.
 			this.cardIcon = CardIcon.Create(new Card(floor.monsterId, 1, 1, 0, 0, 0, 0, false, 0), this.iconRoot_T);
 		}
 		else
