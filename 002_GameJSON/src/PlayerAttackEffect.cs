@@ -47,6 +47,9 @@ public class PlayerAttackEffect {
         _isCenter = isCenter;
         _hitSounds = hitSounds;
         _attackSound = attackSound;
+        _allAttackEffectPrefabs = new Object[7];
+        _allAttackHitEffeectPrefabs = new Object[7];
+        _allHitSounds = new AudioClip[7];
     }
 
     /// <summary>
