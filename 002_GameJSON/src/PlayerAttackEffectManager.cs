@@ -1633,7 +1633,7 @@ public class PlayerAttackEffectManager
         // and logs again.
         default:
             UnityEngine.Debug.Log("Default");
-            _playerAttackEffects[0] = null;
+            _playerAttackEffects[(int)type] = null;
             break;
         }
     }
