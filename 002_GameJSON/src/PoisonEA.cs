@@ -118,6 +118,7 @@ public class PoisonEA : NewEnemyAttribute
 
     protected override void _DeActivate()
     {
+        DeActivateEventsForTurnLeft();
         if (particleArray != null)
         {
             for (int i = 1; i < particleArray.Length; i++)
