@@ -545,7 +545,6 @@ public class PompeiiCityTerrain : RepeatTerrain
 
                 // Removed so the explosion plays at most once.
                 SkillInstance.getHurtDamage2Event -= DieFunc;
-                SkillInstance.actualExitGameplayEvent -= EndBattleZoneEvent;
             }
         }
     }
