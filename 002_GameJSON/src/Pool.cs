@@ -14,11 +14,13 @@ public class Pool
     public Int32 counter = -1;
 
     private UnityEngine.Object _prefab;
+    private Action<GameObject> _action;
 
 
     public Pool(UnityEngine.Object prefab, int poolSize, Action<GameObject> action = null)
     {
         _prefab = prefab;
+        _action = action;
         items = new GPItem[poolSize];
 
         for (int i = 0; i < items.Length; i++)
@@ -68,6 +70,8 @@ public class Pool
         for (int i = items.Length; i < newPool.Length; i++)
         {
             GameObject obj = (GameObject)GameObject.Instantiate(_prefab);
+            if (_action != null)
+                _action(obj);
             newPool[i] = obj.GetComponent<GPItem>();
             if (newPool[i] == null)
                 newPool[i] = obj.AddComponent<GPItem>();
