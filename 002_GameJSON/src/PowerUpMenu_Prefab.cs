@@ -185,11 +185,12 @@ public class PowerUpMenu_Prefab : ContainerObject
 			mergeBonus += Game.runtimeData.monsterUpgradeTarget.bonus;
 		}
 		
-		Watchdog.Log("Upgrade formula: " + Game.runtimeData.monsterUpgradeTarget.mergeCoin + " * " + totalMonsters + " + " + mergeBonus + " * " + Core.Config.UPGRADE_CARDBOUNS_COST);
+		int targetMergeCoin = Game.runtimeData.monsterUpgradeTarget != null ? Game.runtimeData.monsterUpgradeTarget.mergeCoin : 0;
+		Watchdog.Log("Upgrade formula: " + targetMergeCoin + " * " + totalMonsters + " + " + mergeBonus + " * " + Core.Config.UPGRADE_CARDBOUNS_COST);
 		// Cost is the target's mergeCoin per material plus every bonus times
 		// UPGRADE_CARDBOUNS_COST; for example mergeCoin 100, three materials, bonus 2 gives 300 +
 		// 2 * UPGRADE_CARDBOUNS_COST.
-		this.mergeCoin = Game.runtimeData.monsterUpgradeTarget.mergeCoin * totalMonsters + mergeBonus * Core.Config.UPGRADE_CARDBOUNS_COST;
+		this.mergeCoin = targetMergeCoin * totalMonsters + mergeBonus * Core.Config.UPGRADE_CARDBOUNS_COST;
 		gold_TM.text = Locale.t("LABEL_17_1", "@num", Common.number(mergeCoin));
 		gold_TM.GetComponent<TextContent>().SetColorText(gold_TM.text, gold_TM.GetComponent<TextContent>().color);
 
