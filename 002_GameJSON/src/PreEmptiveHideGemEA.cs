@@ -74,6 +74,11 @@ public class PreEmptiveHideGemEA : HidedGemEA
         SkillInstance.retrySuccessEvent -= RetrySuccessFunc;
         SkillInstance.puzzleAppearedEvent -= ActualActivate;
 
+        if (_isDieActive && _enemyInstance != null)
+        {
+            _enemyInstance.dieEvent -= DieFunc;
+        }
+
         SkillInstance.afterOriPuzzleSizeEvent -= AfterOriPuzzleSizeFunc;
 
         // Die-triggered instances never decrement the count they added in _Activate.
