@@ -66,10 +66,12 @@ public class PreEmptiveResetPuzzle_EA : PreEmptive_EA
                 break;
         } 
         // effect stays null for any element without a case here, such as None or passion.
-        effect.transform.Translate(0, 0, 0.25f);
+        if (effect != null)
+            effect.transform.Translate(0, 0, 0.25f);
 
         yield return new WaitForSeconds(0.6f);
-        Object.Destroy(effect, 3);
+        if (effect != null)
+            Object.Destroy(effect, 3);
         AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement)); 
         // The seed comes from the saved random seed, so a restored game reshuffles to the same
         // board.
