@@ -24,8 +24,8 @@ public class PreEmptiveStrikeEAV2 : PreEmptive_EA
     }
 
     /// <summary>
-    /// This override replaces the base activation entirely: no events are hooked and no blocker is
-    /// added, so SecondActivate and the event-driven path never run here.
+    /// For type 1 this override replaces the base activation: no events are hooked and no blocker is
+    /// added, so SecondActivate and the event-driven path never run for it.
     /// </summary>
     protected override void _Activate()
     {
@@ -38,12 +38,16 @@ public class PreEmptiveStrikeEAV2 : PreEmptive_EA
                 CoroutineControl.instance.StartCoroutine(EnemyAttack());
             }
         }
+        else
+        {
+            base._Activate();
+        }
     }
 
 
     protected override void EnterBattleZoneFunction()
     {
-        // Because of the override above, this path is reached only if something else calls it.
+        // Reached through the base activation, which the override above keeps for type 0.
         if (_type == 0)
         {
             Labyrinth.instance.preEmptiveStrikeEnemy.Add(_enemyInstance);
