@@ -116,6 +116,12 @@ public abstract class PreEmptive_EA : NewEnemyAttribute
         if (saveArray == null)
         {
             alreadyAttacked = 0;
+            if (triedCallBeforeLoad)
+            {
+                triedCallBeforeLoad = false;
+                EnterBattleZoneFunction();
+                SkillInstance.enterBattleZoneEvent -= EnterBattleZoneFunc;
+            }
             return;
         }
         else
