@@ -805,7 +805,7 @@ public partial class PresetDialog
 					Game.FloorTipsImage(Game.runtimeData.floorTipsImg);
 				}
 				string fileName = Application.persistentDataPath + "/FloorTipsImg/" + Crypto.MD5(Game.runtimeData.floorTipsImg) + ".png";
-				Game.floorTipsImgTex = SingleImageDownloader.GetImageByPath(string.Empty);
+				Game.floorTipsImgTex = SingleImageDownloader.GetImageByPath(fileName);
 				
 				dialog.AddImage(floorTips, "floorTips", Game.floorTipsImgTex, rtn, num);
 				
