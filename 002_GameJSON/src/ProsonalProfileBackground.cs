@@ -31,25 +31,29 @@ public class ProsonalProfileBackground {
 		DialogBuilder builder = new DialogBuilder();
 		
 		bgIconInit();
-		for (int i=0; i<Game.runtimeData.collectedWallpaper.Count; i++) {
+		List<int> wallpapers = new List<int>();
+		foreach (int w in Game.runtimeData.collectedWallpaper) {
+			if (profileIconDict.ContainsKey(w-1)) wallpapers.Add(w);
+		}
+		for (int i=0; i<wallpapers.Count; i++) {
 			builder.AddSubView(mi[i].gameObject);
 			mi[i].enable = true;
 		}
 		// ダイアログアイコン選択で変更
-		if(Game.runtimeData.collectedWallpaper.Count > 0)
-			mi[0].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[0]-1);};
-		if(Game.runtimeData.collectedWallpaper.Count > 1)
-			mi[1].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[1]-1);};
-		if(Game.runtimeData.collectedWallpaper.Count > 2)
-			mi[2].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[2]-1);};
-		if(Game.runtimeData.collectedWallpaper.Count > 3)
-			mi[3].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[3]-1);};
-		if(Game.runtimeData.collectedWallpaper.Count > 4)
-			mi[4].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[4]-1);};
-		if(Game.runtimeData.collectedWallpaper.Count > 5)
-			mi[5].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[5]-1);};
-		if(Game.runtimeData.collectedWallpaper.Count > 6)
-			mi[6].onTap = delegate {changeProfileBg(Game.runtimeData.collectedWallpaper[6]-1);};
+		if(wallpapers.Count > 0)
+			mi[0].onTap = delegate {changeProfileBg(wallpapers[0]-1);};
+		if(wallpapers.Count > 1)
+			mi[1].onTap = delegate {changeProfileBg(wallpapers[1]-1);};
+		if(wallpapers.Count > 2)
+			mi[2].onTap = delegate {changeProfileBg(wallpapers[2]-1);};
+		if(wallpapers.Count > 3)
+			mi[3].onTap = delegate {changeProfileBg(wallpapers[3]-1);};
+		if(wallpapers.Count > 4)
+			mi[4].onTap = delegate {changeProfileBg(wallpapers[4]-1);};
+		if(wallpapers.Count > 5)
+			mi[5].onTap = delegate {changeProfileBg(wallpapers[5]-1);};
+		if(wallpapers.Count > 6)
+			mi[6].onTap = delegate {changeProfileBg(wallpapers[6]-1);};
 		
 		builder.AddButton(Locale.t("LABEL_1102"), onComplete, false, true, 500);
 		builder.Show();
@@ -79,7 +83,7 @@ public class ProsonalProfileBackground {
 	}
 	
 	public void bgIconInit(){
-		mi.Clear();
+		if (mi != null) mi.Clear();
 		mi = new List<MenuIcon>();
 		if ( Game.runtimeData.collectedWallpaper != null ) {
 			foreach (int i in Game.runtimeData.collectedWallpaper) {
