@@ -202,6 +202,11 @@ public class PushChat : MonoBehaviour {
 		Destroy(instance.gameObject);
 	}
 
+	private void OnDestroy()
+	{
+		buffering = false;
+	}
+
 	/// <summary>
 	/// Checks every 0.5 s until the dropdown can show, then shows the newest buffered message.
 	/// </summary>
