@@ -22,6 +22,7 @@ public class RadioButtonControl : MonoBehaviour
 		// The one-line layout hides both second-column labels, so they don't show stale text from
 		// an earlier two-line setup.
 		title_col1_TC.Text = tilte;
+		title_col1_TC.gameObject.SetActive(true);
 		title_col2_TC1.gameObject.SetActive(false);
 		title_col2_TC2.gameObject.SetActive(false);
 	}
@@ -34,11 +35,13 @@ public class RadioButtonControl : MonoBehaviour
 
 	public void SetTitle( string title1, string title2 )
 	{
-		// This only hides the one-column label. The two second-column labels are not reactivated
+		// This hides the one-column label. The two second-column labels are reactivated
 		// here.
 		title_col1_TC.gameObject.SetActive(false);
 		title_col2_TC1.Text = title1;
 		title_col2_TC2.Text = title2;
+		title_col2_TC1.gameObject.SetActive(true);
+		title_col2_TC2.gameObject.SetActive(true);
 	}	
 
 	public void SetSelected( bool isSelected )
