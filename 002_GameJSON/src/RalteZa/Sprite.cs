@@ -202,8 +202,11 @@ namespace RalteZa
         /// </summary>
         public void DiscardFullSizeImage()
         {
-            // Make iconTexture null and let GC handle the rest.
-
+            // Destroy the native texture, then make iconTexture null.
+            if (iconTexture != null)
+            {
+                UnityEngine.Object.Destroy(iconTexture);
+            }
             iconTexture = null;
         }
 
