@@ -116,7 +116,7 @@ namespace RalteZa
                 return null;
             }
 
-            // myCurrentSpriteListName is only updated by GetSpriteForMonsterID, so this reuses the
+            // myCurrentSpriteListName is updated by the callers after this read, so this reuses the
             // cached CSV only when it belongs to the same workset.
             if(mySpriteListCSV == null || myCurrentSpriteListName != spriteListName)
             {
@@ -230,7 +230,8 @@ namespace RalteZa
             // Read number of atlas in sprite list.
             myNumOfAtlasInSpriteList = mySpriteListCSV.GetInt(0, 1);
 
-            // Skip reading rows containing atlas meta-data, which are 1 revision row and numberOfAtlas_row_width rows
+            // Skip reading rows containing atlas meta-data, which are 1 revision row and numberOfAtlas_row_width rows;
+            // the last row is the empty one after the file's final line break (see MCSVFile).
             for (int i = 1 + myNumOfAtlasInSpriteList; i < mySpriteListCSV.NumRow() - 1; i++)
             {
                 string _monsterID       = mySpriteListCSV.GetString(i, Sprite.MonsterIDCol);
@@ -287,8 +288,8 @@ namespace RalteZa
             if(myListOfAtlas == null || myDictOfSprite == null || myCurrentSpriteListName != worksetName)
             {
                 Watchdog.Log("SpriteController: Is going to read workset = " + worksetName);
-                myCurrentSpriteListName = worksetName;
                 myListOfAtlas = ReadAtlasListCSV(worksetName);
+                myCurrentSpriteListName = worksetName;
                 myDictOfSprite = ReadSpriteListFromCSV(worksetName);
             }
 
@@ -329,6 +330,8 @@ namespace RalteZa
             if(myListOfAtlas == null || myCurrentSpriteListName != worksetName)
             {
                 myListOfAtlas = ReadAtlasListCSV(worksetName);
+                myCurrentSpriteListName = worksetName;
+                myDictOfSprite = ReadSpriteListFromCSV(worksetName);
             }
 
             // Indexes are 1-based, and an out-of-range index throws ArgumentOutOfRangeException.
