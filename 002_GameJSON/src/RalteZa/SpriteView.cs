@@ -27,10 +27,17 @@ namespace RalteZa
             mesh = new Mesh();
             mesh.hideFlags = HideFlags.DontSave;
             GetComponent<MeshFilter>().mesh = mesh;
-            // This is the shared static array, so BaseColor changes every SpriteView that still
-            // uses it.
-            meshColors = Sprite.defaultMeshColors;
+            // A copy of the shared static array, so BaseColor changes only this SpriteView.
+            meshColors = (Color[])Sprite.defaultMeshColors.Clone();
             UpdateMesh();
+        }
+
+        void OnDestroy()
+        {
+            if (mesh != null)
+            {
+                Destroy(mesh);
+            }
         }
 
         #region Public functions
