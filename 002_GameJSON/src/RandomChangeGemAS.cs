@@ -135,7 +135,7 @@ public class RandomChangeGemAS : ChangeGemElementActiveSkillParent {
 
 		// Targets are shared in blocks of equal size; with 6 gems and 2 targets, gems 0–2 take the
 		// first and gems 3–5 take the second.
-		int getMax = finalPool.Length / _changeToThisElement.Length;
+		int getMax = UnityEngine.Mathf.Max(1, finalPool.Length / _changeToThisElement.Length);
             
 		for (int i = 0; i < finalPool.Length; i++)
 		{
@@ -188,12 +188,12 @@ public class RandomChangeGemAS : ChangeGemElementActiveSkillParent {
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement));
 		
 		List<MIntParam> tempList = new List<MIntParam>(_priorityRemoveThisElement.exportMIntParamArray());
-		// After sorting, only the positions of non-zero entries are used, and they are taken as
-		// pool numbers from 1 upward. Lower pools fill the quota first.
+		// After sorting, positions are taken as pool numbers from 1 upward; every pool holding
+		// gems is used. Lower pools fill the quota first.
 		tempList.Sort();
 		for (int i = 1; i < tempList.Count; i++)
 		{
-			if (tempList[i].Value > 0)
+			if (tempList[i].Value > 0 || eachPoolCounter[i] > 0)
 			{
 
 				if (round > 0)
