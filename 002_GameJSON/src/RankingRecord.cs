@@ -54,12 +54,12 @@ public class RankingRecord {
       var playersID = new string[size];
       var playersName = new string[size];
       for (int i = 0; i < size; i++) {
-        // Each entry is "uid|score|name"; playersID receives the score field, not the uid.
+        // Each entry is "uid|score|name"; playersID receives the uid.
         string[] userString = this.multiplayPlayers[i].Split('|');
         int uid = MParser.ArrayItemParseToInt(ref userString, 0);
         int score = MParser.ArrayItemParseToInt(ref userString, 1);
         string username = MParser.ArrayItemParseToString(ref userString, 2);
-        playersID[i] = score.ToString();
+        playersID[i] = uid.ToString();
         playersName[i] = username;
       }
       extras.playersID = playersID;
