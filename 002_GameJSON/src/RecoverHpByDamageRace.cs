@@ -62,6 +62,7 @@ public class RecoverHpByDamageRace : PassiveSkill2
         _skillOutcome = skillOutcome;
         _extraPercentCount = extraPercentCount;
         _camRepat = camRepat;
+        _limitForSO = 5;
     }
 
     public RecoverHpByDamageRace(int[] race, float recoverPercent, float maxRecoverPercent = 0, bool existingHp = false, bool canUp = false, bool camRepat = true, float extraPercentCount = 0f, SkillOutcome skillOutcome = null, int limitForSO = 5)
