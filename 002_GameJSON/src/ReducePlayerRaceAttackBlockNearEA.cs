@@ -242,6 +242,7 @@ public class ReducePlayerRaceAttackBlockNearEA : NewEnemyAttribute
     public override void ForceDeActivate()
     {
         SkillInstance.endWholeRoundEvent -= ChainUnblock;
+        SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
 
         if (addCount > 0)
         {
