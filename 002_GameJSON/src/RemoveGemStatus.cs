@@ -51,14 +51,14 @@ public class RemoveGemStatus : ActiveSkill
 	
 		for(int i=0; i<Puzzle.protectedInstance.puzzleGems.Length; i++){
 			if(_isRemoveAll){
-				Puzzle.protectedInstance.puzzleGems[i].gemLv = 1;
+				Puzzle.protectedInstance.puzzleGems[i].gemLv = toGemLv;
 				Puzzle.protectedInstance.puzzleGems[i].RemoveAllStatus();
 				// Reapplying the gem's own element with the second argument 0 refreshes the gem
 				// after its statuses and level are reset.
 				Puzzle.protectedInstance.puzzleGems[i].changeElement (Puzzle.protectedInstance.puzzleGems[i].element, 0);
 			}
 			else if(_elements != null && _elements.Contains(Puzzle.protectedInstance.puzzleGems[i].element)){
-				Puzzle.protectedInstance.puzzleGems[i].gemLv = 1;
+				Puzzle.protectedInstance.puzzleGems[i].gemLv = toGemLv;
 				Puzzle.protectedInstance.puzzleGems[i].RemoveAllStatus();
 				Puzzle.protectedInstance.puzzleGems[i].changeElement (Puzzle.protectedInstance.puzzleGems[i].element, 0);
 			}
