@@ -42,7 +42,8 @@ public class RemoveGem_Status : PlayerStatus
 		_puzzleGems			= new PuzzleGem[saveArray[saveArrayCounter++]];
 		for(int i = 0;i < _puzzleGems.Length;i++)
 		{
-			_puzzleGems[i]	= Puzzle.allPuzzleGems[saveArray[saveArrayCounter++]];
+			int gemIndex	= saveArray[saveArrayCounter++];
+			_puzzleGems[i]	= gemIndex >= 0 ? Puzzle.allPuzzleGems[gemIndex] : null;
 		}
 	}
 
@@ -131,7 +132,7 @@ public class RemoveGem_Status : PlayerStatus
 			switch(_type)
 			{
 				case 1:
-					if (pg.HaveStatus<PowerGemStatus2>())
+					if (pg != null && pg.HaveStatus<PowerGemStatus2>())
 					{
 						pg.RemoveStatus<PowerGemStatus2>();
 					}
@@ -182,10 +183,11 @@ public class RemoveGem_Status : PlayerStatus
 		saveArray[saveArrayCounter++]	= id;
 		
 		//store numofgemstatus;
-		saveArray[saveArrayCounter++]	= _puzzleGems.Length;
+		PuzzleGem[] savedGems			= _puzzleGems ?? new PuzzleGem[0];
+		saveArray[saveArrayCounter++]	= savedGems.Length;
 		// Gems are saved as indexes into Puzzle.allPuzzleGems; a gem missing from that array is
 		// written as -1.
-		foreach(PuzzleGem pg in _puzzleGems)
+		foreach(PuzzleGem pg in savedGems)
 		{
 			saveArray[saveArrayCounter++]	= System.Array.IndexOf(Puzzle.allPuzzleGems, pg);
 		}
