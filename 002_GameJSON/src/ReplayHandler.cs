@@ -87,6 +87,9 @@ public class ReplayHandler
 		Debug.Log(P.T(command, maxElementsNeedPrint:99999999));
 		Debug.Log(P.T(optionalValue, maxElementsNeedPrint:99999999));
 		Debug.Log(P.T(time, maxElementsNeedPrint:99999999));
+		ProSkillInstance.useSkillEvent -= LoadSelectedTargetForActiveSkill;
+		ProSkillInstance.startProcessPlayerRoundEvent -= LoadSelectedTargetForEatGem;
+		UpdateControl.myEvent -= MyUpdate;
 		ProSkillInstance.useSkillEvent += LoadSelectedTargetForActiveSkill;
 		ProSkillInstance.startProcessPlayerRoundEvent += LoadSelectedTargetForEatGem;
 		UpdateControl.myEvent += MyUpdate;
@@ -104,7 +107,7 @@ public class ReplayHandler
 	
 	private static void MyUpdate ()
 	{
-		if (counter >= time.Count) {
+		if (counter >= command.Count) {
 			UpdateControl.myEvent -= MyUpdate;
 			return;
 		}
@@ -155,15 +158,27 @@ public class ReplayHandler
 	
 	private static void LoadSelectedTargetForActiveSkill (ActiveSkill activeSkill) {
 		if (selectedTargetCounter >= selectedTargetValue.Count) {
+			ProSkillInstance.useSkillEvent -= LoadSelectedTargetForActiveSkill;
+			ProSkillInstance.startProcessPlayerRoundEvent -= LoadSelectedTargetForEatGem;
 			return;
 		}
 		for (var i = 0; i < 3; ++i) {
-			Labyrinth.allSelectedTargets[i] = Labyrinth.BattleZoneEnemy[(selectedTargetValue[selectedTargetCounter]>>(i*4))&0xf];
+			var index = (selectedTargetValue[selectedTargetCounter]>>(i*4))&0xf;
+			--index;
+			if (index == -1) {
+				Labyrinth.numSelectedTarget = i;
+				break;
+			}
+			Labyrinth.allSelectedTargets[i] = Labyrinth.BattleZoneEnemy[index];
+			Labyrinth.numSelectedTarget = i + 1;
 		}
+		++selectedTargetCounter;
 	}
 
 	private static void LoadSelectedTargetForEatGem () {
 		if (selectedTargetCounter >= selectedTargetValue.Count) {
+			ProSkillInstance.useSkillEvent -= LoadSelectedTargetForActiveSkill;
+			ProSkillInstance.startProcessPlayerRoundEvent -= LoadSelectedTargetForEatGem;
 			return;
 		}
 		for (var i = 0; i < 3; ++i) {
@@ -179,6 +194,7 @@ public class ReplayHandler
 			Labyrinth.allSelectedTargets[i] = Labyrinth.BattleZoneEnemy[index];
 			Labyrinth.numSelectedTarget = i + 1;
 		}
+		++selectedTargetCounter;
 	}
 
 	private static void ExitGameplayEvent() {
@@ -209,6 +225,10 @@ public class ReplayHandler
 		_isSavingForReplay = true;
 		_isReplaying = false;
 		saveData.Clear();
+		ProSkillInstance.fingerDownEvent -= StartMoveGem;
+		ProSkillInstance.actualFingerUpEvent -= EndMoveGem;
+		ProSkillInstance.startProcessPlayerRoundEvent -= StartProcessPlayerRoundFunc;
+		RestoreGameplay.freeSaveEvent -= Save;
 		ProSkillInstance.fingerDownEvent += StartMoveGem;
 		ProSkillInstance.actualFingerUpEvent += EndMoveGem;
 		ProSkillInstance.startProcessPlayerRoundEvent += StartProcessPlayerRoundFunc;
