@@ -78,7 +78,12 @@ namespace ResourcesManager
                         byte[] buffer = new byte[4096];
                         zipStream = zipFile.GetInputStream(zipEntry);
 
-                        string fullZipToPath = Path.Combine(destination, entryFileName);
+                        string destinationRoot = Path.GetFullPath(destination).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        string fullZipToPath = Path.GetFullPath(Path.Combine(destination, entryFileName));
+                        if (!fullZipToPath.StartsWith(destinationRoot, System.StringComparison.Ordinal))
+                        {
+                            throw new System.IO.IOException("Zip entry path is outside the destination folder: " + entryFileName);
+                        }
                         string directoryName = Path.GetDirectoryName(fullZipToPath);
                         if (directoryName.Length > 0)
                         {
@@ -183,7 +188,7 @@ namespace ResourcesManager
             // Quickly compares itemCount
             public static bool QuickIntegrityValidation()
             {
-                return itemCount == 0 && IntegrityValidation().Count == 0;
+                return itemCount != 0 && IntegrityValidation().Count == 0;
             }
 
             public static Dictionary<string, string> IntegrityValidation(Dictionary<string, string> validationData = null)
