@@ -12,6 +12,7 @@ namespace ResourcesManager
         public static bool showProgressDialog = false;
         public static System.Action onCompleteAction = null;
         public static int totalPendingDLC = 0;
+        private static bool infoRequestPending = false;
 
         public static string downloadPath = string.Empty;
 
@@ -56,9 +57,11 @@ namespace ResourcesManager
                     downloadPath = Core.Config.Patch_Server_URL[randomURLIndex];
                 }
 
+                infoRequestPending = true;
                 new URLRequest(downloadPath + "/dlc/info.json?t=" + Common.getTimeStamp() + "&version=" + Core.Config.VERSION.ToString("#,##0.00"),
                 request =>
                 {
+                    infoRequestPending = false;
                     try
                     {
                         var serverData = JsonFx.Json.JsonReader.Deserialize<Dictionary<string, string>>(request.RespondText);
@@ -76,12 +79,13 @@ namespace ResourcesManager
                 {
                     Watchdog.LogError("[DLCManager] Get server info failed");
                     retryCount++;
-                    CheckForUpdates(true, randomURLIndex, retryCount);
+                    CheckForUpdates(true, randomURLIndex, retryCount, showDialog, onComplete);
                 },
                 () => { }).Send<WWWRequest>(-1, 30000);
             }
             else
             {
+                infoRequestPending = false;
                 Watchdog.LogError("[DLCManager] Has retry " + retryCount + " times. Give up download DLC.");
             }
         }
@@ -125,7 +129,7 @@ namespace ResourcesManager
         {
             if (!shouldDownload)
             {
-                if (showProgressDialog)
+                if (showProgressDialog && !isDownloading && !infoRequestPending && pendingUpdates.Count == 0)
                 {
                     if (onCompleteAction != null)
                     {
