@@ -296,7 +296,7 @@ namespace ResourcesManager {
 			}
 
 			if (sprite != null && loadedDict != null) {
-				loadedDict.Add (textureName, sprite);
+				loadedDict [textureName] = sprite;
 			}
 
 			return sprite;
