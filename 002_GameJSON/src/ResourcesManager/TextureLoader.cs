@@ -170,54 +170,53 @@ namespace ResourcesManager
             // Both numbers are padded to two digits, so rune type 3 and element 5 give
             // "stone03_05".
             string runeFileName = "stone" + string.Format("{0:00}", (int)rune.runeType) + "_" + string.Format("{0:00}", (int)rune.element);
-            // Rune loaders use _instance directly, not the lazy getter, so they return nothing
-            // useful until some other call has created the instance.
-            return _instance._LoadRune(runeFileName);
+            // Rune loaders go through the lazy getter, so the instance is created on first use.
+            return instance._LoadRune(runeFileName);
         }
 
         public static Texture2D LoadRuneLevel(Rune rune)
         {
             // Rune type 2 at star 4 gives "level02_04".
             string runeFileName = "level" + string.Format("{0:00}", (int)rune.runeType) + "_" + string.Format("{0:00}", rune.star);
-            return _instance._LoadRune(runeFileName);
+            return instance._LoadRune(runeFileName);
         }
 
         public static Texture2D LoadRuneRace(Rune rune)
         {
             string runeFileName = "race" + string.Format("{0:00}", (int)rune.raceType);
-            return _instance._LoadRune(runeFileName);
+            return instance._LoadRune(runeFileName);
         }
 
         public static Texture2D LoadRuneEquipment(Rune rune)
         {
             string runeFileName = "runeEquipment_" + string.Format("{0:00}", rune.runeEquipmentType);
             Debug.Log(runeFileName);
-            return _instance._LoadRuneEquipment(runeFileName);
+            return instance._LoadRuneEquipment(runeFileName);
         }
 
         public static Texture2D LoadRuneMaterial(Rune rune)
         {
             string runeFileName = "runeMaterial_" + string.Format("{0:00}", (int)rune.runeType);
-            return _instance._LoadRuneMaterial(runeFileName);
+            return instance._LoadRuneMaterial(runeFileName);
         }
 
         public static Texture2D LoadRuneEssenceOff(RuneEssence essence)
         {
             // Rarity 3 gives "runeEssence03_00_off"; the middle "_00" is fixed for every essence.
             string runeFileName = "runeEssence" + string.Format("{0:00}", essence.rare) + "_00" + "_off";
-            return _instance._LoadRuneEssence(runeFileName);
+            return instance._LoadRuneEssence(runeFileName);
         }
 
         public static Texture2D LoadRuneEssenceOn(RuneEssence essence)
         {
             string runeFileName = "runeEssence" + string.Format("{0:00}", essence.rare) + "_00" + "_on";
-            return _instance._LoadRuneEssence(runeFileName);
+            return instance._LoadRuneEssence(runeFileName);
         }
 
         public static Texture2D LoadRuneEssenceFullGlow(RuneEssence essence)
         {
             string runeFileName = "runeEssence" + string.Format("{0:00}", essence.rare) + "_00" + "_fullGlow";
-            return _instance._LoadRuneEssence(runeFileName);
+            return instance._LoadRuneEssence(runeFileName);
         }
 
         public static void Reset()
@@ -401,9 +400,9 @@ namespace ResourcesManager
         {
             if (texture != null)
             {
-                // When full, the oldest entry at index 0 is unloaded before adding, even if the
-                // incoming name is already cached.
-                if (_cachedRuneSlots.Count >= _cacheSize)
+                // When full, the oldest entry at index 0 is unloaded before adding, unless it
+                // holds the incoming name.
+                if (_cachedRuneSlots.Count >= _cacheSize && _cachedRuneSlots[0].runeFileName != runeFileName)
                 {
                     _cachedRuneSlots[0].Clear();
                     _cachedRuneSlots.RemoveAt(0);
@@ -426,7 +425,7 @@ namespace ResourcesManager
         {
             if (texture != null)
             {
-                if (_cachedRuneEssenceSlots.Count >= _cacheSize)
+                if (_cachedRuneEssenceSlots.Count >= _cacheSize && _cachedRuneEssenceSlots[0].runeFileName != runeEssenceFileName)
                 {
                     _cachedRuneEssenceSlots[0].Clear();
                     _cachedRuneEssenceSlots.RemoveAt(0);
@@ -498,9 +497,9 @@ namespace ResourcesManager
         {
             if (texture != null)
             {
-                // With a full cache, a hit on a cached id still evicts the oldest slot first; if
-                // that slot was the hit, its texture is unloaded while still being returned.
-                if (_cachedSlots.Count >= _cacheSize)
+                // With a full cache, the oldest slot is evicted first unless it holds the
+                // incoming id.
+                if (_cachedSlots.Count >= _cacheSize && _cachedSlots[0].monsterId != id)
                 {
                     _cachedSlots[0].Clear();
                     _cachedSlots.RemoveAt(0);
@@ -530,7 +529,7 @@ namespace ResourcesManager
         private Texture2D _LoadCardIconSprite(string textureName)
         {
             // Entries whose texture has been destroyed read as null and fall through to reload;
-            // Add would then throw on the existing key.
+            // the existing key is then overwritten.
             if (loadedCardIcons.ContainsKey(textureName) && loadedCardIcons[textureName] != null)
             {
                 return loadedCardIcons[textureName];
@@ -540,7 +539,7 @@ namespace ResourcesManager
             if (loadTexture != null)
             {
                 // Only bundle textures are tried here; there is no fallback to built-in resources.
-                loadedCardIcons.Add(textureName, loadTexture);
+                loadedCardIcons[textureName] = loadTexture;
             }
             return loadTexture;
         }
@@ -681,7 +680,7 @@ namespace ResourcesManager
                 loadTexture = Resources.Load(Common.GetPath.UITexture(textureName,false), typeof(Texture2D)) as Texture2D;
             }
             if(loadTexture != null && loadedDict != null)
-                loadedDict.Add(textureName, loadTexture);
+                loadedDict[textureName] = loadTexture;
 
             return loadTexture;
         }
