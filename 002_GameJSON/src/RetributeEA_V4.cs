@@ -46,7 +46,7 @@ public class RetributeEA_V4 : NewEnemyAttribute {
 
         // Only damage of attack type 4 on this enemy is counted, and only while the condition
         // holds.
-        if (enemyInstance == _enemyInstance && AttackType.IsAttackType(4, attackType))
+        if (!isTesting && enemyInstance == _enemyInstance && AttackType.IsAttackType(4, attackType))
             accumulatedDamage += damage; 
     }
 
