@@ -58,6 +58,8 @@ public class RippleStatus : PlayerStatus
 		id = saveArray[saveArrayCounter++];
 		damageMultiPlier = saveArray[saveArrayCounter++] / 10f;
 		ActiveSkill skill = ActiveSkill.SkillInit(id);
+		Ripple ripple = skill as Ripple;
+		if(ripple != null) _skillOutcome = ripple._skillOutcome;
 	}
 
 	public override void Activate()
@@ -116,7 +118,7 @@ public class RippleStatus : PlayerStatus
 				{
 					if (Labyrinth.BattleZoneEnemy[i].hided == false)
 					{
-						if(Labyrinth.protectedData.fullCharge[element])
+						if(Labyrinth.protectedData.fullCharge[element]|| attacker.isAlwaysFullAttack)
 						{
 							GameObject tmpGo = Object.Instantiate(Impulse_Preb, 
 							                                      Labyrinth.BattleZoneEnemy[i].effectPos, 
@@ -139,7 +141,7 @@ public class RippleStatus : PlayerStatus
 							}
 						}
 
-						if(Labyrinth.protectedData.fullCharge[element])
+						if(Labyrinth.protectedData.fullCharge[element]|| attacker.isAlwaysFullAttack)
 						{
 							// With a single enemy, the total minus its own hit is zero, so no
 							// extra attack is started.
