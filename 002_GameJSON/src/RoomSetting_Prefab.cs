@@ -594,11 +594,11 @@ public class RoomSetting_Prefab : iMonoBehaviour, IMPViewListener, IMPWaitingRoo
         }
         else if (viewType == MPLobbyLogic.SettingView.SearchRoom)
         {
-            // Value 5 marks random search; it becomes a random flag with self team, so
-            // intToTeamMode never sees 5.
+            // Value 3 marks random search; it becomes a random flag with self team, so
+            // intToTeamMode never sees 3.
             switch (mySelectedMode)
             {
-                case 5:
+                case 3:
                     isRandomMode = true;
                     mySelectedMode = 0;
                     break;
@@ -814,6 +814,8 @@ public class RoomSetting_Prefab : iMonoBehaviour, IMPViewListener, IMPWaitingRoo
 
         // Direct lookup by floor id; an id missing from the floor database is not handled here.
         this.floor = Game.database.floors[MPLobbyLogic.GetInstance().GetCurrentRoom().floorId];
+        this.floorID = this.floor.floorId;
+        this._viewDataCache.setParamObject(DataKey_FLOOR, this.floor);
         
         _ReloadFloorText();
         _ReloadFloorIcon();
