@@ -339,7 +339,7 @@ public class Fever
 	public RuneType runeType;
 	public int runeSubType;
 
-	private int requiredLevel;
+	private int requiredLevel { get { return limitations.levelType; } }
 
 	public string precondition
 	{
