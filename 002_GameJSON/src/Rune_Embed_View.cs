@@ -19,6 +19,15 @@ public class Rune_Embed_View : View
 
         rune = Game.runtimeData.selectedToBeEmbedRune;
 
+        for (int i = 0; i < essenceEmbedSlots.Length; i++)
+        {
+            if (essenceEmbedSlots[i] != null)
+            {
+                Object.Destroy(essenceEmbedSlots[i].gameObject);
+                essenceEmbedSlots[i] = null;
+            }
+        }
+
         // Slots beyond the panel array are skipped; each panel is created fresh on every setup.
         for (int i = 0; i < rune.essenceSlotTypes.Count; i++)
         {
