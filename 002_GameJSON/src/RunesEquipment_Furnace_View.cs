@@ -128,8 +128,18 @@ public class RunesEquipment_Furnace_View : View {
         bottomLight_R.sharedMaterial.color = new Color(1f, 1f, 1f, 0f);
         bottomLightBack_R.sharedMaterial.color = new Color(1f, 1f, 1f, 0f);
         materialTextureSlotContainer.transform.localPosition = materialTextureSlotContainerRuneNormalPosition;
-        // Fresh dictionaries drop references to orbit objects from a previous setup; the objects
-        // themselves are destroyed by _SetIconsAndTextures.
+        // Orbit objects from a previous setup are destroyed before fresh dictionaries replace
+        // the references to them.
+        if (dictOfMaterialRuneCardViewObject != null) {
+            foreach (CardView_RuneObject o in dictOfMaterialRuneCardViewObject.Values) {
+                if (o != null) UnityEngine.Object.Destroy(o.gameObject);
+            }
+        }
+        if (dictOfMaterialRuneEssenceCardViewObject != null) {
+            foreach (CardView_RuneEssenceObject o in dictOfMaterialRuneEssenceCardViewObject.Values) {
+                if (o != null) UnityEngine.Object.Destroy(o.gameObject);
+            }
+        }
         dictOfMaterialRuneCardViewObject = new Dictionary<int, CardView_RuneObject>();
         dictOfMaterialRuneEssenceCardViewObject = new Dictionary<int, CardView_RuneEssenceObject>();
     }
@@ -278,7 +288,7 @@ public class RunesEquipment_Furnace_View : View {
         FadeOutStage();
         FadeOutMaterialSelectionPanel();
         // The exit lasts at least 0.4 seconds, matching the default fadeOutDuration.
-        return Mathf.Max(0.4f, base.OnEnter());
+        return Mathf.Max(0.4f, base.OnExit());
     }
     public override void OnExitDidFinish() {
         base.OnExitDidFinish();
@@ -639,6 +649,7 @@ public class RunesEquipment_Furnace_View : View {
                 BlockPanel_MaterialSelection(false);
                 SetMaterialSlotIconsForMaterialSelection();
                 _SetIconsAndTextures(false);
+                FadeInMaterialSelectionPanel();
                 Watchdog.Log("Merge Failed");
             });
         }, false, true, 500, false);
