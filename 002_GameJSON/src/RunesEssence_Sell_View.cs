@@ -223,8 +223,8 @@ public class RunesEssence_Sell_View : Runes_Selection_View
 
     public override float OnEnter()
     {
-        // Blocked on entry; _UpdateInformation unblocks it once at least one slot holds an id.
-        menuBtn_R.IsBlocked = true;
+        // Blocked on entry unless at least one slot holds an id; _UpdateInformation keeps it in step.
+        menuBtn_R.IsBlocked = !_runeslist.Any(id => id > 0);
         return base.OnEnter();
     }
 

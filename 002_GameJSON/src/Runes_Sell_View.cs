@@ -232,8 +232,8 @@ public class Runes_Sell_View : Runes_Selection_View
 
     public override float OnEnter()
     {
-        // Stays blocked until _UpdateInformation finds at least one selected rune.
-        menuBtn_R.IsBlocked = true;
+        // Blocked on entry unless at least one slot holds an id; _UpdateInformation keeps it in step.
+        menuBtn_R.IsBlocked = !_runeslist.Any(id => id > 0);
         return base.OnEnter();
     }
 
