@@ -266,6 +266,12 @@ public class Runes_HelperSelection_View : Runes_Selection_View
 						prefab.Dim(true);
 						prefab.enable = false;
 					}
+					else
+					{
+						prefab.addOn.midText_TC.gameObject.SetActive(false);
+						prefab.Dim(false);
+						prefab.enable = true;
+					}
 				}
 				else if (helper != null && !data.rune.usable(helper))
 				{
