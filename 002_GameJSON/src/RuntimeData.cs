@@ -780,10 +780,9 @@ public partial class Game
             {
                 desc = desc.Replace("@monster1", Locale.t("MONSTER_" + baseMonsterId));
             }
-            // The loop stops one short of the array's end, so the last sub id is never
-            // substituted. For subs {10, 20, 30}, only @monster2 and @monster3 are replaced, using
-            // ids 10 and 20.
-            for (int i = 0; i < subMonsterIds.Length - 1; i++)
+            // Each sub id at index i fills @monster(i + 2). For subs {10, 20, 30}, @monster2,
+            // @monster3 and @monster4 are replaced, using ids 10, 20 and 30.
+            for (int i = 0; i < subMonsterIds.Length; i++)
             {
                 if (subMonsterIds[i] > 0)
                 {
