@@ -100,8 +100,8 @@ public class Shop_Gacha_Collection_View : View
 
 			for(int i = 0; i < Game.runtimeData.eventLuckyDrawOptions.Count; i++){
 				LuckydrawOption option = Game.runtimeData.eventLuckyDrawOptions[i];
-				if(option.bonus.isInPeriod && option.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_DRAW_TEN_B_POOL ||
-				   option.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_B_POOL){
+				if(option.bonus.isInPeriod && (option.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_DRAW_TEN_B_POOL ||
+				   option.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_B_POOL)){
 					page = Instantiate(pagePrefab).GetComponent<Shop_Gacha_Collection_Page>();
 					page.Setup(GachaPageType.MAIN_B, this, null, null, null);
 					page.transform.SetParent(scrollRoot_T);
@@ -296,6 +296,9 @@ public class Shop_Gacha_Collection_View : View
 	{
 		// Saved so the next entry to this view opens on the same page.
 		Game.runtimeData.currentLuckyDrawPageIndex = index;
+		detectArea.onFingerDown	-= _OnFingerDown;
+		iTouch.onGlobalFingerMove -= _OnFingerMove;
+		iTouch.onGlobalFingerUp	-= _OnFingerUp;
 		foreach(Shop_Gacha_Collection_Page page in pageList){
 			// Each page's banner texture is destroyed when the view leaves, so it is not kept
 			// after the pages go away.
