@@ -150,6 +150,7 @@ public class SO_ActiveSkill : SkillOutcome {
 		SkillInstance.endWholeRoundEvent-= EndWholeRoundFunc;
 		SkillInstance.startProcessEnemyRoundEvent -= StartProcessEnemyRoundFunc;
 		SkillInstance.beforeEndWholeRoundEvent -= BeforeEndWholeRoundFunc_2;
+		SkillInstance.afterPerformPlayerAttackEvent -= AfterPerformPlayerAttackFunc_EachWaveOnce;
 		SkillInstance.enterBattleZoneEvent -= EventCalledBeforeNewGemMoveDownFunc;
 		SkillInstance.endWholeRoundEvent -= BeforeEndWholeRoundFunc;
 		SkillInstance.endWholeRoundEvent_BeforeNewRoundStart -= BeforeEndWholeRoundFunc;
