@@ -103,9 +103,9 @@ public class SO_AmendDropGem_V2 : SkillOutcome
 		_dropRound = dropRound;
 		_toRace = toRace;
 		_maxDropNum = maxDropNum;
-		if (_sameSkillDropNum.ContainsKey(Labyrinth.playerHelper.mData.mPassiveSkill.skillId) && type == 0)
+		if (_maxDropNum != -1 && _sameSkillDropNum.ContainsKey(Labyrinth.playerHelper.mData.mPassiveSkill.skillId) && type == 0)
 		{
-			// With the default maxDropNum -1, an entry of 5 gives a cap of 4 instead of no cap.
+			// With the default maxDropNum -1, the cap stays unlimited.
 			_maxDropNum += _sameSkillDropNum[Labyrinth.playerHelper.mData.mPassiveSkill.skillId];
 		}
 		_changedNum = 0;
