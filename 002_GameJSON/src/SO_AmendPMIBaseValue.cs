@@ -119,9 +119,9 @@ public class SO_AmendPMIBaseValue : SkillOutcome
 					}
 					if (_addHp != 0f)
 					{
-						// Divides the current HP, e.g. 1500 / 1.5 = 1000, which matches only if HP
-						// did not change meanwhile.
-						value[i].mData.mHP /= _addHp;
+						// Takes back the amount added on activation, e.g. 500 for 1.5 on 1000
+						// original HP.
+						value[i].mData.mHP -= value[i].mData.mOriHP * (_addHp - 1f);
 					}
 				}
 			}
