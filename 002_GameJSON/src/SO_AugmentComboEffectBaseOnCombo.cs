@@ -59,7 +59,7 @@ public class SO_AugmentComboEffectBaseOnCombo : SkillOutcome
 				// and the existing values are folded in, so no earlier contribution is lost.
 				OBDEZA.MFloatArray mFloatArray = new OBDEZA.MFloatArray(_augmentComboPercentBasedOnCombo.Length);
 				OBDEZA.MFloatArray.Copy(_augmentComboPercentBasedOnCombo, mFloatArray, mFloatArray.Length);
-				for (int j = 0; j < _augmentComboPercentBasedOnCombo.Length; j++)
+				for (int j = 0; j < Puzzle.instance.extraComboMultiplier.Length; j++)
 				{
 					mFloatArray[j] += Puzzle.instance.extraComboMultiplier[j];
 				}
