@@ -80,7 +80,12 @@ public class SO_ChangeDropElement1ToDropElement2 : SkillOutcome {
                 break;
             //when decide to drop new gem
             case 1:
-                // In mode 1 the per-round hook takes the swap off, so nothing more is undone here.
+                // In mode 1 a swap still active this round is taken off here with its round-end hook.
+                if (_firstDetected) {
+                    _firstDetected = false;
+                    SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+                    Puzzle.DeActivateChangeDropChanceSkill(changeDropChanceObject);
+                }
                 break;
 
         }
