@@ -108,9 +108,9 @@ public class SO_ChangeDropGem_V5 : SkillOutcome {
 		}
 		_isDuringFirstDrop = false;
 
-		// With a limit of -1 this outer check is false, so nothing is recoloured unless the limit
-		// was raised above 0.
-		if (_currentDroppedAmount < _maxDropAmount) {
+		// A limit of -1 recolours every falling gem; otherwise recolouring stops once the limit
+		// is reached.
+		if (_orgMaxDropAmount == -1 || _currentDroppedAmount < _maxDropAmount) {
 			// Gems above this height have not yet entered the board and are the ones about to
 			// fall.
 			float maxHeight = -2.8f + (Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
