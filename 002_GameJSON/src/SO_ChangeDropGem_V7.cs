@@ -160,7 +160,7 @@ public class SO_ChangeDropGem_V7 : SkillOutcome {
 		}
 		_isDuringFirstDrop = false;
 
-		if (_currentDroppedAmount < _maxDropAmount) {
+		if (_orgMaxDropAmount == -1 || _currentDroppedAmount < _maxDropAmount) {
 			float maxHeight = -2.8f + (Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
 			for (int i = Puzzle.numOfPuzzleGem - 1; i >= 0; i--) {
 				PuzzleGem gem = Puzzle.instance.puzzleGems[i];
