@@ -145,7 +145,11 @@ public class SO_ChangeEatGemMinNum : SkillOutcome
     private void ActualActivate()
     {
         if (_checkIsValidDelegate && !_isValidDelegate())
+        {
+            changeValue = new int[Puzzle.protectedData.matchCountForEachElement.Length];
+            changeValueTotalGroup = new int[Puzzle.protectedData.matchCountForEachGroup.Length];
             return;
+        }
 
         _alreadyDeactivedOverMaxAmount = false;
         // Eaten totals start from zero on each activation.
@@ -308,7 +312,7 @@ public class SO_ChangeEatGemMinNum : SkillOutcome
     {
         
         // _DeActivate also runs from EatGemFunc when the limit is reached.
-        if (!_isValidDelegate() && _checkIsValidDelegate)
+        if (!_isValidDelegate() && _checkIsValidDelegate && changeValue == null)
             return;
 
         if (_alreadyDeactivedOverMaxAmount)
