@@ -212,6 +212,7 @@ public class SO_ChangeEatGemMinNum : SkillOutcome
 
         // With no override given, group counts get the same change as element counts, based on a
         // copy of the current group counts.
+        int[] groupTarget;
         if (_overrideMatchCountForEachGroup == null || _overrideMatchCountForEachGroup.Length <= 0)
         {
             int[] total = Puzzle.protectedData.matchCountForEachGroup.GetArray();
@@ -254,7 +255,7 @@ public class SO_ChangeEatGemMinNum : SkillOutcome
                 }
             }
 
-            _overrideMatchCountForEachGroup = total;
+            groupTarget = total;
         }
         else
         {   //convert the size of setting array
@@ -275,7 +276,7 @@ public class SO_ChangeEatGemMinNum : SkillOutcome
 
             // The result overwrites the settings, so later activations see the computed values and
             // not the values passed in.
-            _overrideMatchCountForEachGroup = total;
+            _overrideMatchCountForEachGroup = groupTarget = total;
         }
 
         int[] oldMCount = Puzzle.protectedData.matchCountForEachGroup.GetArray();
@@ -286,16 +287,16 @@ public class SO_ChangeEatGemMinNum : SkillOutcome
             {
                 // In direct mode a -1 entry leaves that group as it is.
                 if (!_directAssignValue
-                || _overrideMatchCountForEachGroup[i] != -1
+                || groupTarget[i] != -1
                 )
-                Puzzle.protectedData.matchCountForEachGroup[i] = _overrideMatchCountForEachGroup[i];
+                Puzzle.protectedData.matchCountForEachGroup[i] = groupTarget[i];
             }
-            else if (Puzzle.protectedData.matchCountForEachGroup[i] > _overrideMatchCountForEachGroup[i])
+            else if (Puzzle.protectedData.matchCountForEachGroup[i] > groupTarget[i])
             {   //always change the set number to 'lower' minimun only
                 if (!_directAssignValue
-                  || _overrideMatchCountForEachGroup[i] != -1
+                  || groupTarget[i] != -1
                 )
-                Puzzle.protectedData.matchCountForEachGroup[i] = _overrideMatchCountForEachGroup[i];
+                Puzzle.protectedData.matchCountForEachGroup[i] = groupTarget[i];
             }
         }
 

@@ -70,6 +70,7 @@ public class SO_ChangeEatGemMinNum_V2 : SkillOutcome
         }
 		// With no override array, the group targets come from the current group counts shifted by
 		// the same per-element changes and clamped to the group floor.
+		int[] groupTarget;
 		if (_overrideMatchCountForEachGroup == null || _overrideMatchCountForEachGroup.Length <= 0)
         {
             int[] matchCountForEachTotalGroup = Puzzle.protectedData.matchCountForEachGroup.GetArray();
@@ -87,7 +88,7 @@ public class SO_ChangeEatGemMinNum_V2 : SkillOutcome
                     matchCountForEachTotalGroup[i] = _minNumForEachGroup;
                 }
             }
-            _overrideMatchCountForEachGroup = matchCountForEachTotalGroup;
+            groupTarget = matchCountForEachTotalGroup;
         }
         else
         {
@@ -107,15 +108,15 @@ public class SO_ChangeEatGemMinNum_V2 : SkillOutcome
             }
             // The computed targets replace the configured override, so a second activation starts
             // from these values, not the original input.
-            _overrideMatchCountForEachGroup = matchCountForEachTotalGroup;
+            _overrideMatchCountForEachGroup = groupTarget = matchCountForEachTotalGroup;
         }
         int[] originalTotalElementArray = Puzzle.protectedData.matchCountForEachGroup.GetArray();
         for (int i = 1; i < Puzzle.protectedData.matchCountForEachGroup.Length; i++)
         {
             // Group counts are only ever lowered toward the target, never raised.
-            if (Puzzle.protectedData.matchCountForEachGroup[i] > _overrideMatchCountForEachGroup[i])
+            if (Puzzle.protectedData.matchCountForEachGroup[i] > groupTarget[i])
             {
-                Puzzle.protectedData.matchCountForEachGroup[i] = _overrideMatchCountForEachGroup[i];
+                Puzzle.protectedData.matchCountForEachGroup[i] = groupTarget[i];
             }
         }
         //紀錄增減了多少
