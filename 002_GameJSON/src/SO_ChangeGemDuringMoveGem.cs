@@ -249,19 +249,20 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 			_actualToElement = _caster.mData.mElement;
 		}
 		List<int> list = new List<int>();
-		for (int i = 0; i < _fromElement.Length; i++)
+		int[] fromElement = _fromElement;
+		for (int i = 0; i < fromElement.Length; i++)
 		{
-			if (_fromElement[i] == 0)
+			if (fromElement[i] == 0)
 			{
-				// Writes into a copy made by the getter, so the stored array keeps its 0 entries.
-				_fromElement[i] = _caster.mData.mElement;
+				// Writes into a local copy, so the stored array keeps its 0 entries.
+				fromElement[i] = _caster.mData.mElement;
 			}
 		}
 		// Builds the colours 1 to 6 that trigger a change, turned into the complement when the
 		// reverse flag is set.
 		for (int j = 1; j <= 6; j++)
 		{
-			bool num = _fromElement.Contains(j);
+			bool num = fromElement.Contains(j);
 			if (_fromElementReverse)
 			{
 				num = !num;
@@ -418,7 +419,7 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 			_numChangeGem = _maxNumChangeGem;
 			_changeGemTurnLeft--;
 			// At zero turns no more gems can change.
-			if (_changeGemTurnLeft == 0 && _showHint)
+			if (_changeGemTurnLeft == 0)
 			{
 				_numChangeGem = 0;
 				SkillInstance.UnDisplayPlayerFaceHint(_caster);
@@ -435,7 +436,7 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 		{
 			return;
 		}
-		if (Puzzle.protectedInstance.puzzleGems.Length < num - 1 || (_maxNumChangeGem != -1 && _numChangeGem <= 0))
+		if (Puzzle.protectedInstance.puzzleGems.Length < num - 1 || _changeGemTurnLeft <= 0 || (_maxNumChangeGem != -1 && _numChangeGem <= 0))
 		{
 			return;
 		}
