@@ -29,6 +29,8 @@ public class SO_ChangeHeartToAbsorbBombBoss:SkillOutcome{
     }
 
     protected override void _DeActivate(){
+        if (bossSkill == null)
+            return;
         SkillInstance.startProcessEnemyRoundEvent -= StartProcessEnemyRoundFunc;
         bossSkill.erasedBombEvent -= ErasedBombFunc;
         SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
