@@ -31,6 +31,8 @@ public class SO_ChangeHeartToAbsorbBombSpecialBoss:SkillOutcome{
     }
 
     protected override void _DeActivate(){
+        if (bossSkill == null)
+            return;
         bossSkill.erasedBombEvent -= ErasedBombFunc;
         SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
         SkillInstance.separateEnemyAttackEvent -= SeparateEnemyAttackFunc;
@@ -84,9 +86,11 @@ public class SO_ChangeHeartToAbsorbBombSpecialBoss:SkillOutcome{
                 if (elementExisted [i])
                     availArray.Add (i);
             }
-            // If every scanned gem is element 6, the list is empty and the index lookup fails.
-            int chosenElement = availArray [RandLib.Range (0, availArray.Count,1)];
-            Puzzle.SkillChangeElement (chosenElement, 6, false, 16);
+            // If every scanned gem is element 6, the list is empty and nothing is recolored.
+            if (availArray.Count > 0) {
+                int chosenElement = availArray [RandLib.Range (0, availArray.Count,1)];
+                Puzzle.SkillChangeElement (chosenElement, 6, false, 16);
+            }
         }
 
         // Counted only for this boss's own attacks; saved so the odd/even alternation survives a
