@@ -41,9 +41,9 @@ public class SO_ChangePuzzleDropChanceToAbsolute : SkillOutcome
 		{
 			int _chance0 = _chanceArray[0];
 			int _chance1 = _chanceArray[1];
-			// Reduces the table to the smallest whole size, for example a combined 40% gives GCD
+			// Reduces the table to the smallest whole size, for example 20% and 20% give GCD
 			// 20, 5 slots and 3 extra.
-			int GCD = MathLib.GCD(_chance0 + _chance1, 100 - (_chance0 + _chance1));
+			int GCD = MathLib.GCD(MathLib.GCD(_chance0 + _chance1, 100 - (_chance0 + _chance1)), _chance0);
             
 			int extraBeadsCount = (100 - (_chance0 + _chance1)) / GCD;
 			int baseBeadsArray = 100 / GCD;
