@@ -309,12 +309,12 @@ public class SO_CreateSpecialGemBgPostitionSummerHouAtPositions : SkillOutcome {
 
     public override void Save(int[] saveArray, ref int saveArrayCounter) {
         
-        // Layout: count followed by that many cell indexes. When there are no cells nothing is
-        // written, and Load would then read a different value as the count.
+        // Layout: count followed by that many cell indexes. When there are no cells a count of
+        // zero is written, and Load then rolls the cells anew.
         if (saveArray == null) return;
 
+        saveArray[saveArrayCounter++] = _positions != null ? _positions.Length : 0;
         if (_positions != null && _positions.Length > 0) {
-            saveArray[saveArrayCounter++] = _positions.Length;
             for (int i = 0; i < _positions.Length; ++i) {
                 saveArray[saveArrayCounter++] = _positions[i];
             }
