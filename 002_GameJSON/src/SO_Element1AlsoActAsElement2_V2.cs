@@ -86,7 +86,7 @@ public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 		// Negative targets are placeholders: -1 is the caster's element, -2 is every team element,
 		// -3 is the team elements of race 2. Once resolved, _element2[0] is no longer negative, so
 		// later calls keep the resolved list.
-		switch (_element2[0])
+		switch ((_element2.Length > 0) ? _element2[0] : 0)
 		{
 		case -1:
 			_element2 = new int[1] { _caster.mData.mElement };
