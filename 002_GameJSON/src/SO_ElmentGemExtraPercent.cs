@@ -96,7 +96,7 @@ public class SO_ElmentGemExtraPercent : SkillOutcome
 					{
 						// When several shared skills cover the element, only the first one with
 						// the highest percent adds it, so bonuses do not stack.
-						var skillGotTheSameElement = _sharedPercent.Where(skill => Array.IndexOf((Array)skill._elements, element) != -1);
+						var skillGotTheSameElement = _sharedPercent.Where(skill => skill._elements.Any(e => e.Value == element));
 						float maxPercent = skillGotTheSameElement.Max(skill => skill._extraPercent);
 						if (_isNeedLv2)
 						{
