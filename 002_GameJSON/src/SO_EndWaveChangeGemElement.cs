@@ -168,7 +168,7 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 		{
 			_amount = _getNumCondition.GetInt();
 		}
-		if (_amount != 0 && _isValidDelegate())
+		if ((_amount != 0 || _getNumCondition == null) && _isValidDelegate())
 		{
 			bool num = false;
 			// Rebuilt here so a change made earlier in the same event cannot leave stale indices.
