@@ -120,7 +120,7 @@ public class SO_EnemyAttribute : SkillOutcome {
         SkillInstance.alterToPlayerDamage2Event -= EnemyAttackEvent;
         if (_enemyAttribute is NewEnemyAttribute) {
             (_enemyAttribute as NewEnemyAttribute).DeActivate();
-        } else {
+        } else if (_enemyAttribute != null) {
             bool justReturn = true;
             _enemyAttribute.DeActivate(ref justReturn);
         }
@@ -137,6 +137,9 @@ public class SO_EnemyAttribute : SkillOutcome {
 
     public override void Load(int[] saveArray, ref int saveArrayCounter) {
         _activated = saveArray[saveArrayCounter++]==1?true:false;
+        if (_enemyAttribute == null && _activated) {
+            _enemyAttribute = EnemyAttribute.SkillInit(_id);
+        }
         if (_enemyAttribute != null && _activated) {
             // A non-zero value is the length of the attribute sub-block that follows; zero means
             // no data.
