@@ -203,11 +203,10 @@ public class EraseColumnAmendDropGem_TS : PartySkill
                 totalMandatoryNum += Puzzle.protectedData.mustDropNumOfLv1[i];
             }
             // Example: 2 columns, _nOfDropGem 1, _maxNOfDropGem 4 and 7 forced drops already
-            // queued give 2 + 7 > 8, so only 8 - 7 = 1 more is added. If a column qualified and the
-            // existing total is already above the cap, the amount added is negative.
+            // queued give 2 + 7 > 8, so only 8 - 7 = 1 more is added; none when already above the cap.
             if (_columnIndices.Count > 0 && _nOfDropGem * _columnIndices.Count + totalMandatoryNum > _maxNOfDropGem * _columnIndices.Count)
             {
-                Puzzle.protectedData.mustDropNumOfLv1[_toElement] += _maxNOfDropGem * _columnIndices.Count - totalMandatoryNum;
+                Puzzle.protectedData.mustDropNumOfLv1[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - totalMandatoryNum);
             }
             else
             {

@@ -165,7 +165,7 @@ public class SO_EraseColumnAmendDropGem : SkillOutcome {
 				// Total forced drops are capped at max per column, e.g. 2 columns, 1 each, max 4
 				// and 7 already queued: 2+7 > 8, so only 8-7 = 1 is added.
 				if(_nOfDropGem * _columnIndices.Count + num > _maxNOfDropGem * _columnIndices.Count) {
-					Puzzle.protectedData.mustDropNumOfLv2[_toElement] += _maxNOfDropGem * _columnIndices.Count - num;
+					Puzzle.protectedData.mustDropNumOfLv2[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - num);
 				} else {
 					Puzzle.protectedData.mustDropNumOfLv2[_toElement] += _columnIndices.Count * _nOfDropGem;
 				}
@@ -173,7 +173,7 @@ public class SO_EraseColumnAmendDropGem : SkillOutcome {
 				int num = 0;
 				for(int i = 0; i < Puzzle.protectedData.mustDropNumOfLv1.Length; i++){num += Puzzle.protectedData.mustDropNumOfLv1[i];}
 				if(_nOfDropGem * _columnIndices.Count + num > _maxNOfDropGem * _columnIndices.Count) {
-					Puzzle.protectedData.mustDropNumOfLv1[_toElement] += _maxNOfDropGem * _columnIndices.Count - num;
+					Puzzle.protectedData.mustDropNumOfLv1[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - num);
 				} else {
 					Puzzle.protectedData.mustDropNumOfLv1[_toElement] += _columnIndices.Count * _nOfDropGem;
 				}
