@@ -359,4 +359,29 @@ public class SkillBattleTests
 			Puzzle.protectedData.mustDropNumOfLv1.Set(drops);
 		}
 	}
+
+	// Two cards' combo-table skills, the shorter first: the second folds the shorter shared table into its own
+	// (running totals {0.1, 0.2} and {0.2, 0.4, 0.6} give {0.3, 0.6, 0.6}).
+	[Fact]
+	public void ComboTableSkillLongerThanTheSharedTableFoldsItIn()
+	{
+		Puzzle before = Puzzle.instance;
+		GameObject board = new GameObject("Puzzle");
+		board.AddComponent<Puzzle>();
+		try
+		{
+			new SO_AugmentComboEffectBaseOnCombo(new[] { 0.1f, 0.1f }).Activate();
+			new SO_AugmentComboEffectBaseOnCombo(new[] { 0.2f, 0.2f, 0.2f }).Activate();
+			OBDEZA.MFloatArray table = Puzzle.instance.extraComboMultiplier;
+			Assert.Equal(3, table.Length);
+			Assert.Equal(0.3f, table[0], 4);
+			Assert.Equal(0.6f, table[1], 4);
+			Assert.Equal(0.6f, table[2], 4);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(board);
+			Puzzle.instance = before;
+		}
+	}
 }
