@@ -31,4 +31,21 @@ public class SlotMachineTests
 			Assert.Single(server.Requests, "api/user/worldmapslotmachinedraw");
 		}
 	}
+
+	// The profile's backgrounds (its wallpapers, the same piece of the server): a collected id the client has no icon
+	// for (15; it knows 1 to 14) is left out, the others are shown.
+	[Fact]
+	public void ProfileBackgroundsShowWithAnUnknownWallpaper()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "slot-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			server.SetData("wallpapers", "1", "15", "2");
+			List<string> printed = new List<string>();
+			GuildMembershipTests.WorldMap(server, printed);
+			GuildMembershipTests.Do("drag 540,900", "card options", printed);
+			GuildMembershipTests.Do("tap LABEL_967", "view PREFERENCES_PERSONAL_PROFILE shown", printed);
+			GuildMembershipTests.Do("tap LABEL_1094", "[LABEL_1102]", printed);
+		}
+	}
 }
