@@ -600,6 +600,33 @@ public class ViewsTests
 		Assert.True(failed.Count == 0, string.Join("\n=====\n", failed));
 	}
 
+	// a user in no guild (the data set's guilds taken away) opens the offline mode: its main screen's stage bar
+	// (OfflineMode_Main_View.Setup) opens the day's floors
+	[Fact]
+	public void OfflineModeOpensItsFloorsForAUserInNoGuild()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "views-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			server.SetData("guilds");
+			try
+			{
+				BattleStartTests.Login(server);
+				Assert.Null(Game.runtimeData.user.guild);
+				ViewController.SwitchView(ViewIndex.OFFLINE_MODE_MAIN);
+				for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.OFFLINE_MODE_MAIN); ) EngineHost.Step(0.02f);
+				Program.Command("tap Offline Event", _ => { });
+				for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.OFFLINE_MODE_FLOOR_LIST); ) EngineHost.Step(0.02f);
+				Assert.True(_Shown(ViewIndex.OFFLINE_MODE_FLOOR_LIST));
+			}
+			finally
+			{
+				ResourcesManager.PatchManager.Reset();
+				typeof(OfflineModeManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			}
+		}
+	}
+
 	static readonly ViewIndex[] PRIORITY = { ViewIndex.PATCHER, ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM,
 		ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_TAB_LIST,
 		ViewIndex.SHOP_MENU, ViewIndex.SOCIAL_MENU, ViewIndex.PREFERENCES_MAINMENU, ViewIndex.WORLDMAP_ZONE, ViewIndex.WORLDMAP_STAGE,
