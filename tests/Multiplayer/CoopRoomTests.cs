@@ -147,6 +147,27 @@ public class CoopRoomTests
 		}
 	}
 
+	// The room is lost mid-game (the Photon server gone: no waiting room, the game room stays): the team falls and the floor
+	// lost is still reported with the room's co-op team (multiplay/fail), back to the co-op menu.
+	[Fact]
+	public void FloorLostAfterTheRoomIsLostIsReported()
+	{
+		using (LocalGameServer server = LocalGameServer.Start())
+		using (LocalPhotonServer photon = LocalPhotonServer.Start())
+		{
+			MPLobbyLogic lobby, other;
+			MPWaitingRoom joined;
+			_CoopBattle(server, photon, out lobby, out other, out joined);
+			photon.Dispose();
+			Assert.True(_Until(() => lobby.GetCurrentRoom() == null));
+			Labyrinth.instance.ApplyEffectToPlayer(-PlayerData.mMaxHP);
+			Assert.True(_Until(() => PopUpDialog.isShowing() && PopUpDialog.instance.title == Locale.t("DIALOG_272")));
+			PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == Locale.t("LABEL_OK")).Tap();
+			Assert.True(_Until(() => server.Requests.Contains("api/multiplay/fail") && ViewController.currentViewIndex == ViewIndex.COOPPLAY_NORMALMENU, 1000));
+			Assert.False(MPGameLogic.GetInstance().isMultiplay);
+		}
+	}
+
 	// The team confirmed, the co-op lobby takes the room's messages from its Setup on: one that comes between the team
 	// screen's end and the lobby's start (no current view) redraws the lobby, its title bar's button with it.
 	[Fact]
