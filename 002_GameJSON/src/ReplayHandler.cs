@@ -157,22 +157,8 @@ public class ReplayHandler
 	}
 	
 	private static void LoadSelectedTargetForActiveSkill (ActiveSkill activeSkill) {
-		if (selectedTargetCounter >= selectedTargetValue.Count) {
-			ProSkillInstance.useSkillEvent -= LoadSelectedTargetForActiveSkill;
-			ProSkillInstance.startProcessPlayerRoundEvent -= LoadSelectedTargetForEatGem;
-			return;
-		}
-		for (var i = 0; i < 3; ++i) {
-			var index = (selectedTargetValue[selectedTargetCounter]>>(i*4))&0xf;
-			--index;
-			if (index == -1) {
-				Labyrinth.numSelectedTarget = i;
-				break;
-			}
-			Labyrinth.allSelectedTargets[i] = Labyrinth.BattleZoneEnemy[index];
-			Labyrinth.numSelectedTarget = i + 1;
-		}
-		++selectedTargetCounter;
+		// The same saved target list as the eat-gem step.
+		LoadSelectedTargetForEatGem();
 	}
 
 	private static void LoadSelectedTargetForEatGem () {
