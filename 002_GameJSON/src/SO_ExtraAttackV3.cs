@@ -214,9 +214,9 @@ public partial class SO_ExtraAttackV3 : SkillOutcome
 			_skillCondition.Activate(_caster);
 		}
 
-		if(_showHint)
+		if(_showHint && _playerMonsterInstance !=  null)
 		{
-			// This assumes _playerMonsterInstance was already filled before activation, for
+			// This uses _playerMonsterInstance only if it was already filled before activation, for
 			// example by Load or by collected activators.
 			_playerMonsterInstance.ToList().ForEach(m => {
 				SkillInstance.DisplayPlayerFaceHint(m);
@@ -256,7 +256,7 @@ public partial class SO_ExtraAttackV3 : SkillOutcome
 		SkillInstance.endWholeRoundEvent -=EndWholeRoundFunc;
 		SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc3;
 
-		if(_showHint)
+		if(_showHint && _playerMonsterInstance !=  null)
 		{
 			_playerMonsterInstance.ToList().ForEach(m => {
 				SkillInstance.DisplayPlayerFaceHint(m);
@@ -290,6 +290,7 @@ public partial class SO_ExtraAttackV3 : SkillOutcome
 			{
 				ActualDeActivate();
 				_playerMonsterInstance = null;
+				_playerMonstersPosition.Clear();
 			}
 		}
 	}
