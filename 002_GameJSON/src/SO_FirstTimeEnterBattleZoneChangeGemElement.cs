@@ -52,7 +52,8 @@ public partial class SO_FirstTimeEnterBattleZoneChangeGemElement : SkillOutcome
 	
 	protected override void _Activate()
 	{
-		SkillInstance.enterBattleZoneEvent += CountPuzzleGemIndex;
+		// Counted ahead of every instance's EnterBattleZoneFunc, so one entry counts the gems once.
+		SkillInstance.enterBattleZoneEvent = (VoidDelegate)System.Delegate.Combine(new VoidDelegate(CountPuzzleGemIndex), SkillInstance.enterBattleZoneEvent);
 		SkillInstance.enterBattleZoneEvent += EnterBattleZoneFunc;
 		if (_getNumCondition !=  null)
 		{
@@ -175,7 +176,6 @@ public partial class SO_FirstTimeEnterBattleZoneChangeGemElement : SkillOutcome
 			return;
 		}
 
-		CountPuzzleGemIndex();
 		_triggered = true;
 		if(_getNumCondition !=  null)
 		{
