@@ -120,15 +120,15 @@ public class SO_HpToAbility : PlayerMonsterSkillOutcome {
 			bool isCurrentActivated=_noRepeatSO_isActivated [_id] [idxIs];
 			_noRepeatSO [_id].Remove (this);
 			// When the active one is removed, the next in the queue is applied. When the queue
-			// empties, the static tables are reset.
+			// empties, this id's entries are removed from the static tables.
 			_noRepeatSO_isActivated [_id].RemoveAt (idxIs);
 			if (isCurrentActivated == false)
 				return;
 			if (_noRepeatSO [_id].Count > 0) {
 				_noRepeatSO [_id] [0]._Activate ();
 			} else {
-				bool _temp = false;
-				ReInit (ref _temp);
+				_noRepeatSO.Remove (_id);
+				_noRepeatSO_isActivated.Remove (_id);
 			}
 		}
 		if (_skillCondition!=null)
