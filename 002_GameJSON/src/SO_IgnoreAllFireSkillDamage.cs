@@ -1,5 +1,6 @@
 public class SO_IgnoreAllFireSkillDamage : SkillOutcome
 {
+    private bool _counted;
     public SO_IgnoreAllFireSkillDamage()
     {
         
@@ -14,9 +15,15 @@ public class SO_IgnoreAllFireSkillDamage : SkillOutcome
 
         // Counter, so several sources can be active at once.
         Labyrinth.instance.ignoreAllFireSkillDamage++;
+        _counted = true;
     }
     protected override void _DeActivate()
     {
+        if (!_counted)
+        {
+            return;
+        }
+        _counted = false;
         Labyrinth.instance.ignoreAllFireSkillDamage--;
     }
 }
