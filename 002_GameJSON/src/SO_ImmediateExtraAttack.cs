@@ -185,12 +185,15 @@ public class SO_ImmediateExtraAttack : PlayerMonsterSkillOutcome
 
         for (int i = 0; i < availablePlayerMonsterInstance.Length; i++)
         {
-            // On reaching the switch count, each monster's percent2 entry is swapped for a percent
-            // entry.
+            // On reaching the switch count, each monster's percent2 entries are swapped for percent
+            // entries.
             if (attackCount == _changeAttackCount)
             {
-                availablePlayerMonsterInstance[i].extraAttackElement.Remove(new ExtraAttackData(_overrideElement == -1 ? availablePlayerMonsterInstance[i].mData.mElement : _overrideElement, _percent2, true, false, -1));
-                availablePlayerMonsterInstance[i].extraAttackElement.Add(new ExtraAttackData(_overrideElement == -1 ? availablePlayerMonsterInstance[i].mData.mElement : _overrideElement, _percent, true, false, -1));
+                for (int j = 0; j < _numExtraAttack; j++)
+                {
+                    availablePlayerMonsterInstance[i].extraAttackElement.Remove(new ExtraAttackData(_overrideElement == -1 ? availablePlayerMonsterInstance[i].mData.mElement : _overrideElement, _percent2, true, false, -1));
+                    availablePlayerMonsterInstance[i].extraAttackElement.Add(new ExtraAttackData(_overrideElement == -1 ? availablePlayerMonsterInstance[i].mData.mElement : _overrideElement, _percent, true, false, -1));
+                }
             }
         }
 
@@ -248,6 +251,10 @@ public class SO_ImmediateExtraAttack : PlayerMonsterSkillOutcome
 
         if (_overrideRandMinCount != -1 && _overrideRandMaxCount != -1 && _overrideRandChance != 0f)
         {
+            for (int i = 0; i < availablePlayerMonsterInstance.Length; i++)
+            {
+                availablePlayerMonsterInstance[i].haveExtraAttack.SetTrue(this);
+            }
             SkillInstance.performPlayerAttack3Event += PerformPlayerAttack3Func2;
             SkillInstance.endWholeRoundEvent += EndWholeRoundFunc2;
         }
@@ -258,9 +265,9 @@ public class SO_ImmediateExtraAttack : PlayerMonsterSkillOutcome
                 for (int j = 0; j < _numExtraAttack; j++)
                 {
                     availablePlayerMonsterInstance[i].haveExtraAttack.SetTrue(this);
-                    // Load checks percent2 > 0 where Activate compares against 99999, so the
-                    // restored entry matches the pre-switch state.
-                    availablePlayerMonsterInstance[i].extraAttackElement.Add(new ExtraAttackData(_overrideElement == -1 ? availablePlayerMonsterInstance[i].mData.mElement : _overrideElement, attackCount < _changeAttackCount && _percent2 > 0 ? _percent2 : _percent, true, false, -1));
+                    // Load uses the same condition as DeActivate, so the restored entry matches
+                    // the one currently held.
+                    availablePlayerMonsterInstance[i].extraAttackElement.Add(new ExtraAttackData(_overrideElement == -1 ? availablePlayerMonsterInstance[i].mData.mElement : _overrideElement, _changeAttackCount != 99999 && attackCount < _changeAttackCount ? _percent2 : _percent, true, false, -1));
                 }
             }
         }
