@@ -33,7 +33,7 @@ public class SO_IncreaseAbilityV3 : PlayerMonsterSkillOutcome {
 			}
 
 			// Monsters whose aim power is 0.1 or less are not attacking, so they are skipped.
-			if (availablePlayerMonsterInstance [i].mData.mAimPower > 0.1f) {
+			if (_attackRate != null && availablePlayerMonsterInstance [i].mData.mAimPower > 0.1f) {
 				availablePlayerMonsterInstance [i].mData.mAimPower *= _attackRate.Value;
 				availablePlayerMonsterInstance [i].JumpDigital ();
 				tempb=true;
