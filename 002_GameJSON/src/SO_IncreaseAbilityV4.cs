@@ -198,8 +198,8 @@ public class SO_IncreaseAbilityV4 : PlayerMonsterSkillOutcome {
 				_noRepeatSO[_id][0]._Activate();
 			} else {
 				//不須呼叫DeActivate，因為DeActivate太複雜
-				bool b = false;
-				ReInit(ref b);
+				_noRepeatSO.Remove(_id);
+				_noRepeatSO_isActivated.Remove(_id);
 			}
 		}
 		if(_skillcondition != null) {_skillcondition.DeActivate();}
