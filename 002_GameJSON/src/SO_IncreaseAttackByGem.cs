@@ -44,9 +44,9 @@ public class SO_IncreaseAttackByGem : SkillOutcome
     
 	void EatComboFunc(int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent, ref float additonalPercentToMagnitude)
 	{
-		// Gems count only when first-detect mode is on and the first gem fall has not yet begun;
-		// with the mode off, nothing counts.
-		if (_onlyCountFirstDetect && duringFirstDetect)
+		// With first-detect mode on, gems count only until the first gem fall begins;
+		// with the mode off, every cleared gem counts.
+		if (!_onlyCountFirstDetect || duringFirstDetect)
 			_attackPercent += numEaten * _attackPercentLeft;
 	}
     
