@@ -13,6 +13,7 @@ public class SO_ModifyEnemeyAttributeRate : SkillOutcome {
     int[] _getTypeArgs;
     int _addBlockTime;
     GetPlayersObj _getPlayersObj;
+    int _globalAddCount;
 
     public SO_ModifyEnemeyAttributeRate(EnemyAttributeType type, float rate, PlayerMonsterGetType playerMonsterGetType = PlayerMonsterGetType.NONE, int[] args = null, int addBlockTime = 0) {
         _type = type;
@@ -53,6 +54,7 @@ public class SO_ModifyEnemeyAttributeRate : SkillOutcome {
             else {
                 // The global change is additive, so each call has to be matched by one with -rate.
                 EnemyAttribute.AddModifyEnemeyAttributeRate(_type, _rate);
+                ++_globalAddCount;
             }
         }
     }
@@ -65,9 +67,12 @@ public class SO_ModifyEnemeyAttributeRate : SkillOutcome {
             }
         }
         else {
-            // Undoes one AddBlock. In mode 1 this runs once per round, so if AddBlock ran more
+            // Undoes one outstanding AddBlock, if any. In mode 1 this runs once per round, so if AddBlock ran more
             // than once in that round only one of its additions is taken back.
-            EnemyAttribute.AddModifyEnemeyAttributeRate(_type, -_rate);
+            if (_globalAddCount > 0) {
+                EnemyAttribute.AddModifyEnemeyAttributeRate(_type, -_rate);
+                --_globalAddCount;
+            }
         }
     }
 
@@ -83,8 +88,11 @@ public class SO_ModifyEnemeyAttributeRate : SkillOutcome {
             }
         }
         else {
-            // Removes one rate shift here; in mode 0 that matches the single AddBlock.
-            EnemyAttribute.AddModifyEnemeyAttributeRate(_type, -_rate);
+            // Removes one outstanding rate shift here, if any; in mode 0 that matches the single AddBlock.
+            if (_globalAddCount > 0) {
+                EnemyAttribute.AddModifyEnemeyAttributeRate(_type, -_rate);
+                --_globalAddCount;
+            }
         }
     }
 }
