@@ -16,7 +16,7 @@ public class SO_PlayerImmediateDie : SkillOutcome
     {
         if (!_isDieAtDeActivate)
         {
-            _DeActivate();
+            this.PlayerImmediateDie();
         }
     }
 
