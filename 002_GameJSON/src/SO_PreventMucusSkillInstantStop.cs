@@ -13,18 +13,25 @@ public class SO_PreventMucusSkillInstantStop : SkillOutcome {
     #endregion
 
     #region state
+    private bool _counted;
+
     protected override void _Activate() {
         if (!_isValidDelegate.Invoke()) {
             return;
         }
 
         Labyrinth.instance.preventMucusSkillInstantStop++;
+        _counted = true;
 
     }
 
     protected override void _DeActivate() {
-        // Decrements unconditionally, so the counter may go below its start if activation returned
-        // early on an invalid check.
+        // Decrements only when activation incremented, so the counter stays balanced if activation
+        // returned early on an invalid check.
+        if (!_counted) {
+            return;
+        }
+        _counted = false;
         Labyrinth.instance.preventMucusSkillInstantStop--;
     }
 
