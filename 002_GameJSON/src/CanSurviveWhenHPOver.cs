@@ -174,10 +174,7 @@ public class CanSurviveWhenHPOver : PassiveSkill2
         // Ignores player attack events so boosting passives leave the counter unscaled.
         Labyrinth.PlayerMonsterAttack(enemyInstance, _caster, damage, true, ignorePlayerAttackEvents: true, element: _element);
         CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1));
-        if (Puzzle.duringPuzzleRound == false)
-        {
-            CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1));
-        }
+        CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1));
     }
 
     void _separateEnemeyAttakTime(EnemyInstance enemyInstance,

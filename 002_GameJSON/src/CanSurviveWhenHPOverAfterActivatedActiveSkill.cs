@@ -259,10 +259,7 @@ public class CanSurviveWhenHPOverAfterActivatedActiveSkill : PassiveSkill2
         // Skips player attack events so critical or attack-up passives do not scale the counter.
         Labyrinth.PlayerMonsterAttack(enemyInstance, _caster, damage, true, ignorePlayerAttackEvents: true, element: _element);
         CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1));
-        if (Puzzle.duringPuzzleRound == false)
-        {
-            CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1));
-        }
+        CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1));
     }
 
     void _separateEnemeyAttakTime(EnemyInstance enemyInstance,

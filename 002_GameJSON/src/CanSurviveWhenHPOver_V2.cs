@@ -188,12 +188,9 @@ public class CanSurviveWhenHPOver_V2 : PassiveSkill2
         Labyrinth.instance.ForceLockedAttackTarget(enemyInstance, _caster, damage, _element, true, false, false, 8);
         Labyrinth.PlayerMonsterAttack(enemyInstance, _caster, damage, true, true, false, _element, 8);
         CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1f));
-        // Outside the puzzle round the GUI is re-enabled after the 1 second also given to the
-        // death check.
-        if (!Puzzle.duringPuzzleRound)
-        {
-            CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1f));
-        }
+        // The hold (outside the puzzle round, the GUI) is released after the 1 second also given
+        // to the death check.
+        CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1f));
     }
     /// <summary>
     /// Spaces enemy attacks at least 0.3 s apart so that the 0.1 s delayed counterattack can run

@@ -86,10 +86,7 @@ public class RetributeAll : PassiveSkill2
 				// caster's element.
 				Labyrinth.PlayerMonsterAttack(Labyrinth.BattleZoneEnemy[i], _caster, damage * _multiplier * -1, true, true, false, -1, DamageOption.Option_IncreaseDamageIgnorePassiveSkill);
 				CoroutineControl.instance.StartCoroutine(Labyrinth.BattleZoneEnemy[i].CheckDie(1f));
-				if (!Puzzle.duringPuzzleRound)
-				{
-					CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck());
-				}
+				CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck());
 			}
 		}
 	}

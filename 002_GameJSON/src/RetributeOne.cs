@@ -95,10 +95,7 @@ public class RetributeOne : PassiveSkill2
 		Labyrinth.instance.ForceLockedAttackTarget(enemyInstance, _caster, damage * _multiplier * -1, _element, true, false, false, DamageOption.Option_IncreaseDamageIgnorePassiveSkill);
 		Labyrinth.PlayerMonsterAttack(enemyInstance, _caster, damage * _multiplier * -1, true, true, false, _element, DamageOption.Option_IncreaseDamageIgnorePassiveSkill);
 		CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1f));
-		if (!Puzzle.duringPuzzleRound)
-		{
-			CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck());
-		}
+		CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck());
 	}
 
 	private void _separateEnemeyAttakTime(EnemyInstance enemyInstance, ref bool canAttack, ref float time, ref float overrideDamage, ref float additionalTimeBeforeAttack)

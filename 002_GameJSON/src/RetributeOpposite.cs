@@ -83,10 +83,7 @@ public class RetributeOpposite : PassiveSkill2
 		Labyrinth.instance.ForceLockedAttackTarget(enemyInstance, _caster, damage * _multiplier * -1, Element.GetBetterElement(enemyInstance.mData.mElement), true, false, false, DamageOption.Option_IncreaseDamageIgnorePassiveSkill);
 		Labyrinth.PlayerMonsterAttack(enemyInstance, _caster, damage * _multiplier * -1, true, true, false, Element.GetBetterElement(enemyInstance.mData.mElement), DamageOption.Option_IncreaseDamageIgnorePassiveSkill);
 		CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1f));
-		if (!Puzzle.duringPuzzleRound)
-		{
-			CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck());
-		}
+		CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck());
 	}
 
 	private void _separateEnemeyAttakTime(EnemyInstance enemyInstance, ref bool canAttack, ref float time, ref float overrideDamage, ref float additionalTimeBeforeAttack)

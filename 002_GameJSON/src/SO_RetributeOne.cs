@@ -122,10 +122,7 @@ public class SO_RetributeOne : SkillOutcome
         
         CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1f));
 
-        if (!Puzzle.duringPuzzleRound)
-        {
-            CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1));
-        }
+        CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1));
     }
 
     void _separateEnemeyAttakTime(EnemyInstance enemyInstance, ref bool canAttack, ref float time, ref float overrideDamage, ref float additionalTimeBeforeAttack)

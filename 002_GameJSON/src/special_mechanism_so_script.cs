@@ -69,9 +69,8 @@ public class SO_RetributeOnePercentageDamage : SkillOutcome
 	    		
 	    		Labyrinth.playerLeader.UsePassiveSkill();
 			
-				// The hold is taken again while the strike animates. Outside a round, buttons come
-				// back through EnableGUIButtonWithCheck after 1 s. Inside a round, nothing in this
-				// method lowers the counter again.
+				// The hold is taken again while the strike animates; EnableGUIButtonWithCheck
+				// releases it (outside a round, brings the buttons back) after 1 s.
 				if (Puzzle.duringPuzzleRound)
 				{
 					Labyrinth.blockEndWholeRoundCounter++;
@@ -91,10 +90,7 @@ public class SO_RetributeOnePercentageDamage : SkillOutcome
 				// The death check waits 1 s so the strike can land first.
 				CoroutineControl.instance.StartCoroutine(enemyInstance.CheckDie(1.0f));
 				
-				if (!Puzzle.duringPuzzleRound)
-				{
-					CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1.0f));
-				}
+				CoroutineControl.instance.StartCoroutine(GUILibObject.EnableGUIButtonWithCheck(1.0f));
     }
 	
 	/// <summary>
