@@ -1,5 +1,6 @@
 public class SO_TurnFixPoseFireBossSkillDamageToHeal : SkillOutcome
 {
+    private bool _applied;
     public SO_TurnFixPoseFireBossSkillDamageToHeal()
     {
         
@@ -14,9 +15,15 @@ public class SO_TurnFixPoseFireBossSkillDamageToHeal : SkillOutcome
 
         // Counter; each activation must be paired with a deactivation.
         Labyrinth.instance.turnFixPoseFireBossSkillDamageToHeal++;
+        _applied = true;
     }
     protected override void _DeActivate()
     {
+        if (!_applied)
+        {
+            return;
+        }
+        _applied = false;
         Labyrinth.instance.turnFixPoseFireBossSkillDamageToHeal--;
     }
 }
