@@ -1,5 +1,7 @@
 public class SO_preventFixPoseFireBossSkillDamage : SkillOutcome
 {
+    private int _appliedCount;
+
     public SO_preventFixPoseFireBossSkillDamage()
     {
         
@@ -15,11 +17,17 @@ public class SO_preventFixPoseFireBossSkillDamage : SkillOutcome
             return;
         }
 
-        // Deactivate always decrements, even when the validity check blocked the increment here.
+        // Deactivate decrements only for increments that took place here.
         Labyrinth.instance.preventFixPoseFireBossSkillDamage++;
+        _appliedCount++;
     }
     protected override void _DeActivate()
     {
+        if (_appliedCount <= 0)
+        {
+            return;
+        }
+        _appliedCount--;
         Labyrinth.instance.preventFixPoseFireBossSkillDamage--;
     }
 }
