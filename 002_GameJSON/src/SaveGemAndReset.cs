@@ -8,17 +8,20 @@ public class SaveGemAndReset : ActiveSkill {
 	}
 
 	/// <summary>
-	/// Snapshots the board when a move starts and rewrites it at every whole-round end.
+	/// Snapshots the board when a move starts and rewrites it at the first whole-round end after a move.
 	/// </summary>
 	public override void Activate (PlayerMonsterInstance playerMonster)
 	{
 		SkillInstance.startMoveGemEvent += saveGemFunc;
 		SkillInstance.endWholeRoundEvent += loadGemFunc;
+		SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
 	}
 
 	void EndWholeRoundFunc() {
 		if (Puzzle.protectedData.haveMoved) {
 			SkillInstance.endWholeRoundEvent -= loadGemFunc;
+			SkillInstance.startMoveGemEvent -= saveGemFunc;
+			SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
 		}
 	}
 
