@@ -4,6 +4,7 @@ public class ScrollMenuItem : iMonoBehaviour
 {
 	iScroll scroll;
 	float _containerHeight;
+	int _lastUpdateFrame = -1;
 	/// <summary>
 	/// Finger-down comes from the item's button, but move and up come from global touch events. A
 	/// drag therefore continues after the finger leaves the item.
@@ -23,8 +24,9 @@ public class ScrollMenuItem : iMonoBehaviour
 
 	void Update()
 	{
-		if ( scroll != null ) 
+		if ( scroll != null && _lastUpdateFrame != Time.frameCount ) 
 		{ 
+			_lastUpdateFrame = Time.frameCount;
 			scroll.OnUpdate ();
 		}
 	}
