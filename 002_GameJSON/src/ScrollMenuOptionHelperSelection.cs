@@ -319,13 +319,15 @@ public class ScrollMenuOptionHelperSelection : ScrollMenuOption
 		GameJSON.SubName subName = null;
 		
 		if (Game.runtimeData.subNameLists != null) {
-			// If the list is null, subName stays null while _hasSubNameInfo stays true, so the
-			// code after the early return is reached with a null subName.
+			// If the list is null, _hasSubNameInfo is cleared as well, so the early return
+			// below is taken.
 			subName = Game.runtimeData.subNameLists.Find(_sn => _sn.id == subNameId);
 			
 			if (subName == null) {
 				_hasSubNameInfo = false;
 			}
+		} else {
+			_hasSubNameInfo = false;
 		}
 		
 		if (!_hasSubNameInfo) {
