@@ -21,7 +21,7 @@ public class ScrollMenuOptionMusicNoteMerchandise : ScrollMenuOption
     protected override void _Init()
     {
         _merchandise = (Merchandise)data;
-        title_TC.Text = "LABEL_1586";
+        title_TC.Text = Locale.t("LABEL_1586");
 
         // Reset before SetIcon, because SetMonsterRequiredValue sets this flag when any
         // requirement is short.
