@@ -214,10 +214,7 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 	public void ResetStageBonusTypeDisplay()
 	{
 		giftIcon_GO.SetActive(false);
-		listOfBonusAndRequestMessage.ForEach((_message) => {
-			if (_message.messageType == BonusAndRequestMessage.MessageType.Bonus)
-				listOfBonusAndRequestMessage.Remove(_message);
-		});
+		listOfBonusAndRequestMessage.RemoveAll((_message) => _message.messageType == BonusAndRequestMessage.MessageType.Bonus);
 	}
 
 	/// <summary>
@@ -452,14 +449,15 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 
 		if (!isFake) {
 			isLocked = stage.isLocked;
+			status_Sprite.gameObject.SetActive(true);
 			// Order matters: NEW wins over everything, and COMPLETE wins over the challenge and
-			// elite states. A stage meeting none of these keeps whatever status the row had
-			// before.
+			// elite states. A stage meeting none of these shows no status badge.
 			if (stage.isNew)	status = Status.NEW;
 			else if (stage.isNormalFloorCleared && stage.isStarsCleared)	status = Status.COMPLETE;
 			else if (stage.isNormalFloorCleared && stage.isChallengeAvailable && !stage.isChallengeFloorCleared)	status = Status.EXTRA;
 			else if (stage.isNormalFloorCleared && stage.isChallengeAvailable && stage.isChallengeFloorCleared && !stage.isEliteFloorCleared)	status = Status.ELITE;
 			else if (stage.isNormalFloorCleared && (!stage.isChallengeAvailable || (stage.isChallengeAvailable && stage.isChallengeFloorCleared)))	status = Status.CLEAR;
+			else	status = Status.NONE;
 
 			if (stage.isBonus)
 			{
@@ -495,7 +493,8 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 
 				listOfBonusAndRequestMessage.Add(new BonusAndRequestMessage(stage.RequestContent, string.Empty, new Color(255, 255, 255, 255), BonusAndRequestMessage.MessageType.Request));
 
-				isLocked = stage.isLocked;
+				if (String.IsNullOrEmpty(stage.bonusMessage))
+					isLocked = stage.isLocked;
 				// Darkens the panel only while it is still bright; a red channel at or below 0.3
 				// means it was already dimmed.
 				if (_panel.panel_Sprite.color.r > 0.3f)
@@ -503,6 +502,8 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 					if (!stage.RequestMatch || stage.isLocked)
 						_panel.panel_Sprite.color = new Color(0.3f, 0.3f, 0.3f, 1.0f);
 				}
+				if (stage.RequestMatch && !stage.isLocked)
+					_panel.panel_Sprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 
 				stoneLessX -= 100f;
 				// A locked stage with an opening date shows the date and hour as two time-limit
@@ -519,8 +520,10 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 				
 				listOfBonusAndRequestMessage.Add(new BonusAndRequestMessage(stage.RequestContent, string.Empty, new Color(255, 255, 255, 255), BonusAndRequestMessage.MessageType.Request));
 
+				_panel.panel_Sprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 				limitation_Sprite.GetComponent<Renderer>().enabled = true;
-				isLocked = stage.isLocked;
+				if (String.IsNullOrEmpty(stage.bonusMessage))
+					isLocked = stage.isLocked;
 				stoneLessX -= 100f;
 
 				if (stage.isLocked)
@@ -545,6 +548,7 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 			else if (stage.type == Stage.Type.PURCHASE || stage.type == Stage.Type.GUILD_PURCHASE)
 			{
 				_panel.panelType = ScrollMenuOptionPanel.PanelType.TYPE_C;
+				_panel.panel_Sprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 				if (stage.type == Stage.Type.GUILD_PURCHASE)
 				{
 					_panel.panelType = ScrollMenuOptionPanel.PanelType.TYPE_G;
@@ -798,6 +802,7 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 
 		// Non-normal stages cannot be tapped while locked. Request stages are the exception and
 		// stay tappable while locked.
+		collider.enabled = true;
 		if (stage.type != Stage.Type.NORMAL)
 		{
 			if (stage.type != Stage.Type.RELATED_FLOORS_CLEARED)
