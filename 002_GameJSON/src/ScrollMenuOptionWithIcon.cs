@@ -347,8 +347,10 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption, OBDEZA.IMNotificationO
 				_SetIcon(Game.runtimeData.user.helperCardA);
 			} else {
 				
-				// Only the MenuIcon is created here; it is not initialised or placed on the panel.
+				// Shows the unknown-card MenuIcon on the panel.
 				menuIcon = MenuIcon.Create(MenuIcon.IconType.INVENTORY_UNKNOWN);
+				menuIcon.Init(MenuIcon.IconType.INVENTORY_UNKNOWN);
+				_panel.SetIcon(menuIcon.gameObject);
 			}
 		} else if(_content.iconType == MenuIcon.IconType.HELPER_CARD_B) {
 			if(Game.runtimeData.user.helperCardIdB > 0) {
@@ -356,6 +358,8 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption, OBDEZA.IMNotificationO
 			} else {
 				
 				menuIcon = MenuIcon.Create(MenuIcon.IconType.INVENTORY_UNKNOWN);
+				menuIcon.Init(MenuIcon.IconType.INVENTORY_UNKNOWN);
+				_panel.SetIcon(menuIcon.gameObject);
 			}
 		} else if(_content.iconType == MenuIcon.IconType.HELPER_CARD_GUILD) {
 			// With no guild, or a world guild, no icon of either kind is created.
@@ -365,6 +369,8 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption, OBDEZA.IMNotificationO
 				} else {
 					
 					menuIcon = MenuIcon.Create(MenuIcon.IconType.INVENTORY_UNKNOWN);
+					menuIcon.Init(MenuIcon.IconType.INVENTORY_UNKNOWN);
+					_panel.SetIcon(menuIcon.gameObject);
 				}
 			}
 		} else {
@@ -472,6 +478,7 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption, OBDEZA.IMNotificationO
 				if (_cardIcon != null) {
 					_cardIcon.RemoveImIcon();
 					CachedCardIconManager.ReleaseIcon(_cardIcon);		
+					__cardIcon = null;
 				}
 			})));
 			// Fixed value, independent of the time argument passed in.
