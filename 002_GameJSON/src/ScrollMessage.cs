@@ -36,6 +36,7 @@ public class ScrollMessage : iMonoBehaviour {
 
     private bool isRichText = true;
     private bool isBackgroundSpriteVisible = true;
+    private float unscaledCharSize;
 
 	public Color textColor
 	{
@@ -72,8 +73,7 @@ public class ScrollMessage : iMonoBehaviour {
         lineLength = Common.SCROLL_ALIGN_LEFT_X;
         specifiedCamera = camera;
         
-        // The text mesh is created only once; later calls reuse it, so charSize and fontScale
-        // build up on the same mesh.
+        // The text mesh is created only once; later calls reuse it.
         if (text_TM == null)
         {
 			text_TM = GameObject.Instantiate(Boot_Prefab_Library.instance.DialogTextMesh, new Vector3(0, 0, ViewController.plusDepth), Quaternion.identity).GetComponent<TextMesh>();
@@ -82,15 +82,19 @@ public class ScrollMessage : iMonoBehaviour {
 			textColor = new Color(1,1,1,1);
 		}
 
-		setIsRichText (isRichText);
+		text_TM.richText = isRichText && supportRichText;
         if (charSize != -1)
         {
             text_TM.characterSize = charSize;
         }
+        else if (unscaledCharSize > 0)
+        {
+            text_TM.characterSize = unscaledCharSize;
+        }
+        unscaledCharSize = text_TM.characterSize;
 
         TextContent textContent = text_TM.GetComponent<TextContent>();
-        // This multiplies the current size, so repeated Setup calls with fontScale other than 1
-        // keep growing the text.
+        // This multiplies the size before any earlier fontScale, so repeated calls do not compound.
         text_TM.characterSize *= fontScale;
         text_TM.lineSpacing = lineSpacing;
 
@@ -151,7 +155,9 @@ public class ScrollMessage : iMonoBehaviour {
             bc.isTrigger = true;
             gameObject.layer = LayerMask.NameToLayer("GUI");
             // Adds a kinematic, gravity-free rigidbody along with the GUI-layer trigger collider.
-            Rigidbody rb = gameObject.AddComponent<Rigidbody>();
+            Rigidbody rb = gameObject.GetComponent<Rigidbody>();
+            if (rb == null)
+                rb = gameObject.AddComponent<Rigidbody>();
             
             rb.useGravity = false;
             rb.isKinematic = true;
@@ -176,9 +182,9 @@ public class ScrollMessage : iMonoBehaviour {
     public void Setup(TextContent tc, float height, DialogBuilder.ScrollTextAlign textAlign = DialogBuilder.ScrollTextAlign.Left, bool alwaysShow = true, bool neverShowAtStartTime = false, Camera camera = null, bool useGUIButton = false, Action asClickAction = null)
     {
         specifiedCamera = camera;
-        // Any text mesh created earlier is destroyed, and the caller's TextContent is adopted in
+        // Any other text mesh created earlier is destroyed, and the caller's TextContent is adopted in
         // its place.
-        if (text_TM != null)
+        if (text_TM != null && text_TM.gameObject != tc.gameObject)
         {
             UnityEngine.GameObject.Destroy(text_TM.gameObject);
             text_TM = null;
