@@ -293,8 +293,16 @@ public class SelectGemRowToEraseAfterDropGemStopPS : EraseGemBasePS
     {
         yield return new WaitForSeconds(time);
 
+        endEraseCoroutine = null;
         GUILibObject.DisableGUIButton();
-        EndErase();
+        if (_hasActivate)
+        {
+            EndErase();
+        }
+        else
+        {
+            ActualActivate();
+        }
     }
 
     public void EndErase()
