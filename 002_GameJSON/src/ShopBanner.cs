@@ -142,9 +142,8 @@ public class ShopBanner : MonoBehaviour {
     {
         container_T.localPosition = new Vector3(0, 0, -50);
 
-		// hashedUrls stays null for a type that was never downloaded; ContainsKey with a null key
-		// throws.
-		if (downloadComplete && imageTexture != null && imageTexture.ContainsKey(hashedUrls[(int)shopBannerType]) && imageTexture[hashedUrls[(int)shopBannerType]] != null)
+		// hashedUrls stays null for a type that was never downloaded.
+		if (downloadComplete && imageTexture != null && hashedUrls[(int)shopBannerType] != null && imageTexture.ContainsKey(hashedUrls[(int)shopBannerType]) && imageTexture[hashedUrls[(int)shopBannerType]] != null)
 		{
 			float pixelPerPoint = 100f;
 			float scaleX = imageTexture[hashedUrls[(int)shopBannerType]].width / pixelPerPoint;
