@@ -26,6 +26,7 @@ public class Shop_DrawCardsResult_View : View
 				tempCard.isIngredient = card.isIngredient;
 
 				this.card = tempCard;
+				UnityEngine.Object.Destroy(this.cardIcon.gameObject);
 				this.cardIcon = CardIcon.Create(tempCard, null);
 			}
 			Monster.RareType rare = this.card.rare;
