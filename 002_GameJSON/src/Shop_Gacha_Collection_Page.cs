@@ -12,6 +12,8 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 
 	public static bool downloadComplete = false;
 
+	private static int pendingDownloads = 0;
+
 	public TextContent title;
 
 	public Transform iconTF;
@@ -88,8 +90,10 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			return;
 		}
 		// Set before any request starts so a second call while downloads are pending returns
-		// early; each completion callback clears it again, so a later call can start a new round.
+		// early; it is cleared once every download of this round has finished, so a later call
+		// can start a new round.
 		downLoadStarted = true;
+		pendingDownloads = 1;
 		float expiredHours = 100f;
 		int maxTriedTime = 5;
 		bool isRefresh = true;
@@ -108,9 +112,10 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			string path = Crypto.MD5(url);
 			GameObject obj = new GameObject("Gacha Banner" + i);
 			SingleImageDownloader comp = obj.AddComponent<SingleImageDownloader>();
+			pendingDownloads++;
 			comp.Download(i, url, path, "GachaBanner", isRefresh, maxTriedTime, expiredHours, delegate(Texture2D returnTexture, int returnIndex)
 			{
-				downLoadStarted = false;
+				_FinishPendingDownload();
 				Debug.LogWarning("Finish download Gacha ads image");
 				if (returnTexture != null)
 				{
@@ -126,6 +131,16 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 				UnityEngine.Object.Destroy(returnTexture);
 				returnTexture = null;
 			});
+		}
+		_FinishPendingDownload();
+	}
+
+	private static void _FinishPendingDownload()
+	{
+		pendingDownloads--;
+		if (pendingDownloads <= 0)
+		{
+			downLoadStarted = false;
 		}
 	}
 
