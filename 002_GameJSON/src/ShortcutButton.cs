@@ -472,7 +472,6 @@ public class ShortcutButton : MonoBehaviour
                     {
                         title_TC.transform.parent.localPosition = NONSCROLL_TEXT_CENTER;
                         title_TC.Text = Locale.t("LABEL_1646");
-                        titleSideWayScroll.Disable();
                     }
 
                     if (statusSideWayScroll != null)
@@ -485,7 +484,6 @@ public class ShortcutButton : MonoBehaviour
                     {
                         status_TC.transform.parent.localPosition = NONSCROLL_TEXT_CENTER;
                         status_TC.Text = Locale.t("LABEL_1696");
-                        statusSideWayScroll.Disable();
                     }
 
                     sprite.color = new Color(1f, 1f, 1f, 0f);
@@ -911,6 +909,8 @@ public class ShortcutButton : MonoBehaviour
                                                     {
                                                         int _currentWorldID = -1;
 										                childButton.CleanEvents();
+                                                        childButton.enable = true;
+                                                        childButton.collider.enabled = true;
                                                         switch (childButton.gameObject.name)
                                                         {
                                                             case "ZoneA":
