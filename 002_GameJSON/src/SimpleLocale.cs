@@ -61,8 +61,8 @@ public class SimpleLocale
 
         string k= string.Empty;
         string msg = string.Empty; 
-        // Stops one row short, so the last row is never read.
-        for (int r = 0; r < rowNumber - 1; ++r)
+        // Reads every row of the table.
+        for (int r = 0; r < rowNumber; ++r)
         {
             k = string.Empty;
             msg = string.Empty;
