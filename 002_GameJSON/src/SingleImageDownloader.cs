@@ -113,6 +113,7 @@ public class SingleImageDownloader : MonoBehaviour
                 {
                     onComplete(www.texture, index);
                 }
+                Destroy(this.gameObject);
             }
             else
             {
