@@ -157,6 +157,10 @@ public class SingleMultipleDamageSkill : ActiveSkill
                     target = tmpTarget;
                 }
             }
+            if (target == null)
+            {
+                continue;
+            }
             if (target != lastTarget)
             {
                 numChangeTarget++;
