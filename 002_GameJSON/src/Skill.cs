@@ -143,7 +143,8 @@ public class LessBloodMoreAttackStatus : PlayerStatus
 
 		// Kept in a field so EndWholeRoundFunc divides recovery by the same factor it was
 		// multiplied by.
-		_multipliedPercent = multipliedPercent;
+		if (_fingerUpEvent)
+			_multipliedPercent = multipliedPercent;
 
 		bool delayAttack = false;
 
