@@ -30,6 +30,8 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 
 	private bool _dropLv2;
 
+	private bool _dynamicNum;
+
 	public SO_AddMustDropNumPerGemAte(int numToDrop, int elementToDrop = -1, int racoDrope = -1, bool dropLv2 = false, int num = 1, bool countDropCombo = false, bool isAboveValid = true, int[] element = null, bool displayHint = false, int hintType = 0, bool isCountForCoopMode = false, bool needLv2 = false, bool reversed = false, bool combineAllElementNum = false)
 	{
 		_numToDrop = numToDrop;
@@ -158,8 +160,10 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 		duringFirstDetect = true;
 		// int.MaxValue marks a dynamic threshold: each finger-up sets it to the number of matching
 		// gems on the board.
-		if (!_countDropCombo && _num == int.MaxValue)
+		if (!_countDropCombo && (_num == int.MaxValue || _dynamicNum))
 		{
+			_dynamicNum = true;
+			_num = int.MaxValue;
 			SkillInstance.fingerUpEvent = (VoidDelegate)Delegate.Combine(SkillInstance.fingerUpEvent, new VoidDelegate(FingerUpEvent));
 		}
 	}

@@ -20,6 +20,7 @@ public partial class SC_NumGemAte : SkillCondition
 	private bool _combineAllElementNum;
 	private int _maxNum;
 	private bool _needHasRaceGem;
+	private bool _dynamicNum;
 
 	public SC_NumGemAte(
 		int num,
@@ -189,8 +190,10 @@ public partial class SC_NumGemAte : SkillCondition
 
 		// _num == int.MaxValue with non-drop counting switches to a dynamic target: on finger up,
 		// _num is recomputed from the board.
-		if (_countDropCombo == false && _num == int.MaxValue)
+		if (_countDropCombo == false && (_num == int.MaxValue || _dynamicNum))
 		{
+			_dynamicNum = true;
+			_num = int.MaxValue;
 			SkillInstance.fingerUpEvent += FingerUpEvent;
 		}
 
@@ -667,10 +670,9 @@ public class SC_TeamTotalRare : SkillCondition
 	{
 		var totalRare = 0;
 		for(int i = 0 ; i < Labyrinth.LevelPlayerMonster.Count ; i++){
-			// Both branches add the star the same way, so helpers are always counted whatever
-			// _countHelper says.
-			if(_countHelper && Labyrinth.LevelPlayerMonster[i]._team==5){
-				totalRare += Labyrinth.LevelPlayerMonster[i].mData.mData.star;
+			// Helpers add their star only when _countHelper is set.
+			if(!_countHelper && Labyrinth.LevelPlayerMonster[i]._team==5){
+				continue;
 			}else
 				totalRare += Labyrinth.LevelPlayerMonster[i].mData.mData.star;
 		}
@@ -746,8 +748,12 @@ public class SC_TeamHaveRare : SkillCondition
 				}
 			}
 		}
-		// Also reached when any-match mode finds no match, so that mode never returns false; an
-		// empty team passes in every mode.
+		// Any-match mode reaching here found no match.
+		if (!_isNeedAllRare && !_isWholeTeamSameRare)
+		{
+			return false;
+		}
+		// An empty team passes in the whole-team and need-all modes.
 		return true;
 	}
 
