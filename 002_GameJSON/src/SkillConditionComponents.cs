@@ -9,7 +9,7 @@ public class SC_Const : SkillCondition
 
     public SC_Const(bool returnVal)
     {
-        _retrunVal = !returnVal;
+        _retrunVal = returnVal;
     }
 
     #region implemented abstract members of SkillCondition
@@ -606,7 +606,7 @@ public class SC_ChanceWithExceptionalMonsterId : SkillCondition
     {
         // Any exceptional monster on the team makes this true without rolling.
         if (Labyrinth.LevelPlayerMonster != null && _exceptionalMonsterId != null &&
-            Labyrinth.LevelPlayerMonster.Any(m => _exceptionalMonsterId.Contains(m.mData.id)))
+            Labyrinth.LevelPlayerMonster.Any(m => m != null && _exceptionalMonsterId.Contains(m.mData.id)))
             return true;
 
         // A new roll is made on every call, so repeated checks in the same moment can disagree.
