@@ -309,6 +309,10 @@ public class SO_AddMoveGemTime : SkillOutcome
         switch (_activiateTime)
         {
             case SkillActiviateTime.None:
+                if (_overrideAddedTime != null && !RestoreGameplay.isRestoring)
+                {
+                    _addedTime = _overrideAddedTime.Value;
+                }
                 break;
             case SkillActiviateTime.EachRound:
                 SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
