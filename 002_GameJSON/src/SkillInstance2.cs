@@ -388,6 +388,10 @@ public class GenericPS : PassiveSkill2
                 _skillOutcomes[i].DeActivate();
             }
         }
+        if (_passiveSkill != null)
+        {
+            _passiveSkill.DeActivate(caster);
+        }
     }
 
     public override void ReInit()
