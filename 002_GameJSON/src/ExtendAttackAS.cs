@@ -67,11 +67,11 @@ public class ExtendAttackStatus : PlayerStatus {
                 Labyrinth.LevelPlayerMonster[i].haveExtraAttack.SetTrue(this);
                 // Each ally gets its own extra-attack entry, and DeActivate removes one equal
                 // entry per ally.
-                Labyrinth.LevelPlayerMonster[i].extraAttackElement.Add(new ExtraAttackData(_element, 1, true));
+                Labyrinth.LevelPlayerMonster[i].extraAttackElement.Add(new ExtraAttackData(_element, _damagePercent, true));
             }
         } else {
             _playerMonsterInstance.haveExtraAttack.SetTrue(this);
-            _playerMonsterInstance.extraAttackElement.Add(new ExtraAttackData(_element, 1, true));
+            _playerMonsterInstance.extraAttackElement.Add(new ExtraAttackData(_element, _damagePercent, true));
         }
     }
 
@@ -81,11 +81,11 @@ public class ExtendAttackStatus : PlayerStatus {
                 Labyrinth.LevelPlayerMonster[i].haveExtraAttack.SetFalse(this);
                 // Removal depends on ExtraAttackData equality matching the entry added in
                 // Activate.
-                Labyrinth.LevelPlayerMonster[i].extraAttackElement.Remove(new ExtraAttackData(_element, 1, true));
+                Labyrinth.LevelPlayerMonster[i].extraAttackElement.Remove(new ExtraAttackData(_element, _damagePercent, true));
             }
         } else {
             _playerMonsterInstance.haveExtraAttack.SetFalse(this);
-            _playerMonsterInstance.extraAttackElement.Remove(new ExtraAttackData(_element, 1, true));
+            _playerMonsterInstance.extraAttackElement.Remove(new ExtraAttackData(_element, _damagePercent, true));
         }
         _playerMonsterInstance.freezeCDCountDown.SetFalse(this);
     }

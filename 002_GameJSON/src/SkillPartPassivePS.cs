@@ -459,7 +459,7 @@ public class ExtraAttack : PartySkill
             {
                 validPMs[j].haveExtraAttack.SetTrue(this);
                 validPMs[j].extraAttackElement.Add(new ExtraAttackData(
-                    _element == -1 ? validPMs[j].mData.mElement : _element, 1.0f, true, false, -1));
+                    _element == -1 ? validPMs[j].mData.mElement : _element, _damagePercent, true, false, -1));
             }
         }
     }
@@ -486,7 +486,7 @@ public class ExtraAttack : PartySkill
             {
                 validPMs[j].haveExtraAttack.SetFalse(this);
                 validPMs[j].extraAttackElement.Remove(new ExtraAttackData(
-                    _element == -1 ? validPMs[j].mData.mElement : _element, 1.0f, true, false, -1));
+                    _element == -1 ? validPMs[j].mData.mElement : _element, _damagePercent, true, false, -1));
             }
         }
     }
