@@ -13,6 +13,7 @@ public class SO_BlockActiveSkillBombBoss:SO_HaveErasedBombGemBoss{
 
     protected override void _Activate(){
         base._Activate ();
+        if (bossSkill == null) { return; }
         bossSkill.erasedBombEvent += ErasedBombFunc;
         SkillInstance.performEnemyAttackEvent += PerformEnemyAttackFunc;
         SkillInstance.startMoveGemEvent += StartMoveGemFunc;
@@ -20,6 +21,7 @@ public class SO_BlockActiveSkillBombBoss:SO_HaveErasedBombGemBoss{
 
     protected override void _DeActivate(){
         base._DeActivate ();
+        if (bossSkill == null) { return; }
         bossSkill.erasedBombEvent -= ErasedBombFunc;
         SkillInstance.performEnemyAttackEvent -= PerformEnemyAttackFunc;
     }

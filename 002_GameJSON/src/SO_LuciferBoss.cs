@@ -13,6 +13,7 @@ public class SO_LuciferBoss:SO_HaveErasedBombGemBoss{
 
     protected override void _Activate(){
         base._Activate ();
+        if (bossSkill == null) { return; }
         SkillInstance.separateEnemyAttackEvent += SeparateEnemyAttackFunc;
     }
 

@@ -162,6 +162,7 @@ public class SO_PlayerNotReduceCDBombBoss : SO_HaveErasedBombGemBoss
     protected override void _Activate()
     {
         base._Activate();
+        if (bossSkill == null) { return; }
         // Starting bombs are placed only for a new enemy, so a restored game does not add them
         // again.
         if (RestoreGameplay.useNewEnemy)
@@ -273,6 +274,7 @@ public class SO_GemCannotBeChangedBombBoss : SO_HaveErasedBombGemBoss
     protected override void _Activate()
     {
         base._Activate();
+        if (bossSkill == null) { return; }
         SkillInstance.useSkillEvent += UseSkillFunc;
     }
 
