@@ -71,11 +71,12 @@ public class SO_CanNotEraseElement : SkillOutcome
 
 
     /// <summary>
-    /// Runs on every gem move, so a second move before DisableEffect adds another 1000 while
-    /// DisableEffect takes off only one.
+    /// Runs on every gem move; once the 1000 is added, later moves before DisableEffect add
+    /// nothing more.
     /// </summary>
     private void StartMoveGemFunc()
     {
+        if (_isEffectApplied) { return; }
         if (_element == null)
         {
             // The colour is stored so DisableEffect takes the 1000 off that same colour even if
