@@ -58,6 +58,9 @@ public class SO_BossCannotDie : SkillOutcome
         }
 
         // x was stored as an int times 1000; for example 2345 gives back 2.345.
+        monsterID = saveData[0];
+        startX = saveData[1] / 1000f;
+        monsterIndex = saveData[2];
         Transform newEnemy = Labyrinth.Draw3DEnemyWithShadow(saveData[0], saveData[1] / 1000f);
         newEnemy.parent = RestoreGameplay.gameObjectDestoryEachGameT;
         RestoreGameplay.freeSaveEvent += FreeSaveFunc;
