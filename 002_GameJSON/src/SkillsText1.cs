@@ -129,14 +129,14 @@ public class TurnEnemyStatus : EnemyStatus
         if (Labyrinth.BattleZoneEnemy[index] == enemyInstance)
             index = Labyrinth.BattleZoneEnemy.Count - 1;
 
-        // A dead pick is replaced by the first living enemy found scanning forward from it and
-        // then wrapping from the start; if none is alive, the dead target is kept.
+        // A dead pick is replaced by the first living enemy other than the attacker, found scanning
+        // forward from it and then wrapping from the start; if none is, the dead target is kept.
         if (Labyrinth.BattleZoneEnemy[index].mData.mCurrentHP <= 0)
         {
             bool found = false;
             for (int i = index; i < Labyrinth.BattleZoneEnemy.Count; i++)
             {
-                if (Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP > 0)
+                if (Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP > 0 && Labyrinth.BattleZoneEnemy[i] != enemyInstance)
                 {
                     index = i;
                     found = true;
@@ -147,7 +147,7 @@ public class TurnEnemyStatus : EnemyStatus
             {
                 for (int i = 0; i < index; i++)
                 {
-                    if (Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP > 0)
+                    if (Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP > 0 && Labyrinth.BattleZoneEnemy[i] != enemyInstance)
                     {
                         index = i;
                         break;
