@@ -256,8 +256,7 @@ public class Social_Reawrd_V17_View : ListView
 			_rightBtnName = Locale.t("LABEL_1739"); 
 			if (ViewController.menuBtn_Right != null) ViewController.menuBtn_Right.gameObject.SetActive(true);
 		}
-		// This line runs even when menuBtn_Right is null, unlike the guarded calls above.
-		ViewController.menuBtn_Right.SetTextAlignment(TextAlignment.Center);	
+		if (ViewController.menuBtn_Right != null) ViewController.menuBtn_Right.SetTextAlignment(TextAlignment.Center);	
 	}
 	
 	private void _CheckAssets()

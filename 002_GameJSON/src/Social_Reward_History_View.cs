@@ -80,8 +80,11 @@ public class Social_Reward_History_View : ListView
         }
 
         _rightBtnName = Locale.t("LABEL_1134");
-        // Unlike the SetActive calls above, this line runs even when menuBtn_Right is null.
-        ViewController.menuBtn_Right.SetTextAlignment(TextAlignment.Center);
+        // Like the SetActive calls above, this line is skipped when menuBtn_Right is null.
+        if (ViewController.menuBtn_Right != null)
+        {
+            ViewController.menuBtn_Right.SetTextAlignment(TextAlignment.Center);
+        }
     }
 
     public override bool ShouldEnterScene()
