@@ -19,6 +19,7 @@ public class SpecialBlockSkillEA : EnemyAttribute
 	private int _unLockCombo;
 	private int _comboCount;
 	private static bool[] hadLock;
+	private static Labyrinth hadLockBattle;
 	private bool[] thisEnemyLock;
 	private float[] _posionPercent;
 	private bool _enemyFirstAttacked;
@@ -65,7 +66,9 @@ public class SpecialBlockSkillEA : EnemyAttribute
 
 		chainEffect = new ChainEffect2[Labyrinth.LevelPlayerMonster.Count];
 		blockedSkillRoundCounter = new int[Labyrinth.LevelPlayerMonster.Count];
-		hadLock = new bool[Labyrinth.LevelPlayerMonster.Count];
+		if (hadLock == null || hadLock.Length != Labyrinth.LevelPlayerMonster.Count || hadLockBattle != Labyrinth.instance)
+			hadLock = new bool[Labyrinth.LevelPlayerMonster.Count];
+		hadLockBattle = Labyrinth.instance;
 		thisEnemyLock = new bool[Labyrinth.LevelPlayerMonster.Count];
 		SkillInstance.performPlayerAttackEvent += PerformPlayerAttackFunc;
 		SkillInstance.eventCalledBeforeNewGemMoveDown += FirstGemMoveDownFunc;
@@ -233,6 +236,8 @@ public class SpecialBlockSkillEA : EnemyAttribute
 	{
 		// Each enemy clears only its own reference; the poison is removed only after both
 		// references are cleared.
+		if (poisonStatus == null)
+			return;
 		if (poisonStatus.enemyInstance2 == _enemyInstance)
 		{
 			poisonStatus.enemyInstance2 = null;
@@ -463,7 +468,7 @@ public class SpecialBlockSkillEA : EnemyAttribute
 				ForceDeActivate();
 
 			// Poison is re-created after loading, since only its chain count was saved.
-			if (_restChianCount > 0)
+			else if (_restChianCount > 0)
 				PosionActive();
 		}
 	}
