@@ -46,12 +46,13 @@ public class SplittedMonsterControl {
 	public void Play() {
 		pieceDisplayMesh.myR.enabled=true;
 		volumetricLightControl.displayMeshes.myR.enabled=true;
-		// Subscribes to the update event; Destroy does not unsubscribe and nulls the fields
+		// Subscribes to the update event; Destroy unsubscribes before it nulls the fields
 		// MyUpdate reads.
 		UpdateControl.myEvent+=MyUpdate;
 	}
 	
 	public void Destroy() {
+		UpdateControl.myEvent-=MyUpdate;
 		GameObject.Destroy(volumetricLightControl.displayMeshes.myGO);
 		GameObject.Destroy(pieceDisplayMesh.myGO);
 		
