@@ -22,6 +22,7 @@ public class SpriteSheetAnimator_UV : iMonoBehaviour {
     int rowNumber;
     Vector2 offset;
     float time;
+    Vector2 textureScale;
 
     MeshFilter meshFilter;
 
@@ -37,6 +38,7 @@ public class SpriteSheetAnimator_UV : iMonoBehaviour {
     void Awake() {
         time = 0.001f;
         meshFilter = GetComponent<MeshFilter>();
+        textureScale = renderer.material.GetTextureScale("_MainTex");
     }
 
     void Update() {
@@ -49,6 +51,7 @@ public class SpriteSheetAnimator_UV : iMonoBehaviour {
 
         if(index > delay) {
             renderer.enabled = true;
+            renderer.material.SetTextureScale("_MainTex", textureScale);
 
             SetSpriteAnimation(colCount, rowCount, rowNumber, colNumber, totalCells, fps);
         }
