@@ -97,7 +97,7 @@ public class StoneEffect : MonoBehaviour
         {
             for (int i = 0; i < matList.Length; i++)
             {
-                if (isBreak[i] && !stoneList[i].GetComponent<Renderer>().enabled)
+                if (isBreak[i] && !stoneList[i].GetComponent<Renderer>().enabled && !SharedWithWholeStone(i))
                 {
                     matList[i].color = Color.Lerp(matList[i].color, new Color(rgb, rgb, rgb, 0), Time.deltaTime * 3.5f);
                 }
@@ -163,5 +163,11 @@ public class StoneEffect : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
 
         phease = 3;
+    }
+    private bool SharedWithWholeStone(int i)
+    {
+        for (int j = 0; j < matList.Length; j++)
+            if (!isBreak[j] && matList[j] == matList[i]) return true;
+        return false;
     }
 }
