@@ -250,7 +250,8 @@ public class SubDialogObject {
 	}
 	
 	public static void Clear() {
-		// Unlike the other clears, this keeps the child list, so earlier items stay queued.
+		// Like the other clears, this empties the child list, leaving the items where they are.
+		childT.Clear();
 		currentLength=0;
 		widestX=0;
 	}
