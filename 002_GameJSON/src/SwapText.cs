@@ -34,7 +34,7 @@ public class SwapText : MonoBehaviour {
 	}
 	
 	public void DisplayTextAtIndex(int index){
-		if(_textCounter>0 && _go[_textCounter]!=null){
+		if(_textCounter>=0 && _go[_textCounter]!=null){
 			_go[_textCounter].SetActive(false);
 		}
 		// Sets the counter one below the target and makes timePassed huge, so the next Update
