@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using OBDEZA;
 
@@ -14,8 +15,8 @@ public class SystemConfig
     {
         public override int Compare(ConfigSetting a, ConfigSetting b)
         {
-            float va = float.Parse(a.version);
-            float vb = float.Parse(b.version);
+            float va = float.Parse(a.version, CultureInfo.InvariantCulture);
+            float vb = float.Parse(b.version, CultureInfo.InvariantCulture);
             return va.CompareTo(vb);
         }
     }
@@ -80,7 +81,7 @@ public class SystemConfig
         int count = _configs.Count;
         for (int i = count - 1; i >= 0; i--)
         {
-            value = float.Parse(_configs[i].version);
+            value = float.Parse(_configs[i].version, CultureInfo.InvariantCulture);
             value = target - value;
 
             if (value >= 0)
