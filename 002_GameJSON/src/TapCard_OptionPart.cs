@@ -41,7 +41,7 @@ public abstract class TapCard_OptionPart : MonoBehaviour
         mLuckyDraw = luckyDraw;
     }
 
-    void OnDestroy()
+    protected void OnDestroy()
     {
         AudioController.bgm.FadeIn();
 

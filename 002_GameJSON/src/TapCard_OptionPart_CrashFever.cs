@@ -66,11 +66,11 @@ public class TapCard_OptionPart_CrashFever : TapCard_OptionPart
 
 	private void OnDestroy()
 	{
-		AudioController.bgm.FadeIn(null);
 		// Stops any tweens still running on these objects so their callbacks do not fire after
 		// teardown.
 		iTween.Stop(egg_GO);
 		iTween.Stop(surround_GO);
+		base.OnDestroy();
 	}
 
 	private void StartInstructions()

@@ -122,7 +122,7 @@ public class TapCard_OptionPart_FairyTail : TapCard_OptionPart
 
 	private void OnDestroy()
 	{
-		AudioController.bgm.FadeIn(null);
+		base.OnDestroy();
 	}
 
 	private void Update()

@@ -112,6 +112,7 @@ public class TapCard_OptionPart_HxH : TapCard_OptionPart
 
 	private void OnDestroy()
 	{
+		base.OnDestroy();
 	}
 
 	public void Pulse()

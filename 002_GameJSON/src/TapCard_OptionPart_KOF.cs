@@ -157,9 +157,9 @@ public class TapCard_OptionPart_KOF : TapCard_OptionPart
 
 	private void OnDestroy()
 	{
-		AudioController.bgm.FadeIn(null);
 		AudioController.sfx_secondary.Stop();
 		AudioController.sfx.Stop();
+		base.OnDestroy();
 	}
 
 	private IEnumerator _EndAnimation()

@@ -285,6 +285,6 @@ public class TapCard_OptionPart_KonoSuba : TapCard_OptionPart
 
 	private void OnDestroy()
 	{
-		AudioController.bgm.FadeIn(null);
+		base.OnDestroy();
 	}
 }

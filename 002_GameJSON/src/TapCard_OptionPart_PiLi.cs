@@ -201,9 +201,9 @@ public class TapCard_OptionPart_PiLi : TapCard_OptionPart
 	/// </summary>
 	private void OnDestroy()
 	{
-		AudioController.bgm.FadeIn(null);
 		iTween.Stop(this.bgShineSprite.gameObject);
 		iTween.Stop(this.stoneShineSprite.gameObject);
 		iTween.Stop(this.textShineSprite.gameObject);
+		base.OnDestroy();
 	}
 }

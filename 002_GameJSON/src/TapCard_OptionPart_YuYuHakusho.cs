@@ -350,6 +350,7 @@ public class TapCard_OptionPart_YuYuHakusho : TapCard_OptionPart
 	{
 		iTween.Stop(this.arrow_GO);
 		this.UnloadAssets();
+		base.OnDestroy();
 	}
 
 	private IEnumerator StartEffect()
