@@ -253,6 +253,9 @@ public class CrashFever_Minigame : CommonSpecialMiniGame
     {
         DestroyAllRunestones();
 
+        UpdateControl.myEvent -= InputCheck;
+        UpdateControl.myEvent -= CheckIfIdleTimeForResetCombo;
+        UpdateControl.myEvent -= DropRunestone;
         UpdateControl.myEvent -= TimeCount;
         base._DestroyForEachMiniGame();
     }

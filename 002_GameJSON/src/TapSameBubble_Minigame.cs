@@ -397,8 +397,12 @@ public class TapSameBubble_Minigame : CommonSpecialMiniGame {
 	}
 
 	protected override void _DestroyForEachMiniGame() {
-		DestroyAllBubbleBG ();
 		UpdateControl.myEvent -= TimeCount;
+		UpdateControl.myEvent -= CheckForResetCombo;
+		UpdateControl.myEvent -= InputCheck;
+		UpdateControl.myEvent -= Tutorial;
+		UpdateControl.myEvent -= BubbleFloatingEffect;
+		DestroyAllBubbleBG ();
 		base._DestroyForEachMiniGame ();
 	}
 
