@@ -247,9 +247,9 @@ public class TeamViewDataPanel: iMonoBehaviour
           break;
       }
 
-      // Here team must be non-null, and team.cards must answer to indices 0 up to Count-1. A Count
-      // above 6 would overrun indexes.
-      for (int i = 0; i < team.cards.Count; i++)
+      // A null team adds nothing here; otherwise team.cards must answer to indices 0 up to Count-1.
+      // A Count above 6 would overrun indexes.
+      for (int i = 0; team != null && i < team.cards.Count; i++)
       {
         if (team.cards[i] != null)
         {
@@ -274,7 +274,7 @@ public class TeamViewDataPanel: iMonoBehaviour
     if (user != null)
     {
       int max = user.teamSize;
-      if (isCoopMode && MPLobbyLogic.GetInstance() != null)
+      if (isCoopMode && GetCurrentRoom() != null)
       {
         // Each player's limit is teamSize divided by the room's player count, using integer
         // division. Example: 50 shared by 3 players gives 16. Parentheses are used instead of a
