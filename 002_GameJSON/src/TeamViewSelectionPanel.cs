@@ -24,7 +24,7 @@ public class TeamViewSelectionPanel : iMonoBehaviour
 
     /// <summary>
     /// Reuses existing option objects and only loads new ones when the list is short; surplus
-    /// options from a longer earlier list are left as they are.
+    /// options from a longer earlier list are destroyed and removed.
     /// </summary>
     public void ReloadTeam(List<Team> teams, Team extraTeam = null)
     {
@@ -94,6 +94,14 @@ public class TeamViewSelectionPanel : iMonoBehaviour
                 currentPosition += width / 2;
                 options[i].raceSprite.SetSprite("ELEMENT_EXTRA");
                 counter += 1;
+            }
+
+            int usedCount = extraTeam != null ? i + 1 : i;
+            for (int j = options.Count - 1; j >= usedCount; --j)
+            {
+                if (options[j] != null)
+                    UnityEngine.Object.Destroy(options[j].gameObject);
+                options.RemoveAt(j);
             }
 
             counter = Mathf.Clamp(counter, 0, 10);
@@ -203,12 +211,13 @@ public class TeamViewSelectionPanel : iMonoBehaviour
     }
 
     /// <summary>
-    /// Index 0 puts the container at -50 and each further index moves it 60 left, for example index
-    /// 3 at -230. This spacing stays at 60 even when slots are laid out 55 apart.
+    /// Index 0 puts the container at -50 and each further index moves it one slot width left, for
+    /// example index 3 at -230 with width 60. This spacing follows the slot layout.
     /// </summary>
     void _MoveToIndex(int index, bool tween = false)
     {
-        float x = ContainerOriginalX - ContainerXOffset * index;
+        float step = width > 0f ? width : ContainerXOffset;
+        float x = ContainerOriginalX - step * index;
         _MoveToPosition(x, tween);
     }
 
