@@ -300,10 +300,10 @@ public class Team_SetCoopTeam_View : Inventory_Selection_View, IMPViewListener, 
                 || (fgf.backViewIndex == ViewIndex.WORLDMAP_PLAY_CONFIRM && viewObject != null))
             {
                 int cardCount = 0;
-                // Counts ids of 0 or more, so empty slots holding 0 are counted too.
+                // Counts only ids above 0; empty slots holding 0 are skipped.
                 for (int i = 0; i < Game.runtimeData.selectionGridView.selectedIds.Length; i++)
                 {
-                    if (Game.runtimeData.selectionGridView.selectedIds[i] >= 0)
+                    if (Game.runtimeData.selectionGridView.selectedIds[i] > 0)
                     {
                         cardCount++;
                     }
