@@ -265,6 +265,9 @@ public class TexManager{
             // Matches by shader only, so two callers asking for the same sheet and shader receive
             // the same Material object. Changing its properties affects everything drawn with it.
             Material mat = TexManager.mat[which].FindLast(m => (m.shader == shader));
+            if (mat != null) {
+                GetTexture(id, key);
+            }
             if (mat == null) {
                 mat = new Material(shader);
                 mat.mainTexture = GetTexture(id, key);
@@ -329,6 +332,8 @@ public class TexManager{
                 if (alphaTexs[which] != null) {
                     Resources.UnloadAsset(alphaTexs[which]);
                 }
+                texs[which] = null;
+                alphaTexs[which] = null;
                 // Drops the cached materials so the next GetMaterial builds new ones bound to
                 // freshly loaded textures.
                 mat[which].Clear();
@@ -347,6 +352,8 @@ public class TexManager{
                     if (alphaTexs[which] != null) {
                         Resources.UnloadAsset(alphaTexs[which]);
                     }
+                    texs[which] = null;
+                    alphaTexs[which] = null;
                     keys[which].Clear();
                 }
             }
