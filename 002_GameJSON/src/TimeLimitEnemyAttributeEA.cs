@@ -81,9 +81,10 @@ public class TimeLimitEnemyAttributeEA : NewEnemyAttribute
 			_curruntTurn = _turnLeft;
 		}
 		
+		if (_curruntTurn > 0)
+			SkillInstance.endWholeRoundEvent += EndWholeRound;
 		if (_delayTurn == 0 && _curruntTurn > 0)
 		{
-			SkillInstance.endWholeRoundEvent += EndWholeRound;
 			_enemyAttribute.Activate(_enemyInstance);
 		}
 
@@ -178,7 +179,7 @@ public class TimeLimitEnemyAttributeEA : NewEnemyAttribute
 		if (_curruntTurn > 0)
 		{
 			SkillInstance.endWholeRoundEvent += EndWholeRound;
-			if (_delayTurn == 0)
+			if (_delayTurn == 0 || _delayTurn + _curruntTurn <= _turnLeft)
 			{
 				_enemyAttribute.Activate(_enemyInstance);
 			}
