@@ -19,6 +19,10 @@ public class TitleBar : iMonoBehaviour
 	private bool isExist;
 	private bool isShow;
 
+	private bool hasTextOrigin;
+	private Vector3 textOriginPos;
+	private Vector3 textOriginScale;
+
 	/// <summary>
 	/// Skips the rebuild when the same title is already set, so a card reset does not restart
 	/// layout and effects. CurrSubNameId is static, so this compares against the last id set by any
@@ -38,6 +42,14 @@ public class TitleBar : iMonoBehaviour
 		float maxOffestStep = 13f; 
 		title_Title.Setup (TitleData.GetStaticSubTitleName(subNameId), maxWidth, 0f);
 		title_Title.text_TM.anchor = TextAnchor.UpperLeft; //reset
+		if (!hasTextOrigin)
+		{
+			hasTextOrigin = true;
+			textOriginPos = title_Title.text_TM.transform.localPosition;
+			textOriginScale = title_Title.text_TC.transform.localScale;
+		}
+		title_Title.text_TM.transform.localPosition = textOriginPos;
+		title_Title.text_TC.transform.localScale = textOriginScale;
 
 		// Text slightly too wide (217 to 230) is scaled down to fit. Wider text keeps its full
 		// size, and narrower text is centred instead. Example: width 224 gives scale 217/224,
