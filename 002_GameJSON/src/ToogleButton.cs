@@ -61,6 +61,11 @@ public class ToogleButton : MonoBehaviour
 		};
 	}
 	
+	void OnDestroy()
+	{
+		iTouch.onGlobalFingerMove -= _OnFingerMove;
+	}
+
 	void _OnFingerMove (Vector2 vector2)
 	{
 		if(!active)
@@ -94,6 +99,7 @@ public class ToogleButton : MonoBehaviour
 	{
 		// Waits one frame so the last finger move is applied before the current frame is judged.
 		yield return null;
+		active = false;
 		enabled = false;
 		if(currentIndex == 0)
 		{
