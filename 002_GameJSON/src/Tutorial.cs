@@ -108,6 +108,8 @@ public abstract class Tutorial : JO {
 		if(Puzzle.activated && (Input.touchCount != 1 || Input.touches[0].phase == TouchPhase.Ended) && !fakingInput) {
 			checkCanNextStep();
 		} else { // get touched gem
+			if (!fakingInput && Input.touchCount == 0)
+				return;
 			int lastX = touchedGemX;
 			int lastY = touchedGemY;
 			_GetTouchedGem(startX, startY, xWidth, yWidth);
