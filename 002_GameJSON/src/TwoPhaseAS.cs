@@ -563,7 +563,7 @@ public class TwoPhaseASStatusFor1889 : PlayerStatus
         if (turnLeft > 0)
         {
             // use phase1
-            if (!_skillConditionToPharse2.IsValid())
+            if (_skillConditionToPharse2 == null || !_skillConditionToPharse2.IsValid())
             {
                 if (_phase1SkillOutcome != null)
                 {

@@ -167,7 +167,7 @@ public class TwoPhaseASStatusFor1862 : PlayerStatus
 		SkillInstance.startProcessPlayerRoundEvent += ActualActivate;
 		// During a restore with the all-die check, the saved isAllDie decides whether phase 2
 		// resumes or the status ends. This means the round check is not run again.
-		if(RestoreGameplay.isRestoring && _checkAllDieToPhase2 && _skillConditionToPharse2.IsValid())
+		if(RestoreGameplay.isRestoring && _checkAllDieToPhase2 && _skillConditionToPharse2 != null && _skillConditionToPharse2.IsValid())
 		{
 			if(isAllDie)
 			{
@@ -244,7 +244,7 @@ public class TwoPhaseASStatusFor1862 : PlayerStatus
 	{
 		if(turnLeft > 0)
 		{
-			if(!_skillConditionToPharse2.IsValid())
+			if(_skillConditionToPharse2 == null || !_skillConditionToPharse2.IsValid())
 			{
 				if(_phase1SkillOutcome != null)
 				{
