@@ -684,8 +684,10 @@ public class RestoreGemElementASStatus : PlayerStatus
 	
 	public RestoreGemElementASStatus(int[] saveArray, ref int saveArrayCounter)
 	{
-		// Rows, columns and the saved gems are not part of the record, so a restored status keeps
-		// them unset until Activate runs.
+		// Rows, columns and the saved gems are not part of the record, so a restored status starts
+		// with no rows or columns, and the saved gems stay unset until Activate runs.
+		_rowIndex = new MIntParam[0];
+		_colIndex = new MIntParam[0];
 		if(saveArray != null)
 		{
 			// status that need to recover SO go here
