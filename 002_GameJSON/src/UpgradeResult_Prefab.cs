@@ -482,9 +482,9 @@ public class UpgradeResult_Prefab : ContainerObject
     {
         _onComplete = onComplete;
 
-        // If the remaining gain exceeds this level's maximum, only the room left in this level is
+        // If the remaining gain exceeds the room left in this level, only that room is
         // used, e.g. 40/100 with 150 to go moves 60.
-        var thisLevelGain = _gainTotalExp > _thisCard.currentLevelMaxExp ? _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp : _gainTotalExp;
+        var thisLevelGain = _gainTotalExp > _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp ? _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp : _gainTotalExp;
 
         var thisGainExp = _gainExp;
 
@@ -528,6 +528,7 @@ public class UpgradeResult_Prefab : ContainerObject
                     gvdci.addOn.BotText_TC.SetActive(true);
                     gvdci.addOn.textBackground_Sprite.gameObject.SetActive(true);
 
+                    _onComplete = null;
                     onComplete();
                 }
 
@@ -543,6 +544,7 @@ public class UpgradeResult_Prefab : ContainerObject
 
             gvdci.addOn.BotText_TC.SetActive(true);
             gvdci.addOn.textBackground_Sprite.gameObject.SetActive(true);
+            _onComplete = null;
             onComplete();
         }
     }
