@@ -66,9 +66,12 @@ public class UseHPToDamageSkill_V3 : ActiveSkill
 	public override void Activate(PlayerMonsterInstance playerMonster)
 	{	
 		_caster = playerMonster;
-		// Only activateTime 1 schedules the attack; any other value sets the caster and does
-		// nothing else.
+		// activateTime 0 attacks at once; activateTime 1 schedules the attack for the end of the
+		// whole round; any other value sets the caster and does nothing else.
 		switch(_activateTime){
+		case 0:
+			ActualActivate();
+			break;
 		case 1:
 			SkillInstance.beforeEndWholeRoundEvent += BeforeEndWholeRoundFunc;
 			break;
