@@ -124,6 +124,13 @@ public class V11_MiniGame : CommonSpecialMiniGame
         base._DestroyForEachMiniGame();
         UpdateControl.myEvent -= TimeCount;
         UpdateControl.myEvent -= CleanUpFallenRunestones;
+        UpdateControl.myEvent -= InputCheck;
+        UpdateControl.myEvent -= CheckIfPlayerIsIdleForMoreThanOneSecond;
+        if (runestonesGenerator != null)
+        {
+            CoroutineControl.instance.StopCoroutine(runestonesGenerator);
+            runestonesGenerator = null;
+        }
 
         GarbageCollectionForEachMiniGame();
     }
