@@ -355,7 +355,7 @@ public partial class ViewController : MonoBehaviour
         else if (_instance.onOverlayCardOptionBackPress != null)
         {
             _instance.onOverlayCardOptionBackPress();
-            _instance.onOverlayCardInfoBackPress = null;
+            _instance.onOverlayCardOptionBackPress = null;
         }
         else if (_instance.onOverlayGuildOptionBackPress != null)
         {
