@@ -41,6 +41,7 @@ public class Virtual3DObj{
 			if(_t[i] == t){
 				// Swap-removes by moving the last entry into the freed slot, so order is not kept.
 				_t[i] = _t[--counter];
+				oriDistanceFromCamera[i] = oriDistanceFromCamera[counter];
 				break;
 			}
 		}
