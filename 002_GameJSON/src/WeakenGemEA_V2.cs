@@ -526,18 +526,20 @@ public class WeakenGemEA_V2 : NewEnemyAttribute
         allGemStatus.Clear();
         for (int i = 0; i < saveArray.Length - 2; i++)
         {
+            // Positions saved with more than 6 vertical lines were shifted down by 18.
+            int tIndex = Puzzle.vertLineCount > 6 ? saveArray[i] + 18 : saveArray[i];
             // Indices outside the board are skipped rather than failing the whole load.
-            if (saveArray[i] < Puzzle.protectedInstance.puzzleGems.Length)
+            if (tIndex < Puzzle.protectedInstance.puzzleGems.Length)
             {
-                for (int j = 0; j < Puzzle.protectedInstance.puzzleGems[saveArray[i]].gemStatus.Count; j++)
+                for (int j = 0; j < Puzzle.protectedInstance.puzzleGems[tIndex].gemStatus.Count; j++)
                 {
-                    if (Puzzle.protectedInstance.puzzleGems[saveArray[i]].gemStatus[j].GetType() == _gemStatus.GetType())
+                    if (Puzzle.protectedInstance.puzzleGems[tIndex].gemStatus[j].GetType() == _gemStatus.GetType())
                     {
-                        WeakenGemStatus WeakenGemStatus = ((WeakenGemStatus)Puzzle.protectedInstance.puzzleGems[saveArray[i]].gemStatus[j]);
+                        WeakenGemStatus WeakenGemStatus = ((WeakenGemStatus)Puzzle.protectedInstance.puzzleGems[tIndex].gemStatus[j]);
                         // Restored statuses are pointed back at this list so they can register
                         // their own removal, as newly created ones do through the cloned template.
                         WeakenGemStatus._statusCounter = allGemStatus;
-                        allGemStatus.Add(Puzzle.protectedInstance.puzzleGems[saveArray[i]].gemStatus[j]);
+                        allGemStatus.Add(Puzzle.protectedInstance.puzzleGems[tIndex].gemStatus[j]);
                     }
                 }
             }
