@@ -44,8 +44,7 @@ public class ExhibitExtra_XMas_2017 : ExhibitExtra_Prefab
     {
         if (AllCollectedObject.activeSelf)
         {
-            // deltaX is only ever made positive; a large y or z change alone never raises it above
-            // 0.3.
+            // deltaX takes the change of the first axis (x, y, z) past 0.25, made positive.
             float deltaX = Input.acceleration.x - lastAccel.x;
 
             if (Input.acceleration.x - lastAccel.x > 0.25f || Input.acceleration.x - lastAccel.x < -0.25f)
@@ -55,11 +54,13 @@ public class ExhibitExtra_XMas_2017 : ExhibitExtra_Prefab
             }
             else if (Input.acceleration.y - lastAccel.y > 0.25f || Input.acceleration.y - lastAccel.y < -0.25f)
             {
+                deltaX = Input.acceleration.y - lastAccel.y;
                 if (deltaX < 0)
                     deltaX = -deltaX;
             }
             else if (Input.acceleration.z - lastAccel.z > 0.25f || Input.acceleration.z - lastAccel.z < -0.25f)
             {
+                deltaX = Input.acceleration.z - lastAccel.z;
                 if (deltaX < 0)
                     deltaX = -deltaX;
             }
