@@ -71,11 +71,13 @@ public class WorldMapTickerTapeControl : MonoBehaviour
 			}
 			else if (Input.acceleration.y - lastAccel.y > 0.25f || Input.acceleration.y - lastAccel.y < -0.25f)// 가속힘 처리
 			{
+				force = Input.acceleration.y - lastAccel.y;
 				if (force < 0)// 음수면 절대값으로
 					force = -force;
 			}
 			else if (Input.acceleration.z - lastAccel.z > 0.25f || Input.acceleration.z - lastAccel.z < -0.25f)// 가속힘 처리
 			{
+				force = Input.acceleration.z - lastAccel.z;
 				if (force < 0)// 음수면 절대값으로
 					force = -force;
 			}
