@@ -38,10 +38,12 @@ public class WorldMap_Floor_Record_View : ListView {
             _rankingFloor = _viewData.paramObject<RankingFloor>(KEY_RANKING_FLOOR);
 
             // An absent or empty ranking list falls back to the replay-challenge records passed
-            // under their own key.
+            // under their own key, when such records were passed.
             if (_rankingRecords == null || _rankingRecords.Count == 0)
             {
-                _rankingRecords = _viewData.paramObject<List<RankingRecord>>(KEY_RECHALLENGE_RECORD);
+                List<RankingRecord> rechallengeRecords = _viewData.paramObject<List<RankingRecord>>(KEY_RECHALLENGE_RECORD);
+                if (rechallengeRecords != null)
+                    _rankingRecords = rechallengeRecords;
             }
 
             // A missing or zero default sort falls back to the first available type. Any positive
