@@ -885,7 +885,7 @@ public class WorldMap_Floor_View : ListView
 	
 				if (ViewController.dialogBlock == false)
 				{
-			if(Game.runtimeData.specialEventSkill != null && Game.runtimeData.specialEventSkill.Count() > 0)
+			if(Game.runtimeData.specialEventSkill != null && Game.runtimeData.specialEventSkill.ContainsKey(Game.runtimeData.currentStage.stageId))
 			{
 
 				DialogBuilder builder = new DialogBuilder();
