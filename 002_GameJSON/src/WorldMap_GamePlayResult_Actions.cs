@@ -319,8 +319,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                                                         {									
                                                             // Destinations are checked in priority order. Guild
                                                             // war comes before the mode managers, and the arena
-                                                            // condition also matches when arena is merely
-                                                            // enabled. Anything left falls through to the world
+                                                            // condition matches only arena gameplay. Anything
+                                                            // left falls through to the world
                                                             // map.
                                                             if (GuildWarController.GetInstance().isGuildWar)
                                                             {
@@ -405,8 +405,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                                                             {
                                                                 BudoBattleManager.GetInstance().EnterBuDoBattleTournamentMainView();
                                                             }
-                                                            else if (ArenaManager.GetInstance().isEnabled ||
-                                                                ArenaManager.GetInstance().isArenaGamePlay ||
+                                                            else if (ArenaManager.GetInstance().isArenaGamePlay ||
                                                                 ArenaManager.GetInstance().isArenaDanGamePlay)
                                                             {
                                                                 ArenaManager.GetInstance().EnterArenaMainView();
@@ -561,12 +560,12 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
     }
 
 	/// <summary>
-	/// The elite-floor check reads _floorClearData.data without a null check, unlike the second
-	/// branch. It needs a floor-clear response whenever the floor is elite.
+	/// Both checks read _floorClearData.data only after checking the response and its data for
+	/// null.
 	/// </summary>
 	private void _ShareExtraClearProcess(System.Action onComplete)
 	{
-        if (this._storedStatus.floor != null && this._storedStatus.floor.isEliteFloor && this._floorClearData.data.firstExtraClear && this._floorClearData.data.shareIrc)
+        if (this._storedStatus.floor != null && this._storedStatus.floor.isEliteFloor && this._floorClearData != null && this._floorClearData.data != null && this._floorClearData.data.firstExtraClear && this._floorClearData.data.shareIrc)
         {
             SocialSharing socialSharing = new SocialSharing(ChatManager.MessageType.ELITE_CLEAR, this._storedStatus.floor);
             socialSharing.Share(onComplete);
@@ -593,8 +592,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 
     /// <summary>
     /// Posts an all-star achievement only when the star set changed in this battle. Each unlocked
-    /// category calls Share with the same onComplete, so unlocking more than one category calls
-    /// onComplete more than once.
+    /// category calls Share, and onComplete runs once after all of those shares finish.
     /// </summary>
     private void _ShareClearWithAllAchievement(System.Action onComplete)
 	{	
@@ -606,22 +604,24 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 			
 			if (isExtraAllStarUnlocked || isHardAllStarUnlocked || isStageAllStarUnlocked)
 			{
+				int pendingShares = (isExtraAllStarUnlocked ? 1 : 0) + (isHardAllStarUnlocked ? 1 : 0) + (isStageAllStarUnlocked ? 1 : 0);
+				System.Action onShared = () => { if (--pendingShares == 0) onComplete(); };
 				if (isExtraAllStarUnlocked)
 				{
 					SocialSharing extraClearAchievement = new SocialSharing(ChatManager.MessageType.EXTRA_CLEAR_WITH_ACHIEVEMENT, _storedStatus.floor);
-					extraClearAchievement.Share(onComplete);
+					extraClearAchievement.Share(onShared);
 				}
 				
 				if (isHardAllStarUnlocked)
 				{
 					SocialSharing extraClearAchievement = new SocialSharing(ChatManager.MessageType.HARD_CLEAR_WITH_ACHIEVEMENT, _storedStatus.floor);
-					extraClearAchievement.Share(onComplete);
+					extraClearAchievement.Share(onShared);
 				}
 				
 				if (isStageAllStarUnlocked)
 				{
 					SocialSharing _1starStageClear = new SocialSharing(ChatManager.MessageType.STAGE_CLEAR_WITH_ALL_ACHIEVEMENT, _storedStatus.floor);
-					_1starStageClear.Share(onComplete);
+					_1starStageClear.Share(onShared);
 				}
 			}
 			else
@@ -871,8 +871,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
     
     /// <summary>
     /// For guild war only. A completed battle is shared as a clear. An unfinished one asks for a
-    /// short message for guild mates. The typing listener is added after Show and removed only on
-    /// the OK path.
+    /// short message for guild mates. The typing listener is added after Show and removed when
+    /// either button is pressed.
     /// </summary>
     private void _GuildWarLeaveMessageDialog(System.Action onComplete)
     {
@@ -943,6 +943,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                     {	
                         GuildWarMessageText = string.Empty;
                         UnityEngine.Debug.Log("WorldMap_GamePlayResult_Action : _GuildWarLeaveMessageDialog() : User did not leave any message.");
+                        PopUpDialog.OnDialogInputBoxFinishTypingListener -= GuildWarLeaveMessageDialogHasFinishTyping;
                         onComplete();
                     }, 
 									    false, 
@@ -968,8 +969,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 	/// </summary>
 	public void ShouldShowSurveyDialog(System.Action onComplete)
 	{
-		// If a cutscene or another dialog is showing, onComplete is never called and the caller's
-		// flow stops here.
+		// If a cutscene or another dialog is showing, the survey is skipped and onComplete runs
+		// at once.
 		if(!CutsceneAnimationController.hasCutscene && DialogBuilder.currentDialog == null)
 		{	
 			if (!string.IsNullOrEmpty (Game.runtimeData.externalSurveyKey))
@@ -1019,6 +1020,10 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 			{
 				Game.RunAction(onComplete);
 			}
+		}
+		else
+		{
+			Game.RunAction(onComplete);
 		}
     }
 
