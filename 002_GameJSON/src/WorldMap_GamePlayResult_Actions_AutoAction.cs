@@ -637,9 +637,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
         int expGain = 0;
         int originalExp = 0;
         int level = ArenaManager.GetInstance().arenaUser.danLevel;
-        // This reads _floorClearData.data before the null check below, so arena dan results need a
-        // floor-clear response.
-        int isLeveledUp = this._floorClearData.data.subLevelUp;
+        // Sub-level-up flag from the floor-clear response, or 0 when there is no response.
+        int isLeveledUp = (_floorClearData != null && _floorClearData.data != null) ? this._floorClearData.data.subLevelUp : 0;
 
         int arenaCurrentExp = 0;
         if (_floorClearData != null && _floorClearData.data != null)
@@ -657,7 +656,7 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
         }
         // A sub-level-up means the dan level already includes this battle, so one is taken off to
         // show the level before it.
-        if(this._floorClearData.data.subLevelUp == 1)
+        if(isLeveledUp == 1)
         {
             level--;
         }
@@ -866,8 +865,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             level = ArenaManager.GetInstance().arenaUser.danLevel;
         }
         // Same rule as in the dan result: the dan level already includes this battle, so one is
-        // taken off. This also reads .data without a null check.
-        if (this._floorClearData.data.subLevelUp == 1)
+        // taken off.
+        if (_floorClearData != null && _floorClearData.data != null && this._floorClearData.data.subLevelUp == 1)
         {
             level--;
         }
@@ -1588,9 +1587,12 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
             }
             else
             {
-                // An empty bonus value schedules the break-record step here. Execution still
-                // continues into the switch below, so a positive count can schedule a second step.
-                AddAction(new StepAction(false, _AutoAction_BreakRecord));
+                // An empty bonus value with no positive count schedules the break-record step here.
+                // A positive count schedules it after the cutscene below.
+                if (count <= 0)
+                {
+                    AddAction(new StepAction(false, _AutoAction_BreakRecord));
+                }
             }
 
             ResourcesManager.PrefabLoader.ID lootPrefabID;
@@ -1644,8 +1646,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                     break;
             }
 
-            // With a count of zero, the accumulated-clear cutscene is not shown and nothing
-            // further is scheduled from here.
+            // With a count of zero, the accumulated-clear cutscene is not shown and the
+            // break-record step is scheduled directly.
             if (count > 0)
             {
                 CutsceneAnimationController.Create.DynamicAccumulateClear
@@ -1667,6 +1669,10 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
                                 ;
                         }
                 );
+            }
+            else if (!string.IsNullOrEmpty(name))
+            {
+                AddAction(new StepAction(false, _AutoAction_BreakRecord));
             }
 		}
 		else
@@ -1858,10 +1864,10 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 		
 		yield return new WaitForSeconds(0.5f);
 
-		// A zero-retry clear in a non-loop stage whose total score is not positive plays the
+		// A zero-retry clear in a non-loop stage whose total score is missing or not positive plays the
 		// zero-retry animation. Facebook sharing is offered only when the sharing object allows
 		// it; otherwise the button is darkened and its collider turned off.
-		if(_floorClearData.data.isClearWithNoRetry && Game.runtimeData.currentFloor.stage.type != Stage.Type.UNLIMITED_LOOP && Game.runtimeData.floorScoreInfo.totalScore <= 0)
+		if(_floorClearData.data.isClearWithNoRetry && Game.runtimeData.currentFloor.stage.type != Stage.Type.UNLIMITED_LOOP && (Game.runtimeData.floorScoreInfo == null || Game.runtimeData.floorScoreInfo.totalScore <= 0))
 		{
 			SocialSharing socialSharing = new SocialSharing(ChatManager.MessageType.ZERO_RETRY, _storedStatus.floor);
 			LittleButton littleButtonFb = ResourcesManager.PrefabLoader.Load<LittleButton>(ResourcesManager.PrefabLoader.ID.LittleButton_Prefab);
