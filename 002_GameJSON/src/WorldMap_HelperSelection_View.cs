@@ -242,10 +242,10 @@ public class WorldMap_HelperSelection_View : ListView, IMPViewListener, IMPWaiti
 		AudioController.sfx.Play(TOS.SfxId.BACK_PRESS);
 		if (_viewData.backViewIndex == ViewIndex.MULTIPLAY_LOBBY || _viewData.backViewIndex == ViewIndex.MULTIPLAY_RANKLOBBY)
 		{
-			// This viewData is filled but never passed; SwitchView receives only the index.
+			// The temporary teams are handed back to the lobby.
 			View.ViewData viewData = new View.ViewData();
 			viewData.setParamObject("KEY_TEMPORARY_TEAMS", _viewData.paramObject<List<Team>>("KEY_TEMPORARY_TEAMS"));
-			ViewController.SwitchView(_viewData.backViewIndex);
+			ViewController.SwitchView(_viewData.backViewIndex, viewData);
 		}
 		else if (_viewData.backViewIndex == ViewIndex.GUILD_PVE_MISSION_DETAIL || _viewData.backViewIndex == ViewIndex.GUILD_PVE_NEW_MSSIONS)
 		{
