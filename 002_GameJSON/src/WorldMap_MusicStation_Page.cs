@@ -153,14 +153,13 @@ public class WorldMap_MusicStation_Page : MonoBehaviour
     }
 	
 	/// <summary>
-	/// Clears new-item tags for every slot of this zone; expects the zone list to be at least as
-	/// long as the note array.
+	/// Clears new-item tags for every slot of this zone that has a monster in the zone list.
 	/// </summary>
 	public void RemoveNewNotes()
 	{
 		if (Game.runtimeData.zoneObtainMonsters.ContainsKey(zoneID))
 		{
-			for(int i=0; i<musicNoteList.Length; ++i)
+			for(int i=0; i<musicNoteList.Length && i<Game.runtimeData.zoneObtainMonsters[zoneID].Count; ++i)
 			{
 				int musicId = Game.runtimeData.zoneObtainMonsters[zoneID][i];	
 				Game.runtimeData.RemoveNewCardList(musicId);
