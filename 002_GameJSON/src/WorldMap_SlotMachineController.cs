@@ -378,7 +378,7 @@ public class WorldMap_SlotMachineController : iMonoBehaviour
         MenuLayer.DisableHelperTouchAction();
 
         // Order matters: SetMachine converts the pattern and chooses column types, SetSpeedLimit
-        // randomises per-column speeds, and only then the shuffle permutes both in step.
+        // randomises per-column speeds, and only then the shuffle permutes them in step.
         SetMachine();
         SetSpeedLimit();
         ShuffleIconIndex();
@@ -496,9 +496,9 @@ public class WorldMap_SlotMachineController : iMonoBehaviour
     }
 
     /// <summary>
-    /// Fisher-Yates shuffle over the three columns; result and column type are swapped together so
-    /// each type stays paired with the icon it was chosen for, while the ending column moves to a
-    /// random position.
+    /// Fisher-Yates shuffle over the three columns; result, column type and element are swapped
+    /// together so each stays paired with the icon it was chosen for, while the ending column moves
+    /// to a random position.
     /// </summary>
     void ShuffleIconIndex()
     {
@@ -515,6 +515,10 @@ public class WorldMap_SlotMachineController : iMonoBehaviour
             ColumnMachineType tempCtrlCode = columnMachine[randomIndex];
             columnMachine[randomIndex] = columnMachine[i];
             columnMachine[i] = tempCtrlCode;
+
+            Element.ID tempElement = iconsElement[randomIndex];
+            iconsElement[randomIndex] = iconsElement[i];
+            iconsElement[i] = tempElement;
         }
     }
 
