@@ -88,9 +88,8 @@ public class WorldMap_StoryList_View : View
             iTouch.onGlobalFingerMove += _OnFingerMove;
             iTouch.onGlobalFingerUp += _OnFingerUp;
         }
-        // Panels are placed from newIndex, the unclamped value, while displayStory and SetStory
-        // use the clamped index.
-        InitPanels(newIndex);
+        // Panels, displayStory and SetStory all use the clamped index.
+        InitPanels(index);
 
         displayStory = storyList[index];
         SetStory(index);
@@ -385,12 +384,16 @@ public class WorldMap_StoryList_View : View
     }
 
     /// <summary>
-    /// Edge stories disable the missing neighbour panel; this expects panels 0 and 2 to exist, so
-    /// it relies on having at least two stories.
+    /// Edge stories disable the missing neighbour panel; a single story fills only panel 1, since
+    /// panels 0 and 2 are not created then.
     /// </summary>
     private void SetStory(int storyIndex)
     {
-        if (storyIndex == 0)
+        if (storyList.Count == 1)
+        {
+            storyPanels[1].SetStory(storyList[storyIndex]);
+        }
+        else if (storyIndex == 0)
         {
             storyPanels[0].Disable();
             storyPanels[1].SetStory(storyList[storyIndex]);
