@@ -64,10 +64,11 @@ public class XBar : MonoBehaviour {
 		// The inner bar sits slightly in front of the border on z so it draws over it.
 		_innerBarT.parent=myT; _innerBarT.position=myT.position+new Vector3(0, 0, -.1f);
 		if(border != null) { _borderT=border; _borderT.parent=myT; _borderT.position=myT.position; }
+		else _borderT=myT;
 
 		normalMat = new Material(rend.sharedMaterial);
 		normalMat.shader = Shader.Find("Eltator/rollingObjX_AlphaMap");
-		// Reads _borderT, so a bar built without a border texture has nothing to read here.
+		// Reads _borderT, which is the bar's own transform when it is built without a border texture.
 		normalMat.SetFloat("_ObjectXValue", _borderT.position.x-innerBarLength/2+extarBarStartY);
 		normalMat.SetFloat("_AllowedXValue", innerBarLength);
 
