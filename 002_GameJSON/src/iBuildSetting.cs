@@ -233,6 +233,7 @@ public class iBuildSetting : ScriptableObject
 			case BuildLanguage.LANG_DE : return this.importedLanguage.DE;
 			case BuildLanguage.LANG_JA : return this.importedLanguage.JA;
 			case BuildLanguage.LANG_TH : return this.importedLanguage.TH;
+			case BuildLanguage.LANG_IN : return this.importedLanguage.IN;
 			case BuildLanguage.LANG_S8 : return this.importedLanguage.S8;
 			default : return this.importedLanguage.EN;
 		}
