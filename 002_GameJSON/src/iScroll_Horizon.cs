@@ -207,7 +207,7 @@ public class iScroll_Horizon {
    if (_containerPosition.x < 0) {
     bounceness = -_containerPosition.x;
    } else if (realContainerWidth - (Mathf.Abs(_containerPosition.x)) < _canvasWidth) {
-    bounceness = _canvasWidth - (realContainerWidth - Mathf.Abs(_containerPosition.x));
+    bounceness = (realContainerWidth - Mathf.Abs(_containerPosition.x)) - _canvasWidth;
    }
    float newX = _containerPosition.x + bounceness;
    float newY = _containerPosition.y;
