@@ -561,8 +561,18 @@ public class PlayerGetDamageDisplay : PlayerChangeHPDisplay
 
         endedDamage = false;
 
-        // Starts a fade in only when fully transparent, so repeated hits do not restart it.
-        if (myR.material.color.a == 0)
+        // A new hit stops the rise and any fade out started by the last EndAllDamage.
+        bool wasDisappearing = disappearing;
+        if (rising)
+        {
+            rising = false;
+            disappearing = false;
+            currentPos = oPos;
+            myT.position = currentPos;
+        }
+
+        // Starts a fade in only when fully transparent or fading out, so repeated hits do not restart it.
+        if (myR.material.color.a == 0 || wasDisappearing)
         {
             myPhaseInOutHandler.init(1, (float)0.3, AniEndAction.NONE, null);
         }
