@@ -115,7 +115,7 @@ public class SO_HpToAbility : PlayerMonsterSkillOutcome {
 	}
 
 	protected override void _DeActivate(){
-		if (_id!=-1) {
+		if (_id!=-1 && _noRepeatSO [_id].Contains (this)) {
 			int idxIs=_noRepeatSO[_id].IndexOf (this);
 			bool isCurrentActivated=_noRepeatSO_isActivated [_id] [idxIs];
 			_noRepeatSO [_id].Remove (this);

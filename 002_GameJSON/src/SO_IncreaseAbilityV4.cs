@@ -182,7 +182,7 @@ public class SO_IncreaseAbilityV4 : PlayerMonsterSkillOutcome {
 	}
 
 	protected override void _DeActivate() {
-		if(_id != -1){
+		if(_id != -1 && _noRepeatSO[_id].Contains(this)){
 			// Index and flag are read before removal because both lists are kept in step by
 			// position.
 			int index = _noRepeatSO[_id].IndexOf(this);

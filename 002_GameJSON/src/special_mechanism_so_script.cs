@@ -774,7 +774,7 @@ public class SO_IncreaseAbility_V3 : PlayerMonsterSkillOutcome
 	protected override void _DeActivate()
 	{
 		// 最开始调用也会有一次DeActivate，额，此时(_noRepeatSO == null)
-		if (_id != -1 && _noRepeatSO != null && _noRepeatSO.ContainsKey(_id))
+		if (_id != -1 && _noRepeatSO != null && _noRepeatSO.ContainsKey(_id) && _noRepeatSO[_id].Contains(this))
 		{
 			// Removal keeps the two lists aligned by index. If the removed instance was the live
 			// one, the next queued instance is activated. If none remain, the tables are reset.
