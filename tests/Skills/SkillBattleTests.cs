@@ -216,6 +216,36 @@ public class SkillBattleTests
 		});
 	}
 
+	// Issue 55: a card's strike-back outcome on while the enemies attack (their count-down of 2 ends with the second
+	// move): each hit is struck back, and the round still ends.
+	[Fact]
+	public void StrikeBackOnEnemyHitsLetsTheRoundEnd()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 1, 1, 0, 1));
+				SO_RetributeOne strikeBack = new SO_RetributeOne(Element.WATER, 1f, false);
+				strikeBack.Activate(null, Labyrinth.LevelPlayerMonster[0]);
+				try
+				{
+					Unmatched();
+					Move();
+					Unmatched();
+					Move();
+					Assert.True(PlayerData.mCurrentHP < 600f);   // the enemies did attack
+					Assert.Equal(0, Labyrinth.blockEndWholeRoundCounter);
+					Assert.False(Puzzle.duringPuzzleRound);
+				}
+				finally
+				{
+					strikeBack.DeActivate();
+				}
+			}
+		});
+	}
+
 	// The HP bar's flash when a heal fills the team's HP (AddBlood, EraseGemAndDamage_V3, CreateOrChangeGemSkill): the
 	// bar's sprites step through the colours with the curve the callers name (one that keeps no drift), without an
 	// exception in any frame.
