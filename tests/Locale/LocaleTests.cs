@@ -47,6 +47,33 @@ public class LocaleTests
 		}
 	}
 
+	// a locale file whose last line has no line break: that last label is translated too
+	[Fact]
+	public void LocaleFileLastLineWithoutLineBreakIsTranslated()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "locale-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
+			string shipped = File.ReadAllText(Path.Combine(SourceFolder(), "..", "..", "stubs", "GameServer", "patch", "_CSV", "LOCALE.csv"));
+			server.SetPatchFile("/_CSV/LOCALE", Encoding.UTF8.GetBytes(shipped + "LABEL_LAST,,Last line"));
+			ResourcesManager.PatchManager.Reset();
+			Game.Destory();
+			Program.Boot();
+			bool asked = !OBDEZA.PermissionController.GetInstance().IsPermissionGranted(OBDEZA.PermissionController.PermissionType.EXTERNAL_STORAGE);
+			Program.Run(3, _ => { });
+			if (asked)
+			{
+				for (int i = 0; i < 120 && !PopUpDialog.instance.GetComponentsInChildren<SingleButton>().Any(b => b.title_TM.text != ""); i++) EngineHost.Step(1f / 60f);
+				PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text != "").Tap();
+			}
+			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
+
+			Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status.ToString());
+			Assert.Equal("Last line", Locale.t("LABEL_LAST"));
+		}
+	}
+
 	static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string source = "")
 	{
 		return Path.GetDirectoryName(source);
