@@ -627,6 +627,31 @@ public class ViewsTests
 		}
 	}
 
+	// a data set of one story: the story list (WorldMap_StoryList_View, no scroller then) fills its middle panel only
+	[Fact]
+	public void StoryListOpensWithASingleStory()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "views-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			server.SetData("stories", "1|Forest Tale|1|0");
+			try
+			{
+				BattleStartTests.Login(server);
+				Assert.Single(Game.runtimeData.availableStory);
+				_Stage();   // the zone chosen on the world map
+				ViewController.SwitchView(ViewIndex.WORLDMAP_STORYLIST);
+				for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.WORLDMAP_STORYLIST); ) EngineHost.Step(0.02f);
+				Assert.True(_Shown(ViewIndex.WORLDMAP_STORYLIST));
+				Assert.Equal("Forest Tale", ((WorldMap_StoryList_View)ViewController.currentView).displayStory.name);
+			}
+			finally
+			{
+				ResourcesManager.PatchManager.Reset();
+			}
+		}
+	}
+
 	static readonly ViewIndex[] PRIORITY = { ViewIndex.PATCHER, ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM,
 		ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_TAB_LIST,
 		ViewIndex.SHOP_MENU, ViewIndex.SOCIAL_MENU, ViewIndex.PREFERENCES_MAINMENU, ViewIndex.WORLDMAP_ZONE, ViewIndex.WORLDMAP_STAGE,
