@@ -19,24 +19,7 @@ public class LocaleTests
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 			// the shipped locale file, with one line of the test's own (a quoted text holding a comma)
 			string shipped = File.ReadAllText(Path.Combine(SourceFolder(), "..", "..", "stubs", "GameServer", "patch", "_CSV", "LOCALE.csv"));
-			server.SetPatchFile("/_CSV/LOCALE", Encoding.UTF8.GetBytes(shipped + "LABEL_TEST,,\"Ready, steady\"\r\n"));
-			ResourcesManager.PatchManager.Reset();
-			Game.Destory();
-			Program.Boot();
-			// storage access is asked once a device (here once a process: an earlier test may have granted it), in the
-			// words of the locale the APK holds, here none; a dialog an earlier test left hides first
-			bool asked = !OBDEZA.PermissionController.GetInstance().IsPermissionGranted(OBDEZA.PermissionController.PermissionType.EXTERNAL_STORAGE);
-			Program.Run(3, _ => { });
-			if (asked)
-			{
-				for (int i = 0; i < 120 && !PopUpDialog.instance.GetComponentsInChildren<SingleButton>().Any(b => b.title_TM.text != ""); i++) EngineHost.Step(1f / 60f);
-				SingleButton ok = PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text != "");
-				Assert.Equal("LABEL_OK", ok.title_TM.text);
-				ok.Tap();
-			}
-			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-
-			Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status + " " + string.Join(",", server.Requests));
+			_PatchWithLocale(server, shipped + "LABEL_TEST,,\"Ready, steady\"\r\n");
 			Assert.Contains(server.Requests, p => p.EndsWith("patchInfo.json"));
 			Assert.Contains(server.Requests, p => p.EndsWith(".unity3d"));
 			Assert.Equal("OK", Locale.t("LABEL_OK"));
@@ -56,22 +39,32 @@ public class LocaleTests
 		{
 			Environment.SetEnvironmentVariable(LocalGameServer.UrlVariable, server.BaseURL);
 			string shipped = File.ReadAllText(Path.Combine(SourceFolder(), "..", "..", "stubs", "GameServer", "patch", "_CSV", "LOCALE.csv"));
-			server.SetPatchFile("/_CSV/LOCALE", Encoding.UTF8.GetBytes(shipped + "LABEL_LAST,,Last line"));
-			ResourcesManager.PatchManager.Reset();
-			Game.Destory();
-			Program.Boot();
-			bool asked = !OBDEZA.PermissionController.GetInstance().IsPermissionGranted(OBDEZA.PermissionController.PermissionType.EXTERNAL_STORAGE);
-			Program.Run(3, _ => { });
-			if (asked)
-			{
-				for (int i = 0; i < 120 && !PopUpDialog.instance.GetComponentsInChildren<SingleButton>().Any(b => b.title_TM.text != ""); i++) EngineHost.Step(1f / 60f);
-				PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text != "").Tap();
-			}
-			for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
-
-			Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status.ToString());
+			_PatchWithLocale(server, shipped + "LABEL_LAST,,Last line");
 			Assert.Equal("Last line", Locale.t("LABEL_LAST"));
 		}
+	}
+
+	// A fresh start whose patch serves this locale file, run until the patch step is done.
+	static void _PatchWithLocale(LocalGameServer server, string locale)
+	{
+		server.SetPatchFile("/_CSV/LOCALE", Encoding.UTF8.GetBytes(locale));
+		ResourcesManager.PatchManager.Reset();
+		Game.Destory();
+		Program.Boot();
+		// storage access is asked once a device (here once a process: an earlier test may have granted it), in the
+		// words of the locale the APK holds, here none; a dialog an earlier test left hides first
+		bool asked = !OBDEZA.PermissionController.GetInstance().IsPermissionGranted(OBDEZA.PermissionController.PermissionType.EXTERNAL_STORAGE);
+		Program.Run(3, _ => { });
+		if (asked)
+		{
+			for (int i = 0; i < 120 && !PopUpDialog.instance.GetComponentsInChildren<SingleButton>().Any(b => b.title_TM.text != ""); i++) EngineHost.Step(1f / 60f);
+			SingleButton ok = PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text != "");
+			Assert.Equal("LABEL_OK", ok.title_TM.text);
+			ok.Tap();
+		}
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && ResourcesManager.PatchManager.status != ResourcesManager.PatchManager.Status.DONE; ) EngineHost.Step(1f / 60f);
+
+		Assert.True(ResourcesManager.PatchManager.status == ResourcesManager.PatchManager.Status.DONE, ResourcesManager.PatchManager.status + " " + string.Join(",", server.Requests));
 	}
 
 	static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string source = "")

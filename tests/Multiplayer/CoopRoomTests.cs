@@ -120,6 +120,15 @@ public class CoopRoomTests
 		return otherHandler;
 	}
 
+	// The team falls: the dialog's OK reports the floor lost (multiplay/fail), back to the co-op menu.
+	static void _TeamFallsAndTheFloorLostIsReported(LocalGameServer server)
+	{
+		Labyrinth.instance.ApplyEffectToPlayer(-PlayerData.mMaxHP);
+		Assert.True(_Until(() => PopUpDialog.isShowing() && PopUpDialog.instance.title == Locale.t("DIALOG_272")));
+		PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == Locale.t("LABEL_OK")).Tap();
+		Assert.True(_Until(() => server.Requests.Contains("api/multiplay/fail") && ViewController.currentViewIndex == ViewIndex.COOPPLAY_NORMALMENU, 1000));
+	}
+
 	[Fact]
 	public void CreatedRoomIsJoinedByCodeAndBothSeeEachOther()
 	{
@@ -131,10 +140,7 @@ public class CoopRoomTests
 			_CoopBattle(server, photon, out lobby, out other, out joined);
 			// The team falls: no retry in co-op; the dialog's OK reports the floor lost with the room (multiplay/fail), the
 			// co-op play is left (its controller goes, the refills are the player's own again), back to the co-op menu.
-			Labyrinth.instance.ApplyEffectToPlayer(-PlayerData.mMaxHP);
-			Assert.True(_Until(() => PopUpDialog.isShowing() && PopUpDialog.instance.title == Locale.t("DIALOG_272")));
-			PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == Locale.t("LABEL_OK")).Tap();
-			Assert.True(_Until(() => server.Requests.Contains("api/multiplay/fail") && ViewController.currentViewIndex == ViewIndex.COOPPLAY_NORMALMENU, 1000));
+			_TeamFallsAndTheFloorLostIsReported(server);
 			Assert.DoesNotContain("api/floor/fail", server.Requests);
 			Assert.False(CoopModeController.HadInit());
 			Assert.False(RandLib.isOverride);
@@ -160,10 +166,7 @@ public class CoopRoomTests
 			_CoopBattle(server, photon, out lobby, out other, out joined);
 			photon.Dispose();
 			Assert.True(_Until(() => lobby.GetCurrentRoom() == null));
-			Labyrinth.instance.ApplyEffectToPlayer(-PlayerData.mMaxHP);
-			Assert.True(_Until(() => PopUpDialog.isShowing() && PopUpDialog.instance.title == Locale.t("DIALOG_272")));
-			PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == Locale.t("LABEL_OK")).Tap();
-			Assert.True(_Until(() => server.Requests.Contains("api/multiplay/fail") && ViewController.currentViewIndex == ViewIndex.COOPPLAY_NORMALMENU, 1000));
+			_TeamFallsAndTheFloorLostIsReported(server);
 			Assert.False(MPGameLogic.GetInstance().isMultiplay);
 		}
 	}
