@@ -1,4 +1,4 @@
-// The host's part of issue 34 (the arena's way in): what the arena's prefabs hold for the taps, as the scene would
+// The arena's way in: what the arena's prefabs hold for the taps, as the scene would
 // place and name them (art blank): the world map's arena button at its place, the arena menu's buttons and the
 // building list's building buttons named by their slot, the detail's player panel left to the view and its defense
 // team dialog holding its buttons.

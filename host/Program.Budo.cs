@@ -1,4 +1,4 @@
-// The host's part of issue 33 (a budo tournament floor): the bracket's prefab as the scene would hold it, and what the
+// A budo tournament floor: the bracket's prefab as the scene would hold it, and what the
 // host prints of the bracket shown.
 using System;
 using System.Linq;

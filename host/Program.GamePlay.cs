@@ -1,4 +1,4 @@
-// The host's part of issue 13 (the battle's start).
+// The battle's start.
 // The "GamePlay" scene, built in code as the scene would hold it: the per-frame dispatcher (UpdateControl), the GUI
 // camera with the battle's text prefabs (GUILib), the sound effects (Sound1), the shared materials (MaterialLib), the
 // particle bank, the asset bank, the battle camera under its parent, Labyrinth with its inspector fields, the board

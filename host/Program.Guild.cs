@@ -1,4 +1,4 @@
-// The host's part of issue 43: what the guild's screens show of the guild, printed as it changes: on GUILD_MAIN the guild
+// What the guild's screens show of the guild, printed as it changes: on GUILD_MAIN the guild
 // header's name, the announcement shown and the leader's edit buttons that stand; on the texts' edit screens their title
 // and text; on the guild's options panel its rename button and options (ScrollMenuOptionCardOption titles); a cutscene's
 // message (the leader's red rewards to send, the coins of those claimed).

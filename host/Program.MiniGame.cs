@@ -1,4 +1,4 @@
-// The host's part of issue 20 (the floor's mini-game): the assets the mini-game loads by path, as a build holds them:
+// The floor's mini-game: the assets the mini-game loads by path, as a build holds them:
 // the packed textures and materials (blank), and the prefabs with the components their readers get from them.
 using System;
 using System.Linq;

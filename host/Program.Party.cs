@@ -1,4 +1,4 @@
-// The host's part of issue 31 (the party event): what it prints of it. On the party main screen, the user's group and
+// The party event: what the host prints of it. On the party main screen, the user's group and
 // each group's score and battles as the screen shows them; in a party battle, the wave's score, the floor's total and
 // the groups' scores (its HUD's digits) as they change; on the result screen, its party scores (the floor's total, then
 // each group's).

@@ -1,4 +1,4 @@
-// The host's part of issue 36: what the menus show of the user's progress and the floors' records, watched frame by
+// What the menus show of the user's progress and the floors' records, watched frame by
 // frame: the footer's stamina (MenuLayerFooter's "current" and "/max" labels, with its countdown to the next point)
 // and the header's coins (MenuLayerHeader's gold label; the stamina in the co-op look), printed once settled (their
 // changes are tweened over 0.4 s); and the rows of a ranking or record list shown (ScrollMenuOptionRanking:

@@ -1,4 +1,4 @@
-// The host's part of issue 35: what the world map's slot machine shows, printed as it changes: the attempts left on its
+// What the world map's slot machine shows, printed as it changes: the attempts left on its
 // digits, and the icons its result stops at with the rewards drawn (WorldMap_SlotMachineItems_Animation, as the spin ends).
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The host's part of issue 11 (every screen opens): the prefab of each ViewController._viewDictionary path, holding
+// Every screen opens: the prefab of each ViewController._viewDictionary path, holding
 // the View class that screen is (the table below; a path whose class is in no file holds a plain View numbered with
 // its index), and the widget prefabs PrefabLoader.Load<T> copies ("Prefabs/<ID>"), each holding the type its
 // callers ask of it. Art is blank (Placeholders).

@@ -1,4 +1,4 @@
-// The host's part of issue 5 (the start to the first view).
+// The start to the first view.
 // The BootLoader scene's view system, built in code as the scene would hold it: the view controller with the
 // title bar and menu button prefabs it copies, the menu layer with its header, footer, cameras and layers, and the
 // first view's prefab ("Landing/Start_VP"). Art is blank: every reference the scene's objects hold is a blank
