@@ -1,4 +1,4 @@
-// A battle resumed after a restart (issue 17): a floor of two waves entered as the program does (BattleStartTests'
+// A battle resumed after a restart: a floor of two waves entered as the program does (BattleStartTests'
 // path), wave 1 won by a move, a move in wave 2, the program closed; the next start on the same preferences (a fresh
 // Game, the boot) restores the cache, loads the gameplay scene and stands in wave 2 with the enemies' HP, the team's
 // HP and the board as they were; a move then wins the floor ("floor/complete") and shows the reward; the floor entered

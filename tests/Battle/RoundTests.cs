@@ -1,4 +1,4 @@
-// The battle's round (issue 14): logged in as the program does, a floor entered from its confirmed team, the
+// The battle's round: logged in as the program does, a floor entered from its confirmed team, the
 // finger drags a gem on the board (the puzzle's own touch input); the matches are eaten as combos, the team
 // attacks, the enemies die or count down and attack, waves end; a floor won reports "floor/complete" and shows
 // the reward, a team at 0 HP is offered the retry, and declining it ends the floor.

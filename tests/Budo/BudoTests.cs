@@ -1,4 +1,4 @@
-// The budo tournament (issue 33): a user named in the bracket enters the next bout from the budo team screen
+// The budo tournament: a user named in the bracket enters the next bout from the budo team screen
 // ("floor/budoenter") and wins it; "floor/complete" gives the bracket with the user a win up, and the bracket's
 // Proceed then takes the next opponent's floor.
 using System;

@@ -34,7 +34,7 @@ public class LoginTests
 		Program.Run(60, printed.Add);
 	}
 
-	// A known device (issue 12's first run: the storage access's patch, the first login), the program started again on
+	// A known device (the first run: the storage access's patch, the first login), the program started again on
 	// it; the server keeps its users in the device folder's users.json.
 	internal static LocalGameServer _KnownDevice(List<string> printed, out string users)
 	{

@@ -1,4 +1,4 @@
-// A user's progress kept from one start to the next (issue 36): a floor won ("floor/enter" takes its stamina,
+// A user's progress kept from one start to the next: a floor won ("floor/enter" takes its stamina,
 // "floor/complete" gives its coins), then the program started again on the same device, its server stand-in reading
 // the users it keeps beside the preferences: the login gives the stamina and coins as left, and the menus show them.
 using System;

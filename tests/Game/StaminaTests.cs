@@ -1,4 +1,4 @@
-// Stamina that recovers (issue 36): logged in as the program does, a point comes each staminaRechargeSpan seconds
+// Stamina that recovers: logged in as the program does, a point comes each staminaRechargeSpan seconds
 // since the last one (User.currentStamina), up to the level's maximum; the footer's timer, which reads the user's
 // stamina each second, shows it.
 using System;

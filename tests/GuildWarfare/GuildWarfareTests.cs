@@ -1,4 +1,4 @@
-// A guild warfare floor (issue 32): logged in as the program does, the war signed in to and a land's stamina paid
+// A guild warfare floor: logged in as the program does, the war signed in to and a land's stamina paid
 // (guild/warfare/selectMode), a floor of the user's own land chosen as the land's floor list does, the team screen's
 // button: the floor is entered by its own request ("guild/warfare/enter"), the battle won is reported
 // ("floor/complete", its guild warfare part) and the result shows the battle's and the groups' scores the reply brought.

@@ -31,7 +31,7 @@ public class CoopEmojiTests
 		}
 	}
 
-	// Issue 51: fewer than nine chosen and the fill-up confirmed, with no other collected emoji to fill with (the
+	// Fewer than nine chosen and the fill-up confirmed, with no other collected emoji to fill with (the
 	// stand-in's login gives none): the chosen ones are saved as they are, nothing thrown.
 	[Fact]
 	public void FewerThanNineChosenAreSavedWhenNothingIsLeftToFillWith()

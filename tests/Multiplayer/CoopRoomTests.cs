@@ -210,7 +210,7 @@ public class CoopRoomTests
 		}
 	}
 
-	// The shared round (issue 27): this program is Ann's (player 1, the first turn); Bob's program is his lobby, which hears
+	// The shared round: this program is Ann's (player 1, the first turn); Bob's program is his lobby, which hears
 	// nothing here (in his own process it would), and sends what his program sends as his round goes: his statuses, his
 	// skill wait, his round's attacks (as SetCoopPlayerAtkValue writes them). Ann's round (her move: a line of three water
 	// gems) charges her card only; it is played with both players' attacks once both have them; the

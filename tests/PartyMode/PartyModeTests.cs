@@ -1,4 +1,4 @@
-// The party event (issue 31): logged in as the program does (the login gives the user's party group), party mode
+// The party event: logged in as the program does (the login gives the user's party group), party mode
 // entered as its shortcut enters it, a party floor reached by the screens' taps with a helper, and its first wave won
 // by a move: the wave's score goes to the server ("floor/party/wave") and the user's group has it.
 using System;

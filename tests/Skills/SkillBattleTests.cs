@@ -216,7 +216,7 @@ public class SkillBattleTests
 		});
 	}
 
-	// Issue 55: a card's strike-back outcome on while the enemies attack (their count-down of 2 ends with the second
+	// A card's strike-back outcome on while the enemies attack (their count-down of 2 ends with the second
 	// move): each hit is struck back, and the round still ends.
 	[Fact]
 	public void StrikeBackOnEnemyHitsLetsTheRoundEnd()
@@ -289,7 +289,7 @@ public class SkillBattleTests
 		}
 	}
 
-	// Issue 51: a card's pattern-45 skill with its six gems all on the bottom row: the centre is on the bottom row, so
+	// A card's pattern-45 skill with its six gems all on the bottom row: the centre is on the bottom row, so
 	// the gems gather upward from it (the centre and one beside it on the row, four in the two rows above), none off
 	// the board.
 	[Fact]

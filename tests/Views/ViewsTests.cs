@@ -1,4 +1,4 @@
-// Every screen opens (issue 11): after a login against the server stand-in, each screen of the view controller's
+// Every screen opens: after a login against the server stand-in, each screen of the view controller's
 // table is switched to with ViewController as its callers do (with the state its first-commit caller prepares), and
 // is shown without an exception logged.
 using System;
