@@ -43,7 +43,7 @@ public class RoundTests
 		Team team = new Team(1);
 		team.cards[0] = Game.runtimeData.user.inventory.GetCard(1);
 		Game.runtimeData.user.teams = new[] { team };
-		// Until the view prefabs land (h-views): the card icon's prefab (as BattleStartTests)
+		// The card icon's prefab
 		{ GameObject p = (GameObject)Resources.Load("Prefabs/CardIcon_Prefab"); Placeholders.Fill(p.AddComponent<CardIcon>(), p.transform); p.AddComponent<BoxCollider>(); }
 		Game.SetCurrentTeamIndex(team.index, false);
 		Labyrinth.BattleZoneEnemy.Clear();   // an earlier test's battle left in the battle's static lists
