@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (namespace UnityEngine): members the Game/server work needs that
+// Stands in for the Unity engine (namespace UnityEngine): members the game's cache needs that
 // the engine stand-in lacks.
 using System;
 using System.IO;

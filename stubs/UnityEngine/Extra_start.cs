@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: host-facing control of the stand-in (not engine API), added for the start
-// (branch h-start): the platform pausing and resuming the application.
+// Stands in for the Unity engine: host-facing control of the stand-in (not engine API): the platform pausing
+// and resuming the application.
 namespace UnityEngine
 {
 	public static partial class EngineHost
