@@ -133,7 +133,7 @@ public partial class Rune : Fever {
       return false;
     }
     bool result = true;
-    if (specialCraftType == 2) {
+    if (specialCraftType == SpecialCraftType.Material) {
       result = false;
     }
     if (element != MasterAttribute.None && card.element != element) {
@@ -290,8 +290,7 @@ public partial class Rune : Fever {
 
   // 共闘用　ヘルパーにセットしていない場合
   public static string DummyStringData() {
-    string dummyData = "-1" + "|" + "-1";
-    return dummyData;
+    return "-1" + "|" + "-1";
   }
 
   /// <summary>
@@ -299,8 +298,7 @@ public partial class Rune : Fever {
   /// with them.
   /// </summary>
   public static int StringDataLength() {
-    int length = 2;
-    return length;
+    return 2;
   }
 
   /// <summary>
@@ -438,37 +436,37 @@ public partial class Rune : Fever {
   private void GetInfoInDB(int feverId) {
     // feverId をベースにマスターデータから探索する
     if (Game.database.fevers.Count > 0 && feverId > 0 && Game.database.fevers.ContainsKey(feverId)) {
-      Fever damyJobFeber = Game.database.fevers[feverId];
+      Fever masterFever = Game.database.fevers[feverId];
 
-      if (damyJobFeber != null) {
-        this.feverId = damyJobFeber.feverId;
-        this.star = damyJobFeber.star;
-        this.maxLevel = damyJobFeber.maxLevel;
+      if (masterFever != null) {
+        this.feverId = masterFever.feverId;
+        this.star = masterFever.star;
+        this.maxLevel = masterFever.maxLevel;
 
-        this.limitations.elementType = damyJobFeber.limitations.elementType;
-        this.limitations.levelType = damyJobFeber.limitations.levelType;
-        this.limitations.raceType = damyJobFeber.limitations.raceType;
-        this.limitations.seriesType = damyJobFeber.limitations.seriesType;
-        this.limitations.starType = damyJobFeber.limitations.starType;
-        this.runeType = damyJobFeber.runeType;
-        this.runeSubType = damyJobFeber.runeSubType;
-        this.chargingType = damyJobFeber.chargingType;
+        this.limitations.elementType = masterFever.limitations.elementType;
+        this.limitations.levelType = masterFever.limitations.levelType;
+        this.limitations.raceType = masterFever.limitations.raceType;
+        this.limitations.seriesType = masterFever.limitations.seriesType;
+        this.limitations.starType = masterFever.limitations.starType;
+        this.runeType = masterFever.runeType;
+        this.runeSubType = masterFever.runeSubType;
+        this.chargingType = masterFever.chargingType;
         // Skill and slot lists are shared with the master record, not copied.
-        this.feverSkills = damyJobFeber.feverSkills;
-        this.size = damyJobFeber.size;
-        this.width = damyJobFeber.width;
-        this.height = damyJobFeber.height;
-        this.displaySize = damyJobFeber.displaySize;
-        this.shadowOffsetX = damyJobFeber.shadowOffsetX;
-        this.shadowOffsetY = damyJobFeber.shadowOffsetY;
-        this.shadowType = damyJobFeber.shadowType;
-        this.genus = damyJobFeber.genus;
-        this.essenceSlotTypes = damyJobFeber.essenceSlotTypes;
-        this.limitations.monsterIds = damyJobFeber.limitations.monsterIds;
-        this.specialCraftType = damyJobFeber.specialCraftType;
-        this.extraAttackUpOnEquippedMonster = damyJobFeber.extraAttackUpOnEquippedMonster;
-        this.extraRecoverUpOnEquippedMonster = damyJobFeber.extraRecoverUpOnEquippedMonster;
-        this.extraHpUpOnEquippedMonster = damyJobFeber.extraHpUpOnEquippedMonster;
+        this.feverSkills = masterFever.feverSkills;
+        this.size = masterFever.size;
+        this.width = masterFever.width;
+        this.height = masterFever.height;
+        this.displaySize = masterFever.displaySize;
+        this.shadowOffsetX = masterFever.shadowOffsetX;
+        this.shadowOffsetY = masterFever.shadowOffsetY;
+        this.shadowType = masterFever.shadowType;
+        this.genus = masterFever.genus;
+        this.essenceSlotTypes = masterFever.essenceSlotTypes;
+        this.limitations.monsterIds = masterFever.limitations.monsterIds;
+        this.specialCraftType = masterFever.specialCraftType;
+        this.extraAttackUpOnEquippedMonster = masterFever.extraAttackUpOnEquippedMonster;
+        this.extraRecoverUpOnEquippedMonster = masterFever.extraRecoverUpOnEquippedMonster;
+        this.extraHpUpOnEquippedMonster = masterFever.extraHpUpOnEquippedMonster;
       }
     }
   }
@@ -491,36 +489,32 @@ public partial class Rune : Fever {
     }
   }
   public List<int> GetSkillTypeList() {
-    List<int> list = new List<int>();
-    foreach (FeverSkillObject obj in feverSkills) {
-      list.Add((int)obj.skillType);
+    List<int> skillTypes = new List<int>();
+    foreach (FeverSkillObject skill in feverSkills) {
+      skillTypes.Add(skill.skillType);
     }
 
-    return list;
+    return skillTypes;
   }
   public List<string> GetSkillValueList() {
-    List<string> list = new List<string>();
-    foreach (FeverSkillObject obj in feverSkills) {
-      list.Add(obj.skillValue);
+    List<string> skillValues = new List<string>();
+    foreach (FeverSkillObject skill in feverSkills) {
+      skillValues.Add(skill.skillValue);
     }
 
-    return list;
+    return skillValues;
   }
   public List<string> GetSkillDescList() {
-    List<string> list = new List<string> {
+    return new List<string> {
       skillType1Dec,
       skillType2Dec,
       skillType3Dec,
       skillType4Dec,
       skillType5Dec,
     };
-
-    return list;
   }
   public List<int> GetSkillList() {
-    List<int> valueList = new List<int>();
-
-    return valueList;
+    return new List<int>();
   }
 
   #region embed
@@ -542,13 +536,13 @@ public partial class Rune : Fever {
       if (!isEmbedRune) {
         index = 0;
       } else if (this.listOfRuneEssence != null) {
-        int putArea = 0;
+        int filledSlotCount = 0;
         for (int i = 0; i < listOfRuneEssence.Count; i++) {
           if (listOfRuneEssence[i] != null && listOfRuneEssence[i].craftId > 0) {
-            putArea++;
+            filledSlotCount++;
           }
         }
-        index = 1 + putArea;
+        index = 1 + filledSlotCount;
       } else {
         index = 1;
       }
@@ -566,13 +560,13 @@ public partial class Rune : Fever {
       }
 
       if (listOfRuneEssence != null) {
-        int trueCount = 0;
+        int filledSlotCount = 0;
         for (int i = 0; i < listOfRuneEssence.Count; i++) {
           if (listOfRuneEssence[i] != null && listOfRuneEssence[i].craftId > 0) {
-            trueCount++;
+            filledSlotCount++;
           }
         }
-        return trueCount;
+        return filledSlotCount;
       } else {
         return 0;
       }
