@@ -128,19 +128,19 @@ public class LimitedRoundFA : FloorAttribute
 			_rd_JText.myR.material.color = Color.white;
 			_movedGemTimeLeft_JText.myR.material.color = Color.white;
 			UpdateControl.myEvent -= UpdateRoundDisplay;
-			bool flag = true;
+			bool floorCleared = true;
 			for (int j = 0; j < Labyrinth.BattleZoneEnemy.Count; j++)
 			{
 				if (0f < Labyrinth.BattleZoneEnemy[j].mData.mCurrentHP || EnemyInstance.haveEvolveThisUpdate || (Labyrinth.BattleZoneEnemy[j].additionalHPBar != null && 0 < Labyrinth.BattleZoneEnemy[j].additionalHPBar.Length))
 				{
-					flag = false;
+					floorCleared = false;
 				}
 			}
 			if (Labyrinth.protectedData.currentBattleZoneIndex < Labyrinth.protectedData.totalBattleZone)
 			{
-				flag = false;
+				floorCleared = false;
 			}
-			if (!flag)
+			if (!floorCleared)
 			{
 				Labyrinth.instance.ApplyEffectToPlayer(-1000000000f, false);
 			}
@@ -334,10 +334,10 @@ public class ChangeTeamMemberFA : FloorAttribute
 				if (selectedIndexHintT == null)
 				{
 					selectedIndexHintT = ResourcesManager.PrefabLoader.Load<iMonoBehaviour>(ResourcesManager.PrefabLoader.ID.GuildMission_SubmitCardExpTips_Prefab).transform;
-					iMonoBehaviour iMonoBehaviour2 = ResourcesManager.PrefabLoader.Load<iMonoBehaviour>(ResourcesManager.PrefabLoader.ID.GuildMission_SubmitCardExpTips_Prefab);
-					iMonoBehaviour2.transform.parent = selectedIndexHintT;
-					iMonoBehaviour2.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
-					iMonoBehaviour2.transform.localPosition = new Vector3(0f, -100.5f, 0f);
+					iMonoBehaviour rotatedTip = ResourcesManager.PrefabLoader.Load<iMonoBehaviour>(ResourcesManager.PrefabLoader.ID.GuildMission_SubmitCardExpTips_Prefab);
+					rotatedTip.transform.parent = selectedIndexHintT;
+					rotatedTip.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+					rotatedTip.transform.localPosition = new Vector3(0f, -100.5f, 0f);
 					selectedIndexHintT.localScale = new Vector3(0.45f, 0.45f, 0.45f);
 					PopUpDialog.ModifyButton(0, isEnable: false);
 				}
@@ -359,23 +359,23 @@ public class ChangeTeamMemberFA : FloorAttribute
 	private void ChangeMemberSelected()
 	{
 		selectedIndexHintT.position = new Vector3(0f, 10000f, 0f);
-		List<int> list = new List<int>();
-		list.Capacity = 100;
+		List<int> monsterIds = new List<int>();
+		monsterIds.Capacity = 100;
 		for (int i = 0; i < Game.runtimeData.user.teams.Length; i++)
 		{
-			Card[] array = Game.runtimeData.user.teams[i].cards.Values.ToArray();
-			for (int j = 0; j < array.Length; j++)
+			Card[] teamCards = Game.runtimeData.user.teams[i].cards.Values.ToArray();
+			for (int j = 0; j < teamCards.Length; j++)
 			{
-				if (array[j] != null && !_HaveThisCardIDInCurrentTeam(array[j].cardId))
+				if (teamCards[j] != null && !_HaveThisCardIDInCurrentTeam(teamCards[j].cardId))
 				{
-					list.Add(array[j].monsterId);
+					monsterIds.Add(teamCards[j].monsterId);
 				}
 			}
 		}
-		Transform[] iconT = new Transform[list.Count];
-		for (int k = 0; k < list.Count; k++)
+		Transform[] iconT = new Transform[monsterIds.Count];
+		for (int k = 0; k < monsterIds.Count; k++)
 		{
-			iconT[k] = PlayerMonsterInstance.CreateGameplayMonsterIcon(new Card(list[k], 1, 1, 0, 0, 0, 0, isLocked: false, 0));
+			iconT[k] = PlayerMonsterInstance.CreateGameplayMonsterIcon(new Card(monsterIds[k], 1, 1, 0, 0, 0, 0, isLocked: false, 0));
 			iconT[k].localScale *= 130f;
 			int tmpIndex = k;
 			iconT[k].gameObject.AddComponent<Button>().onTap = delegate
@@ -491,10 +491,10 @@ public class AutoMoveGem : FloorAttribute
 
 	private void ShowArrowSettingChanged()
 	{
-		bool bl;
-		if (isHintArrowOn != (bl = Game.Config.puzzleTipsOn))
+		bool puzzleTipsOn;
+		if (isHintArrowOn != (puzzleTipsOn = Game.Config.puzzleTipsOn))
 		{
-			isHintArrowOn = bl;
+			isHintArrowOn = puzzleTipsOn;
 			SkillInstance.returnControlToGameplayEvent -= new VoidDelegate(ReturnControlToGameplayFunc);
 			SkillInstance.returnControlToGameplayEvent += new VoidDelegate(ReturnControlToGameplayFunc);
 		}
