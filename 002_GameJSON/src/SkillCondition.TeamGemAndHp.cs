@@ -103,14 +103,14 @@ public partial class SC_NumGemAte : SkillCondition
 				// With _combineAllElementNum the counts of all listed elements are summed before
 				// the range test; otherwise any single element's count must fall in [_num,
 				// _maxNum). For example, counts {3, 2} with _num 5 pass only when combined.
-				var debugFlag = _combineAllElementNum
+				var localCountInRange = _combineAllElementNum
 					? _numEatenThisRound.ToIntArray().Sum() >= _num &&
 					  _numEatenThisRound.ToIntArray().Sum() < _maxNum
 					: _numEatenThisRound.ToIntArray().Any(n => n >= _num && n < _maxNum);
 
 				// In co-op, a condition marked for co-op ignores the local counts and asks the
 				// co-op controller whether one player matched.
-				if ((!_isCountForCoopMode || !Game.runtimeData.isCoopMode) && debugFlag)
+				if ((!_isCountForCoopMode || !Game.runtimeData.isCoopMode) && localCountInRange)
 				{
 					return _reversed ? false : true;
 				}
@@ -126,11 +126,11 @@ public partial class SC_NumGemAte : SkillCondition
 			}else{ //is including
 
 				// Exact-count mode: the count must equal _num, so more gems than _num fail.
-				var cond0 = _combineAllElementNum
+				var localCountExact = _combineAllElementNum
 					? _numEatenThisRound.ToIntArray().Sum() == _num
 					: _numEatenThisRound.ToIntArray().Any(n => n == _num);
 
-				if ((!_isCountForCoopMode || !Game.runtimeData.isCoopMode) && cond0 ){
+				if ((!_isCountForCoopMode || !Game.runtimeData.isCoopMode) && localCountExact ){
 					return _reversed ? false : true;
 				}
 
@@ -676,19 +676,19 @@ public class SC_TeamTotalRare : SkillCondition
 			}else
 				totalRare += Labyrinth.LevelPlayerMonster[i].mData.mData.star;
 		}
-		var returnBool = false;
+		var valid = false;
 		if (_isReverse)
 		{
 			// In reverse mode "above OK" means at most the target.
-			returnBool = _isAboveOK ? totalRare <= _targetRare : totalRare == _targetRare;
+			valid = _isAboveOK ? totalRare <= _targetRare : totalRare == _targetRare;
 		}
 		else
 		{
 
-			returnBool = _isAboveOK ? totalRare >= _targetRare : totalRare == _targetRare;
+			valid = _isAboveOK ? totalRare >= _targetRare : totalRare == _targetRare;
 		}
 
-		return returnBool;
+		return valid;
 	}
 
 	protected override void _Activate()
