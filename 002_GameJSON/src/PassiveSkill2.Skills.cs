@@ -121,21 +121,21 @@ public class IncreaseSpecificRaceDamage : PassiveSkill2
         // if one is set, the element.
         if (_damagePercentIfOnlySameRace > 0)
         {
-            int elementCount = 0;
+            int matchingMemberCount = 0;
             for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
             {
                 if (Labyrinth.LevelPlayerMonster[i].mData.IsRace(_race) || Labyrinth.LevelPlayerMonster[i].mData.IsRace(_race2))
                 {
                     if (_element == -1 || Labyrinth.LevelPlayerMonster[i].mData.IsElement(_element))
                     {
-                        elementCount++;
+                        matchingMemberCount++;
                     }
                 }
             }
 
             // If the team is empty, the count of 0 equals the team size, so the alternative
             // percent is chosen.
-            if (elementCount == Labyrinth.LevelPlayerMonster.Count)
+            if (matchingMemberCount == Labyrinth.LevelPlayerMonster.Count)
             {
                 _acutalDamagePercent = _damagePercentIfOnlySameRace;
             }
@@ -342,7 +342,7 @@ public class HealEveryTurn : PassiveSkill2
             _caster.UsePassiveSkill();
 
             // When bleeding, the heal display is called with its flags off.
-            if (PlayerData.HaveStatus((int) MonsterEffectProperty.Bleed))
+            if (PlayerData.HaveStatus(MonsterEffectProperty.Bleed))
             {
                 Labyrinth.playerHealingDisplayHandler.GetHeal(_caster.mData.mRecover * _recoverPercent, false, false,
                     false);
@@ -608,16 +608,16 @@ public partial class ReduceCD_PS : PassiveSkill2
     {
         // The particle starts 10 units nearer the camera on z than the caster and keeps that z for
         // the whole flight.
-        Vector3 rts = new Vector3(_playerMonsterInstance.myT.position.x, _playerMonsterInstance.myT.position.y, 
+        Vector3 startPos = new Vector3(_playerMonsterInstance.myT.position.x, _playerMonsterInstance.myT.position.y, 
                                   _playerMonsterInstance.myT.position.z - 10);
-        GameObject go = (GameObject)GameObject.Instantiate(effectPrefab, rts, Quaternion.identity);
+        GameObject go = (GameObject)GameObject.Instantiate(effectPrefab, startPos, Quaternion.identity);
         Transform t = go.transform;
 
         // Over 0.6 seconds the particle flies from the caster to the target member.
         AniLib.Self_AniCurve((Vector3 v, ref bool isEnd) => { t.position = v; }, 
-                             new Keyframe[] { new Keyframe(0, rts.x), new Keyframe(0.6f, finalPos.x, 5, 0) }, 
-                             new Keyframe[] { new Keyframe(0, rts.y), new Keyframe(0.6f, finalPos.y, -5, 0) }, 
-                             new Keyframe[] { new Keyframe(0, rts.z), new Keyframe(0.6f, rts.z) })
+                             new Keyframe[] { new Keyframe(0, startPos.x), new Keyframe(0.6f, finalPos.x, 5, 0) }, 
+                             new Keyframe[] { new Keyframe(0, startPos.y), new Keyframe(0.6f, finalPos.y, -5, 0) }, 
+                             new Keyframe[] { new Keyframe(0, startPos.z), new Keyframe(0.6f, startPos.z) })
                    .CreateEnd(AniEndAction.DoNothing, (Transform tt) => { 
                        go.GetComponent<ParticleSystem>().Stop();
                        // When the particle lands, the target member registers a passive use.
@@ -870,11 +870,11 @@ public class ExtraFullAttackBasedOnEnemyHP : PassiveSkill2
         yield return new WaitForSeconds(0.3f);
         AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.smallAttackEffect));
 
-        Vector3 temp3 = enmyInstance.effectPos;
+        Vector3 hitEffectPos = enmyInstance.effectPos;
         // Moves the hit effect below the enemy's effect position, scaled by the enemy's height and
         // the GUI height.
-        temp3.y = enmyInstance.effectPos.y - 0.25f * enmyInstance.height / 4.66666f * 0.1171875f * GUILibObject.height;
-        GameObject.Instantiate(Labyrinth.instance.GetSmallEffect(0, true, false), GUILib.cameraPosToGUICameraPos(temp3), Quaternion.identity);
+        hitEffectPos.y = enmyInstance.effectPos.y - 0.25f * enmyInstance.height / 4.66666f * 0.1171875f * GUILibObject.height;
+        GameObject.Instantiate(Labyrinth.instance.GetSmallEffect(0, true, false), GUILib.cameraPosToGUICameraPos(hitEffectPos), Quaternion.identity);
 
     }
 }
