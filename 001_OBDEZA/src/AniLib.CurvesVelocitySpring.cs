@@ -322,11 +322,11 @@ public class Self_AniCurve : AniOne
         _isPlaying = true;
         UpdateControl.myEvent += new VoidDelegate(MyUpdate);
         updateFunction = new VoidDelegate(MyUpdate);
-        bool isContinue = false;
+        bool isEnd = false;
         // The start value is delivered during Init so the target is correct before the first
         // update, and the callback can cancel at once.
-        _del(curve.Evaluate(0), ref isContinue);
-        if (isContinue)
+        _del(curve.Evaluate(0), ref isEnd);
+        if (isEnd)
         {
             End();
             return this;
@@ -344,25 +344,25 @@ public class Self_AniCurve : AniOne
     public override void GoToBegin()
     {
         timePassed = 0;
-        bool isContinue = false;
-        _del(curve.Evaluate(0), ref isContinue);
+        bool isEnd = false;
+        _del(curve.Evaluate(0), ref isEnd);
     }
 
     public void MyUpdate()
     {
         timePassed += Time.deltaTime;
-        bool isContinue = false;
+        bool isEnd = false;
         // On overshoot the curve is sampled exactly at aimTime. With aimTime 1 and timePassed
         // 1.02, the callback gets the last key's value.
         if (timePassed >= aimTime)
         {
-            _del(curve.Evaluate(aimTime), ref isContinue);
+            _del(curve.Evaluate(aimTime), ref isEnd);
             End();
             return;
         }
 
-        _del(curve.Evaluate(timePassed), ref isContinue);
-        if (isContinue)
+        _del(curve.Evaluate(timePassed), ref isEnd);
+        if (isEnd)
         {
             End();
         }
@@ -394,9 +394,9 @@ public class Self_AniCurveV2 : AniOne
         UpdateControl.myEvent += new VoidDelegate(MyUpdate);
         updateFunction = new VoidDelegate(MyUpdate);
 
-        bool isContinue = false;
-        _del(new Vector2(curveA.Evaluate(0), curveB.Evaluate(0)), ref isContinue);
-        if (isContinue)
+        bool isEnd = false;
+        _del(new Vector2(curveA.Evaluate(0), curveB.Evaluate(0)), ref isEnd);
+        if (isEnd)
         {
             End();
             return this;
@@ -408,18 +408,18 @@ public class Self_AniCurveV2 : AniOne
     void MyUpdate()
     {
         timePassed += Time.deltaTime;
-        bool isContinue = false;
+        bool isEnd = false;
 
         if (timePassed >= aimTime)
         {
-            _del(new Vector2(curveA.Evaluate(aimTime), curveB.Evaluate(aimTime)), ref isContinue);
+            _del(new Vector2(curveA.Evaluate(aimTime), curveB.Evaluate(aimTime)), ref isEnd);
             End();
             return;
         }
 
-        _del(new Vector2(curveA.Evaluate(timePassed), curveB.Evaluate(timePassed)), ref isContinue);
+        _del(new Vector2(curveA.Evaluate(timePassed), curveB.Evaluate(timePassed)), ref isEnd);
 
-        if (isContinue)
+        if (isEnd)
         {
             End();
         }
@@ -453,9 +453,9 @@ public class Self_AniCurveV3 : AniOne
         UpdateControl.myEvent += new VoidDelegate(MyUpdate);
         updateFunction = new VoidDelegate(MyUpdate);
 
-        bool isContinue = false;
-        _del(new Vector3(curveA.Evaluate(0), curveB.Evaluate(0), curveC.Evaluate(0)), ref isContinue);
-        if (isContinue)
+        bool isEnd = false;
+        _del(new Vector3(curveA.Evaluate(0), curveB.Evaluate(0), curveC.Evaluate(0)), ref isEnd);
+        if (isEnd)
         {
             End();
             return this;
@@ -467,17 +467,17 @@ public class Self_AniCurveV3 : AniOne
     void MyUpdate()
     {
         timePassed += Time.deltaTime;
-        bool isContinue = false;
+        bool isEnd = false;
         if (timePassed >= aimTime)
         {
-            _del(new Vector3(curveA.Evaluate(aimTime), curveB.Evaluate(aimTime), curveC.Evaluate(aimTime)), ref isContinue);
+            _del(new Vector3(curveA.Evaluate(aimTime), curveB.Evaluate(aimTime), curveC.Evaluate(aimTime)), ref isEnd);
             End();
             return;
         }
 
-        _del(new Vector3(curveA.Evaluate(timePassed), curveB.Evaluate(timePassed), curveC.Evaluate(timePassed)), ref isContinue);
+        _del(new Vector3(curveA.Evaluate(timePassed), curveB.Evaluate(timePassed), curveC.Evaluate(timePassed)), ref isEnd);
 
-        if (isContinue)
+        if (isEnd)
         {
             End();
         }
