@@ -17,8 +17,8 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             .Select(c => c.cardId.ToString()).ToList();
         // Each group becomes "monsterId|count"; for example, three ingredient cards of monster 12
         // give "12|3".
-        var c3 = cards.Where(c => c.isIngredient).GroupBy(c => c.monsterId).Select(group => group.Key.ToString() + "|" + group.ToList().Count).ToList();
-        var stackMonsters = string.Join(",", c3.ToArray());
+        var ingredientCounts = cards.Where(c => c.isIngredient).GroupBy(c => c.monsterId).Select(group => group.Key.ToString() + "|" + group.ToList().Count).ToList();
+        var stackMonsters = string.Join(",", ingredientCounts.ToArray());
 
         foreach (Card c in cards)
         {
@@ -419,13 +419,13 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                 // second assignment overwrites the first.
                 if (runtimeData.monsterEvolveSacrificesList.Count > 0)
                 {
-                    List<string> temp = runtimeData.monsterEvolveSacrificesList.Where(x => MonsterSkinManager.IsMonsterSkinHaveSummon(x)).ToList();
-                    includeMonstersSkinCount = string.Join(",", temp.ToArray());
+                    List<string> skinSummonSacrifices = runtimeData.monsterEvolveSacrificesList.Where(x => MonsterSkinManager.IsMonsterSkinHaveSummon(x)).ToList();
+                    includeMonstersSkinCount = string.Join(",", skinSummonSacrifices.ToArray());
                 }
                 if (runtimeData.monsterSupremeEvolveSacrificesList.Count > 0)
                 {
-                    List<string> temp = runtimeData.monsterSupremeEvolveSacrificesList.Where(x => MonsterSkinManager.IsMonsterSkinHaveSummon(x)).ToList();
-                    includeMonstersSkinCount = string.Join(",", temp.ToArray());
+                    List<string> skinSummonSacrifices = runtimeData.monsterSupremeEvolveSacrificesList.Where(x => MonsterSkinManager.IsMonsterSkinHaveSummon(x)).ToList();
+                    includeMonstersSkinCount = string.Join(",", skinSummonSacrifices.ToArray());
                 }
 
                 if (!string.IsNullOrEmpty(includeMonstersSkinCount))
@@ -546,9 +546,9 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
                         // The cache write runs after the preload calls, and every successful enter
                         // overwrites the file that the offline path reads.
-                        foreach(var a in asyncList)
+                        foreach(var task in asyncList)
                         {
-                            RunAction(a);
+                            RunAction(task);
                         }
 
                         RunAction(()=>
