@@ -529,15 +529,15 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             playerInfo = JsonWriter.Serialize(playersData);
 
             string multiplayFloorCompleteTimeListStr = string.Empty;
-            List<string> templst = new List<string>();
+            List<string> completeTimeTexts = new List<string>();
             // Every entry of playerCompleteTimeInSeconds is included, not just the first
             // numPlayers. For example, 12.5 and 30 give "12.5,30".
-            foreach (float fvalue in completeOption.playerCompleteTimeInSeconds)
+            foreach (float completeTimeInSeconds in completeOption.playerCompleteTimeInSeconds)
             {
-                templst.Add(fvalue.ToString());
+                completeTimeTexts.Add(completeTimeInSeconds.ToString());
             }
 
-            multiplayFloorCompleteTimeListStr = String.Join(",", templst.ToArray());
+            multiplayFloorCompleteTimeListStr = String.Join(",", completeTimeTexts.ToArray());
 
             currentDict.Add("playersCompleteTime", multiplayFloorCompleteTimeListStr);
             currentDict.Add("playerOfflineMode", completeOption.offlineMode);
@@ -692,20 +692,20 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                                             // Only the first five teamData slots are read, so
                                             // teamData needs at least five entries. A slot with
                                             // monster id 0 stays empty in the team.
-                                            for (int i3 = 0; i3 < 5; i3++)
+                                            for (int slot = 0; slot < 5; slot++)
                                             {
-                                                if (result.teamData[i3].monsterId != 0)
+                                                if (result.teamData[slot].monsterId != 0)
                                                 {
                                                     Card card = new Card(
-                                                        result.teamData[i3].monsterId, result.teamData[i3].monsterLv,
-                                                        result.teamData[i3].monsterSkillLv,
+                                                        result.teamData[slot].monsterId, result.teamData[slot].monsterLv,
+                                                        result.teamData[slot].monsterSkillLv,
                                                         0,
-                                                        result.teamData[i3].monsterRefineLv,
+                                                        result.teamData[slot].monsterRefineLv,
                                                         0,
                                                         0,
                                                         false
                                                     );
-                                                    team.cards[i3] = card;
+                                                    team.cards[slot] = card;
                                                 }
                                             }
 
