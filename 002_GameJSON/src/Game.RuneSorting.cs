@@ -835,11 +835,11 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
   public static List<PlayerMissionProgressController.MissionProgressWithPayload> SortPlayerMissionProgress(PlayerMissionProgressController playerMissionProgressController)
   {
-    List<PlayerMissionProgressController.MissionProgressWithPayload> tempList = runtimeData.playerMissionProgress.getPlayerMissionProgressList();
+    List<PlayerMissionProgressController.MissionProgressWithPayload> progressList = runtimeData.playerMissionProgress.getPlayerMissionProgressList();
     // Unlike the other sorts, this one has no cache check and runs on every call.
     // PlayerMissionProgressComparer alone defines the order.
-    tempList.Sort(new PlayerMissionProgressController.PlayerMissionProgressComparer());
-    return tempList;
+    progressList.Sort(new PlayerMissionProgressController.PlayerMissionProgressComparer());
+    return progressList;
   }
 
   /// <summary>
