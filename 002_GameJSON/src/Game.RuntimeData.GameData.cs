@@ -914,20 +914,20 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         /// </summary>
         private string _CardRunePairToStringData( Card card , Rune rune )
         {
-            String dspit = String.Empty;
+            String stringData = String.Empty;
 
             // The null check comes first, so a missing card yields dummy data and ToStringData is
             // never called on null.
-            dspit += card == null ? Card.DummyStringData() : card.ToStringData();
-            dspit += "|";
+            stringData += card == null ? Card.DummyStringData() : card.ToStringData();
+            stringData += "|";
             // The rune falls back independently of the card, so a card paired with no rune still
             // gives a full record.
-            dspit += rune == null ? Rune.DummyStringData() : rune.ToStringData();
-            dspit += "|";
+            stringData += rune == null ? Rune.DummyStringData() : rune.ToStringData();
+            stringData += "|";
             // Uses card extra data, or the extra dummy when the card is null, keeping the third
             // field present in every record.
-            dspit += card == null ? Card.ExrtraDummyStringData() : card.ToExtraStringData();
-            return dspit;
+            stringData += card == null ? Card.ExrtraDummyStringData() : card.ToExtraStringData();
+            return stringData;
         }
     }
 
