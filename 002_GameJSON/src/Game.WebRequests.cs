@@ -90,11 +90,11 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 							// Snapshot of the star state before SetUser replaces the user data, so
 							// the result screen can compare old stars against new ones.
 							runtimeData.prevUserStars.Clear();
-							foreach(var v in  runtimeData.userJson.user.userStars)
+							foreach(var userStar in  runtimeData.userJson.user.userStars)
 							{
 								// Each entry is "floorId|star1|star2|star3|achievementUnlock";
 								// fields are read in that fixed order.
-								string[] spplitted = v.Split('|');
+								string[] spplitted = userStar.Split('|');
 								int i = 0;
 								UserStars item = new UserStars();
 
@@ -158,11 +158,11 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 
 						// Every enemy in every wave is appended to the caller's list, so the same
 						// monster id can appear more than once.
-						foreach (var v in json.data.waves)
+						foreach (var wave in json.data.waves)
 						{
-							foreach(var v1 in v.enemies)
+							foreach(var enemy in wave.enemies)
 							{							
-								preloadEnemyMonsterIds.Add(v1.monsterId);
+								preloadEnemyMonsterIds.Add(enemy.monsterId);
 							}
 						}
 
@@ -363,11 +363,11 @@ public static void RequestPreEnterFloor (Action onSuccess, Action onFail)
 												NativePlugins.NotificationCommit();
 
 												stage.UpdateStartEndTime(startTimestamp, endTimestamp); // for the possibility that the formal master notification coming later...
-												string alertBody1 =  Locale.t("NOTI_1", new Dictionary<string, string>{	
+												string newAlertBody =  Locale.t("NOTI_1", new Dictionary<string, string>{	
 													{"@name",  stage.name},
 													{"@start", stage.startTime.AddHours((double)Native.SystemInformation.TimeZone).ToShortTimeString()},
 													{"@end", stage.endTime.AddHours((double)Native.SystemInformation.TimeZone).ToShortTimeString()},});
-												UnityEngine.Debug.Log("will schedule from " + alertBody + " to new notification "+ alertBody1);
+												UnityEngine.Debug.Log("will schedule from " + alertBody + " to new notification "+ newAlertBody);
 
 												Game.database.stages[stageId] = stage; // update新的開始及結束時間..
 
@@ -382,7 +382,7 @@ public static void RequestPreEnterFloor (Action onSuccess, Action onFail)
 													if(Common.timeDifference(newStartTime, Common.UtcNow).TotalSeconds >= 0){ // within a few second =0, if before, error will apear
 														// Start time is UTC; the server offset is subtracted
 														// and the configured notification offset added.
-														Native.Notification.ScheduleLocalNotification(alertBody1, stage.startTime.AddSeconds(Game.runtimeData.serverTimeOffset * -1).AddSeconds(Game.runtimeData.notificationOffset), false); // startTime is UTC
+														Native.Notification.ScheduleLocalNotification(newAlertBody, stage.startTime.AddSeconds(Game.runtimeData.serverTimeOffset * -1).AddSeconds(Game.runtimeData.notificationOffset), false); // startTime is UTC
 													}
 												}
 											} // END if (stageId != 0)
