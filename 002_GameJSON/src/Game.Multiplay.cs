@@ -28,19 +28,19 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                 if (respondCode == ApiResult.OK)
                 {
                     List<RankingRecord> rankingRecords = new List<RankingRecord>();
-                    int _sortingType = 0;
+                    int sortingType = 0;
 
-                    _sortingType = json.data.sortingType;
+                    sortingType = json.data.sortingType;
                     // A missing user list still reaches onSuccess, as an empty list. Non-OK codes
                     // call no callback.
                     if (json.data.rankingUsers != null)
                     {
-                        foreach (var i in json.data.rankingUsers)
+                        foreach (var rankingUser in json.data.rankingUsers)
                         {
-                            rankingRecords.Add(new RankingRecord(i));
+                            rankingRecords.Add(new RankingRecord(rankingUser));
                         }
                     }
-                    RunAction(onSuccess, rankingRecords, _sortingType);
+                    RunAction(onSuccess, rankingRecords, sortingType);
                 }
             });
         }, API.Mode.INSTANT);
@@ -59,9 +59,9 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                     // call nothing.
                     if (json.data.rankingUsers != null)
                     {
-                        foreach (var i in json.data.rankingUsers)
+                        foreach (var rankingUser in json.data.rankingUsers)
                         {
-                            blacklist.Add(new BlacklistRecord(i));
+                            blacklist.Add(new BlacklistRecord(rankingUser));
                         }
                     }
                     RunAction(onSuccess, blacklist);
@@ -623,27 +623,27 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                        
                         if (json.data.historyList != null)
                         {
-                            foreach (var i in json.data.historyList)
+                            foreach (var historyEntry in json.data.historyList)
                             {
                                 List<MultiPlay_PlayerResult> playerResultList = new List<MultiPlay_PlayerResult>();
-                                int startTime = i.startTime;
-                                int monsterId = i.monsterId;
-                                string floorName = i.floorName;
-                                string roomName = i.roomName;
-                                int gameId = i.gameId;
+                                int startTime = historyEntry.startTime;
+                                int monsterId = historyEntry.monsterId;
+                                string floorName = historyEntry.floorName;
+                                string roomName = historyEntry.roomName;
+                                int gameId = historyEntry.gameId;
                                 // startTime is converted to local time and shown to the minute as
                                 // yyyy-MM-dd HH:mm.
                                 DateTime dateTime = Common.getLocalDateTimeForDisPlay(startTime);
                                 string date = dateTime.ToString("yyyy-MM-dd HH:mm");
-                                if (i != null)
+                                if (historyEntry != null)
                                 {
-                                    startTime = i.startTime;
+                                    startTime = historyEntry.startTime;
                                     Game.RuntimeData.MultiplayUserInfo multiplayInfo = new Game.RuntimeData.MultiplayUserInfo();
                                     // multiplayerResults and multiplayerUserList are shared
                                     // runtime collections rebuilt for each history entry. After
                                     // the loop they hold only the last entry's data.
                                     runtimeData.multiplayerResults.Clear();
-                                    foreach (var multiResult in i.multiplayerResults)
+                                    foreach (var multiResult in historyEntry.multiplayerResults)
                                     {
                                         multiplayInfo = SetMultiplayerInfo(multiResult);
                                         runtimeData.multiplayerResults.Add(multiplayInfo);
@@ -721,7 +721,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                                                 result.battleResult.rank,
                                                 gameId,
                                                 roomName,
-                                                i.multiplayerResults.Length,
+                                                historyEntry.multiplayerResults.Length,
                                                 result.battleData.avgCombo,
                                                 result.battleResult.extraScore
                                             );
@@ -791,12 +791,12 @@ public partial class Game : TOSProfiler.IProfilingDelegate
     
     public static void ReportUserCheating(string uid, int gameId, string roomName)
     {
-        int _uid = MParser.ParseToInt(ref uid);
+        int numericUid = MParser.ParseToInt(ref uid);
         // When the parsed uid is 0, no report is sent.
-        if (_uid != 0)
+        if (numericUid != 0)
         {
             ReportUserCheating(
-                _uid,
+                numericUid,
                 gameId,
                 roomName);
         }
