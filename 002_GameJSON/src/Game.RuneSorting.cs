@@ -139,7 +139,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
               {
                 // Cards that are inUse or bookmarked are removed before sorting, so they can never
                 // be offered for selling or as level-up material.
-                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
                 runtimeData.sortedRuneInventory.Sort(
                     delegate (Rune x, Rune y)
                     {
@@ -278,7 +278,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             case SortCardsFor.SELL:
             case SortCardsFor.LEVEL_UP:
               {
-                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
                 runtimeData.sortedRuneInventory.Sort(
                     delegate (Rune x, Rune y)
                     {
@@ -353,7 +353,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             case SortCardsFor.SELL:
             case SortCardsFor.LEVEL_UP:
               {
-                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
                 runtimeData.sortedRuneInventory.Sort(
                     delegate (Rune x, Rune y)
                     {
@@ -402,7 +402,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             case SortCardsFor.SELL:
             case SortCardsFor.LEVEL_UP:
               {
-                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
                 runtimeData.sortedRuneInventory.Sort(
                     delegate (Rune x, Rune y)
                     {
@@ -477,7 +477,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             case SortCardsFor.SELL:
             case SortCardsFor.LEVEL_UP:
               {
-                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
                 runtimeData.sortedRuneInventory.Sort(
                     delegate (Rune x, Rune y)
                     {
@@ -498,7 +498,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         {
           // Selling by coin value filters out inUse and bookmarked cards for every purpose, and
           // the order does not vary with purpose.
-          runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+          runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
           runtimeData.sortedRuneInventory.Sort(
               delegate (Rune x, Rune y)
               {
@@ -572,7 +572,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             case SortCardsFor.SELL:
             case SortCardsFor.LEVEL_UP:
               {
-                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((card) => card.inUse == false && card.bookmark == false).ToList<Rune>();
+                runtimeData.sortedRuneInventory = runtimeData.sortedRuneInventory.Where((rune) => rune.inUse == false && rune.bookmark == false).ToList<Rune>();
                 runtimeData.sortedRuneInventory.Sort(
                     delegate (Rune x, Rune y)
                     {
