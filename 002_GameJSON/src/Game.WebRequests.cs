@@ -455,46 +455,46 @@ public static void RequestPreEnterFloor (Action onSuccess, Action onFail)
 			{
 				foreach (SlotMachineReward each in json.data.rewards)
 				{
-					Reward tmpReward = new Reward();
-					tmpReward.rewardType = (TOS.RewardType) each.type;
+					Reward reward = new Reward();
+					reward.rewardType = (TOS.RewardType) each.type;
 					int cardStackQty = 0;
 					// Card rewards whose value is not a plain integer get
 					// value -1 with the parsed number taken as stack quantity.
-					if (tmpReward.rewardType == TOS.RewardType.CARD || tmpReward.rewardType == TOS.RewardType.CARD_UNCOLLECTED)
+					if (reward.rewardType == TOS.RewardType.CARD || reward.rewardType == TOS.RewardType.CARD_UNCOLLECTED)
 					{
-						if (!int.TryParse(each.value, out tmpReward.rewardValue))
+						if (!int.TryParse(each.value, out reward.rewardValue))
 						{
 							cardStackQty = MParser.ParseToInt(ref each.value);
-							tmpReward.rewardValue = -1;
-							tmpReward.rewardQuantity = cardStackQty;
+							reward.rewardValue = -1;
+							reward.rewardQuantity = cardStackQty;
 						}		
 					}
 					else
 					{
-						if (!int.TryParse(each.value, out tmpReward.rewardValue))
+						if (!int.TryParse(each.value, out reward.rewardValue))
 						{
-							tmpReward.rewardValue = -1;
+							reward.rewardValue = -1;
 						}	
-						tmpReward.rewardQuantity = each.qty;
+						reward.rewardQuantity = each.qty;
 					}
 					
 
 					// Rewards are merged by (type, value); a duplicate
 					// increments the existing quantity by one rather than
 					// adding its qty.
-					KeyValuePair<Eppy.Tuple<int, int>, Reward> result = rewardTable.Where(p => p.Key.Item1 == (int)tmpReward.rewardType && p.Key.Item2 == tmpReward.rewardValue).FirstOrDefault();
+					KeyValuePair<Eppy.Tuple<int, int>, Reward> match = rewardTable.Where(p => p.Key.Item1 == (int)reward.rewardType && p.Key.Item2 == reward.rewardValue).FirstOrDefault();
 				
 					// A default KeyValuePair means no match was found, since
 					// FirstOrDefault on a struct never returns null.
-					Reward r = (result.Equals(default(KeyValuePair<Eppy.Tuple<int, int>, Reward>)) ? null : result.Value);
+					Reward existingReward = (match.Equals(default(KeyValuePair<Eppy.Tuple<int, int>, Reward>)) ? null : match.Value);
 
-					if (r != null)
+					if (existingReward != null)
 					{
-						result.Value.rewardQuantity ++;
+						match.Value.rewardQuantity ++;
 					}
 					else
 					{
-						rewardTable.Add(new Eppy.Tuple<int, int>((int)tmpReward.rewardType, tmpReward.rewardValue), tmpReward);
+						rewardTable.Add(new Eppy.Tuple<int, int>((int)reward.rewardType, reward.rewardValue), reward);
 					}
 				} // END foreach (SlotMachineReward each in json.data.rewards)
 			}
