@@ -43,10 +43,10 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 			}
 			
 			int numSpecialMonsters = 0;
-			foreach (var m in this.monsters.Keys) {
+			foreach (var monsterId in this.monsters.Keys) {
 				// IDs above 50000 are excluded; an ID that is also in the gallery filter or equals
 				// DUMMYID is subtracted more than once.
-				if (50000 < m) {
+				if (50000 < monsterId) {
 					++numSpecialMonsters; // Zero9以降の特殊モンスターは判定外とする
 				}
 			}
