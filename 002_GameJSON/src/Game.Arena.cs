@@ -97,11 +97,11 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 					// Details attach only to entries already loaded by GetArenaRankingHistory; if
 					// that list is empty or lacks arenaId, nothing is stored and onSuccess still
 					// runs.
-					foreach (var r in ArenaManager.GetInstance().rankHistoryList) {
+					foreach (var ranking in ArenaManager.GetInstance().rankHistoryList) {
 						// Only arenaId is matched, not generation, so every past entry with this
 						// arena id receives the same details.
-						if (r.arenaId == arenaId) {
-							r.rankingUserDetails = json.data.rankingUserDetails;
+						if (ranking.arenaId == arenaId) {
+							ranking.rankingUserDetails = json.data.rankingUserDetails;
 						}
 					}			
 				} else {
@@ -151,9 +151,9 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 				if (json.data != null && json.data.rankingUserDetails != null) {
 					// Details attach only to entries already loaded by GetArenaCurrentRankingList,
 					// matched by arenaId alone.
-					foreach (var r in ArenaManager.GetInstance().rankNowList) {
-						if (r.arenaId == arenaId) {
-							r.rankingUserDetails = json.data.rankingUserDetails;
+					foreach (var ranking in ArenaManager.GetInstance().rankNowList) {
+						if (ranking.arenaId == arenaId) {
+							ranking.rankingUserDetails = json.data.rankingUserDetails;
 						}
 					}			
 				} else {
