@@ -41,7 +41,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
             RespondChecker.Validate<GameJSON.CardSell>(request, delegate (int respondCode, GameJSON.CardSell json)
             {
                 // On any code other than 1 nothing is applied and onSuccess is not called.
-                if (respondCode != 1)
+                if (respondCode != ApiResult.OK)
                 {
                     return;
                 }
@@ -108,7 +108,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         {
             RespondChecker.Validate<GameJSON.UserTeam>(request, delegate (int respondCode, GameJSON.UserTeam json)
             {
-                if (respondCode != 1)
+                if (respondCode != ApiResult.OK)
                 {
                     return;
                 }
@@ -477,7 +477,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                     {
                         var asyncList = new List<Action>();
 
-                        if (respondCode != 1)
+                        if (respondCode != ApiResult.OK)
                         {
                             RunAction(()=>
                             {
@@ -754,7 +754,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         {
             RespondChecker.Validate<GameJSON.FloorEnter>(request, delegate (int respondCode, GameJSON.FloorEnter json)
             {
-                if (respondCode != 1)
+                if (respondCode != ApiResult.OK)
                 {
                     RunAction(() =>
                     {
@@ -925,7 +925,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                 // callback.
                 switch (respondCode)
                 {
-                    case 1:
+                    case ApiResult.OK:
                         SetUser(json);
 
                         if (json.arenaUser != null)
