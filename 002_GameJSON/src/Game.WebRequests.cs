@@ -37,7 +37,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 						{							
 							switch (respondCode)	
 							{
-							case 1:
+							case ApiResult.OK:
 
 								runtimeData.restoreCount = 0;
 
@@ -251,7 +251,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
 							{
 							switch (respondCode)
 							{
-								case 1:
+								case ApiResult.OK:
 									NetworkCompleted(null);
 									if (json.data != null && json.data.stackableMonsterIds != null)
 									{
@@ -306,7 +306,7 @@ public static void RequestPreEnterFloor (Action onSuccess, Action onFail)
 							{
 							switch (respondCode)
 							{
-								case 1:
+								case ApiResult.OK:
 									// Every pending alert is dropped first, then general
 									// notifications are restored before stage-specific ones are
 									// rescheduled.
