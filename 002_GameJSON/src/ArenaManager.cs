@@ -7,7 +7,7 @@ using GameJSON;
 /// <summary>
 /// The arena's state on the client: the signed-in arena user, the building (floor) lists and the
 /// selected building, the self-defense team being edited, rankings, rewards and the merchant, and
-/// the arena battle under way. Game's arena requests (Game.7, Game.8) fill it; the Arena_* views
+/// the arena battle under way. Game's arena requests (Game.CheckinAndRewards, Game.Arena) fill it; the Arena_* views
 /// read it. One instance, made on first use; not thread-safe.
 /// </summary>
 public class ArenaManager

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The card lists' filter as Game.2 calls it (_GetFilteredResults&lt;Card&gt;(cards, filter)). The
+/// The card lists' filter as Game.Filters calls it (_GetFilteredResults&lt;Card&gt;(cards, filter)). The
 /// filter over a List&lt;Card&gt; is declared for T : Monster (cards were monsters once); here a card is
 /// not a Monster (it reads its monster through card.monster), so a Card call would not meet that
 /// constraint. This form takes the cards themselves and runs the same filter (element, race,

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Game.16's request path: CreateMultiTasks wraps one request task so its runs are counted (the
+/// Game.WebRequests's request path: CreateMultiTasks wraps one request task so its runs are counted (the
 /// waiting state lasts while any is running), and WebRequest sends a NetworkManager request and
 /// hands its reply to the caller.
 /// </summary>

@@ -428,7 +428,7 @@ public partial class Game
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>() {
 			{ "floorId", runtimeData.currentFloor == null ? 0 : runtimeData.currentFloor.floorId },
-			{ "floorHash", runtimeData.currentFloorHash ?? string.Empty },   // as the retry sends it (Game.4.cs); API adds its own "hash"
+			{ "floorHash", runtimeData.currentFloorHash ?? string.Empty },   // as the retry sends it (Game.FloorEntry.cs); API adds its own "hash"
 			{ "aa", runtimeData.currentTeamData },
 		};
 		foreach (KeyValuePair<string, object> pair in GetACSdata()) data[pair.Key] = pair.Value;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// RuntimeData members the views, the battle and the request handlers read but no piece declares:
-/// most are properties over the backing fields Game.13/Game.14 already hold; the rest are the
+/// most are properties over the backing fields Game.RuntimeData.Fields/Game.RuntimeData.GameData already hold; the rest are the
 /// run's flags and counters, the local parameter cache, the new-card list and the values derived
 /// from the current floor, team and inventory.
 /// </summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using Native;
 
 /// <summary>
-/// The second request path (Game.16): GetRequest builds a request to the game server with the
+/// The second request path (Game.WebRequests): GetRequest builds a request to the game server with the
 /// same session fields API.Request adds, Game.WebRequest sends it and hands the reply to the
 /// caller's handler, and the replies are checked with the same RespondChecker.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Buying diamonds through the store (Game.3.cs: Google billing, then the server's receipt check),
+/// Buying diamonds through the store (Game.IAP.cs: Google billing, then the server's receipt check),
 /// with the payment dialogs of PresetDialog: a store failure (code -2) or a refused receipt (the
 /// server's code) shows its dialog, then the caller's failure path runs.
 /// </summary>

@@ -1,4 +1,4 @@
-// The Android store (Game.3.cs) as the diamond shop's first-commit caller reaches it: DiamondRequire's
+// The Android store (Game.IAP.cs) as the diamond shop's first-commit caller reaches it: DiamondRequire's
 // "buy diamonds" goes through Payment.Pay to the store's options (the server's user/diamond/list, then
 // Google's product list) and the purchase; Google billing answers unpaid unless the test marks the
 // purchase paid, and then the server refuses the receipt.
