@@ -33,7 +33,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public void UpdateStatusDuringEndRound()
 	{
-		int[] array = new int[] { 0, 1, 2, 3 };
+		int[] originalSlot = new int[] { 0, 1, 2, 3 };
 		for (int i = 0; i < Labyrinth.statusCounter; i++)
 		{
 			if (Labyrinth.status[i].FunctionCalledEachEndRound())
@@ -42,7 +42,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 				{
 					Labyrinth.status[j] = Labyrinth.status[j + 1];
 					Labyrinth.statusIconKIcon[j].SetIcon(Labyrinth.statusIconKIcon[j + 1].iconIndex);
-					array[j] = array[j + 1];
+					originalSlot[j] = originalSlot[j + 1];
 					Labyrinth._statusTurnLeftText[j].text = Labyrinth._statusTurnLeftText[j + 1].text;
 					Labyrinth._statusMono[j].status = Labyrinth._statusMono[j + 1].status;
 					if (Labyrinth.additionalIconEffectT[j + 1] != null)
@@ -69,9 +69,9 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		}
 		for (int k = 0; k < Labyrinth.statusCounter; k++)
 		{
-			if (array[k] != k)
+			if (originalSlot[k] != k)
 			{
-				Labyrinth._statusIconT[k].position = Labyrinth._statusIconOriPos[array[k]];
+				Labyrinth._statusIconT[k].position = Labyrinth._statusIconOriPos[originalSlot[k]];
 				if (Labyrinth._statusIconGO[k].GetActive())
 				{
 					Labyrinth._statusIconGO[k].AddComponent<Animate_TransformTarget>().Init(new Vector3(0f, 10f, 0f), Labyrinth._statusIconOriPos[k], -1f, AniEndAction.DESTROY_GAMEOBJECT, null);
@@ -82,7 +82,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 				}
 			}
 		}
-		int[] array2 = new int[] { 0, 1, 2, 3 };
+		int[] originalBadSlot = new int[] { 0, 1, 2, 3 };
 		for (int l = 0; l < Labyrinth.statusBadCounter; l++)
 		{
 			if (Labyrinth.statusBad[l].FunctionCalledEachEndRound())
@@ -91,7 +91,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 				{
 					Labyrinth.statusBad[m] = Labyrinth.statusBad[m + 1];
 					Labyrinth._statusBadIconMesh[m].uv = Labyrinth._statusBadIconMesh[m + 1].uv;
-					array2[m] = array2[m + 1];
+					originalBadSlot[m] = originalBadSlot[m + 1];
 					this._statusBadTurnLeftText[m].text = this._statusBadTurnLeftText[m + 1].text;
 					Labyrinth._statusBadMono[m].status = Labyrinth._statusBadMono[m + 1].status;
 				}
@@ -106,41 +106,41 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		}
 		for (int n = 0; n < Labyrinth.statusBadCounter; n++)
 		{
-			if (array2[n] != n)
+			if (originalBadSlot[n] != n)
 			{
-				Labyrinth._statusBadIconT[n].position = Labyrinth._statusBadIconOriPos[array2[n]];
+				Labyrinth._statusBadIconT[n].position = Labyrinth._statusBadIconOriPos[originalBadSlot[n]];
 				Labyrinth._statusBadIconGO[n].AddComponent<Animate_TransformTarget>().Init(new Vector3(0f, 10f, 0f), Labyrinth._statusBadIconOriPos[n], -1f, AniEndAction.DESTROY_GAMEOBJECT, null);
 			}
 		}
-		for (int num = 0; num < Labyrinth.LevelPlayerMonster.Count; num++)
+		for (int monsterIndex = 0; monsterIndex < Labyrinth.LevelPlayerMonster.Count; monsterIndex++)
 		{
-			if (Labyrinth.LevelPlayerMonster[num].singlePlayerStatus != null && Labyrinth.LevelPlayerMonster[num].singlePlayerStatus.FunctionCalledEachEndRound())
+			if (Labyrinth.LevelPlayerMonster[monsterIndex].singlePlayerStatus != null && Labyrinth.LevelPlayerMonster[monsterIndex].singlePlayerStatus.FunctionCalledEachEndRound())
 			{
-				if (Labyrinth.LevelPlayerMonster[num].singlePlayerStatusT != null)
+				if (Labyrinth.LevelPlayerMonster[monsterIndex].singlePlayerStatusT != null)
 				{
-					UnityEngine.Object.Destroy(Labyrinth.LevelPlayerMonster[num].singlePlayerStatusT.gameObject);
+					UnityEngine.Object.Destroy(Labyrinth.LevelPlayerMonster[monsterIndex].singlePlayerStatusT.gameObject);
 				}
-				Labyrinth.LevelPlayerMonster[num].singlePlayerStatus = null;
+				Labyrinth.LevelPlayerMonster[monsterIndex].singlePlayerStatus = null;
 			}
 		}
-		for (int num2 = 0; num2 < Labyrinth.statusFever.Length; num2++)
+		for (int feverIndex = 0; feverIndex < Labyrinth.statusFever.Length; feverIndex++)
 		{
-			if (Labyrinth.statusFever[num2] != null && Labyrinth.statusFever[num2].FunctionCalledEachEndRound())
+			if (Labyrinth.statusFever[feverIndex] != null && Labyrinth.statusFever[feverIndex].FunctionCalledEachEndRound())
 			{
-				for (int f = num2; f < Labyrinth.statusFever.Length - 1; f++)
+				for (int f = feverIndex; f < Labyrinth.statusFever.Length - 1; f++)
 				{
 					Labyrinth.statusFever[f] = Labyrinth.statusFever[f + 1];
 				}
 				Labyrinth.statusFever[Labyrinth.statusFever.Length - 1] = null;
 				Labyrinth.statusFeverCounter--;
-				num2--;
+				feverIndex--;
 			}
 		}
-		for (int num3 = 0; num3 < Labyrinth.playerMonsterStatus.Length; num3++)
+		for (int monsterStatusIndex = 0; monsterStatusIndex < Labyrinth.playerMonsterStatus.Length; monsterStatusIndex++)
 		{
-			if (Labyrinth.playerMonsterStatus[num3] != null && Labyrinth.playerMonsterStatus[num3].FunctionCalledEachEndRound())
+			if (Labyrinth.playerMonsterStatus[monsterStatusIndex] != null && Labyrinth.playerMonsterStatus[monsterStatusIndex].FunctionCalledEachEndRound())
 			{
-				Labyrinth.playerMonsterStatus[num3] = null;
+				Labyrinth.playerMonsterStatus[monsterStatusIndex] = null;
 			}
 		}
 	}
@@ -152,7 +152,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		{
 			return;
 		}
-		bool flag = false;
+		bool monsterFound = false;
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			if (Labyrinth.LevelPlayerMonster[i] == null)
@@ -163,7 +163,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 			{
 				if (Labyrinth.LevelPlayerMonster[i].mData.id == inStatus.monsterIdForForPlayerMonsterStatus)
 				{
-					flag = true;
+					monsterFound = true;
 					break;
 				}
 				Debug.LogError(string.Concat(new object[]
@@ -178,7 +178,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 				return;
 			}
 		}
-		if (!flag)
+		if (!monsterFound)
 		{
 			return;
 		}
@@ -341,34 +341,34 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static void DeActivateStatus(int[] statusIndex)
 	{
-		int[] array = new int[] { 0, 1, 2, 3 };
+		int[] originalSlot = new int[] { 0, 1, 2, 3 };
 		for (int i = 0; i < Labyrinth.statusCounter; i++)
 		{
 			if (Extensions.Contains(statusIndex, i))
 			{
-				int num = i;
-				Labyrinth.status[num].DeActivate();
-				statusIndex[Array.IndexOf<int>(statusIndex, num)] = -1;
+				int slot = i;
+				Labyrinth.status[slot].DeActivate();
+				statusIndex[Array.IndexOf<int>(statusIndex, slot)] = -1;
 				for (int j = 0; j < statusIndex.Length; j++)
 				{
 					statusIndex[j]--;
 				}
-				while (num < Labyrinth.statusCounter - 1)
+				while (slot < Labyrinth.statusCounter - 1)
 				{
-					Labyrinth.status[num] = Labyrinth.status[num + 1];
-					Labyrinth.statusIconKIcon[num].SetIcon(Labyrinth.statusIconKIcon[num + 1].iconIndex);
-					array[num] = array[num + 1];
-					Labyrinth._statusTurnLeftText[num].text = Labyrinth._statusTurnLeftText[num + 1].text;
-					Labyrinth._statusMono[num].status = Labyrinth._statusMono[num + 1].status;
-					if (Labyrinth.additionalIconEffectT[num + 1] != null)
+					Labyrinth.status[slot] = Labyrinth.status[slot + 1];
+					Labyrinth.statusIconKIcon[slot].SetIcon(Labyrinth.statusIconKIcon[slot + 1].iconIndex);
+					originalSlot[slot] = originalSlot[slot + 1];
+					Labyrinth._statusTurnLeftText[slot].text = Labyrinth._statusTurnLeftText[slot + 1].text;
+					Labyrinth._statusMono[slot].status = Labyrinth._statusMono[slot + 1].status;
+					if (Labyrinth.additionalIconEffectT[slot + 1] != null)
 					{
-						Labyrinth.additionalEffectOffset[num] = Labyrinth.additionalEffectOffset[num + 1];
-						Labyrinth.additionalIconEffectT[num] = Labyrinth.additionalIconEffectT[num + 1];
-						Labyrinth.additionalIconEffectT[num + 1] = null;
-						Labyrinth.additionalIconEffectT[num].parent = Labyrinth._statusIconT[num];
-						Labyrinth.additionalIconEffectT[num].position = Labyrinth._statusIconT[num].position + Labyrinth.additionalEffectOffset[num];
+						Labyrinth.additionalEffectOffset[slot] = Labyrinth.additionalEffectOffset[slot + 1];
+						Labyrinth.additionalIconEffectT[slot] = Labyrinth.additionalIconEffectT[slot + 1];
+						Labyrinth.additionalIconEffectT[slot + 1] = null;
+						Labyrinth.additionalIconEffectT[slot].parent = Labyrinth._statusIconT[slot];
+						Labyrinth.additionalIconEffectT[slot].position = Labyrinth._statusIconT[slot].position + Labyrinth.additionalEffectOffset[slot];
 					}
-					num++;
+					slot++;
 				}
 				Labyrinth._statusIconGO[Labyrinth.statusCounter - 1].SetActive(false);
 				if (Labyrinth.additionalIconEffectT[Labyrinth.statusCounter - 1] != null)
@@ -385,9 +385,9 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		}
 		for (int k = 0; k < Labyrinth.statusCounter; k++)
 		{
-			if (array[k] != k)
+			if (originalSlot[k] != k)
 			{
-				Labyrinth._statusIconT[k].position = Labyrinth._statusIconOriPos[array[k]];
+				Labyrinth._statusIconT[k].position = Labyrinth._statusIconOriPos[originalSlot[k]];
 				if (Labyrinth._statusIconGO[k].GetActive())
 				{
 					Labyrinth._statusIconGO[k].AddComponent<Animate_TransformTarget>().Init(new Vector3(0f, 10f, 0f), Labyrinth._statusIconOriPos[k], -1f, AniEndAction.DESTROY_GAMEOBJECT, null);
@@ -409,14 +409,14 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static void DeActivateStatus(PlayerStatus[] inputStatus)
 	{
-		List<int> list = new List<int>();
+		List<int> iconIndexes = new List<int>();
 		for (int i = 0; i < inputStatus.Length; i++)
 		{
-			list.Add(GetStatusIconIndex(inputStatus[i]));
+			iconIndexes.Add(GetStatusIconIndex(inputStatus[i]));
 		}
-		if (list.Count > 0)
+		if (iconIndexes.Count > 0)
 		{
-			Labyrinth.DeActivateStatus(list.ToArray());
+			Labyrinth.DeActivateStatus(iconIndexes.ToArray());
 		}
 	}
 
@@ -429,15 +429,15 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static PlayerStatus[] GetPlayerStatus(int[] grouping)
 	{
-		List<PlayerStatus> list = new List<PlayerStatus>();
+		List<PlayerStatus> matchingStatus = new List<PlayerStatus>();
 		for (int i = 0; i < Labyrinth.statusCounter; i++)
 		{
 			if (ArrayLib.HaveMutualElement(Labyrinth.status[i].grouping, grouping))
 			{
-				list.Add(Labyrinth.status[i]);
+				matchingStatus.Add(Labyrinth.status[i]);
 			}
 		}
-		return list.ToArray();
+		return matchingStatus.ToArray();
 	}
 
 	
@@ -553,16 +553,16 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static float GetComboDamageRate(int numOfNormalCombo, int numOfAdditionalCombo)
 	{
-		int num = numOfNormalCombo + numOfAdditionalCombo;
+		int totalCombo = numOfNormalCombo + numOfAdditionalCombo;
 		if (Labyrinth.belowThisComboUseOtherComboMultiplier <= 0)
 		{
-			return (float)num * Labyrinth.protectedData.comboDamageMultiplier.Value;
+			return (float)totalCombo * Labyrinth.protectedData.comboDamageMultiplier.Value;
 		}
-		if (num < Labyrinth.belowThisComboUseOtherComboMultiplier)
+		if (totalCombo < Labyrinth.belowThisComboUseOtherComboMultiplier)
 		{
-			return (float)num * Labyrinth.comboMultiplierIfBelowCombo;
+			return (float)totalCombo * Labyrinth.comboMultiplierIfBelowCombo;
 		}
-		return (float)Labyrinth.belowThisComboUseOtherComboMultiplier * Labyrinth.comboMultiplierIfBelowCombo + (float)(num - Labyrinth.belowThisComboUseOtherComboMultiplier) * Labyrinth.protectedData.comboDamageMultiplier.Value;
+		return (float)Labyrinth.belowThisComboUseOtherComboMultiplier * Labyrinth.comboMultiplierIfBelowCombo + (float)(totalCombo - Labyrinth.belowThisComboUseOtherComboMultiplier) * Labyrinth.protectedData.comboDamageMultiplier.Value;
 	}
 
 	
@@ -598,38 +598,38 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static int GetNumNotDeadOrHided()
 	{
-		int num = 0;
+		int aliveCount = 0;
 		for (int i = 0; i < Labyrinth.BattleZoneEnemy.Count; i++)
 		{
 			if (Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP > 0f)
 			{
-				num++;
+				aliveCount++;
 			}
 		}
-		return num;
+		return aliveCount;
 	}
 
 	
 	public static int[] GetEnemyNotDeadOrHidedIndex()
 	{
-		int num = 0;
+		int aliveCount = 0;
 		for (int i = 0; i < Labyrinth.BattleZoneEnemy.Count; i++)
 		{
 			if (Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP > 0f)
 			{
-				num++;
+				aliveCount++;
 			}
 		}
-		int[] array = new int[num];
-		num = 0;
+		int[] aliveIndexes = new int[aliveCount];
+		aliveCount = 0;
 		for (int j = 0; j < Labyrinth.BattleZoneEnemy.Count; j++)
 		{
 			if (Labyrinth.BattleZoneEnemy[j].mData.mCurrentHP > 0f)
 			{
-				array[num++] = Labyrinth.BattleZoneEnemy[j].mData.monsterIndex;
+				aliveIndexes[aliveCount++] = Labyrinth.BattleZoneEnemy[j].mData.monsterIndex;
 			}
 		}
-		return array;
+		return aliveIndexes;
 	}
 
 	
@@ -701,15 +701,15 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static int NumEnemyLeft()
 	{
-		int num = 0;
+		int enemyLeftCount = 0;
 		for (int i = 0; i < Labyrinth.BattleZoneEnemy.Count; i++)
 		{
 			if (!Labyrinth.BattleZoneEnemy[i].isDead && !Labyrinth.BattleZoneEnemy[i].waitingToDie)
 			{
-				num++;
+				enemyLeftCount++;
 			}
 		}
-		return num;
+		return enemyLeftCount;
 	}
 
 	
@@ -734,7 +734,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	
 	public static Transform DrawGUIEnemy(int monsterID, ref float width, ref float height, float scale = 1f, int skinId = 0)
 	{
-		float num = 0.1171875f;
+		float unitWidth = 0.1171875f;
 		Monster monster = new Monster(monsterID);
 		if (skinId != 0)
 		{
@@ -742,10 +742,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 			monster.width = skinInfoWithSkinId.width;
 			monster.height = skinInfoWithSkinId.height;
 		}
-		width = (float)monster.width * GUILibObject.width * num;
-		height = (float)monster.height * GUILibObject.width * num;
+		width = (float)monster.width * GUILibObject.width * unitWidth;
+		height = (float)monster.height * GUILibObject.width * unitWidth;
 		Texture2D monsterTex = Labyrinth.GetMonsterTex(monsterID);
-		return GUILib.addPic(0f, 0f, num * (float)monster.width * scale, num * (float)monster.height * GUILibObject.widthToHeight * scale, monsterTex, new Float4(0.5f - (float)monster.width * 85f / (float)monsterTex.width / 2f, 0f, (float)monster.width * 85f / (float)monsterTex.width, (float)monster.height * 85f / (float)monsterTex.height));
+		return GUILib.addPic(0f, 0f, unitWidth * (float)monster.width * scale, unitWidth * (float)monster.height * GUILibObject.widthToHeight * scale, monsterTex, new Float4(0.5f - (float)monster.width * 85f / (float)monsterTex.width / 2f, 0f, (float)monster.width * 85f / (float)monsterTex.width, (float)monster.height * 85f / (float)monsterTex.height));
 	}
 
 	
@@ -753,34 +753,34 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 	{
 		Enemy enemy = new Enemy(monsterID, 1);
 		EnemyData enemyData = new EnemyData(0, enemy, null);
-		float num = 0.625f - enemyData.heightPortion * 0.078125f / 0.44444f;
-		if (num < 0f)
+		float y = 0.625f - enemyData.heightPortion * 0.078125f / 0.44444f;
+		if (y < 0f)
 		{
-			num = 0f;
+			y = 0f;
 		}
 		Texture monsterTex = Labyrinth.GetMonsterTex(monsterID);
-		Transform transform = GUI3DLib.addPic(x, num, enemyData.width, enemyData.height * GUI3DLib.widthToHeight, monsterTex, enemyData.GetUVGamePlay(monsterTex));
-		float num2 = enemyData.width;
-		float num3 = enemyData.height * GUI3DLib.widthToHeight;
-		float num4 = x + num2 / 2f;
-		int num5 = enemy.shadowType - 1;
-		GUI3DLib.addPic(num4 - MaterialLib.shadowWidthGamePlay[num5] / 2f + (float)enemy.shadowOffsetX / 640f * 75f / 85f, num + num3 - (MaterialLib.shadowHeightGamePlay[num5] / 2f - (float)enemy.shadowOffsetY / 960f * 75f / 85f) / 0.44444f, MaterialLib.shadowWidthGamePlay[num5], MaterialLib.shadowHeightGamePlay[num5] / 0.44444f, MaterialLib.shadowMatWithColor, MaterialLib.shadowUV[num5].x);
-		JO.tmpT.parent = transform;
+		Transform enemyT = GUI3DLib.addPic(x, y, enemyData.width, enemyData.height * GUI3DLib.widthToHeight, monsterTex, enemyData.GetUVGamePlay(monsterTex));
+		float enemyWidth = enemyData.width;
+		float enemyHeight = enemyData.height * GUI3DLib.widthToHeight;
+		float centerX = x + enemyWidth / 2f;
+		int shadowIndex = enemy.shadowType - 1;
+		GUI3DLib.addPic(centerX - MaterialLib.shadowWidthGamePlay[shadowIndex] / 2f + (float)enemy.shadowOffsetX / 640f * 75f / 85f, y + enemyHeight - (MaterialLib.shadowHeightGamePlay[shadowIndex] / 2f - (float)enemy.shadowOffsetY / 960f * 75f / 85f) / 0.44444f, MaterialLib.shadowWidthGamePlay[shadowIndex], MaterialLib.shadowHeightGamePlay[shadowIndex] / 0.44444f, MaterialLib.shadowMatWithColor, MaterialLib.shadowUV[shadowIndex].x);
+		JO.tmpT.parent = enemyT;
 		ModifyMesh.ChangePivotPoint(CreateRect.tmpMesh, new Vector3(0f, 0f, -1f));
 		JO.tmpT.Translate(0f, 0f, 1f);
-		return transform;
+		return enemyT;
 	}
 
 	
 	public static Texture2D GetMonsterTex(int monsterID)
 	{
-		Texture2D texture2D = ResourcesManager.TextureLoader.Load(monsterID);
-		if (texture2D == null)
+		Texture2D tex = ResourcesManager.TextureLoader.Load(monsterID);
+		if (tex == null)
 		{
 			Watchdog.LogError("Labyrinth_Utility: Null reference from textureLoader when trying to receive monster texture = " + monsterID);
-			texture2D = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+			tex = new Texture2D(1, 1, TextureFormat.RGBA32, false);
 		}
-		return texture2D;
+		return tex;
 	}
 
 	
@@ -859,22 +859,22 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 		Labyrinth.protectedData.currentBattleZoneIndex = Game.runtimeData.currentWaveIndex;
 		this.displayCurrentWaveIndex = new Dictionary<int, int>();
 		this.displayTotalWave = 0;
-		int num = 0;
-		int num2 = 0;
+		int extraWaveCount = 0;
+		int normalWaveCount = 0;
 		this.enemiesIndex = 0;
 		this._enemiesIndexRecond = new int[Game.runtimeData.currentFloor.waves.Count];
 		for (int i = 0; i < Game.runtimeData.currentFloor.waves.Count; i++)
 		{
 			if (!Game.runtimeData.currentFloor.waves[i].isExtra)
 			{
-				this.displayCurrentWaveIndex.Add(i, i + 1 - num);
+				this.displayCurrentWaveIndex.Add(i, i + 1 - extraWaveCount);
 				this.displayTotalWave++;
-				num2++;
+				normalWaveCount++;
 			}
 			else
 			{
-				this.displayCurrentWaveIndex.Add(i, num2);
-				num++;
+				this.displayCurrentWaveIndex.Add(i, normalWaveCount);
+				extraWaveCount++;
 			}
 		}
 		this.InitItem();
