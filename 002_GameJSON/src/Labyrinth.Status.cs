@@ -742,10 +742,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 			monster.width = skinInfoWithSkinId.width;
 			monster.height = skinInfoWithSkinId.height;
 		}
-		width = (float)monster.width * GUILibObject.width * unitWidth;
-		height = (float)monster.height * GUILibObject.width * unitWidth;
+		width = monster.width * GUILibObject.width * unitWidth;
+		height = monster.height * GUILibObject.width * unitWidth;
 		Texture2D monsterTex = Labyrinth.GetMonsterTex(monsterID);
-		return GUILib.addPic(0f, 0f, unitWidth * (float)monster.width * scale, unitWidth * (float)monster.height * GUILibObject.widthToHeight * scale, monsterTex, new Float4(0.5f - (float)monster.width * 85f / (float)monsterTex.width / 2f, 0f, (float)monster.width * 85f / (float)monsterTex.width, (float)monster.height * 85f / (float)monsterTex.height));
+		return GUILib.addPic(0f, 0f, unitWidth * monster.width * scale, unitWidth * monster.height * GUILibObject.widthToHeight * scale, monsterTex, new Float4(0.5f - monster.width * 85f / (float)monsterTex.width / 2f, 0f, monster.width * 85f / (float)monsterTex.width, monster.height * 85f / (float)monsterTex.height));
 	}
 
 	
