@@ -698,19 +698,19 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             else RestoreGameplay.protectedData.errorCode |= 32;
         }
 
-        int throwAwayFlag = 0;
+        int elementChangeIndex = 0;
         for (int s = 0; s < teamSkillsToReference.Count; s++)
         {
             if (PlayerData.partySkills[s] != null)
             {
-                // throwAwayFlag starts at 0 and is only raised inside this branch. It walks the
+                // elementChangeIndex starts at 0 and is only raised inside this branch. It walks the
                 // element change list in order, so a skill already activated in the first pass
                 // reuses that instance instead of being activated again.
-                if (throwAwayFlag < elementCTeamSkillsToReference.Count && elementCTeamSkillsToReference[throwAwayFlag].skillType == teamSkillsToReference[s].skillType
-                  && elementCTeamSkillsToReference[throwAwayFlag].type == teamSkillsToReference[s].type)
+                if (elementChangeIndex < elementCTeamSkillsToReference.Count && elementCTeamSkillsToReference[elementChangeIndex].skillType == teamSkillsToReference[s].skillType
+                  && elementCTeamSkillsToReference[elementChangeIndex].type == teamSkillsToReference[s].type)
                 {
-                    PlayerData.partySkills[s] = tempElementChangePartySkills[throwAwayFlag];
-                    throwAwayFlag++;
+                    PlayerData.partySkills[s] = tempElementChangePartySkills[elementChangeIndex];
+                    elementChangeIndex++;
                 }
                 else
                 {
