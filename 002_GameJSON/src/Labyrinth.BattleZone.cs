@@ -18,10 +18,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       string cropname = string.Empty;
       // The team is snapshot into an array once, so the per-monster lookup below does not
       // enumerate the dictionary repeatedly.
-      Card[] array = ((IEnumerable<Card>) Game.runtimeData.user.currentTeam.cards.Values).ToArray<Card>();
-      Card card = (Card) null;
+      Card[] teamCards = ((IEnumerable<Card>) Game.runtimeData.user.currentTeam.cards.Values).ToArray<Card>();
+      Card helperCard = (Card) null;
       if (Game.runtimeData != null && Game.runtimeData.currentSelectedHelper != null && Game.runtimeData.currentSelectedHelper.helperCard != null)
-        card = Game.runtimeData.currentSelectedHelper.helperCard;
+        helperCard = Game.runtimeData.currentSelectedHelper.helperCard;
       // Only single-width monsters whose overridePic is below 10000 get a rendered icon; the same
       // filter is repeated in the else branch so both paths cover the same set.
       for (int index = 0; index < Labyrinth.LevelPlayerMonster.Count; ++index)
@@ -30,41 +30,41 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         {
           cropname = Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId.ToString() + Labyrinth.LevelPlayerMonster[index].mData.mElement.ToString() + Labyrinth.LevelPlayerMonster[index].cardIcon.card.skinId.ToString();
           RenderTextureController.instance.AddRenderIconData(new RenderTextureController.renderIcon(((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).gameObject, cropname, ((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).transform.parent, false));
-          Card obj = (Card) null;
-          for (int index1 = 0; index1 < array.Length; ++index1)
+          Card matchingCard = (Card) null;
+          for (int index1 = 0; index1 < teamCards.Length; ++index1)
           {
-            if (array[index1] != null && array[index1].monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
+            if (teamCards[index1] != null && teamCards[index1].monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
             {
-              obj = array[index1];
+              matchingCard = teamCards[index1];
               break;
             }
           }
-          if (obj == null && card != null && card.monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
-            obj = card;
-          // Throws if no team card or helper card shares this monster id, because obj stays null.
+          if (matchingCard == null && helperCard != null && helperCard.monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
+            matchingCard = helperCard;
+          // Throws if no team card or helper card shares this monster id, because matchingCard stays null.
           // When the card's own element differs from the displayed element, a second icon copy is
           // rendered under the card's element.
-          if ((int) obj.element != Labyrinth.LevelPlayerMonster[index].mData.mElement)
+          if ((int) matchingCard.element != Labyrinth.LevelPlayerMonster[index].mData.mElement)
           {
-            GameObject gameObject = ((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).gameObject;
-            Labyrinth.LevelPlayerMonster[index].cardIcon.SetFakeBorder(obj.element);
+            GameObject spriteViewGO = ((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).gameObject;
+            Labyrinth.LevelPlayerMonster[index].cardIcon.SetFakeBorder(matchingCard.element);
             // The original sprite view is destroyed here, but its GameObject was captured above
             // and is still cloned below; Destroy takes effect only at the end of the frame, so the
             // clone still copies a live object.
             UnityEngine.Object.Destroy((UnityEngine.Object) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView);
             // The x offset of 8 places the cloned icon away from the visible area; only its render
             // into the texture is used.
-            GameObject go1 = UnityEngine.Object.Instantiate<GameObject>(gameObject, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
+            GameObject go1 = UnityEngine.Object.Instantiate<GameObject>(spriteViewGO, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
             GameObject go2 = UnityEngine.Object.Instantiate<GameObject>(((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.frame_Sprite).gameObject, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
             go2.transform.parent = go1.transform;
             go2.transform.localPosition = new Vector3(-50f, 50f, -30f);
             go2.GetComponent<Renderer>().enabled = true;
-            go1.GetComponent<Renderer>().material = gameObject.GetComponent<Renderer>().material;
-            go1.GetComponent<MeshFilter>().mesh = gameObject.GetComponent<MeshFilter>().mesh;
+            go1.GetComponent<Renderer>().material = spriteViewGO.GetComponent<Renderer>().material;
+            go1.GetComponent<MeshFilter>().mesh = spriteViewGO.GetComponent<MeshFilter>().mesh;
             // Crop names are monsterId, then element, then skinId, concatenated with no separator,
             // e.g. 12 + 3 + 0 gives "1230". The renderer looks up by this exact string, so the
             // else branch must build it the same way.
-            cropname = Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId.ToString() + ((int) obj.element).ToString() + Labyrinth.LevelPlayerMonster[index].cardIcon.card.skinId.ToString();
+            cropname = Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId.ToString() + ((int) matchingCard.element).ToString() + Labyrinth.LevelPlayerMonster[index].cardIcon.card.skinId.ToString();
             RenderTextureController.instance.AddRenderIconData(new RenderTextureController.renderIcon(go1, cropname, (Transform) null, false));
           }
         }
@@ -430,8 +430,8 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     {
       if (Game.runtimeData.currentFloor.stage.scene == Stage.Scene.KOF)
       {
-        Transform transform = ((UnityEngine.Object.Instantiate(Resources.Load("KOFBossWaveKillAll"), new Vector3(2f, -3.6f, -18.4f), Quaternion.identity) as GameObject).transform);
-        transform.parent = RestoreGameplay.gameObjectDestoryEachGameT;
+        Transform effectT = ((UnityEngine.Object.Instantiate(Resources.Load("KOFBossWaveKillAll"), new Vector3(2f, -3.6f, -18.4f), Quaternion.identity) as GameObject).transform);
+        effectT.parent = RestoreGameplay.gameObjectDestoryEachGameT;
       }
     }
   }
@@ -455,10 +455,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       ++this.KillBossHPBarEffectCount;
     if (Game.runtimeData.currentFloor.stage.scene == Stage.Scene.KOF)
     {
-      GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("KOFKillBossHPBar"), new Vector3(0.35f, 0.0f, -18.4f), Quaternion.identity) as GameObject;
-      gameObject.GetComponent<KOFKillBossHPBarEffect>().PlayEffect(this.KillBossHPBarEffectCount);
-      gameObject.transform.parent = RestoreGameplay.gameObjectDestoryEachGameT;
-      gameObject.GetComponentInChildren<KOFSFXPlayer>().CurrentRoundNumber = this.KillBossHPBarEffectCount;
+      GameObject effectGO = UnityEngine.Object.Instantiate(Resources.Load("KOFKillBossHPBar"), new Vector3(0.35f, 0.0f, -18.4f), Quaternion.identity) as GameObject;
+      effectGO.GetComponent<KOFKillBossHPBarEffect>().PlayEffect(this.KillBossHPBarEffectCount);
+      effectGO.transform.parent = RestoreGameplay.gameObjectDestoryEachGameT;
+      effectGO.GetComponentInChildren<KOFSFXPlayer>().CurrentRoundNumber = this.KillBossHPBarEffectCount;
     }
     RestoreGameplay.SaveGame(false);
     this.StartCoroutine(this.KillBossHPBarEffectTimer());
@@ -486,7 +486,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     this.StartCoroutine(this.ClearItem());
     // MoveToNextWave returns false when no wave is left, which leads to Victory once no item
     // remains to pick.
-    bool flag = Game.getInstance().MoveToNextWave();
+    bool hasNextWave = Game.getInstance().MoveToNextWave();
     this.DisabledWaveEffect();
     if (Labyrinth.CurrentWaveSkill != null)
     {
@@ -499,7 +499,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         Labyrinth.instance.WaveSkillIconBase.GetComponent<WaveSkillIconBase>().BaseSurfaceSprite.SetSprite("cover-a");
       }
     }
-    if (flag)
+    if (hasNextWave)
     {
       if (PartyModeManager.GetInstance().isEnabled && PartyModeManager.GetInstance().isPartyModeGamePlay)
       {
