@@ -135,7 +135,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       CoroutineControl.instance.StartCoroutine(InactivatePuzzle.ForceStartLightenLater());
     // gameState 1 is the victory state, so enemy setup and the wave skill are skipped and Victory
     // runs further down.
-    if (RestoreGameplay.gameState != 1)
+    if (RestoreGameplay.gameState != RestoreGameplay.GameState.VICTORY)
     {
       GUI3DLib.changeDepth(5f);
       this.FormEnemy();
@@ -198,7 +198,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     // Restore events are freed after the enemies are formed and before the appear events fire.
     if (RestoreGameplay.isRestoring)
       RestoreGameplay.FreeLoadEvent();
-    if (RestoreGameplay.gameState != 1)
+    if (RestoreGameplay.gameState != RestoreGameplay.GameState.VICTORY)
     {
       if (!RestoreGameplay.isRestoring)
       {
@@ -270,13 +270,13 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     }
     // gameState values: 2 is game over, 1 is victory, 3 is game over with retry disabled. Any
     // other value continues normal play.
-    if (RestoreGameplay.gameState == 2)
+    if (RestoreGameplay.gameState == RestoreGameplay.GameState.GAME_OVER)
       CoroutineControl.instance.StartCoroutine(Labyrinth.instance.GameOver());
-    else if (RestoreGameplay.gameState == 1)
+    else if (RestoreGameplay.gameState == RestoreGameplay.GameState.VICTORY)
     {
       this.Victory();
     }
-    else if (RestoreGameplay.gameState == 3)
+    else if (RestoreGameplay.gameState == RestoreGameplay.GameState.RETRY)
     {
       FloorAttribute.cannotRetry = true;
       CoroutineControl.instance.StartCoroutine(Labyrinth.instance.GameOver());
@@ -524,14 +524,14 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       // flagged to happen after a retry.
       if ((UnityEngine.Object) this.itemToPick == (UnityEngine.Object) null)
       {
-        if (RestoreGameplay.gameState == 0)
+        if (RestoreGameplay.gameState == RestoreGameplay.GameState.WALK)
         {
           RestoreGameplay.useNewEnemy = true;
           this.NextBattleZone(isAsked);
         }
         else
         {
-          if (RestoreGameplay.gameState != 2)
+          if (RestoreGameplay.gameState != RestoreGameplay.GameState.GAME_OVER)
             return;
           Labyrinth.moveToNextWaveAfterRetry = true;
         }
