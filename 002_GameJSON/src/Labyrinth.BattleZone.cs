@@ -19,7 +19,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       // The team is snapshot into an array once, so the per-monster lookup below does not
       // enumerate the dictionary repeatedly.
       Card[] teamCards = ((IEnumerable<Card>) Game.runtimeData.user.currentTeam.cards.Values).ToArray<Card>();
-      Card helperCard = (Card) null;
+      Card helperCard = null;
       if (Game.runtimeData != null && Game.runtimeData.currentSelectedHelper != null && Game.runtimeData.currentSelectedHelper.helperCard != null)
         helperCard = Game.runtimeData.currentSelectedHelper.helperCard;
       // Only single-width monsters whose overridePic is below 10000 get a rendered icon; the same
@@ -30,7 +30,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         {
           cropname = Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId.ToString() + Labyrinth.LevelPlayerMonster[index].mData.mElement.ToString() + Labyrinth.LevelPlayerMonster[index].cardIcon.card.skinId.ToString();
           RenderTextureController.instance.AddRenderIconData(new RenderTextureController.renderIcon(((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).gameObject, cropname, ((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).transform.parent, false));
-          Card matchingCard = (Card) null;
+          Card matchingCard = null;
           for (int index1 = 0; index1 < teamCards.Length; ++index1)
           {
             if (teamCards[index1] != null && teamCards[index1].monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
@@ -145,7 +145,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       {
         bool canRestoreHPManually = false;
         Labyrinth.CurrentWaveSkill.DeActivate(ref canRestoreHPManually);
-        Labyrinth.CurrentWaveSkill = (EnemyAttribute) null;
+        Labyrinth.CurrentWaveSkill = null;
         if ((UnityEngine.Object) Labyrinth.instance.WaveSkillIcon != (UnityEngine.Object) null)
         {
           ((Component) Labyrinth.instance.WaveSkillIcon).gameObject.SetActive(false);
@@ -349,7 +349,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
   private IEnumerator EnemyAttackFromRestore()
   {
-    yield return (object) CoroutineControl.wait1;
+    yield return CoroutineControl.wait1;
     Puzzle.duringPuzzleRoundBeforeCheckDie = true;
     Puzzle.duringPuzzleRound = true;
     this.ProcessPlayerRound();
@@ -372,19 +372,19 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       // The music is paused for the entrance effect, which waits two frames plus about 1.35 s, and
       // resumed afterwards.
       AudioController.bgm.PauseAudio();
-      yield return (object) CoroutineControl.wait0;
-      yield return (object) CoroutineControl.wait0;
+      yield return CoroutineControl.wait0;
+      yield return CoroutineControl.wait0;
       this.PlayKillBossHPBarEffect(true);
       if (!Labyrinth.useSpBossEffect)
       {
-        yield return (object) CoroutineControl.wait0;
+        yield return CoroutineControl.wait0;
         AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.bossAppear), true, false);
         LabyrinthCamera.parent.GetComponent<Animation>().Play();
         if (Game.runtimeData.currentFloor.stage.scene == Stage.Scene.POMPEIICITYB)
           UnityEngine.Object.Instantiate<GameObject>(BriviriaParticleBank.instance.ApperBossEffect2_Prefab, new Vector3(BriviriaParticleBank.instance.EffectPos_T.position.x, BriviriaParticleBank.instance.EffectPos_T.position.y + 0.54f, BriviriaParticleBank.instance.EffectPos_T.position.z), LabyrinthCamera.myT.rotation);
         else
           UnityEngine.Object.Instantiate<GameObject>(BriviriaParticleBank.instance.ApperBossEffect_Prefab, new Vector3(BriviriaParticleBank.instance.EffectPos_T.position.x, BriviriaParticleBank.instance.EffectPos_T.position.y + 0.54f, BriviriaParticleBank.instance.EffectPos_T.position.z), LabyrinthCamera.myT.rotation);
-        yield return (object) new WaitForSeconds(1.35f);
+        yield return new WaitForSeconds(1.35f);
       }
       AudioController.bgm.ResumeAudio();
       switch (Game.runtimeData.currentFloor.stage.scene)
@@ -414,7 +414,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
   public IEnumerator WaitForOthers(float timeInSec)
   {
-    yield return (object) new WaitForSeconds(timeInSec);
+    yield return new WaitForSeconds(timeInSec);
   }
 
   public void PlayBossWaveKillAllEffect()
@@ -467,7 +467,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
   private IEnumerator KillBossHPBarEffectTimer()
   {
     this.KillBossHPBarEffectPlaying = true;
-    yield return (object) new WaitForSeconds(2.5f);
+    yield return new WaitForSeconds(2.5f);
     this.KillBossHPBarEffectPlaying = false;
   }
 
@@ -492,7 +492,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     {
       bool canRestoreHPManually = false;
       Labyrinth.CurrentWaveSkill.DeActivate(ref canRestoreHPManually);
-      Labyrinth.CurrentWaveSkill = (EnemyAttribute) null;
+      Labyrinth.CurrentWaveSkill = null;
       if ((UnityEngine.Object) Labyrinth.instance.WaveSkillIcon != (UnityEngine.Object) null)
       {
         ((Component) Labyrinth.instance.WaveSkillIcon).gameObject.SetActive(false);
