@@ -420,14 +420,14 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
             int damage = (int)-magnitude;
 
-            RestoreGameplay.totalDamageTaken += (int)damage;
+            RestoreGameplay.totalDamageTaken += damage;
 
             if (damage > RestoreGameplay.maxDamageTaken) {
-                RestoreGameplay.maxDamageTaken = (int)damage;
+                RestoreGameplay.maxDamageTaken = damage;
             }
 
             if (damage < RestoreGameplay.minDamageTaken) {
-                RestoreGameplay.minDamageTaken = (int)damage;
+                RestoreGameplay.minDamageTaken = damage;
             }
 
             // A wave index of -1 means no wave is active, so the per-wave arrays are not touched.
