@@ -19,8 +19,8 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 		
 		int enemyCount = BattleZoneEnemy.Count;
 		EnemyInstance target = null;
-		float finalDamage1=0.0f;
-		float finalDamage2=0.0f;
+		float targetDamage=0.0f;
+		float targetHpShare=0.0f;
 		bool isTargetIsPredictDying=false;
 		bool skipDefence= !considerDefence;
 		for(int  i = 0 ; i < enemyCount ; i ++ )
@@ -54,9 +54,9 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 			if(i+1==enemyCount &&target==null)
 			{
 				target=enemyInstance;
-				finalDamage1=finalDamage;
-				finalDamage2=tempPreCurrentHpPercent;
-				DoSingleAttackPredit(finalDamage1,enemyInstance);
+				targetDamage=finalDamage;
+				targetHpShare=tempPreCurrentHpPercent;
+				DoSingleAttackPredit(targetDamage,enemyInstance);
 				return target;
 			}
 			// The first enemy with predicted HP left becomes the baseline the others are compared
@@ -65,8 +65,8 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 			{
 				target=enemyInstance;
 				isTargetIsPredictDying=finalDamage>tempPredictHp?true:false;
-				finalDamage2=tempPreCurrentHpPercent;
-				finalDamage1=finalDamage;
+				targetHpShare=tempPreCurrentHpPercent;
+				targetDamage=finalDamage;
 				continue;
 			}
 			if(isTargetIsPredictDying)
@@ -74,12 +74,12 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 				// Once the current pick would be finished by this hit, only other enemies this hit
 				// also finishes can replace it.
 				if(finalDamage<tempPredictHp)continue;
-				if(finalDamage2<tempPreCurrentHpPercent &&tempPredictHp>0)
+				if(targetHpShare<tempPreCurrentHpPercent &&tempPredictHp>0)
 				{
 					target=enemyInstance;
 					isTargetIsPredictDying=true;
-					finalDamage2=tempPreCurrentHpPercent;
-					finalDamage1=finalDamage;
+					targetHpShare=tempPreCurrentHpPercent;
+					targetDamage=finalDamage;
 					continue;
 				}
 				else
@@ -93,22 +93,22 @@ public partial class Labyrinth : MonoBehaviour , TOSProfiler.IProfilingDelegate{
 				if(finalDamage>tempPredictHp && tempPredictHp>0)
 				{
 					target=enemyInstance;
-					finalDamage2=tempPreCurrentHpPercent;
-					finalDamage1=finalDamage;
+					targetHpShare=tempPreCurrentHpPercent;
+					targetDamage=finalDamage;
 					isTargetIsPredictDying=true;
 					continue;
 				}
-				if(finalDamage2<tempPreCurrentHpPercent &&tempPredictHp>0)
+				if(targetHpShare<tempPreCurrentHpPercent &&tempPredictHp>0)
 				{
 					target=enemyInstance;
-					finalDamage2=tempPreCurrentHpPercent;
-					finalDamage1=finalDamage;
+					targetHpShare=tempPreCurrentHpPercent;
+					targetDamage=finalDamage;
 					isTargetIsPredictDying=false;
 					continue;
 				}
 			}
 		}
-		DoSingleAttackPredit(finalDamage1,target);
+		DoSingleAttackPredit(targetDamage,target);
 		return target;
 	}
 
