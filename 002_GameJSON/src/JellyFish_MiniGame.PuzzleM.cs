@@ -442,10 +442,10 @@ public partial class JellyFish_MiniGame
                     // having more entries than the spells issued in one move.
                     while (true)
                     {
-                        int tmpindex = RandLib.Range(0, touchedBlock.Count, 4);
-                        if (!SpellIndex.Contains(touchedBlock[tmpindex].index))
+                        int randomIndex = RandLib.Range(0, touchedBlock.Count, 4);
+                        if (!SpellIndex.Contains(touchedBlock[randomIndex].index))
                         {
-                            SpellIndex.Add(touchedBlock[tmpindex].index);
+                            SpellIndex.Add(touchedBlock[randomIndex].index);
                             SpellType.Add(i);
                             break;
                         }
@@ -484,10 +484,10 @@ public partial class JellyFish_MiniGame
                 puzzleGemsByCol[touchedBlock[i].xIndex].Add(touchedBlock[i].puzzleGemM);
 
                 //Spell 설정
-                int tmpCounter = SpellIndex.IndexOf(touchedBlock[i].index);
-                if (tmpCounter != -1)
+                int spellSlot = SpellIndex.IndexOf(touchedBlock[i].index);
+                if (spellSlot != -1)
                 {
-                    touchedBlock[i].puzzleGemM.ChangeGem(SpellType[tmpCounter], true);
+                    touchedBlock[i].puzzleGemM.ChangeGem(SpellType[spellSlot], true);
                 }
                 else
                     touchedBlock[i].puzzleGemM.ChangeGem(GemType.RandomVal, false);
@@ -573,13 +573,13 @@ public partial class JellyFish_MiniGame
                 if (isChecked[i])
                     continue;
 
-                int[] tmpArray = GetConsecurtiveBlock(new int[] {i});
+                int[] chain = GetConsecurtiveBlock(new int[] {i});
 
-                for (int j = 0; j < tmpArray.Length; j++)
-                    isChecked[tmpArray[j]] = true;
+                for (int j = 0; j < chain.Length; j++)
+                    isChecked[chain[j]] = true;
 
-                if (tmpArray.Length > maxArray.Length)
-                    maxArray = tmpArray;
+                if (chain.Length > maxArray.Length)
+                    maxArray = chain;
             }
 
             if (maxArray.Length <= 2)
@@ -716,12 +716,12 @@ public partial class JellyFish_MiniGame
             if (cnt == 1)
                 return GetConsecurtiveBlock(ArrayLib.Add(startPos, nextIndex[0]));
 
-            int[][] tmpArray = new int[2][];
+            int[][] candidateChains = new int[2][];
 
-            tmpArray[0] = GetConsecurtiveBlock(ArrayLib.Add(startPos, nextIndex[0]));
-            tmpArray[1] = GetConsecurtiveBlock(ArrayLib.Add(startPos, nextIndex[1]));
+            candidateChains[0] = GetConsecurtiveBlock(ArrayLib.Add(startPos, nextIndex[0]));
+            candidateChains[1] = GetConsecurtiveBlock(ArrayLib.Add(startPos, nextIndex[1]));
 
-            return (tmpArray[0].Length > tmpArray[1].Length) ? tmpArray[0] : tmpArray[1];
+            return (candidateChains[0].Length > candidateChains[1].Length) ? candidateChains[0] : candidateChains[1];
         }
     }
 }
