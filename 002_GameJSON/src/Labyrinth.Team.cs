@@ -206,15 +206,15 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             }
 
             int runeTeamIndex = 0;
-            int helperSlot = 0;
+            int slotOffset = 0;
             for (int i = 0; i < LevelPlayerMonster.Count; i++)
             {
                 // Walks every slot this monster covers: a monster with widthPortion 2 at _team 1
-                // reads runes at indexes 1 and 2. The loop runs until helperSlot equals
+                // reads runes at indexes 1 and 2. The loop runs until slotOffset equals
                 // widthPortion, so a widthPortion of 0 would never stop.
-                for (; helperSlot != LevelPlayerMonster[i].mData.widthPortion; helperSlot++)
+                for (; slotOffset != LevelPlayerMonster[i].mData.widthPortion; slotOffset++)
                 {
-                    runeTeamIndex = LevelPlayerMonster[i]._team + helperSlot;
+                    runeTeamIndex = LevelPlayerMonster[i]._team + slotOffset;
                     if (tempRL[runeTeamIndex] != null)
                     {
                         if (tempRL[runeTeamIndex].extraAttackUpOnEquippedMonster > 0)
@@ -245,7 +245,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
                 }
                 // Resets the per-monster offset so the next monster starts reading from its own
                 // _team slot.
-                helperSlot = 0;
+                slotOffset = 0;
             }
         }
 
