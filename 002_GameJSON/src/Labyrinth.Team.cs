@@ -62,14 +62,14 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             // On the first setup the bar starts full. The HP text is drawn separately from the
             // current values.
             newHPBar.ChangeToInstantly(1);
-            GameObject NHPB_H = new GameObject();
+            GameObject hpBarHolder = new GameObject();
             // The holder sits at the horizontal centre of the screen. The bar is re-parented under
             // it so later moves and scales act from the centre.
-            NHPB_H.transform.position = new Vector3(0.5f * GUILibObject.width, newHPBarT.position.y, newHPBarT.position.z);
-            newHPBarT.parent = NHPB_H.transform;
+            hpBarHolder.transform.position = new Vector3(0.5f * GUILibObject.width, newHPBarT.position.y, newHPBarT.position.z);
+            newHPBarT.parent = hpBarHolder.transform;
             // From here newHPBarT refers to the centred holder, not the bar itself.
             newHPBarT = newHPBarT.parent;
-            NHPB_H.transform.parent = RestoreGameplay.gameObjectDisableEachGameT;
+            hpBarHolder.transform.parent = RestoreGameplay.gameObjectDisableEachGameT;
             GUILibObject.currentGUILayer = -1;
             GUILib.addJText(0, 0.41944F, 0.92f, 0.026F, "0", -1, TextAnchor.UpperRight);
             playerHP_JText = GUILibObject.tmpJText;
