@@ -31,11 +31,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
           cropname = Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId.ToString() + Labyrinth.LevelPlayerMonster[index].mData.mElement.ToString() + Labyrinth.LevelPlayerMonster[index].cardIcon.card.skinId.ToString();
           RenderTextureController.instance.AddRenderIconData(new RenderTextureController.renderIcon(((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).gameObject, cropname, ((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView).transform.parent, false));
           Card matchingCard = null;
-          for (int index1 = 0; index1 < teamCards.Length; ++index1)
+          for (int cardIndex = 0; cardIndex < teamCards.Length; ++cardIndex)
           {
-            if (teamCards[index1] != null && teamCards[index1].monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
+            if (teamCards[cardIndex] != null && teamCards[cardIndex].monsterId == Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId)
             {
-              matchingCard = teamCards[index1];
+              matchingCard = teamCards[cardIndex];
               break;
             }
           }
@@ -54,18 +54,18 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             UnityEngine.Object.Destroy((UnityEngine.Object) Labyrinth.LevelPlayerMonster[index].cardIcon.cardIconSpriteView);
             // The x offset of 8 places the cloned icon away from the visible area; only its render
             // into the texture is used.
-            GameObject go1 = UnityEngine.Object.Instantiate<GameObject>(spriteViewGO, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
-            GameObject go2 = UnityEngine.Object.Instantiate<GameObject>(((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.frame_Sprite).gameObject, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
-            go2.transform.parent = go1.transform;
-            go2.transform.localPosition = new Vector3(-50f, 50f, -30f);
-            go2.GetComponent<Renderer>().enabled = true;
-            go1.GetComponent<Renderer>().material = spriteViewGO.GetComponent<Renderer>().material;
-            go1.GetComponent<MeshFilter>().mesh = spriteViewGO.GetComponent<MeshFilter>().mesh;
+            GameObject iconCopyGO = UnityEngine.Object.Instantiate<GameObject>(spriteViewGO, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
+            GameObject frameCopyGO = UnityEngine.Object.Instantiate<GameObject>(((Component) Labyrinth.LevelPlayerMonster[index].cardIcon.frame_Sprite).gameObject, new Vector3(8f, 0.0f, 0.0f), Quaternion.Euler(Vector3.zero));
+            frameCopyGO.transform.parent = iconCopyGO.transform;
+            frameCopyGO.transform.localPosition = new Vector3(-50f, 50f, -30f);
+            frameCopyGO.GetComponent<Renderer>().enabled = true;
+            iconCopyGO.GetComponent<Renderer>().material = spriteViewGO.GetComponent<Renderer>().material;
+            iconCopyGO.GetComponent<MeshFilter>().mesh = spriteViewGO.GetComponent<MeshFilter>().mesh;
             // Crop names are monsterId, then element, then skinId, concatenated with no separator,
             // e.g. 12 + 3 + 0 gives "1230". The renderer looks up by this exact string, so the
             // else branch must build it the same way.
             cropname = Labyrinth.LevelPlayerMonster[index].cardIcon.card.monsterId.ToString() + ((int) matchingCard.element).ToString() + Labyrinth.LevelPlayerMonster[index].cardIcon.card.skinId.ToString();
-            RenderTextureController.instance.AddRenderIconData(new RenderTextureController.renderIcon(go1, cropname, (Transform) null, false));
+            RenderTextureController.instance.AddRenderIconData(new RenderTextureController.renderIcon(iconCopyGO, cropname, (Transform) null, false));
           }
         }
       }
@@ -85,11 +85,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
       {
         foreach (Wave wave in Game.runtimeData.currentFloor.waves)
         {
-          foreach (Enemy current in wave.enemies)
+          foreach (Enemy enemy in wave.enemies)
           {
-            if (current.monsterId > 0 && current.positionType != 0)
+            if (enemy.monsterId > 0 && enemy.positionType != 0)
             {
-              CardIcon cardIcon = CardIcon.Create(new Card(current.monsterId, 1, 1, 0, 0, 0, 0, false, 0), (Transform) null);
+              CardIcon cardIcon = CardIcon.Create(new Card(enemy.monsterId, 1, 1, 0, 0, 0, 0, false, 0), (Transform) null);
               // Enemy icons are keyed by monsterId alone, unlike player icons, which also carry
               // element and skin.
               cropname = cardIcon.card.monsterId.ToString();
