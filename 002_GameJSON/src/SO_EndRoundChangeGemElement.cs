@@ -111,44 +111,44 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 
 	private int[] GetPuzzleGemIndex()
 	{
-		int num = 0;
-		int num2 = ((Puzzle.vertLineCount > 6) ? 3 : 0);
-		int num3 = 1000;
-		int num4 = 6;
-		if (num < 0)
+		int columnStart = 0;
+		int rowStart = ((Puzzle.vertLineCount > 6) ? 3 : 0);
+		int rowEnd = 1000;
+		int columnEnd = 6;
+		if (columnStart < 0)
 		{
-			num = 0;
+			columnStart = 0;
 		}
-		if (num2 < 0)
+		if (rowStart < 0)
 		{
-			num2 = 0;
+			rowStart = 0;
 		}
-		if (num4 > 6)
+		if (columnEnd > 6)
 		{
-			num4 = 6;
+			columnEnd = 6;
 		}
-		if (num3 > Puzzle.vertLineCount)
+		if (rowEnd > Puzzle.vertLineCount)
 		{
-			num3 = Puzzle.vertLineCount;
+			rowEnd = Puzzle.vertLineCount;
 		}
-		if (num > num4)
+		if (columnStart > columnEnd)
 		{
-			num = num4;
+			columnStart = columnEnd;
 		}
-		if (num2 > num3)
+		if (rowStart > rowEnd)
 		{
-			num2 = num3;
+			rowStart = rowEnd;
 		}
-		int[] array = new int[(num4 - num) * (num3 - num2)];
-		int num5 = 0;
-		for (int i = num; i < num4; i++)
+		int[] indices = new int[(columnEnd - columnStart) * (rowEnd - rowStart)];
+		int filled = 0;
+		for (int i = columnStart; i < columnEnd; i++)
 		{
-			for (int j = num2; j < num3; j++)
+			for (int j = rowStart; j < rowEnd; j++)
 			{
-				array[num5++] = j * 6 + i;
+				indices[filled++] = j * 6 + i;
 			}
 		}
-		return array;
+		return indices;
 	}
 
 	private int[] GetPuzzleGemIndex2()
@@ -162,16 +162,16 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 				num++;
 			}
 		}
-		int[] array = new int[puzzleGemIndex.Length - num];
+		int[] changeableIndices = new int[puzzleGemIndex.Length - num];
 		num = 0;
 		for (int j = 0; j < puzzleGemIndex.Length; j++)
 		{
 			if (Puzzle.instance.puzzleGems[puzzleGemIndex[j]].cannotBeChangedBySkill.isFalse)
 			{
-				array[num++] = puzzleGemIndex[j];
+				changeableIndices[num++] = puzzleGemIndex[j];
 			}
 		}
-		return array;
+		return changeableIndices;
 	}
 
 	public void CountPuzzleGemIndex()
@@ -191,7 +191,7 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 		}
 		// These -1 to -4 values let gems of any listed colour pass the filter instead of only the
 		// gem matching _specificElement.
-		int[] specValueArray2 = new int[4]
+		int[] specValues = new int[4]
 		{
 			-1,
 			-2,
@@ -204,67 +204,67 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 		// many gems of it to itself.
 		case -2:
 		{
-			int[] array3 = new int[7];
-			int num2 = 0;
-			int num3 = 0;
-			List<int> list2 = new List<int>();
+			int[] elementCounts = new int[7];
+			int mostCount = 0;
+			int mostElement = 0;
+			List<int> mostElements = new List<int>();
 			for (int j = 0; j < Puzzle.protectedInstance.puzzleGems.Length; j++)
 			{
 				if (Puzzle.protectedInstance.puzzleGems[j].element != 6)
 				{
 					// Colour values are used as indices into a 7-slot array, so they must lie in 0
 					// to 6.
-					array3[Puzzle.protectedInstance.puzzleGems[j].element]++;
-					if (array3[Puzzle.protectedInstance.puzzleGems[j].element] > num2)
+					elementCounts[Puzzle.protectedInstance.puzzleGems[j].element]++;
+					if (elementCounts[Puzzle.protectedInstance.puzzleGems[j].element] > mostCount)
 					{
-						num2 = array3[Puzzle.protectedInstance.puzzleGems[j].element];
-						num3 = Puzzle.protectedInstance.puzzleGems[j].element;
-						list2 = new List<int>();
-						list2.Add(Puzzle.protectedInstance.puzzleGems[j].element);
+						mostCount = elementCounts[Puzzle.protectedInstance.puzzleGems[j].element];
+						mostElement = Puzzle.protectedInstance.puzzleGems[j].element;
+						mostElements = new List<int>();
+						mostElements.Add(Puzzle.protectedInstance.puzzleGems[j].element);
 					}
-					else if (array3[Puzzle.protectedInstance.puzzleGems[j].element] == num2)
+					else if (elementCounts[Puzzle.protectedInstance.puzzleGems[j].element] == mostCount)
 					{
-						list2.Add(Puzzle.protectedInstance.puzzleGems[j].element);
+						mostElements.Add(Puzzle.protectedInstance.puzzleGems[j].element);
 					}
 				}
 			}
-			_toElement = num3;
-			if (list2.Count > 1)
+			_toElement = mostElement;
+			if (mostElements.Count > 1)
 			{
-				_toElement = list2[RandLib.Range(0, list2.Count)];
+				_toElement = mostElements[RandLib.Range(0, mostElements.Count)];
 			}
-			_amount = num2;
+			_amount = mostCount;
 			_element = new int[1] { _toElement };
 			break;
 		}
 		// Same as -2 but colour 6 is counted too.
 		case -3:
 		{
-			int[] array = new int[7];
-			int num = 0;
-			int num4 = 0;
-			List<int> list = new List<int>();
+			int[] elementCounts = new int[7];
+			int mostCount = 0;
+			int mostElement = 0;
+			List<int> mostElements = new List<int>();
 			for (int i = 0; i < Puzzle.protectedInstance.puzzleGems.Length; i++)
 			{
-				array[Puzzle.protectedInstance.puzzleGems[i].element]++;
-				if (array[Puzzle.protectedInstance.puzzleGems[i].element] > num)
+				elementCounts[Puzzle.protectedInstance.puzzleGems[i].element]++;
+				if (elementCounts[Puzzle.protectedInstance.puzzleGems[i].element] > mostCount)
 				{
-					num = array[Puzzle.protectedInstance.puzzleGems[i].element];
-					num4 = Puzzle.protectedInstance.puzzleGems[i].element;
-					list = new List<int>();
-					list.Add(Puzzle.protectedInstance.puzzleGems[i].element);
+					mostCount = elementCounts[Puzzle.protectedInstance.puzzleGems[i].element];
+					mostElement = Puzzle.protectedInstance.puzzleGems[i].element;
+					mostElements = new List<int>();
+					mostElements.Add(Puzzle.protectedInstance.puzzleGems[i].element);
 				}
-				else if (array[Puzzle.protectedInstance.puzzleGems[i].element] == num)
+				else if (elementCounts[Puzzle.protectedInstance.puzzleGems[i].element] == mostCount)
 				{
-					list.Add(Puzzle.protectedInstance.puzzleGems[i].element);
+					mostElements.Add(Puzzle.protectedInstance.puzzleGems[i].element);
 				}
 			}
-			_toElement = num4;
-			if (list.Count > 1)
+			_toElement = mostElement;
+			if (mostElements.Count > 1)
 			{
-				_toElement = list[RandLib.Range(0, list.Count)];
+				_toElement = mostElements[RandLib.Range(0, mostElements.Count)];
 			}
-			_amount = num;
+			_amount = mostCount;
 			_element = new int[1] { _toElement };
 			break;
 		}
@@ -277,27 +277,27 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 			return;
 		}
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement));
-		int[] array4 = puzzleGemIndex.ToArray();
-		List<int>[] array5 = new List<int>[6];
+		int[] gemIndices = puzzleGemIndex.ToArray();
+		List<int>[] orderBuckets = new List<int>[6];
 		for (int k = 0; k < 6; k++)
 		{
-			array5[k] = new List<int>();
+			orderBuckets[k] = new List<int>();
 		}
-		List<int> list3 = new List<int>();
+		List<int> changeIndices = new List<int>();
 		int num5 = _amount;
-		for (int l = 0; l < array4.Length; l++)
+		for (int l = 0; l < gemIndices.Length; l++)
 		{
-			int num6 = System.Array.IndexOf(_element, Puzzle.instance.puzzleGems[array4[l]].element);
-			if (num6 != -1 && (_specificElement == Puzzle.instance.puzzleGems[array4[l]].element || System.Array.IndexOf(specValueArray2, _specificElement) != -1))
+			int elementSlot = System.Array.IndexOf(_element, Puzzle.instance.puzzleGems[gemIndices[l]].element);
+			if (elementSlot != -1 && (_specificElement == Puzzle.instance.puzzleGems[gemIndices[l]].element || System.Array.IndexOf(specValues, _specificElement) != -1))
 			{
-				RaceGemStatus status = Puzzle.instance.puzzleGems[array4[l]].GetStatus<RaceGemStatus>();
+				RaceGemStatus status = Puzzle.instance.puzzleGems[gemIndices[l]].GetStatus<RaceGemStatus>();
 				// A race set skips gems that already hold that race.
 				if (_race == 0 || status == null || status.GetRace() != _race)
 				{
-					array5[_order[num6]].Add(array4[l]);
+					orderBuckets[_order[elementSlot]].Add(gemIndices[l]);
 				}
 			}
-			if (_amount == 0 && Puzzle.instance.puzzleGems[array4[l]].element == _toElement)
+			if (_amount == 0 && Puzzle.instance.puzzleGems[gemIndices[l]].element == _toElement)
 			{
 				num5++;
 			}
@@ -307,44 +307,44 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 			_amount = num5;
 			num5 = 0;
 		}
-		for (int num7 = 5; num7 >= 0; num7--)
+		for (int order = 5; order >= 0; order--)
 		{
-			if (list3.Count == _amount)
+			if (changeIndices.Count == _amount)
 			{
 				break;
 			}
-			if (array5[num7].Count == 0)
+			if (orderBuckets[order].Count == 0)
 			{
 				continue;
 			}
 			// With level 2 on, the search stops at the first bucket holding no level 1 gem.
 			if (_changeLv2)
 			{
-				bool flag = true;
-				for (int m = 0; m < array5[num7].Count; m++)
+				bool noLv1Gem = true;
+				for (int m = 0; m < orderBuckets[order].Count; m++)
 				{
-					if (Puzzle.protectedInstance.puzzleGems[array5[num7][m]].gemLv == 1)
+					if (Puzzle.protectedInstance.puzzleGems[orderBuckets[order][m]].gemLv == 1)
 					{
-						flag = false;
+						noLv1Gem = false;
 					}
 				}
-				if (flag)
+				if (noLv1Gem)
 				{
 					break;
 				}
 			}
-			int num8 = _amount - list3.Count;
-			int[] array6 = RandLib.Shuffle(array5[num7], num8);
+			int needed = _amount - changeIndices.Count;
+			int[] picked = RandLib.Shuffle(orderBuckets[order], needed);
 			// Reshuffles until the first pick is not level 2; this loops for as long as the draw
 			// keeps starting with a level 2 gem.
-			while (_specificElement != -4 && num8 > 0 && _changeLv2 && Puzzle.protectedInstance.puzzleGems[array6[0]].gemLv == 2)
+			while (_specificElement != -4 && needed > 0 && _changeLv2 && Puzzle.protectedInstance.puzzleGems[picked[0]].gemLv == 2)
 			{
-				array6 = RandLib.Shuffle(array5[num7], num8);
+				picked = RandLib.Shuffle(orderBuckets[order], needed);
 			}
-			for (int n = 0; n < array6.Length; n++)
+			for (int n = 0; n < picked.Length; n++)
 			{
-				list3.Add(array6[n]);
-				puzzleGemIndex.Remove(array6[n]);
+				changeIndices.Add(picked[n]);
+				puzzleGemIndex.Remove(picked[n]);
 			}
 		}
 		// A derived amount is reset so the next round recounts.
@@ -352,7 +352,7 @@ public partial class SO_EndRoundChangeGemElement : SkillOutcome
 		{
 			_amount = 0;
 		}
-		Puzzle.SkillChangeNotHide(list3.ToArray());
-		Puzzle.SkillChangeElement(list3.ToArray(), _toElement, _changeLv2, list3.Count, 4, removeCounter: true, addRaceGemStatusImmediately: true, _race, isRandomGemColor: false);
+		Puzzle.SkillChangeNotHide(changeIndices.ToArray());
+		Puzzle.SkillChangeElement(changeIndices.ToArray(), _toElement, _changeLv2, changeIndices.Count, 4, removeCounter: true, addRaceGemStatusImmediately: true, _race, isRandomGemColor: false);
 	}
 }
