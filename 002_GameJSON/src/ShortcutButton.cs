@@ -89,8 +89,8 @@ public class ShortcutButton : MonoBehaviour
                     "time", PULSE_TIME,
                     "onupdate", delegate (object newVal)
                     {
-                        float num = (float)newVal;
-                        button.transform.localScale = Vector3.one * num;
+                        float scale = (float)newVal;
+                        button.transform.localScale = Vector3.one * scale;
                     }
                 )
             );
@@ -114,8 +114,8 @@ public class ShortcutButton : MonoBehaviour
                         "time", PULSE_TIME,
                         "onupdate", delegate (object newVal)
                         {
-                            float num = (float)newVal;
-                            button.transform.localScale = Vector3.one * num;
+                            float scale = (float)newVal;
+                            button.transform.localScale = Vector3.one * scale;
                         }
                     )
                 );
@@ -157,8 +157,8 @@ public class ShortcutButton : MonoBehaviour
                                 "time", PULSE_TIME,
                                 "onupdate", delegate (object newChildVal)
                                 {
-                                    float num2 = (float)newChildVal;
-                                    extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                    float childScale = (float)newChildVal;
+                                    extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                                 }
                             ));
                             iTween.ValueTo(extraGO, iTween.Hash(
@@ -168,8 +168,8 @@ public class ShortcutButton : MonoBehaviour
                                 "time", 0.05f,
                                 "onupdate", delegate (object newChildVal)
                                 {
-                                    float num2 = (float)newChildVal;
-                                    extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                    float childScale = (float)newChildVal;
+                                    extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                                 },
                                 "oncomplete", delegate (object newerVal)
                                 {
@@ -184,8 +184,8 @@ public class ShortcutButton : MonoBehaviour
                                             "time", 0.05f,
                                             "onupdate", delegate (object newVal)
                                             {
-                                                float num = (float)newVal;
-                                                button.transform.localScale = Vector3.one * num;
+                                                float scale = (float)newVal;
+                                                button.transform.localScale = Vector3.one * scale;
                                             },
                                             "oncomplete", delegate (object newVal)
                                             {
@@ -216,8 +216,8 @@ public class ShortcutButton : MonoBehaviour
                                 "time", 0.05f,
                                 "onupdate", delegate (object newVal)
                                 {
-                                    float num = (float)newVal;
-                                    button.transform.localScale = Vector3.one * num;
+                                    float scale = (float)newVal;
+                                    button.transform.localScale = Vector3.one * scale;
                                 }
                             )
                         );
@@ -227,8 +227,8 @@ public class ShortcutButton : MonoBehaviour
                             "time", PULSE_TIME,
                             "onupdate", delegate (object newChildVal)
                             {
-                                float num2 = (float)newChildVal;
-                                extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                float childScale = (float)newChildVal;
+                                extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                             }
                         ));
                         iTween.ValueTo(extraGO, iTween.Hash(
@@ -238,8 +238,8 @@ public class ShortcutButton : MonoBehaviour
                             "time", 0.05f,
                             "onupdate", delegate (object newChildVal)
                             {
-                                float num2 = (float)newChildVal;
-                                extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                float childScale = (float)newChildVal;
+                                extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                             }
                         ));
                     }
@@ -254,8 +254,8 @@ public class ShortcutButton : MonoBehaviour
                         "time", 0.05f,
                         "onupdate", delegate (object newVal)
                         {
-                            float num = (float)newVal;
-                            button.transform.localScale = Vector3.one * num;
+                            float scale = (float)newVal;
+                            button.transform.localScale = Vector3.one * scale;
                         }
                     )
                 );
@@ -301,8 +301,8 @@ public class ShortcutButton : MonoBehaviour
                             "time", PULSE_TIME,
                             "onupdate", delegate (object newChildVal)
                             {
-                                float num2 = (float)newChildVal;
-                                extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                float childScale = (float)newChildVal;
+                                extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                             }
                         ));
                         iTween.ValueTo(extraGO, iTween.Hash(
@@ -312,8 +312,8 @@ public class ShortcutButton : MonoBehaviour
                             "time", 0.05f,
                             "onupdate", delegate (object newChildVal)
                             {
-                                float num2 = (float)newChildVal;
-                                extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                float childScale = (float)newChildVal;
+                                extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                             },
                             "oncomplete", delegate (object newerVal)
                             {
@@ -325,8 +325,8 @@ public class ShortcutButton : MonoBehaviour
                                         "time", 0.05f,
                                         "onupdate", delegate (object newVal)
                                         {
-                                            float num = (float)newVal;
-                                            button.transform.localScale = Vector3.one * num;
+                                            float scale = (float)newVal;
+                                            button.transform.localScale = Vector3.one * scale;
                                         }
                                     )
                                 );
@@ -359,8 +359,8 @@ public class ShortcutButton : MonoBehaviour
                         "time", PULSE_TIME,
                         "onupdate", delegate (object newChildVal)
                         {
-                            float num2 = (float)newChildVal;
-                            extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                            float childScale = (float)newChildVal;
+                            extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                         }
                     ));
                     iTween.ValueTo(extraGO, iTween.Hash(
@@ -370,8 +370,8 @@ public class ShortcutButton : MonoBehaviour
                         "time", 0.05f,
                         "onupdate", delegate (object newChildVal)
                         {
-                            float num2 = (float)newChildVal;
-                            extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                            float childScale = (float)newChildVal;
+                            extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                         },
                         "oncomplete", delegate (object newerVal)
                         {
@@ -387,8 +387,8 @@ public class ShortcutButton : MonoBehaviour
                                     "time", 0.05f,
                                     "onupdate", delegate (object newVal)
                                     {
-                                        float num = (float)newVal;
-                                        button.transform.localScale = Vector3.one * num;
+                                        float scale = (float)newVal;
+                                        button.transform.localScale = Vector3.one * scale;
                                     }
                                 )
                             );
@@ -759,8 +759,8 @@ public class ShortcutButton : MonoBehaviour
                                         "time", PULSE_TIME,
                                         "onupdate", delegate (object newChildVal)
                                         {
-                                            float num2 = (float)newChildVal;
-                                            extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                            float childScale = (float)newChildVal;
+                                            extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                                         }
                                     ));
                                     iTween.ValueTo(extraGO, iTween.Hash(
@@ -770,8 +770,8 @@ public class ShortcutButton : MonoBehaviour
                                         "time", 0.05f,
                                         "onupdate", delegate (object newChildVal)
                                         {
-                                            float num2 = (float)newChildVal;
-                                            extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                            float childScale = (float)newChildVal;
+                                            extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                                         },
                                         "oncomplete", delegate (object newerVal)
                                         {
@@ -783,8 +783,8 @@ public class ShortcutButton : MonoBehaviour
                                                     "time", 0.05f,
                                                     "onupdate", delegate (object newVal)
                                                     {
-                                                        float num = (float)newVal;
-                                                        button.transform.localScale = Vector3.one * num;
+                                                        float scale = (float)newVal;
+                                                        button.transform.localScale = Vector3.one * scale;
                                                     }
                                                 )
                                             );
@@ -841,8 +841,8 @@ public class ShortcutButton : MonoBehaviour
                                 "time", PULSE_TIME,
                                 "onupdate", delegate (object newChildVal)
                                 {
-                                    float num2 = (float)newChildVal;
-                                    extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                    float childScale = (float)newChildVal;
+                                    extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                                 }
                             ));
                             iTween.ValueTo(extraGO, iTween.Hash(
@@ -852,8 +852,8 @@ public class ShortcutButton : MonoBehaviour
                                 "time", 0.05f,
                                 "onupdate", delegate (object newChildVal)
                                 {
-                                    float num2 = (float)newChildVal;
-                                    extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                    float childScale = (float)newChildVal;
+                                    extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                                 }
                             ));
                         };
@@ -882,8 +882,8 @@ public class ShortcutButton : MonoBehaviour
                                         "time", PULSE_TIME,
                                         "onupdate", delegate (object newVal)
                                         {
-                                            float num = (float)newVal;
-                                            button.transform.localScale = Vector3.one * num;
+                                            float scale = (float)newVal;
+                                            button.transform.localScale = Vector3.one * scale;
                                         },
                                         "oncomplete", delegate (object newVal)
                                         {
@@ -952,8 +952,8 @@ public class ShortcutButton : MonoBehaviour
                                                                 "time", PULSE_TIME,
                                                                 "onupdate", delegate (object newChildVal)
                                                                 {
-                                                                    float num2 = (float)newChildVal;
-                                                                    extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                                                    float childScale = (float)newChildVal;
+                                                                    extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                                                                 }
                                                             ));
                                                             iTween.ValueTo(extraGO, iTween.Hash(
@@ -963,8 +963,8 @@ public class ShortcutButton : MonoBehaviour
                                                                 "time", 0.05f,
                                                                 "onupdate", delegate (object newChildVal)
                                                                 {
-                                                                    float num2 = (float)newChildVal;
-                                                                    extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                                                    float childScale = (float)newChildVal;
+                                                                    extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                                                                 },
                                                                 "oncomplete", delegate (object newerVal)
                                                                 {
@@ -976,8 +976,8 @@ public class ShortcutButton : MonoBehaviour
                                                                             "time", 0.05f,
                                                                             "onupdate", delegate (object newestVal)
                                                                             {
-                                                                                float num = (float)newestVal;
-                                                                                button.transform.localScale = Vector3.one * num;
+                                                                                float scale = (float)newestVal;
+                                                                                button.transform.localScale = Vector3.one * scale;
                                                                             }
                                                                         )
                                                                     );
@@ -1021,8 +1021,8 @@ public class ShortcutButton : MonoBehaviour
                                                         "time", PULSE_TIME,
                                                         "onupdate", delegate (object newChildVal)
                                                         {
-                                                            float num2 = (float)newChildVal;
-                                                            extraGO.transform.localScale = new Vector3(num2, extraGO.transform.localScale.y, num2);
+                                                            float childScale = (float)newChildVal;
+                                                            extraGO.transform.localScale = new Vector3(childScale, extraGO.transform.localScale.y, childScale);
                                                         },
                                                         "oncomplete", delegate (object newerChildVal)
                                                         {
@@ -1035,8 +1035,8 @@ public class ShortcutButton : MonoBehaviour
                                                         "time", 0.05f,
                                                         "onupdate", delegate (object newChildVal)
                                                         {
-                                                            float num2 = (float)newChildVal;
-                                                            extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, num2, extraGO.transform.localScale.z);
+                                                            float childScale = (float)newChildVal;
+                                                            extraGO.transform.localScale = new Vector3(extraGO.transform.localScale.x, childScale, extraGO.transform.localScale.z);
                                                         }
                                                     ));
                                                 }
