@@ -38,8 +38,7 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 		this._excludeLeader = excludeLeader;
 		this._excludeHelper = excludeHelper;
 		this._isSpecificMonsters = isSpecificMonsters || monsterIds != null;
-		bool flag = specificMonsterIds == null;
-		if (flag)
+		if (specificMonsterIds == null)
 		{
 			specificMonsterIds = new int[0];
 		}
@@ -49,29 +48,24 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 	protected override void _Activate()
 	{
 		PlayerMonsterInstance[] validPlayerMonster = base.GetValidPlayerMonster(this._cardIDs, this._excludeLeader, this._excludeHelper, null);
-		bool flag = validPlayerMonster.Length != 0 && validPlayerMonster[0] != null;
-		if (flag)
+		if (validPlayerMonster.Length != 0 && validPlayerMonster[0] != null)
 		{
 			// If no monster qualifies, the element kept from earlier use is applied.
 			this._element = validPlayerMonster[0].mData.mElement;
 		}
-		bool flag2 = this._element > 0 && this._element < 6;
-		if (flag2)
+		if (this._element > 0 && this._element < 6)
 		{
 			// The source may skip leader or helper, but the targets are taken again without
 			// exclusions.
 			validPlayerMonster = base.GetValidPlayerMonster(this._cardIDs, false, false, null);
 			for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 			{
-				bool flag3 = Array.IndexOf<PlayerMonsterInstance>(validPlayerMonster, Labyrinth.LevelPlayerMonster[i]) != -1 && Labyrinth.LevelPlayerMonster[i].mData.mElement != this._element;
-				if (flag3)
+				if (Array.IndexOf<PlayerMonsterInstance>(validPlayerMonster, Labyrinth.LevelPlayerMonster[i]) != -1 && Labyrinth.LevelPlayerMonster[i].mData.mElement != this._element)
 				{
-					bool isSpecificMonsters = this._isSpecificMonsters;
-					if (isSpecificMonsters)
+					if (this._isSpecificMonsters)
 					{
 						// With specific monsters set, only matching monster ids change element.
-						bool flag4 = this._specificMonsterIds.Contains(Labyrinth.LevelPlayerMonster[i].mData.mData.monsterId);
-						if (flag4)
+						if (this._specificMonsterIds.Contains(Labyrinth.LevelPlayerMonster[i].mData.mData.monsterId))
 						{
 							Labyrinth.LevelPlayerMonster[i].mData.mElement = this._element;
 							Labyrinth.LevelPlayerMonster[i].mText.fixedColor = this._element;
@@ -91,29 +85,22 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 
 	protected override Card[] _GetNewTeamIfActivate(Card[] cards, int[] cardIDs)
 	{
-		bool flag = cardIDs != null;
-		if (flag)
+		if (cardIDs != null)
 		{
 			for (int i = 0; i < cards.Length; i++)
 			{
-				bool flag2 = cards[i] == null;
-				if (!flag2)
+				if (cards[i] != null)
 				{
 					// Slot 0 is the leader and slot 5 the helper in the card array.
-					bool flag3 = this._excludeLeader && i == 0;
-					if (!flag3)
+					if (!(this._excludeLeader && i == 0))
 					{
-						bool flag4 = !this._excludeHelper || i != 5;
-						if (flag4)
+						if (!this._excludeHelper || i != 5)
 						{
-							bool flag5 = cardIDs.Contains(cards[i].cardId);
-							if (flag5)
+							if (cardIDs.Contains(cards[i].cardId))
 							{
-								bool isSpecificMonsters = this._isSpecificMonsters;
-								if (isSpecificMonsters)
+								if (this._isSpecificMonsters)
 								{
-									bool flag6 = this._specificMonsterIds.Contains(Labyrinth.LevelPlayerMonster[i].mData.mData.monsterId);
-									if (flag6)
+									if (this._specificMonsterIds.Contains(Labyrinth.LevelPlayerMonster[i].mData.mData.monsterId))
 									{
 										this._element = cards[i].attribute;
 									}
@@ -131,19 +118,15 @@ public class ChangeTo1stMonsterElementTS : PartySkill
 				}
 			}
 		}
-		bool flag7 = this._element > 0 && this._element < 6 && cardIDs != null;
-		if (flag7)
+		if (this._element > 0 && this._element < 6 && cardIDs != null)
 		{
 			for (int j = 0; j < cards.Length; j++)
 			{
-				bool flag8 = cards[j] != null && cardIDs.Contains(cards[j].cardId);
-				if (flag8)
+				if (cards[j] != null && cardIDs.Contains(cards[j].cardId))
 				{
-					bool isSpecificMonsters2 = this._isSpecificMonsters;
-					if (isSpecificMonsters2)
+					if (this._isSpecificMonsters)
 					{
-						bool flag9 = this._specificMonsterIds.Contains(cards[j].monsterId);
-						if (flag9)
+						if (this._specificMonsterIds.Contains(cards[j].monsterId))
 						{
 							cards[j].attribute = this._element;
 						}
