@@ -248,7 +248,7 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 		{
 			_actualToElement = _caster.mData.mElement;
 		}
-		List<int> list = new List<int>();
+		List<int> triggerElements = new List<int>();
 		int[] fromElement = _fromElement;
 		for (int i = 0; i < fromElement.Length; i++)
 		{
@@ -262,17 +262,17 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 		// reverse flag is set.
 		for (int j = 1; j <= 6; j++)
 		{
-			bool num = fromElement.Contains(j);
+			bool isTrigger = fromElement.Contains(j);
 			if (_fromElementReverse)
 			{
-				num = !num;
+				isTrigger = !isTrigger;
 			}
-			if (num)
+			if (isTrigger)
 			{
-				list.Add(j);
+				triggerElements.Add(j);
 			}
 		}
-		_actualFromElement = list.ToArray();
+		_actualFromElement = triggerElements.ToArray();
 	}
 
 	public virtual void SetUp(int startX, int startY, int width, int height)
@@ -293,44 +293,44 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 
 	protected virtual MIntArray GetPuzzleGemIndexBase()
 	{
-		int num = _areaStartX;
-		int num2 = _areaStartY;
-		int num3 = _areaEndY;
-		int num4 = _areaEndX;
-		if (num < 0)
+		int columnStart = _areaStartX;
+		int rowStart = _areaStartY;
+		int rowEnd = _areaEndY;
+		int columnEnd = _areaEndX;
+		if (columnStart < 0)
 		{
-			num = 0;
+			columnStart = 0;
 		}
-		if (num2 < 0)
+		if (rowStart < 0)
 		{
-			num2 = 0;
+			rowStart = 0;
 		}
-		if (num4 > 6)
+		if (columnEnd > 6)
 		{
-			num4 = 6;
+			columnEnd = 6;
 		}
-		if (num3 > Puzzle.vertLineCount)
+		if (rowEnd > Puzzle.vertLineCount)
 		{
-			num3 = Puzzle.vertLineCount;
+			rowEnd = Puzzle.vertLineCount;
 		}
-		if (num > num4)
+		if (columnStart > columnEnd)
 		{
-			num = num4;
+			columnStart = columnEnd;
 		}
-		if (num2 > num3)
+		if (rowStart > rowEnd)
 		{
-			num2 = num3;
+			rowStart = rowEnd;
 		}
-		MIntParam[] array = new MIntParam[(num4 - num) * (num3 - num2)];
-		int num5 = 0;
-		for (int i = num; i < num4; i++)
+		MIntParam[] indices = new MIntParam[(columnEnd - columnStart) * (rowEnd - rowStart)];
+		int filled = 0;
+		for (int i = columnStart; i < columnEnd; i++)
 		{
-			for (int j = num2; j < num3; j++)
+			for (int j = rowStart; j < rowEnd; j++)
 			{
-				array[num5++] = new MIntParam(j * 6 + i);
+				indices[filled++] = new MIntParam(j * 6 + i);
 			}
 		}
-		return new MIntArray(array);
+		return new MIntArray(indices);
 	}
 
 	protected MIntArray GetPuzzleGemIndex()
@@ -431,25 +431,25 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 	private void MovingGemFunc(int xIndex, int yIndex, ref bool instantStop)
 	{
 		// Board index from column and row, 6 columns wide.
-		int num = xIndex + yIndex * 6;
-		if (!_actualFromElement.Contains(Puzzle.protectedInstance.puzzleGems[num].element))
+		int gemIndex = xIndex + yIndex * 6;
+		if (!_actualFromElement.Contains(Puzzle.protectedInstance.puzzleGems[gemIndex].element))
 		{
 			return;
 		}
-		if (Puzzle.protectedInstance.puzzleGems.Length < num - 1 || _changeGemTurnLeft <= 0 || (_maxNumChangeGem != -1 && _numChangeGem <= 0))
+		if (Puzzle.protectedInstance.puzzleGems.Length < gemIndex - 1 || _changeGemTurnLeft <= 0 || (_maxNumChangeGem != -1 && _numChangeGem <= 0))
 		{
 			return;
 		}
-		if (Puzzle.protectedInstance.puzzleGems[num].cannotBeErased.isFalse)
+		if (Puzzle.protectedInstance.puzzleGems[gemIndex].cannotBeErased.isFalse)
 		{
 			// -1 keeps the gem's own colour but still runs the change, e.g. to apply level 2.
 			if (_toElement == -1)
 			{
-				_actualToElement = Puzzle.protectedInstance.puzzleGems[num].element;
+				_actualToElement = Puzzle.protectedInstance.puzzleGems[gemIndex].element;
 			}
 			if (_actualToElement >= 0)
 			{
-				PuzzleGem puzzleGem = Puzzle.protectedInstance.puzzleGems[num];
+				PuzzleGem puzzleGem = Puzzle.protectedInstance.puzzleGems[gemIndex];
 				if (puzzleGem.gemStatus != null)
 				{
 					for (int i = 0; i < puzzleGem.gemStatus.Count; i++)
@@ -464,39 +464,39 @@ public class SO_ChangeGemDuringMoveGem : SkillOutcome
 						}
 					}
 				}
-				Puzzle.SkillChangeElement(new int[1] { num }, _actualToElement, _changeToLv2, 1);
+				Puzzle.SkillChangeElement(new int[1] { gemIndex }, _actualToElement, _changeToLv2, 1);
 			}
 			else
 			{
-				Puzzle.SkillChangeElement(new int[1] { num }, Puzzle.protectedInstance.puzzleGems[num].element, _changeToLv2, 1);
+				Puzzle.SkillChangeElement(new int[1] { gemIndex }, Puzzle.protectedInstance.puzzleGems[gemIndex].element, _changeToLv2, 1);
 			}
 			if (_toRace >= 0)
 			{
 				// The old race, weaken, hurt-by-recovery and bomb states are cleared before the
 				// new race status goes on.
 				GemStatus status = new RaceGemStatus((_toRace == 0) ? _caster.mData.race : _toRace);
-				if (Puzzle.protectedInstance.puzzleGems[num].HaveStatus<RaceGemStatus>())
+				if (Puzzle.protectedInstance.puzzleGems[gemIndex].HaveStatus<RaceGemStatus>())
 				{
-					GemStatus status2 = Puzzle.protectedInstance.puzzleGems[num].GetStatus<RaceGemStatus>();
-					status2.DeActivate();
+					GemStatus oldRaceStatus = Puzzle.protectedInstance.puzzleGems[gemIndex].GetStatus<RaceGemStatus>();
+					oldRaceStatus.DeActivate();
 				}
-				if (Puzzle.protectedInstance.puzzleGems[num].HaveStatus<WeakenGemStatus>())
+				if (Puzzle.protectedInstance.puzzleGems[gemIndex].HaveStatus<WeakenGemStatus>())
 				{
-					GemStatus status3 = Puzzle.protectedInstance.puzzleGems[num].GetStatus<WeakenGemStatus>();
-					((WeakenGemStatus)status3).SafeRemove();
-					((WeakenGemStatus)status3).DeActivate();
+					GemStatus weakenStatus = Puzzle.protectedInstance.puzzleGems[gemIndex].GetStatus<WeakenGemStatus>();
+					((WeakenGemStatus)weakenStatus).SafeRemove();
+					((WeakenGemStatus)weakenStatus).DeActivate();
 				}
-				if (Puzzle.protectedInstance.puzzleGems[num].HaveStatus<HurtByRecoveryStatus>())
+				if (Puzzle.protectedInstance.puzzleGems[gemIndex].HaveStatus<HurtByRecoveryStatus>())
 				{
-					GemStatus status4 = Puzzle.protectedInstance.puzzleGems[num].GetStatus<HurtByRecoveryStatus>();
-					((HurtByRecoveryStatus)status4).DeactiveateWithoutHurt();
-					((HurtByRecoveryStatus)status4).DeActivate();
+					GemStatus hurtByRecoveryStatus = Puzzle.protectedInstance.puzzleGems[gemIndex].GetStatus<HurtByRecoveryStatus>();
+					((HurtByRecoveryStatus)hurtByRecoveryStatus).DeactiveateWithoutHurt();
+					((HurtByRecoveryStatus)hurtByRecoveryStatus).DeActivate();
 				}
-				if (Puzzle.protectedInstance.puzzleGems[num].IsSuckDamageBombGem())
+				if (Puzzle.protectedInstance.puzzleGems[gemIndex].IsSuckDamageBombGem())
 				{
-					Puzzle.protectedInstance.puzzleGems[num].RemoveSuckDamageBombGem();
+					Puzzle.protectedInstance.puzzleGems[gemIndex].RemoveSuckDamageBombGem();
 				}
-				Puzzle.protectedInstance.puzzleGems[num].AddStatus(status);
+				Puzzle.protectedInstance.puzzleGems[gemIndex].AddStatus(status);
 			}
 		}
 		// A gem the change passed over still uses up one of the round's count.
