@@ -50,8 +50,7 @@ public class ChangeElementTS : PartySkill
 			if (type == 2)
 			{
 				// An empty array would make this index -1 and throw.
-				bool flag = validPlayerMonster != null && validPlayerMonster[validPlayerMonster.Length - 1] != null;
-				if (flag)
+				if (validPlayerMonster != null && validPlayerMonster[validPlayerMonster.Length - 1] != null)
 				{
 					this._element = validPlayerMonster[validPlayerMonster.Length - 1].mData.mElement;
 				}
@@ -59,20 +58,17 @@ public class ChangeElementTS : PartySkill
 		}
 		else
 		{
-			bool flag2 = validPlayerMonster != null && validPlayerMonster[0] != null;
-			if (flag2)
+			if (validPlayerMonster != null && validPlayerMonster[0] != null)
 			{
 				this._element = validPlayerMonster[0].mData.mElement;
 			}
 		}
 		// Only elements 1 to 5 are applied; anything else leaves the team unchanged.
-		bool flag3 = this._element < 1 || this._element > 5;
-		if (!flag3)
+		if (!(this._element < 1 || this._element > 5))
 		{
 			for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 			{
-				bool flag4 = Array.IndexOf<PlayerMonsterInstance>(validPlayerMonster, Labyrinth.LevelPlayerMonster[i]) != -1 && Labyrinth.LevelPlayerMonster[i].mData.mElement != this._element;
-				if (flag4)
+				if (Array.IndexOf<PlayerMonsterInstance>(validPlayerMonster, Labyrinth.LevelPlayerMonster[i]) != -1 && Labyrinth.LevelPlayerMonster[i].mData.mElement != this._element)
 				{
 					Debug.Log("bakakakkakakakaka");
 					Labyrinth.LevelPlayerMonster[i].mData.mElement = this._element;
@@ -91,33 +87,29 @@ public class ChangeElementTS : PartySkill
 	/// </summary>
 	protected override Card[] _GetNewTeamIfActivate(Card[] cards, int[] cardIDs)
 	{
-		int num = this._element;
+		int element = this._element;
 		int type = this._type;
 		if (type == 1)
 		{
-			bool flag = cards != null && cardIDs != null && cardIDs.Length > 0;
-			if (flag)
+			if (cards != null && cardIDs != null && cardIDs.Length > 0)
 			{
 				for (int i = 0; i < cards.Length; i++)
 				{
-					bool flag2 = cards[i] != null && cards[i].cardId == cardIDs[0];
-					if (flag2)
+					if (cards[i] != null && cards[i].cardId == cardIDs[0])
 					{
-						num = cards[i].attribute;
+						element = cards[i].attribute;
 						break;
 					}
 				}
 			}
 		}
-		bool flag3 = num > 0 && num < 6 && cards != null && cardIDs != null;
-		if (flag3)
+		if (element > 0 && element < 6 && cards != null && cardIDs != null)
 		{
 			for (int j = 0; j < cards.Length; j++)
 			{
-				bool flag4 = cards[j] != null && cardIDs.Contains(cards[j].cardId);
-				if (flag4)
+				if (cards[j] != null && cardIDs.Contains(cards[j].cardId))
 				{
-					cards[j].attribute = num;
+					cards[j].attribute = element;
 				}
 			}
 		}
