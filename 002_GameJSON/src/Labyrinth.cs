@@ -423,45 +423,45 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         {
             targetPosForOldFace[j] = new Vector3(oldFaceT[j].position.x, y2, oldFaceT[j].position.z);
         }
-        int num = Mathf.Max(targetPosForNewFace.Length, targetPosForOldFace.Length);
-        Transform transform;
-        Transform transform2;
-        Vector3 vector = Vector3.zero;
-        Vector3 vector2 = Vector2.zero;
-        float num2 = 0.1f;
+        int faceCount = Mathf.Max(targetPosForNewFace.Length, targetPosForOldFace.Length);
+        Transform oldFace;
+        Transform newFace;
+        Vector3 newFaceTarget = Vector3.zero;
+        Vector3 oldFaceTarget = Vector2.zero;
+        float delay = 0.1f;
         // Every pair except the last is started in this loop with a growing delay. The step
         // shrinks by 0.03 per pair: the first starts at 0.1, the second at 0.25, the third at
         // 0.37, the fourth at 0.46.
-        for (int k = 0; k < num - 1; k++)
+        for (int k = 0; k < faceCount - 1; k++)
         {
-            transform = null;
-            transform2 = null;
-            // When one row is shorter, vector keeps its last assigned target but the face is null.
+            oldFace = null;
+            newFace = null;
+            // When one row is shorter, the target keeps its last assigned value but the face is null.
             // The shorter row's final face is left for the call after the loop.
             if (k < targetPosForNewFace.Length - 1)
             {
-                vector = targetPosForNewFace[k];
-                transform2 = newFaceT[k];
+                newFaceTarget = targetPosForNewFace[k];
+                newFace = newFaceT[k];
             }
             if (k < targetPosForOldFace.Length - 1)
             {
-                vector2 = targetPosForOldFace[k];
-                transform = oldFaceT[k];
+                oldFaceTarget = targetPosForOldFace[k];
+                oldFace = oldFaceT[k];
             }
-            new ChangeTeamAnimation(transform, transform2, vector2, vector, num2);
+            new ChangeTeamAnimation(oldFace, newFace, oldFaceTarget, newFaceTarget, delay);
             // The step becomes zero or negative from k = 5 onward, so rows beyond the sixth would
             // start no later than the one before them.
-            num2 += 0.15f - 0.03f * (float)k;
+            delay += 0.15f - 0.03f * (float)k;
         }
         // The last faces of both rows are always paired together, even when the rows differ in
         // length. Both arrays must hold at least one face.
-        new ChangeTeamAnimation(oldFaceT[oldFaceT.Length - 1], newFaceT[newFaceT.Length - 1], targetPosForOldFace[oldFaceT.Length - 1], targetPosForNewFace[newFaceT.Length - 1], num2);
+        new ChangeTeamAnimation(oldFaceT[oldFaceT.Length - 1], newFaceT[newFaceT.Length - 1], targetPosForOldFace[oldFaceT.Length - 1], targetPosForNewFace[newFaceT.Length - 1], delay);
         oldFaceVirtual3DObj.StartUpdate();
         newFaceVirtual3DObj.StartUpdate();
         timePassedForChangeTeamAni = 0f;
         // This waits for the latest staggered start plus the 0.8 s animation length before
         // releasing blockChangeTeam.
-        CoroutineControl.instance.StartCoroutine(EndAllAni(0.8f + num2));
+        CoroutineControl.instance.StartCoroutine(EndAllAni(0.8f + delay));
     }
 
     private static IEnumerator EndAllAni(float time)
@@ -497,17 +497,17 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         timePassedForChangeTeamAni += Time.deltaTime;
         // This runs a half sine wave from 0 up to 1 and back to 0 over 0.8 s. It pushes the two
         // rows apart on z mid-swap so that they pass without overlapping.
-        float num = Mathf.Sin(timePassedForChangeTeamAni / 0.8f * 180f * ((float)Math.PI / 180f));
+        float zOffset = Mathf.Sin(timePassedForChangeTeamAni / 0.8f * 180f * ((float)Math.PI / 180f));
         for (int k = 0; k < oldFaceT.Length; k++)
         {
             // Old faces start at the new row's height and ease down by 0.8, while new faces start
             // at the old row's height and ease up by 0.8. Each row therefore ends where the other
             // began.
-            oldFaceT[k].position = new Vector3(oldFaceT[k].position.x, targetPosForNewFace[0].y + Mathf.SmoothStep(0f, -0.8f, timePassedForChangeTeamAni / 0.8f), targetPosForNewFace[0].z - num);
+            oldFaceT[k].position = new Vector3(oldFaceT[k].position.x, targetPosForNewFace[0].y + Mathf.SmoothStep(0f, -0.8f, timePassedForChangeTeamAni / 0.8f), targetPosForNewFace[0].z - zOffset);
         }
         for (int l = 0; l < newFaceT.Length; l++)
         {
-            newFaceT[l].position = new Vector3(newFaceT[l].position.x, targetPosForOldFace[0].y + Mathf.SmoothStep(0f, 0.8f, timePassedForChangeTeamAni / 0.8f), targetPosForOldFace[0].z + num);
+            newFaceT[l].position = new Vector3(newFaceT[l].position.x, targetPosForOldFace[0].y + Mathf.SmoothStep(0f, 0.8f, timePassedForChangeTeamAni / 0.8f), targetPosForOldFace[0].z + zOffset);
         }
     }
 
@@ -533,15 +533,15 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     private static IEnumerator DisplayChangeTeamDialog2()
     {
         yield return new WaitForSeconds(0.5f);
-        Transform[] array = new Transform[secondTeamCards.Length];
-        for (int i = 0; i < array.Length; i++)
+        Transform[] icons = new Transform[secondTeamCards.Length];
+        for (int i = 0; i < icons.Length; i++)
         {
-            array[i] = PlayerMonsterInstance.CreateGameplayMonsterIcon(secondTeamCards[i]);
-            array[i].localScale *= 120f;
+            icons[i] = PlayerMonsterInstance.CreateGameplayMonsterIcon(secondTeamCards[i]);
+            icons[i].localScale *= 120f;
         }
         SubDialogObject.AddText("要變更為以下隊伍嗎？\n你只有一次變更隊伍機會", 1.5f, 1.1f, -1);
         SubDialogObject.AddYSpace(20f);
-        SubDialogObject.AddGO(array, 5f);
+        SubDialogObject.AddGO(icons, 5f);
         SubDialogObject.AddYSpace(10f);
         DialogBuilder dialogBuilder = new DialogBuilder();
         dialogBuilder.AddLinearSubView_V(SubDialogObject.GetResultAndClear(isUseOnTexture: false).gameObject);
@@ -651,7 +651,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             }
             return;
         }
-        bool flag = _HaveThisLockedTarget(enemyInstance);
+        bool wasLocked = _HaveThisLockedTarget(enemyInstance);
         int numSelectedTarget = Labyrinth.numSelectedTarget;
         if (Labyrinth.numSelectedTarget >= 1)
         {
@@ -660,7 +660,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         // The second test already covers the first, so a target is added whenever it was not
         // locked before. Tapping an already locked enemy therefore just clears every lock, and
         // tapping any other enemy replaces the set with that one enemy.
-        if ((!flag && numSelectedTarget == 1) || !flag)
+        if ((!wasLocked && numSelectedTarget == 1) || !wasLocked)
         {
             AddTarget(enemyInstance);
         }
@@ -730,16 +730,16 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
     public static void UnlockTarget(EnemyInstance enemyInstance)
     {
-        int num = -1;
+        int targetIndex = -1;
         for (int i = 0; i < numSelectedTarget; i++)
         {
             if (allSelectedTargets[i] == enemyInstance)
             {
-                num = i;
+                targetIndex = i;
                 break;
             }
         }
-        if (num == -1)
+        if (targetIndex == -1)
         {
             return;
         }
@@ -751,7 +751,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         {
             // This shifts the later targets down one slot and moves their marks with them, so the
             // locked targets stay packed from index 0 in lock order.
-            for (int j = num; j < numSelectedTarget - 1; j++)
+            for (int j = targetIndex; j < numSelectedTarget - 1; j++)
             {
                 allSelectedTargets[j] = allSelectedTargets[j + 1];
                 targetMarkT[j].position = new Vector3(enemyButtonT[allSelectedTargets[j].mData.monsterIndex].position.x, enemyButtonT[allSelectedTargets[j].mData.monsterIndex].position.y, targetMarkT[0].position.z);
@@ -803,7 +803,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
     public EnemyData[] ReadyEnemyInstance()
     {
         totalBattleZoneEnemy = Game.runtimeData.currentWave.enemies.Count;
-        EnemyData[] array = new EnemyData[totalBattleZoneEnemy];
+        EnemyData[] allEnemyData = new EnemyData[totalBattleZoneEnemy];
         BattleZoneEnemy.Clear();
         BattleZoneEnemy.Capacity = totalBattleZoneEnemy;
         // The cleared list is replaced with a new instance. Any other reference held to the old
@@ -818,24 +818,24 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         }
         for (int j = 0; j < totalBattleZoneEnemy; j++)
         {
-            array[j] = new EnemyData(j, Game.runtimeData.currentWave.enemies[j], BattleZoneEnemy[j]);
-            if (array[j].positionType != 2)
+            allEnemyData[j] = new EnemyData(j, Game.runtimeData.currentWave.enemies[j], BattleZoneEnemy[j]);
+            if (allEnemyData[j].positionType != 2)
             {
                 // Enemies with positionType 2 take no horizontal room in the row width.
                 // totalEnemyWidth is only added to here, never reset.
-                totalEnemyWidth += array[j].width;
+                totalEnemyWidth += allEnemyData[j].width;
             }
         }
-        return array;
+        return allEnemyData;
     }
 
     private EnemyData[] ReadyEnemyInstanceFromRestore()
     {
         Debug.Log("Begining: RestoreGameplay.tmpEnemyInfo.Length = " + RestoreGameplay.tmpEnemyInfo.Length);
         totalBattleZoneEnemy = RestoreGameplay.tmpEnemyInfo.Length;
-        EnemyData[] array = new EnemyData[totalBattleZoneEnemy];
+        EnemyData[] allEnemyData = new EnemyData[totalBattleZoneEnemy];
         BattleZoneEnemy.Clear();
-        Debug.Log("After BattleZoneEnemy.Clear(): RestoreGameplay.tmpEnemyInfo.Length = " + RestoreGameplay.tmpEnemyInfo.Length + " tempED.Length = " + array.Length);
+        Debug.Log("After BattleZoneEnemy.Clear(): RestoreGameplay.tmpEnemyInfo.Length = " + RestoreGameplay.tmpEnemyInfo.Length + " tempED.Length = " + allEnemyData.Length);
         BattleZoneEnemy.Capacity = RestoreGameplay.tmpEnemyInfo.Length;
         for (int i = 0; i < totalBattleZoneEnemy; i++)
         {
@@ -843,17 +843,17 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
             {
                 // Saved entries keep their original monsterIndex into the wave but take bank slots
                 // in saved order. Evolved entries are rebuilt from the child data.
-                array[i] = new EnemyData(RestoreGameplay.tmpEnemyInfo[i].monsterIndex, Game.runtimeData.currentWave.enemies[RestoreGameplay.tmpEnemyInfo[i].monsterIndex], enemyInstanceBank[i]);
+                allEnemyData[i] = new EnemyData(RestoreGameplay.tmpEnemyInfo[i].monsterIndex, Game.runtimeData.currentWave.enemies[RestoreGameplay.tmpEnemyInfo[i].monsterIndex], enemyInstanceBank[i]);
             }
             else
             {
-                array[i] = new EnemyData(RestoreGameplay.tmpEnemyInfo[i].monsterIndex, Game.runtimeData.currentWave.enemies[RestoreGameplay.tmpEnemyInfo[i].monsterIndex].child, enemyInstanceBank[i]);
+                allEnemyData[i] = new EnemyData(RestoreGameplay.tmpEnemyInfo[i].monsterIndex, Game.runtimeData.currentWave.enemies[RestoreGameplay.tmpEnemyInfo[i].monsterIndex].child, enemyInstanceBank[i]);
             }
             // Unlike the fresh path, every restored enemy adds its width to the total, whatever
             // its positionType.
-            totalEnemyWidth += array[i].width;
+            totalEnemyWidth += allEnemyData[i].width;
             BattleZoneEnemy.Add(enemyInstanceBank[i]);
         }
-        return array;
+        return allEnemyData;
     }
 }
