@@ -830,33 +830,33 @@ public abstract partial class MiniGame {
                 if (useNo3GemRandom) {
                     #region
                     int newOpt;
-                    bool b1, b2;
+                    bool pairBelow, pairLeft;
                     // Rows 5 to 7 are filled so that no three equal gems line up, either across a
                     // row or down a column. Row 5 checks rows 4 and 3 from the copied board, which
                     // is why those rows must already be filled.
                     for (int i = 5; i < 8; i++) {
                         for (int j = 0; j < puzzleWidth; j++) {
-                            b1 = false; b2 = false;
-                            // b2 is set when the two cells to the left match, so this gem must not
+                            pairBelow = false; pairLeft = false;
+                            // pairLeft is set when the two cells to the left match, so this gem must not
                             // take their type.
                             if (j > 1 && newPuzzle[i * puzzleWidth + j - 1] == newPuzzle[i * puzzleWidth + j - 2]) {
-                                b2 = true;
+                                pairLeft = true;
                             }
-                            // b1 is set when the two cells below in the column match. For i of 5
+                            // pairBelow is set when the two cells below in the column match. For i of 5
                             // or more, j - width*2 never goes below index 0.
                             if (newPuzzle[i * puzzleWidth + j - puzzleWidth] == newPuzzle[i * puzzleWidth + j - (puzzleWidth * 2)]) {
-                                b1 = true;
+                                pairBelow = true;
                             }
 
-                            if (b2 && b1) {
+                            if (pairLeft && pairBelow) {
                                 // When both lines already hold a pair, both types are ruled out.
                                 newOpt = NewPuzzleUtil.RandomElementExcept(MiniGame.GemType.ALL_GEMTYPE, newPuzzle[i * puzzleWidth + j - 1],
                                     newPuzzle[i * puzzleWidth + j - puzzleWidth]);
                             }
-                            else if (b2) {
+                            else if (pairLeft) {
                                 newOpt = NewPuzzleUtil.RandomElementExcept(MiniGame.GemType.ALL_GEMTYPE, newPuzzle[i * puzzleWidth + j - 1]);
                             }
-                            else if (b1) {
+                            else if (pairBelow) {
                                 newOpt = NewPuzzleUtil.RandomElementExcept(MiniGame.GemType.ALL_GEMTYPE,
                                     newPuzzle[i * puzzleWidth + j - puzzleWidth]);
                             }
