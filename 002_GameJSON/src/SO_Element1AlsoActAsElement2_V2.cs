@@ -71,15 +71,15 @@ public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 		// gems.
 		case 1:
 		{
-			List<int> list2 = new List<int>();
+			List<int> race5GemElements = new List<int>();
 			for (int i = 0; i < Puzzle.protectedInstance.puzzleGems.Length; i++)
 			{
-				if (SkillInstance.GetRaceofPuzzleGem(Puzzle.protectedInstance.puzzleGems[i]) == 5 && !list2.Contains(Puzzle.protectedInstance.puzzleGems[i].element))
+				if (SkillInstance.GetRaceofPuzzleGem(Puzzle.protectedInstance.puzzleGems[i]) == 5 && !race5GemElements.Contains(Puzzle.protectedInstance.puzzleGems[i].element))
 				{
-					list2.Add(Puzzle.protectedInstance.puzzleGems[i].element);
+					race5GemElements.Add(Puzzle.protectedInstance.puzzleGems[i].element);
 				}
 			}
-			_element = list2.ToArray();
+			_element = race5GemElements.ToArray();
 			break;
 		}
 		}
@@ -93,28 +93,28 @@ public class SO_Element1AlsoActAsElement2_V2 : SkillOutcome
 			break;
 		case -2:
 		{
-			List<int> list3 = new List<int>();
+			List<int> teamElements = new List<int>();
 			for (int k = 0; k < Labyrinth.LevelPlayerMonster.Count; k++)
 			{
-				if (!list3.Contains(Labyrinth.LevelPlayerMonster[k].mData.mElement))
+				if (!teamElements.Contains(Labyrinth.LevelPlayerMonster[k].mData.mElement))
 				{
-					list3.Add(Labyrinth.LevelPlayerMonster[k].mData.mElement);
+					teamElements.Add(Labyrinth.LevelPlayerMonster[k].mData.mElement);
 				}
 			}
-			_element2 = list3.ToArray();
+			_element2 = teamElements.ToArray();
 			break;
 		}
 		case -3:
 		{
-			List<int> list = new List<int>();
+			List<int> race2TeamElements = new List<int>();
 			for (int j = 0; j < Labyrinth.LevelPlayerMonster.Count; j++)
 			{
-				if (!list.Contains(Labyrinth.LevelPlayerMonster[j].mData.mElement) && Labyrinth.LevelPlayerMonster[j].mData.race == 2)
+				if (!race2TeamElements.Contains(Labyrinth.LevelPlayerMonster[j].mData.mElement) && Labyrinth.LevelPlayerMonster[j].mData.race == 2)
 				{
-					list.Add(Labyrinth.LevelPlayerMonster[j].mData.mElement);
+					race2TeamElements.Add(Labyrinth.LevelPlayerMonster[j].mData.mElement);
 				}
 			}
-			_element2 = list.ToArray();
+			_element2 = race2TeamElements.ToArray();
 			break;
 		}
 		}
