@@ -38,18 +38,19 @@ public class PlayConfirm_FooterPanel_CoopPlay : FooterInfoPanel
 		else
 		{
 			this.floorName_TC.Text = floor.name;
-			// list fills the left column and list2 the right. A " " goes into list2 for each
-			// limitation line so the two columns stay the same length and their rows line up.
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
+			// leftLines fills the left column and rightLines the right. A " " goes into rightLines
+			// for each limitation line so the two columns stay the same length and their rows line
+			// up.
+			List<string> leftLines = new List<string>();
+			List<string> rightLines = new List<string>();
 			// Stamina is halved and rounded up, so 15 shows as 8 and 0 shows as 0.
-			int num = (int)Math.Ceiling((double)floor.stamina / 2.0);
-			list.Add(Common.ColorText(Locale.t("LABEL_27_1", new object[]
+			int stamina = (int)Math.Ceiling((double)floor.stamina / 2.0);
+			leftLines.Add(Common.ColorText(Locale.t("LABEL_27_1", new object[]
 			{
 				"@num",
-				num
+				stamina
 			}), 37, 240, 249));
-			list2.Add(Common.ColorText(Locale.t("LABEL_28", new object[]
+			rightLines.Add(Common.ColorText(Locale.t("LABEL_28", new object[]
 			{
 				"@num",
 				floor.waveCount - floor.extraWaveCount
@@ -58,16 +59,16 @@ public class PlayConfirm_FooterPanel_CoopPlay : FooterInfoPanel
 			{
 				for (int i = 0; i < floor.limitationGroupA.Count; i++)
 				{
-					list.Add(Common.ColorText(floor.limitationGroupA.ElementAt(i).Value.description, 255, 200, 0, 255));
-					list2.Add(" ");
+					leftLines.Add(Common.ColorText(floor.limitationGroupA.ElementAt(i).Value.description, 255, 200, 0, 255));
+					rightLines.Add(" ");
 				}
 			}
 			if (floor.limitationGroupB.Count > 0)
 			{
 				for (int j = 0; j < floor.limitationGroupB.Count; j++)
 				{
-					list.Add(floor.getGroupBDescriptionAtIndex(j));
-					list2.Add(" ");
+					leftLines.Add(floor.getGroupBDescriptionAtIndex(j));
+					rightLines.Add(" ");
 				}
 			}
 			if (floor.limitationGroupC.Count > 0)
@@ -80,12 +81,12 @@ public class PlayConfirm_FooterPanel_CoopPlay : FooterInfoPanel
 					{
 						continue;
 					}
-					list.Add(Common.ColorText(floor.limitationGroupC.ElementAt(k).Value.description, 255, 200, 0, 255));
-					list2.Add(" ");
+					leftLines.Add(Common.ColorText(floor.limitationGroupC.ElementAt(k).Value.description, 255, 200, 0, 255));
+					rightLines.Add(" ");
 				}
 			}
-			Common.SetNormalText(this.textLeft_TC, list.ToArray());
-			Common.SetNormalText(this.textRight_TC, list2.ToArray());
+			Common.SetNormalText(this.textLeft_TC, leftLines.ToArray());
+			Common.SetNormalText(this.textRight_TC, rightLines.ToArray());
 			// Old icons are cleared first so that calling Setup again does not stack icons from an
 			// earlier stage.
 			this._RemoveStone();
@@ -173,9 +174,8 @@ public class PlayConfirm_FooterPanel_CoopPlay : FooterInfoPanel
 		{
 			while (enumerator.MoveNext())
 			{
-				object obj = enumerator.Current;
-				Transform transform = (Transform)obj;
-				UnityEngine.MonoBehaviour.DestroyObject(transform.gameObject);
+				Transform child = (Transform)enumerator.Current;
+				UnityEngine.MonoBehaviour.DestroyObject(child.gameObject);
 			}
 		}
 		finally
