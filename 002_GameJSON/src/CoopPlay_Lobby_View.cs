@@ -160,18 +160,18 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 	{
 		get
 		{
-			int num = 0;
+			int cost = 0;
 			if (this._currentTeam != null)
 			{
 				for (int i = 0; i < this._currentTeam.cards.Count; i++)
 				{
 					if (this.GetSelf().coopPlayerIndex == this._playerMonsterIndex[i] && this._currentTeam.cards[i] != null)
 					{
-						num += this._currentTeam.cards[i].size;
+						cost += this._currentTeam.cards[i].size;
 					}
 				}
 			}
-			return num;
+			return cost;
 		}
 	}
 
@@ -225,13 +225,13 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 
 	public List<MPRoomPlayer> GetPlayerList_WithoutSelf()
 	{
-		List<MPRoomPlayer> list = new List<MPRoomPlayer>();
+		List<MPRoomPlayer> players = new List<MPRoomPlayer>();
 		if (MPLobbyLogic.GetInstance().GetCurrentRoom() != null)
 		{
-			list = System.Linq.Enumerable.ToList<MPRoomPlayer>(MPLobbyLogic.GetInstance().GetCurrentRoom().GetPlayerList());
-			list.Remove(this.GetSelf());
+			players = System.Linq.Enumerable.ToList<MPRoomPlayer>(MPLobbyLogic.GetInstance().GetCurrentRoom().GetPlayerList());
+			players.Remove(this.GetSelf());
 		}
-		return list;
+		return players;
 	}
 
 	/// <summary>
@@ -240,25 +240,25 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 	/// </summary>
 	private int GetPlayerColor(int newJoinUID)
 	{
-		List<MPRoomPlayer> list = new List<MPRoomPlayer>();
+		List<MPRoomPlayer> players = new List<MPRoomPlayer>();
 		if (MPLobbyLogic.GetInstance().GetCurrentRoom() != null)
 		{
-			list = System.Linq.Enumerable.ToList<MPRoomPlayer>(MPLobbyLogic.GetInstance().GetCurrentRoom().GetPlayerList());
+			players = System.Linq.Enumerable.ToList<MPRoomPlayer>(MPLobbyLogic.GetInstance().GetCurrentRoom().GetPlayerList());
 		}
-		int num = 0;
-		using (IEnumerator<MPRoomPlayer> enumerator = list.GetEnumerator())
+		int highestColor = 0;
+		using (IEnumerator<MPRoomPlayer> enumerator = players.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				MPRoomPlayer current = enumerator.Current;
-				if (num < current.displayColor)
+				if (highestColor < current.displayColor)
 				{
-					num = current.displayColor;
+					highestColor = current.displayColor;
 				}
 			}
 		}
-		num++;
-		return num;
+		highestColor++;
+		return highestColor;
 	}
 
 	/// <summary>
@@ -516,20 +516,20 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 			{
 				if (selectionType == CoopPlay_Lobby_View.SelectionType.LINE)
 				{
-					string text = Core.Config.LINE_ENTER_COOPPLAY_VIEWINDEX + "=" + 195001;
-					string text2 = Core.Config.LINE_ENTER_ROOM_CODE + "=" + MPLobbyLogic.GetInstance().GetCurrentRoom().code;
+					string viewIndexParam = Core.Config.LINE_ENTER_COOPPLAY_VIEWINDEX + "=" + 195001;
+					string roomCodeParam = Core.Config.LINE_ENTER_ROOM_CODE + "=" + MPLobbyLogic.GetInstance().GetCurrentRoom().code;
 					string url = Game.runtimeData.lineShareURL;
-					url = url + "?" + text + "&" + text2;
-					string text3 = Locale.t("LABEL_1058", new object[]
+					url = url + "?" + viewIndexParam + "&" + roomCodeParam;
+					string message = Locale.t("LABEL_1058", new object[]
 					{
 						"@floor_name",
 						Game.runtimeData.currentFloor.name,
 						"@url",
 						url
 					});
-					text3 = UnityEngine.WWW.EscapeURL(text3);
-					string url2 = Core.Config.LINE_CHANGE_HELPER_URL + text3;
-					UnityEngine.Application.OpenURL(url2);
+					message = UnityEngine.WWW.EscapeURL(message);
+					string lineUrl = Core.Config.LINE_CHANGE_HELPER_URL + message;
+					UnityEngine.Application.OpenURL(lineUrl);
 				}
 			}
 			else if (Game.runtimeData.user.guild != null && !Game.runtimeData.user.guild.isWorldGuild && MPLobbyLogic.GetInstance().GetCurrentRoom() != null && MPLobbyLogic.GetInstance().GetCurrentRoom().masterPlayer != null)
@@ -861,22 +861,22 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 	/// </summary>
 	public void SetupStatusButton()
 	{
-		bool[] array = new bool[this.confirmTeamButtons.Length];
-		for (int i = 0; i < array.Length; i++)
+		bool[] positionTaken = new bool[this.confirmTeamButtons.Length];
+		for (int i = 0; i < positionTaken.Length; i++)
 		{
-			array[i] = false;
+			positionTaken[i] = false;
 		}
 		for (int j = 0; j < this.GetPlayerList().Count; j++)
 		{
 			if (this.GetPlayerList()[j].coopPlayerIndex > 0)
 			{
-				array[this.GetPlayerList()[j].coopPlayerIndex - 1] = true;
+				positionTaken[this.GetPlayerList()[j].coopPlayerIndex - 1] = true;
 				this.UpdateStatusButton(this.GetPlayerList()[j]);
 			}
 		}
-		for (int k = 0; k < array.Length; k++)
+		for (int k = 0; k < positionTaken.Length; k++)
 		{
-			if (!array[k])
+			if (!positionTaken[k])
 			{
 				this.confirmTeamButtons[k].gameObject.SetActive(false);
 			}
@@ -1075,11 +1075,11 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 				// first missing key at i = 6 gives a height of 20 + 65 * 5 = 345.
 				this.bgs[0].transform.parent = this.templateMessagesParent;
 				this.bgs[0].transform.localPosition = new UnityEngine.Vector3(-10f, -10f, 0f);
-				tk2dSlicedSprite[] array = this.bgs;
-				for (int j = 0; j < array.Length; j++)
+				tk2dSlicedSprite[] backgrounds = this.bgs;
+				for (int j = 0; j < backgrounds.Length; j++)
 				{
-					tk2dSlicedSprite tk2dSlicedSprite = array[j];
-					tk2dSlicedSprite.dimensions = new UnityEngine.Vector2(540f, 20f + 65f * (float)(i - 1));
+					tk2dSlicedSprite background = backgrounds[j];
+					background.dimensions = new UnityEngine.Vector2(540f, 20f + 65f * (float)(i - 1));
 				}
 				break;
 			}
@@ -1368,7 +1368,7 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 		}
 		UnityEngine.Debug.Log("Ready 1");
 		this.footerInfoPanel.button.IsBlocked = true;
-		string text = string.Empty;
+		string reason = string.Empty;
 		// Position 0 means the player has no coop slot yet.
 		if (this._isMissingLeader() && this.GetSelf().coopPlayerIndex == 0)
 		{
@@ -1410,10 +1410,10 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 			dialogBuilder5.Show(false, null, false, false, null);
 			this.footerInfoPanel.button.IsBlocked = false;
 		}
-		else if (this._floor != null && !this._floor.ValidateTeam(this._currentTeam, this.GetHelperCard(), out text))
+		else if (this._floor != null && !this._floor.ValidateTeam(this._currentTeam, this.GetHelperCard(), out reason))
 		{
 			DialogBuilder dialogBuilder6 = new DialogBuilder();
-			dialogBuilder6.SetMessage(text, 0f, 0f);
+			dialogBuilder6.SetMessage(reason, 0f, 0f);
 			dialogBuilder6.AddButton(Locale.t("LABEL_OK"), null, false, true, 500f, false, 0, false, false, string.Empty);
 			dialogBuilder6.Show(false, null, false, false, null);
 			this.footerInfoPanel.button.IsBlocked = false;
@@ -1547,13 +1547,13 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 			return false;
 		}
 		// Ranking and casual modes each need their own stamina amount.
-		int num = (MPLobbyLogic.GetInstance().GetCurrentRoom().gameMode == MPGame.GameMode.Ranking) ? Game.runtimeData.multiplayData.rankModeStamina : Game.runtimeData.multiplayData.casualModeStamina;
-		if (Game.runtimeData.user.maxMultiplayStamina < num)
+		int staminaCost = (MPLobbyLogic.GetInstance().GetCurrentRoom().gameMode == MPGame.GameMode.Ranking) ? Game.runtimeData.multiplayData.rankModeStamina : Game.runtimeData.multiplayData.casualModeStamina;
+		if (Game.runtimeData.user.maxMultiplayStamina < staminaCost)
 		{
 			PresetDialog.Create.User_Not_Enough_Max_Multiplay_Stamina(null);
 			return false;
 		}
-		if (Game.runtimeData.user.currentMultiplayStamina < num)
+		if (Game.runtimeData.user.currentMultiplayStamina < staminaCost)
 		{
 			if (Game.CheckUserOutOfDiamond(1))
 			{
@@ -1605,26 +1605,26 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 		MPGame.GameMode gameMode = MPLobbyLogic.GetInstance().GetCurrentRoom().gameMode;
 		if (currentRoom.IsMaster() && gameMode != MPGame.GameMode.Ranking)
 		{
-			bool flag = true;
+			bool allReady = true;
 			IList<MPRoomPlayer> playerList = currentRoom.GetPlayerList();
 			foreach (MPRoomPlayer current in playerList)
 			{
 				if (!current.isReady)
 				{
-					flag = false;
+					allReady = false;
 					break;
 				}
 			}
 			if (playerList.Count < MPGameLogic.GetInstance().MinPlayerRequired(currentRoom.gameMode))
 			{
-				flag = false;
+				allReady = false;
 			}
 			if (this.footerInfoPanel != null)
 			{
-				if (flag)
+				if (allReady)
 				{
-					string text = string.Empty;
-					if (this._isMissingLeader() || this._isMissingHelper() || (this._floor != null && !this._floor.ValidateTeam(this._currentTeam, this.GetHelperCard(), out text)) || this._isTeamOverCost() || this.isInsufficientStamina())
+					string reason = string.Empty;
+					if (this._isMissingLeader() || this._isMissingHelper() || (this._floor != null && !this._floor.ValidateTeam(this._currentTeam, this.GetHelperCard(), out reason)) || this._isTeamOverCost() || this.isInsufficientStamina())
 					{
 						this.footerInfoPanel.button.isLighten = false;
 						this.footerInfoPanel.button.StopWarningGrow();
@@ -1644,9 +1644,9 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 		}
 		else if (this.footerInfoPanel != null)
 		{
-			string text2 = string.Empty;
+			string reason = string.Empty;
 			// A player who is already ready gets no glow.
-			if (this._isMissingLeader() || this._isMissingHelper() || (this._floor != null && !this._floor.ValidateTeam(this._currentTeam, this.GetHelperCard(), out text2)) || this._isTeamOverCost() || this.isInsufficientStamina() || this.GetSelf().isReady)
+			if (this._isMissingLeader() || this._isMissingHelper() || (this._floor != null && !this._floor.ValidateTeam(this._currentTeam, this.GetHelperCard(), out reason)) || this._isTeamOverCost() || this.isInsufficientStamina() || this.GetSelf().isReady)
 			{
 				this.footerInfoPanel.button.isLighten = false;
 				this.footerInfoPanel.button.StopWarningGrow();
@@ -1749,24 +1749,24 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 	/// </summary>
 	public void OnScroll()
 	{
-		int num = this.currentPageIndex;
+		int pageIndex = this.currentPageIndex;
 		if (UnityEngine.Mathf.Abs(this.scroll.deltaPosition_FG_Move.x) > this.QUICK_MOVE_LIMIT)
 		{
 			if (this.scroll.deltaPosition_FG_Move.x > 0f)
 			{
-				num = (this.currentPageIndex -= 1);
+				pageIndex = (this.currentPageIndex -= 1);
 			}
 			else
 			{
-				num = (this.currentPageIndex += 1);
+				pageIndex = (this.currentPageIndex += 1);
 			}
 		}
-		num = UnityEngine.Mathf.Clamp(num, 0, this.MAX_PANEL_INDEX);
-		if (this.currentPageIndex != num)
+		pageIndex = UnityEngine.Mathf.Clamp(pageIndex, 0, this.MAX_PANEL_INDEX);
+		if (this.currentPageIndex != pageIndex)
 		{
-			this.SetArrow(num);
+			this.SetArrow(pageIndex);
 		}
-		this.currentPageIndex = UnityEngine.Mathf.Clamp(num, 0, this.MAX_PANEL_INDEX);
+		this.currentPageIndex = UnityEngine.Mathf.Clamp(pageIndex, 0, this.MAX_PANEL_INDEX);
 	}
 
 	private void _OnFingerDown(UnityEngine.Vector2 fingerPos)
@@ -1786,35 +1786,35 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 	private void _OnFingerUp()
 	{
 		this.scroll.OnFingerUp();
-		int num = this.currentPageIndex;
+		int pageIndex = this.currentPageIndex;
 		if (UnityEngine.Mathf.Abs(this.scroll.deltaPosition_FG_Move.x) > this.QUICK_MOVE_LIMIT)
 		{
 			if (this.scroll.deltaPosition_FG_Move.x > 0f)
 			{
-				num--;
+				pageIndex--;
 			}
 			else
 			{
-				num++;
+				pageIndex++;
 			}
 		}
 		else if (UnityEngine.Mathf.Abs(this.scroll.deltaPosition_FG_UP.x) > this.MOVE_LIMIT)
 		{
 			if (this.scroll.deltaPosition_FG_UP.x > 0f)
 			{
-				num--;
+				pageIndex--;
 			}
 			else
 			{
-				num++;
+				pageIndex++;
 			}
 		}
-		num = UnityEngine.Mathf.Clamp(num, 0, this.MAX_PANEL_INDEX);
-		if (this.currentPageIndex != num)
+		pageIndex = UnityEngine.Mathf.Clamp(pageIndex, 0, this.MAX_PANEL_INDEX);
+		if (this.currentPageIndex != pageIndex)
 		{
-			this.SetArrow(num);
+			this.SetArrow(pageIndex);
 		}
-		this.currentPageIndex = num;
+		this.currentPageIndex = pageIndex;
 		this.scroll.ResetFingerPostion();
 	}
 
@@ -1881,29 +1881,29 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 
 	public string ReLoadWaitingDialogSring()
 	{
-		string text = Locale.t("LABEL_661");
+		string message = Locale.t("LABEL_661");
 		List<MPRoomPlayer> playerList_WithoutSelf = this.GetPlayerList_WithoutSelf();
-		int num = 0;
+		int readyCount = 0;
 		foreach (MPRoomPlayer current in playerList_WithoutSelf)
 		{
 			if (current.isReady)
 			{
-				num++;
+				readyCount++;
 			}
 		}
 		for (int i = 0; i < MPGameLogic.GetInstance().MinPlayerRequired(MPGame.GameMode.Ranking) - 1; i++)
 		{
-			if (num > 0)
+			if (readyCount > 0)
 			{
-				text = text.Replace("@status" + (i + 1), Locale.t("LABEL_661_1"));
-				num--;
+				message = message.Replace("@status" + (i + 1), Locale.t("LABEL_661_1"));
+				readyCount--;
 			}
 			else
 			{
-				text = text.Replace("@status" + (i + 1), Locale.t("LABEL_661_2"));
+				message = message.Replace("@status" + (i + 1), Locale.t("LABEL_661_2"));
 			}
 		}
-		return text;
+		return message;
 	}
 
 	public void ReLoadWaitingDialog()
