@@ -924,32 +924,32 @@ public class Runes_Furnace_New_View : View
 			Game.NetworkWaiting(null);
 			// Each material gets a type flag: 0 for a rune, 1 for an essence. All three entries
 			// share the current material type, because mixing types is never allowed.
-			int[] array = new int[3];
+			int[] sourceTypes = new int[3];
 			if (Game.runtimeData.runeFuranceMaterialType == RunesFurnaceViewMaterialType.RUNE)
 			{
-				array[0] = 0;
-				array[1] = 0;
-				array[2] = 0;
+				sourceTypes[0] = 0;
+				sourceTypes[1] = 0;
+				sourceTypes[2] = 0;
 			}
 			else if (Game.runtimeData.runeFuranceMaterialType == RunesFurnaceViewMaterialType.RUNE_ESSENCE)
 			{
-				array[0] = 1;
-				array[1] = 1;
-				array[2] = 1;
+				sourceTypes[0] = 1;
+				sourceTypes[1] = 1;
+				sourceTypes[2] = 1;
 			}
-			int[] array2 = new int[3];
+			int[] sourceIds = new int[3];
 			// The id list is indexed directly, so this depends on prefusionValidation having just
 			// passed with three matched materials.
-			array2[0] = Game.runtimeData.idForRuneFurnaceMaterials[0];
-			array2[1] = Game.runtimeData.idForRuneFurnaceMaterials[1];
-			array2[2] = Game.runtimeData.idForRuneFurnaceMaterials[2];
+			sourceIds[0] = Game.runtimeData.idForRuneFurnaceMaterials[0];
+			sourceIds[1] = Game.runtimeData.idForRuneFurnaceMaterials[1];
+			sourceIds[2] = Game.runtimeData.idForRuneFurnaceMaterials[2];
 			if (Game.runtimeData.outputFuranceType == RunesFurnaceViewMaterialType.RUNE)
 			{
 				// The output enum is sent minus one, so RUNE goes to the server as 0 and
 				// RUNE_ESSENCE as 1. This assumes UNDEFINED is 0 and that the values are
 				// consecutive, as the outputType mapping in DisplayConfirmProceedFusionDialog
 				// suggests.
-				Game.RequestCraftPreview((int)Game.runtimeData.outputFuranceType - 1, (int)Game.runtimeData.targetRuneFuranceRare, array, array2, delegate
+				Game.RequestCraftPreview((int)Game.runtimeData.outputFuranceType - 1, (int)Game.runtimeData.targetRuneFuranceRare, sourceTypes, sourceIds, delegate
 				{
 					this.FadeInReport(RunesFurnaceViewMaterialType.RUNE);
 				}, delegate
@@ -963,7 +963,7 @@ public class Runes_Furnace_New_View : View
 			}
 			else if (Game.runtimeData.outputFuranceType == RunesFurnaceViewMaterialType.RUNE_ESSENCE)
 			{
-				Game.RequestEssencePreview((int)Game.runtimeData.outputFuranceType - 1, (int)Game.runtimeData.targetRuneFuranceRare, array, array2, delegate
+				Game.RequestEssencePreview((int)Game.runtimeData.outputFuranceType - 1, (int)Game.runtimeData.targetRuneFuranceRare, sourceTypes, sourceIds, delegate
 				{
 					this.FadeInReport(RunesFurnaceViewMaterialType.RUNE_ESSENCE);
 				}, delegate
@@ -1274,29 +1274,29 @@ public class Runes_Furnace_New_View : View
 			dialogBuilder.SetTitle(Locale.t("DIALOG_438"), 0f, 0f);
 			dialogBuilder.AddButton(Locale.t("LABEL_OK"), delegate
 			{
-				int[] array;
+				int[] sourceTypes;
 				if (Game.runtimeData.runeFuranceMaterialType == RunesFurnaceViewMaterialType.RUNE)
 				{
-					array = new int[Game.runtimeData.idForRuneFurnaceMaterials.Count];
+					sourceTypes = new int[Game.runtimeData.idForRuneFurnaceMaterials.Count];
 					for (int i = 0; i < Game.runtimeData.idForRuneFurnaceMaterials.Count; i++)
 					{
-						array[i] = 0;
+						sourceTypes[i] = 0;
 					}
 				}
 				else if (Game.runtimeData.runeFuranceMaterialType == RunesFurnaceViewMaterialType.RUNE_ESSENCE)
 				{
-					array = new int[Game.runtimeData.idForRuneFurnaceMaterials.Count];
+					sourceTypes = new int[Game.runtimeData.idForRuneFurnaceMaterials.Count];
 					for (int j = 0; j < Game.runtimeData.idForRuneFurnaceMaterials.Count; j++)
 					{
-						array[j] = 1;
+						sourceTypes[j] = 1;
 					}
 				}
 				else
 				{
-					array = new int[Game.runtimeData.idForRuneFurnaceMaterials.Count];
+					sourceTypes = new int[Game.runtimeData.idForRuneFurnaceMaterials.Count];
 					for (int k = 0; k < Game.runtimeData.idForRuneFurnaceMaterials.Count; k++)
 					{
-						array[k] = 0;
+						sourceTypes[k] = 0;
 					}
 				}
 				int outputType = 0;
@@ -1313,7 +1313,7 @@ public class Runes_Furnace_New_View : View
 				// The material ids are sent in slot order. On success the returned id and output
 				// type are stored before the animation starts, because OnLightOverlayComplete
 				// reads them at the very end.
-				Game.MergeCraft(outputType, (int)Game.runtimeData.targetRuneFuranceRare, array, Game.runtimeData.idForRuneFurnaceMaterials.ToArray(), delegate(int returnId, int outputTargetTypeId)
+				Game.MergeCraft(outputType, (int)Game.runtimeData.targetRuneFuranceRare, sourceTypes, Game.runtimeData.idForRuneFurnaceMaterials.ToArray(), delegate(int returnId, int outputTargetTypeId)
 				{
 					this._targetId = returnId;
 					this._targetType = outputTargetTypeId;
