@@ -70,64 +70,64 @@ public class ChangeMostElementGemSkill : ChangeGemElementActiveSkillParent
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement), true, false);
 		OBDEZA.MIntArray puzzleGemIndex = base.GetPuzzleGemIndex();
 		// One bucket per element, 0 to 6. Gem elements must stay within that range.
-		List<int>[] array = new List<int>[7];
-		for (int i = 0; i < array.Length; i++)
+		List<int>[] elementBuckets = new List<int>[7];
+		for (int i = 0; i < elementBuckets.Length; i++)
 		{
-			array[i] = new List<int>();
+			elementBuckets[i] = new List<int>();
 		}
 		for (int j = 0; j < puzzleGemIndex.Length; j++)
 		{
 			if (Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element != this._toElement)
 			{
-				bool flag = false;
+				bool isCounted = false;
 				if (Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element == 6)
 				{
 					if (this._isCountHeart)
 					{
-						flag = true;
+						isCounted = true;
 					}
 				}
 				else
 				{
-					flag = true;
+					isCounted = true;
 				}
 				if (!this._isCountLv2Gem && Puzzle.instance.puzzleGems[puzzleGemIndex[j]].gemLv == 2)
 				{
-					flag = false;
+					isCounted = false;
 				}
-				if (flag)
+				if (isCounted)
 				{
-					array[Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element].Add(puzzleGemIndex[j]);
+					elementBuckets[Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element].Add(puzzleGemIndex[j]);
 				}
 			}
 		}
-		int num = 0;
-		int num2 = 0;
+		int mostElement = 0;
+		int mostCount = 0;
 		// Strictly greater wins, so on a tie the lower element wins unless a full-length priority
 		// array gives the later one a smaller non-zero priority.
-		for (int k = 0; k < array.Length; k++)
+		for (int k = 0; k < elementBuckets.Length; k++)
 		{
-			if (array[k].Count > num2)
+			if (elementBuckets[k].Count > mostCount)
 			{
-				num2 = array[k].Count;
-				num = k;
+				mostCount = elementBuckets[k].Count;
+				mostElement = k;
 			}
-			else if (array[k].Count == num2 && this._toElementPriotity != null && this._toElementPriotity.Length == array.Length && this._toElementPriotity[k] != 0 && (this._toElementPriotity[num] == 0 || this._toElementPriotity[k] < this._toElementPriotity[num]))
+			else if (elementBuckets[k].Count == mostCount && this._toElementPriotity != null && this._toElementPriotity.Length == elementBuckets.Length && this._toElementPriotity[k] != 0 && (this._toElementPriotity[mostElement] == 0 || this._toElementPriotity[k] < this._toElementPriotity[mostElement]))
 			{
-				num2 = array[k].Count;
-				num = k;
+				mostCount = elementBuckets[k].Count;
+				mostElement = k;
 			}
 		}
 		int toElement = this._toElement;
 		if (toElement == -1)
 		{
-			toElement = num;
+			toElement = mostElement;
 		}
-		// Element 0 never triggers a change. With no countable gems num stays 0, so nothing
+		// Element 0 never triggers a change. With no countable gems mostElement stays 0, so nothing
 		// happens.
 		if (toElement > 0)
 		{
-			Puzzle.SkillChangeElement(array[num].ToArray(), toElement, this._isChangeToLv2, num2, 4, true, true, 0, false);
+			Puzzle.SkillChangeElement(elementBuckets[mostElement].ToArray(), toElement, this._isChangeToLv2, mostCount, 4, true, true, 0, false);
 			RestoreGameplay.SaveGame(false);
 		}
 	}
