@@ -66,15 +66,15 @@ public class AllElementAlsoActAsMonsterElementStatus : PlayerStatus
 		// Only an exact 1 restores true; any other stored value reads as false.
 		_freezeCd = ((saveArray[saveArrayCounter++] == 1) ? true : false);
 		id = saveArray[saveArrayCounter++];
-		int num = saveArray[saveArrayCounter++];
-		_element = new int[num];
-		for (int i = 0; i < num; i++)
+		int elementCount = saveArray[saveArrayCounter++];
+		_element = new int[elementCount];
+		for (int i = 0; i < elementCount; i++)
 		{
 			_element[i] = saveArray[saveArrayCounter++];
 		}
-		int num2 = saveArray[saveArrayCounter++];
-		_element2 = new int[num2];
-		for (int j = 0; j < num2; j++)
+		int element2Count = saveArray[saveArrayCounter++];
+		_element2 = new int[element2Count];
+		for (int j = 0; j < element2Count; j++)
 		{
 			_element2[j] = saveArray[saveArrayCounter++];
 		}
@@ -102,9 +102,9 @@ public class AllElementAlsoActAsMonsterElementStatus : PlayerStatus
 			}
 			_skillConditionToRemoveStatus = activeSkillFromMultiActiveSkill._skillConditionToRemoveStatus;
 		}
-		int num3 = saveArray[saveArrayCounter++];
-		grouping = new int[num3];
-		for (int k = 0; k < num3; k++)
+		int groupingCount = saveArray[saveArrayCounter++];
+		grouping = new int[groupingCount];
+		for (int k = 0; k < groupingCount; k++)
 		{
 			grouping[k] = saveArray[saveArrayCounter++];
 		}
@@ -202,12 +202,12 @@ public class AllElementAlsoActAsMonsterElementStatus : PlayerStatus
 							float percent = _elementActAsElementPair[l].GetPercent();
 							// Passed as 1 or 0 so DeActivate can undo it by passing the negated
 							// count.
-							int num = (_elementActAsElementPair[l].GetCountAsActualErase() ? 1 : 0);
+							int count = (_elementActAsElementPair[l].GetCountAsActualErase() ? 1 : 0);
 							for (int m = 0; m < element.Length; m++)
 							{
 								for (int n = 0; n < element2.Length; n++)
 								{
-									Element1AlsoActAsElementTotal.instance.SetValue(element[m], element2[n], percent, num);
+									Element1AlsoActAsElementTotal.instance.SetValue(element[m], element2[n], percent, count);
 								}
 							}
 						}
@@ -253,12 +253,12 @@ public class AllElementAlsoActAsMonsterElementStatus : PlayerStatus
 					int[] element = _elementActAsElementPair[l].GetElement();
 					int[] element2 = _elementActAsElementPair[l].GetElement2();
 					float percent = _elementActAsElementPair[l].GetPercent();
-					int num = (_elementActAsElementPair[l].GetCountAsActualErase() ? 1 : 0);
+					int count = (_elementActAsElementPair[l].GetCountAsActualErase() ? 1 : 0);
 					for (int m = 0; m < element.Length; m++)
 					{
 						for (int n = 0; n < element2.Length; n++)
 						{
-							Element1AlsoActAsElementTotal.instance.SetValue(element[m], element2[n], 0f - percent, -num);
+							Element1AlsoActAsElementTotal.instance.SetValue(element[m], element2[n], 0f - percent, -count);
 						}
 					}
 				}
