@@ -66,13 +66,13 @@ public class TapCard_OptionPart_KonoSuba : TapCard_OptionPart
 	{
 		// Same ratio step as the other machines: 1.1875 gives 1, moving the backgrounds and finger
 		// down 100 units.
-		float num = (Common.SCALE_TO_169_RATIO - 1f) / 0.1875f;
-		float num2 = num * -100f;
-		bg2.transform.localPosition += new Vector3(0f, num2);
-		bg1.transform.localPosition += new Vector3(0f, num2);
-		fingerInitialLocalPosition += new Vector3(0f, num2);
-		saberPS.transform.localPosition += new Vector3(num * 71f, num * 135f);
-		saberYOffset = num * 2.6f;
+		float ratioStep = (Common.SCALE_TO_169_RATIO - 1f) / 0.1875f;
+		float yOffset = ratioStep * -100f;
+		bg2.transform.localPosition += new Vector3(0f, yOffset);
+		bg1.transform.localPosition += new Vector3(0f, yOffset);
+		fingerInitialLocalPosition += new Vector3(0f, yOffset);
+		saberPS.transform.localPosition += new Vector3(ratioStep * 71f, ratioStep * 135f);
+		saberYOffset = ratioStep * 2.6f;
 		// Negative offsets, on screens below the 16:9 base ratio, are strengthened by 1.4x.
 		saberYOffset = ((!(saberYOffset < 0f)) ? saberYOffset : (saberYOffset * 1.4f));
 		if (Common.RATIO == "4:3")
@@ -124,12 +124,12 @@ public class TapCard_OptionPart_KonoSuba : TapCard_OptionPart
 		for (int i = 0; i < wheels.Length; i++)
 		{
 			// The first two wheels spin the opposite way to the rest.
-			int num = 1;
+			int direction = 1;
 			if (i < 2)
 			{
-				num = -1;
+				direction = -1;
 			}
-			iTween.RotateAdd(wheels[i], iTween.Hash(new object[8] { "time", 7f, "z", 2000f * (float)num, "easetype", iTween.EaseType.easeInOutSine, "islocal", true }));
+			iTween.RotateAdd(wheels[i], iTween.Hash(new object[8] { "time", 7f, "z", 2000f * (float)direction, "easetype", iTween.EaseType.easeInOutSine, "islocal", true }));
 		}
 		// Seven one-second steps: the bottom circle clicks 20 degrees each time while the upper
 		// circle turns a random amount, with its shadow copying its rotation every frame.
