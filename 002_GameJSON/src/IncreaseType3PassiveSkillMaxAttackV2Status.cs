@@ -136,17 +136,17 @@ public class IncreaseType3PassiveSkillMaxAttackV2Status : PlayerStatus
 		// precedence over the helper.
 		if (Puzzle.protectedData.haveMoved)
 		{
-			int num = 0;
-			int num2 = 0;
+			int threshold = 0;
+			int gemsEaten = 0;
 			if (validLeaderPassiveSkill != null)
 			{
-				num = validLeaderPassiveSkill._resetAttackRateIfBelowThisEatGem;
-				num2 = validLeaderPassiveSkill.numRightGemAteThisRound;
+				threshold = validLeaderPassiveSkill._resetAttackRateIfBelowThisEatGem;
+				gemsEaten = validLeaderPassiveSkill.numRightGemAteThisRound;
 			}
 			else if (validHelperPassiveSkill != null)
 			{
-				num = validHelperPassiveSkill._resetAttackRateIfBelowThisEatGem;
-				num2 = validHelperPassiveSkill.numRightGemAteThisRound;
+				threshold = validHelperPassiveSkill._resetAttackRateIfBelowThisEatGem;
+				gemsEaten = validHelperPassiveSkill.numRightGemAteThisRound;
 			}
 			else
 			{
@@ -154,7 +154,7 @@ public class IncreaseType3PassiveSkillMaxAttackV2Status : PlayerStatus
 			}
 			// Fewer matching gems eaten this round than the threshold ends the status; with no
 			// valid skill both values stay 0 and the status ends anyway.
-			if (num2 < num)
+			if (gemsEaten < threshold)
 			{
 				forceEndStatus = true;
 			}
