@@ -69,8 +69,7 @@ public class AddExtraFullAttack_V2TS : PartySkill
                 // The round delay is raised to at least 0.6 s plus 0.2 s per slot, so slot 2 keeps
                 // the round waiting for at least 1.0 s; a longer delay already set is left as it
                 // is.
-                bool flag = delayTime < 0.6f + this.extraAttackQueue * 0.2f;
-				if (flag)
+				if (delayTime < 0.6f + this.extraAttackQueue * 0.2f)
 				{
 					delayTime = 0.6f + this.extraAttackQueue * 0.2f;
 				}
@@ -93,10 +92,9 @@ public class AddExtraFullAttack_V2TS : PartySkill
 		// delay.
 		Labyrinth.blockEndWholeRoundCounter--;
 		bool useSkill = false;
-		int num = this._type;
 		// Type 1 passes _damagePercent straight through as the amount; any other type multiplies
 		// it by the attacker's attack, so 2.0 with 1000 attack gives 2000.
-		if (num == 1)
+		if (this._type == 1)
 		{
 			for (int i = 0; i < Labyrinth.BattleZoneEnemy.Count; i++)
 			{
@@ -163,16 +161,13 @@ public class AddExtraFullAttack_V2TS : PartySkill
 				}
 			}
 		}
-		bool flag = useSkill;
-		if (flag)
+		if (useSkill)
 		{
-			bool flag2 = Labyrinth.playerLeader != null;
-			if (flag2)
+			if (Labyrinth.playerLeader != null)
 			{
 				Labyrinth.playerLeader.UsePassiveSkill();
 			}
-			bool flag3 = Labyrinth.playerHelper != null;
-			if (flag3)
+			if (Labyrinth.playerHelper != null)
 			{
 				Labyrinth.playerHelper.UsePassiveSkill();
 			}
