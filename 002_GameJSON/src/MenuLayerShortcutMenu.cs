@@ -101,10 +101,10 @@ public class MenuLayerShortcutMenu : MonoBehaviour
 		this.OptionsPanel.SetActive(false);
 		// The menu's own collider stays off after setup. A hide turns it back on.
 		this.boxCollider.enabled = false;
-		ShortcutButton[] array = this.shortcutButtons;
-		for (int i = 0; i < array.Length; i++)
+		ShortcutButton[] buttons = this.shortcutButtons;
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			ShortcutButton shortcutButton = array[i];
+			ShortcutButton shortcutButton = buttons[i];
 			shortcutButton.button.CleanEvents();
 			shortcutButton.Setup(this.rowAvailable);
 			// Alpha is zeroed and tweens are stopped so the show fades in from nothing and no
@@ -147,10 +147,10 @@ public class MenuLayerShortcutMenu : MonoBehaviour
 	public void ShowOptions()
 	{
 		this.OptionsPanel.SetActive(true);
-		ShortcutButton[] array = this.shortcutButtons;
-		for (int i = 0; i < array.Length; i++)
+		ShortcutButton[] buttons = this.shortcutButtons;
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			ShortcutButton shortcutButton = array[i];
+			ShortcutButton shortcutButton = buttons[i];
 			shortcutButton.sprite.color = new Color(shortcutButton.sprite.color.r, shortcutButton.sprite.color.g, shortcutButton.sprite.color.b, 0f);
 			shortcutButton.reminder_TC.textmesh.color = new Color(shortcutButton.reminder_TC.textmesh.color.r, shortcutButton.reminder_TC.textmesh.color.g, shortcutButton.reminder_TC.textmesh.color.b, 0f);
 			shortcutButton.reminder_Sprite.color = new Color(shortcutButton.reminder_Sprite.color.r, shortcutButton.reminder_Sprite.color.g, shortcutButton.reminder_Sprite.color.b, 0f);
@@ -371,15 +371,15 @@ public class MenuLayerShortcutMenu : MonoBehaviour
 		// The dismiss button stays off until the fade completes, so a second tap cannot start a
 		// second hide.
 		dismissButton.enable = false;
-		ShortcutButton[] array = this.shortcutButtons;
+		ShortcutButton[] buttons = this.shortcutButtons;
 		// All tweens on the buttons are stopped and input is cut before any hide tween starts, so
 		// a rise still in flight cannot turn a button back on through its completion.
-		for (int l=0; l<array.Length; l++)
+		for (int l=0; l<buttons.Length; l++)
 		{
-			ShortcutButton h = array[l];
-			iTween.Stop(h.gameObject);
-			h.boxCollider.enabled = false;
-			h.button.enable = false;
+			ShortcutButton shortcutButton = buttons[l];
+			iTween.Stop(shortcutButton.gameObject);
+			shortcutButton.boxCollider.enabled = false;
+			shortcutButton.button.enable = false;
 		}
 
 		for (int i = 0; i < this.shortcutButtons.Length; i++)
@@ -466,16 +466,16 @@ public class MenuLayerShortcutMenu : MonoBehaviour
 				{
 					return;
 				}
-				ShortcutButton[] array3 = this.shortcutButtons;
-				for (int k = 0; k < array3.Length; k++)
+				ShortcutButton[] allButtons = this.shortcutButtons;
+				for (int k = 0; k < allButtons.Length; k++)
 				{
-					ShortcutButton g = array3[k];
+					ShortcutButton shortcutButton = allButtons[k];
 
-					g.sprite.color = new Color(g.sprite.color.r, g.sprite.color.g, g.sprite.color.b, 0f);
-					g.title_TC.textmesh.color = new Color(g.title_TC.textmesh.color.r, g.title_TC.textmesh.color.g, g.title_TC.textmesh.color.b, 0f);
-					g.status_TC.textmesh.color = new Color(g.status_TC.textmesh.color.r, g.status_TC.textmesh.color.g, g.status_TC.textmesh.color.b, 0f);
-					g.reminder_Sprite.color = new Color(g.reminder_Sprite.color.r, g.reminder_Sprite.color.g, g.reminder_Sprite.color.b, 0f);
-					g.reminder_TC.textmesh.color = new Color(g.reminder_TC.textmesh.color.r, g.reminder_TC.textmesh.color.g, g.reminder_TC.textmesh.color.b, 0f);
+					shortcutButton.sprite.color = new Color(shortcutButton.sprite.color.r, shortcutButton.sprite.color.g, shortcutButton.sprite.color.b, 0f);
+					shortcutButton.title_TC.textmesh.color = new Color(shortcutButton.title_TC.textmesh.color.r, shortcutButton.title_TC.textmesh.color.g, shortcutButton.title_TC.textmesh.color.b, 0f);
+					shortcutButton.status_TC.textmesh.color = new Color(shortcutButton.status_TC.textmesh.color.r, shortcutButton.status_TC.textmesh.color.g, shortcutButton.status_TC.textmesh.color.b, 0f);
+					shortcutButton.reminder_Sprite.color = new Color(shortcutButton.reminder_Sprite.color.r, shortcutButton.reminder_Sprite.color.g, shortcutButton.reminder_Sprite.color.b, 0f);
+					shortcutButton.reminder_TC.textmesh.color = new Color(shortcutButton.reminder_TC.textmesh.color.r, shortcutButton.reminder_TC.textmesh.color.g, shortcutButton.reminder_TC.textmesh.color.b, 0f);
 					if (this.shortcutButtons[tempI].glowSprite != null)
 					{
 						this.shortcutButtons[tempI].glowSprite.color = new Color(this.shortcutButtons[tempI].glowSprite.color.r, this.shortcutButtons[tempI].glowSprite.color.g, this.shortcutButtons[tempI].glowSprite.color.b, 0f);
