@@ -86,9 +86,9 @@ public class ExtraAttackStatus : PlayerStatus
 		}
 		this._isForceExtraFullAttack = ((saveArray[saveArrayCounter++] == 1) ? true : false);
 		this._powerType = saveArray[saveArrayCounter++];
-		int num = saveArray[saveArrayCounter++];
-		this.grouping = new int[num];
-		for (int k = 0; k < num; k++)
+		int groupingCount = saveArray[saveArrayCounter++];
+		this.grouping = new int[groupingCount];
+		for (int k = 0; k < groupingCount; k++)
 		{
 			this.grouping[k] = saveArray[saveArrayCounter++];
 		}
@@ -184,16 +184,16 @@ public class ExtraAttackStatus : PlayerStatus
 		saveArray[saveArrayCounter++] = ((!this._myselfOnly) ? 0 : 1);
 		if (this._races.Length > 0)
 		{
-			foreach (int num in this._races)
+			foreach (int race in this._races)
 			{
-				saveArray[saveArrayCounter++] = num;
+				saveArray[saveArrayCounter++] = race;
 			}
 		}
 		if (this._elements.Length > 0)
 		{
-			foreach (int num2 in this._elements)
+			foreach (int element in this._elements)
 			{
-				saveArray[saveArrayCounter++] = num2;
+				saveArray[saveArrayCounter++] = element;
 			}
 		}
 		saveArray[saveArrayCounter++] = ((!this._isForceExtraFullAttack) ? 0 : 1);
