@@ -27,8 +27,7 @@ public class CutInCard : MonoBehaviour
 	/// </summary>
 	public void PlayFlashEffect()
 	{
-		ParticleSystem[] array = flashEffect;
-		foreach (ParticleSystem particleSystem in array)
+		foreach (ParticleSystem particleSystem in flashEffect)
 		{
 			if (particleSystem != flashEffect[0])
 			{
@@ -39,13 +38,11 @@ public class CutInCard : MonoBehaviour
 
 	public void StopFlashEffect()
 	{
-		Renderer[] array = cardRendererArray;
-		foreach (Renderer renderer in array)
+		foreach (Renderer renderer in cardRendererArray)
 		{
 			renderer.enabled = false;
 		}
-		ParticleSystem[] array2 = flashEffect;
-		foreach (ParticleSystem particleSystem in array2)
+		foreach (ParticleSystem particleSystem in flashEffect)
 		{
 			particleSystem.Stop();
 		}
@@ -58,8 +55,7 @@ public class CutInCard : MonoBehaviour
 	public void FlashEffectScale()
 	{
 		time += Time.deltaTime;
-		ParticleSystem[] array = flashEffect;
-		foreach (ParticleSystem particleSystem in array)
+		foreach (ParticleSystem particleSystem in flashEffect)
 		{
 			// The second system grows linearly at 4 per second; the others grow by 20% of their
 			// size per second, compounding.
