@@ -237,26 +237,26 @@ public partial class Floor
 			// The list is built from the last entry backwards. The final pair is joined with
 			// LABEL_811 and earlier entries with LABEL_811_1, giving a localized "a, b and c"
 			// style list.
-			for (int num = typeValues1.Count - 1; num >= 0; num--)
+			for (int i = typeValues1.Count - 1; i >= 0; i--)
 			{
-				string text2 = Common.Race2Name((Monster.RacialType)typeValues1[num]);
-				if (typeValues2[num] > 0)
+				string raceName = Common.Race2Name((Monster.RacialType)typeValues1[i]);
+				if (typeValues2[i] > 0)
 				{
 					// The count prefix comes from a different label key for MEMBER_RACE than for
 					// ONLY_RACE.
-					text2 = Locale.t((type == Type.MEMBER_RACE) ? "LABEL_812_1" : "LABEL_812", "@num", typeValues2[num]) + text2;
+					raceName = Locale.t((type == Type.MEMBER_RACE) ? "LABEL_812_1" : "LABEL_812", "@num", typeValues2[i]) + raceName;
 				}
-				if (num == typeValues1.Count - 1)
+				if (i == typeValues1.Count - 1)
 				{
-					text = text2;
+					text = raceName;
 				}
-				else if (num == typeValues1.Count - 2)
+				else if (i == typeValues1.Count - 2)
 				{
-					text = Locale.t("LABEL_811", "@type1", text2, "@type2", text);
+					text = Locale.t("LABEL_811", "@type1", raceName, "@type2", text);
 				}
 				else
 				{
-					text = Locale.t("LABEL_811_1", "@type1", text2, "@type2", text);
+					text = Locale.t("LABEL_811_1", "@type1", raceName, "@type2", text);
 				}
 			}
 			return text;
@@ -265,24 +265,24 @@ public partial class Floor
 		private string elementTypeToString()
 		{
 			string text = string.Empty;
-			for (int num = typeValues1.Count - 1; num >= 0; num--)
+			for (int i = typeValues1.Count - 1; i >= 0; i--)
 			{
-				string text2 = Common.Element2Name((Element.ID)typeValues1[num]);
-				if (typeValues2[num] > 0)
+				string elementName = Common.Element2Name((Element.ID)typeValues1[i]);
+				if (typeValues2[i] > 0)
 				{
-					text2 = Locale.t((type == Type.MEMBER_ATTRIBUTE) ? "LABEL_812_1" : "LABEL_812", "@num", typeValues2[num]) + text2;
+					elementName = Locale.t((type == Type.MEMBER_ATTRIBUTE) ? "LABEL_812_1" : "LABEL_812", "@num", typeValues2[i]) + elementName;
 				}
-				if (num == typeValues1.Count - 1)
+				if (i == typeValues1.Count - 1)
 				{
-					text = text2;
+					text = elementName;
 				}
-				else if (num == typeValues1.Count - 2)
+				else if (i == typeValues1.Count - 2)
 				{
-					text = Locale.t("LABEL_811", "@type1", text2, "@type2", text);
+					text = Locale.t("LABEL_811", "@type1", elementName, "@type2", text);
 				}
 				else
 				{
-					text = Locale.t("LABEL_811_1", "@type1", text2, "@type2", text);
+					text = Locale.t("LABEL_811_1", "@type1", elementName, "@type2", text);
 				}
 			}
 			return text;
@@ -667,8 +667,7 @@ public partial class Floor
 				int timeZone = Native.SystemInformation.TimeZone;
 				// Event floors stay locked outside the window from startTime to endTime, compared
 				// against UTC.
-				bool num = Common.timeWithinPeriod(startTime, endTime, Common.UtcNow);
-				return !num;
+				return !Common.timeWithinPeriod(startTime, endTime, Common.UtcNow);
 			}
 			if (stage.type == Stage.Type.PARTY_MODE)
 			{
@@ -999,11 +998,11 @@ public partial class Floor
 		{
 			addTurnsValue = limitationGroupC[Limitation.Type.WAVE_COUNT_BUFF].typeValues1[0];
 		}
-		int num = 0;
+		int completeCount = 0;
 		GameJSON.ReChallengeInfo reChallengeInfo = rechallengeInfo;
 		if (reChallengeInfo != null && (limitationGroupC.ContainsKey(Limitation.Type.ENEMY_HP_BUFF) || limitationGroupC.ContainsKey(Limitation.Type.ENEMY_ATTACK_BUFF)))
 		{
-			num = rechallengeInfo.completeCount;
+			completeCount = rechallengeInfo.completeCount;
 		}
 		if (limitationGroupC.ContainsKey(Limitation.Type.ENEMY_HP_BUFF))
 		{
@@ -1034,43 +1033,43 @@ public partial class Floor
 			limitationGroupC.Clear();
 			UpdateLimitations();
 		}
-		List<Limitation.Type> list = new List<Limitation.Type>();
+		List<Limitation.Type> dynamicTypes = new List<Limitation.Type>();
 		foreach (KeyValuePair<Limitation.Type, Limitation> item in limitationGroupA)
 		{
 			if (item.Value.needUpdate)
 			{
-				list.Add(item.Key);
+				dynamicTypes.Add(item.Key);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < dynamicTypes.Count; i++)
 		{
-			limitationGroupA.Remove(list[i]);
+			limitationGroupA.Remove(dynamicTypes[i]);
 		}
-		list.Clear();
-		foreach (KeyValuePair<Limitation.Type, Limitation> item2 in limitationGroupB)
+		dynamicTypes.Clear();
+		foreach (KeyValuePair<Limitation.Type, Limitation> item in limitationGroupB)
 		{
-			if (item2.Value.needUpdate)
+			if (item.Value.needUpdate)
 			{
-				list.Add(item2.Key);
+				dynamicTypes.Add(item.Key);
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < dynamicTypes.Count; j++)
 		{
-			limitationGroupB.Remove(list[j]);
+			limitationGroupB.Remove(dynamicTypes[j]);
 		}
-		list.Clear();
-		foreach (KeyValuePair<Limitation.Type, Limitation> item3 in limitationGroupC)
+		dynamicTypes.Clear();
+		foreach (KeyValuePair<Limitation.Type, Limitation> item in limitationGroupC)
 		{
-			if (item3.Value.needUpdate)
+			if (item.Value.needUpdate)
 			{
-				list.Add(item3.Key);
+				dynamicTypes.Add(item.Key);
 			}
 		}
-		for (int k = 0; k < list.Count; k++)
+		for (int k = 0; k < dynamicTypes.Count; k++)
 		{
-			limitationGroupC.Remove(list[k]);
+			limitationGroupC.Remove(dynamicTypes[k]);
 		}
-		list.Clear();
+		dynamicTypes.Clear();
 		if (!string.IsNullOrEmpty(limitation))
 		{
 			AddLimit(limitation, true);
@@ -1090,29 +1089,29 @@ public partial class Floor
 		// The format is comma-separated entries of the form "type@value1@value2". Missing fields
 		// default to 0, so "17@5" adds type 17 with values 5 and 0. A type number not listed in
 		// the switch is ignored.
-		string[] array = limitation.Split(',');
-		foreach (string text in array)
+		string[] entries = limitation.Split(',');
+		foreach (string entry in entries)
 		{
-			string[] array2 = text.Split('@');
+			string[] parts = entry.Split('@');
 			// Parsing takes each part by ref, so MParser may rewrite the split string in place.
-			int num = MParser.ParseToInt(ref array2[0]);
+			int typeNumber = MParser.ParseToInt(ref parts[0]);
 			int value = 0;
 			int value2 = 0;
-			if (array2.Length > 1)
+			if (parts.Length > 1)
 			{
-				value = MParser.ParseToInt(ref array2[1]);
+				value = MParser.ParseToInt(ref parts[1]);
 			}
-			if (array2.Length > 2)
+			if (parts.Length > 2)
 			{
-				value2 = MParser.ParseToInt(ref array2[2]);
+				value2 = MParser.ParseToInt(ref parts[2]);
 			}
-			switch ((Limitation.Type)num)
+			switch ((Limitation.Type)typeNumber)
 			{
 			case Limitation.Type.MAX_COST:
-				AddLimiationToDict(limitationGroupC, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupC, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.MAX_TURN:
-				AddLimiationToDict(limitationGroupC, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupC, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.MIN_MEMBER:
 				// A bare MIN_MEMBER entry is stored as MIN_AND_MAX_MEMBER with the maximum set to
@@ -1125,53 +1124,53 @@ public partial class Floor
 				AddLimiationToDict(limitationGroupA, Limitation.Type.MIN_AND_MAX_MEMBER, 0, value, isDynamic);
 				break;
 			case Limitation.Type.MIN_AND_MAX_MEMBER:
-				AddLimiationToDict(limitationGroupA, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupA, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.MEMBER_ATTRIBUTE:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.MEMBER_RACE:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.ONLY_ATTRIBUTE:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.ONLY_RACE:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.SAME_LEADER_HELPER:
-				AddLimiationToDict(limitationGroupC, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupC, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.DEGENERACY:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.ENEMY_ATTACK_BUFF:
 			case Limitation.Type.ENEMY_HP_BUFF:
 			case Limitation.Type.WAVE_COUNT_BUFF:
 			case Limitation.Type.TIME_BUFF:
 			case Limitation.Type.MAX_TIME:
-				AddLimiationToDict(limitationGroupC, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupC, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.DAILY_REENTER_LIMIT:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.ACTIVESKILL_BLOCK_LIMIT:
-				AddLimiationToDict(limitationGroupB, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupB, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.ONESPECIFICMONSTER_ALLMAX:
-				AddLimiationToDict(limitationGroupA, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupA, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.ONLY_EQUAL_STARS:
-				AddLimiationToDict(limitationGroupA, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupA, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.LESS_THANOR_EQ_STARS:
-				AddLimiationToDict(limitationGroupA, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupA, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.MATCH_ALL_MONSTER_CONDITION:
-				AddLimiationToDict(limitationGroupA, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupA, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			case Limitation.Type.MATCH_AT_LEAST_ONE_MONSTER_CONDITION:
-				AddLimiationToDict(limitationGroupA, (Limitation.Type)num, value, value2, isDynamic);
+				AddLimiationToDict(limitationGroupA, (Limitation.Type)typeNumber, value, value2, isDynamic);
 				break;
 			}
 		}
@@ -1224,17 +1223,17 @@ public partial class Floor
 		}
 		if (limitationGroupB.TryGetValue(Limitation.Type.MEMBER_RACE, out Limitation value))
 		{
-			List<Monster.RacialType> list = new List<Monster.RacialType>();
+			List<Monster.RacialType> bannedRaces = new List<Monster.RacialType>();
 			for (int i = 0; i < value.typeValues1.Count; i++)
 			{
 				// Entries without a count ban the race outright. Entries with a count are checked
 				// as a per-team maximum in ValidateLimitedMember.
 				if (value.typeValues2[i] <= 0)
 				{
-					list.Add((Monster.RacialType)value.typeValues1[i]);
+					bannedRaces.Add((Monster.RacialType)value.typeValues1[i]);
 				}
 			}
-			if (list.Contains(card.type))
+			if (bannedRaces.Contains(card.type))
 			{
 				error = value.error;
 				return false;
@@ -1242,15 +1241,15 @@ public partial class Floor
 		}
 		if (limitationGroupB.TryGetValue(Limitation.Type.MEMBER_ATTRIBUTE, out value))
 		{
-			List<Element.ID> list2 = new List<Element.ID>();
+			List<Element.ID> bannedElements = new List<Element.ID>();
 			for (int j = 0; j < value.typeValues1.Count; j++)
 			{
 				if (value.typeValues2[j] <= 0)
 				{
-					list2.Add((Element.ID)value.typeValues1[j]);
+					bannedElements.Add((Element.ID)value.typeValues1[j]);
 				}
 			}
-			if (list2.Contains(card.element))
+			if (bannedElements.Contains(card.element))
 			{
 				error = value.error;
 				return false;
@@ -1258,18 +1257,18 @@ public partial class Floor
 		}
 		if (limitationGroupB.TryGetValue(Limitation.Type.ONLY_RACE, out value))
 		{
-			List<Monster.RacialType> list3 = new List<Monster.RacialType>();
+			List<Monster.RacialType> allowedRaces = new List<Monster.RacialType>();
 			for (int k = 0; k < value.typeValues1.Count; k++)
 			{
 				if (value.typeValues2[k] <= 0)
 				{
-					list3.Add((Monster.RacialType)value.typeValues1[k]);
+					allowedRaces.Add((Monster.RacialType)value.typeValues1[k]);
 				}
 			}
 			// Entries without a count make a whitelist. If every entry has a count, the list is
 			// empty and this check passes, leaving ValidateLimitedMember to enforce the minimum
 			// counts.
-			if (list3.Count > 0 && !list3.Contains(card.type))
+			if (allowedRaces.Count > 0 && !allowedRaces.Contains(card.type))
 			{
 				error = value.error;
 				return false;
@@ -1277,15 +1276,15 @@ public partial class Floor
 		}
 		if (limitationGroupB.TryGetValue(Limitation.Type.ONLY_ATTRIBUTE, out value))
 		{
-			List<Element.ID> list4 = new List<Element.ID>();
+			List<Element.ID> allowedElements = new List<Element.ID>();
 			for (int l = 0; l < value.typeValues1.Count; l++)
 			{
 				if (value.typeValues2[l] <= 0)
 				{
-					list4.Add((Element.ID)value.typeValues1[l]);
+					allowedElements.Add((Element.ID)value.typeValues1[l]);
 				}
 			}
-			if (list4.Count > 0 && !list4.Contains(card.element))
+			if (allowedElements.Count > 0 && !allowedElements.Contains(card.element))
 			{
 				error = value.error;
 				return false;
@@ -1293,8 +1292,8 @@ public partial class Floor
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.ONLY_EQUAL_STARS, out value))
 		{
-			int num = value.typeValues1[0];
-			if (card != null && card.star != num)
+			int requiredStar = value.typeValues1[0];
+			if (card != null && card.star != requiredStar)
 			{
 				error = value.error;
 				return false;
@@ -1302,8 +1301,8 @@ public partial class Floor
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.LESS_THANOR_EQ_STARS, out value))
 		{
-			int num2 = value.typeValues1[0];
-			if (card != null && card.star > num2)
+			int maxStar = value.typeValues1[0];
+			if (card != null && card.star > maxStar)
 			{
 				error = value.error;
 				return false;
@@ -1315,180 +1314,177 @@ public partial class Floor
 	public bool ValidateTeam(Team team, Card helperCard, out string error)
 	{
 		Limitation value;
-		bool flag = true;
+		bool isValid = true;
 		error = string.Empty;
-		int num = 0;
-		int num2 = 0;
+		int minMember = 0;
+		int maxMember = 0;
 		Monster.RacialType racialType = Monster.RacialType.NONE;
 		if (limitationGroupA.TryGetValue(Limitation.Type.MIN_AND_MAX_MEMBER, out value))
 		{
-			num = value.typeValues1[0];
-			num2 = value.typeValues2[0];
+			minMember = value.typeValues1[0];
+			maxMember = value.typeValues2[0];
 			// Members are bounded by whichever side is positive: max <= 0 means only a minimum,
 			// min <= 0 means only a maximum. Example: 2 and 4 accept team counts 2, 3 and 4, while
 			// 2 and 0 accept any count of at least 2.
-			flag = ((num2 <= 0) ? (team.count >= num) : ((num <= 0) ? (team.count <= num2) : (team.count >= num && team.count <= num2)));
-			if (!flag)
+			isValid = ((maxMember <= 0) ? (team.count >= minMember) : ((minMember <= 0) ? (team.count <= maxMember) : (team.count >= minMember && team.count <= maxMember)));
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.MIN_MEMBER, out value))
 		{
-			num = value.typeValues1[0];
-			flag = (team.count >= num);
-			if (!flag)
+			minMember = value.typeValues1[0];
+			isValid = (team.count >= minMember);
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.MAX_MEMBER, out value))
 		{
-			num2 = value.typeValues1[0];
-			flag = (team.count <= num2);
-			if (!flag)
+			maxMember = value.typeValues1[0];
+			isValid = (team.count <= maxMember);
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.ONESPECIFICMONSTER_ALLMAX, out value))
 		{
-			int num3 = 0;
-			int num4 = value.typeValues1[0];
-			int num5 = -1;
+			int copyCount = 0;
+			int monsterId = value.typeValues1[0];
+			int maxedIndex = -1;
 			for (int i = 0; i < team.cards.Count; i++)
 			{
-				if (team.cards[i] != null && team.cards[i].monsterId == num4)
+				if (team.cards[i] != null && team.cards[i].monsterId == monsterId)
 				{
-					num3++;
+					copyCount++;
 					if (team.cards[i].isDualMaxAndRefineLv4())
 					{
-						num5 = i;
+						maxedIndex = i;
 					}
 				}
 			}
 			// The team must hold exactly one copy of the monster, that copy must pass
 			// isDualMaxAndRefineLv4, and the helper must not be the same monster.
-			flag = (num3 == 1 && num5 != -1 && (helperCard == null || helperCard.monsterId != num4));
-			if (!flag)
+			isValid = (copyCount == 1 && maxedIndex != -1 && (helperCard == null || helperCard.monsterId != monsterId));
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.MATCH_ALL_MONSTER_CONDITION, out value))
 		{
-			List<int> typeValues = value.typeValues1;
-			int[] array = new int[typeValues.Count];
-			value.typeValues2.CopyTo(array);
-			int num6 = -1;
+			List<int> requiredMonsterIds = value.typeValues1;
+			int[] remainingCounts = new int[requiredMonsterIds.Count];
+			value.typeValues2.CopyTo(remainingCounts);
+			int matchIndex = -1;
 			for (int j = 0; j < team.cards.Count; j++)
 			{
 				if (team.cards[j] != null)
 				{
 					// IndexOf finds only the first position, so if one monster id appears twice in
 					// the list, only its first entry is ever decremented.
-					num6 = typeValues.IndexOf(team.cards[j].monsterId);
-					if (num6 != -1)
+					matchIndex = requiredMonsterIds.IndexOf(team.cards[j].monsterId);
+					if (matchIndex != -1)
 					{
 						// Each matching card uses up one of the required copies. The clamp at 0
 						// stops surplus copies of one monster from cancelling a shortfall in
 						// another when the totals are summed.
-						array[num6]--;
-						array[num6] = ((array[num6] < 0) ? 0 : array[num6]);
+						remainingCounts[matchIndex]--;
+						remainingCounts[matchIndex] = ((remainingCounts[matchIndex] < 0) ? 0 : remainingCounts[matchIndex]);
 					}
 				}
 			}
-			int num7 = 0;
-			int[] array2 = array;
-			foreach (int num8 in array2)
+			int remainingTotal = 0;
+			foreach (int remaining in remainingCounts)
 			{
-				num7 += num8;
+				remainingTotal += remaining;
 			}
-			flag = (num7 == 0);
-			if (!flag)
+			isValid = (remainingTotal == 0);
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		if (limitationGroupA.TryGetValue(Limitation.Type.MATCH_AT_LEAST_ONE_MONSTER_CONDITION, out value))
 		{
-			List<int> typeValues2 = value.typeValues1;
-			int[] array3 = new int[typeValues2.Count];
-			value.typeValues2.CopyTo(array3);
-			int num9 = -1;
+			List<int> requiredMonsterIds = value.typeValues1;
+			int[] remainingCounts = new int[requiredMonsterIds.Count];
+			value.typeValues2.CopyTo(remainingCounts);
+			int matchIndex = -1;
 			for (int k = 0; k < team.cards.Count; k++)
 			{
 				if (team.cards[k] != null)
 				{
-					num9 = typeValues2.IndexOf(team.cards[k].monsterId);
-					if (num9 != -1)
+					matchIndex = requiredMonsterIds.IndexOf(team.cards[k].monsterId);
+					if (matchIndex != -1)
 					{
-						array3[num9]--;
+						remainingCounts[matchIndex]--;
 					}
 				}
 			}
-			int[] array4 = array3;
 			// The check passes as soon as any one requirement is fully met (remaining <= 0). No
 			// clamp is needed here because each entry is tested on its own.
-			foreach (int num10 in array4)
+			foreach (int remaining in remainingCounts)
 			{
-				if (num10 <= 0)
+				if (remaining <= 0)
 				{
-					flag = true;
+					isValid = true;
 					break;
 				}
-				flag = false;
+				isValid = false;
 			}
-			if (!flag)
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		// Cards are checked in this order: member count, specific monsters, each card, limited
 		// members, cost, then helper. The first failure sets the error that is returned.
 		Card[] cardArray = Team.GetCardArray(team, helperCard);
-		Card[] array5 = cardArray;
-		foreach (Card card in array5)
+		foreach (Card card in cardArray)
 		{
 			if (card != null)
 			{
-				flag = ValidateCard(card, out error);
-				if (!flag)
+				isValid = ValidateCard(card, out error);
+				if (!isValid)
 				{
-					return flag;
+					return isValid;
 				}
 			}
 		}
 		// The helper is validated separately. If a null helper is passed, ValidateCard returns
 		// true.
-		flag = ValidateCard(helperCard, out error);
-		if (!flag)
+		isValid = ValidateCard(helperCard, out error);
+		if (!isValid)
 		{
-			return flag;
+			return isValid;
 		}
-		flag = ValidateLimitedMember(cardArray, out error);
-		if (!flag)
+		isValid = ValidateLimitedMember(cardArray, out error);
+		if (!isValid)
 		{
-			return flag;
+			return isValid;
 		}
 		if (limitationGroupC.TryGetValue(Limitation.Type.MAX_COST, out value))
 		{
-			flag = (team.totalCost <= value.typeValues1[0]);
-			if (!flag)
+			isValid = (team.totalCost <= value.typeValues1[0]);
+			if (!isValid)
 			{
 				error = value.error;
-				return flag;
+				return isValid;
 			}
 		}
 		// The first and last slots of the combined array are passed as leader and helper.
-		flag = ValidateHelper(cardArray[0], cardArray[cardArray.Length - 1], out error);
-		return flag;
+		isValid = ValidateHelper(cardArray[0], cardArray[cardArray.Length - 1], out error);
+		return isValid;
 	}
 
 	public bool ValidateLimitedMember(Card[] teamCards, out string error)
@@ -1500,18 +1496,17 @@ public partial class Floor
 			{
 				if (value.typeValues2[i] > 0)
 				{
-					int num = 0;
-					Card[] array = teamCards;
-					foreach (Card card in array)
+					int raceCount = 0;
+					foreach (Card card in teamCards)
 					{
 						if (card != null && (int)card.type == value.typeValues1[i])
 						{
-							num++;
+							raceCount++;
 						}
 					}
 					// For MEMBER_RACE, a positive count is the most cards of that race the team
 					// may hold. Example: value 2 with count 3 rejects four cards of race 2.
-					if (num > value.typeValues2[i])
+					if (raceCount > value.typeValues2[i])
 					{
 						error = value.error;
 						return false;
@@ -1525,16 +1520,15 @@ public partial class Floor
 			{
 				if (value.typeValues2[j] > 0)
 				{
-					int num2 = 0;
-					Card[] array2 = teamCards;
-					foreach (Card card2 in array2)
+					int elementCount = 0;
+					foreach (Card card in teamCards)
 					{
-						if (card2 != null && (int)card2.element == value.typeValues1[j])
+						if (card != null && (int)card.element == value.typeValues1[j])
 						{
-							num2++;
+							elementCount++;
 						}
 					}
-					if (num2 > value.typeValues2[j])
+					if (elementCount > value.typeValues2[j])
 					{
 						error = value.error;
 						return false;
@@ -1548,18 +1542,17 @@ public partial class Floor
 			{
 				if (value.typeValues2[k] > 0)
 				{
-					int num3 = 0;
-					Card[] array3 = teamCards;
-					foreach (Card card3 in array3)
+					int raceCount = 0;
+					foreach (Card card in teamCards)
 					{
-						if (card3 != null && (int)card3.type == value.typeValues1[k])
+						if (card != null && (int)card.type == value.typeValues1[k])
 						{
-							num3++;
+							raceCount++;
 						}
 					}
 					// For ONLY_RACE and ONLY_ATTRIBUTE, a positive count is a minimum, the
 					// opposite of MEMBER_RACE and MEMBER_ATTRIBUTE, where it is a maximum.
-					if (num3 < value.typeValues2[k])
+					if (raceCount < value.typeValues2[k])
 					{
 						error = value.error;
 						return false;
@@ -1573,16 +1566,15 @@ public partial class Floor
 			{
 				if (value.typeValues2[l] > 0)
 				{
-					int num4 = 0;
-					Card[] array4 = teamCards;
-					foreach (Card card4 in array4)
+					int elementCount = 0;
+					foreach (Card card in teamCards)
 					{
-						if (card4 != null && (int)card4.element == value.typeValues1[l])
+						if (card != null && (int)card.element == value.typeValues1[l])
 						{
-							num4++;
+							elementCount++;
 						}
 					}
-					if (num4 < value.typeValues2[l])
+					if (elementCount < value.typeValues2[l])
 					{
 						error = value.error;
 						return false;
@@ -1617,9 +1609,9 @@ public partial class Floor
 
 	public bool hasUserCollectedMonsterRequiredForWeeklyHellFloor()
 	{
-		foreach (int num in challengeMonsterIds)
+		foreach (int monsterId in challengeMonsterIds)
 		{
-			if (!Game.runtimeData.collectedMonsterIds.Contains(num))
+			if (!Game.runtimeData.collectedMonsterIds.Contains(monsterId))
 			{
 				return false;
 			}
