@@ -91,70 +91,70 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 
 	private int[] GetPuzzleGemIndex()
 	{
-		int num = 0;
+		int firstColumn = 0;
 		// Boards taller than 6 rows skip the first 3 rows; e.g. 9 rows gives rows 3 to 8.
-		int num2 = ((Puzzle.vertLineCount > 6) ? 3 : 0);
-		int num3 = 1000;
-		int num4 = 6;
-		if (num < 0)
+		int firstRow = ((Puzzle.vertLineCount > 6) ? 3 : 0);
+		int rowEnd = 1000;
+		int columnEnd = 6;
+		if (firstColumn < 0)
 		{
-			num = 0;
+			firstColumn = 0;
 		}
-		if (num2 < 0)
+		if (firstRow < 0)
 		{
-			num2 = 0;
+			firstRow = 0;
 		}
-		if (num4 > 6)
+		if (columnEnd > 6)
 		{
-			num4 = 6;
+			columnEnd = 6;
 		}
-		if (num3 > Puzzle.vertLineCount)
+		if (rowEnd > Puzzle.vertLineCount)
 		{
-			num3 = Puzzle.vertLineCount;
+			rowEnd = Puzzle.vertLineCount;
 		}
-		if (num > num4)
+		if (firstColumn > columnEnd)
 		{
-			num = num4;
+			firstColumn = columnEnd;
 		}
-		if (num2 > num3)
+		if (firstRow > rowEnd)
 		{
-			num2 = num3;
+			firstRow = rowEnd;
 		}
 		// Index is row * 6 + column, so a 6 x 6 board gives 36 indices, 0 to 35.
-		int[] array = new int[(num4 - num) * (num3 - num2)];
-		int num5 = 0;
-		for (int i = num; i < num4; i++)
+		int[] indices = new int[(columnEnd - firstColumn) * (rowEnd - firstRow)];
+		int nextSlot = 0;
+		for (int i = firstColumn; i < columnEnd; i++)
 		{
-			for (int j = num2; j < num3; j++)
+			for (int j = firstRow; j < rowEnd; j++)
 			{
-				array[num5++] = j * 6 + i;
+				indices[nextSlot++] = j * 6 + i;
 			}
 		}
-		return array;
+		return indices;
 	}
 
 	private int[] GetPuzzleGemIndex2()
 	{
 		int[] puzzleGemIndex = GetPuzzleGemIndex();
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < puzzleGemIndex.Length; i++)
 		{
 			if (Puzzle.instance.puzzleGems[puzzleGemIndex[i]].cannotBeChangedBySkill.isTrue)
 			{
-				num++;
+				count++;
 			}
 		}
 		// Two passes: the first counts locked gems to size the array exactly, the second fills it.
-		int[] array = new int[puzzleGemIndex.Length - num];
-		num = 0;
+		int[] changeableIndices = new int[puzzleGemIndex.Length - count];
+		count = 0;
 		for (int j = 0; j < puzzleGemIndex.Length; j++)
 		{
 			if (Puzzle.instance.puzzleGems[puzzleGemIndex[j]].cannotBeChangedBySkill.isFalse)
 			{
-				array[num++] = puzzleGemIndex[j];
+				changeableIndices[count++] = puzzleGemIndex[j];
 			}
 		}
-		return array;
+		return changeableIndices;
 	}
 
 	public void CountPuzzleGemIndex(ref bool skipEnd)
@@ -170,63 +170,63 @@ public class SO_EndWaveChangeGemElement : SkillOutcome
 		}
 		if ((_amount != 0 || _getNumCondition == null) && _isValidDelegate())
 		{
-			bool num = false;
+			bool ignoredSkipEnd = false;
 			// Rebuilt here so a change made earlier in the same event cannot leave stale indices.
-			CountPuzzleGemIndex(ref num);
+			CountPuzzleGemIndex(ref ignoredSkipEnd);
 			AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement));
-			int[] array = puzzleGemIndex.ToArray();
-			List<int>[] array2 = new List<int>[6];
+			int[] gemIndices = puzzleGemIndex.ToArray();
+			List<int>[] buckets = new List<int>[6];
 			for (int i = 0; i < 6; i++)
 			{
-				array2[i] = new List<int>();
+				buckets[i] = new List<int>();
 			}
-			List<int> list = new List<int>();
-			int num2 = _amount;
-			for (int j = 0; j < array.Length; j++)
+			List<int> chosenIndices = new List<int>();
+			int amount = _amount;
+			for (int j = 0; j < gemIndices.Length; j++)
 			{
 				// _order must be as long as _element and hold buckets 0 to 5, or indexing fails.
-				int num3 = System.Array.IndexOf(_element, Puzzle.instance.puzzleGems[array[j]].element);
-				if (num3 != -1)
+				int elementIndex = System.Array.IndexOf(_element, Puzzle.instance.puzzleGems[gemIndices[j]].element);
+				if (elementIndex != -1)
 				{
-					array2[_order[num3]].Add(array[j]);
+					buckets[_order[elementIndex]].Add(gemIndices[j]);
 				}
 				// Amount 0 means "as many as the gems already in the target colour"; e.g. 4 such
 				// gems gives amount 4.
-				if (_amount == 0 && Puzzle.instance.puzzleGems[array[j]].element == _toElement)
+				if (_amount == 0 && Puzzle.instance.puzzleGems[gemIndices[j]].element == _toElement)
 				{
-					num2++;
+					amount++;
 				}
 			}
 			if (_amount == 0)
 			{
-				_amount = num2;
-				num2 = 0;
+				_amount = amount;
+				amount = 0;
 			}
 			// Higher buckets are filled first; each takes at most what is left of _amount.
-			for (int num4 = 5; num4 >= 0; num4--)
+			for (int bucket = 5; bucket >= 0; bucket--)
 			{
-				if (list.Count == _amount)
+				if (chosenIndices.Count == _amount)
 				{
 					break;
 				}
-				if (array2[num4].Count != 0)
+				if (buckets[bucket].Count != 0)
 				{
-					int num5 = _amount - list.Count;
-					int[] array3 = RandLib.Shuffle(array2[num4], num5);
-					for (int k = 0; k < array3.Length; k++)
+					int needed = _amount - chosenIndices.Count;
+					int[] picked = RandLib.Shuffle(buckets[bucket], needed);
+					for (int k = 0; k < picked.Length; k++)
 					{
-						list.Add(array3[k]);
-						puzzleGemIndex.Remove(array3[k]);
+						chosenIndices.Add(picked[k]);
+						puzzleGemIndex.Remove(picked[k]);
 					}
 				}
 			}
 			// When the amount was derived from the board, it is reset so the next event recounts.
-			if (num2 == 0)
+			if (amount == 0)
 			{
 				_amount = 0;
 			}
-			Puzzle.SkillChangeNotHide(list.ToArray());
-			Puzzle.SkillChangeElement(list.ToArray(), _toElement, _changeLv2, list.Count, 4, removeCounter: true, addRaceGemStatusImmediately: true, _race, isRandomGemColor: false);
+			Puzzle.SkillChangeNotHide(chosenIndices.ToArray());
+			Puzzle.SkillChangeElement(chosenIndices.ToArray(), _toElement, _changeLv2, chosenIndices.Count, 4, removeCounter: true, addRaceGemStatusImmediately: true, _race, isRandomGemColor: false);
 		}
 	}
 }
