@@ -63,8 +63,7 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 	protected override void _Activate()
 	{
 		this._validPMI = base.GetValidPlayerMonster(this._cardIDs, false, false, null);
-		bool flag = this._validPMI.Length != 0;
-		if (flag)
+		if (this._validPMI.Length != 0)
 		{
 			SkillInstance.useSkillEvent += new VoidDelegateActiveSkill(this.UseSkillFunc);
 			SkillInstance.endWholeRoundEvent += new VoidDelegate(this.EndWholeRoundFunc);
@@ -75,8 +74,7 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 	private void UseSkillFunc(ActiveSkill activeSkill)
 	{
 		PlayerMonsterInstance defaultPlayerMonsterInstance = activeSkill._defaultPlayerMonsterInstance;
-		bool flag = defaultPlayerMonsterInstance != null && this._validPMI != null && Array.IndexOf<PlayerMonsterInstance>(this._validPMI, defaultPlayerMonsterInstance) != -1 && !this._activatedSO;
-		if (flag)
+		if (defaultPlayerMonsterInstance != null && this._validPMI != null && Array.IndexOf<PlayerMonsterInstance>(this._validPMI, defaultPlayerMonsterInstance) != -1 && !this._activatedSO)
 		{
 			this.ActivateSO();
 		}
@@ -85,22 +83,20 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 	private void EndWholeRoundFunc()
 	{
 		// A round with no move and no enemy-round reduction keeps the boost active.
-		bool flag = !Puzzle.protectedData.haveMoved && !RestoreGameplay.reduceEnemyRound;
-		if (!flag)
+		bool keepBoost = !Puzzle.protectedData.haveMoved && !RestoreGameplay.reduceEnemyRound;
+		if (!keepBoost)
 		{
-			bool flag2 = this._activatedSO && this._skillOutcome != null;
-			if (flag2)
+			if (this._activatedSO && this._skillOutcome != null)
 			{
 				for (int i = 0; i < this._skillOutcome.Length; i++)
 				{
-					bool flag3 = this._skillOutcome[i] != null;
-					if (flag3)
+					if (this._skillOutcome[i] != null)
 					{
 						this._skillOutcome[i].DeActivate();
 					}
 				}
-				bool flag4 = false;
-				this.UnDisplayHint(ref flag4);
+				bool skipEnd = false;
+				this.UnDisplayHint(ref skipEnd);
 			}
 			this._activatedSO = false;
 		}
@@ -108,13 +104,11 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 
 	private void UnDisplayHint(ref bool skipEnd)
 	{
-		bool flag = this._displayHintPMI != null;
-		if (flag)
+		if (this._displayHintPMI != null)
 		{
 			for (int i = 0; i < this._displayHintPMI.Length; i++)
 			{
-				bool flag2 = this._displayHintPMI[i] != null;
-				if (flag2)
+				if (this._displayHintPMI[i] != null)
 				{
 					SkillInstance.UnDisplayPlayerFaceHint(this._displayHintPMI[i], null);
 				}
@@ -132,13 +126,11 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 
 	protected override void _Load(int[] saveArray)
 	{
-		bool flag = saveArray != null && saveArray.Length > 0;
-		if (flag)
+		if (saveArray != null && saveArray.Length > 0)
 		{
-			int num = 0;
+			int index = 0;
 			// A saved 1 reapplies the boost and its hint after restore.
-			bool flag2 = saveArray[num++] == 1;
-			if (flag2)
+			if (saveArray[index++] == 1)
 			{
 				this.ActivateSO();
 			}
@@ -148,49 +140,40 @@ public class UseActiveSkillToIncreaseAbilityTS : PartySkill
 	private void ActivateSO()
 	{
 		// Guard so the boost is never applied twice while active.
-		bool flag = this._activatedSO;
-		if (!flag)
+		if (!this._activatedSO)
 		{
-			int type = this._type;
 			// Only type 0 builds an outcome; other types leave _skillOutcome null and never set
 			// _activatedSO.
-			if (type == 0)
+			if (this._type == 0)
 			{
 				this._skillOutcome = new SkillOutcome[1];
 				this._skillOutcome[0] = new SO_IncreaseAbility(PlayerMonsterGetType.WHOLE_TEAM, null, this._attackRate, this._recoverRate, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0);
 			}
-			bool flag2 = this._skillOutcome != null;
-			if (flag2)
+			if (this._skillOutcome != null)
 			{
 				for (int i = 0; i < this._skillOutcome.Length; i++)
 				{
-					bool flag3 = this._skillOutcome[i] != null;
-					if (flag3)
+					if (this._skillOutcome[i] != null)
 					{
 						this._skillOutcome[i].Activate(null, null, false);
 					}
 				}
-				bool flag4 = this._displayHint && this._validPMI != null;
-				if (flag4)
+				if (this._displayHint && this._validPMI != null)
 				{
-					int type2 = this._type;
-					if (type2 == 0)
+					if (this._type == 0)
 					{
 						// The face hint is shown only when the first valid monster's id is 7004.
-						bool flag5 = this._validPMI.Length != 0 && this._validPMI[0] != null && this._validPMI[0].mData.id == 7004;
-						if (flag5)
+						if (this._validPMI.Length != 0 && this._validPMI[0] != null && this._validPMI[0].mData.id == 7004)
 						{
 							this._displayHintPMI = new PlayerMonsterInstance[1];
 							this._displayHintPMI[0] = this._validPMI[0];
 						}
 					}
-					bool flag6 = this._displayHintPMI != null;
-					if (flag6)
+					if (this._displayHintPMI != null)
 					{
 						for (int j = 0; j < this._displayHintPMI.Length; j++)
 						{
-							bool flag7 = this._displayHintPMI[j] != null;
-							if (flag7)
+							if (this._displayHintPMI[j] != null)
 							{
 								SkillInstance.DisplayPlayerFaceHint(this._displayHintPMI[j], null);
 							}
