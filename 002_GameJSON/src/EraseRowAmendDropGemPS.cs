@@ -136,30 +136,30 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
     private void EatComboFunc(int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent,
         ref float additonalPercentToMagnitude)
     {
-        var b = false;
+        var countsCombo = false;
         if (_isDuringFirstDetect)
         {
             if (_isCountFirstDetect)
             {
-                b = true;
+                countsCombo = true;
             }
         }
         else if (_isCountDropCombo)
         {
-            b = true;
+            countsCombo = true;
         }
-        if (b)
+        if (countsCombo)
         {
-            var b2 = false;
+            var isEraseElement = false;
             for (var i = 0; i < _eraseElement.Length; i++)
             {
                 if (element == _eraseElement[i].Value)
                 {
-                    b2 = true;
+                    isEraseElement = true;
                     break;
                 }
             }
-            if (b2)
+            if (isEraseElement)
             {
                 // Subscribes on a matching combo; any earlier subscription is removed first so the
                 // handler is held once until EndWholeRoundFunc.
@@ -180,12 +180,12 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
                         dictionary.Add(yPos, 1);
                     }
                 }
-                foreach (var num2 in dictionary.Keys)
+                foreach (var yPos in dictionary.Keys)
                 {
                     // A line is recorded at most once per round, so repeated combos do not stack.
-                    if (dictionary[num2] >= _numPerLine && !_columnIndices.Contains(num2))
+                    if (dictionary[yPos] >= _numPerLine && !_columnIndices.Contains(yPos))
                     {
-                        _columnIndices.Add(num2);
+                        _columnIndices.Add(yPos);
                     }
                 }
                 dictionary.Clear();
@@ -302,31 +302,31 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
         _isDuringFirstDetect = false;
         if (_columnIndices.Count > 0)
         {
-            var list = new List<PuzzleGem>();
-            var b = new bool[Puzzle.numOfPuzzleGem];
+            var sourceGems = new List<PuzzleGem>();
+            var isAboveThreshold = new bool[Puzzle.numOfPuzzleGem];
             // Height threshold in world units: gems above it are the ones still to fall; e.g. with
             // 5 vertical lines it is -2.8.
-            var num = -2.8f + (Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;//GameOperation1の5つ目の高さ
+            var thresholdY = -2.8f + (Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;//GameOperation1の5つ目の高さ
             for (var i = 0; i < Puzzle.numOfPuzzleGem; i++)
             {
                 var gem = Puzzle.instance.puzzleGems[i];
-                if (gem.myT.position.y > num)
+                if (gem.myT.position.y > thresholdY)
                 {
                     if (gem.element == _toElement)
                     {
-                        list.Add(gem);
+                        sourceGems.Add(gem);
                     }
-                    // b marks the cells above the threshold; list holds those already of the
+                    // isAboveThreshold marks the cells above the threshold; sourceGems holds those already of the
                     // target element, to be used as swap sources.
-                    b[i] = true;
+                    isAboveThreshold[i] = true;
                 }
                 gem = null;
             }
             // With no gem of the target element to move, the skill does nothing and keeps
             // _columnIndices.
-            if (list.Count == 0)
+            if (sourceGems.Count == 0)
             {
-                list = null;
+                sourceGems = null;
                 return;
             }
             _playerMonsterInstance.UsePassiveSkill();
@@ -340,20 +340,20 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
                     {
                         // Scans from the bottom row upward; the grid is 6 wide, so row r, column c
                         // is index r*6+c, e.g. bottom row of 5 lines, column 2 gives 26.
-                        var num3 = (Puzzle.vertLineCount - 1 - k) * 6 + _columnIndices[j];
-                        if (!IsGemIndexValid(num3))
+                        var gemIndex = (Puzzle.vertLineCount - 1 - k) * 6 + _columnIndices[j];
+                        if (!IsGemIndexValid(gemIndex))
                         {
                             break;
                         }
-                        if (b[num3])
+                        if (isAboveThreshold[gemIndex])
                         {
-                            num3 -= 6;
-                            if (IsGemIndexValid(num3))
+                            gemIndex -= 6;
+                            if (IsGemIndexValid(gemIndex))
                             {
-                                var item = Puzzle.instance.puzzleGems[num3];
-                                if (list.Contains(item))
+                                var item = Puzzle.instance.puzzleGems[gemIndex];
+                                if (sourceGems.Contains(item))
                                 {
-                                    list.Remove(item);
+                                    sourceGems.Remove(item);
                                 }
                             }
                             break;
@@ -365,50 +365,50 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
             {
                 for (var m = 0; m < Puzzle.vertLineCount; m++)
                 {
-                    var num5 = (Puzzle.vertLineCount - 1 - m) * 6 + _columnIndices[l];
-                    if (!IsGemIndexValid(num5))
+                    var gemIndex = (Puzzle.vertLineCount - 1 - m) * 6 + _columnIndices[l];
+                    if (!IsGemIndexValid(gemIndex))
                     {
                         break;
                     }
-                    if (b[num5])
+                    if (isAboveThreshold[gemIndex])
                     {
                         // Without the amendment, the target is the cell one row above the lowest
                         // marked cell.
                         if (!_isAmend1stBottomGem)
                         {
-                            num5 -= 6;
+                            gemIndex -= 6;
                         }
-                        if (IsGemIndexValid(num5))
+                        if (IsGemIndexValid(gemIndex))
                         {
-                            var gem2 = Puzzle.instance.puzzleGems[num5];
+                            var targetGem = Puzzle.instance.puzzleGems[gemIndex];
                             // A cell already of the target element is kept and taken out of the
                             // sources; otherwise it is swapped with one random source, which is
                             // then used up.
-                            if (gem2.element != _toElement)
+                            if (targetGem.element != _toElement)
                             {
-                                var num6 = 1;
-                                var shuffled = RandLib.Shuffle(list, num6);
-                                if (shuffled.Length == num6)
+                                var pickCount = 1;
+                                var shuffled = RandLib.Shuffle(sourceGems, pickCount);
+                                if (shuffled.Length == pickCount)
                                 {
-                                    var gem3 = shuffled[0];
-                                    list.Remove(gem3);
-                                    ExchangeDropGemElementAndLv(gem2, gem3);
-                                    gem3 = null;
+                                    var sourceGem = shuffled[0];
+                                    sourceGems.Remove(sourceGem);
+                                    ExchangeDropGemElementAndLv(targetGem, sourceGem);
+                                    sourceGem = null;
                                 }
                                 shuffled = null;
                             }
                             else
                             {
-                                list.Remove(gem2);
+                                sourceGems.Remove(targetGem);
                             }
-                            gem2 = null;
+                            targetGem = null;
                         }
                         break;
                     }
                 }
             }
-            list.Clear();
-            list = null;
+            sourceGems.Clear();
+            sourceGems = null;
             // Cleared so the next drop in the same round does not repeat the swaps.
             _columnIndices.Clear();
         }
