@@ -118,9 +118,9 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 			pendingTime_OP[k] = Vector3.zero + pendingTime_TS[k].transform.localPosition;
 		}
 		// Pending sprites stay hidden until the timer starts.
-		for (int num = pendingTime_TS.Length - 1; num >= 0; num--)
+		for (int i = pendingTime_TS.Length - 1; i >= 0; i--)
 		{
-			pendingTime_TS[num].gameObject.SetActive(false);
+			pendingTime_TS[i].gameObject.SetActive(false);
 		}
 		// The badge shows only while a penalty is active with a percentage above zero.
 		if (GuildWarfareManager.GetInstance().warfareDetail.isNerfNow && GuildWarfareManager.GetInstance().warfareDetail.nerfPercentage > 0)
@@ -160,9 +160,9 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 		// Cancelling first keeps repeated calls from stacking a second one-second repeat.
 		CancelInvoke("_AutoRechargeTimer");
 		InvokeRepeating("_AutoRechargeTimer", 0f, 1f);
-		for (int num = pendingTime_TS.Length - 1; num >= 0; num--)
+		for (int i = pendingTime_TS.Length - 1; i >= 0; i--)
 		{
-			pendingTime_TS[num].gameObject.SetActive(true);
+			pendingTime_TS[i].gameObject.SetActive(true);
 		}
 	}
 
@@ -201,7 +201,7 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 			bonusEnable_TS.SetActive(true);
 			bonusDisable_TS.SetActive(false);
 			bonusTime_TM.gameObject.SetActive(true);
-			int[] array = new int[4]
+			int[] digits = new int[4]
 			{
 				Mathf.Min(60, in_time / 60) / 10,
 				Mathf.Min(60, in_time / 60) % 10,
@@ -209,7 +209,7 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 				Mathf.Min(60, in_time % 60) % 10
 			};
 			// The spaces leave room between the minute and second digit pairs.
-			bonusTime_TM.text = array[0].ToString() + array[1].ToString() + "      " + array[2].ToString() + array[3].ToString();
+			bonusTime_TM.text = digits[0].ToString() + digits[1].ToString() + "      " + digits[2].ToString() + digits[3].ToString();
 			bonusTime_TM.Commit();
 		}
 		else
@@ -234,7 +234,7 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 		// The count is shown one second ahead, so the showing digits hold in_time + 1 and the
 		// pending digits hold in_time, the value the flip lands on.
 		in_time++;
-		int[] array = new int[4]
+		int[] showingDigits = new int[4]
 		{
 			Mathf.Min(60, in_time / 60) / 10,
 			Mathf.Min(60, in_time / 60) % 10,
@@ -243,30 +243,30 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 		};
 		if (!isFirstCountDown)
 		{
-			showingTime_TS[0].SetSprite(array[0].ToString());
-			showingTime_TS[1].SetSprite(array[1].ToString());
-			showingTime_TS[2].SetSprite(array[2].ToString());
-			showingTime_TS[3].SetSprite(array[3].ToString());
+			showingTime_TS[0].SetSprite(showingDigits[0].ToString());
+			showingTime_TS[1].SetSprite(showingDigits[1].ToString());
+			showingTime_TS[2].SetSprite(showingDigits[2].ToString());
+			showingTime_TS[3].SetSprite(showingDigits[3].ToString());
 		}
 		else
 		{
 			// On the first tick the showing digits are zeroed, so every nonzero pending digit
 			// differs and flips in from zero.
-			array = new int[4] { 0, 0, 0, 0 };
+			showingDigits = new int[4] { 0, 0, 0, 0 };
 			showingTime_TS[0].SetSprite("0");
 			showingTime_TS[1].SetSprite("0");
 			showingTime_TS[2].SetSprite("0");
 			showingTime_TS[3].SetSprite("0");
 		}
-		int num = in_time - 1;
-		int[] array2 = new int[4]
+		int pendingTime = in_time - 1;
+		int[] pendingDigits = new int[4]
 		{
-			Mathf.Min(60, num / 60) / 10,
-			Mathf.Min(60, num / 60) % 10,
-			Mathf.Min(60, num % 60) / 10,
-			Mathf.Min(60, num % 60) % 10
+			Mathf.Min(60, pendingTime / 60) / 10,
+			Mathf.Min(60, pendingTime / 60) % 10,
+			Mathf.Min(60, pendingTime % 60) / 10,
+			Mathf.Min(60, pendingTime % 60) % 10
 		};
-		if (num <= 0)
+		if (pendingTime <= 0)
 		{
 			pendingTime_TS[0].SetSprite("0");
 			pendingTime_TS[1].SetSprite("0");
@@ -275,27 +275,27 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 		}
 		else
 		{
-			pendingTime_TS[0].SetSprite(array2[0].ToString());
-			pendingTime_TS[1].SetSprite(array2[1].ToString());
-			pendingTime_TS[2].SetSprite(array2[2].ToString());
-			pendingTime_TS[3].SetSprite(array2[3].ToString());
+			pendingTime_TS[0].SetSprite(pendingDigits[0].ToString());
+			pendingTime_TS[1].SetSprite(pendingDigits[1].ToString());
+			pendingTime_TS[2].SetSprite(pendingDigits[2].ToString());
+			pendingTime_TS[3].SetSprite(pendingDigits[3].ToString());
 		}
 		// Positions are reset before each tween so a flip always starts from the layout captured
 		// in Setup, even if the previous tween has not finished.
-		for (int num2 = array2.Length - 1; num2 >= 0; num2--)
+		for (int i = pendingDigits.Length - 1; i >= 0; i--)
 		{
-			pendingTime_TS[num2].transform.localPosition = pendingTime_OP[num2];
-			showingTime_TS[num2].transform.localPosition = showingTime_OP[num2];
+			pendingTime_TS[i].transform.localPosition = pendingTime_OP[i];
+			showingTime_TS[i].transform.localPosition = showingTime_OP[i];
 		}
-		for (int num3 = array2.Length - 1; num3 >= 0; num3--)
+		for (int i = pendingDigits.Length - 1; i >= 0; i--)
 		{
-			if (array2[num3] != array[num3])
+			if (pendingDigits[i] != showingDigits[i])
 			{
 				// Each changed digit slides its pending sprite into the showing slot while the
 				// showing sprite moves the same distance past it; digits further left start 0.12s
 				// later per place, so the rightmost digit flips first.
-				iTween.MoveTo(pendingTime_TS[num3].gameObject, iTween.Hash("position", showingTime_OP[num3], "islocal", true, "time", 0.25f, "delay", 0.12f * (float)(array2.Length - num3 - 1)));
-				iTween.MoveTo(showingTime_TS[num3].gameObject, iTween.Hash("position", showingTime_OP[num3] - (pendingTime_OP[num3] - showingTime_OP[num3]), "islocal", true, "time", 0.25f, "delay", 0.12f * (float)(array2.Length - num3 - 1)));
+				iTween.MoveTo(pendingTime_TS[i].gameObject, iTween.Hash("position", showingTime_OP[i], "islocal", true, "time", 0.25f, "delay", 0.12f * (float)(pendingDigits.Length - i - 1)));
+				iTween.MoveTo(showingTime_TS[i].gameObject, iTween.Hash("position", showingTime_OP[i] - (pendingTime_OP[i] - showingTime_OP[i]), "islocal", true, "time", 0.25f, "delay", 0.12f * (float)(pendingDigits.Length - i - 1)));
 			}
 		}
 		isFirstCountDown = false;
@@ -343,8 +343,8 @@ public class GuildWarfare_Map_TopBar : MonoBehaviour
 	public float OnExit()
 	{
 		PresetAnimation.TextColorChange.Stop(nerfText);
-		float num = 0f;
-		num += 0.25f;
-		return num;
+		float exitTime = 0f;
+		exitTime += 0.25f;
+		return exitTime;
 	}
 }
