@@ -28,20 +28,20 @@ public class Owl_FlipFlops : GamePlayEffectBase
 			base.transform.Translate((-2f + _playerMonsterInstance.myT.position.x) * 0.75f, -0.5f, 0f);
 			aimPos = _enemyInstance.effectPos;
 			Vector3 position = base.transform.position;
-			float num = 0.4f;
+			float flightTime = 0.4f;
 			AniLib.Position_AniCurve(base.transform, new Keyframe[2]
 			{
 				new Keyframe(0f, position.x, 0f, 0f),
-				new Keyframe(num, aimPos.x, 0f, 0f)
+				new Keyframe(flightTime, aimPos.x, 0f, 0f)
 			}, new Keyframe[2]
 			{
 				new Keyframe(0f, position.y),
-				new Keyframe(num, aimPos.y)
+				new Keyframe(flightTime, aimPos.y)
 			}, new Keyframe[2]
 			{
 				new Keyframe(0f, position.z),
-				new Keyframe(num, aimPos.z)
-			}).CreateEnd(num, AniEndAction.DestroyKeepAni, HitAfter);
+				new Keyframe(flightTime, aimPos.z)
+			}).CreateEnd(flightTime, AniEndAction.DestroyKeepAni, HitAfter);
 			base.transform.LookAt(_enemyInstance.effectPos);
 			flipFlops_T.localEulerAngles = Vector3.zero;
 			// Spins the thrown object during flight. HitAfter swaps this handler for the tumble
@@ -52,7 +52,7 @@ public class Owl_FlipFlops : GamePlayEffectBase
 		{
 			base.transform.position = new Vector3(2f, -1.3f, GUILib.getLayerZPos(GUIDepthLayer.monsterFace));
 			StartCoroutine(DelayCameraAnimation());
-			float num2 = 0.3f;
+			float sweepTime = 0.3f;
 			if (!isLeft)
 			{
 				// When isLeft is false, the object and its parent are flipped, so the 0 to -180
@@ -68,29 +68,29 @@ public class Owl_FlipFlops : GamePlayEffectBase
 			}, new Keyframe[2]
 			{
 				new Keyframe(0f, -180f * (isLeft ? 0f : 1f)),
-				new Keyframe(num2, -180f * (isLeft ? 1f : 0f))
+				new Keyframe(sweepTime, -180f * (isLeft ? 1f : 0f))
 			}, new Keyframe[2]
 			{
 				new Keyframe(0f, 0f),
 				new Keyframe(0f, 0f)
-			}, WrapMode.Default).CreateEnd(num2, AniEndAction.Destroy, null);
+			}, WrapMode.Default).CreateEnd(sweepTime, AniEndAction.Destroy, null);
 			// The scale dips from 2.25 to 1.5 at mid-sweep and then returns to 2.25.
 			AniLib.Scale_AniCurve(flipFlopsParent_T, new Keyframe[3]
 			{
 				new Keyframe(0f, 2.25f),
-				new Keyframe(num2 * 0.5f, 1.5f),
-				new Keyframe(num2, 2.25f)
+				new Keyframe(sweepTime * 0.5f, 1.5f),
+				new Keyframe(sweepTime, 2.25f)
 			}, new Keyframe[3]
 			{
 				new Keyframe(0f, 2.25f),
-				new Keyframe(num2 * 0.5f, 1.5f),
-				new Keyframe(num2, 2.25f)
+				new Keyframe(sweepTime * 0.5f, 1.5f),
+				new Keyframe(sweepTime, 2.25f)
 			}, new Keyframe[3]
 			{
 				new Keyframe(0f, 2.25f),
-				new Keyframe(num2 * 0.5f, 1.5f),
-				new Keyframe(num2, 2.25f)
-			}).CreateEnd(num2, AniEndAction.DestroyKeepAni, null);
+				new Keyframe(sweepTime * 0.5f, 1.5f),
+				new Keyframe(sweepTime, 2.25f)
+			}).CreateEnd(sweepTime, AniEndAction.DestroyKeepAni, null);
 			isLeft = !isLeft;
 		}
 	}
