@@ -223,12 +223,12 @@ public partial class PresetDialog
 		/// </summary>
 		/// <param name="onConfirm">On confirm.</param>
 		public static DialogBuilder Core_Daily_Update(System.Action onConfirm) {
-			DialogBuilder b = new DialogBuilder();
-			b.SetMessage(Locale.t("DIALOG_142"));
+			DialogBuilder dialog = new DialogBuilder();
+			dialog.SetMessage(Locale.t("DIALOG_142"));
 			// The lambda wraps onConfirm, so a null onConfirm is only invoked, and throws, when
 			// the button is pressed.
-			b.AddButton(Locale.t("LABEL_OK"), () => { onConfirm(); }, false, true, 500f);
-			return b;
+			dialog.AddButton(Locale.t("LABEL_OK"), () => { onConfirm(); }, false, true, 500f);
+			return dialog;
 		}
 		
 		/// <summary>
@@ -781,8 +781,8 @@ public partial class PresetDialog
 		
 		public static DialogBuilder GamePlay_Ask_For_Quit_Confirmation(System.Action onConfirm, System.Action onCancel) {
 			DialogBuilder dialog = new DialogBuilder();
-			int rtn = 0;
-			int num = 0;
+			int imageCount = 0;
+			int imageIndex = 0;
 			
 			// Delegates are immutable, so += below builds new delegates and leaves the caller's
 			// onConfirm and onCancel unchanged. A null argument still combines, leaving just the
@@ -790,13 +790,13 @@ public partial class PresetDialog
 			System.Action tempConfirm = onConfirm;
 			System.Action tempCancel = onCancel;
 			
-			// rtn counts the images before any are added, so AddImage receives the total. num
-			// gives each image its position, 0 and then 1.
+			// imageCount counts the images before any are added, so AddImage receives the total.
+			// imageIndex gives each image its position, 0 and then 1.
 			if(Game.runtimeData.floorTipsImg != string.Empty)
-				rtn++;
+				imageCount++;
 			
 			if(Game.runtimeData.fbCheckupImg != string.Empty)
-				rtn++;
+				imageCount++;
 			
 			if(Game.runtimeData.floorTipsImg != string.Empty) {
 				FloorTips floorTips = ResourcesManager.PrefabLoader.Load<FloorTips>(ResourcesManager.PrefabLoader.ID.FloorTips_Prefab);
@@ -807,7 +807,7 @@ public partial class PresetDialog
 				string fileName = Application.persistentDataPath + "/FloorTipsImg/" + Crypto.MD5(Game.runtimeData.floorTipsImg) + ".png";
 				Game.floorTipsImgTex = SingleImageDownloader.GetImageByPath(fileName);
 				
-				dialog.AddImage(floorTips, "floorTips", Game.floorTipsImgTex, rtn, num);
+				dialog.AddImage(floorTips, "floorTips", Game.floorTipsImgTex, imageCount, imageIndex);
 				
 				// The cleanup is appended after the caller's action, so it runs second. Both
 				// buttons carry the same cleanup, so the textures and tip views are destroyed
@@ -823,7 +823,7 @@ public partial class PresetDialog
 					Game.floorTipsImgTex = null;
 					floorTips.Destroy();
 				};
-				num++;
+				imageIndex++;
 				
 				dialog.AddLinearSubView_V(floorTips.gameObject);
 			}
@@ -833,7 +833,7 @@ public partial class PresetDialog
 				string fileName = Application.persistentDataPath + "/FBCheckUpImg/" + Crypto.MD5(Game.runtimeData.fbCheckupImg) + ".png";
 				Game.fbCheckupImgTex = SingleImageDownloader.GetImageByPath(fileName);
 				
-				dialog.AddImage(fbTips, "fbTips", Game.fbCheckupImgTex, rtn, num);
+				dialog.AddImage(fbTips, "fbTips", Game.fbCheckupImgTex, imageCount, imageIndex);
 				
 				tempConfirm += () => {
 					UnityEngine.Object.Destroy(Game.fbCheckupImgTex);
@@ -847,7 +847,7 @@ public partial class PresetDialog
 					fbTips.Destroy();
 				};
 				
-				num++;
+				imageIndex++;
 				dialog.AddLinearSubView_V(fbTips.gameObject);
 			}
 			
