@@ -208,7 +208,7 @@ public class DrawCard_OptionPart_AncientCelebrity : DrawCard_OptionPart
 		moveVal = Mathf.Abs(val) * ratioScale;
 		for (int i = 0; i < lightBulbs.Count; i++)
 		{
-			tk2dSprite tk2dSprite = lightBulbs[i];
+			tk2dSprite bulb = lightBulbs[i];
 			// Past the threshold on a jackpot, every bulb stays fully lit.
 			if (moveVal < (float)bigRewardVal || !bigReward)
 			{
@@ -216,10 +216,10 @@ public class DrawCard_OptionPart_AncientCelebrity : DrawCard_OptionPart
 				// 4. For example, at moveVal 350 on a jackpot the scale is 0.5, which adds 12 to
 				// flashValueMaxBase.
 				flashValueMax = flashValueMaxBase + (int)((float)randomFlashValue_Max * ((!bigReward) ? Math.Min(4f, moveVal / (float)bigRewardVal / 6f) : (moveVal / (float)bigRewardVal / 2f)));
-				int num = (int)(Time.time * 100f) % UnityEngine.Random.Range(randomFlashValue_Min, randomFlashValue_Max);
+				int flashRoll = (int)(Time.time * 100f) % UnityEngine.Random.Range(randomFlashValue_Min, randomFlashValue_Max);
 				// A bulb can only be re-lit after its countdown has gone below -lightTime, which
 				// forces a short dark gap between flashes.
-				if (num >= flashValueMin && num <= flashValueMax && lightCountTime[i] <= 0f - lightTime)
+				if (flashRoll >= flashValueMin && flashRoll <= flashValueMax && lightCountTime[i] <= 0f - lightTime)
 				{
 					lightCountTime[i] = lightTime;
 				}
@@ -231,23 +231,23 @@ public class DrawCard_OptionPart_AncientCelebrity : DrawCard_OptionPart
 				{
 					// The whole-number part of moveVal/bigRewardVal is 0 below the threshold, so
 					// the extra alpha term only applies past it.
-					tk2dSprite.color = new Color(1f, 1f, 1f, alpha + UnityEngine.Random.Range(alphaMin, alphaMax) + (1f - alpha - alphaMax) * (float)((int)(moveVal / (float)bigRewardVal)));
+					bulb.color = new Color(1f, 1f, 1f, alpha + UnityEngine.Random.Range(alphaMin, alphaMax) + (1f - alpha - alphaMax) * (float)((int)(moveVal / (float)bigRewardVal)));
 				}
 				else
 				{
-					tk2dSprite.color = new Color(1f, 1f, 1f, 0f);
+					bulb.color = new Color(1f, 1f, 1f, 0f);
 				}
 			}
 			else
 			{
-				tk2dSprite.color = new Color(1f, 1f, 1f, 1f);
+				bulb.color = new Color(1f, 1f, 1f, 1f);
 			}
 		}
 		// Only monsters 2006 and 2007 use the light_mc2 flash, and only past the threshold.
 		if ((monsterId == 2006 || monsterId == 2007) && moveVal > (float)bigRewardVal)
 		{
-			int num4 = (int)(Time.time * 100f) % UnityEngine.Random.Range(randomFlashValue_Min, randomFlashValue_Max);
-			if (num4 >= flashValueMin && num4 <= flashValueMax)
+			int flashRoll = (int)(Time.time * 100f) % UnityEngine.Random.Range(randomFlashValue_Min, randomFlashValue_Max);
+			if (flashRoll >= flashValueMin && flashRoll <= flashValueMax)
 			{
 				light_mc2_time = lightTime;
 			}
@@ -306,9 +306,9 @@ public class DrawCard_OptionPart_AncientCelebrity : DrawCard_OptionPart
 		}
 		if (bigReward && moveVal >= (float)bigRewardVal)
 		{
-			((Component)smokePSLeft).gameObject.SetActive(value: true);
+			smokePSLeft.gameObject.SetActive(value: true);
 			smokePSLeft.Play();
-			((Component)smokePSRight).gameObject.SetActive(value: true);
+			smokePSRight.gameObject.SetActive(value: true);
 			smokePSRight.Play();
 		}
 		else
@@ -318,27 +318,26 @@ public class DrawCard_OptionPart_AncientCelebrity : DrawCard_OptionPart
 		}
 		for (int k = 0; k < lineRenderers.Count; k++)
 		{
-			GameObject gameObject = ((Component)lineRenderers[k]).gameObject;
+			GameObject lightningObject = lineRenderers[k].gameObject;
 			// The lightning odds rise as the drag grows. Both bounds are floored at 1, so
 			// Random.Range never gets a negative range.
-			int num7 = Math.Max(1, randomLightningValue_Max - (int)((float)randomLightningValue_Max * moveVal / (float)bigRewardVal));
-			int num8 = Math.Max(1, randomLightningValue_Min - (int)((float)randomLightningValue_Min * moveVal / (float)bigRewardVal));
-			int num9 = (int)(Time.time * 10000f) % UnityEngine.Random.Range(num8, num7);
-			if (num9 == 0)
+			int lightningRangeMax = Math.Max(1, randomLightningValue_Max - (int)((float)randomLightningValue_Max * moveVal / (float)bigRewardVal));
+			int lightningRangeMin = Math.Max(1, randomLightningValue_Min - (int)((float)randomLightningValue_Min * moveVal / (float)bigRewardVal));
+			int lightningRoll = (int)(Time.time * 10000f) % UnityEngine.Random.Range(lightningRangeMin, lightningRangeMax);
+			if (lightningRoll == 0)
 			{
-				gameObject.SetActive(value: true);
+				lightningObject.SetActive(value: true);
 			}
 			else
 			{
-				gameObject.SetActive(value: false);
+				lightningObject.SetActive(value: false);
 			}
 		}
-		bool flag = false;
+		bool playSpark = false;
 		// The spark chance rises from 1 in 57 when there is no drag to every tick at the
 		// threshold.
-		int num10 = UnityEngine.Mathf.Max((int)(57f - 56f * (moveVal / (float)bigRewardVal)), 1);
-		bool flag2 = (int)(Time.time * 10000f) % num10 == 0;
-		if (flag2)
+		int sparkOdds = UnityEngine.Mathf.Max((int)(57f - 56f * (moveVal / (float)bigRewardVal)), 1);
+		if ((int)(Time.time * 10000f) % sparkOdds == 0)
 		{
 			soundPlayTime = soundPlayTimeMax * UnityEngine.Random.Range(0.8f, 1.2f);
 		}
@@ -346,15 +345,15 @@ public class DrawCard_OptionPart_AncientCelebrity : DrawCard_OptionPart
 		if (soundPlayTime >= 0f)
 		{
 			soundPlayTime -= Time.deltaTime;
-			flag = true;
+			playSpark = true;
 		}
 		sfxTime = sfx.GetTime();
-		if (flag && !sfx.isPlaying)
+		if (playSpark && !sfx.isPlaying)
 		{
 			sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.electricity_spark), true, false);
 			sfx.SetPitch(currentSpeed);
 		}
-		else if (!flag)
+		else if (!playSpark)
 		{
 			sfx.Stop();
 		}
