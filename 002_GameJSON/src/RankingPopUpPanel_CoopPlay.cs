@@ -54,7 +54,7 @@ public class RankingPopUpPanel_CoopPlay : MonoBehaviour
 	{
 		this.rankingDetail.Setup(team, helperCard, playersID, playersName, onBlackList);
 		iTouch.isBlockedByGuildOption = true;
-		float num = 0f;
+		float optionY = 0f;
 		using (List<RankingPopUpPanel_CoopPlay.Option>.Enumerator enumerator = new List<RankingPopUpPanel_CoopPlay.Option>
 		{
 			new RankingPopUpPanel_CoopPlay.Option(Locale.t("LABEL_BACK"), new Action(ViewController.Back), true)
@@ -82,24 +82,24 @@ public class RankingPopUpPanel_CoopPlay : MonoBehaviour
 				}
 				ScrollMenuOptionCardOption scrollMenuOptionCardOption = ScrollMenuOptionCardOption.Create(o.title, o.action, null);
 				scrollMenuOptionCardOption.transform.parent = this.optionsContainer_GO.transform;
-				scrollMenuOptionCardOption.transform.localPosition = new Vector3(0f, num, 0f);
+				scrollMenuOptionCardOption.transform.localPosition = new Vector3(0f, optionY, 0f);
 				scrollMenuOptionCardOption.transform.localScale = Vector3.one;
-				// Each row moves num down by the row's collider height plus the padding, so num
+				// Each row moves optionY down by the row's collider height plus the padding, so optionY
 				// ends at minus the total height of the option stack.
-				num -= scrollMenuOptionCardOption.collider.bounds.size.y;
-				num -= this.cardOptionPadding;
+				optionY -= scrollMenuOptionCardOption.collider.bounds.size.y;
+				optionY -= this.cardOptionPadding;
 			}
 		}
-		float num2 = 0f;
-		this.rankingDetail.transform.localPosition = new Vector3(0f, num2, 200f);
-		num2 -= this.rankingDetail.GetComponent<Collider>().bounds.size.y + this.cardOptionPadding;
-		this.optionsContainer_GO.transform.localPosition = new Vector3(0f, num2, 200f);
-		// Adds the option stack height to num2. num2 is then minus the full content height,
+		float contentY = 0f;
+		this.rankingDetail.transform.localPosition = new Vector3(0f, contentY, 200f);
+		contentY -= this.rankingDetail.GetComponent<Collider>().bounds.size.y + this.cardOptionPadding;
+		this.optionsContainer_GO.transform.localPosition = new Vector3(0f, contentY, 200f);
+		// Adds the option stack height to contentY. contentY is then minus the full content height,
 		// including the detail panel.
-		num2 -= -num;
+		contentY -= -optionY;
 		Vector3 localPosition = this.contentContainer_GO.transform.localPosition;
-		// With 400 units of content, num2 is -400 and y is -(960 - 400)/2 = -280.
-		localPosition.y = -(960f + num2) / 2f;
+		// With 400 units of content, contentY is -400 and y is -(960 - 400)/2 = -280.
+		localPosition.y = -(960f + contentY) / 2f;
 		this.contentContainer_GO.transform.localPosition = localPosition;
 		this.contentContainer_GO.transform.localPosition = new Vector3(960f, this.contentContainer_GO.transform.localPosition.y, 0f);
 		base.transform.parent = MenuLayer.menuContainer_T;
