@@ -166,24 +166,24 @@ public class EraseColumnAmendDropGemPS_V3 : PassiveSkill2
         }
         // Combos in the first detection pass count only when _isCountFirstDetect is set; combos
         // from later drops count only when _isCountDropCombo is set.
-        var b = false;
+        var countsCombo = false;
         if (_isDuringFirstDetect) {
             if (_isCountFirstDetect) {
-                b = true;
+                countsCombo = true;
             }
         }
         else if (_isCountDropCombo) {
-            b = true;
+            countsCombo = true;
         }
-        if (b) {
-            var b2 = false;
+        if (countsCombo) {
+            var isEraseElement = false;
             for (var i = 0; i < _eraseElement.Length; i++) {
                 if (element == _eraseElement[i].Value) {
-                    b2 = true;
+                    isEraseElement = true;
                     break;
                 }
             }
-            if (b2) {
+            if (isEraseElement) {
                 var dictionary = new Dictionary<int, int>();
                 // The eaten array may be padded at the end; the first null marks the end of the
                 // real gems.
@@ -229,10 +229,10 @@ public class EraseColumnAmendDropGemPS_V3 : PassiveSkill2
                         dictionary.Add(xPos, 1);
                     }
                 }
-                foreach (var num2 in dictionary.Keys) {
-                    if (dictionary[num2] >= _numPerLine) {
-                        if (!_columnIndices.Contains(num2)) {
-                            _columnIndices.Add(num2);
+                foreach (var xPos in dictionary.Keys) {
+                    if (dictionary[xPos] >= _numPerLine) {
+                        if (!_columnIndices.Contains(xPos)) {
+                            _columnIndices.Add(xPos);
                             // For skill 1289 a newly qualifying column sets the rate to 3; the
                             // same column qualifying again in the round raises it to 3.5.
                             if (_id == 1289) {
