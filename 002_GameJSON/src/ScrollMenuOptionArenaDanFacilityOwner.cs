@@ -108,14 +108,14 @@ public class ScrollMenuOptionArenaDanFacilityOwner : ScrollMenuOption
 				{
 					// Whole hours, truncated: 1.9 hours shows as 1 hour, and 23.5 hours is still
 					// shown in hours rather than days.
-					int num = (int)timeSpan.TotalHours;
-					if (num >= 24)
+					int hours = (int)timeSpan.TotalHours;
+					if (hours >= 24)
 					{
 						rightText_TC.Text = Locale.plural((int)timeSpan.TotalDays, "LABEL_82", "LABEL_82_1");
 					}
-					else if (num >= 1)
+					else if (hours >= 1)
 					{
-						rightText_TC.Text = Locale.plural(num, "LABEL_81", "LABEL_81_1");
+						rightText_TC.Text = Locale.plural(hours, "LABEL_81", "LABEL_81_1");
 					}
 					else
 					{
@@ -211,10 +211,10 @@ public class ScrollMenuOptionArenaDanFacilityOwner : ScrollMenuOption
 	{
 		// stoneLessX starts at 0 and moves 40 units left per sprite, so two sprites sit at x 0 and
 		// -40. It is never reset, so a second init would place more sprites further left.
-		tk2dSprite component = UnityEngine.Object.Instantiate(stoneLessSpritePrefab).GetComponent<tk2dSprite>();
-		component.spriteId = component.GetSpriteIdByName(spriteName);
-		component.transform.parent = stoneLessContainer_T;
-		component.transform.localPosition = new Vector3(stoneLessX, 0f, 0f);
+		tk2dSprite stoneSprite = UnityEngine.Object.Instantiate(stoneLessSpritePrefab).GetComponent<tk2dSprite>();
+		stoneSprite.spriteId = stoneSprite.GetSpriteIdByName(spriteName);
+		stoneSprite.transform.parent = stoneLessContainer_T;
+		stoneSprite.transform.localPosition = new Vector3(stoneLessX, 0f, 0f);
 		stoneLessX -= 40f;
 	}
 
@@ -270,20 +270,20 @@ public class ScrollMenuOptionArenaDanFacilityOwner : ScrollMenuOption
 		}
 		// Format: comma-separated entries of the form id@value1@value2. Missing values default to
 		// 0, so "5@3" gives value1 3 and value2 0.
-		string[] array = arenafloor.floorLimitation.Split(',');
-		foreach (string text in array)
+		string[] entries = arenafloor.floorLimitation.Split(',');
+		foreach (string entry in entries)
 		{
-			string[] array2 = text.Split('@');
-			int limitationId = MParser.ParseToInt(ref array2[0]);
+			string[] parts = entry.Split('@');
+			int limitationId = MParser.ParseToInt(ref parts[0]);
 			int value1 = 0;
 			int value2 = 0;
-			if (array2.Length > 1)
+			if (parts.Length > 1)
 			{
-				value1 = MParser.ParseToInt(ref array2[1]);
+				value1 = MParser.ParseToInt(ref parts[1]);
 			}
-			if (array2.Length > 2)
+			if (parts.Length > 2)
 			{
-				value2 = MParser.ParseToInt(ref array2[2]);
+				value2 = MParser.ParseToInt(ref parts[2]);
 			}
 			// Ids not listed here are skipped silently. The group letter decides which limit list
 			// each type joins.
