@@ -65,19 +65,19 @@ public class DualMaxBonusDialog : MonoBehaviour
     {
         //Attr
         float start = 0;
-        string text1 = Locale.t("LABEL_901") + "\n\n";
-        string text2 = "-" + Locale.t("LABEL_14") + " + " + card.hpBonus + "\n" +
+        string titleText = Locale.t("LABEL_901") + "\n\n";
+        string bonusText = "-" + Locale.t("LABEL_14") + " + " + card.hpBonus + "\n" +
                         "-" + Locale.t("LABEL_13") + " + " + card.atkBonus + "\n" +
                         "-" + Locale.t("LABEL_12") + " + " + card.recoverBonus;
 
 
-        text1 = Common.ColorText(text1, text_Color);
+        titleText = Common.ColorText(titleText, text_Color);
         if (card.isDualMaxBonusActive)
-            text2 = Common.ColorText(text2, text_Color);
+            bonusText = Common.ColorText(bonusText, text_Color);
         else
-            text2 = Common.ColorText(text2, disableText_Color);
+            bonusText = Common.ColorText(bonusText, disableText_Color);
 
-        content_TC.Text = text1 + text2;
+        content_TC.Text = titleText + bonusText;
         // start is local and is never read after this line.
         start -= Common.GetAccurateBoundHeight(content_TC.textmesh) + GAP;       
     }
