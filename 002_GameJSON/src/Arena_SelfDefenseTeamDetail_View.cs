@@ -145,13 +145,13 @@ public class Arena_SelfDefenseTeamDetail_View : Arena_ListPrefab_View
 		if (ArenaManager.GetInstance().selectedArenaFloor != null)
 		{
 			TimeSpan timeSpan = Common.timeDifference(Watchdog.GetDateTime(ArenaManager.GetInstance().selectedArenaFloor.expiry), Common.UtcNow);
-			int num = (int)timeSpan.TotalSeconds;
+			int secondsLeft = (int)timeSpan.TotalSeconds;
 			// Clamped so an expired floor shows zero time instead of a negative countdown.
-			num              = Mathf.Max(num, 0);
+			secondsLeft              = Mathf.Max(secondsLeft, 0);
 			this.time_TC.Text = Locale.t("LABEL_1215", new object[]
 			{
 				"@time",
-				Common.second2TimeString(num)
+				Common.second2TimeString(secondsLeft)
 			});
 		}
 	}
@@ -163,19 +163,19 @@ public class Arena_SelfDefenseTeamDetail_View : Arena_ListPrefab_View
 	public override float OnEnter()
 	{
 		this.teamSettingButtonContainer.gameObject.transform.position = new Vector3(this.teamSettingButtonContainer.gameObject.transform.position.x, Common.SCREEN_SAFE_AREA_BOTTOM, this.teamSettingButtonContainer.gameObject.transform.position.z);
-		UnityEngine.Transform  transform                              = this.teamSettingButtonContainer.gameObject.transform;
-		Vector3                localPosition                          = transform.localPosition;
-		transform.localPosition                                       = new Vector3(localPosition.x, localPosition.y + this.teamSettingButton.gameObject.GetComponent<BoxCollider>().size.y, localPosition.z);
+		UnityEngine.Transform  teamSettingTransform                              = this.teamSettingButtonContainer.gameObject.transform;
+		Vector3                teamSettingPos                          = teamSettingTransform.localPosition;
+		teamSettingTransform.localPosition                                       = new Vector3(teamSettingPos.x, teamSettingPos.y + this.teamSettingButton.gameObject.GetComponent<BoxCollider>().size.y, teamSettingPos.z);
 		this.defenseRecordButtonContainer.gameObject.transform.position = new Vector3(this.defenseRecordButtonContainer.gameObject.transform.position.x, Common.SCREEN_SAFE_AREA_BOTTOM, this.defenseRecordButtonContainer.gameObject.transform.position.z);
-		UnityEngine.Transform  transform2                              = this.defenseRecordButtonContainer.gameObject.transform;
-		Vector3                localPosition2                          = transform2.localPosition;
-		transform2.localPosition                                       = new Vector3(localPosition2.x, localPosition2.y + this.defenseRecordButton.gameObject.GetComponent<BoxCollider>().size.y, localPosition2.z);
+		UnityEngine.Transform  defenseRecordTransform                              = this.defenseRecordButtonContainer.gameObject.transform;
+		Vector3                defenseRecordPos                          = defenseRecordTransform.localPosition;
+		defenseRecordTransform.localPosition                                       = new Vector3(defenseRecordPos.x, defenseRecordPos.y + this.defenseRecordButton.gameObject.GetComponent<BoxCollider>().size.y, defenseRecordPos.z);
 		// The bottom mask follows the team-setting container's raised height so the list is
 		// clipped just above the buttons; this must run after that container has moved.
 		this.listViewBottomMask.gameObject.transform.position = new Vector3(this.listViewBottomMask.gameObject.transform.position.x, this.teamSettingButtonContainer.gameObject.transform.position.y, this.listViewBottomMask.gameObject.transform.position.z);
-		UnityEngine.Transform  transform3                     = this.listViewBottomMask.gameObject.transform;
-		Vector3                localPosition3                   = transform3.localPosition;
-		transform3.localPosition                                = new Vector3(localPosition3.x, localPosition3.y + this.teamSettingButton.gameObject.GetComponent<BoxCollider>().size.y, localPosition3.z);
+		UnityEngine.Transform  bottomMaskTransform                     = this.listViewBottomMask.gameObject.transform;
+		Vector3                bottomMaskPos                   = bottomMaskTransform.localPosition;
+		bottomMaskTransform.localPosition                                = new Vector3(bottomMaskPos.x, bottomMaskPos.y + this.teamSettingButton.gameObject.GetComponent<BoxCollider>().size.y, bottomMaskPos.z);
 		return base.OnEnter();
 	}
 
@@ -211,12 +211,12 @@ public class Arena_SelfDefenseTeamDetail_View : Arena_ListPrefab_View
 		AudioController.sfx.Play(TOS.SfxId.BACK_PRESS);
 		// A zero backViewIndex means no caller set one, so Back falls to the defense facility
 		// list.
-		ViewIndex num = this._viewData.backViewIndex;
-		if ((int)num == 0)
+		ViewIndex backView = this._viewData.backViewIndex;
+		if ((int)backView == 0)
 		{
-			num = ViewIndex.ARENA_DEFENSE_FACILITY_LIST;
+			backView = ViewIndex.ARENA_DEFENSE_FACILITY_LIST;
 		}
-		ViewController.SwitchView(num, (Action)null, (View.ViewData)null);
+		ViewController.SwitchView(backView, (Action)null, (View.ViewData)null);
 		base.BackPressed();
 	}
 
