@@ -35,16 +35,16 @@ public class DifferencesActiveSkill : MultiActiveSkillParent
 		}
 		// Each non-null condition is started against the first player monster; _skillConditions is
 		// indexed in step with _activeSkillArray, so it must be at least as long.
-		int num = 0;
+		int i = 0;
 		while (true)
 		{
-			if (num < _skillConditions.Length)
+			if (i < _skillConditions.Length)
 			{
-				if (_skillConditions[num] != null)
+				if (_skillConditions[i] != null)
 				{
-					_skillConditions[num].Activate(Labyrinth.LevelPlayerMonster[0]);
+					_skillConditions[i].Activate(Labyrinth.LevelPlayerMonster[0]);
 				}
-				num++;
+				i++;
 				continue;
 			}
 			break;
@@ -70,22 +70,22 @@ public class DifferencesActiveSkill : MultiActiveSkillParent
 		}
 		if (_skillConditions != null)
 		{
-			int num = 0;
+			int i = 0;
 			while (true)
 			{
-				if (num < _activeSkillArray.Length)
+				if (i < _activeSkillArray.Length)
 				{
 					// A null condition counts as always met.
-					if (_skillConditions[num] == null || _skillConditions[num].IsValid())
+					if (_skillConditions[i] == null || _skillConditions[i].IsValid())
 					{
-						if (_activeSkillArray[num].CheckCanUse())
+						if (_activeSkillArray[i].CheckCanUse())
 						{
-							index = num;
+							index = i;
 							result = true;
 							break;
 						}
 					}
-					num++;
+					i++;
 					continue;
 				}
 				break;
@@ -93,18 +93,18 @@ public class DifferencesActiveSkill : MultiActiveSkillParent
 		}
 		else
 		{
-			int num2 = 0;
+			int i = 0;
 			while (true)
 			{
-				if (num2 < _activeSkillArray.Length)
+				if (i < _activeSkillArray.Length)
 				{
-					if (_activeSkillArray[num2].CheckCanUse())
+					if (_activeSkillArray[i].CheckCanUse())
 					{
-						index = num2;
+						index = i;
 						result = true;
 						break;
 					}
-					num2++;
+					i++;
 					continue;
 				}
 				break;
@@ -145,17 +145,17 @@ public class DifferencesActiveSkill : MultiActiveSkillParent
 		T result = default(T);
 		if (_activeSkillArray != null)
 		{
-			int num = 0;
+			int i = 0;
 			while (true)
 			{
-				if (num < _activeSkillArray.Length)
+				if (i < _activeSkillArray.Length)
 				{
-					if (_activeSkillArray[num] != null && _activeSkillArray[num] is T)
+					if (_activeSkillArray[i] != null && _activeSkillArray[i] is T)
 					{
-						result = (T)(object)_activeSkillArray[num];
+						result = (T)(object)_activeSkillArray[i];
 						break;
 					}
-					num++;
+					i++;
 					continue;
 				}
 				break;
@@ -169,17 +169,17 @@ public class DifferencesActiveSkill : MultiActiveSkillParent
 		bool result = false;
 		if (_activeSkillArray != null)
 		{
-			int num = 0;
+			int i = 0;
 			while (true)
 			{
-				if (num < _activeSkillArray.Length)
+				if (i < _activeSkillArray.Length)
 				{
-					if (_activeSkillArray[num] != null && _activeSkillArray[num] is T)
+					if (_activeSkillArray[i] != null && _activeSkillArray[i] is T)
 					{
 						result = true;
 						break;
 					}
-					num++;
+					i++;
 					continue;
 				}
 				break;
