@@ -165,8 +165,8 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 
 	public override void WillEnter()
 	{
-		bool flag = this.fgf.backViewIndex == ViewIndex.MULTIPLAY_LOBBY || this.fgf.backViewIndex == ViewIndex.MULTIPLAY_RANKLOBBY;
-		this._titleSize = ResourcesManager.PrefabLoader.Load<MenuTitleBarSize>(ResourcesManager.PrefabLoader.ID.MenuTitleBarSize_Prefab, this.titleBar.transform, new Vector3(-250f, (!flag) ? -85f : -80f, -30f));
+		bool fromLobby = this.fgf.backViewIndex == ViewIndex.MULTIPLAY_LOBBY || this.fgf.backViewIndex == ViewIndex.MULTIPLAY_RANKLOBBY;
+		this._titleSize = ResourcesManager.PrefabLoader.Load<MenuTitleBarSize>(ResourcesManager.PrefabLoader.ID.MenuTitleBarSize_Prefab, this.titleBar.transform, new Vector3(-250f, (!fromLobby) ? -85f : -80f, -30f));
 		// Shows used cost against the player's share of team size. The share uses integer
 		// division, so teamSize 50 with 3 players gives 16.
 		this._titleSize.Setup(this._currentTeam.totalCost + "/" + Game.runtimeData.user.teamSize / this.GetCurrentRoom().maxPlayers, "teamIcon", false);
@@ -184,18 +184,17 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 
 	protected override List<DataCardIcon> _CreateDataCardList()
 	{
-		List<DataCardIcon> list = new List<DataCardIcon>();
+		List<DataCardIcon> cardIcons = new List<DataCardIcon>();
 		this.titleBar.SetButtonTitle(Common.GetSortingTypeName(this._sortType));
-		list.Add(new DataCardIcon(DataCardIcon.Type.REMOVE, 0, null));
+		cardIcons.Add(new DataCardIcon(DataCardIcon.Type.REMOVE, 0, null));
 		Game.SortInventory(this._sortType, SortCardsFor.SET_TEAM, false, -1);
 		IEnumerator enumerator = Game.GetFilteredInventory().GetEnumerator();
 		try
 		{
 			while (enumerator.MoveNext())
 			{
-				object obj = enumerator.Current;
-				Card card = (Card)obj;
-				list.Add(new DataCardIcon(card));
+				Card card = (Card)enumerator.Current;
+				cardIcons.Add(new DataCardIcon(card));
 			}
 		}
 		finally
@@ -206,7 +205,7 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 				disposable.Dispose();
 			}
 		}
-		return list;
+		return cardIcons;
 	}
 
 	public override void OnItemInit(DataCardIcon data, GridViewDataCardIcon prefab)
@@ -216,16 +215,16 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 		prefab.canSelect = true;
 		// The size of the card now in the target slot. It is added back below so that a swap only
 		// needs room for the difference.
-		int num = (this._teamSlot.card != null) ? this._teamSlot.card.size : 0;
-		int num2 = 0;
-		int[] array;
+		int slotCardSize = (this._teamSlot.card != null) ? this._teamSlot.card.size : 0;
+		int ownedSize = 0;
+		int[] slotOwners;
 		// Maps each of the six slots, with the helper at index 5, to the actor id that owns it.
 		// Any room size other than 3 uses the two-player layout.
 		switch (this.GetCurrentRoom().maxPlayers)
 		{
 		case 2:
 		default:
-			array = new int[]
+			slotOwners = new int[]
 			{
 				1,
 				1,
@@ -236,7 +235,7 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 			};
 			break;
 		case 3:
-			array = new int[]
+			slotOwners = new int[]
 			{
 				1,
 				1,
@@ -251,14 +250,14 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 		// six cards.
 		for (int i = 0; i < this._currentTeam.cards.Count; i++)
 		{
-			if (this.GetSelf().actorId == array[i] && this._currentTeam.cards[i] != null)
+			if (this.GetSelf().actorId == slotOwners[i] && this._currentTeam.cards[i] != null)
 			{
-				num2 += this._currentTeam.cards[i].size;
+				ownedSize += this._currentTeam.cards[i].size;
 			}
 		}
-		if (this.GetSelf().actorId == array[5] && this._helper != null && this._helper.helperCard != null)
+		if (this.GetSelf().actorId == slotOwners[5] && this._helper != null && this._helper.helperCard != null)
 		{
-			num2 += this._helper.helperCard.size;
+			ownedSize += this._helper.helperCard.size;
 		}
 		if (data.type == DataCardIcon.Type.INVENTORY_CARD)
 		{
@@ -270,7 +269,7 @@ public class Team_SetCoopMember_View : Inventory_Selection_View
 				prefab.Dim(true);
 				prefab.canSelect = false;
 			}
-			else if (MPLobbyLogic.GetInstance() != null && (Game.runtimeData.user.teamSize / MPLobbyLogic.GetInstance().GetCurrentRoom().maxPlayers - num2 - data.card.size + num) < 0)
+			else if (MPLobbyLogic.GetInstance() != null && (Game.runtimeData.user.teamSize / MPLobbyLogic.GetInstance().GetCurrentRoom().maxPlayers - ownedSize - data.card.size + slotCardSize) < 0)
 			{
 				prefab.addOn.midText_TC.gameObject.SetActive(true);
 				prefab.addOn.midText_TC.SetColorText(Locale.t("LABEL_141"), new Color(1f, 0.2f, 0.2f, 1f));
