@@ -27,17 +27,14 @@ public class PaladinKingTeamTS : PartySkill
 	protected override void _Activate()
 	{
 		PlayerMonsterInstance[] validPlayerMonster = base.GetValidPlayerMonster(this._cardIDs, false, false, null);
-		bool flag = validPlayerMonster.Length != 0;
-		if (flag)
+		if (validPlayerMonster.Length != 0)
 		{
 			PartySkill[] skillsByID = PartySkill.GetSkillsByID(4);
-			bool flag2 = skillsByID != null;
-			if (flag2)
+			if (skillsByID != null)
 			{
 				for (int i = 0; i < skillsByID.Length; i++)
 				{
-					bool flag3 = skillsByID[i] != null && skillsByID[i] is AddIDCriticalHitTeamSkill;
-					if (flag3)
+					if (skillsByID[i] != null && skillsByID[i] is AddIDCriticalHitTeamSkill)
 					{
 						AddIDCriticalHitTeamSkill addIDCriticalHitTeamSkill = (AddIDCriticalHitTeamSkill)skillsByID[i];
 						addIDCriticalHitTeamSkill.SetChance(this._targetChance);
