@@ -65,21 +65,21 @@ public class EraseGemAndIncreaseAttack_EA : NewEnemyAttribute
 
 	private void PerformEnemyAttackFunc()
 	{
-		int num = notEraseThisElement;
-		System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>(48);
-		int num2 = Puzzle.numOfPuzzleGem - 1;
+		int keptElement = notEraseThisElement;
+		System.Collections.Generic.List<int> erasedIndices = new System.Collections.Generic.List<int>(48);
+		int gemIndex = Puzzle.numOfPuzzleGem - 1;
 		// Scans the last 30 gems backwards; gems already of the kept element are skipped and not
 		// counted.
 		for (int i = 0; i < 30; i++)
 		{
-			if (Puzzle.instance.puzzleGems[num2].element != num)
+			if (Puzzle.instance.puzzleGems[gemIndex].element != keptElement)
 			{
 				numErasedElement++;
-				list.Add(num2);
+				erasedIndices.Add(gemIndex);
 			}
-			num2--;
+			gemIndex--;
 		}
-		Puzzle.SkillChangeElement(list.ToArray(), -1, false, list.Count, 16, true, true, 0, false);
+		Puzzle.SkillChangeElement(erasedIndices.ToArray(), -1, false, erasedIndices.Count, 16, true, true, 0, false);
 	}
 
 	private void AlterToPlayerDamageFunc(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
@@ -88,12 +88,12 @@ public class EraseGemAndIncreaseAttack_EA : NewEnemyAttribute
 		{
 			// Example with defaults: 12 gems erased gives 1.2 bonus, so damage times 2.2; 40 gems
 			// would give 4.0, capped at 3, so times 4.
-			float num = (float)numErasedElement * _increaseDamagePerGemErased;
-			if (num > _maxIncreasDamage)
+			float bonus = (float)numErasedElement * _increaseDamagePerGemErased;
+			if (bonus > _maxIncreasDamage)
 			{
-				num = _maxIncreasDamage;
+				bonus = _maxIncreasDamage;
 			}
-			damage *= 1f + num;
+			damage *= 1f + bonus;
 		}
 		// Set even when the increase is ignored, so the round still counts as attacked and the
 		// counter resets.
