@@ -29,8 +29,7 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 
 	private void BeforeUseActiveSkillFunc(PlayerMonsterInstance activator)
 	{
-		bool flag = activator != null && this._monsterIds.Contains(activator.mData.id);
-		if (flag)
+		if (activator != null && this._monsterIds.Contains(activator.mData.id))
 		{
 			SkillInstance.DisplayPlayerFaceHint(activator, null);
 			// Flag is indexed by _team, so _team must stay below 6.
@@ -44,11 +43,9 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 		{
 			// Checks the flag by team, then only boosts monsters whose id is listed; the flag is
 			// cleared for every monster of that team, so the boost applies to one attack only.
-			bool flag = Labyrinth.LevelPlayerMonster[i] != null && this._attackAdded[Labyrinth.LevelPlayerMonster[i]._team];
-			if (flag)
+			if (Labyrinth.LevelPlayerMonster[i] != null && this._attackAdded[Labyrinth.LevelPlayerMonster[i]._team])
 			{
-				bool flag2 = this._monsterIds.Contains(Labyrinth.LevelPlayerMonster[i].mData.id);
-				if (flag2)
+				if (this._monsterIds.Contains(Labyrinth.LevelPlayerMonster[i].mData.id))
 				{
 					AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_multiplyDamage), true, false);
 					PlayerMonsterInstance playerMonsterInstance = Labyrinth.LevelPlayerMonster[i];
@@ -64,8 +61,7 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 
 	private void EndWholeRoundFunc()
 	{
-		bool haveMoved = Puzzle.protectedData.haveMoved;
-		if (haveMoved)
+		if (Puzzle.protectedData.haveMoved)
 		{
 			// Saves only when a move was made, so the flags above are stored for restore.
 			RestoreGameplay.SaveGame(false);
@@ -90,21 +86,19 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 
 	protected override void _Load(int[] saveArray)
 	{
-		bool flag = saveArray != null && saveArray.Length > 0;
-		if (flag)
+		if (saveArray != null && saveArray.Length > 0)
 		{
-			int num = 0;
+			int index = 0;
 			this._attackAdded = new bool[6];
 			// Reads exactly six entries, one 0/1 flag per team slot, in the order _Save writes
 			// them; a shorter array would throw.
 			for (int i = 0; i < this._attackAdded.Length; i++)
 			{
-				this._attackAdded[i] = ((saveArray[num++] != 1) ? false : true);
+				this._attackAdded[i] = ((saveArray[index++] != 1) ? false : true);
 			}
 			for (int j = 0; j < Labyrinth.LevelPlayerMonster.Count; j++)
 			{
-				bool flag2 = Labyrinth.LevelPlayerMonster[j] != null && this._attackAdded[Labyrinth.LevelPlayerMonster[j]._team] && this._monsterIds.Contains(Labyrinth.LevelPlayerMonster[j].mData.id);
-				if (flag2)
+				if (Labyrinth.LevelPlayerMonster[j] != null && this._attackAdded[Labyrinth.LevelPlayerMonster[j]._team] && this._monsterIds.Contains(Labyrinth.LevelPlayerMonster[j].mData.id))
 				{
 					SkillInstance.DisplayPlayerFaceHint(Labyrinth.LevelPlayerMonster[j], null);
 				}
@@ -117,12 +111,12 @@ public class AttackUpAfterActivatedActiveSkillForMonsterIdsTS : PartySkill
 	/// </summary>
 	protected override int[] _Save()
 	{
-		int[] array = new int[6];
-		int num = 0;
+		int[] saveArray = new int[6];
+		int index = 0;
 		for (int i = 0; i < this._attackAdded.Length; i++)
 		{
-			array[num++] = ((!this._attackAdded[i]) ? 0 : 1);
+			saveArray[index++] = ((!this._attackAdded[i]) ? 0 : 1);
 		}
-		return array;
+		return saveArray;
 	}
 }
