@@ -151,7 +151,7 @@ public class WorldMap_BlackHole_View : View {
 						btn.CleanFingerUp();
 						// Captures the local btn rather than worldBtn[i], so each handler refers
 						// to its own button.
-						btn.onFingerUp += (Vector2 vector2) => {OnDectectionUp(btn);};
+						btn.onFingerUp += (Vector2 fingerPos) => {OnDectectionUp(btn);};
 						if(world.isNew) {
 							GameObject newGO = (GameObject)Instantiate(iconNew_Prefab);
 							newGO.transform.parent = worldSlot;
