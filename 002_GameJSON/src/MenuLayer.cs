@@ -471,19 +471,19 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 		{
 			// Only the guild leader sees a count, and only while there are new requests. It then
 			// shows the total request count, not just the new requests.
-			int num = 0;
+			int requestCount = 0;
 			if (Game.runtimeData.user.guild.leaderUid == Game.runtimeData.user.uid)
 			{
 				if (Game.runtimeData.user.guild.newRequest > 0)
 					{
-						num = Game.runtimeData.user.guild.totalRequest;
+						requestCount = Game.runtimeData.user.guild.totalRequest;
 				}
 				else
 				{
-						num = 0;
+						requestCount = 0;
 				}
 			}
-			moreOptions.Add(new CardOptions_View.Option(Locale.t ("LABEL_184"), num, delegate(){
+			moreOptions.Add(new CardOptions_View.Option(Locale.t ("LABEL_184"), requestCount, delegate(){
 					if (!Game.runtimeData.user.guild.isWorldGuild)
 					{
 						ViewController.SwitchView(ViewIndex.GUILD_MAIN);
@@ -836,26 +836,26 @@ public class MenuLayer : MonoBehaviour,OBDEZA.IMNotificationObserver {
 			"time", 0.3f,
 			"onupdate", (System.Action<object>)(newVal => {
 				footerOverlay_Sprite.color = new Color(1f, 1f, 1f, (float)newVal * 0.7f);
-				float num = 1f;
+				float badgeBrightness = 1f;
 				if (isBlock)
 				{
-					// Badges darken toward 0.5 only while blocking. When unblocking, num stays 1,
+					// Badges darken toward 0.5 only while blocking. When unblocking, badgeBrightness stays 1,
 					// so badges return to full brightness on the first update.
-					num = 1f - (float)newVal * 0.5f;
+					badgeBrightness = 1f - (float)newVal * 0.5f;
 				}
-				GameObject[] array = badges;
-				for (int i = 0; i < array.Length; i++)
+				GameObject[] badgeObjects = badges;
+				for (int i = 0; i < badgeObjects.Length; i++)
 				{
-					GameObject gameObject = array[i];
-					gameObject.GetComponent<Badge>().Darken(num);
+					GameObject badgeObject = badgeObjects[i];
+					badgeObject.GetComponent<Badge>().Darken(badgeBrightness);
 				}
 				
 				if (footerChristmas_Sprite != null)
 				{
 					// At full block the sprite is tinted to 0.1 brightness; at zero it is
 					// untinted.
-					float num2 = 1f - (float)newVal * 0.9f;
-					footerChristmas_Sprite.color = new Color(num2, num2, num2, 1f);
+					float tint = 1f - (float)newVal * 0.9f;
+					footerChristmas_Sprite.color = new Color(tint, tint, tint, 1f);
 				}
 			}),
 			"oncomplete", (System.Action<object>)(newVal => {
