@@ -70,35 +70,29 @@ public class AddIDAbilityTeamSkill : PartySkill
 	protected override void _Activate()
 	{
 		// A supplied player getter replaces the card-id selection entirely.
-		PlayerMonsterInstance[] array = base.GetValidPlayerMonster(this._cardIDs, false, false, null);
-		bool flag = this._getPlayersObj != null;
-		if (flag)
+		PlayerMonsterInstance[] targets = base.GetValidPlayerMonster(this._cardIDs, false, false, null);
+		if (this._getPlayersObj != null)
 		{
-			array = this._getPlayersObj.Value;
+			targets = this._getPlayersObj.Value;
 		}
-		bool limitedTimeSkill = this._limitedTimeSkill;
-		if (limitedTimeSkill)
+		if (this._limitedTimeSkill)
 		{
-			bool buffAttack = this._buffAttack;
-			if (buffAttack)
+			if (this._buffAttack)
 			{
 				this._attackPercent = this._at_num;
 			}
-			bool buffRecover = this._buffRecover;
-			if (buffRecover)
+			if (this._buffRecover)
 			{
 				this._recoverPercent = this._at_num;
 			}
-			bool buffHP = this._buffHP;
-			if (buffHP)
+			if (this._buffHP)
 			{
 				this._hpPercent = this._at_num;
 			}
 		}
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
-			bool flag2 = Array.IndexOf<PlayerMonsterInstance>(array, Labyrinth.LevelPlayerMonster[i]) != -1;
-			if (flag2)
+			if (Array.IndexOf<PlayerMonsterInstance>(targets, Labyrinth.LevelPlayerMonster[i]) != -1)
 			{
 				// Adds only the extra part over the base stat: a factor of 1.2 on 500 base attack
 				// adds 100. Attack and recovery go through managers keyed by this skill; HP is
