@@ -120,7 +120,7 @@ public class DrawCard_OptionPart_TokenSelectMonster : Inventory_BaseGrid_View
                 {
                     // A card whose exchange count has reached the event limit is drawn
                     // transparent. A card never exchanged counts as 0.
-                    if ((int)Game.runtimeData.user.tokenExchangedInfo[data.card.monsterId] < Game.runtimeData.tokenExchangeMonsterEventInfo.monsterLimit)
+                    if (Game.runtimeData.user.tokenExchangedInfo[data.card.monsterId] < Game.runtimeData.tokenExchangeMonsterEventInfo.monsterLimit)
                         prefab.Transparent(false);
                     else
                         prefab.Transparent(true);
@@ -141,11 +141,11 @@ public class DrawCard_OptionPart_TokenSelectMonster : Inventory_BaseGrid_View
         {
             if (Game.runtimeData.user.tokenExchangedInfo.ContainsKey(data.card.monsterId))
             {
-                monsterCollected = (int)Game.runtimeData.user.tokenExchangedInfo[data.card.monsterId];
+                monsterCollected = Game.runtimeData.user.tokenExchangedInfo[data.card.monsterId];
             }
 
             // When the limit is reached, a tap opens no dialog.
-            if ((int)monsterCollected < Game.runtimeData.tokenExchangeMonsterEventInfo.monsterLimit)
+            if (monsterCollected < Game.runtimeData.tokenExchangeMonsterEventInfo.monsterLimit)
             {
                 DialogBuilder db = new DialogBuilder();
                 db.SetTitle(Locale.t("LABEL_1452", "@num", Game.runtimeData.user.drawToken), 0, 0);
