@@ -99,20 +99,20 @@ public class FixedShapeEA : NewEnemyAttribute
 	/// </summary>
 	private void RefreshEffectTex(int overrrideElement = -1)
 	{
-		int num = (overrrideElement != -1) ? overrrideElement : _enemyInstance.GetElement();
+		int element = (overrrideElement != -1) ? overrrideElement : _enemyInstance.GetElement();
 		if (_getBetterSameElement)
 		{
-			num = Element.GetBetterElement(num);
+			element = Element.GetBetterElement(element);
 		}
 		if (_overrideElement != -1)
 		{
-			num = _overrideElement;
+			element = _overrideElement;
 		}
 		if (_canDamageWithOver)
 		{
 			if (_needSameElement || _overrideElement != -1)
 			{
-				switch (num)
+				switch (element)
 				{
 				case 1:
 					effectTex = ResourcesManager.TextureLoader.LoadMiscTexture("combo_blog_silver_water_T128_RGBA4");
@@ -141,7 +141,7 @@ public class FixedShapeEA : NewEnemyAttribute
 		}
 		else if (_needSameElement || _overrideElement != -1)
 		{
-			switch (num)
+			switch (element)
 			{
 			case 1:
 				effectTex = ResourcesManager.TextureLoader.LoadMiscTexture("combo_blog_gold_water_T128_RGBA4");
@@ -301,19 +301,19 @@ public class FixedShapeEA : NewEnemyAttribute
 		{
 			return;
 		}
-		int num = 0;
+		int gemsInShapeCount = 0;
 		for (int i = 0; i < numEaten; i++)
 		{
-			int num2 = _enemyInstance.GetElement();
+			int requiredElement = _enemyInstance.GetElement();
 			if (_getBetterSameElement)
 			{
-				num2 = Element.GetBetterElement(num2);
+				requiredElement = Element.GetBetterElement(requiredElement);
 			}
 			if (_overrideElement != -1)
 			{
-				num2 = _overrideElement;
+				requiredElement = _overrideElement;
 			}
-			if ((!_needSameElement && _overrideElement == -1) || ((_needSameElement || _overrideElement != -1) && eatenGem[i].element == num2))
+			if ((!_needSameElement && _overrideElement == -1) || ((_needSameElement || _overrideElement != -1) && eatenGem[i].element == requiredElement))
 			{
 				if (_onlyCountLv2 && eatenGem[i].gemLv == 1)
 				{
@@ -321,19 +321,19 @@ public class FixedShapeEA : NewEnemyAttribute
 				}
 				// Turns a gem's world position into a board cell. A position above the board gives
 				// -1 for the row, so it never matches a shape cell.
-				int num3 = (int)(0f - (eatenGem[i].myT.position.y + Puzzle.puzzleUpperPartWorldHeight) / Puzzle.puzzleWorldWidth);
-				int num4 = (int)(eatenGem[i].myT.position.x / Puzzle.puzzleWorldWidth);
+				int row = (int)(0f - (eatenGem[i].myT.position.y + Puzzle.puzzleUpperPartWorldHeight) / Puzzle.puzzleWorldWidth);
+				int column = (int)(eatenGem[i].myT.position.x / Puzzle.puzzleWorldWidth);
 				if (0f - (eatenGem[i].myT.position.y + Puzzle.puzzleUpperPartWorldHeight) / Puzzle.puzzleWorldWidth < 0f)
 				{
-					num3 = -1;
+					row = -1;
 				}
 				// Example: row 2, column 3 gives cell 15.
-				int num5 = num3 * 6 + num4;
+				int cell = row * 6 + column;
 				for (int j = 0; j < currentShape.Length; j++)
 				{
-					if (num5 == currentShape[j])
+					if (cell == currentShape[j])
 					{
-						num++;
+						gemsInShapeCount++;
 						break;
 					}
 				}
@@ -344,13 +344,13 @@ public class FixedShapeEA : NewEnemyAttribute
 		// because cells are not marked as used.
 		if (_canDamageWithOver)
 		{
-			if (num >= currentShape.Length)
+			if (gemsInShapeCount >= currentShape.Length)
 			{
 				canAttackThisRound = true;
 				PhysicDown(pos);
 			}
 		}
-		else if (num == numEaten)
+		else if (gemsInShapeCount == numEaten)
 		{
 			canAttackThisRound = true;
 			PhysicDown(pos);
@@ -366,9 +366,9 @@ public class FixedShapeEA : NewEnemyAttribute
 		Force = new List<Vector3>();
 		for (int i = 0; i < periphery_T.Count; i++)
 		{
-			float f = periphery_T[i].position.x - centerPos.x + Random.Range(-1f, 1f);
+			float x = periphery_T[i].position.x - centerPos.x + Random.Range(-1f, 1f);
 			float y = periphery_T[i].position.y - centerPos.y + Random.Range(0f, 1f);
-			Force.Add(new Vector3(f / 10f, y / 10f, 0f));
+			Force.Add(new Vector3(x / 10f, y / 10f, 0f));
 		}
 		UpdateControl.myEvent += PhysicUpdate;
 		CoroutineControl.instance.StartCoroutine(StopPhysicUpdate());
@@ -420,7 +420,7 @@ public class FixedShapeEA : NewEnemyAttribute
 	/// </summary>
 	private int[] GetCurrentDifficultShape()
 	{
-		int[][] array = new int[3][]
+		int[][] patterns = new int[3][]
 		{
 			new int[7]
 			{
@@ -453,31 +453,31 @@ public class FixedShapeEA : NewEnemyAttribute
 				14
 			}
 		};
-		int num = RandLib.Range(0, 4);
-		int num2 = RandLib.Range(0, 3);
-		int num3 = num + num2 * 6;
-		int[] array2 = array[RandLib.Range(0, array.Length)];
-		for (int i = 0; i < array2.Length; i++)
+		int columnOffset = RandLib.Range(0, 4);
+		int rowOffset = RandLib.Range(0, 3);
+		int offset = columnOffset + rowOffset * 6;
+		int[] shape = patterns[RandLib.Range(0, patterns.Length)];
+		for (int i = 0; i < shape.Length; i++)
 		{
 			// This adds the offset straight into the chosen pattern, so each later pick starts
 			// from an already shifted pattern.
-			array2[i] += num3;
+			shape[i] += offset;
 		}
-		array2 = GridRotationCal.lastInstance.Rotate(array2, RandLib.Range(0, 4));
-		for (int j = 0; j < array2.Length; j++)
+		shape = GridRotationCal.lastInstance.Rotate(shape, RandLib.Range(0, 4));
+		for (int j = 0; j < shape.Length; j++)
 		{
 			// If any turned cell goes past 29, the last cell of a 30-cell board, the whole shape
 			// moves up one row.
-			if (array2[j] > 29)
+			if (shape[j] > 29)
 			{
-				for (int k = 0; k < array2.Length; k++)
+				for (int k = 0; k < shape.Length; k++)
 				{
-					array2[k] -= 6;
+					shape[k] -= 6;
 				}
 				break;
 			}
 		}
-		return array2;
+		return shape;
 	}
 
 	/// <summary>
@@ -490,80 +490,80 @@ public class FixedShapeEA : NewEnemyAttribute
 		{
 		case 0:
 		{
-			int num5 = RandLib.Range(0, 5) * 6;
+			int rowStart = RandLib.Range(0, 5) * 6;
 			return new int[6]
 			{
-				num5,
-				num5 + 1,
-				num5 + 2,
-				num5 + 3,
-				num5 + 4,
-				num5 + 5
+				rowStart,
+				rowStart + 1,
+				rowStart + 2,
+				rowStart + 3,
+				rowStart + 4,
+				rowStart + 5
 			};
 		}
 		case 1:
 		{
-			int num4 = RandLib.Range(0, 6);
+			int column = RandLib.Range(0, 6);
 			return new int[5]
 			{
-				num4,
-				num4 + 6,
-				num4 + 12,
-				num4 + 18,
-				num4 + 24
+				column,
+				column + 6,
+				column + 12,
+				column + 18,
+				column + 24
 			};
 		}
 		default:
 		{
-			bool[] array = new bool[9];
-			int num = RandLib.Range(0, 4);
-			int num2 = RandLib.Range(0, 3);
-			bool[] array2 = new bool[3];
-			bool[] array3 = new bool[3];
-			int num3 = RandLib.Range(0, 3);
-			array2[num3] = true;
-			num3 = RandLib.Range(0, 3);
-			array3[num3] = true;
+			bool[] boxCells = new bool[9];
+			int boxColumn = RandLib.Range(0, 4);
+			int boxRow = RandLib.Range(0, 3);
+			bool[] lineColumns = new bool[3];
+			bool[] lineRows = new bool[3];
+			int pick = RandLib.Range(0, 3);
+			lineColumns[pick] = true;
+			pick = RandLib.Range(0, 3);
+			lineRows[pick] = true;
 			for (int j = 0; j < 3; j++)
 			{
-				if (array2[j])
+				if (lineColumns[j])
 				{
-					array[j] = true;
-					array[3 + j] = true;
-					array[6 + j] = true;
+					boxCells[j] = true;
+					boxCells[3 + j] = true;
+					boxCells[6 + j] = true;
 				}
 			}
 			for (int k = 0; k < 3; k++)
 			{
-				if (array3[k])
+				if (lineRows[k])
 				{
-					array[k * 3] = true;
-					array[k * 3 + 1] = true;
-					array[k * 3 + 2] = true;
+					boxCells[k * 3] = true;
+					boxCells[k * 3 + 1] = true;
+					boxCells[k * 3 + 2] = true;
 				}
 			}
-			int num4 = 0;
+			int cellCount = 0;
 			for (int l = 0; l < 9; l++)
 			{
-				if (array[l])
+				if (boxCells[l])
 				{
-					num4++;
+					cellCount++;
 				}
 			}
-			int[] array4 = new int[num4];
-			num4 = 0;
+			int[] shape = new int[cellCount];
+			cellCount = 0;
 			for (int m = 0; m < 9; m++)
 			{
-				if (array[m])
+				if (boxCells[m])
 				{
-					int num5 = m % 3;
-					int num6 = m / 3;
+					int cellColumn = m % 3;
+					int cellRow = m / 3;
 					// Example: box at column 1, row 2, with inner cell 4 (middle) gives (2+1)*6 +
 					// 1 + 1 = 20.
-					array4[num4++] = (num2 + num6) * 6 + num + num5;
+					shape[cellCount++] = (boxRow + cellRow) * 6 + boxColumn + cellColumn;
 				}
 			}
-			return array4;
+			return shape;
 		}
 		}
 	}
@@ -586,181 +586,181 @@ public class FixedShapeEA : NewEnemyAttribute
 		{
 		case 0:
 		{
-			int num3 = RandLib.Range(0, 5) * 6;
+			int rowStart = RandLib.Range(0, 5) * 6;
 			return new int[6]
 			{
-				num3,
-				num3 + 1,
-				num3 + 2,
-				num3 + 3,
-				num3 + 4,
-				num3 + 5
+				rowStart,
+				rowStart + 1,
+				rowStart + 2,
+				rowStart + 3,
+				rowStart + 4,
+				rowStart + 5
 			};
 		}
 		case 1:
 		{
-			int num2 = RandLib.Range(0, 6);
+			int column = RandLib.Range(0, 6);
 			return new int[5]
 			{
-				num2,
-				num2 + 6,
-				num2 + 12,
-				num2 + 18,
-				num2 + 24
+				column,
+				column + 6,
+				column + 12,
+				column + 18,
+				column + 24
 			};
 		}
 		case 2:
 		{
-			int num5 = RandLib.Range(0, 5);
-			int num6 = RandLib.Range(0, 3);
-			int num7 = RandLib.Range(0, 2);
+			int column = RandLib.Range(0, 5);
+			int firstRow = RandLib.Range(0, 3);
+			int secondRow = RandLib.Range(0, 2);
 			// Moving the second value up when they match keeps the two 3-long columns on different
 			// rows.
-			if (num6 == num7)
+			if (firstRow == secondRow)
 			{
-				num7++;
+				secondRow++;
 			}
 			return new int[6]
 			{
-				num5 + num6 * 6,
-				num5 + 6 + num6 * 6,
-				num5 + 12 + num6 * 6,
-				num5 + 1 + num7 * 6,
-				num5 + 1 + 6 + num7 * 6,
-				num5 + 1 + 12 + num7 * 6
+				column + firstRow * 6,
+				column + 6 + firstRow * 6,
+				column + 12 + firstRow * 6,
+				column + 1 + secondRow * 6,
+				column + 1 + 6 + secondRow * 6,
+				column + 1 + 12 + secondRow * 6
 			};
 		}
 		case 3:
 		{
-			int num = RandLib.Range(0, 4) * 6;
-			int num2 = RandLib.Range(0, 3);
-			int num3 = RandLib.Range(0, 2);
-			if (num2 == num3)
+			int rowStart = RandLib.Range(0, 4) * 6;
+			int firstRowShift = RandLib.Range(0, 3);
+			int secondRowShift = RandLib.Range(0, 2);
+			if (firstRowShift == secondRowShift)
 			{
-				num3++;
+				secondRowShift++;
 			}
-			int num4 = RandLib.Range(0, 2);
+			int shift = RandLib.Range(0, 2);
 			return new int[6]
 			{
-				num + num2 + num4,
-				num + 1 + num2 + num4,
-				num + 2 + num2 + num4,
-				num + 6 + num3 + num4,
-				num + 6 + 1 + num3 + num4,
-				num + 6 + 2 + num3 + num4
+				rowStart + firstRowShift + shift,
+				rowStart + 1 + firstRowShift + shift,
+				rowStart + 2 + firstRowShift + shift,
+				rowStart + 6 + secondRowShift + shift,
+				rowStart + 6 + 1 + secondRowShift + shift,
+				rowStart + 6 + 2 + secondRowShift + shift
 			};
 		}
 		// A 4x4 box with a column and a row that overlap: one of them has 3 cells and the other
 		// has 4, as the flag decides.
 		case 4:
 		{
-			bool[] array4 = new bool[16];
-			int num8 = RandLib.Range(0, 3);
-			int num9 = RandLib.Range(0, 2);
-			bool flag = RandLib.Bool();
-			int num10 = RandLib.Range(0, 4);
-			int num11 = RandLib.Range(0, 4);
-			array4[num10] = true;
-			array4[num10 + 4] = true;
-			array4[num10 + 8] = true;
-			if (flag)
+			bool[] boxCells = new bool[16];
+			int boxColumn = RandLib.Range(0, 3);
+			int boxRow = RandLib.Range(0, 2);
+			bool columnHasFourCells = RandLib.Bool();
+			int lineColumn = RandLib.Range(0, 4);
+			int lineRow = RandLib.Range(0, 4);
+			boxCells[lineColumn] = true;
+			boxCells[lineColumn + 4] = true;
+			boxCells[lineColumn + 8] = true;
+			if (columnHasFourCells)
 			{
-				array4[num10 + 12] = true;
+				boxCells[lineColumn + 12] = true;
 			}
-			array4[num11 * 4] = true;
-			array4[num11 * 4 + 1] = true;
-			array4[num11 * 4 + 2] = true;
-			if (!flag)
+			boxCells[lineRow * 4] = true;
+			boxCells[lineRow * 4 + 1] = true;
+			boxCells[lineRow * 4 + 2] = true;
+			if (!columnHasFourCells)
 			{
-				array4[num11 * 4 + 3] = true;
+				boxCells[lineRow * 4 + 3] = true;
 			}
-			int num12 = 0;
+			int cellCount = 0;
 			for (int j = 0; j < 16; j++)
 			{
-				if (array4[j])
+				if (boxCells[j])
 				{
-					num12++;
+					cellCount++;
 				}
 			}
-			int[] array5 = new int[num12];
-			num12 = 0;
+			int[] shape = new int[cellCount];
+			cellCount = 0;
 			for (int k = 0; k < 16; k++)
 			{
-				if (array4[k])
+				if (boxCells[k])
 				{
-					int num13 = k % 4;
-					int num14 = k / 4;
-					array5[num12++] = (num9 + num14) * 6 + num8 + num13;
+					int cellColumn = k % 4;
+					int cellRow = k / 4;
+					shape[cellCount++] = (boxRow + cellRow) * 6 + boxColumn + cellColumn;
 				}
 			}
-			return array5;
+			return shape;
 		}
 		default:
 		{
-			bool[] array = new bool[9];
-			int num26 = RandLib.Range(0, 4);
-			int num27 = RandLib.Range(0, 3);
-			bool[] array2 = new bool[3];
-			bool[] array3 = new bool[3];
+			bool[] boxCells = new bool[9];
+			int boxColumn = RandLib.Range(0, 4);
+			int boxRow = RandLib.Range(0, 3);
+			bool[] lineColumns = new bool[3];
+			bool[] lineRows = new bool[3];
 			// A second column is added with chance 3/7. When it is not added, a second row is
 			// added with chance 3/5, so the shape never has both.
-			bool flag2 = false;
-			int num28 = RandLib.Range(0, 3);
-			array2[num28] = true;
-			num28 = RandLib.Range(0, 7);
-			if (num28 <= 2)
+			bool hasSecondColumn = false;
+			int pick = RandLib.Range(0, 3);
+			lineColumns[pick] = true;
+			pick = RandLib.Range(0, 7);
+			if (pick <= 2)
 			{
-				flag2 = true;
-				array2[num28] = true;
+				hasSecondColumn = true;
+				lineColumns[pick] = true;
 			}
-			num28 = RandLib.Range(0, 3);
-			array3[num28] = true;
-			if (!flag2)
+			pick = RandLib.Range(0, 3);
+			lineRows[pick] = true;
+			if (!hasSecondColumn)
 			{
-				num28 = RandLib.Range(0, 5);
-				if (num28 <= 2)
+				pick = RandLib.Range(0, 5);
+				if (pick <= 2)
 				{
-					array3[num28] = true;
+					lineRows[pick] = true;
 				}
 			}
 			for (int l = 0; l < 3; l++)
 			{
-				if (array2[l])
+				if (lineColumns[l])
 				{
-					array[l] = true;
-					array[3 + l] = true;
-					array[6 + l] = true;
+					boxCells[l] = true;
+					boxCells[3 + l] = true;
+					boxCells[6 + l] = true;
 				}
 			}
 			for (int m = 0; m < 3; m++)
 			{
-				if (array3[m])
+				if (lineRows[m])
 				{
-					array[m * 3] = true;
-					array[m * 3 + 1] = true;
-					array[m * 3 + 2] = true;
+					boxCells[m * 3] = true;
+					boxCells[m * 3 + 1] = true;
+					boxCells[m * 3 + 2] = true;
 				}
 			}
-			int num29 = 0;
+			int cellCount = 0;
 			for (int n = 0; n < 9; n++)
 			{
-				if (array[n])
+				if (boxCells[n])
 				{
-					num29++;
+					cellCount++;
 				}
 			}
-			int[] array6 = new int[num29];
-			num29 = 0;
-			for (int num30 = 0; num30 < 9; num30++)
+			int[] shape = new int[cellCount];
+			cellCount = 0;
+			for (int cellIndex = 0; cellIndex < 9; cellIndex++)
 			{
-				if (array[num30])
+				if (boxCells[cellIndex])
 				{
-					int num31 = num30 % 3;
-					int num32 = num30 / 3;
-					array6[num29++] = (num27 + num32) * 6 + num26 + num31;
+					int cellColumn = cellIndex % 3;
+					int cellRow = cellIndex / 3;
+					shape[cellCount++] = (boxRow + cellRow) * 6 + boxColumn + cellColumn;
 				}
 			}
-			return array6;
+			return shape;
 		}
 		}
 	}
@@ -791,8 +791,8 @@ public class FixedShapeEA : NewEnemyAttribute
 	{
 		effectGO = new GameObject();
 		effectT = effectGO.transform;
-		float num = 0f;
-		float num2 = 0f;
+		float sumX = 0f;
+		float sumY = 0f;
 		timeCount = 0f;
 		UpdateControl.myEvent -= DisPLayUpdate;
 		effectSquareMat.color = new Color(1f, 1f, 1f, 0f);
@@ -801,43 +801,43 @@ public class FixedShapeEA : NewEnemyAttribute
 		// side piece, so the last point only closes the loop.
 		for (int i = 0; i < pos.Length - 1; i++)
 		{
-			GameObject gameObject = CreateRect.Create(0.08f, effectSquareMat, effectSquareUV);
-			gameObject.layer = 8;
-			Transform transform = gameObject.transform;
-			transform.position = pos[i];
-			periphery_T.Add(transform);
-			transform.Translate(0f, 0f, -0.1f);
-			num += transform.position.x;
-			num2 += transform.position.y;
+			GameObject pieceObject = CreateRect.Create(0.08f, effectSquareMat, effectSquareUV);
+			pieceObject.layer = 8;
+			Transform pieceT = pieceObject.transform;
+			pieceT.position = pos[i];
+			periphery_T.Add(pieceT);
+			pieceT.Translate(0f, 0f, -0.1f);
+			sumX += pieceT.position.x;
+			sumY += pieceT.position.y;
 			if (Mathf.Approximately(pos[i].x, pos[i + 1].x))
 			{
-				gameObject = CreateRect.Create(0.08f, Mathf.Abs(pos[i].y - pos[i + 1].y) / 2f - 16f / 240f, effectSquareMat, effectRectUV, 64);
+				pieceObject = CreateRect.Create(0.08f, Mathf.Abs(pos[i].y - pos[i + 1].y) / 2f - 16f / 240f, effectSquareMat, effectRectUV, 64);
 			}
 			else
 			{
-				gameObject = CreateRect.Create(Mathf.Abs(pos[i].x - pos[i + 1].x) / 2f - 16f / 240f, 0.08f, effectSquareMat, effectRectRotatedUV, 64);
+				pieceObject = CreateRect.Create(Mathf.Abs(pos[i].x - pos[i + 1].x) / 2f - 16f / 240f, 0.08f, effectSquareMat, effectRectRotatedUV, 64);
 			}
-			gameObject.layer = 8;
-			transform = gameObject.transform;
-			transform.position = (pos[i] + pos[i + 1]) / 2f;
-			periphery_T.Add(transform);
-			num += transform.position.x;
-			num2 += transform.position.y;
+			pieceObject.layer = 8;
+			pieceT = pieceObject.transform;
+			pieceT.position = (pos[i] + pos[i + 1]) / 2f;
+			periphery_T.Add(pieceT);
+			sumX += pieceT.position.x;
+			sumY += pieceT.position.y;
 		}
 		// Moves the root to the mean of all piece positions, so scaling the root shrinks the
 		// outline toward its centre.
-		effectT.position += new Vector3(num / (float)periphery_T.Count, num2 / (float)periphery_T.Count, periphery_T[0].position.z);
+		effectT.position += new Vector3(sumX / (float)periphery_T.Count, sumY / (float)periphery_T.Count, periphery_T[0].position.z);
 		for (int j = 0; j < periphery_T.Count; j++)
 		{
 			// Each piece gets its own parent, so the burst can move the parent while the piece
 			// spins around its own centre.
-			GameObject gameObject2 = new GameObject();
-			Transform transform2 = gameObject2.transform;
-			transform2.position = periphery_T[j].position;
-			periphery_T[j].parent = transform2;
-			transform2.Translate(0f, 0f, 10f);
-			transform2.parent = effectT;
-			parentList_T.Add(transform2);
+			GameObject pieceParentObject = new GameObject();
+			Transform pieceParent = pieceParentObject.transform;
+			pieceParent.position = periphery_T[j].position;
+			periphery_T[j].parent = pieceParent;
+			pieceParent.Translate(0f, 0f, 10f);
+			pieceParent.parent = effectT;
+			parentList_T.Add(pieceParent);
 		}
 		effectT.localScale = new Vector3(1.3f, 1.3f, 1.3f);
 		effectT.position = new Vector3(effectT.position.x, effectT.position.y, -14.3f);
