@@ -110,10 +110,10 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			// The MD5 of the URL names the cached file; Setup rebuilds the same path from the same
 			// hash, so both places must keep hashing the URL the same way.
 			string path = Crypto.MD5(url);
-			GameObject obj = new GameObject("Gacha Banner" + i);
-			SingleImageDownloader comp = obj.AddComponent<SingleImageDownloader>();
+			GameObject bannerObject = new GameObject("Gacha Banner" + i);
+			SingleImageDownloader downloader = bannerObject.AddComponent<SingleImageDownloader>();
 			pendingDownloads++;
-			comp.Download(i, url, path, "GachaBanner", isRefresh, maxTriedTime, expiredHours, delegate(Texture2D returnTexture, int returnIndex)
+			downloader.Download(i, url, path, "GachaBanner", isRefresh, maxTriedTime, expiredHours, delegate(Texture2D returnTexture, int returnIndex)
 			{
 				_FinishPendingDownload();
 				Debug.LogWarning("Finish download Gacha ads image");
@@ -196,9 +196,9 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		{
 		case GachaPageType.EVENT:
 		{
-			ScrollMenuOptionWithIcon.Content content7 = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.adBonus, option.isSpecial, option.badgeCount);
-			content7.sparkEffect = drawOption.hasSparkEffect;
-			CreateOption(content7);
+			ScrollMenuOptionWithIcon.Content content = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.adBonus, option.isSpecial, option.badgeCount);
+			content.sparkEffect = drawOption.hasSparkEffect;
+			CreateOption(content);
 			break;
 		}
 		case GachaPageType.MAIN_A:
@@ -206,17 +206,17 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			// Each scheduled field falls back to empty or null when its schedule is missing or
 			// outside its start/end window.
 			option = new LuckydrawOption(-1, LuckydrawOption.Type.DIAMOND, Locale.t("MENU_14"), Locale.t("DIALOG_7"), MenuIcon.IconType.LUCKYDRAW_DIAMOND, isSpecial: true, TOS.DrawMachineType.DIAMOND, Game.runtimeData.diamondLuckyDrawBonus, 0, null, isEnable: true, _IsOutOfTime(Game.runtimeData.luckyDrawImgUrl) ? string.Empty : Game.runtimeData.luckyDrawImgUrl.url, _IsOutOfTime(Game.runtimeData.luckyDrawDisplayMessage) ? string.Empty : Game.runtimeData.luckyDrawDisplayMessage.displayMessage, Game.runtimeData.luckyDrawMessage, _IsOutOfTime(Game.runtimeData.luckyDrawSpecialCharacter) ? null : Game.runtimeData.luckyDrawSpecialCharacter.specialCharacter, null, string.Empty, LuckydrawOption.luckyDrawConsume.DIAMOND);
-			ScrollMenuOptionWithIcon.Content content5 = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.isSpecial);
-			CreateOption(content5);
-			for (int num17 = 0; num17 < Game.runtimeData.eventLuckyDrawOptions.Count; num17++)
+			ScrollMenuOptionWithIcon.Content content = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.isSpecial);
+			CreateOption(content);
+			for (int optionIndex = 0; optionIndex < Game.runtimeData.eventLuckyDrawOptions.Count; optionIndex++)
 			{
-				LuckydrawOption luckydrawOption2 = Game.runtimeData.eventLuckyDrawOptions[num17];
-				if (luckydrawOption2.bonus.isInPeriod && luckydrawOption2.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_DRAW_TEN)
+				LuckydrawOption eventOption = Game.runtimeData.eventLuckyDrawOptions[optionIndex];
+				if (eventOption.bonus.isInPeriod && eventOption.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_DRAW_TEN)
 				{
-					option2 = luckydrawOption2;
-					ScrollMenuOptionWithIcon.Content content6 = new ScrollMenuOptionWithIcon.Content(option2.title, option2.menuIconType, option2.bonus, option2.adBonus, option2.isSpecial, option2.badgeCount);
-					content6.sparkEffect = option2.hasSparkEffect;
-					CreateOption(content6, isFirst: false);
+					option2 = eventOption;
+					ScrollMenuOptionWithIcon.Content tenDrawContent = new ScrollMenuOptionWithIcon.Content(option2.title, option2.menuIconType, option2.bonus, option2.adBonus, option2.isSpecial, option2.badgeCount);
+					tenDrawContent.sparkEffect = option2.hasSparkEffect;
+					CreateOption(tenDrawContent, isFirst: false);
 					break;
 				}
 			}
@@ -228,20 +228,20 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			// looks for a ten-draw B-pool option.
 			for (int j = 0; j < Game.runtimeData.eventLuckyDrawOptions.Count; j++)
 			{
-				LuckydrawOption luckydrawOption5 = Game.runtimeData.eventLuckyDrawOptions[j];
-				if (luckydrawOption5.bonus.isInPeriod && luckydrawOption5.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_B_POOL)
+				LuckydrawOption eventOption = Game.runtimeData.eventLuckyDrawOptions[j];
+				if (eventOption.bonus.isInPeriod && eventOption.consumeType == LuckydrawOption.luckyDrawConsume.DIAMOND_B_POOL)
 				{
-					option = luckydrawOption5;
-					ScrollMenuOptionWithIcon.Content content8 = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.adBonus, option.isSpecial, option.badgeCount);
-					content8.sparkEffect = option.hasSparkEffect;
-					CreateOption(content8);
+					option = eventOption;
+					ScrollMenuOptionWithIcon.Content content = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.adBonus, option.isSpecial, option.badgeCount);
+					content.sparkEffect = option.hasSparkEffect;
+					CreateOption(content);
 					break;
 				}
 			}
 			for (int k = 0; k < Game.runtimeData.eventLuckyDrawOptions.Count; k++)
 			{
-				LuckydrawOption luckydrawOption3 = Game.runtimeData.eventLuckyDrawOptions[k];
-				if (!luckydrawOption3.bonus.isInPeriod || luckydrawOption3.consumeType != LuckydrawOption.luckyDrawConsume.DIAMOND_DRAW_TEN_B_POOL)
+				LuckydrawOption eventOption = Game.runtimeData.eventLuckyDrawOptions[k];
+				if (!eventOption.bonus.isInPeriod || eventOption.consumeType != LuckydrawOption.luckyDrawConsume.DIAMOND_DRAW_TEN_B_POOL)
 				{
 					continue;
 				}
@@ -249,17 +249,17 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 				// slot so the page still has a primary option.
 				if (option != null)
 				{
-					option2 = luckydrawOption3;
-					ScrollMenuOptionWithIcon.Content content10 = new ScrollMenuOptionWithIcon.Content(option2.title, option2.menuIconType, option2.bonus, option2.adBonus, option2.isSpecial, option2.badgeCount);
-					content10.sparkEffect = option2.hasSparkEffect;
-					CreateOption(content10, isFirst: false);
+					option2 = eventOption;
+					ScrollMenuOptionWithIcon.Content tenDrawContent = new ScrollMenuOptionWithIcon.Content(option2.title, option2.menuIconType, option2.bonus, option2.adBonus, option2.isSpecial, option2.badgeCount);
+					tenDrawContent.sparkEffect = option2.hasSparkEffect;
+					CreateOption(tenDrawContent, isFirst: false);
 				}
 				else
 				{
-					option = luckydrawOption3;
-					ScrollMenuOptionWithIcon.Content content9 = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.adBonus, option.isSpecial, option.badgeCount);
-					content9.sparkEffect = option.hasSparkEffect;
-					CreateOption(content9);
+					option = eventOption;
+					ScrollMenuOptionWithIcon.Content content = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.adBonus, option.isSpecial, option.badgeCount);
+					content.sparkEffect = option.hasSparkEffect;
+					CreateOption(content);
 				}
 				break;
 			}
@@ -268,8 +268,8 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		case GachaPageType.FRIENDLY:
 		{
 			option = new LuckydrawOption(0, LuckydrawOption.Type.FRIEND_POINT, Locale.t("MENU_13"), Locale.t("DIALOG_8"), MenuIcon.IconType.LUCKYDRAW_FRIEND, isSpecial: false, TOS.DrawMachineType.NORMAL, Game.runtimeData.friendDrawBonus, Game.runtimeData.user.newLuckyDraw, null, isEnable: true, Game.runtimeData.friendDrawBonusData.isInPeriod ? Game.runtimeData.friendDrawBonusData.imageUrl : string.Empty, Game.runtimeData.friendDrawBonusData.isInPeriod ? Game.runtimeData.friendDrawBonusData.displayMessage : string.Empty, Game.runtimeData.friendDrawBonusData.isInPeriod ? Game.runtimeData.friendDrawBonusData.detailDescription : string.Empty, Game.runtimeData.friendDrawBonusData.isInPeriod ? Game.runtimeData.friendDrawBonusData.specialCharacter : null, null, string.Empty, LuckydrawOption.luckyDrawConsume.NONE);
-			ScrollMenuOptionWithIcon.Content content4 = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.isSpecial, option.badgeCount);
-			CreateOption(content4);
+			ScrollMenuOptionWithIcon.Content content = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.isSpecial, option.badgeCount);
+			CreateOption(content);
 			break;
 		}
 		case GachaPageType.ANCIENT_COIN:
@@ -288,9 +288,9 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 				bonus.endTime = Common.getDateTime(Game.runtimeData.tokenExchangeMonsterEventInfo.endTime);
 				bonus.displayMessage = Game.runtimeData.tokenExchangeMonsterEventInfo.displayMessage;
 				bonus.messageList.Add(Game.runtimeData.tokenExchangeMonsterEventInfo.displayMessage);
-				ScrollMenuOptionWithIcon.Content content2 = new ScrollMenuOptionWithIcon.Content(Locale.t("LABEL_1440"), MenuIcon.IconType.TOKEN_EXCHANGE, bonus, bonus, isSpecial: true, 0, ResourcesManager.PrefabLoader.ID.None, new Vector3(200f, 0f, 0f), !drawOption.bonus.isInPeriod);
-				content2.sparkEffect = luckydrawOption.hasSparkEffect;
-				CreateOption(content2, isFirst: false);
+				ScrollMenuOptionWithIcon.Content tokenExchangeContent = new ScrollMenuOptionWithIcon.Content(Locale.t("LABEL_1440"), MenuIcon.IconType.TOKEN_EXCHANGE, bonus, bonus, isSpecial: true, 0, ResourcesManager.PrefabLoader.ID.None, new Vector3(200f, 0f, 0f), !drawOption.bonus.isInPeriod);
+				tokenExchangeContent.sparkEffect = luckydrawOption.hasSparkEffect;
+				CreateOption(tokenExchangeContent, isFirst: false);
 			}
 			break;
 		}
@@ -298,8 +298,8 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		{
 			// The description is drawn in a gold-yellow tint (R 1, G 0.8, B 0).
 			option = new LuckydrawOption(kuji.id, LuckydrawOption.Type.KUJI, kuji.kujiDrawName, Common.ColorText(Locale.t("DIALOG_390", "@num", Game.runtimeData.consumeOption.kujiDrawCost), new Color(1f, 0.8f, 0f, 1f)), MenuIcon.IconType.LUCKYDRAW_KUJI, isSpecial: true, TOS.DrawMachineType.DIAMOND, new Game.Bonus(kuji.kujiDrawBonusMessage, kuji.startTime, kuji.endTime), 0, null, isEnable: true, kuji.imgUrl, kuji.displayMessage, kuji.kujiDrawDescription, null, null, string.Empty, LuckydrawOption.luckyDrawConsume.KUJI);
-			ScrollMenuOptionWithIcon.Content content3 = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.isSpecial, 0);
-			CreateOption(content3);
+			ScrollMenuOptionWithIcon.Content content = new ScrollMenuOptionWithIcon.Content(option.title, option.menuIconType, option.bonus, option.isSpecial, 0);
+			CreateOption(content);
 			kujiInfo = kuji;
 			this.kujiUser = kujiUser;
 			break;
@@ -307,14 +307,14 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		}
 		// The second option, if one was found, supplies the title, banner and featured characters;
 		// otherwise the first option does.
-		LuckydrawOption luckydrawOption6;
+		LuckydrawOption shownOption;
 		if (option2 != null)
 		{
-			luckydrawOption6 = option2;
+			shownOption = option2;
 		}
 		else
 		{
-			luckydrawOption6 = option;
+			shownOption = option;
 		}
 		if (Game.runtimeData != null && Game.runtimeData.user != null)
 		{
@@ -324,70 +324,68 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 			if (guaranteeDrawData != null && guaranteeDrawData.shouldDisplayGuarantee)
 			{
 				int monsterId = 0;
-				GameJSON.GuaranteeEventLuckyDraw value = new GameJSON.GuaranteeEventLuckyDraw();
-				Game.runtimeData.guaranteeEventLuckyDrawDict.TryGetValue(option.id, out value);
-				if (value != null)
+				GameJSON.GuaranteeEventLuckyDraw guarantee = new GameJSON.GuaranteeEventLuckyDraw();
+				Game.runtimeData.guaranteeEventLuckyDrawDict.TryGetValue(option.id, out guarantee);
+				if (guarantee != null)
 				{
 					guaranteeMonsterName_GO.SetActive(true);
 					guaranteeMaxCount_GO.SetActive(true);
 					int drawCount = guaranteeDrawData.drawCount;
-					int maxCount = value.maxCount;
+					int maxCount = guarantee.maxCount;
 					// The label shows draws left before the guarantee, e.g. maxCount 50 and
 					// drawCount 12 show 38.
-					string text = Locale.t("LABEL_1535", "@num", maxCount - drawCount);
-					guaranteeMaxCount_TC.Text = text;
+					guaranteeMaxCount_TC.Text = Locale.t("LABEL_1535", "@num", maxCount - drawCount);
 					guaranteeMaxCount_TC.textmesh.characterSize = 15.3425f;
-					monsterId = value.monsterId;
-					string text2 = string.Empty;
+					monsterId = guarantee.monsterId;
+					string monsterName = string.Empty;
 					if (Game.database.monsters != null)
 					{
-						text2 = Game.database.monsters[monsterId].name;
+						monsterName = Game.database.monsters[monsterId].name;
 					}
-					string text3 = Locale.t("LABEL_1536", "@monster", text2);
-					guaranteeMonsterName_TC.Text = text3;
+					guaranteeMonsterName_TC.Text = Locale.t("LABEL_1536", "@monster", monsterName);
 					guaranteeMonsterName_TC.textmesh.characterSize = 20f;
 				}
 			}
 		}
-		title.Text = luckydrawOption6.displayMessage;
-		string text4 = luckydrawOption6.imageUrl;
+		title.Text = shownOption.displayMessage;
+		string bannerUrl = shownOption.imageUrl;
 		// An in-period ad bonus with its own image URL replaces the option's banner image.
-		if (luckydrawOption6.adBonus != null && luckydrawOption6.adBonus.isInPeriod && !string.IsNullOrEmpty(luckydrawOption6.luckyDrawAdImgUrl))
+		if (shownOption.adBonus != null && shownOption.adBonus.isInPeriod && !string.IsNullOrEmpty(shownOption.luckyDrawAdImgUrl))
 		{
-			text4 = luckydrawOption6.luckyDrawAdImgUrl;
+			bannerUrl = shownOption.luckyDrawAdImgUrl;
 		}
 		// The banner shows only when its URL has a marker in pic and at least one download has
 		// finished in this session.
-		if (text4 != null && text4 != string.Empty && pic.ContainsKey(text4) && downloadComplete && pic[text4] != null)
+		if (bannerUrl != null && bannerUrl != string.Empty && pic.ContainsKey(bannerUrl) && downloadComplete && pic[bannerUrl] != null)
 		{
 			banner.gameObject.SetActive(true);
-			string path = Application.persistentDataPath + "/" + "GachaBanner" + "/" + Crypto.MD5(text4) + ".png";
+			string path = Application.persistentDataPath + "/" + "GachaBanner" + "/" + Crypto.MD5(bannerUrl) + ".png";
 			Texture2D imageByPath = SingleImageDownloader.GetImageByPath(path);
 			// Pixels are turned into world units at 100 per unit, then the size is shrunk to fit
 			// 510x270 while keeping its aspect ratio. For example a 1020x400 image is 10.2x4
 			// units; the width limit of 5.1 halves it to 5.1x2, which already fits under the 2.7
 			// height limit.
-			float num = 100f;
-			float num2 = (float)imageByPath.width / num;
-			float num3 = (float)imageByPath.height / num;
-			float num4 = maxPanelWidth / num;
-			if (num2 > num4)
+			float pixelsPerUnit = 100f;
+			float width = (float)imageByPath.width / pixelsPerUnit;
+			float height = (float)imageByPath.height / pixelsPerUnit;
+			float maxWidth = maxPanelWidth / pixelsPerUnit;
+			if (width > maxWidth)
 			{
-				float num5 = num4 / num2;
-				num2 = num4;
-				num3 *= num5;
+				float widthShrink = maxWidth / width;
+				width = maxWidth;
+				height *= widthShrink;
 			}
-			float num6 = maxPanelHeight / num;
-			if (num3 > num6)
+			float maxHeight = maxPanelHeight / pixelsPerUnit;
+			if (height > maxHeight)
 			{
-				float num7 = num6 / num3;
-				num3 = num6;
-				num2 *= num7;
+				float heightShrink = maxHeight / height;
+				height = maxHeight;
+				width *= heightShrink;
 			}
 			imageByPath.mipMapBias = mipMapBias;
 			banner.material.mainTexture = imageByPath;
 			// The fitted size is enlarged by fineScale and then by a further 8 percent.
-			banner.transform.localScale = new Vector3(num2 * fineScale * 1.08f, num3 * fineScale * 1.08f, 1f);
+			banner.transform.localScale = new Vector3(width * fineScale * 1.08f, height * fineScale * 1.08f, 1f);
 			// A tap counts only if the finger did not move; the flag is cleared on every finger-up
 			// so the next gesture starts fresh.
 			bannerBtn.onFingerUp = delegate
@@ -412,7 +410,7 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		{
 			banner.gameObject.SetActive(false);
 		}
-		int[] specialCharacter = luckydrawOption6.specialCharacter;
+		int[] specialCharacter = shownOption.specialCharacter;
 		if (specialCharacter != null && specialCharacter.Length > 0)
 		{
 			specialCharPanel.gameObject.SetActive(true);
@@ -440,9 +438,9 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		if (pageType == GachaPageType.KUJI)
 		{
 			kujiInfoBtn.gameObject.SetActive(false);
-			ScrollMenuOptionWithIcon.Content content11 = new ScrollMenuOptionWithIcon.Content(Locale.t("LABEL_1478"), MenuIcon.IconType.LUCKYDRAW_KUJI, new Game.Bonus(Locale.t("LABEL_1479"), new System.DateTime(0L), new System.DateTime(3000, 1, 1)), false);
+			ScrollMenuOptionWithIcon.Content kujiContent = new ScrollMenuOptionWithIcon.Content(Locale.t("LABEL_1478"), MenuIcon.IconType.LUCKYDRAW_KUJI, new Game.Bonus(Locale.t("LABEL_1479"), new System.DateTime(0L), new System.DateTime(3000, 1, 1)), false);
 			ScrollMenuOptionWithIcon scrollMenuOptionWithIcon = ResourcesManager.PrefabLoader.Load<ScrollMenuOptionWithIcon>(ResourcesManager.PrefabLoader.ID.ScrollMenuOptionWithIcon_Prefab);
-			scrollMenuOptionWithIcon.Init(content11, pop_up: false);
+			scrollMenuOptionWithIcon.Init(kujiContent, pop_up: false);
 			kujiOptionTF.gameObject.SetActive(true);
 			scrollMenuOptionWithIcon.transform.SetParent(kujiOptionTF);
 			scrollMenuOptionWithIcon.transform.localPosition = Vector3.zero;
@@ -456,36 +454,36 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 					// Each pool card id maps to (remaining, total); both start at the pool count,
 					// and each draw record subtracts its count from the total to give what
 					// remains.
-					Dictionary<int, Vector2> dictionary = new Dictionary<int, Vector2>();
-					int num16 = 0;
-					int num17 = 0;
-					for (int num18 = 0; num18 < kujiInfo.poolList.Length; num18++)
+					Dictionary<int, Vector2> cardCounts = new Dictionary<int, Vector2>();
+					int poolTotal = 0;
+					int drawnTotal = 0;
+					for (int poolIndex = 0; poolIndex < kujiInfo.poolList.Length; poolIndex++)
 					{
 						// Pool and draw entries are "id|count" strings. A card id that appears
 						// twice in poolList would make Add throw.
-						string[] array2 = kujiInfo.poolList[num18].Split('|');
-						int key = MParser.ArrayItemParseToInt(ref array2, 0);
-						int num19 = MParser.ArrayItemParseToInt(ref array2, 1);
-						dictionary.Add(key, new Vector2(num19, num19));
-						num16 += num19;
+						string[] poolEntry = kujiInfo.poolList[poolIndex].Split('|');
+						int cardId = MParser.ArrayItemParseToInt(ref poolEntry, 0);
+						int cardPoolCount = MParser.ArrayItemParseToInt(ref poolEntry, 1);
+						cardCounts.Add(cardId, new Vector2(cardPoolCount, cardPoolCount));
+						poolTotal += cardPoolCount;
 					}
 					if (kujiUser != null && kujiUser.drawInfo != null)
 					{
-						for (int num20 = 0; num20 < kujiUser.drawInfo.Length; num20++)
+						for (int drawIndex = 0; drawIndex < kujiUser.drawInfo.Length; drawIndex++)
 						{
-							string[] array3 = kujiUser.drawInfo[num20].Split('|');
-							int key2 = MParser.ArrayItemParseToInt(ref array3, 0);
-							int num21 = MParser.ArrayItemParseToInt(ref array3, 1);
-							if (dictionary.ContainsKey(key2))
+							string[] drawEntry = kujiUser.drawInfo[drawIndex].Split('|');
+							int drawnCardId = MParser.ArrayItemParseToInt(ref drawEntry, 0);
+							int cardDrawCount = MParser.ArrayItemParseToInt(ref drawEntry, 1);
+							if (cardCounts.ContainsKey(drawnCardId))
 							{
-								Vector2 value = dictionary[key2];
+								Vector2 counts = cardCounts[drawnCardId];
 								// Remaining is total minus drawn, e.g. a pool of 5 with 2 drawn
 								// gives 3/5. A card whose remaining count is 0 is shown dimmed.
-								value.x = value.y - (float)num21;
-								dictionary[key2] = value;
+								counts.x = counts.y - (float)cardDrawCount;
+								cardCounts[drawnCardId] = counts;
 								// Only draws of cards that are in the pool count toward the drawn
 								// total, so the title shows pool size minus those draws.
-								num17 += num21;
+								drawnTotal += cardDrawCount;
 							}
 						}
 					}
@@ -495,13 +493,13 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 					dialogBuilder.linearSubViewScrollTriggerHeight = 500f;
 					dialogBuilder.subviewScroll_bottom_padding = 15f;
 					dialogBuilder.isSubviewScroll = true;
-					dialogBuilder.SetTitle(Locale.t("LABEL_1488", "@num", num16 - num17));
-					if (dictionary.Count > 0)
+					dialogBuilder.SetTitle(Locale.t("LABEL_1488", "@num", poolTotal - drawnTotal));
+					if (cardCounts.Count > 0)
 					{
-						foreach (KeyValuePair<int, Vector2> item in dictionary)
+						foreach (KeyValuePair<int, Vector2> item in cardCounts)
 						{
-							Card card2 = new Card(item.Key, 99, 15);
-							GameObject subView = _GetCardIconForDialog(card2, item.Value.x + "/" + item.Value.y, item.Value.x == 0f);
+							Card poolCard = new Card(item.Key, 99, 15);
+							GameObject subView = _GetCardIconForDialog(poolCard, item.Value.x + "/" + item.Value.y, item.Value.x == 0f);
 							dialogBuilder.AddSubView(subView);
 						}
 					}
@@ -591,33 +589,33 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		{
 			// Counts the pool total and how many pool cards this user has drawn, so the draw
 			// request carries both counts.
-			List<int> list = new List<int>();
-			int num = 0;
-			int num2 = 0;
+			List<int> poolCardIds = new List<int>();
+			int poolTotal = 0;
+			int drawnTotal = 0;
 			for (int i = 0; i < kujiInfo.poolList.Length; i++)
 			{
-				string[] array = kujiInfo.poolList[i].Split('|');
-				int item = MParser.ArrayItemParseToInt(ref array, 0);
-				int num3 = MParser.ArrayItemParseToInt(ref array, 1);
-				list.Add(item);
-				num += num3;
+				string[] poolEntry = kujiInfo.poolList[i].Split('|');
+				int cardId = MParser.ArrayItemParseToInt(ref poolEntry, 0);
+				int cardPoolCount = MParser.ArrayItemParseToInt(ref poolEntry, 1);
+				poolCardIds.Add(cardId);
+				poolTotal += cardPoolCount;
 			}
 			if (kujiUser != null && kujiUser.drawInfo != null)
 			{
 				for (int j = 0; j < kujiUser.drawInfo.Length; j++)
 				{
-					string[] array2 = kujiUser.drawInfo[j].Split('|');
-					int item2 = MParser.ArrayItemParseToInt(ref array2, 0);
-					int num4 = MParser.ArrayItemParseToInt(ref array2, 1);
-					if (list.Contains(item2))
+					string[] drawEntry = kujiUser.drawInfo[j].Split('|');
+					int drawnCardId = MParser.ArrayItemParseToInt(ref drawEntry, 0);
+					int cardDrawCount = MParser.ArrayItemParseToInt(ref drawEntry, 1);
+					if (poolCardIds.Contains(drawnCardId))
 					{
-						num2 += num4;
+						drawnTotal += cardDrawCount;
 					}
 				}
 			}
 			option.quantity = 1;
-			option.kujiTotal = num;
-			option.kujiCount = num2;
+			option.kujiTotal = poolTotal;
+			option.kujiCount = drawnTotal;
 			Luckydraw.DiamondLuckyDraw(option, view.viewIdentifier);
 			break;
 		}
@@ -673,8 +671,8 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 	/// </summary>
 	private void _FriendPointLuckyDrawSelection(LuckydrawOption luckydrawOption)
 	{
-		int num = 200;
-		int drawCount = Mathf.Clamp(Mathf.FloorToInt(Game.runtimeData.user.friendPoint / num), 0, 10);
+		int friendPointsPerDraw = 200;
+		int drawCount = Mathf.Clamp(Mathf.FloorToInt(Game.runtimeData.user.friendPoint / friendPointsPerDraw), 0, 10);
 		if (drawCount == 0)
 		{
 			DialogBuilder dialogBuilder = new DialogBuilder();
@@ -686,11 +684,11 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		}
 		LuckyDrawFriendOption optionSingle = ResourcesManager.PrefabLoader.Load<LuckyDrawFriendOption>(ResourcesManager.PrefabLoader.ID.LuckyDrawFriendOption_Prefab);
 		LuckyDrawFriendOption optionMulti = ResourcesManager.PrefabLoader.Load<LuckyDrawFriendOption>(ResourcesManager.PrefabLoader.ID.LuckyDrawFriendOption_Prefab);
-		optionSingle.Init(MenuIcon.IconType.LUCKYDRAW_FRIEND, Locale.t("DIALOG_336", "@num", 1), Locale.t("DIALOG_337", "@num1", 1, "@num2", num, "@num3", Game.runtimeData.user.friendPoint - num));
+		optionSingle.Init(MenuIcon.IconType.LUCKYDRAW_FRIEND, Locale.t("DIALOG_336", "@num", 1), Locale.t("DIALOG_337", "@num1", 1, "@num2", friendPointsPerDraw, "@num3", Game.runtimeData.user.friendPoint - friendPointsPerDraw));
 		optionSingle.selected = true;
-		optionMulti.Init(MenuIcon.IconType.LUCKYDRAW_FRIEND_MUILT, Locale.t("DIALOG_336_1", "@num", drawCount), Locale.t("DIALOG_337_1", "@num1", drawCount, "@num2", drawCount * num, "@num3", Game.runtimeData.user.friendPoint - num * drawCount));
-		DialogBuilder dialogBuilder2 = new DialogBuilder();
-		dialogBuilder2.AddLinearSubView_V(optionSingle.gameObject, delegate
+		optionMulti.Init(MenuIcon.IconType.LUCKYDRAW_FRIEND_MUILT, Locale.t("DIALOG_336_1", "@num", drawCount), Locale.t("DIALOG_337_1", "@num1", drawCount, "@num2", drawCount * friendPointsPerDraw, "@num3", Game.runtimeData.user.friendPoint - friendPointsPerDraw * drawCount));
+		DialogBuilder selectionDialog = new DialogBuilder();
+		selectionDialog.AddLinearSubView_V(optionSingle.gameObject, delegate
 		{
 			optionSingle.selected = true;
 			optionMulti.selected = false;
@@ -699,14 +697,14 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 		// one draw it would match the single option.
 		if (drawCount > 1)
 		{
-			dialogBuilder2.AddLinearSubView_V(optionMulti.gameObject, delegate
+			selectionDialog.AddLinearSubView_V(optionMulti.gameObject, delegate
 			{
 				optionSingle.selected = false;
 				optionMulti.selected = true;
 			}, false);
 		}
-		dialogBuilder2.SetTitle(Locale.t("DIALOG_14", "@num", Game.runtimeData.user.friendPoint));
-		dialogBuilder2.AddButton(Locale.t("LABEL_OK"), delegate
+		selectionDialog.SetTitle(Locale.t("DIALOG_14", "@num", Game.runtimeData.user.friendPoint));
+		selectionDialog.AddButton(Locale.t("LABEL_OK"), delegate
 		{
 			// Index 1 is the multi-draw row; any other index, including the single row at 0, draws
 			// once.
@@ -722,8 +720,8 @@ public class Shop_Gacha_Collection_Page : MonoBehaviour
 				break;
 			}
 		}, isNegativeButton: false, closeDialog: true, 500f);
-		dialogBuilder2.AddButton(Locale.t("LABEL_CANCEL"));
-		dialogBuilder2.Show();
+		selectionDialog.AddButton(Locale.t("LABEL_CANCEL"));
+		selectionDialog.Show();
 	}
 
 	/// <summary>
