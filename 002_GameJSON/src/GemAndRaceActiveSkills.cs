@@ -97,22 +97,22 @@ public class ChangeElementAndRaceGemAS : ChangeGemElementActiveSkillParent
 	{
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement), true, false);
 		// Works on a copy so the 0 placeholder stays in _fromElement for later activations.
-		MIntArray mintArray = new MIntArray(this._fromElement.ToIntArray());
+		MIntArray fromElements = new MIntArray(this._fromElement.ToIntArray());
 		for (int i = 0; i < this._fromElement.Length; i++)
 		{
 			if (this._fromElement[i] == 0)
 			{
-				mintArray[i] = playerMonster.mData.mElement;
+				fromElements[i] = playerMonster.mData.mElement;
 			}
 		}
 		// Only the first entry is checked for -9 and -10. Either one replaces the whole list with
 		// the most common elements on the board, using the argument lists {2} and {2,6}.
-		int num = this._fromElement[0];
-		if (num != -10)
+		int firstFromElement = this._fromElement[0];
+		if (firstFromElement != -10)
 		{
-			if (num == -9)
+			if (firstFromElement == -9)
 			{
-				mintArray = MIntArray.ConvertFromIntArray(new ElementGetType(ElementGetType.Type.MOST_X_ELEMENT_ON_BOARD, new int[]
+				fromElements = MIntArray.ConvertFromIntArray(new ElementGetType(ElementGetType.Type.MOST_X_ELEMENT_ON_BOARD, new int[]
 				{
 					2
 				}, null, false, null).Value);
@@ -120,38 +120,38 @@ public class ChangeElementAndRaceGemAS : ChangeGemElementActiveSkillParent
 		}
 		else
 		{
-			mintArray = MIntArray.ConvertFromIntArray(new ElementGetType(ElementGetType.Type.MOST_X_ELEMENT_ON_BOARD, new int[]
+			fromElements = MIntArray.ConvertFromIntArray(new ElementGetType(ElementGetType.Type.MOST_X_ELEMENT_ON_BOARD, new int[]
 			{
 				2,
 				6
 			}, null, false, null).Value);
 		}
 		MIntArray puzzleGemIndex = base.GetPuzzleGemIndex();
-		// Sized for the case where every candidate gem matches; only the first num2 entries are
-		// filled, and num2 is passed on as the count.
-		MIntArray mintArray2 = new MIntArray(puzzleGemIndex.Length);
-		int num2 = 0;
+		// Sized for the case where every candidate gem matches; only the first gemsToChangeCount
+		// entries are filled, and gemsToChangeCount is passed on as the count.
+		MIntArray gemsToChange = new MIntArray(puzzleGemIndex.Length);
+		int gemsToChangeCount = 0;
 		for (int j = 0; j < puzzleGemIndex.Length; j++)
 		{
-			if (mintArray.IndexOf(Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element) != -1)
+			if (fromElements.IndexOf(Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element) != -1)
 			{
-				mintArray2[num2++] = puzzleGemIndex[j];
+				gemsToChange[gemsToChangeCount++] = puzzleGemIndex[j];
 			}
 		}
 		// A race of 0 means the user's race, and -1 is passed on as 0.
-		int num3 = this._toRace;
-		if (num3 == 0)
+		int targetRace = this._toRace;
+		if (targetRace == 0)
 		{
-			num3 = playerMonster.mData.race;
+			targetRace = playerMonster.mData.race;
 		}
-		if (num3 == -1)
+		if (targetRace == -1)
 		{
-			num3 = 0;
+			targetRace = 0;
 		}
 		// A target element of 0 changes no gems, but the game is still saved.
 		if (this._toElement != 0)
 		{
-			Puzzle.SkillChangeElement(mintArray2, new MIntParam(this._toElement), new MBoolParam(this._e_isToLv2.isTrue), num2, 4, true, true, num3, false);
+			Puzzle.SkillChangeElement(gemsToChange, new MIntParam(this._toElement), new MBoolParam(this._e_isToLv2.isTrue), gemsToChangeCount, 4, true, true, targetRace, false);
 		}
 		RestoreGameplay.SaveGame(false);
 	}
@@ -341,16 +341,16 @@ public class OneMaxAttackMultipleTimeForRaceStatus : PlayerStatus
 	/// </summary>
 	private void PerformPlayerAttack2Func()
 	{
-		float num = 0f;
+		float highestAimPower = 0f;
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			for (int j = 0; j < this._race.Length; j++)
 			{
 				if (Labyrinth.LevelPlayerMonster[i].mData.IsRace(this._race[j]))
 				{
-					if (Labyrinth.LevelPlayerMonster[i].mData.mAimPower > num)
+					if (Labyrinth.LevelPlayerMonster[i].mData.mAimPower > highestAimPower)
 					{
-						num = Labyrinth.LevelPlayerMonster[i].mData.mAimPower;
+						highestAimPower = Labyrinth.LevelPlayerMonster[i].mData.mAimPower;
 						this._targetIndex = i;
 					}
 					// Stops at the first matching race, so each member is weighed only once.
@@ -645,42 +645,42 @@ public class ChangeDropElement1ToDropElement2Status : PlayerStatus
 			// round-robin over _elements2. The array is first repeated until the count of element1
 			// slots divides evenly, so each target gets the same share: 2 such slots and 3 targets
 			// repeat the array 3 times, giving 6 slots and 2 per target.
-			int num = 0;
+			int element1Count = 0;
 			for (int j = 0; j < chanceArray.Length; j++)
 			{
 				if (chanceArray[j] == this._element1)
 				{
-					num++;
+					element1Count++;
 				}
 			}
-			List<int> list = chanceArray.ToList<int>();
-			int k = num;
+			List<int> chances = chanceArray.ToList<int>();
+			int k = element1Count;
 			// When element1 never appears, k starts at 0 and the loop does not run, so the array
 			// is returned unchanged. _elements2 has more than one entry on this path, so the
 			// modulo never divides by zero.
 			while (k % this._elements2.Length != 0)
 			{
-				list.AddRange(chanceArray);
-				k += num;
+				chances.AddRange(chanceArray);
+				k += element1Count;
 			}
-			List<int> list2 = new List<int>();
+			List<int> element1Slots = new List<int>();
 			int l = 0;
-			int num2 = 0;
-			while (l < list.Count)
+			int nextTarget = 0;
+			while (l < chances.Count)
 			{
-				// num2 carries over between copies instead of restarting, which is what spreads
+				// nextTarget carries over between copies instead of restarting, which is what spreads
 				// the targets evenly across the repeated array.
-				num2 %= this._elements2.Length;
-				if (list[l] == this._element1)
+				nextTarget %= this._elements2.Length;
+				if (chances[l] == this._element1)
 				{
-					list[l] = this._elements2[num2];
-					list2.Add(l);
-					num2++;
+					chances[l] = this._elements2[nextTarget];
+					element1Slots.Add(l);
+					nextTarget++;
 				}
 				l++;
 			}
-			chanceArray = list.ToArray();
-			Debug.LogError("Element1 Chance Array Length: " + list2.Count.ToString() + "; Average bucket: " + (float)list2.Count / (float)this._elements2.Length);
+			chanceArray = chances.ToArray();
+			Debug.LogError("Element1 Chance Array Length: " + element1Slots.Count.ToString() + "; Average bucket: " + (float)element1Slots.Count / (float)this._elements2.Length);
 		}
 	}
 
@@ -762,37 +762,37 @@ public class ChangePuzzleLvAndRaceGemActiveSkill : ChangeGemElementActiveSkillPa
 				playerMonster.mData.mElement
 			};
 		}
-		bool flag = true;
+		bool raceConditionMet = true;
 		if (this.skillConditionToChangeToRace != null)
 		{
 			this.skillConditionToChangeToRace.Activate(playerMonster);
-			flag = this.skillConditionToChangeToRace.IsValid();
+			raceConditionMet = this.skillConditionToChangeToRace.IsValid();
 		}
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement), true, false);
 		MIntArray puzzleGemIndex = base.GetPuzzleGemIndex();
-		MIntArray mintArray = new MIntArray(puzzleGemIndex.Length);
-		// Each element gets its own pass. The index array is reused, and num tells
+		MIntArray gemsToChange = new MIntArray(puzzleGemIndex.Length);
+		// Each element gets its own pass. The index array is reused, and gemCount tells
 		// SkillChangeElement how many entries are current for this pass.
 		for (int i = 0; i < this.changeElement.Length; i++)
 		{
-			int num = 0;
+			int gemCount = 0;
 			for (int j = 0; j < puzzleGemIndex.Length; j++)
 			{
 				if (this.changeElement[i] == Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element && Puzzle.instance.puzzleGems[puzzleGemIndex[j]].gemLv == 1)
 				{
-					mintArray[num++] = puzzleGemIndex[j];
+					gemsToChange[gemCount++] = puzzleGemIndex[j];
 				}
 			}
-			if (this.toRace != 0 && flag)
+			if (this.toRace != 0 && raceConditionMet)
 			{
 				// Gems keep their element, and the true flag is passed where the other skill
 				// passes its level-2 flag. Race only changes when toRace is nonzero and the
 				// condition holds.
-				Puzzle.SkillChangeElement(mintArray, new MIntParam(this.changeElement[i]), new MBoolParam(true), num, 4, true, true, this.toRace, false);
+				Puzzle.SkillChangeElement(gemsToChange, new MIntParam(this.changeElement[i]), new MBoolParam(true), gemCount, 4, true, true, this.toRace, false);
 			}
 			else
 			{
-				Puzzle.SkillChangeElement(mintArray, new MIntParam(this.changeElement[i]), new MBoolParam(true), num, 4, true, true, 0, false);
+				Puzzle.SkillChangeElement(gemsToChange, new MIntParam(this.changeElement[i]), new MBoolParam(true), gemCount, 4, true, true, 0, false);
 			}
 		}
 		RestoreGameplay.SaveGame(false);
