@@ -11,8 +11,7 @@ public class AllElementAlsoActAsMonsterElement : PlayerStatusActiveSkill
 	public AllElementAlsoActAsMonsterElement(int numOfTurn, int id, float extraElementPercent, int[] element, int[] element2, bool changeElement = false, SkillOutcome skillOutcome = null, IconIndex iconIndex = IconIndex.NONE, int[] grouping = null, ElementActAsElementPair[] elementActAsElementPair = null, SkillCondition skillConditionToRemoveStatus = null, SkillCondition skillCondition = null, bool freezeCd = false, SkillOutcome skillOutcome2 = null, FloatInterface overrideNumOfTurn = null) : base()
 	{
 		// With no grouping given, the status falls in group 7.
-		bool flag = grouping == null;
-		if (flag)
+		if (grouping == null)
 		{
 			this._grouping = new int[]
 			{
@@ -43,19 +42,17 @@ public class AllElementAlsoActAsMonsterElement : PlayerStatusActiveSkill
 	{
 		// The condition is judged against the first player monster. With no monsters in the level,
 		// it is ignored and only the base check applies.
-		bool flag = this._skillCondition != null && Labyrinth.LevelPlayerMonster.Count > 0;
-		if (flag)
+		if (this._skillCondition != null && Labyrinth.LevelPlayerMonster.Count > 0)
 		{
 			this._skillCondition.Activate(Labyrinth.LevelPlayerMonster[0], null);
 		}
-		bool flag2 = this._skillCondition != null && Labyrinth.LevelPlayerMonster.Count > 0 && !this._skillCondition.IsValid();
-		return !flag2 && base.CheckCanUse();
+		bool conditionFails = this._skillCondition != null && Labyrinth.LevelPlayerMonster.Count > 0 && !this._skillCondition.IsValid();
+		return !conditionFails && base.CheckCanUse();
 	}
 
 	public override void Activate(PlayerMonsterInstance playerMonster)
 	{
-		bool flag = !this.CheckCanUse();
-		if (!flag)
+		if (this.CheckCanUse())
 		{
             // The override is evaluated again on every use. It overwrites the stored turn count,
             // truncated, so 2.9 gives 2 turns.
@@ -181,8 +178,7 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 		}
 		else
 		{
-			bool flag = skillOutcome != null && skillOutcome2 == null;
-			if (flag)
+			if (skillOutcome != null && skillOutcome2 == null)
 			{
 				this._skillOutcome = new SkillOutcome[]
 				{
@@ -191,8 +187,7 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 			}
 			else
 			{
-				bool flag2 = skillOutcome == null && skillOutcome2 != null;
-				if (flag2)
+				if (skillOutcome == null && skillOutcome2 != null)
 				{
 					this._skillOutcome = new SkillOutcome[]
 					{
@@ -212,15 +207,15 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 		this._playerMonsterInstance = Labyrinth.LevelPlayerMonster[saveArray[saveArrayCounter++]];
 		this.turnLeft = saveArray[saveArrayCounter++];
 		this.id = saveArray[saveArrayCounter++];
-		int num = saveArray[saveArrayCounter++];
-		this._element = new int[num];
-		for (int i = 0; i < num; i++)
+		int elementCount = saveArray[saveArrayCounter++];
+		this._element = new int[elementCount];
+		for (int i = 0; i < elementCount; i++)
 		{
 			this._element[i] = saveArray[saveArrayCounter++];
 		}
-		int num2 = saveArray[saveArrayCounter++];
-		this._element2 = new int[num2];
-		for (int j = 0; j < num2; j++)
+		int element2Count = saveArray[saveArrayCounter++];
+		this._element2 = new int[element2Count];
+		for (int j = 0; j < element2Count; j++)
 		{
 			this._element2[j] = saveArray[saveArrayCounter++];
 		}
@@ -257,9 +252,9 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 		{
 			this._skillConditionToRemoveStatus.Load(saveArray, ref saveArrayCounter);
 		}
-		int num3 = saveArray[saveArrayCounter++];
-		this.grouping = new int[num3];
-		for (int k = 0; k < num3; k++)
+		int groupingCount = saveArray[saveArrayCounter++];
+		this.grouping = new int[groupingCount];
+		for (int k = 0; k < groupingCount; k++)
 		{
 			this.grouping[k] = saveArray[saveArrayCounter++];
 		}
@@ -269,21 +264,18 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 	{
 		// With no target elements, the source elements act as the owner's own element. The array
 		// is replaced here, so DeActivate and Save use the same list.
-		bool flag = this._element2 == null || this._element2.Length == 0;
-		if (flag)
+		if (this._element2 == null || this._element2.Length == 0)
 		{
 			this._element2 = new int[]
 			{
 			this._playerMonsterInstance.mData.mElement
 			};
 		}
-		bool flag2 = this._iconIndex == IconIndex.NONE;
-		if (flag2)
+		if (this._iconIndex == IconIndex.NONE)
 		{
 			// Five or more target elements share one icon. Otherwise the first target element
 			// picks it, and values outside 1 to 6 leave iconIndex unchanged.
-			bool flag3 = this._element2.Length >= 5;
-			if (flag3)
+			if (this._element2.Length >= 5)
 			{
 				this.iconIndex = IconIndex.ICON096;
 			}
@@ -330,8 +322,7 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 		}
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.explodeGem), true);
 		// SetValue is called through the shared instance, so one is created when none exists yet.
-		bool flag4 = Element1AlsoActAsElementTotal.instance == null;
-		if (flag4)
+		if (Element1AlsoActAsElementTotal.instance == null)
 		{
 			this.Total = new Element1AlsoActAsElementTotal();
 			this.Total.Init();
@@ -345,13 +336,11 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 				Element1AlsoActAsElementTotal.instance.SetValue(this._element[i], this._element2[j], this._extraElementPercent, 0);
 			}
 		}
-		bool flag5 = this._skillOutcome != null;
-		if (flag5)
+		if (this._skillOutcome != null)
 		{
 			for (int i = 0; i < this._skillOutcome.Length; i++)
 			{
-				bool flag6 = this._skillOutcome[i] != null;
-				if (flag6)
+				if (this._skillOutcome[i] != null)
 				{
 					this._skillOutcome[i].Activate(null, this._playerMonsterInstance, false);
 				}
@@ -376,13 +365,11 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 				Element1AlsoActAsElementTotal.instance.SetValue(this._element[i], this._element2[j], -this._extraElementPercent, 0);
 			}
 		}
-		bool flag = this._skillOutcome != null;
-		if (flag)
+		if (this._skillOutcome != null)
 		{
 			for (int i = 0; i < this._skillOutcome.Length; i++)
 			{
-				bool flag2 = this._skillOutcome[i] != null;
-				if (flag2)
+				if (this._skillOutcome[i] != null)
 				{
 					this._skillOutcome[i].DeActivate();
 				}
@@ -402,8 +389,7 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 
 	public void ActivateSkillConditionToRemoveStatus()
 	{
-		bool flag = this._skillConditionToRemoveStatus != null;
-		if (flag)
+		if (this._skillConditionToRemoveStatus != null)
 		{
 			this._skillConditionToRemoveStatus.Activate(this._playerMonsterInstance, null);
 			SkillInstance.beforeEndWholeRoundEvent += this.BeforeEndWholeRoundFunc;
@@ -412,8 +398,7 @@ public class AllElementAlsoActAsMonsterElementAndChangeEnemyElementStatus : Play
 
 	private void BeforeEndWholeRoundFunc()
 	{
-		bool flag = this._skillConditionToRemoveStatus != null;
-		if (flag)
+		if (this._skillConditionToRemoveStatus != null)
 		{
 			// The status is forced to end at round end once the removal condition no longer holds.
 			this.forceEndStatus = !this._skillConditionToRemoveStatus.IsValid();
