@@ -56,59 +56,59 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 
 	public void CheckNumberAchievedAndDropIfAchieved()
 	{
-		bool flag = false;
+		bool canDrop = false;
 		// Separate mode fires when any one element reaches _num. Combined mode fires on the sum of
 		// all elements.
-		bool flag2 = ((!_combineAllElementNum) ? _numEatenThisRound.ToIntArray().Any((int n) => n >= _num) : (_numEatenThisRound.ToIntArray().Sum() >= _num));
-		if (flag2)
+		bool thresholdReached = ((!_combineAllElementNum) ? _numEatenThisRound.ToIntArray().Any((int n) => n >= _num) : (_numEatenThisRound.ToIntArray().Sum() >= _num));
+		if (thresholdReached)
 		{
-			flag = true;
+			canDrop = true;
 		}
 		else
 		{
-			flag = false;
+			canDrop = false;
 		}
-		if (!flag)
+		if (!canDrop)
 		{
 			return;
 		}
-		int num = (_combineAllElementNum ? _numEatenThisRound.ToIntArray().Sum() : _numEatenThisRound.ToIntArray().First((int n) => n >= _num));
+		int eatenCount = (_combineAllElementNum ? _numEatenThisRound.ToIntArray().Sum() : _numEatenThisRound.ToIntArray().First((int n) => n >= _num));
 		// Whole multiples only. For example, 7 eaten with _num 3 gives 2 batches, and 6 is
 		// consumed, leaving 1.
-		int num2 = num / _num;
+		int num2 = eatenCount / _num;
 		for (int i = 0; i < num2; i++)
 		{
 			for (int j = 0; j < _numToDrop; j++)
 			{
-				int num3 = _elementToDrop;
-				if (num3 == -1)
+				int dropElement = _elementToDrop;
+				if (dropElement == -1)
 				{
 					// A random element is used when none is set.
-					num3 = RandLib.Range(1, 7, 4);
+					dropElement = RandLib.Range(1, 7, 4);
 				}
 				if (_raceToDrop == -1)
 				{
 					if (_dropLv2)
 					{
-						Puzzle.protectedData.mustDropNumOfLv2[num3]++;
+						Puzzle.protectedData.mustDropNumOfLv2[dropElement]++;
 					}
 					else
 					{
-						Puzzle.protectedData.mustDropNumOfLv1[num3]++;
+						Puzzle.protectedData.mustDropNumOfLv1[dropElement]++;
 					}
 				}
 				else
 				{
 					// Race-specific counters are laid out as 7 slots per race, so element 3 of
 					// race 2 is index 17.
-					int num4 = num3 + _raceToDrop * 7;
+					int raceGemIndex = dropElement + _raceToDrop * 7;
 					if (_dropLv2)
 					{
-						Puzzle.protectedData.mustDropNumOfLv2WithRaceGem[num4]++;
+						Puzzle.protectedData.mustDropNumOfLv2WithRaceGem[raceGemIndex]++;
 					}
 					else
 					{
-						Puzzle.protectedData.mustDropNumOfLv1WithRaceGem[num4]++;
+						Puzzle.protectedData.mustDropNumOfLv1WithRaceGem[raceGemIndex]++;
 					}
 				}
 			}
@@ -120,17 +120,17 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 			// a time.
 			while (num2 > 0)
 			{
-				int num5 = _numEatenThisRound.IndexOf(_numEatenThisRound.ToIntArray().First((int n) => n > 0));
-				_numEatenThisRound[num5]--;
+				int nonZeroIndex = _numEatenThisRound.IndexOf(_numEatenThisRound.ToIntArray().First((int n) => n > 0));
+				_numEatenThisRound[nonZeroIndex]--;
 				num2--;
 			}
 			return;
 		}
 		// Separate mode takes the consumed count only from the first counter that reached _num.
-		int num6 = _numEatenThisRound.IndexOf(_numEatenThisRound.ToIntArray().First((int n) => n >= _num));
+		int reachedIndex = _numEatenThisRound.IndexOf(_numEatenThisRound.ToIntArray().First((int n) => n >= _num));
 		while (num2 > 0)
 		{
-			_numEatenThisRound[num6]--;
+			_numEatenThisRound[reachedIndex]--;
 			num2--;
 		}
 	}
@@ -171,15 +171,15 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 	private void FingerUpEvent()
 	{
 		_num = 0;
-		int num = 0;
+		int gemIndex = 0;
 		if (Puzzle.vertLineCount == 5)
 		{
 			// On a 5-row board only the last 30 gems are counted.
-			num = Puzzle.allPuzzleGems.Length - 30;
+			gemIndex = Puzzle.allPuzzleGems.Length - 30;
 		}
-		for (; num < Puzzle.allPuzzleGems.Length; num++)
+		for (; gemIndex < Puzzle.allPuzzleGems.Length; gemIndex++)
 		{
-			if (_element.IndexOf(Puzzle.allPuzzleGems[num].element) != -1)
+			if (_element.IndexOf(Puzzle.allPuzzleGems[gemIndex].element) != -1)
 			{
 				_num++;
 			}
@@ -227,16 +227,16 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 			}
 			else
 			{
-				int num = _element.IndexOf(element);
-				if (num != -1)
+				int elementIndex = _element.IndexOf(element);
+				if (elementIndex != -1)
 				{
 					if (_needLv2)
 					{
-						_numEatenThisRound[num] += numEatenLv2;
+						_numEatenThisRound[elementIndex] += numEatenLv2;
 					}
 					else
 					{
-						_numEatenThisRound[num] += numEaten;
+						_numEatenThisRound[elementIndex] += numEaten;
 					}
 				}
 			}
@@ -259,16 +259,16 @@ public class SO_AddMustDropNumPerGemAte : SkillOutcome
 			}
 			else
 			{
-				int num2 = _element.IndexOf(element);
-				if (num2 != -1)
+				int elementIndex = _element.IndexOf(element);
+				if (elementIndex != -1)
 				{
 					if (_needLv2)
 					{
-						_numEatenThisRound[num2] += numEatenLv2;
+						_numEatenThisRound[elementIndex] += numEatenLv2;
 					}
 					else
 					{
-						_numEatenThisRound[num2] += numEaten;
+						_numEatenThisRound[elementIndex] += numEaten;
 					}
 				}
 			}
