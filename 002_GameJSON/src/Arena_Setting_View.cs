@@ -54,15 +54,15 @@ public class Arena_Setting_View : Arena_ListPrefab_View
 
 		public Arena_Setting_View()
 	{
-		Dictionary<int, int>     dictionary     = new Dictionary<int, int>();
-		dictionary.Add(0, 25);
-		dictionary.Add(1, 26);
-		dictionary.Add(2, 29);
-		dictionary.Add(3, 23);
-		dictionary.Add(4, 28);
-		dictionary.Add(5, 30);
-		dictionary.Add(6, 25);
-		this.RankGpDict = dictionary;
+		Dictionary<int, int>     gpByRank     = new Dictionary<int, int>();
+		gpByRank.Add(0, 25);
+		gpByRank.Add(1, 26);
+		gpByRank.Add(2, 29);
+		gpByRank.Add(3, 23);
+		gpByRank.Add(4, 28);
+		gpByRank.Add(5, 30);
+		gpByRank.Add(6, 25);
+		this.RankGpDict = gpByRank;
 	}
 
 	public override void InfoPressed()
@@ -94,23 +94,23 @@ public class Arena_Setting_View : Arena_ListPrefab_View
 			ViewController.SwitchView(ViewIndex.ARENA_DEFAULT_DEFENSE_TEAM_SETTING, viewData);
 		};
 		this.ZoneLbl_TC.Text = Locale.t("LABEL_1170");
-		int num = ArenaManager.GetInstance().arenaUser.playerDetailedRank;
+		int detailedRank = ArenaManager.GetInstance().arenaUser.playerDetailedRank;
 		// A detailed rank of 0 is shown as level 1 so the locale key and class icon always
 		// resolve.
-		if (num == 0)
+		if (detailedRank == 0)
 		{
-			num = 1;
+			detailedRank = 1;
 		}
-		this.ZoneValue_TC.Text = Locale.t("ARENA_LEVEL_" + num);
-		this.RankGpIcon.SetSprite(ArenaManager.GetInstance().GetClassSpriteName(ArenaManager.GetInstance().GetClassByRank(num, false)));
+		this.ZoneValue_TC.Text = Locale.t("ARENA_LEVEL_" + detailedRank);
+		this.RankGpIcon.SetSprite(ArenaManager.GetInstance().GetClassSpriteName(ArenaManager.GetInstance().GetClassByRank(detailedRank, false)));
 		// Places the icon 15 units left of the zone text, measured from its right-aligned edge by
 		// the text's width; the text must be set first.
 		this.RankGpIcon.gameObject.transform.localPosition = new Vector3(this.ZoneValue_TC.localPositionX - this.ZoneValue_TC.GetTextWidth() - 15f, this.RankGpIcon.gameObject.transform.localPosition.y, this.RankGpIcon.gameObject.transform.localPosition.z);
 		this.RankLbl_TC.Text = Locale.t("LABEL_468");
-		int num2 = ArenaManager.GetInstance().arenaUser.playerRank;
+		int rank = ArenaManager.GetInstance().arenaUser.playerRank;
 		// 0 shows dashes, above 100000 shows "100000+", otherwise five-digit padding, e.g. 42
 		// shows as 00042.
-		this.RankValue_TC.Text = ((num2 != 0) ? ((num2 <= 100000) ? num2.ToString("D5") : "100000+") : "-----");
+		this.RankValue_TC.Text = ((rank != 0) ? ((rank <= 100000) ? rank.ToString("D5") : "100000+") : "-----");
 		// From detailed rank 18 up only the score is shown; below it, score over the next-rank
 		// threshold, e.g. 350/500.
 		if (ArenaManager.GetInstance().arenaUser.playerDetailedRank >= 18)
