@@ -579,8 +579,8 @@ public class SlotMachineFAController : MonoBehaviour
 		SkillInstance.AddBlock(this);
 		iTween.ValueTo(slotMachineSprite.gameObject, iTween.Hash("time", 1f, "from", 0f, "to", 1f, "onupdate", (Action<object>)delegate(object newVal)
 		{
-			float num2 = (float)newVal;
-			slotMachineSprite.transform.localScale = new Vector3(num2, num2, 1f);
+			float scale = (float)newVal;
+			slotMachineSprite.transform.localScale = new Vector3(scale, scale, 1f);
 		}, "oncomplete", (Action<object>)delegate
 		{
 			// Reels start only after the 1 second grow-in has finished.
@@ -592,8 +592,8 @@ public class SlotMachineFAController : MonoBehaviour
 	{
 		iTween.ValueTo(slotMachineSprite.gameObject, iTween.Hash("time", 0.5f, "from", 1f, "to", 0f, "onupdate", (Action<object>)delegate(object newVal)
 		{
-			float num2 = (float)newVal;
-			slotMachineSprite.transform.localScale = new Vector3(num2, num2, 1f);
+			float scale = (float)newVal;
+			slotMachineSprite.transform.localScale = new Vector3(scale, scale, 1f);
 		}, "oncomplete", (Action<object>)delegate
 		{
 			// Blocks are released only once the shrink has finished, then the timed floor's timer
@@ -680,16 +680,16 @@ public class SlotMachineFAController : MonoBehaviour
 
 	private void CheckEndSlotAnimation()
 	{
-		bool flag = true;
+		bool allReelsEnded = true;
 		for (int i = 0; i < slotStatus.Length; i++)
 		{
 			if (slotStatus[i] != SlotStatus.End)
 			{
-				flag = false;
+				allReelsEnded = false;
 				break;
 			}
 		}
-		if (flag && !hasEndSlotAnimation)
+		if (allReelsEnded && !hasEndSlotAnimation)
 		{
 			// The flag makes this run once. It also stops Update from moving the reels any
 			// further.
@@ -838,8 +838,7 @@ public class SlotMachineFAController : MonoBehaviour
 	private int GetTextContentRowCount(TextContent textContent, float sizeYPerRow)
 	{
 		// The count uses skillDescriptionText_TC whatever the textContent argument is.
-		int num = Mathf.CeilToInt(skillDescriptionText_TC.GetComponent<Renderer>().bounds.size.y / sizeYPerRow);
-		return num;
+		return Mathf.CeilToInt(skillDescriptionText_TC.GetComponent<Renderer>().bounds.size.y / sizeYPerRow);
 	}
 
 	public void Init(int[] skillIDs, Action oncomplete = null)
@@ -849,9 +848,9 @@ public class SlotMachineFAController : MonoBehaviour
 		FloorAttribute_TimedFloor.blockActivate.Add(this);
 		for (int i = 0; i < iconsContainer.Length; i++)
 		{
-			List<tk2dSprite> list = new List<tk2dSprite>();
+			List<tk2dSprite> reelIcons = new List<tk2dSprite>();
 			// Dictionary.Add throws if Init runs twice on the same instance.
-			slotMachineIcons.Add(i, list);
+			slotMachineIcons.Add(i, reelIcons);
 			// One extra sprite is added per reel, wrapping back to icon 0, to support the seamless
 			// loop.
 			for (int j = 0; j < nOfTotalIcons + 1; j++)
@@ -998,8 +997,8 @@ public class SlotMachineFAController : MonoBehaviour
 	public void Load(int[] saveArray, ref int saveArrayCounter)
 	{
 		Hide();
-		int num = saveArray[saveArrayCounter++];
-		skillIDs = new int[num];
+		int skillCount = saveArray[saveArrayCounter++];
+		skillIDs = new int[skillCount];
 		for (int i = 0; i < skillIDs.Length; i++)
 		{
 			skillIDs[i] = saveArray[saveArrayCounter++];
@@ -1010,7 +1009,7 @@ public class SlotMachineFAController : MonoBehaviour
 		{
 			return;
 		}
-		activeSkills = new ActiveSkill[num];
+		activeSkills = new ActiveSkill[skillCount];
 		for (int j = 0; j < activeSkills.Length; j++)
 		{
 			if (skillIDs[j] != -1 && skillIDs[j] != 0)
