@@ -306,7 +306,7 @@ public class ConsecutiveDropASStatus : PlayerStatus
             AttemptAdd(currentPos_X, currentPos_Y);
         }
 
-        int b2 = 0;
+        int swapIndex = 0;
         // Target gems already in a chosen slot are not moved. The rest are swapped into chosen
         // slots that hold other elements.
         correctElementGem = ArraySetLib.SetDifference(correctElementGem, priorityPos);
@@ -319,15 +319,15 @@ public class ConsecutiveDropASStatus : PlayerStatus
             int typePosLv = Puzzle.instance.puzzleGems[priorityPos[i]].gemLv;
             // Swaps element and level both ways, so the number of gems of each element stays the
             // same.
-            Puzzle.instance.puzzleGems[priorityPos[i]].element = Puzzle.instance.puzzleGems[correctElementGem[b2]].element;
-            Puzzle.instance.puzzleGems[priorityPos[i]].gemLv = Puzzle.instance.puzzleGems[correctElementGem[b2]].gemLv;
+            Puzzle.instance.puzzleGems[priorityPos[i]].element = Puzzle.instance.puzzleGems[correctElementGem[swapIndex]].element;
+            Puzzle.instance.puzzleGems[priorityPos[i]].gemLv = Puzzle.instance.puzzleGems[correctElementGem[swapIndex]].gemLv;
             Puzzle.instance.puzzleGems[priorityPos[i]].UpdateAppearance(64);
 
-            Puzzle.instance.puzzleGems[correctElementGem[b2]].element = typePosElement;
-            Puzzle.instance.puzzleGems[correctElementGem[b2]].gemLv = typePosLv;
-            Puzzle.instance.puzzleGems[correctElementGem[b2]].UpdateAppearance(64);
+            Puzzle.instance.puzzleGems[correctElementGem[swapIndex]].element = typePosElement;
+            Puzzle.instance.puzzleGems[correctElementGem[swapIndex]].gemLv = typePosLv;
+            Puzzle.instance.puzzleGems[correctElementGem[swapIndex]].UpdateAppearance(64);
 
-            b2++;
+            swapIndex++;
         }
     }
 
@@ -368,11 +368,11 @@ public class ConsecutiveDropASStatus : PlayerStatus
     /// </summary>
     void AttemptAdd(int posX, int posY) {
         int i = posX;
-        bool flag = false;
-        bool flag2 = false;
+        bool horizontalScanned = false;
+        bool verticalScanned = false;
         if (HaveThisIndex(posX + 1, posY) && HaveThisIndex(posX + 2, posY))
         {
-            flag = true;
+            horizontalScanned = true;
             while (i < 6)
             {
                 if (HaveThisIndex(i, posY))
@@ -389,7 +389,7 @@ public class ConsecutiveDropASStatus : PlayerStatus
         int j = posY + 1;
         if (HaveThisIndex(posX, posY + 1) && HaveThisIndex(posX, posY + 2))
         {
-            flag2 = true;
+            verticalScanned = true;
             while (j < Puzzle.vertLineCount)
             {
                 if (HaveThisIndex(posX, j))
@@ -403,7 +403,7 @@ public class ConsecutiveDropASStatus : PlayerStatus
                 }
             }
         }
-        if (!flag)
+        if (!horizontalScanned)
         {
             while (i < 6)
             {
@@ -418,7 +418,7 @@ public class ConsecutiveDropASStatus : PlayerStatus
                 }
             }
         }
-        if (!flag2)
+        if (!verticalScanned)
         {
             while (j < Puzzle.vertLineCount)
             {
