@@ -226,15 +226,15 @@ public class Social_ID_View : View
 
 	private string RemoveNonNumChar(string origin)
 	{
-		string text = string.Empty;
+		string digits = string.Empty;
 		for (int i = 0; i < origin.Length; i++)
 		{
 			if (origin[i] == '0' || origin[i] == '1' || origin[i] == '2' || origin[i] == '3' || origin[i] == '4' || origin[i] == '5' || origin[i] == '6' || origin[i] == '7' || origin[i] == '8' || origin[i] == '9')
 			{
-				text += origin[i];
+				digits += origin[i];
 			}
 		}
-		return text;
+		return digits;
 	}
 
 	public void updateTM()
@@ -254,9 +254,9 @@ public class Social_ID_View : View
 		{
 			// Parsed as ulong first so up to 12 digits fit without overflow; anything above
 			// 2147483647 clears the ID instead of wrapping it into a wrong int.
-			ulong num = ulong.Parse(this.str);
-			ulong num2 = ulong.Parse(2147483647.ToString());
-			if (num <= num2)
+			ulong enteredId = ulong.Parse(this.str);
+			ulong maxId = ulong.Parse(int.MaxValue.ToString());
+			if (enteredId <= maxId)
 			{
 				this.friendID = int.Parse(this.str);
 				this.friendID_TM.text = Common.number(this.friendID);
