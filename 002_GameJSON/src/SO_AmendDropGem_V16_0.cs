@@ -86,39 +86,39 @@ public partial class SO_AmendDropGem_V16_0 : SkillOutcome
 			// Scans each column from the bottom row upwards; index is column + row * 6.
 			for (int j = Puzzle.vertLineCount - 1; j >= 0; j--)
 			{
-				float num = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
-				if (Puzzle.protectedInstance.puzzleGems[_col[i] + j * 6].myT.position.y > num)
+				float boardTopY = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
+				if (Puzzle.protectedInstance.puzzleGems[_col[i] + j * 6].myT.position.y > boardTopY)
 				{
-					int num2 = _col[i] + j * 6;
-					int raceofPuzzleGem = SkillInstance.GetRaceofPuzzleGem(Puzzle.protectedInstance.puzzleGems[num2]);
+					int gemIndex = _col[i] + j * 6;
+					int raceofPuzzleGem = SkillInstance.GetRaceofPuzzleGem(Puzzle.protectedInstance.puzzleGems[gemIndex]);
 					if (raceofPuzzleGem == 0)
 					{
-						if (Puzzle.protectedInstance.puzzleGems[num2].gemLv == 2)
+						if (Puzzle.protectedInstance.puzzleGems[gemIndex].gemLv == 2)
 						{
-							Puzzle.protectedData.mustDropNumOfLv2[Puzzle.protectedInstance.puzzleGems[num2].element]++;
+							Puzzle.protectedData.mustDropNumOfLv2[Puzzle.protectedInstance.puzzleGems[gemIndex].element]++;
 						}
 					}
 					else
 					{
 						// Race counters use element + race * 7 as a flat index, e.g. element 3
 						// with race 2 gives 17.
-						int num3 = Puzzle.protectedInstance.puzzleGems[num2].element + raceofPuzzleGem * 7;
-						if (Puzzle.protectedInstance.puzzleGems[num2].gemLv == 2)
+						int raceGemIndex = Puzzle.protectedInstance.puzzleGems[gemIndex].element + raceofPuzzleGem * 7;
+						if (Puzzle.protectedInstance.puzzleGems[gemIndex].gemLv == 2)
 						{
-							Puzzle.protectedData.mustDropNumOfLv2WithRaceGem[num3]++;
+							Puzzle.protectedData.mustDropNumOfLv2WithRaceGem[raceGemIndex]++;
 						}
 						else
 						{
-							Puzzle.protectedData.mustDropNumOfLv1WithRaceGem[num3]++;
+							Puzzle.protectedData.mustDropNumOfLv1WithRaceGem[raceGemIndex]++;
 						}
 					}
 					// Statuses and level are cleared before SkillChangeElement applies the new
 					// colour, level and race.
-					Puzzle.protectedInstance.puzzleGems[num2].RemoveAllStatus();
-					Puzzle.protectedInstance.puzzleGems[num2].gemLv = 1;
+					Puzzle.protectedInstance.puzzleGems[gemIndex].RemoveAllStatus();
+					Puzzle.protectedInstance.puzzleGems[gemIndex].gemLv = 1;
 					Puzzle.SkillChangeElement(new int[]
 					{
-						num2
+						gemIndex
 					}, _toElement, _dropLv2, 1, 0, false, false, _dropRace, true);
 					colDropCount[_col[i]]++;
 					if (colDropCount[_col[i]] >= _eachColDropNum)
