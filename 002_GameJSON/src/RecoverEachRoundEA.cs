@@ -58,15 +58,15 @@ public class RecoverEachRoundEA : NewEnemyAttribute
 			if (!_enemyInstance.isDead && !_enemyInstance.hided && !_enemyInstance.waitingToDie)
 			{
 				// Without multiplying, the count stays 1 so the share is used as given.
-				int num = 1;
+				int attackerCount = 1;
 				if (_multiplyByNumAttackerPlayer)
 				{
-					num = 0;
+					attackerCount = 0;
 					for (int i = 0; i < attackedIndex.Length; i++)
 					{
 						if (attackedIndex[i])
 						{
-							num++;
+							attackerCount++;
 						}
 					}
 				}
@@ -74,24 +74,24 @@ public class RecoverEachRoundEA : NewEnemyAttribute
 				{
 					// Capped at the max share; e.g. 0.1 per attacker with 4 attackers gives 0.4,
 					// cut to 0.3 if the cap is 0.3.
-					float num2 = _recoverPercent * (float)num;
-					if (num2 > _maxPercent)
+					float healShare = _recoverPercent * (float)attackerCount;
+					if (healShare > _maxPercent)
 					{
-						num2 = _maxPercent;
+						healShare = _maxPercent;
 					}
 					if (takenLv1DamageThisRound)
 					{
-						_enemyInstance.Heal(_enemyInstance.mData.mMaxHP * num2);
+						_enemyInstance.Heal(_enemyInstance.mData.mMaxHP * healShare);
 					}
 				}
 				else
 				{
-					float num3 = _recoverPercent * (float)num;
-					if (num3 > _maxPercent)
+					float healShare = _recoverPercent * (float)attackerCount;
+					if (healShare > _maxPercent)
 					{
-						num3 = _maxPercent;
+						healShare = _maxPercent;
 					}
-					_enemyInstance.Heal(_enemyInstance.mData.mMaxHP * num3);
+					_enemyInstance.Heal(_enemyInstance.mData.mMaxHP * healShare);
 				}
 			}
 		}
