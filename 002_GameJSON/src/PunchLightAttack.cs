@@ -17,25 +17,25 @@ public class PunchLightAttack : GamePlayEffectBase
 		{
 			base.transform.position = LabyrinthCamera.myT.position;
 			base.transform.Translate((-2f + _playerMonsterInstance.myT.position.x) * 0.75f, -0.5f, 0f);
-			Vector3 vector = _enemyInstance.effectPos;
-			Vector3 vector2 = base.transform.position;
-			float num = 0.20000002f;
+			Vector3 targetPos = _enemyInstance.effectPos;
+			Vector3 startPos = base.transform.position;
+			float duration = 0.20000002f;
 			// -1, 0 or 1: sets whether the x curve bows to one side, runs straight, or bows to the
 			// other side.
-			int num2 = Random.Range(-1, 2);
+			int bowSide = Random.Range(-1, 2);
 			AniLib.Position_AniCurve(base.transform, new Keyframe[2]
 			{
-				new Keyframe(0f, vector2.x, 0f, 30 * num2),
-				new Keyframe(num, vector.x, -30 * num2, 0f)
+				new Keyframe(0f, startPos.x, 0f, 30 * bowSide),
+				new Keyframe(duration, targetPos.x, -30 * bowSide, 0f)
 			}, new Keyframe[2]
 			{
-				new Keyframe(0f, vector2.y),
-				new Keyframe(num, vector.y)
+				new Keyframe(0f, startPos.y),
+				new Keyframe(duration, targetPos.y)
 			}, new Keyframe[2]
 			{
-				new Keyframe(0f, vector2.z),
-				new Keyframe(num, vector.z)
-			}).CreateEnd(num, AniEndAction.Destroy, null);
+				new Keyframe(0f, startPos.z),
+				new Keyframe(duration, targetPos.z)
+			}).CreateEnd(duration, AniEndAction.Destroy, null);
 		}
 		else
 		{
