@@ -135,18 +135,18 @@ public class ChangeAttackBaseOnCD : ChangeGemElementActiveSkillParent
 	{
 		// For example, with eatGemRound 10, round 4, an extra 1, perRoundDamage 50,
 		// additionalDamage 0 and cap 300: 7 * 50 = 350, which is capped to 300.
-		int num = RestoreGameplay.eatGemRound - this.round + this._additionalGemChangeEachRound;
-		if (num < 0)
+		int roundCount = RestoreGameplay.eatGemRound - this.round + this._additionalGemChangeEachRound;
+		if (roundCount < 0)
 		{
-			num = 0;
+			roundCount = 0;
 		}
-		float num2 = this._perRoundDamage * (float)num;
-		num2 += (float)this.additionalDamage;
-		if (num2 > this._maxDamage)
+		float damage = this._perRoundDamage * (float)roundCount;
+		damage += (float)this.additionalDamage;
+		if (damage > this._maxDamage)
 		{
-			num2 = this._maxDamage;
+			damage = this._maxDamage;
 		}
-		return num2;
+		return damage;
 	}
 
 	public override void ResetSkill()
