@@ -37,27 +37,27 @@ public class HiSaTsuWaSaEffect : iMonoBehaviour
 		else
 		{
 			this.monster.GetComponent<MeshRenderer>().enabled = true;
-			float n = 0f;
-			float num = 0f;
-			Transform transform;
+			float width = 0f;
+			float height = 0f;
+			Transform drawnEnemy;
 			if (this.finalSkinId == 6000)
 			{
-				transform = Labyrinth.DrawGUIEnemy(id, ref n, ref num, 1f, 0);
+				drawnEnemy = Labyrinth.DrawGUIEnemy(id, ref width, ref height, 1f, 0);
 			}
 			else
 			{
-				transform = Labyrinth.DrawGUIEnemy(this.finalSkinId, ref n, ref num, 1f, skinId);
+				drawnEnemy = Labyrinth.DrawGUIEnemy(this.finalSkinId, ref width, ref height, 1f, skinId);
 			}
 			// The drawn enemy is parked far off screen; only its texture and mesh are copied onto
 			// the monster.
-			transform.transform.position = new Vector3(0f, -1E+06f, 0f);
-			transform.transform.parent = this.transform;
-			Renderer component = this.monster.GetComponent<Renderer>();
+			drawnEnemy.transform.position = new Vector3(0f, -1E+06f, 0f);
+			drawnEnemy.transform.parent = this.transform;
+			Renderer monsterRenderer = this.monster.GetComponent<Renderer>();
 			// Copies the material so setting the texture does not change every user of the shared
 			// material.
-			component.material = new Material(component.material);
-			component.material.mainTexture = transform.GetComponent<Renderer>().material.mainTexture;
-			this.monster.GetComponent<MeshFilter>().mesh = transform.GetComponent<MeshFilter>().mesh;
+			monsterRenderer.material = new Material(monsterRenderer.material);
+			monsterRenderer.material.mainTexture = drawnEnemy.GetComponent<Renderer>().material.mainTexture;
+			this.monster.GetComponent<MeshFilter>().mesh = drawnEnemy.GetComponent<MeshFilter>().mesh;
 		}
 		switch (direction)
 		{
@@ -122,16 +122,16 @@ public class HiSaTsuWaSaEffect : iMonoBehaviour
 		}
 		// Skill index of the active skill; a negative result selects the sound slot after the last
 		// normal skill.
-		int num2 = (mData != null && activeSkill != null) ? mData.mData.findNormalSkillIndexBySkillID(activeSkill.normalSkill.skillId) : 0;
+		int skillIndex = (mData != null && activeSkill != null) ? mData.mData.findNormalSkillIndexBySkillID(activeSkill.normalSkill.skillId) : 0;
 		if (isTransferEffect && (oriMData != null))
 		{
 			id = oriMData.mData.monsterId;
-			num2 = ((oriMData == null) ? 0 : 1);
+			skillIndex = ((oriMData == null) ? 0 : 1);
 		}
 		ResourcesManager.AudioLoader.MonsterSFX.Unload();
-		if (num2 >= 0)
+		if (skillIndex >= 0)
 		{
-			this.monsterSFX = ResourcesManager.AudioLoader.MonsterSFX.Load(id, num2);
+			this.monsterSFX = ResourcesManager.AudioLoader.MonsterSFX.Load(id, skillIndex);
 		}
 		else
 		{
