@@ -93,7 +93,7 @@ public class KeepSpecificDamageStatus : PlayerStatus
 
     private void PerformPlayerAttackFunc()
     {
-        bool flag = false;
+        bool anyBoosted = false;
         for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
         {
             // A monster qualifies by matching either list, so with both lists filled the match is
@@ -102,10 +102,10 @@ public class KeepSpecificDamageStatus : PlayerStatus
             {
                 Labyrinth.LevelPlayerMonster[i].mData.mAimPower *= _damagePercent;
                 Labyrinth.LevelPlayerMonster[i].JumpDigital();
-                flag = true;
+                anyBoosted = true;
             }
         }
-        if (flag)
+        if (anyBoosted)
         {
             AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_multiplyDamage), true, false);
             Labyrinth.delayPlayerAttack = true;
@@ -131,16 +131,14 @@ public class KeepSpecificDamageStatus : PlayerStatus
         saveArray[saveArrayCounter++] = turnLeft;
         saveArray[saveArrayCounter++] = id;
         saveArray[saveArrayCounter++] = _element.Length;
-        int[] array = _element;
-        foreach (int num in array)
+        foreach (int element in _element)
         {
-            saveArray[saveArrayCounter++] = num;
+            saveArray[saveArrayCounter++] = element;
         }
         saveArray[saveArrayCounter++] = _race.Length;
-        int[] array2 = _race;
-        foreach (int num2 in array2)
+        foreach (int race in _race)
         {
-            saveArray[saveArrayCounter++] = num2;
+            saveArray[saveArrayCounter++] = race;
         }
         saveArray[saveArrayCounter++] = OBDEZA.MxByte4.FloatToInt(_damagePercent);
         saveArray[saveArrayCounter++] = _playerMonsterInstance.arrayIndex;
