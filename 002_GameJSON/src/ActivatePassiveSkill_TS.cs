@@ -32,26 +32,24 @@ public class ActivatePassiveSkill_TS : PartySkill
 		this._activatedPS = new PassiveSkill2[this._activatePMINo];
 		this._activatedPMI = new PlayerMonsterInstance[this._activatePMINo];
 		// Does nothing when no card ids are set.
-		bool flag = this._activatedPS.Length != this._activatedPMI.Length || this._cardIDs.Count == 0;
-		if (!flag)
+		bool nothingToActivate = this._activatedPS.Length != this._activatedPMI.Length || this._cardIDs.Count == 0;
+		if (!nothingToActivate)
 		{
 			this._isActivated = true;
-			int num = 0;
+			int usedSlots = 0;
 			PlayerMonsterInstance[] validPlayerMonster = base.GetValidPlayerMonster(this._cardIDs, true, true, null);
 			for (int i = 0; i < validPlayerMonster.Length; i++)
 			{
 				int passiveSkillID = validPlayerMonster[i].mData.mPassiveSkill.skillId;
-				bool flag2 = passiveSkillID != 0;
-				if (flag2)
+				if (passiveSkillID != 0)
 				{
 					this._activatedPS[i] = PassiveSkill2.SkillInit(passiveSkillID);
 					this._activatedPS[i].Activate(validPlayerMonster[i]);
 					this._activatedPMI[i] = validPlayerMonster[i];
 				}
 				// Monsters without a passive skill still use up a slot toward the limit.
-				num++;
-				bool flag3 = num == this._activatePMINo;
-				if (flag3)
+				usedSlots++;
+				if (usedSlots == this._activatePMINo)
 				{
 					break;
 				}
