@@ -150,9 +150,9 @@ public class EraseRowUseSkill : PassiveSkill2
             // 有效元素的统计
             if (isValidElement == true)
             {
-                string str0 = string.Empty;
-                string str1 = string.Empty;
-                string str2 = string.Empty;
+                string posText = string.Empty;
+                string lastPosText = string.Empty;
+                string posBeforeAteText = string.Empty;
                 for (int i = 0; i < eatenGem.Length; i++)
                 {
                     //该索引列表执行到空对象时意味着后续索引都是为空的，所以退出循环
@@ -163,9 +163,9 @@ public class EraseRowUseSkill : PassiveSkill2
                     // Assumes six gems per row, e.g. position 14 lies in row 2.
                     int rowIndex = eatenGem[i].posBeforeAte / 6;
 
-                    str0 += eatenGem[i].pos + "  ";
-                    str1 += eatenGem[i].lastPos + "  ";
-                    str2 += eatenGem[i].posBeforeAte + "  ";
+                    posText += eatenGem[i].pos + "  ";
+                    lastPosText += eatenGem[i].lastPos + "  ";
+                    posBeforeAteText += eatenGem[i].posBeforeAte + "  ";
 
 
                     // Duplicate values in the element list would count one gem more than once.
