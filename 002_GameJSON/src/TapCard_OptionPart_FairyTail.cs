@@ -51,14 +51,14 @@ public class TapCard_OptionPart_FairyTail : TapCard_OptionPart
 		MenuLayer.GetInstance().interface_Camera.fieldOfView = 18f;
 		// Maps the screen's scale ratio to a 0-based step: a ratio of 1.1875 gives 1, so every
 		// offset is -100 units per step.
-		float num = (Common.SCALE_TO_169_RATIO - 1f) / 0.1875f;
-		float num2 = num * -100f;
-		magicCircle.transform.localPosition += new Vector3(0f, num2);
-		finalPS.transform.localPosition += new Vector3(0f, num2);
+		float ratioStep = (Common.SCALE_TO_169_RATIO - 1f) / 0.1875f;
+		float offsetY = ratioStep * -100f;
+		magicCircle.transform.localPosition += new Vector3(0f, offsetY);
+		finalPS.transform.localPosition += new Vector3(0f, offsetY);
 		// The castle and finger hint move twice as far as the circle and particles, keeping them
 		// apart on taller screens.
-		castlePt.transform.localPosition += new Vector3(0f, num2 * 2f);
-		fingerInitialLocalPosition += new Vector3(0f, num2 * 2f);
+		castlePt.transform.localPosition += new Vector3(0f, offsetY * 2f);
+		fingerInitialLocalPosition += new Vector3(0f, offsetY * 2f);
 		// On 4:3 screens the ratio offsets are replaced by fixed Y positions.
 		if (Common.RATIO == "4:3")
 		{
