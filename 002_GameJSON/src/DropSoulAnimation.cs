@@ -13,12 +13,12 @@ public class DropSoulAnimation : MonoBehaviour
 		this._aimTime = aimTime;
 		this._gravity = gravity;
 		this._force = force;
-		float num = this._aimPos.y - this._startPos.y;
-		float num2 = this._aimPos.x - this._startPos.x;
+		float distanceY = this._aimPos.y - this._startPos.y;
+		float distanceX = this._aimPos.x - this._startPos.x;
 		// Initial vertical speed so y reaches the target under constant gravity: dy/t - g*t/2;
 		// e.g. dy = 2, t = 1, g = 10 gives -3.
-		this._verVel = num / this._aimTime - this._gravity * this._aimTime / 2f;
-		this._horVel = num2 / this._aimTime;
+		this._verVel = distanceY / this._aimTime - this._gravity * this._aimTime / 2f;
+		this._horVel = distanceX / this._aimTime;
 		base.transform.position = this._startPos;
 		return this;
 	}
