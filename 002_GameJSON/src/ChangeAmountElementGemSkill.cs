@@ -75,28 +75,27 @@ public class ChangeAmountElementGemSkill : ChangeGemElementActiveSkillParent
 		}
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_changeElement), true, false);
 		OBDEZA.MIntArray puzzleGemIndex = base.GetPuzzleGemIndex();
-		List<OBDEZA.MIntParam> list = new List<OBDEZA.MIntParam>();
+		List<OBDEZA.MIntParam> matchingGems = new List<OBDEZA.MIntParam>();
 		for (int j = 0; j < puzzleGemIndex.Length; j++)
 		{
 			if (OBDEZA.MIntArray.IndexOf(this._element, Puzzle.instance.puzzleGems[puzzleGemIndex[j]].element) != -1)
 			{
-				list.Add(puzzleGemIndex.getMIntParam(j));
+				matchingGems.Add(puzzleGemIndex.getMIntParam(j));
 			}
 		}
-		List<OBDEZA.MIntParam> list2 = list;
-		List<OBDEZA.MIntParam> list3 = new List<OBDEZA.MIntParam>();
+		List<OBDEZA.MIntParam> chosenGems = new List<OBDEZA.MIntParam>();
 		for (int k = 0; k < this._amount; k++)
 		{
 			// When fewer matching gems exist than _amount, all of them change. Removing each pick
 			// means no gem is chosen twice.
-			if (list2.Count != 0)
+			if (matchingGems.Count != 0)
 			{
-				OBDEZA.MIntParam mintParam = list2[RandLib.Range(0, list2.Count)];
-				list3.Add(mintParam);
-				list2.Remove(mintParam);
+				OBDEZA.MIntParam mintParam = matchingGems[RandLib.Range(0, matchingGems.Count)];
+				chosenGems.Add(mintParam);
+				matchingGems.Remove(mintParam);
 			}
 		}
-		Puzzle.SkillChangeElement(new OBDEZA.MIntArray(list3.ToArray()), this._e_toElement, this._e_changeLv2, list3.Count, 4, true, true, 0, false);
+		Puzzle.SkillChangeElement(new OBDEZA.MIntArray(chosenGems.ToArray()), this._e_toElement, this._e_changeLv2, chosenGems.Count, 4, true, true, 0, false);
 		RestoreGameplay.SaveGame(false);
 	}
 
