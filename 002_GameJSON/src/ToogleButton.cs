@@ -41,12 +41,12 @@ public class ToogleButton : MonoBehaviour
 		this.onTurnOn = onTurnOn;
 		this.onTurnOff = onTurnOff;
 		
-		button.onFingerDown = delegate(Vector2 vector2)
+		button.onFingerDown = delegate(Vector2 fingerPos)
 		{
 			if(enabled)
 			{
 				active = true;
-				downPosition = vector2;
+				downPosition = fingerPos;
 				// At the last index the reference point is shifted by the full width, so a drag
 				// continues from the "off" end instead of jumping back.
 				if(currentIndex == toogleSpriteIds.Length - 1)
@@ -66,7 +66,7 @@ public class ToogleButton : MonoBehaviour
 		iTouch.onGlobalFingerMove -= _OnFingerMove;
 	}
 
-	void _OnFingerMove (Vector2 vector2)
+	void _OnFingerMove (Vector2 fingerPos)
 	{
 		if(!active)
 		{
@@ -78,7 +78,7 @@ public class ToogleButton : MonoBehaviour
 			return;
 		}
 		
-		float newPosX = downPosition.x - vector2.x;
+		float newPosX = downPosition.x - fingerPos.x;
 		
 		if(newPosX > totalWidth)
 		{
