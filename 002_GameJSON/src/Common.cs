@@ -26,7 +26,7 @@ public static partial class Common
 		finish_TC.Text = finishText;
 		creater[0] = Locale.t ("LABEL_644_1", "@num", battle.GetStaminaCost ());
 		// Clamped at 0 so a battle past its end timestamp shows 00:00 rather than a negative time.
-		int deltaTime = Mathf.Max (0, (int)(battle.GetEndTimestamp () - Common.getTimeStamp ()));
+		int deltaTime = Mathf.Max (0, battle.GetEndTimestamp () - Common.getTimeStamp ());
 		// Remaining time split into hours and minutes, each padded to two digits; 3725 s gives
 		// "01" and "02". Seconds are dropped.
 		time [0] = Locale.t ("LABEL_774", "@time", Locale.t ("LABEL_774_1", "@num1", string.Format("{0:00}", (deltaTime / 3600)), "@num2", string.Format("{0:00}", (deltaTime % 3600 / 60) )));
@@ -157,9 +157,7 @@ public static partial class Common
 	}
 	public static string GetDateTimeString_Month(DateTime dt)
 	{
-		string str = String.Empty;
-		str = dt.Month.ToString();
-		return str;
+		return dt.Month.ToString();
 	}
 
 	public static string GetDateTimeString_Year(DateTime dt)
