@@ -427,7 +427,7 @@ public class PartyMode_Main_View : PartyMode_View
 		else
 		{
 			int differenceTime = Game.runtimeData.partyMode.battleStartTime - Common.getTimeStamp ();
-			TimeSpan diff = new TimeSpan (0, 0, (int)differenceTime);
+			TimeSpan diff = new TimeSpan (0, 0, differenceTime);
 
 			// Under 61 seconds is shown as a full minute, so the dialog never reads less than one
 			// minute.
