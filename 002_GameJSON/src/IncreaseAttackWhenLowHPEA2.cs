@@ -60,13 +60,13 @@ public class IncreaseAttackWhenLowHPEA2 : NewEnemyAttribute
 		{
 			CalculateDefence(_enemyInstance);
 		}
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
 		// A single aura formula is used. The rate is 1.2 at full HP and 4.5 at zero.
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - 1f * num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 		if (RestoreGameplay.isRestoring)
 		{
 			CoroutineControl.instance.StartCoroutine(DelayEffectUpdate());
@@ -126,12 +126,12 @@ public class IncreaseAttackWhenLowHPEA2 : NewEnemyAttribute
 	{
 		yield return CoroutineControl.wait0;
 		Labyrinth.CalculateDisplayKiller();
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - 1f * num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 	}
 
 	private void EndWholeRoundFunc()
@@ -146,12 +146,12 @@ public class IncreaseAttackWhenLowHPEA2 : NewEnemyAttribute
 		{
 			CalculateDefence(_enemyInstance);
 		}
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - 1f * num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 	}
 
 	private void AlterToPlayerDamageFunction(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
@@ -164,92 +164,92 @@ public class IncreaseAttackWhenLowHPEA2 : NewEnemyAttribute
 
 	private void CalculateDefence(EnemyInstance enemyInstance)
 	{
-		float num = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
+		float hpFraction = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
 		// Both branches remove this trait's old modifier first, so defence is rescaled each call
 		// and never compounded.
 		if (_isLevel2)
 		{
 			enemyInstance.mData.mDefenceManager.Remove(this);
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				enemyInstance.mData.mDefenceManager.Multiply(20f, this);
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(5f + (0.5f - num) / 0.3f * (20f - 5f), this);
+				enemyInstance.mData.mDefenceManager.Multiply(5f + (0.5f - hpFraction) / 0.3f * (20f - 5f), this);
 			}
-			else if (num <= 0.8f)
+			else if (hpFraction <= 0.8f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(4f + (0.8f - num) / 0.3f * 1f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(4f + (0.8f - hpFraction) / 0.3f * 1f, this);
 			}
 			else
 			{
 				// Above 0.8 the factor runs from about 3.91 at full HP to 4 at 0.8, so it is never
 				// below 3.
-				enemyInstance.mData.mDefenceManager.Multiply(3f + (3f - num) / 2.2f * 1f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(3f + (3f - hpFraction) / 2.2f * 1f, this);
 			}
 		}
 		if (!_isLevel2)
 		{
 			enemyInstance.mData.mDefenceManager.Remove(this);
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				enemyInstance.mData.mDefenceManager.Multiply(10f, this);
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(3f + (0.5f - num) / 0.3f * 7f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(3f + (0.5f - hpFraction) / 0.3f * 7f, this);
 			}
-			else if (num <= 0.8f)
+			else if (hpFraction <= 0.8f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(2f + (0.8f - num) / 0.3f * 1f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(2f + (0.8f - hpFraction) / 0.3f * 1f, this);
 			}
 			else
 			{
 				// Runs from 1 at full HP to 2 at 0.8.
-				enemyInstance.mData.mDefenceManager.Multiply(1f + (1f - num) / 0.19999999f * 1f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(1f + (1f - hpFraction) / 0.19999999f * 1f, this);
 			}
 		}
 	}
 
 	private void CalculateDamage(ref float damage, EnemyInstance enemyInstance)
 	{
-		float num = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
+		float hpFraction = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
 		// Level 2: about 3.91 at full HP, 4 at 0.8, 5 at 0.5, and 20 at or below 0.2.
 		if (_isLevel2)
 		{
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				damage *= 20f;
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				damage *= 5f + (0.5f - num) / 0.3f * (20f - 5f);
+				damage *= 5f + (0.5f - hpFraction) / 0.3f * (20f - 5f);
 			}
-			else if (num <= 0.8f)
+			else if (hpFraction <= 0.8f)
 			{
-				damage *= 4f + (0.8f - num) / 0.3f * 1f;
+				damage *= 4f + (0.8f - hpFraction) / 0.3f * 1f;
 			}
 			else
 			{
-				damage *= 3f + (3f - num) / 2.2f * 1f;
+				damage *= 3f + (3f - hpFraction) / 2.2f * 1f;
 			}
 		}
-		else if (num <= 0.2f)
+		else if (hpFraction <= 0.2f)
 		{
 			damage *= 10f;
 		}
-		else if (num <= 0.5f)
+		else if (hpFraction <= 0.5f)
 		{
-			damage *= 3f + (0.5f - num) / 0.3f * 7f;
+			damage *= 3f + (0.5f - hpFraction) / 0.3f * 7f;
 		}
-		else if (num <= 0.8f)
+		else if (hpFraction <= 0.8f)
 		{
-			damage *= 2f + (0.8f - num) / 0.3f * 1f;
+			damage *= 2f + (0.8f - hpFraction) / 0.3f * 1f;
 		}
 		else
 		{
-			damage *= 1f + (1f - num) / 0.19999999f * 1f;
+			damage *= 1f + (1f - hpFraction) / 0.19999999f * 1f;
 		}
 	}
 }
