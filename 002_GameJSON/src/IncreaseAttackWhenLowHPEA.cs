@@ -80,10 +80,10 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 		}
 		// Share of HP lost: 0 at full, 1 at zero. It is clamped only from above. For example, 300
 		// of 1000 HP gives 0.7.
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
 		if (_healthPercentage != null && _damagePercentage != null && _healthPercentage.Length == _damagePercentage.Length)
 		{
@@ -91,9 +91,9 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 			// Above it, all zeros hide the aura.
 			if (_enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP <= _healthPercentage[_healthPercentage.Length - 1])
 			{
-				// The rate term is 2 * 1.65, which is 3.3. At num 1 this gives speed 0.85, rate
+				// The rate term is 2 * 1.65, which is 3.3. At hpLostFraction 1 this gives speed 0.85, rate
 				// 4.5, life 1 and size 23.5.
-				fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * num, alphaPercent + 0.5078125f * num, rate + 2f * (3.3f / 2f) * num, life - 1f * num, size + 3.5f * num);
+				fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 2f * (3.3f / 2f) * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 			}
 			else
 			{
@@ -102,7 +102,7 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 		}
 		else
 		{
-			fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * num, alphaPercent + 0.5078125f * num, rate + 2f * (3.3f / 2f) * num, life - 1f * num, size + 3.5f * num);
+			fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 2f * (3.3f / 2f) * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 		}
 		// While a saved game is being restored, the aura and defence are refreshed one frame later
 		// through the round-end path.
@@ -168,16 +168,16 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 	{
 		yield return CoroutineControl.wait0;
 		Labyrinth.CalculateDisplayKiller();
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
 		if (_healthPercentage != null && _damagePercentage != null && _healthPercentage.Length == _damagePercentage.Length)
 		{
 			if (_enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP <= _healthPercentage[_healthPercentage.Length - 1])
 			{
-				fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 2f * (3.3f / 2f) * num, life - 1f * num, size + 3.5f * num);
+				fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 2f * (3.3f / 2f) * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 			}
 			else
 			{
@@ -186,7 +186,7 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 		}
 		else
 		{
-			fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 2f * (3.3f / 2f) * num, life - 1f * num, size + 3.5f * num);
+			fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 2f * (3.3f / 2f) * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 		}
 	}
 
@@ -202,16 +202,16 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 		{
 			CalculateDefence(_enemyInstance);
 		}
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
 		if (_healthPercentage != null && _damagePercentage != null && _healthPercentage.Length == _damagePercentage.Length)
 		{
 			if (_enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP <= _healthPercentage[_healthPercentage.Length - 1])
 			{
-				fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 2f * (3.3f / 2f) * num, life - 1f * num, size + 3.5f * num);
+				fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 2f * (3.3f / 2f) * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 			}
 			else
 			{
@@ -220,7 +220,7 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 		}
 		else
 		{
-			fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 2f * (3.3f / 2f) * num, life - 1f * num, size + 3.5f * num);
+			fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 2f * (3.3f / 2f) * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 		}
 	}
 
@@ -235,7 +235,7 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 
 	private void CalculateDefence(EnemyInstance enemyInstance)
 	{
-		float num = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
+		float hpFraction = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
 		if (_healthPercentage != null && _damagePercentage != null && _healthPercentage.Length == _damagePercentage.Length)
 		{
 			// The old modifier is removed first so each round replaces it instead of stacking. If
@@ -243,7 +243,7 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 			enemyInstance.mData.mDefenceManager.Remove(this);
 			for (int i = 0; i < _healthPercentage.Length; i++)
 			{
-				if (num <= _healthPercentage[i])
+				if (hpFraction <= _healthPercentage[i])
 				{
 					enemyInstance.mData.mDefenceManager.Multiply(_damagePercentage[i], this);
 					break;
@@ -256,33 +256,33 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 			enemyInstance.mData.mDefenceManager.Remove(this);
 			// The level-2 curve is continuous: 1 at full HP, 3 at half, 10 at 0.35, and 20 at or
 			// below 0.2. For example, a share of 0.4 gives 3 + 0.1 / 0.15 * 7, about 7.67.
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				enemyInstance.mData.mDefenceManager.Multiply(20f, this);
 			}
-			else if (num <= 0.35f)
+			else if (hpFraction <= 0.35f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(10f + (0.35f - num) / 0.14999999f * 10f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(10f + (0.35f - hpFraction) / 0.14999999f * 10f, this);
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(3f + (0.5f - num) / 0.15f * 7f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(3f + (0.5f - hpFraction) / 0.15f * 7f, this);
 			}
 			else
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(1f + (1f - num) / 0.5f * 2f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(1f + (1f - hpFraction) / 0.5f * 2f, this);
 			}
 		}
 	}
 
 	private void CalculateDamage(ref float damage, EnemyInstance enemyInstance)
 	{
-		float num = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
+		float hpFraction = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
 		if (_healthPercentage != null && _damagePercentage != null && _healthPercentage.Length == _damagePercentage.Length)
 		{
 			for (int i = 0; i < _healthPercentage.Length; i++)
 			{
-				if (num <= _healthPercentage[i])
+				if (hpFraction <= _healthPercentage[i])
 				{
 					damage *= _damagePercentage[i];
 					break;
@@ -291,38 +291,38 @@ public class IncreaseAttackWhenLowHPEA : NewEnemyAttribute
 		}
 		else if (_isLevel2)
 		{
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				damage *= 20f;
 			}
-			else if (num <= 0.35f)
+			else if (hpFraction <= 0.35f)
 			{
-				damage *= 10f + (0.35f - num) / 0.14999999f * 10f;
+				damage *= 10f + (0.35f - hpFraction) / 0.14999999f * 10f;
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				damage *= 3f + (0.5f - num) / 0.15f * 7f;
+				damage *= 3f + (0.5f - hpFraction) / 0.15f * 7f;
 			}
 			else
 			{
-				damage *= 1f + (1f - num) / 0.5f * 2f;
+				damage *= 1f + (1f - hpFraction) / 0.5f * 2f;
 			}
 		}
-		else if (num <= 0.2f)
+		else if (hpFraction <= 0.2f)
 		{
 			damage *= 10f;
 		}
-		else if (num <= 0.35f)
+		else if (hpFraction <= 0.35f)
 		{
-			damage *= 5f + (0.35f - num) / 0.14999999f * 5f;
+			damage *= 5f + (0.35f - hpFraction) / 0.14999999f * 5f;
 		}
-		else if (num <= 0.5f)
+		else if (hpFraction <= 0.5f)
 		{
-			damage *= 2f + (0.5f - num) / 0.15f * 3f;
+			damage *= 2f + (0.5f - hpFraction) / 0.15f * 3f;
 		}
 		else
 		{
-			damage *= 1f + (1f - num) / 0.5f * 1f;
+			damage *= 1f + (1f - hpFraction) / 0.5f * 1f;
 		}
 	}
 }
