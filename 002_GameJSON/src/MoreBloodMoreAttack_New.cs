@@ -60,14 +60,14 @@ public class MoreBloodMoreAttack_New : NewEnemyAttribute
 		{
 			CalculateDefence(_enemyInstance);
 		}
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
 		// The aura grows with lost HP. At zero HP the rate is 4.5, the life is 1 and the size is
 		// 23.5.
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - 1f * num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.7f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 		if (RestoreGameplay.isRestoring)
 		{
 			CoroutineControl.instance.StartCoroutine(DelayEffectUpdate());
@@ -127,12 +127,12 @@ public class MoreBloodMoreAttack_New : NewEnemyAttribute
 	{
 		yield return CoroutineControl.wait0;
 		Labyrinth.CalculateDisplayKiller();
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - 1f * num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 	}
 
 	private void EndWholeRoundFunc()
@@ -147,12 +147,12 @@ public class MoreBloodMoreAttack_New : NewEnemyAttribute
 		{
 			CalculateDefence(_enemyInstance);
 		}
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - 1f * num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - 1f * hpLostFraction, size + 3.5f * hpLostFraction);
 	}
 
 	private void AlterToPlayerDamageFunction(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
@@ -165,71 +165,71 @@ public class MoreBloodMoreAttack_New : NewEnemyAttribute
 
 	private void CalculateDefence(EnemyInstance enemyInstance)
 	{
-		float num = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
+		float hpFraction = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
 		// Only level 2 changes defence. Otherwise _isCountDefence has no effect on it.
 		if (_isLevel2)
 		{
 			enemyInstance.mData.mDefenceManager.Remove(this);
 			// The curve is continuous: 1 at full HP, 3 at half, 10 at 0.35, and 20 at or below
 			// 0.2.
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				enemyInstance.mData.mDefenceManager.Multiply(20f, this);
 			}
-			else if (num <= 0.35f)
+			else if (hpFraction <= 0.35f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(10f + (0.35f - num) / 0.14999999f * 10f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(10f + (0.35f - hpFraction) / 0.14999999f * 10f, this);
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(3f + (0.5f - num) / 0.15f * 7f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(3f + (0.5f - hpFraction) / 0.15f * 7f, this);
 			}
 			else
 			{
-				enemyInstance.mData.mDefenceManager.Multiply(1f + (1f - num) / 0.5f * 2f, this);
+				enemyInstance.mData.mDefenceManager.Multiply(1f + (1f - hpFraction) / 0.5f * 2f, this);
 			}
 		}
 	}
 
 	private void CalculateDamage(ref float damage, EnemyInstance enemyInstance)
 	{
-		float num = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
+		float hpFraction = enemyInstance.mData.mCurrentHP / enemyInstance.mData.mMaxHP;
 		// The level-2 factors are the same as the defence curve, so at 0.4 of HP the damage is
 		// about 7.67 times.
 		if (_isLevel2)
 		{
-			if (num <= 0.2f)
+			if (hpFraction <= 0.2f)
 			{
 				damage *= 20f;
 			}
-			else if (num <= 0.35f)
+			else if (hpFraction <= 0.35f)
 			{
-				damage *= 10f + (0.35f - num) / 0.14999999f * 10f;
+				damage *= 10f + (0.35f - hpFraction) / 0.14999999f * 10f;
 			}
-			else if (num <= 0.5f)
+			else if (hpFraction <= 0.5f)
 			{
-				damage *= 3f + (0.5f - num) / 0.15f * 7f;
+				damage *= 3f + (0.5f - hpFraction) / 0.15f * 7f;
 			}
 			else
 			{
-				damage *= 1f + (1f - num) / 0.5f * 2f;
+				damage *= 1f + (1f - hpFraction) / 0.5f * 2f;
 			}
 		}
-		else if (num <= 0.2f)
+		else if (hpFraction <= 0.2f)
 		{
 			damage *= 10f;
 		}
-		else if (num <= 0.35f)
+		else if (hpFraction <= 0.35f)
 		{
-			damage *= 5f + (0.35f - num) / 0.14999999f * 5f;
+			damage *= 5f + (0.35f - hpFraction) / 0.14999999f * 5f;
 		}
-		else if (num <= 0.5f)
+		else if (hpFraction <= 0.5f)
 		{
-			damage *= 2f + (0.5f - num) / 0.15f * 3f;
+			damage *= 2f + (0.5f - hpFraction) / 0.15f * 3f;
 		}
 		else
 		{
-			damage *= 1f + (1f - num) / 0.5f * 1f;
+			damage *= 1f + (1f - hpFraction) / 0.5f * 1f;
 		}
 	}
 }
