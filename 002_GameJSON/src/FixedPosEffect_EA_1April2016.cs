@@ -47,7 +47,7 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
 
     protected override void _Activate()
 	{
-        int[] array = new int[]{7,8,9,10,13,14,15,16,19,20,21,22};
+        int[] cellIndices = new int[]{7,8,9,10,13,14,15,16,19,20,21,22};
         int[] indexExtra3LineArr = new int[]{0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17};
         // A zero _num falls back to _numContagious, so the number of starting cells comes from the
         // spread count.
@@ -57,7 +57,7 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
         }
         // _num cells are picked from the 12 fixed candidate cells in the array. _num must not
         // exceed 12.
-        int[] randomIndex = RandLib.Shuffle(array, array.Length, _num);
+        int[] randomIndex = RandLib.Shuffle(cellIndices, cellIndices.Length, _num);
         for (int i = 0; i < _num ; ++i)
         {
             index.Add(randomIndex[i]);
@@ -148,28 +148,28 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
                 break;
             case 4:
                 {
-                    array = new int[] { 0, 7, 14, 21, 28 };
-                    for (int i = 0; i < array.Length; ++i)
+                    cellIndices = new int[] { 0, 7, 14, 21, 28 };
+                    for (int i = 0; i < cellIndices.Length; ++i)
                     {
-                        index.Add(array[i]);
+                        index.Add(cellIndices[i]);
                     }
                 }
                 break;
             case 5:
                 {
-                    array = new int[] { 4, 9, 14, 19, 24 };
-                    for (int i = 0; i < array.Length; ++i)
+                    cellIndices = new int[] { 4, 9, 14, 19, 24 };
+                    for (int i = 0; i < cellIndices.Length; ++i)
                     {
-                        index.Add(array[i]);
+                        index.Add(cellIndices[i]);
                     }
                 }
                 break;
             case 6:
                 {
-                    array = new int[] { 0, 5, 7, 10, 14, 15, 19, 22, 24, 29 };
-                    for (int i = 0; i < array.Length; ++i)
+                    cellIndices = new int[] { 0, 5, 7, 10, 14, 15, 19, 22, 24, 29 };
+                    for (int i = 0; i < cellIndices.Length; ++i)
                     {
-                        index.Add(array[i]);
+                        index.Add(cellIndices[i]);
                     }
                 }
                 break;
@@ -180,19 +180,19 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
                     {
                         case 0:
                             {
-                                array = new int[] { 0, 6, 12, 18, 24 };
+                                cellIndices = new int[] { 0, 6, 12, 18, 24 };
                                 indexExtra3LineArr = new int[] { 0, 6, 12 };
                             }break;
                         case 1:
                         default:
                             {
-                                array = new int[] { 5, 11, 17, 23, 29 };
+                                cellIndices = new int[] { 5, 11, 17, 23, 29 };
                                 indexExtra3LineArr = new int[] { 5, 11, 17 };
                             }break;
                     }
-                    for (int i = 0; i < array.Length; ++i)
+                    for (int i = 0; i < cellIndices.Length; ++i)
                     {
-                        index.Add(array[i]);
+                        index.Add(cellIndices[i]);
                     }
                     for (int i = 0; i < indexExtra3LineArr.Length; ++i)
                     {
@@ -204,7 +204,7 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
                 break;
             case 8:
                 {
-                    array = new int[] { 0, 1, 2, 3, 4,
+                    cellIndices = new int[] { 0, 1, 2, 3, 4,
                                         5, 6, 7, 8, 9,
                                         10, 11, 12, 13, 14, 
                                         15, 16, 17, 18, 19,
@@ -215,9 +215,9 @@ public class FixedPosEffect_EA_1April2016 : NewEnemyAttribute
                                                     6, 7, 8, 9, 10, 11,
                                                     12, 13, 14, 15, 16, 17
                                                 };
-                    for (int i = 0; i < array.Length; ++i)
+                    for (int i = 0; i < cellIndices.Length; ++i)
                     {
-                        index.Add(array[i]);
+                        index.Add(cellIndices[i]);
                     }
                     for (int i = 0; i < indexExtra3LineArr.Length; ++i)
                     {
