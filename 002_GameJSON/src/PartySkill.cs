@@ -96,25 +96,25 @@ public abstract class PartySkill : SkillInstance
     {
         // Each _Save result is collected first so the count can be written ahead of the records. A
         // null result means the skill has nothing to save and gets no record at all.
-        int[][] array = new int[PlayerData.partySkills.Length][];
+        int[][] skillSaveData = new int[PlayerData.partySkills.Length][];
         int validSkillCounter = 0;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < skillSaveData.Length; i++)
         {
             // _Save is called exactly once per skill. The array stored here is reused below, so
             // _Save need not return the same data twice.
-            array[i] = PlayerData.partySkills[i]._Save();
-            if (array[i] != null)
+            skillSaveData[i] = PlayerData.partySkills[i]._Save();
+            if (skillSaveData[i] != null)
                 validSkillCounter++;
         }
 
         // Only skills with a non-null _Save are counted. Load loops this many times.
         saveArray[saveArrayCounter++] = validSkillCounter;
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < skillSaveData.Length; i++)
         {
             // This skip must mirror the count above. If it did not, Load would read a record
             // boundary in the wrong place.
-            if (array[i] == null) continue;
+            if (skillSaveData[i] == null) continue;
             // Because a skill is identified on load by id, condition, type values and members
             // together, two skills that share an id can still be told apart.
             saveArray[saveArrayCounter++] = PlayerData.partySkills[i].id; // 1) id
@@ -139,10 +139,10 @@ public abstract class PartySkill : SkillInstance
             }
             // An empty array from _Save still writes a 0 length and a record. Only null skips the
             // record.
-            saveArray[saveArrayCounter++] = array[i].Length;
-            for (int j = 0; j < array[i].Length; j++)
+            saveArray[saveArrayCounter++] = skillSaveData[i].Length;
+            for (int j = 0; j < skillSaveData[i].Length; j++)
             {
-                saveArray[saveArrayCounter++] = array[i][j];
+                saveArray[saveArrayCounter++] = skillSaveData[i][j];
             }
         }
     }
