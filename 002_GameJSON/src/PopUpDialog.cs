@@ -2571,12 +2571,12 @@ public class PopUpDialog : MonoBehaviour
                         "time", counter,
                         "onupdate", (System.Action<object>)((newVal) =>
                         {
-                            float num = (float)newVal + 1;
+                            float labelSeconds = (float)newVal + 1;
                             // The label is rebuilt only when the whole-second value changes, not
                             // on every frame.
-                            if (num != counter)
+                            if (labelSeconds != counter)
                             {
-                                counter = (int)num;
+                                counter = (int)labelSeconds;
                                 btn_counter.SetUp(btn_counter_label + " (" + counter + ")", _overrideNormal_SpriteName, _overrideBlock_SpriteName, _overrideLight_SpriteName);
                                 // SetUp may reset the button state, so the button is blocked again
                                 // after each relabel until the countdown ends.
