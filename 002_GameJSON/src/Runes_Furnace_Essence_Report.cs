@@ -18,28 +18,27 @@ public class Runes_Furnace_Essence_Report
 	/// </summary>
 	public Runes_Furnace_Essence_Report(EssencePreview.Data info)
 	{
-		float num = 0f;
+		float bestRareRate = 0f;
 		for (int i = 0; i < info.rareRate.Length; i++)
 		{
 			// Ties pick the higher rarity; with all rates zero, starNum stays 0.
-			if (info.rareRate[i].rate > num || (info.rareRate[i].rate == num && info.rareRate[i].rare > starNum))
+			if (info.rareRate[i].rate > bestRareRate || (info.rareRate[i].rate == bestRareRate && info.rareRate[i].rare > starNum))
 			{
 				starNum = info.rareRate[i].rare;
-				num = info.rareRate[i].rate;
+				bestRareRate = info.rareRate[i].rate;
 			}
 		}
-		TypeRate[] array = new TypeRate[info.skillTypeRate.Length];
-		array = info.skillTypeRate.OrderByDescending((TypeRate rate) => rate.rate).ToArray();
-		typeId = new int[array.Length];
-		typePercent = new float[array.Length];
-		typeValue = new string[array.Length];
+		TypeRate[] sortedTypeRates = info.skillTypeRate.OrderByDescending((TypeRate rate) => rate.rate).ToArray();
+		typeId = new int[sortedTypeRates.Length];
+		typePercent = new float[sortedTypeRates.Length];
+		typeValue = new string[sortedTypeRates.Length];
 		// Slots past five keep default 0 or null values.
-		for (int j = 0; j < array.Length && j < 5; j++)
+		for (int j = 0; j < sortedTypeRates.Length && j < 5; j++)
 		{
-			typeId[j] = array[j].type;
-			typeValue[j] = array[j].value;
-			typePercent[j] = array[j].rate;
-			otherTypePercent -= array[j].rate;
+			typeId[j] = sortedTypeRates[j].type;
+			typeValue[j] = sortedTypeRates[j].value;
+			typePercent[j] = sortedTypeRates[j].rate;
+			otherTypePercent -= sortedTypeRates[j].rate;
 		}
 	}
 }
