@@ -46,14 +46,14 @@ public class IncreaseAttackWhenLowHP_StraightCurve_EA : NewEnemyAttribute
 		fieldEffect.transform.parent = RestoreGameplay.skillEffectDestoryWhenDeactivateT;
 		// Fraction of health lost, capped at 1 so an overhealed or odd state cannot push the
 		// effect past its full strength; 40% health gives 0.6.
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
 		// With 0.6 lost the speed argument is 0.15 + 0.7 * 0.6 = 0.57; the round-end update uses
 		// 0.85 instead of 0.7.
-		fieldAnimate.SetSpeedAndAlpha(0.15f + 0.7f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(0.15f + 0.7f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - hpLostFraction, size + 3.5f * hpLostFraction);
 	}
 
 	protected override void _DeActivate()
@@ -91,12 +91,12 @@ public class IncreaseAttackWhenLowHP_StraightCurve_EA : NewEnemyAttribute
 			DeActivate();
 			return;
 		}
-		float num = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-		if (num > 1f)
+		float hpLostFraction = 1f - _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
+		if (hpLostFraction > 1f)
 		{
-			num = 1f;
+			hpLostFraction = 1f;
 		}
-		fieldAnimate.SetSpeedAndAlpha(0.15f + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - num, size + 3.5f * num);
+		fieldAnimate.SetSpeedAndAlpha(0.15f + 0.85f * hpLostFraction, alphaPercent + 0.5078125f * hpLostFraction, rate + 3.3f * hpLostFraction, life - hpLostFraction, size + 3.5f * hpLostFraction);
 	}
 
 	private void AlterToPlayerDamageFunction(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
