@@ -78,10 +78,10 @@ public class Arena_SelfDefenseTeamSetting_View : Arena_ListPrefab_View
 		}
 		// A whole team returned by the multi picker replaces the temporary team after any
 		// single-slot change.
-		Card[] array = data.paramObject<Card[]>(ArenaManager.KEY_MANAGE_DEFENSE_TEAM);
-		if (array != null)
+		Card[] pickedTeam = data.paramObject<Card[]>(ArenaManager.KEY_MANAGE_DEFENSE_TEAM);
+		if (pickedTeam != null)
 		{
-			ArenaManager.GetInstance().SetSelfDefenseTeam(array);
+			ArenaManager.GetInstance().SetSelfDefenseTeam(pickedTeam);
 		}
 		this._viewData = data;
 		this._friends = this._viewData.paramObject<List<Helper>>("KEY_FRIENDS_LIST");
@@ -134,30 +134,30 @@ public class Arena_SelfDefenseTeamSetting_View : Arena_ListPrefab_View
 		View.ViewData viewData      = new View.ViewData();
 		// Passes a copy, so the picker cannot change the temporary team until its result comes
 		// back through Setup.
-		Card[] array                = new Card[ArenaManager.GetInstance().tempSelfDefenseTeam.Length];
+		Card[] teamCopy                = new Card[ArenaManager.GetInstance().tempSelfDefenseTeam.Length];
 		for (int i = 0; i < ArenaManager.GetInstance().tempSelfDefenseTeam.Length; i++)
 		{
-			array[i] = ArenaManager.GetInstance().tempSelfDefenseTeam[i];
+			teamCopy[i] = ArenaManager.GetInstance().tempSelfDefenseTeam[i];
 		}
-		viewData.setParamObject(ArenaManager.KEY_MANAGE_DEFENSE_TEAM, array);
+		viewData.setParamObject(ArenaManager.KEY_MANAGE_DEFENSE_TEAM, teamCopy);
 		ViewController.SwitchView(ViewIndex.ARENA_SELECT_MULTI_DEFENSE_TEAMMATE, viewData);
 	}
 
 	public void ConfirmButtonOnTapAction()
 	{
 		// The team is complete only when no slot has card id 0.
-		bool flag = true;
+		bool isTeamComplete = true;
 		for (int i = 0; i < ArenaManager.GetInstance().tempSelfDefenseTeam.Length; i++)
 		{
 			if (ArenaManager.GetInstance().tempSelfDefenseTeam[i].cardId == 0)
 			{
-				flag = false;
+				isTeamComplete = false;
 				break;
 			}
 		}
 		// Saving needs a complete team and the team-change cooldown to be over; the cooldown is
 		// checked first in the next branch so it takes priority over an incomplete team.
-		if (flag && Common.getTimeStamp() >= ArenaManager.GetInstance().selectedArenaFloor.teamChangeExpire)
+		if (isTeamComplete && Common.getTimeStamp() >= ArenaManager.GetInstance().selectedArenaFloor.teamChangeExpire)
 		{
 			DialogBuilder dialogBuilder = new DialogBuilder();
 			dialogBuilder.SetMessage(Locale.t("DIALOG_520"), 0f, 0f);
@@ -205,12 +205,12 @@ public class Arena_SelfDefenseTeamSetting_View : Arena_ListPrefab_View
 	public override void BackPressed()
 	{
 		AudioController.sfx.Play(TOS.SfxId.BACK_PRESS);
-		ViewIndex num = this._viewData.backViewIndex;
-		if ((int)num == 0)
+		ViewIndex backView = this._viewData.backViewIndex;
+		if ((int)backView == 0)
 		{
-			num = ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL;
+			backView = ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL;
 		}
-		ViewController.SwitchView(num, (Action)null, (View.ViewData)null);
+		ViewController.SwitchView(backView, (Action)null, (View.ViewData)null);
 		base.BackPressed();
 	}
 
