@@ -179,23 +179,23 @@ public class FixedComboSimple : NewEnemyAttribute
 		}
 		// Extra attacks equal the distance from the goal minus one, clamped first to the goal
 		// itself. Example: goal 3, combo 7: distance 4 clamps to 3, minus 1 gives 2 extra attacks.
-		int num = Mathf.Abs(_goalCombo - Puzzle.protectedData.comboTextDisplayNum);
-		if (num > _goalCombo)
+		int extraAttackCount = Mathf.Abs(_goalCombo - Puzzle.protectedData.comboTextDisplayNum);
+		if (extraAttackCount > _goalCombo)
 		{
-			num = _goalCombo;
+			extraAttackCount = _goalCombo;
 		}
-		num--;
+		extraAttackCount--;
 		// A limit of -1 means unlimited; otherwise the count is capped at the limit.
-		num = ((num <= _maxMultiAttackTime || _maxMultiAttackTime == -1) ? num : _maxMultiAttackTime);
-		if (enemyInstance == _enemyInstance && num > 0)
+		extraAttackCount = ((extraAttackCount <= _maxMultiAttackTime || _maxMultiAttackTime == -1) ? extraAttackCount : _maxMultiAttackTime);
+		if (enemyInstance == _enemyInstance && extraAttackCount > 0)
 		{
 			// Lengthens the enemy's attack window so the 0.2 s spaced extra attacks fit, e.g. 2
 			// extra attacks give 0.6 s.
-			if (additionalSeparateTime < 0.2f * (float)num)
+			if (additionalSeparateTime < 0.2f * extraAttackCount)
 			{
-				additionalSeparateTime = 0.2f * (float)(1 + num);
+				additionalSeparateTime = 0.2f * (1 + extraAttackCount);
 			}
-			CoroutineControl.instance.StartCoroutine(StartAdditionalEnemyAttack(num));
+			CoroutineControl.instance.StartCoroutine(StartAdditionalEnemyAttack(extraAttackCount));
 		}
 	}
 
