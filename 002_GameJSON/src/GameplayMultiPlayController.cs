@@ -52,23 +52,23 @@ public class GameplayMultiPlayController : FloorAttribute
 
     #region public functions
     /// <summary>
-    /// Averages only players who are online; with nobody online num is 0 and the float division
+    /// Averages only players who are online; with nobody online the count is 0 and the float division
     /// gives NaN.
     /// </summary>
     public float GetAverageProgres()
     {
         float average = 0f;
-        int num = 0;
+        int onlineCount = 0;
         for (int i = 0; i < _multiPlayerInstances.Length; i++)
         {
             if (_multiPlayerInstances[i].isOnline)
             {
-                num++;
+                onlineCount++;
                 average += _multiPlayerInstances[i].progress;
             }
         }
 
-        return average / num;
+        return average / onlineCount;
     }
     #endregion
 
