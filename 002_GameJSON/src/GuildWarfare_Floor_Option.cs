@@ -47,33 +47,33 @@ public class GuildWarfare_Floor_Option : ScrollMenuOption
 
         // Each faction shows "-" when it has no score, and its score in yellow when it holds the
         // floor.
-        var num = 0;
-        if (_content.floor.scoreList.TryGetValue(GuildWarfare_Floor.FloorCap.RED, out num))
+        var score = 0;
+        if (_content.floor.scoreList.TryGetValue(GuildWarfare_Floor.FloorCap.RED, out score))
         {
             if (_content.floor.captureStatus == GuildWarfare_Floor.FloorCap.RED)
-                redTxt.Text = Common.ColorText(num.ToString(), 255, 255, 50);
+                redTxt.Text = Common.ColorText(score.ToString(), 255, 255, 50);
             else
-                redTxt.Text = num.ToString();
+                redTxt.Text = score.ToString();
         }
         else
             redTxt.Text = "-";
 
-        if (_content.floor.scoreList.TryGetValue(GuildWarfare_Floor.FloorCap.BLUE, out num))
+        if (_content.floor.scoreList.TryGetValue(GuildWarfare_Floor.FloorCap.BLUE, out score))
         {
             if (_content.floor.captureStatus == GuildWarfare_Floor.FloorCap.BLUE)
-                blueTxt.Text = Common.ColorText(num.ToString(), 255, 255, 50);
+                blueTxt.Text = Common.ColorText(score.ToString(), 255, 255, 50);
             else
-                blueTxt.Text = num.ToString();
+                blueTxt.Text = score.ToString();
         }
         else
             blueTxt.Text = "-";
 
-        if (_content.floor.scoreList.TryGetValue(GuildWarfare_Floor.FloorCap.GREEN, out num))
+        if (_content.floor.scoreList.TryGetValue(GuildWarfare_Floor.FloorCap.GREEN, out score))
         {
             if (_content.floor.captureStatus == GuildWarfare_Floor.FloorCap.GREEN)
-                greenTxt.Text = Common.ColorText(num.ToString(), 255, 255, 50);
+                greenTxt.Text = Common.ColorText(score.ToString(), 255, 255, 50);
             else
-                greenTxt.Text = num.ToString();
+                greenTxt.Text = score.ToString();
         }
         else
             greenTxt.Text = "-";
