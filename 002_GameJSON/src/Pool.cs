@@ -25,16 +25,16 @@ public class Pool
 
         for (int i = 0; i < items.Length; i++)
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(_prefab);
+            GameObject itemObject = (GameObject)GameObject.Instantiate(_prefab);
             if (action != null)
             {
-                action(obj);
-                items[i] = obj.GetComponent<GPItem>();
+                action(itemObject);
+                items[i] = itemObject.GetComponent<GPItem>();
                 if (items[i] == null)
-                    items[i] = obj.AddComponent<GPItem>();
+                    items[i] = itemObject.AddComponent<GPItem>();
             }
             else
-                items[i] = obj.AddComponent<GPItem>();
+                items[i] = itemObject.AddComponent<GPItem>();
             items[i].InitForPool();
         }
     }
@@ -69,12 +69,12 @@ public class Pool
         }
         for (int i = items.Length; i < newPool.Length; i++)
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(_prefab);
+            GameObject itemObject = (GameObject)GameObject.Instantiate(_prefab);
             if (_action != null)
-                _action(obj);
-            newPool[i] = obj.GetComponent<GPItem>();
+                _action(itemObject);
+            newPool[i] = itemObject.GetComponent<GPItem>();
             if (newPool[i] == null)
-                newPool[i] = obj.AddComponent<GPItem>();
+                newPool[i] = itemObject.AddComponent<GPItem>();
             newPool[i].InitForPool();
         }
         items = newPool;
