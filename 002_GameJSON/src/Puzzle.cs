@@ -415,7 +415,7 @@ public class Puzzle : JO
 	/// </summary>
 	public static ChangeDropChanceObject ActivateChangeDropChanceSkill(VoidDelegateRefIntArrayInt activateDelegate, VoidDelegateRefIntArrayInt deactivateDelegate, int priority)
 	{
-		ChangeDropChanceObject obj = new ChangeDropChanceObject(activateDelegate, deactivateDelegate, priority);
+		ChangeDropChanceObject changeDropChance = new ChangeDropChanceObject(activateDelegate, deactivateDelegate, priority);
 		int insertAt = _changeDropChanceObjects.Count;
 		for (int i = 0; i < _changeDropChanceObjects.Count; i++)
 		{
@@ -425,7 +425,7 @@ public class Puzzle : JO
 				break;
 			}
 		}
-		_changeDropChanceObjects.Insert(insertAt, obj);
+		_changeDropChanceObjects.Insert(insertAt, changeDropChance);
 		int[][] table = DropChanceTable();
 		if (activateDelegate != null)
 		{
@@ -434,7 +434,7 @@ public class Puzzle : JO
 				activateDelegate(ref table[col], col);
 			}
 		}
-		return obj;
+		return changeDropChance;
 	}
 
 	public static void DeActivateChangeDropChanceSkill(ChangeDropChanceObject obj)
@@ -648,12 +648,12 @@ public class Puzzle : JO
 
 	public static void SkillChangeElement(OBDEZA.MIntArray indices, OBDEZA.MIntParam toElement, OBDEZA.MBoolParam toLv2, int amount = -1, int randType = 4, bool removeCounter = true, bool addRaceGemStatusImmediately = true, int raceChangeOnly = 0, bool isRandomGemColor = false)
 	{
-		int[] array = new int[indices == null ? 0 : indices.Length];
-		for (int i = 0; i < array.Length; i++)
+		int[] plainIndices = new int[indices == null ? 0 : indices.Length];
+		for (int i = 0; i < plainIndices.Length; i++)
 		{
-			array[i] = indices[i];
+			plainIndices[i] = indices[i];
 		}
-		SkillChangeElement(array, toElement == null ? -1 : toElement.Value, toLv2 != null && toLv2.Value, amount, randType, removeCounter, addRaceGemStatusImmediately, raceChangeOnly, isRandomGemColor);
+		SkillChangeElement(plainIndices, toElement == null ? -1 : toElement.Value, toLv2 != null && toLv2.Value, amount, randType, removeCounter, addRaceGemStatusImmediately, raceChangeOnly, isRandomGemColor);
 	}
 
 	public static void SkillChangeLV(int[] indices, int amount, int randType, int lv, bool updateAppearance = true)
