@@ -31,17 +31,16 @@ public class Runes_Furnace_Craft_Report
 			}
 		}
 		otherRarePercent -= highestRarePercent;
-		TypeRate[] array = new TypeRate[info.feverTypeRate.Length];
-		array = info.feverTypeRate.OrderByDescending((TypeRate rate) => rate.rate).ToArray();
-		typeId = new int[array.Length];
-		typePercent = new float[array.Length];
+		TypeRate[] sortedTypeRates = info.feverTypeRate.OrderByDescending((TypeRate rate) => rate.rate).ToArray();
+		typeId = new int[sortedTypeRates.Length];
+		typePercent = new float[sortedTypeRates.Length];
 		// Arrays keep full length but only three slots fill; the rest stay 0.
-		for (int j = 0; j < array.Length && j < 3; j++)
+		for (int j = 0; j < sortedTypeRates.Length && j < 3; j++)
 		{
-			typeId[j] = array[j].type;
-			typePercent[j] = array[j].rate;
+			typeId[j] = sortedTypeRates[j].type;
+			typePercent[j] = sortedTypeRates[j].rate;
 			// Top rates 40, 25, 15 leave 20.
-			otherTypePercent -= array[j].rate;
+			otherTypePercent -= sortedTypeRates[j].rate;
 		}
 	}
 }
