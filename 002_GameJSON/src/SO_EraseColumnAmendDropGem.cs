@@ -160,20 +160,20 @@ public class SO_EraseColumnAmendDropGem : SkillOutcome {
 	private void EventCalledBeforeNewGemMoveDownFunc() {
 		if(_isDuringFirstDetect) {
 			if(_isLv2) {
-				int num = 0;
-				for(int i = 0; i < Puzzle.protectedData.mustDropNumOfLv2.Length; i++){num += Puzzle.protectedData.mustDropNumOfLv2[i];}
+				int queuedDropCount = 0;
+				for(int i = 0; i < Puzzle.protectedData.mustDropNumOfLv2.Length; i++){queuedDropCount += Puzzle.protectedData.mustDropNumOfLv2[i];}
 				// Total forced drops are capped at max per column, e.g. 2 columns, 1 each, max 4
 				// and 7 already queued: 2+7 > 8, so only 8-7 = 1 is added.
-				if(_nOfDropGem * _columnIndices.Count + num > _maxNOfDropGem * _columnIndices.Count) {
-					Puzzle.protectedData.mustDropNumOfLv2[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - num);
+				if(_nOfDropGem * _columnIndices.Count + queuedDropCount > _maxNOfDropGem * _columnIndices.Count) {
+					Puzzle.protectedData.mustDropNumOfLv2[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - queuedDropCount);
 				} else {
 					Puzzle.protectedData.mustDropNumOfLv2[_toElement] += _columnIndices.Count * _nOfDropGem;
 				}
 			} else {
-				int num = 0;
-				for(int i = 0; i < Puzzle.protectedData.mustDropNumOfLv1.Length; i++){num += Puzzle.protectedData.mustDropNumOfLv1[i];}
-				if(_nOfDropGem * _columnIndices.Count + num > _maxNOfDropGem * _columnIndices.Count) {
-					Puzzle.protectedData.mustDropNumOfLv1[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - num);
+				int queuedDropCount = 0;
+				for(int i = 0; i < Puzzle.protectedData.mustDropNumOfLv1.Length; i++){queuedDropCount += Puzzle.protectedData.mustDropNumOfLv1[i];}
+				if(_nOfDropGem * _columnIndices.Count + queuedDropCount > _maxNOfDropGem * _columnIndices.Count) {
+					Puzzle.protectedData.mustDropNumOfLv1[_toElement] += Mathf.Max(0, _maxNOfDropGem * _columnIndices.Count - queuedDropCount);
 				} else {
 					Puzzle.protectedData.mustDropNumOfLv1[_toElement] += _columnIndices.Count * _nOfDropGem;
 				}
