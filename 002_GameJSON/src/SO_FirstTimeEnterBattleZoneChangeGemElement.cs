@@ -134,22 +134,22 @@ public partial class SO_FirstTimeEnterBattleZoneChangeGemElement : SkillOutcome
 	/// </summary>
 	int[] GetPuzzleGemIndex2()
 	{
-		var array = GetPuzzleGemIndex();
+		var gemIndices = GetPuzzleGemIndex();
 		int count = 0;
-		for(int i = 0; i < array.Length; i++)
+		for(int i = 0; i < gemIndices.Length; i++)
 		{
-			if(Puzzle.instance.puzzleGems[array[i]].cannotBeChangedBySkill.isTrue)
+			if(Puzzle.instance.puzzleGems[gemIndices[i]].cannotBeChangedBySkill.isTrue)
 			{
 				count++;
 			}
 		}
-		int[] newArray = new int[array.Length - count];
+		int[] newArray = new int[gemIndices.Length - count];
 		count = 0;
-		for(int i = 0; i < array.Length; i++)
+		for(int i = 0; i < gemIndices.Length; i++)
 		{
-			if(Puzzle.instance.puzzleGems[array[i]].cannotBeChangedBySkill.isFalse)
+			if(Puzzle.instance.puzzleGems[gemIndices[i]].cannotBeChangedBySkill.isFalse)
 			{
-				newArray[count++] = array[i];
+				newArray[count++] = gemIndices[i];
 			}
 		}
 		return newArray;
