@@ -130,8 +130,8 @@ public class TapCard_OptionPart_HxH : TapCard_OptionPart
 			"easetype", iTween.EaseType.easeInSine,
 			"onupdate", new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal;
-				water_GO.transform.localScale = Vector3.one * num;
+				float scale = (float)newVal;
+				water_GO.transform.localScale = Vector3.one * scale;
 			}),
 			"oncomplete", new Action<object>(delegate
 			{
@@ -148,8 +148,8 @@ public class TapCard_OptionPart_HxH : TapCard_OptionPart
 			"easetype", iTween.EaseType.easeInSine,
 			"onupdate", new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal;
-				water_Sprite.color = new Color(1f, 1f, 1f, num);
+				float alpha = (float)newVal;
+				water_Sprite.color = new Color(1f, 1f, 1f, alpha);
 			})
 		}));
 	}
@@ -166,8 +166,8 @@ public class TapCard_OptionPart_HxH : TapCard_OptionPart
 			"looptype", iTween.LoopType.pingPong,
 			"onupdate", new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal;
-				leaf_GO.transform.localRotation = new Quaternion(num, 0f, 0f, leaf_GO.transform.localRotation.w);
+				float tiltX = (float)newVal;
+				leaf_GO.transform.localRotation = new Quaternion(tiltX, 0f, 0f, leaf_GO.transform.localRotation.w);
 			})
 		}));
 		// Delayed by one pulse time so the return tilt follows the outward one; its oncomplete
@@ -182,8 +182,8 @@ public class TapCard_OptionPart_HxH : TapCard_OptionPart
 			"looptype", iTween.LoopType.pingPong,
 			"onupdate", new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal;
-				leaf_GO.transform.localRotation = new Quaternion(num, 0f, 0f, leaf_GO.transform.localRotation.w);
+				float tiltX = (float)newVal;
+				leaf_GO.transform.localRotation = new Quaternion(tiltX, 0f, 0f, leaf_GO.transform.localRotation.w);
 			}),
 			"oncomplete", new Action<object>(delegate
 			{
@@ -205,8 +205,8 @@ public class TapCard_OptionPart_HxH : TapCard_OptionPart
 			"looptype", iTween.LoopType.pingPong,
 			"onupdate", new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal;
-				effect_EmitterGlow.color = new Color(1f, 1f, 1f, num);
+				float alpha = (float)newVal;
+				effect_EmitterGlow.color = new Color(1f, 1f, 1f, alpha);
 			})
 		}));
 	}
