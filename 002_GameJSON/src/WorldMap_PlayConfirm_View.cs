@@ -445,8 +445,8 @@ public class WorldMap_PlayConfirm_View : View, TOSProfiler.IProfilingDelegate
             if (_currentTeam != null)
             {
                 //判斷是否為最後一隻隊員
-                bool flag = ((_currentTeam.cards[index] != null) && (_currentTeam.count < 2)) ? true : false;
-                viewData.setParamObject("KEY_LAST_OF_TEAM", flag);
+                bool isLastOfTeam = (_currentTeam.cards[index] != null) && (_currentTeam.count < 2);
+                viewData.setParamObject("KEY_LAST_OF_TEAM", isLastOfTeam);
             }
             ViewController.SwitchView(ViewIndex.TEAM_SELECTION_SINGLE, viewData);
         }
