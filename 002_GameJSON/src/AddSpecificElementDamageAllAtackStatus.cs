@@ -112,7 +112,7 @@ public class AddSpecificElementDamageAllAtackStatus : PlayerStatus
 
     private void PerformPlayerAttackFunc()
     {
-        bool flag = false;
+        bool anyBoosted = false;
         for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
         {
             // The 0.1 threshold skips monsters that are not attacking this turn.
@@ -121,10 +121,10 @@ public class AddSpecificElementDamageAllAtackStatus : PlayerStatus
                 // Multiplier, not additive: 2.0 turns 500 aim power into 1000.
                 Labyrinth.LevelPlayerMonster[i].mData.mAimPower *= _damagePercent;
                 Labyrinth.LevelPlayerMonster[i].JumpDigital();
-                flag = true;
+                anyBoosted = true;
             }
         }
-        if (flag)
+        if (anyBoosted)
         {
             AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_multiplyDamage), true, false);
             Labyrinth.delayPlayerAttack = true;
@@ -143,10 +143,9 @@ public class AddSpecificElementDamageAllAtackStatus : PlayerStatus
         saveArray[saveArrayCounter++] = turnLeft;
         saveArray[saveArrayCounter++] = id;
         saveArray[saveArrayCounter++] = _element.Length;
-        int[] array = _element;
-        foreach (int num in array)
+        foreach (int element in _element)
         {
-            saveArray[saveArrayCounter++] = num;
+            saveArray[saveArrayCounter++] = element;
         }
         // Must stay the reverse of the saveArray constructor field order.
         saveArray[saveArrayCounter++] = (int)(_damagePercent * 100f);
