@@ -10,8 +10,8 @@ public class CoopModeController: MonoBehaviour {
 			if(_instance==null){
 				// The controller is created on first access from the prefab in Resources. After
 				// Destory clears _instance, the next access builds a fresh one.
-				GameObject obj = Instantiate(Resources.Load("Prefabs/CoopMode/CoopModeController"),Vector3.zero,Quaternion.Euler(Vector3.zero)) as GameObject;
-				_instance = obj.GetComponent<CoopModeController>();
+				GameObject controllerObject = Instantiate(Resources.Load("Prefabs/CoopMode/CoopModeController"),Vector3.zero,Quaternion.Euler(Vector3.zero)) as GameObject;
+				_instance = controllerObject.GetComponent<CoopModeController>();
 			}
 			return _instance;
 		}
@@ -133,8 +133,8 @@ public class CoopModeController: MonoBehaviour {
         break;
     }
 		for (int i = 0; i < comboTextList.Length; i++) {
-      GameObject obj = Object.Instantiate(comboText_Prefab);
-      ComboText comboText = obj.GetComponent<ComboText>();
+      GameObject comboTextObject = Object.Instantiate(comboText_Prefab);
+      ComboText comboText = comboTextObject.GetComponent<ComboText>();
       comboText.transform.parent = comboDisplayContainer;
       comboText.transform.localPosition = posList[i].localPosition;
       comboText.transform.localScale = new Vector3(0.004f,0.004f,1);
