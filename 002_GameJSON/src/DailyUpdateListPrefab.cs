@@ -115,16 +115,16 @@ public class DailyUpdateListPrefab : iMonoBehaviour
         //item show count
         for (int i = 0; i < _adapter.Count; i++)
         {
-            GameObject obj = Instantiate(previewPrefab) as GameObject;
+            GameObject itemObject = Instantiate(previewPrefab) as GameObject;
 
-            obj.transform.parent = itemsContainer.transform;
+            itemObject.transform.parent = itemsContainer.transform;
             // Items stack downward; each starts at the sum of the collider heights above it, e.g.
             // heights 100 and 120 put the third item at y = -220.
-            obj.transform.localPosition = new Vector3(0f, -h, 0f);
+            itemObject.transform.localPosition = new Vector3(0f, -h, 0f);
 
-            _itemList.Add(obj);
+            _itemList.Add(itemObject);
 
-            float height = _SetupItem(obj, i);
+            float height = _SetupItem(itemObject, i);
 
             h += height;
 
@@ -237,11 +237,11 @@ public class DailyUpdateListPrefab : iMonoBehaviour
 
         for (int i = 0; i < _itemList.Count; i++)
         {
-            GameObject obj = _itemList[i];
+            GameObject itemObject = _itemList[i];
 
-            obj.transform.localPosition = new Vector3(0f, -h, 0f);
+            itemObject.transform.localPosition = new Vector3(0f, -h, 0f);
 
-            float height = _GetItemHeight(obj);
+            float height = _GetItemHeight(itemObject);
 
             h += height;
         }
