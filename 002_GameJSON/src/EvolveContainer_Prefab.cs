@@ -274,9 +274,9 @@ public class EvolveContainer_Prefab : ContainerObject
 				// The same ingredient listed again takes one more unit out of a shared running
 				// stock. With 2 held, the first row sees 2, the second sees 1 and the third sees
 				// 0, so only rows with stock above 0 count as met.
-				if(ingredientInStock.Exists( (Ingredient obj) => {return obj.MonsterId == tempIngredient.MonsterId;} ))
+				if(ingredientInStock.Exists( (Ingredient stocked) => {return stocked.MonsterId == tempIngredient.MonsterId;} ))
 				{
-					ingredientStockIndex = ingredientInStock.FindIndex( (Ingredient obj) => {return obj.MonsterId == tempIngredient.MonsterId;} );
+					ingredientStockIndex = ingredientInStock.FindIndex( (Ingredient stocked) => {return stocked.MonsterId == tempIngredient.MonsterId;} );
 					ingredientInStock[ingredientStockIndex].Quantity -= 1;
 					tempIngredient = ingredientInStock[ingredientStockIndex];
 				}
