@@ -76,20 +76,20 @@ public class ExtraAttackAS : PlayerStatusActiveSkill
 
 	public override void Activate(PlayerMonsterInstance playerMonster)
 	{
-		int num = this._frequency;
+		int frequency = this._frequency;
 		if (this._powerType == 1)
 		{
 			// With power type 1 the count is one more than the number of monsters with a ready
 			// skill. For example, 2 ready monsters give 3 attacks.
-			num = this.GetNumActiveSkillReadyPlayer() + 1;
+			frequency = this.GetNumActiveSkillReadyPlayer() + 1;
 		}
 		else if (this._maxFrequency != -1)
 		{
 			// The upper bound is exclusive, hence +1, so _maxFrequency itself can be rolled.
-			num = RandLib.Range(this._frequency, this._maxFrequency + 1);
+			frequency = RandLib.Range(this._frequency, this._maxFrequency + 1);
 		}
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useBasicActiveSkill), true, false);
-		SkillInstance.lab.AddStatus(new ExtraAttackStatus(playerMonster, this._iconIndex, this._numOfTurn, num, this._id, this._elements, this._races, this._myselfOnly, this._skillOutcome, this._isForceExtraFullAttack, this._powerType, this._grouping, this._skillCondition), true);
+		SkillInstance.lab.AddStatus(new ExtraAttackStatus(playerMonster, this._iconIndex, this._numOfTurn, frequency, this._id, this._elements, this._races, this._myselfOnly, this._skillOutcome, this._isForceExtraFullAttack, this._powerType, this._grouping, this._skillCondition), true);
 	}
 
 	public readonly SkillOutcome _skillOutcome;
@@ -104,19 +104,19 @@ public class ExtraAttackAS : PlayerStatusActiveSkill
 	/// </summary>
 	private int GetNumActiveSkillReadyPlayer()
 	{
-		int num = 0;
+		int readyMonsterCount = 0;
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			for (int j = 0; j < Labyrinth.LevelPlayerMonster[i].overrideActiveSkills.Length; j++)
 			{
 				if (Labyrinth.LevelPlayerMonster[i].mData.overrideActiveSkillCD[j] == 0)
 				{
-					num++;
+					readyMonsterCount++;
 					break;
 				}
 			}
 		}
-		return num;
+		return readyMonsterCount;
 	}
 
 	private OBDEZA.MIntParam _e_maxFrequency = new OBDEZA.MIntParam();
