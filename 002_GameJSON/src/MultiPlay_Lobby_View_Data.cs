@@ -85,7 +85,7 @@ public class MultiPlay_Lobby_View_Data
 	public void UpdateCoopTeam(int playerIndex = -1)
 	{
 		Team team = _currentTeam;
-		int[] array;
+		int[] slotOwners;
 		// Each of the six co-op slots is owned by a seat (actor id): with 2 players seats 1 and 2
 		// own three slots each; with 3 players each seat owns two. Any other maxPlayers uses the
 		// 2-player layout.
@@ -93,10 +93,10 @@ public class MultiPlay_Lobby_View_Data
 		{
 		case 2:
 		default:
-			array = new int[6] { 1, 1, 1, 2, 2, 2 };
+			slotOwners = new int[6] { 1, 1, 1, 2, 2, 2 };
 			break;
 		case 3:
-			array = new int[6] { 1, 1, 2, 2, 3, 3 };
+			slotOwners = new int[6] { 1, 1, 2, 2, 3, 3 };
 			break;
 		}
 		for (int i = 0; i < GetCurrentRoom().coopTeam.cards.Count; i++)
@@ -104,7 +104,7 @@ public class MultiPlay_Lobby_View_Data
 			// With no index, copy every slot not owned by this client so local picks are kept;
 			// with an index, copy only that seat's slots. Assumes the room team has at most six
 			// cards.
-			if ((playerIndex == -1 && GetSelf().actorId != array[i]) || (playerIndex != -1 && playerIndex == array[i]))
+			if ((playerIndex == -1 && GetSelf().actorId != slotOwners[i]) || (playerIndex != -1 && playerIndex == slotOwners[i]))
 			{
 				team.cards[i] = GetCurrentRoom().coopTeam.cards[i];
 			}
@@ -114,20 +114,20 @@ public class MultiPlay_Lobby_View_Data
 
 	public void UpdateCoopHelper(int playerIndex = -1)
 	{
-		int[] array;
+		int[] slotOwners;
 		switch (GetCurrentRoom().maxPlayers)
 		{
 		case 2:
 		default:
-			array = new int[6] { 1, 1, 1, 2, 2, 2 };
+			slotOwners = new int[6] { 1, 1, 1, 2, 2, 2 };
 			break;
 		case 3:
-			array = new int[6] { 1, 1, 2, 2, 3, 3 };
+			slotOwners = new int[6] { 1, 1, 2, 2, 3, 3 };
 			break;
 		}
 		// The helper belongs to whichever seat owns the last slot, so it is synced under the same
 		// ownership rule as slot 5.
-		if ((playerIndex == -1 && GetSelf().actorId != array[5]) || (playerIndex != -1 && playerIndex == array[5]))
+		if ((playerIndex == -1 && GetSelf().actorId != slotOwners[5]) || (playerIndex != -1 && playerIndex == slotOwners[5]))
 		{
 			_helper = GetCurrentRoom().coopHelper;
 		}
