@@ -680,10 +680,10 @@ public class PopUpDialog : MonoBehaviour
 
         // Top prefabs are scaled by multiplier here, and again when they are placed in
         // _Relocation.
-        foreach (GameObject obj in db.TopPrefabs)
+        foreach (GameObject topPrefab in db.TopPrefabs)
         {
-            obj.transform.localScale = new Vector3(0.85f, 0.85f, 1f) * PopUpDialog.multiplier;
-            topObjs.Add(obj);
+            topPrefab.transform.localScale = new Vector3(0.85f, 0.85f, 1f) * PopUpDialog.multiplier;
+            topObjs.Add(topPrefab);
         }
 
         if (db.Message != null)
@@ -943,10 +943,10 @@ public class PopUpDialog : MonoBehaviour
             }
         }
         
-        foreach (GameObject obj in db.Prefabs)
+        foreach (GameObject prefab in db.Prefabs)
         {
-            obj.transform.localScale = new Vector3(0.85f, 0.85f, 1f);
-            objs.Add(obj);
+            prefab.transform.localScale = new Vector3(0.85f, 0.85f, 1f);
+            objs.Add(prefab);
         }
 
         foreach (LinearSubView subView in db.LinearPrefabs)
