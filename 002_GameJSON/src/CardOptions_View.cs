@@ -1203,10 +1203,10 @@ public class CardOptions_View : MonoBehaviour, OBDEZA.IMNotificationObserver
 		if (notificationID == OBDEZA.MNotificationIndex.AVG_CARD_INFO)
 		{
 			// cardId must be a boxed int, or this cast throws InvalidCastException.
-			int num = (int)cardId;
+			int notifiedCardId = (int)cardId;
 			// Reacts only when the notification is for the card currently shown. Each link is
 			// checked because the icon may not be set up yet.
-			if ((bool)_cardIcon && (bool)_cardIcon.cardIcon && _cardIcon.cardIcon.card != null && _cardIcon.cardIcon.card.cardId == num)
+			if ((bool)_cardIcon && (bool)_cardIcon.cardIcon && _cardIcon.cardIcon.card != null && _cardIcon.cardIcon.card.cardId == notifiedCardId)
 			{
 				_cardIcon.cardIcon.Init(_cardIcon.cardIcon.card, -1, false);
 				// Reassigning _card re-runs the setter, refreshing the basic info overlay and the
