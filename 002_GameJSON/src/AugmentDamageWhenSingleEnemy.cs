@@ -79,7 +79,7 @@ public class AugmentDamageWhenSingleEnemy : PassiveSkill2
 
 	private void PerformPlayerAttackFunc()
 	{
-		bool flag = false;
+		bool damageAugmented = false;
 		// A true condition swaps in the override multiplier for this attack.
 		float multiplePercent = _sc.IsValid() ? _overrideValueIfConditionTrue : _damagePercent;
 		
@@ -102,12 +102,12 @@ public class AugmentDamageWhenSingleEnemy : PassiveSkill2
 					
 					Labyrinth.LevelPlayerMonster[i].mData.mAimPower *= multiplePercent;
 					Labyrinth.LevelPlayerMonster[i].JumpDigital();
-					flag = true;
+					damageAugmented = true;
 				}
 			}
 		}
 
-		if (flag)
+		if (damageAugmented)
 		{
 			AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_multiplyDamage));
 			Labyrinth.delayPlayerAttack = true;
