@@ -856,9 +856,9 @@ public partial class Stage
 				{
 					if(Game.runtimeData != null && Game.runtimeData.eventStageLists != null)
 					{
-						foreach(GameJSON.EventStage obj in Game.runtimeData.eventStageLists)
+						foreach(GameJSON.EventStage eventStage in Game.runtimeData.eventStageLists)
 						{
-							if(obj.stageId == stageId)
+							if(eventStage.stageId == stageId)
 							{
 								return ! Common.timeWithinPeriod(startTime, endTime, Common.UtcNow);
 							}
