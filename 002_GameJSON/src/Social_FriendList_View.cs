@@ -117,14 +117,14 @@ public class Social_FriendList_View : ListView
 		this.listPrefab.Setup(this.adapter, ResourcesManager.PrefabLoader.ID.ScrollMenuOptionFriend_Prefab, Social_FriendList_View._storedPosition, false, ScrollAlign.LEFT, 35f, true);
 		// Social-network friends that are not yet regular friends; they are counted apart from the
 		// friend slots.
-		IEnumerable<Helper> source = 
+		IEnumerable<Helper> fbFriends = 
 			from fd in this._friends
 			where fd.isFbFd > 0 && !fd.isFriend
 			select fd;
-		int num = source.Count<Helper>();
+		int fbFriendCount = fbFriends.Count<Helper>();
         // Example: 30 friends of which 5 are such entries give "5" and "25 / capacity"; otherwise
         // all 30 count as "30 / capacity".
-        if (num > 0 && Game.runtimeData.registrationType == "facebook")
+        if (fbFriendCount > 0 && Game.runtimeData.registrationType == "facebook")
         {
             // The null checks keep re-entry from loading a second copy of these prefabs.
             if (this._titleSize2 == null)
@@ -136,7 +136,7 @@ public class Social_FriendList_View : ListView
 				this.fbfd_go = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/" + ResourcesManager.PrefabLoader.ID.SoulIcon_Prefab.ToString())) as GameObject);
 			}
 
-            this._titleSize2.Setup(num.ToString(), (this._friends.Count - num).ToString() + " / " + Game.runtimeData.user.friendsCapacity, "FB_friend_num", "friendslot", false, false);
+            this._titleSize2.Setup(fbFriendCount.ToString(), (this._friends.Count - fbFriendCount).ToString() + " / " + Game.runtimeData.user.friendsCapacity, "FB_friend_num", "friendslot", false, false);
 		}
 		else
 		{
