@@ -127,10 +127,10 @@ public class ScrollMenuOptionArenaPlayer : ScrollMenuOption
 		{
 			name_TC.Text = content.arenaRankingUserDetail.name;
 			_SetIcon(content.arenaRankingUserDetail.icon, content.sortType);
-			int num = 0;
+			int shownRank = 0;
 			// GetRank picks rank when true and playerRank when false. It defaults to true.
-			num = ((!content.GetRank) ? content.arenaRankingUserDetail.playerRank : content.arenaRankingUserDetail.rank);
-			leftText_TC.Text = ((num != 0) ? ((num <= 100000) ? num.ToString("D5") : "100000+") : "-----");
+			shownRank = ((!content.GetRank) ? content.arenaRankingUserDetail.playerRank : content.arenaRankingUserDetail.rank);
+			leftText_TC.Text = ((shownRank != 0) ? ((shownRank <= 100000) ? shownRank.ToString("D5") : "100000+") : "-----");
 			leftText_TC.SetColorText(ArenaManager.arenaYellowColor);
 			rightTextLabel_TC.Text = Locale.t("LABEL_1221");
 			rightTextLabel_TC.SetColorText(ArenaManager.arenaYellowColor);
