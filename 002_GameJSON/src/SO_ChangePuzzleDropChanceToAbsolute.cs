@@ -66,8 +66,8 @@ public class SO_ChangePuzzleDropChanceToAbsolute : SkillOutcome
 			int newCounter = 0;
 			for (int i = 0; i < _elementArray.Length; i++)
 			{
-				int num = _chanceArray[i] / GCD * multiplyBy;
-				for (int j = 0; j < num; j ++)
+				int elementBeads = _chanceArray[i] / GCD * multiplyBy;
+				for (int j = 0; j < elementBeads; j ++)
 					newElementChance[newCounter ++] = _elementArray[i];
 			}
 
