@@ -144,9 +144,9 @@ namespace ResourcesManager
 
             public static string[] GetAllBundleNames()
             {
-                string[] array = new string[localBundleHash.Count];
-                localBundleHash.Keys.CopyTo(array, 0);
-                return array;
+                string[] bundleNames = new string[localBundleHash.Count];
+                localBundleHash.Keys.CopyTo(bundleNames, 0);
+                return bundleNames;
             }
 
             public static string GetBundleHash(string encryptedName, bool forceCalculation = false)
