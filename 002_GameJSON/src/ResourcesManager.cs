@@ -131,9 +131,9 @@ public class Boot_Prefab_PrintTexture : MonoBehaviour
 		// Unloads unused assets first so the list shows mainly textures still referenced.
 		Resources.UnloadUnusedAssets();
 		List<TextureInfo> list = new List<TextureInfo>();
-		UnityEngine.Object[] array = Resources.FindObjectsOfTypeAll(typeof(Texture));
+		UnityEngine.Object[] allTextures = Resources.FindObjectsOfTypeAll(typeof(Texture));
 		Texture texture = null;
-		foreach (UnityEngine.Object element in array)
+		foreach (UnityEngine.Object element in allTextures)
 		{
 			texture = (Texture)element;
 			// Only textures larger than 32 pixels in both dimensions are listed; small icons are
