@@ -104,7 +104,7 @@ public class OnlyLv2CanDamage : NewEnemyAttribute {
 			return;
 		}
 		// Keeps the pre-cap value so type 1 can heal back the full amount that was blocked.
-		float num = oldDamage;
+		float uncappedDamage = oldDamage;
 		if (!_useDiablo)
 		{
 			if (enemyInstance == _enemyInstance)
@@ -152,7 +152,7 @@ public class OnlyLv2CanDamage : NewEnemyAttribute {
 						oldDamage = (damage = 0f);
 						if (!isTesting)
 						{
-							_healEnemyHP = ArrayLib.Add(_healEnemyHP, num);
+							_healEnemyHP = ArrayLib.Add(_healEnemyHP, uncappedDamage);
 						}
 					}
 				}
