@@ -213,15 +213,15 @@ public class OfflineMode_Main_View : View
 
 	public void ShowWaitingDialog()
 	{
-		int num = GuildWarController.GetInstance().GetUserProfile().lastRefreshListTime + GuildWarController.GetInstance().GetGameSetting().waitingTimeForRefresh - Common.getTimeStamp();
-		if (num > 0)
+		int secondsUntilRefresh = GuildWarController.GetInstance().GetUserProfile().lastRefreshListTime + GuildWarController.GetInstance().GetGameSetting().waitingTimeForRefresh - Common.getTimeStamp();
+		if (secondsUntilRefresh > 0)
 		{
 			DialogBuilder dialogBuilder = new DialogBuilder();
 			dialogBuilder.SetMessage(Locale.t("LABEL_784"), 0f, 0f);
 			dialogBuilder.AddLoadingImage();
 			waitingDialog = dialogBuilder.Show();
 			CancelInvoke("GetGuildWarMissionList");
-			Invoke("GetGuildWarMissionList", (float)num);
+			Invoke("GetGuildWarMissionList", (float)secondsUntilRefresh);
 		}
 		else
 		{
