@@ -73,8 +73,7 @@ public class MultiActiveSkill : MultiActiveSkillParent
 		{
 			SetRuntimeInfoType((SkillInstance.RuntimeInfoType)infoType);
 		}
-		ActiveSkill[] array = activeSkillArray;
-		foreach (ActiveSkill activeSkill in array)
+		foreach (ActiveSkill activeSkill in activeSkillArray)
 		{
 			if (activeSkill.cannotBeBlocked)
 			{
