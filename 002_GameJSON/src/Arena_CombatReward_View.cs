@@ -535,7 +535,7 @@ public class Arena_CombatReward_View : Arena_ListPrefab_View
 		foreach (var d in ArenaManager.GetInstance().arenaMerchant)
 		{
 			d.merchantType = Merchandise.MerchantType.ARENA;
-			adapter.Add((object) d);	
+			adapter.Add(d);	
 		}
 	}
 }
