@@ -212,12 +212,12 @@ public class MerchandiseGiftPackDialog : iMonoBehaviour
 
     private void _CheckScrolling(float restoredPosition)
     {
-        bool flag = false;
+        bool needsScrolling = false;
         // Last row's top minus one row height gives its bottom. Rows sit at zero or below, so this
         // is normally below the positive container height and the scrolling branch is taken.
         if ((this.listOfMerchandiseDialogItem[this.listOfMerchandiseDialogItem.Count - 1].transform.localPosition.y - this._heightOfItem) < this.scrollContainerHeight)
         {
-            flag = true;
+            needsScrolling = true;
         }
 
         // Total content height is the row height times the row count, matching the stacking in
@@ -225,7 +225,7 @@ public class MerchandiseGiftPackDialog : iMonoBehaviour
         this._iScroll = new iScroll(this.itemContainer, this._heightOfItem * this.listOfMerchandiseDialogItem.Count, this.scrollContainerHeight, delegate {
         }, null);
         this.itemContainer.transform.localPosition = new Vector3(this.itemContainer.transform.localPosition.x, restoredPosition, this.itemContainer.transform.localPosition.z);
-        if (!flag)
+        if (!needsScrolling)
         {
             // With no scrolling needed the scroller is dropped, so Update and the finger handlers
             // do nothing.
@@ -249,10 +249,10 @@ public class MerchandiseGiftPackDialog : iMonoBehaviour
     private void _SetObjectColliderPosition(GameObject go, Rect rect, float z)
     {
         go.transform.localPosition = new Vector3(rect.x, rect.y, z);
-        BoxCollider component = go.GetComponent<BoxCollider>();
-        component.size = new Vector3(rect.width, rect.height, 0f);
+        BoxCollider boxCollider = go.GetComponent<BoxCollider>();
+        boxCollider.size = new Vector3(rect.width, rect.height, 0f);
         // Collider hangs downward from the object's origin, because the rect y is the top edge.
-        component.center = new Vector3(0f, rect.height / -2f, 0f);
+        boxCollider.center = new Vector3(0f, rect.height / -2f, 0f);
     }
 
     public bool IsMoving()
