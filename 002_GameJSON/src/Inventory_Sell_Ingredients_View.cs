@@ -221,8 +221,8 @@ public partial class Inventory_Sell_Ingredients_View : Inventory_Ingredient_Sele
     {
         DialogBuilder dialog = new DialogBuilder(); 
         // Counts used slots, so a stack that fills three slots counts as three.
-        int num = Game.runtimeData.selectionGridView.selectedIds.Where(id => id > 0).ToList().Count;
-        dialog.SetTitle(Locale.t("LABEL_830", "@num", num)); 
+        int usedSlotCount = Game.runtimeData.selectionGridView.selectedIds.Where(id => id > 0).ToList().Count;
+        dialog.SetTitle(Locale.t("LABEL_830", "@num", usedSlotCount)); 
          bool shouldWarnUser = false;
 
         List<Card> cards = new List<Card>();
