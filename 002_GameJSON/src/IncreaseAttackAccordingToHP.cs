@@ -72,7 +72,7 @@ public class IncreaseAttackAccordingToHP : PassiveSkill2
 	{
 		if (PlayerData.mCurrentHP <= PlayerData.mMaxHP * _belowHPPercent)
 		{
-			bool flag = false;
+			bool anyBoosted = false;
 			for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 			{
 				// Only monsters with meaningful aim power (over 0.1) are boosted.
@@ -80,11 +80,11 @@ public class IncreaseAttackAccordingToHP : PassiveSkill2
 				{
 					Labyrinth.LevelPlayerMonster[i].mData.mAimPower *= _damagePercent;
 					Labyrinth.LevelPlayerMonster[i].JumpDigital();
-					flag = true;
+					anyBoosted = true;
 				}
 			}
 
-			if (flag)
+			if (anyBoosted)
 			{
 				AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_multiplyDamage));
 				// Player attacks are delayed so the number jump plays first.
