@@ -235,7 +235,6 @@ public class Guild_GoldStore_Helper_View : Inventory_BaseGrid_View
 
     private string ToString_NumOfGuildRentedHelper()
     {
-        string str = Game.runtimeData.user.guild.rentHelperCount.ToString() + "/" + Game.runtimeData.user.guild.rentHelperMax.ToString();
-        return str;
+        return Game.runtimeData.user.guild.rentHelperCount.ToString() + "/" + Game.runtimeData.user.guild.rentHelperMax.ToString();
     }
 }
