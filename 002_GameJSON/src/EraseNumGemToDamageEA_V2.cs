@@ -97,10 +97,10 @@ public class EraseNumGemToDamageEA_V2 : NewEnemyAttribute
         {
             defenceMC.Display(3);
             _effectTextNumber.gameObject.SetActive(true);
-            Int32 num = _requireNum - _erasedGemNum;
-            _effectTextNumber.text = num == 0 ? string.Empty : string.Empty + num;
+            Int32 remainingGemCount = _requireNum - _erasedGemNum;
+            _effectTextNumber.text = remainingGemCount == 0 ? string.Empty : string.Empty + remainingGemCount;
             // A negative remainder means too many gems were cleared, and it is shown in red.
-            if (num < 0)
+            if (remainingGemCount < 0)
             {
                 _effectTextNumber.color = Color.red;
             }
