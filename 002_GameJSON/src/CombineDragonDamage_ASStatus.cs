@@ -34,19 +34,19 @@ public class CombineDragonDamage_ASStatus : PlayerStatus
 
 	private void ActivateAttackDelegate()
 	{
-		float num = 0f;
+		float dragonAttackTotal = 0f;
 		addedDamage = new float[Labyrinth.LevelPlayerMonster.Count];
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			if (Labyrinth.LevelPlayerMonster[i].mData.IsRace(4))
 			{
-				num += Labyrinth.LevelPlayerMonster[i].mData.mAttack;
+				dragonAttackTotal += Labyrinth.LevelPlayerMonster[i].mData.mAttack;
 				addedDamage[i] = (0f - Labyrinth.LevelPlayerMonster[i].mData.mAttack) / 2f;
 			}
 		}
 		// Overwrites the halving entry at the owner's index. The owner ends at the pooled total,
 		// e.g. dragons with attack 100 and 60 and owner 100 give 160 - 100 = +60.
-		addedDamage[_playerMonsterInstance.arrayIndex] = num - _playerMonsterInstance.mData.mAttack;
+		addedDamage[_playerMonsterInstance.arrayIndex] = dragonAttackTotal - _playerMonsterInstance.mData.mAttack;
 		for (int j = 0; j < Labyrinth.LevelPlayerMonster.Count; j++)
 		{
 			Labyrinth.LevelPlayerMonster[j].mData.mAttackManager.Add(addedDamage[j], this);
