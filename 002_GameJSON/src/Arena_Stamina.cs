@@ -43,7 +43,7 @@ public class Arena_Stamina : iMonoBehaviour
 	{
 		// Offset by one width so the first += puts crystal 0 at 40; with width 20 crystals sit at
 		// 40, 60, 80 and so on.
-		float num = 40f - width;
+		float crystalX = 40f - width;
 		for (int i = 0; i < this.stams.Length; i++)
 		{
 			if (this.stams[i] == null)
@@ -51,7 +51,7 @@ public class Arena_Stamina : iMonoBehaviour
 				this.stams[i] = ResourcesManager.PrefabLoader.Load<EnergyCrystal>(ResourcesManager.PrefabLoader.ID.Arena_ChallengeTimesCrystal_Prefab, this.transform);
 			}
 			this.stams[i].transform.localScale = UnityEngine.Vector3.one;
-			this.stams[i].transform.localPosition = new Vector3(num += width, 5f, 0f);
+			this.stams[i].transform.localPosition = new Vector3(crystalX += width, 5f, 0f);
 		}
 		this.UpdateStamina();
 	}
