@@ -75,7 +75,7 @@ public class AddSpecificElementDamage : PassiveSkill2
 	
 	private void PerformPlayerAttackFunc()
 	{
-		bool flag = false;
+		bool anyBoosted = false;
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			// Monsters with aim power of 0.1 or less are skipped.
@@ -91,11 +91,11 @@ public class AddSpecificElementDamage : PassiveSkill2
 				}
 
 				Labyrinth.LevelPlayerMonster[i].JumpDigital();
-				flag = true;
+				anyBoosted = true;
 			}
 		}
 
-		if (flag)
+		if (anyBoosted)
 		{
 			AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.skill_multiplyDamage));
 			// Delay lets the number jump play before the attack.
