@@ -47,11 +47,11 @@ public class AddExtraCombo_OnOff : OnOffActiveSkill {
 
 		// One roll decides both outcomes: below the add chance adds a combo, the next band of
 		// width decrease chance removes one, and anything higher does nothing.
-		float num = RandLib.Range(0.0f, 1.0f,4);
+		float roll = RandLib.Range(0.0f, 1.0f,4);
 		
-		if (num<_chanceAddCombo) {
+		if (roll<_chanceAddCombo) {
 			Puzzle.instance.extraCombo++;
-		}else if (num<_chanceAddCombo+_chanceDecreaseCombo) {
+		}else if (roll<_chanceAddCombo+_chanceDecreaseCombo) {
 			// Keeps the extra combo count from going below zero.
 			if (Puzzle.instance.extraCombo>=1) {
 				Puzzle.instance.extraCombo--;
