@@ -299,19 +299,19 @@ public class Self_AniCurve : AniOne
 	public override void GoToBegin ()
 	{
 		timePassed = 0f;
-        bool b = false;
+        bool stopRequested = false;
         // Resets by passing 0 rather than curve.Evaluate(0), so the delegate sees 0 even when the
         // curve starts elsewhere.
-        _del(0f, ref b);
+        _del(0f, ref stopRequested);
 	}
 
 	public void MyUpdate()
 	{
 		timePassed += Time.deltaTime;
-        bool b = false;
-        _del(curve.Evaluate(timePassed), ref b);
+        bool stopRequested = false;
+        _del(curve.Evaluate(timePassed), ref stopRequested);
 		// Ends on whichever comes first: the last keyframe time or the delegate's stop flag.
-		if (timePassed >= aimTime || b){
+		if (timePassed >= aimTime || stopRequested){
 			End();
 		}
 	}
