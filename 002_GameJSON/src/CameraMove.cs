@@ -69,23 +69,23 @@ public class CameraMove : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		string text = string.Empty;
+		string pointNumberText = string.Empty;
 		// Names are "MovePoint" plus 1 to 3 digits; the digits start at character 9, e.g.
 		// "MovePoint12" gives 12.
 		if (other.name.Length == 10)
 		{
-			text = other.name.Substring(9, 1);
+			pointNumberText = other.name.Substring(9, 1);
 		}
 		else if (other.name.Length == 11)
 		{
-			text = other.name.Substring(9, 2);
+			pointNumberText = other.name.Substring(9, 2);
 		}
 		else if (other.name.Length == 12)
 		{
-			text = other.name.Substring(9, 3);
+			pointNumberText = other.name.Substring(9, 3);
 		}
-		int num = int.Parse(text);
-		this.moveCubeT.position = this.MovePoint[num];
+		int pointIndex = int.Parse(pointNumberText);
+		this.moveCubeT.position = this.MovePoint[pointIndex];
 		// Tags other than "Stop" start deceleration; the camera then stops and enters battle once
 		// speed is 0.
 		if (other.tag != "Stop")
@@ -95,7 +95,7 @@ public class CameraMove : MonoBehaviour
 			this.stop = true;
 		}
 		// Next target is the point after the one touched.
-		this.currentPoint = num + 1;
+		this.currentPoint = pointIndex + 1;
 	}
 
 	private void Update()
