@@ -126,8 +126,7 @@ public class BDuckTerrain : RepeatTerrain {
 		GUI3DLib.changeDepth(52);
 		tmpTrans = (Transform)Instantiate(waterWheel);
 		girl = GUI3DLib.addGO(0.475f, 0.215f, 0.12f, tmpTrans);
-		GameObject obj=girl.gameObject;
-		waterWheel_T=obj.transform;
+		waterWheel_T=girl.gameObject.transform;
 		girl.parent = MyTerrain.myT;
 
 		GUI3DLib.changeDepth(51);
