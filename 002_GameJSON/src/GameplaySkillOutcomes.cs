@@ -107,7 +107,7 @@ public class SO_EmptiveHideGem : SkillOutcome
 		PuzzleGem[] hideArray = null;
         int[] hideArrayNo = null;
 		List<PuzzleGem> tempPuzzle = new List<PuzzleGem>();
-		List<int> temp = new List<int>();
+		List<int> candidateGemIndices = new List<int>();
 		switch (this._patternNo)
 		{
 			case 0:
@@ -148,12 +148,12 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
                 // The count passed to Shuffle sets how many of the candidates are hidden for this
                 // pattern.
-                hideArrayNo = RandLib.Shuffle(temp, 3);
+                hideArrayNo = RandLib.Shuffle(candidateGemIndices, 3);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -169,10 +169,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                   hideArrayNo = RandLib.Shuffle(temp, 6);
+                   hideArrayNo = RandLib.Shuffle(candidateGemIndices, 6);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -189,7 +189,7 @@ public class SO_EmptiveHideGem : SkillOutcome
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
 						tempPuzzle.Add(puzzleGem);
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
 				// Pattern 3 hides every candidate in the last 30 gems rather than a random subset.
@@ -204,10 +204,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                hideArrayNo = RandLib.Shuffle(temp, 9);
+                hideArrayNo = RandLib.Shuffle(candidateGemIndices, 9);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -223,10 +223,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                   hideArrayNo = RandLib.Shuffle(temp, 10);
+                   hideArrayNo = RandLib.Shuffle(candidateGemIndices, 10);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -242,10 +242,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                   hideArrayNo = RandLib.Shuffle(temp, 5);
+                   hideArrayNo = RandLib.Shuffle(candidateGemIndices, 5);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -261,10 +261,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                   hideArrayNo = RandLib.Shuffle(temp, 4);
+                   hideArrayNo = RandLib.Shuffle(candidateGemIndices, 4);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -280,10 +280,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                   hideArrayNo = RandLib.Shuffle(temp, 8);
+                   hideArrayNo = RandLib.Shuffle(candidateGemIndices, 8);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -299,10 +299,10 @@ public class SO_EmptiveHideGem : SkillOutcome
 					PuzzleGem puzzleGem = Puzzle.allPuzzleGems[i];	
 					if (!puzzleGem.IsAppearanceHided() && puzzleGem.cannotBeErased.isFalse)
 					{
-						temp.Add(i);
+						candidateGemIndices.Add(i);
 					}
 				}
-                   hideArrayNo = RandLib.Shuffle(temp, 12);
+                   hideArrayNo = RandLib.Shuffle(candidateGemIndices, 12);
                 for (int i=0;i<hideArrayNo.Length;i++)
                 {
                 	tempPuzzle.Add(Puzzle.allPuzzleGems[hideArrayNo[i]]);
@@ -314,7 +314,7 @@ public class SO_EmptiveHideGem : SkillOutcome
 		
 		// The lists are cleared after ToArray, so hideArray keeps its own copy of the gems.
 		tempPuzzle.Clear();
-		temp.Clear();
+		candidateGemIndices.Clear();
 		// An unknown pattern number, or no gem passing the filters, leaves hideArray null or
 		// empty, and then nothing is hidden.
 		if (hideArray != null && hideArray.Length > 0)
