@@ -318,17 +318,17 @@ public class GuildRedRewardPopUpDialog : Button
 
     private void _OnExpired()
     {
-        DialogBuilder dialogBuilder4 = new DialogBuilder();
+        DialogBuilder dialogBuilder = new DialogBuilder();
 
-        dialogBuilder4.SetTitle(Locale.t("DIALOG_416"), 0f, 0f);
-        dialogBuilder4.SetMessage(Locale.t("DIALOG_417"), 0f, 0f);
-        dialogBuilder4.AddButton(Locale.t("LABEL_OK"), () =>
+        dialogBuilder.SetTitle(Locale.t("DIALOG_416"), 0f, 0f);
+        dialogBuilder.SetMessage(Locale.t("DIALOG_417"), 0f, 0f);
+        dialogBuilder.AddButton(Locale.t("LABEL_OK"), () =>
         {
             AudioController.sfx.Play(SfxId.MENUOPTION_CLICK);
             ViewController.SwitchView(ViewIndex.SHOP_PURCHASEMERCHANT_MENU);
         }, false, true, 500f, false, 0,
             false, false, string.Empty);
-        dialogBuilder4.Show();
+        dialogBuilder.Show();
     }
 
 
