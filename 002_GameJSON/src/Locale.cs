@@ -43,10 +43,10 @@ public class Locale
 		if (showLabel)
 			return str;
 
-		string v = SimpleLocale.GetString(str);
+		string translated = SimpleLocale.GetString(str);
 		// An empty lookup result falls back to the key itself, so untranslated keys still show
 		// text.
-		return v.Equals(String.Empty) ? str : v;
+		return translated.Equals(String.Empty) ? str : translated;
 	}
 
 	public static string t(string str, Dictionary<string, string> args)
@@ -112,8 +112,7 @@ public class Locale
 	}
 
 	public static string rank(int num) {
-	    string res = num.ToString();
-	    return res;
+	    return num.ToString();
 	}
 
 }
