@@ -419,12 +419,12 @@ public class DailyCheckinV13_Prefab : MonoBehaviour
     /// </summary>
     private static string _GetTimeString(int startTime, int endTime)
     {
-        DateTime time1 = Common.getDateTimeForDisplay(startTime).AddHours(Game.runtimeData.user.timeZone);
-        DateTime time2 = Common.getDateTimeForDisplay(endTime).AddHours(Game.runtimeData.user.timeZone).AddMinutes(-1);
-        if (time1.Month == time2.Month && time1.Day == time2.Day)
-            return Locale.t("LABEL_529", "@month", Common.GetDateTimeString_Month(time1), "@day", Common.GetDateTimeString_Day(time1));
+        DateTime startDisplayTime = Common.getDateTimeForDisplay(startTime).AddHours(Game.runtimeData.user.timeZone);
+        DateTime endDisplayTime = Common.getDateTimeForDisplay(endTime).AddHours(Game.runtimeData.user.timeZone).AddMinutes(-1);
+        if (startDisplayTime.Month == endDisplayTime.Month && startDisplayTime.Day == endDisplayTime.Day)
+            return Locale.t("LABEL_529", "@month", Common.GetDateTimeString_Month(startDisplayTime), "@day", Common.GetDateTimeString_Day(startDisplayTime));
         if (startTime < endTime)
-            return Locale.t("LABEL_529", "@month", Common.GetDateTimeString_Month(time1), "@day", Common.GetDateTimeString_Day(time1)) + " - " + Locale.t("LABEL_529", "@month", Common.GetDateTimeString_Month(time2), "@day", Common.GetDateTimeString_Day(time2));
+            return Locale.t("LABEL_529", "@month", Common.GetDateTimeString_Month(startDisplayTime), "@day", Common.GetDateTimeString_Day(startDisplayTime)) + " - " + Locale.t("LABEL_529", "@month", Common.GetDateTimeString_Month(endDisplayTime), "@day", Common.GetDateTimeString_Day(endDisplayTime));
         return "Contradict Time";
     }
 
@@ -586,12 +586,10 @@ public class DailyCheckinV13_Prefab : MonoBehaviour
     /// </summary>
     void SetTypeText(DailyCheckinV13Manager.V13DailyReward reward)
     {
-        String mgs = String.Empty;
         var tmpReward = new Reward();
         tmpReward.rewardType = reward.RewardType;
         tmpReward.rewardValue = MParser.ParseToInt(ref reward.RewardValue);
-        mgs = tmpReward.GetDetailText();
-        rewardText = mgs;
+        rewardText = tmpReward.GetDetailText();
     }
 
 
