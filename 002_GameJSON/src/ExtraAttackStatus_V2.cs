@@ -58,9 +58,9 @@ public class ExtraAttackStatus_V2 : PlayerStatus
 		this._iconIndex = (IconIndex)saveArray[saveArrayCounter++];
 		this._isForceExtraFullAttack = saveArray[saveArrayCounter++] == 1;
 		this._powerType = saveArray[saveArrayCounter++];
-		int c = saveArray[saveArrayCounter++];
-		this.grouping = new int[c];
-		for (int i = 0; i < c; ++i)
+		int groupingCount = saveArray[saveArrayCounter++];
+		this.grouping = new int[groupingCount];
+		for (int i = 0; i < groupingCount; ++i)
 		{
 			this.grouping[i] = saveArray[saveArrayCounter++];
 		}
