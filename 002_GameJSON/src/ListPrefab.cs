@@ -380,15 +380,15 @@ public class ListPrefab : iMonoBehaviour {
 
             // After the indices advance, the recycled object is at the last slot and shows adapter
             // index cursor + pool size.
-            GameObject obj = (_itemList[_lastItemIndex]);
+            GameObject recycledItem = (_itemList[_lastItemIndex]);
 
             // this cursor is the cursor we hoped to refresh data
             int _cursor = _currentCursor + _itemShowCount;
 
             // use scrollmenuoption's set action instead.
-            obj.GetComponent<ScrollMenuOption>().SetupAction(delegate
+            recycledItem.GetComponent<ScrollMenuOption>().SetupAction(delegate
             {
-                _SetupItem(obj, _cursor);
+                _SetupItem(recycledItem, _cursor);
             });
 
 
@@ -419,15 +419,15 @@ public class ListPrefab : iMonoBehaviour {
             // move cursor upward
             _currentCursor--;
 
-            GameObject obj = (_itemList[_firstItemIndex]);
+            GameObject recycledItem = (_itemList[_firstItemIndex]);
 
             // cursor is now the items top index, since it's needed to increase the top item and move it to the bottom
             int _cursor = _currentCursor;
 
             // use scrollmenuoption's set action instead.
-            obj.GetComponent<ScrollMenuOption>().SetupAction(delegate
+            recycledItem.GetComponent<ScrollMenuOption>().SetupAction(delegate
             {
-                _SetupItem(obj, _cursor);
+                _SetupItem(recycledItem, _cursor);
             });
 
         }
