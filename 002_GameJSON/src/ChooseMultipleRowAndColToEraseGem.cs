@@ -133,8 +133,8 @@ public class ChooseMultipleRowAndColToEraseGem : SelectObjectActiveSkill
 			{
 				finalPuzzleGemsIndex.Add(puzzleGemsIndex[i]);				
 				// The highlight is pushed to z - 5 so that it draws in front of the gem.
-				GameObject obj = GameObject.Instantiate(effectPrefab, PuzzleGem.positions[puzzleGemsIndex[i]] + new Vector3(0, 0, -5), Quaternion.identity) as GameObject;
-				effectList.Add(obj);
+				GameObject highlightEffect = GameObject.Instantiate(effectPrefab, PuzzleGem.positions[puzzleGemsIndex[i]] + new Vector3(0, 0, -5), Quaternion.identity) as GameObject;
+				effectList.Add(highlightEffect);
 			}
 		}
 		
@@ -170,8 +170,8 @@ public class ChooseMultipleRowAndColToEraseGem : SelectObjectActiveSkill
 			{
 				finalPuzzleGemsIndex.Add(puzzleGemsIndex[i]);
 
-				GameObject obj = GameObject.Instantiate(effectPrefab, PuzzleGem.positions[puzzleGemsIndex[i]] + new Vector3(0, 0, -5), Quaternion.identity) as GameObject;
-				effectList.Add(obj);
+				GameObject highlightEffect = GameObject.Instantiate(effectPrefab, PuzzleGem.positions[puzzleGemsIndex[i]] + new Vector3(0, 0, -5), Quaternion.identity) as GameObject;
+				effectList.Add(highlightEffect);
 			}
 		}
 		
