@@ -47,20 +47,20 @@ public class AnimateText_LeftRight
 		// text lines.
 		textBackgroundFB.Scale(1, str.Length);
 		float averageYPos = 0;
-		int num = Mathf.Min(str.Length, textT.Length);
-		for(int i = 0;i < num;i ++)
+		int lineCount = Mathf.Min(str.Length, textT.Length);
+		for(int i = 0;i < lineCount;i ++)
 		{
 			textMesh[i].text = str[i];
 			averageYPos += textT[i].position.y;
 		}
-		// Centres the background vertically on the used lines. An empty str gives num 0, and the
+		// Centres the background vertically on the used lines. An empty str gives lineCount 0, and the
 		// division yields NaN.
-		averageYPos /= num;
+		averageYPos /= lineCount;
 		textBackgroundT.position = new Vector3(textBackgroundT.position.x, averageYPos, textBackgroundT.position.z);
 		// Runs on a shared coroutine host because this plain class cannot start coroutines.
-		CoroutineControl.instance.StartCoroutine(Play2(num));
+		CoroutineControl.instance.StartCoroutine(Play2(lineCount));
 	}
-	IEnumerator Play2(int num)
+	IEnumerator Play2(int lineCount)
 	{
 		AniLib.PositionX_AniCurve(textBackgroundT, 	new Keyframe(time1, leftXPos),	new Keyframe(time2, centerXPos), 	new Keyframe(time3, centerXPos),		new Keyframe(time4, rightXPos));
 		AniLib.RotateX_AniCurve(textBackgroundT, 	new Keyframe(time1, 90),		new Keyframe(time2, 0), 			new Keyframe(time3, 0),					new Keyframe(time4, 90));
@@ -68,7 +68,7 @@ public class AnimateText_LeftRight
 		// the banner is opaque only while still.
 		AniLib.Alpha_AniCurve(textBackgroundMat, 	new Keyframe(time1, 0),			new Keyframe(0.6f, 1), 				new Keyframe(1.6f, 1),					new Keyframe(time4, 0));
 		
-		for(int i = 0;i < num;i ++)
+		for(int i = 0;i < lineCount;i ++)
 		{
 			AniLib.PositionX_AniCurve(textT[i], 	new Keyframe(time1, 	rightXPos),	new Keyframe(time2, 	centerXPos), 	new Keyframe(time3, centerXPos),		new Keyframe(time4, 	leftXPos));
 			AniLib.RotateX_AniCurve(textT[i], 		new Keyframe(time1, 	90),		new Keyframe(time2, 	0), 			new Keyframe(time3, 0),					new Keyframe(time4, 		90));
