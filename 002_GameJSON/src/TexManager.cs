@@ -228,11 +228,11 @@ public class TexManager{
             if (height < 0f) {
                 height = width * widthToHeight[id >> 16][id & maskForGettingUVId];
             }
-            GameObject obj;
+            GameObject rect;
             if (GetVertices(id) == null) {
                 // CreateRect.Create here receives half extents, so it is given width / 2 and
                 // height / 2 rather than the full size.
-                obj = CreateRect.Create(width / 2f, height / 2f, mat, GetUV(id), 64);
+                rect = CreateRect.Create(width / 2f, height / 2f, mat, GetUV(id), 64);
             } else {
 				// The outline is multiplied by width on x and by height on y before being handed
 				// to CreateRect.
@@ -241,9 +241,9 @@ public class TexManager{
 					vertices [i].x *= width;
 					vertices [i].y *= height;
 				}
-				obj = CreateRect.Create(vertices, mat, GetUV(id));
+				rect = CreateRect.Create(vertices, mat, GetUV(id));
             }
-            return obj;     
+            return rect;     
         }
 
         /// <summary>
