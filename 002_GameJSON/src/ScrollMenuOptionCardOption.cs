@@ -15,13 +15,13 @@ public class ScrollMenuOptionCardOption : ScrollMenuOptionBasic
 	/// Passing a null action leaves onTap untouched, so the option does nothing when tapped.
 	/// </summary>
 	public static ScrollMenuOptionCardOption Create(string text, Action action, GameObject o2add = null){
-		ScrollMenuOptionCardOption obj = 
+		ScrollMenuOptionCardOption cardOption = 
 			ResourcesManager.PrefabLoader.Load<ScrollMenuOptionCardOption>(
 				ResourcesManager.PrefabLoader.ID.CardOption_Prefab);
-		obj.Init(new ScrollMenuOptionBasic.Content(text , o2add),false);
+		cardOption.Init(new ScrollMenuOptionBasic.Content(text , o2add),false);
 		if(action != null)
-			obj.onTap += () => action();
-		return obj;
+			cardOption.onTap += () => action();
+		return cardOption;
 	}
 	public void SetBadge(int num){
 		_CreateBadge();
