@@ -152,14 +152,14 @@ public class SO_AmendDropGem_V2 : SkillOutcome
 			return;
 		}
 		roundPassed++;
-		float num = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
+		float dropLineY = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
 
 		// Iterates from the last gem index down, so when the cap is reached, the higher indices
 		// are the ones changed.
 		for (int i = Puzzle.numOfPuzzleGem - 1; i >= 0; i--)
 		{
 			PuzzleGem puzzleGem = Puzzle.instance.puzzleGems[i];
-			if (puzzleGem.myT.position.y > num)
+			if (puzzleGem.myT.position.y > dropLineY)
 			{
 				AmendGem(puzzleGem);
 			}
@@ -168,8 +168,7 @@ public class SO_AmendDropGem_V2 : SkillOutcome
 
 	public void AmendGem(PuzzleGem puzzleGem)
 	{
-		int type = _type;
-		switch (type)
+		switch (_type)
 		{
 		case 1:
 			// Type 1 changes only gems in columns whose monster exists and has race _toRace.
@@ -188,12 +187,12 @@ public class SO_AmendDropGem_V2 : SkillOutcome
 		{
 			return;
 		}
-		int[] array = new int[_fromElement.Length];
-		for (int i = 0; i < array.Length; i++)
+		int[] fromElements = new int[_fromElement.Length];
+		for (int i = 0; i < fromElements.Length; i++)
 		{
-			array[i] = _fromElement[i].Value;
+			fromElements[i] = _fromElement[i].Value;
 		}
-		if (puzzleGem != null && System.Array.IndexOf(array, puzzleGem.element) != -1)
+		if (puzzleGem != null && System.Array.IndexOf(fromElements, puzzleGem.element) != -1)
 		{
 			if (_toElement > 0)
 			{
@@ -213,8 +212,8 @@ public class SO_AmendDropGem_V2 : SkillOutcome
 				}
 				if (puzzleGem.HaveStatus<WeakenGemStatus>())
 				{
-					GemStatus status2 = puzzleGem.GetStatus<WeakenGemStatus>();
-					status2.DeActivate();
+					GemStatus weakenStatus = puzzleGem.GetStatus<WeakenGemStatus>();
+					weakenStatus.DeActivate();
 				}
 				if (puzzleGem.IsSuckDamageBombGem())
 				{
