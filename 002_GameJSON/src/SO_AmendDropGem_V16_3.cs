@@ -118,11 +118,11 @@ public class SO_AmendDropGem_V16_3 : SkillOutcome
 		roundPassed++;
 		// Only gems above this height, which grows with board width past 5 lines, count as newly
 		// dropped.
-		float num = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
+		float dropLineY = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
 		for (int i = 0; i < Puzzle.numOfPuzzleGem; i++)
 		{
 			PuzzleGem puzzleGem = Puzzle.instance.puzzleGems[i];
-			if (puzzleGem.myT.position.y > num)
+			if (puzzleGem.myT.position.y > dropLineY)
 			{
 				AmendGem(puzzleGem);
 			}
@@ -131,13 +131,13 @@ public class SO_AmendDropGem_V16_3 : SkillOutcome
 
 	public void AmendGem(PuzzleGem puzzleGem)
 	{
-		int[] array = new int[_fromElement.Length];
-		for (int i = 0; i < array.Length; i++)
+		int[] fromElements = new int[_fromElement.Length];
+		for (int i = 0; i < fromElements.Length; i++)
 		{
-			array[i] = _fromElement[i].Value;
+			fromElements[i] = _fromElement[i].Value;
 		}
 		// Requires a listed source colour and, if _isFromLv2 is set, a level-2 gem.
-		if (!_isActivated || puzzleGem == null || System.Array.IndexOf(array, puzzleGem.element) == -1 || (_isFromLv2 && puzzleGem.gemLv != 2))
+		if (!_isActivated || puzzleGem == null || System.Array.IndexOf(fromElements, puzzleGem.element) == -1 || (_isFromLv2 && puzzleGem.gemLv != 2))
 		{
 			return;
 		}
@@ -162,8 +162,8 @@ public class SO_AmendDropGem_V16_3 : SkillOutcome
 			}
 			if (puzzleGem.HaveStatus<WeakenGemStatus>())
 			{
-				GemStatus status2 = puzzleGem.GetStatus<WeakenGemStatus>();
-				status2.DeActivate();
+				GemStatus weakenStatus = puzzleGem.GetStatus<WeakenGemStatus>();
+				weakenStatus.DeActivate();
 			}
 			if (puzzleGem.IsSuckDamageBombGem())
 			{
