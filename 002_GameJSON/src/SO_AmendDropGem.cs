@@ -127,11 +127,11 @@ public class SO_AmendDropGem : SkillOutcome
 		roundPassed++;
 		// Gems above this y are treated as newly dropped; the threshold moves by one gem width for
 		// each vertical line beyond 5.
-		float num = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
+		float dropLineY = -2.8f + (float)(Puzzle.vertLineCount - 5) * Puzzle.puzzleWorldWidth;
 		for (int i = 0; i < Puzzle.numOfPuzzleGem; i++)
 		{
 			PuzzleGem puzzleGem = Puzzle.instance.puzzleGems[i];
-			if (puzzleGem.myT.position.y > num)
+			if (puzzleGem.myT.position.y > dropLineY)
 			{
 				AmendGem(puzzleGem);
 			}
@@ -140,14 +140,14 @@ public class SO_AmendDropGem : SkillOutcome
 
 	public void AmendGem(PuzzleGem puzzleGem)
 	{
-		int[] array = new int[_fromElement.Length];
-		for (int i = 0; i < array.Length; i++)
+		int[] fromElements = new int[_fromElement.Length];
+		for (int i = 0; i < fromElements.Length; i++)
 		{
-			array[i] = _fromElement[i].Value;
+			fromElements[i] = _fromElement[i].Value;
 		}
 		// A gem is amended only if its colour is in the source list and, when _isFromLv2 is set,
 		// it is already level 2.
-		if (!_isActivated || puzzleGem == null || System.Array.IndexOf(array, puzzleGem.element) == -1 || (_isFromLv2 && puzzleGem.gemLv != 2))
+		if (!_isActivated || puzzleGem == null || System.Array.IndexOf(fromElements, puzzleGem.element) == -1 || (_isFromLv2 && puzzleGem.gemLv != 2))
 		{
 			return;
 		}
@@ -173,8 +173,8 @@ public class SO_AmendDropGem : SkillOutcome
 			}
 			if (puzzleGem.HaveStatus<WeakenGemStatus>())
 			{
-				GemStatus status2 = puzzleGem.GetStatus<WeakenGemStatus>();
-				status2.DeActivate();
+				GemStatus weakenStatus = puzzleGem.GetStatus<WeakenGemStatus>();
+				weakenStatus.DeActivate();
 			}
 			if (puzzleGem.IsSuckDamageBombGem())
 			{
