@@ -66,13 +66,13 @@ public class Runes_Furnace_MeltDowner : iMonoBehaviour
 	{
 		int numRunestonePieces = this.numberOfPieceFactor * this.numberOfPieceFactor;
 
-		Vector2[][] array = this.generateRunePieceUV();
+		Vector2[][] pieceUVs = this.generateRunePieceUV();
 		
 		for (int i = 0; i < numRunestonePieces; i++)
 		{
 			this.splittedPieces_T[i].position = this.meshToMeltDowner_GO.transform.position;
 
-			this.splittedPieces_Mesh[i].uv = array[i];
+			this.splittedPieces_Mesh[i].uv = pieceUVs[i];
 			this.splittedPieces_GO[i].SetActive(true);
 		}
 		this.meshToMeltDowner_GO.SetActive(false);
@@ -90,9 +90,9 @@ public class Runes_Furnace_MeltDowner : iMonoBehaviour
 
 	private Vector2[][] generateRunePieceUV()
 	{
-		int num = this.numberOfPieceFactor * this.numberOfPieceFactor;
+		int numRunestonePieces = this.numberOfPieceFactor * this.numberOfPieceFactor;
 
-		Vector2[][] array = new Vector2[num][];
+		Vector2[][] pieceUVs = new Vector2[numRunestonePieces][];
 
 		for (int i = 0; i < this.numberOfPieceFactor; i++)
 		{
@@ -100,10 +100,10 @@ public class Runes_Furnace_MeltDowner : iMonoBehaviour
 			{
 				// Each piece gets a 1/n by 1/n UV cell; with n = 5, index i*5+j covers u from i/5
 				// and v from j/5, each 0.2 wide.
-				array[i * this.numberOfPieceFactor + j] = MathLib.FindUV(new Float4((float)i / (float)this.numberOfPieceFactor, (float)j / (float)this.numberOfPieceFactor, 1f / (float)this.numberOfPieceFactor, 1f / (float)this.numberOfPieceFactor));
+				pieceUVs[i * this.numberOfPieceFactor + j] = MathLib.FindUV(new Float4((float)i / (float)this.numberOfPieceFactor, (float)j / (float)this.numberOfPieceFactor, 1f / (float)this.numberOfPieceFactor, 1f / (float)this.numberOfPieceFactor));
 			}
 		}
 
-		return array;
+		return pieceUVs;
 	}
 }
