@@ -126,13 +126,13 @@ public class PowerUpIfNeighbourDieEA : NewEnemyAttribute
 
             if (_enemyInstance != null && !_enemyInstance.isDead && !_powerUp && PlayerData.mCurrentHP >= 1.0f)
             {
-                bool flag = false;
+                bool neighbourDied = false;
 
                 // A shrunken battle zone means an enemy was removed since the last count;
                 // otherwise look for one still listed at zero HP.
                 if (Labyrinth.BattleZoneEnemy.Count < _numEnemiesThisRound)
                 {
-                    flag = true;
+                    neighbourDied = true;
                 }
                 else
                 { 
@@ -140,13 +140,13 @@ public class PowerUpIfNeighbourDieEA : NewEnemyAttribute
                     {
                         if (Labyrinth.BattleZoneEnemy[i] != null && Labyrinth.BattleZoneEnemy[i] != _enemyInstance && Labyrinth.BattleZoneEnemy[i].mData.mCurrentHP <= 0.0f)
                         {
-                            flag = true;
+                            neighbourDied = true;
                             break;
                         }
                     }
                 }
 
-                if (flag)
+                if (neighbourDied)
                 {
                     PowerUp();
                 }
