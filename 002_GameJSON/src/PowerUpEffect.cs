@@ -141,8 +141,7 @@ public class PowerUpEffect : iMonoBehaviour
 		}
 		if (fadeOutOtherIcon)
 		{
-			Renderer[] array = iconRendererList;
-			foreach (Renderer renderer in array)
+			foreach (Renderer renderer in iconRendererList)
 			{
 				// The alpha drops by 1 over about 0.367 seconds; it is not clamped.
 				renderer.material.color -= new Color(0f, 0f, 0f, Time.deltaTime / 0.36666667f);
@@ -221,7 +220,7 @@ public class PowerUpEffect : iMonoBehaviour
 
 	public void Setfood_GORender(List<CardIcon> _cardIcons)
 	{
-		int num = 0;
+		int iconIndex = 0;
 		cardIcons = new List<CardIcon>();
 		for (int i = 0; i < food_GORend.Length; i++)
 		{
@@ -231,11 +230,11 @@ public class PowerUpEffect : iMonoBehaviour
 			if (food_GORend[i])
 			{
 				food_GO[i].GetComponent<Renderer>().enabled = false;
-				CardIcon cardIcon = CardIcon.Create(_cardIcons[num].card, food_GO[i].transform);
+				CardIcon cardIcon = CardIcon.Create(_cardIcons[iconIndex].card, food_GO[i].transform);
 				cardIcon.transform.localScale = new Vector3(1.28f, 1.28f, 1.28f);
 				cardIcon.transform.localPosition = new Vector3(-64f, 64f, 0f);
 				cardIcons.Add(cardIcon);
-				num++;
+				iconIndex++;
 			}
 		}
 	}
