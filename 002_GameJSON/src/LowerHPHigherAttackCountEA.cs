@@ -113,7 +113,7 @@ public class LowerHPHigherAttackCountEA : NewEnemyAttribute
     {
         if (enemyInstance == _enemyInstance)
         {
-            var num = GetAdditionalAttackCount();
+            var additionalAttackCount = GetAdditionalAttackCount();
             // If this attribute type is blocked, no extra attacks are queued and the separation
             // time is left as is.
             if (EnemyAttribute.HaveBlockedThisType(enemyAttributeType))
@@ -122,8 +122,8 @@ public class LowerHPHigherAttackCountEA : NewEnemyAttribute
             }
             // The attack sequence is extended by 0.2 s per extra attack to match the coroutine's
             // waits.
-            additionalSeparateTime += 0.2f * (float)num;
-            CoroutineControl.instance.StartCoroutine(StartAdditionalEnemyAttack(num));
+            additionalSeparateTime += 0.2f * (float)additionalAttackCount;
+            CoroutineControl.instance.StartCoroutine(StartAdditionalEnemyAttack(additionalAttackCount));
         }
     }
     protected IEnumerator StartAdditionalEnemyAttack(int additionalHitNum)
@@ -143,7 +143,7 @@ public class LowerHPHigherAttackCountEA : NewEnemyAttribute
     {
         // Both values are floats, so this is a fraction from 0 to 1.
         var currentHPPercent = _enemyInstance.mData.mCurrentHP / _enemyInstance.mData.mMaxHP;
-        var num = 0;
+        var additionalAttackCount = 0;
         for (var i = 0; i < _lowerThanHPPercentOneMoreAttack.Length; i++)
         {
             // The count stops at the first threshold the HP fraction is not below. Example:
@@ -152,8 +152,8 @@ public class LowerHPHigherAttackCountEA : NewEnemyAttribute
             {
                 break;
             }
-            num++;
+            additionalAttackCount++;
         }
-        return num;
+        return additionalAttackCount;
     }
 }
