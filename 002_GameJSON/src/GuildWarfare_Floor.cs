@@ -66,14 +66,14 @@ public class GuildWarfare_Floor
 	{
 		get
 		{
-			var num = 0;
-			scoreList.TryGetValue(floorLocation, out num);
+			var floorScore = 0;
+			scoreList.TryGetValue(floorLocation, out floorScore);
 
 			// Bounds are inclusive: 5000000 is still level 1 and 5000001 is level 2.
-			if (num <= 5000000) return 1;
-			else if (num <= 10000000) return 2;
-			else if (num <= 20000000) return 3;
-			else if (num <= 40000000) return 4;
+			if (floorScore <= 5000000) return 1;
+			else if (floorScore <= 10000000) return 2;
+			else if (floorScore <= 20000000) return 3;
+			else if (floorScore <= 40000000) return 4;
 			else return 5;
 		}
 	}
