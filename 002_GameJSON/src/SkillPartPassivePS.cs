@@ -341,7 +341,7 @@ public class ActiveSkillIf2x2ComboPS : PartySkill
             // minimum.
             int minPos = 99;
             int posSum = 0;
-            int num = 0;
+            int presentGemCount = 0;
             var cols = new System.Collections.Generic.List<int>();            
 
             for(int i = 0; i < eatenGem.Length; i++)
@@ -353,7 +353,7 @@ public class ActiveSkillIf2x2ComboPS : PartySkill
                     {
                         minPos = eatenGem[i].pos;
                     }
-                    num++;
+                    presentGemCount++;
                     if(cols.IndexOf(eatenGem[i].colIndex) == -1)
                     {
                         cols.Add(eatenGem[i].colIndex);
@@ -364,7 +364,7 @@ public class ActiveSkillIf2x2ComboPS : PartySkill
             // All four gems must be present, and their offsets from the lowest position must add
             // up to 14. With a row stride of 6, a square gives offsets 0, 1, 6 and 7, which sum to
             // 14. For example, 8, 9, 14 and 15 sum to 46, and 46 − 14 = 4 × 8.
-            if (num == numEaten && posSum - 14 == minPos * 4)
+            if (presentGemCount == numEaten && posSum - 14 == minPos * 4)
             {                
                 foreach (var col in cols)
                 {
