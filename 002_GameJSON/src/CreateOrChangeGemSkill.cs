@@ -70,13 +70,13 @@ public class HealAndAreaDamageSkill : ActiveSkill
     {
         yield return new WaitForSeconds(0.7f);
 
-        Color[] aimFlashList2 = new Color[3]
+        Color[] hpBarFlashColors = new Color[3]
         {
             new Color(1f, 1f, 1f, 1f),
             new Color(1f, 1f, 1f, 0.5f),
             new Color(1f, 1f, 1f, 1f)
         };
-        Labyrinth.newHPBarT.gameObject.AddComponent<Animate_TKSpriteColor>().init(aimFlashList2, 0.5f, CurveMode.Linear,  1f);
+        Labyrinth.newHPBarT.gameObject.AddComponent<Animate_TKSpriteColor>().init(hpBarFlashColors, 0.5f, CurveMode.Linear,  1f);
     }
 
     IEnumerator HPRecover(float hpr)
@@ -509,10 +509,10 @@ public class ChangeElementGemMayReActive : ChangeGemElementActiveSkillParent
             if (finalWantToChangeIndex[i].Count != 0)
             {
                 int tempAmount = _amount - finalFoundArray.Count;
-                MIntParam[] array = RandLib.Shuffle(finalWantToChangeIndex[i], tempAmount, RandType.SkillAI);
-                for (int j = 0; j < array.Length; j++)
+                MIntParam[] pickedIndices = RandLib.Shuffle(finalWantToChangeIndex[i], tempAmount, RandType.SkillAI);
+                for (int j = 0; j < pickedIndices.Length; j++)
                 {
-                    finalFoundArray.Add(array[j]);
+                    finalFoundArray.Add(pickedIndices[j]);
                 }
             }
         }
