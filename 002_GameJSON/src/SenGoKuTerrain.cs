@@ -60,11 +60,11 @@ public class SenGoKuTerrain : RepeatTerrain
 			floor_T[i].parent = MyTerrain.myT;
 		}
 
-		Transform obj1 = Instantiate(fogParticle) as Transform;
+		Transform fogParticleT = Instantiate(fogParticle) as Transform;
 		// The parent is cleared first so the position is set in world space; reparenting keeps it.
-		obj1.parent = null;
-		obj1.localPosition = new Vector3(-8.6f, 9.7f, 2.16f);
-		obj1.parent = MyTerrain.myT;
+		fogParticleT.parent = null;
+		fogParticleT.localPosition = new Vector3(-8.6f, 9.7f, 2.16f);
+		fogParticleT.parent = MyTerrain.myT;
 
 
 		GUI3DLib.changeDepth(150);
