@@ -60,33 +60,33 @@ public class SO_AddMustDropNum : SkillOutcome
 			return;
 		}
 		_droppedThisTurn = true;
-		int element2 = _element;
-		if (element2 == -1)
+		int dropElement = _element;
+		if (dropElement == -1)
 		{
-			element2 = RandLib.Range(1, 7, 4);
+			dropElement = RandLib.Range(1, 7, 4);
 		}
 		if (_race == -1)
 		{
 			if (_lv2)
 			{
-				Puzzle.protectedData.mustDropNumOfLv2[element2] += _num;
+				Puzzle.protectedData.mustDropNumOfLv2[dropElement] += _num;
 			}
 			else
 			{
-				Puzzle.protectedData.mustDropNumOfLv1[element2] += _num;
+				Puzzle.protectedData.mustDropNumOfLv1[dropElement] += _num;
 			}
 		}
 		else
 		{
 			// The race-specific index uses 7 slots per race, matching the per-gem-eaten variant.
-			int num = element2 + _race * 7;
+			int raceGemIndex = dropElement + _race * 7;
 			if (_lv2)
 			{
-				Puzzle.protectedData.mustDropNumOfLv2WithRaceGem[num] += _num;
+				Puzzle.protectedData.mustDropNumOfLv2WithRaceGem[raceGemIndex] += _num;
 			}
 			else
 			{
-				Puzzle.protectedData.mustDropNumOfLv1WithRaceGem[num] += _num;
+				Puzzle.protectedData.mustDropNumOfLv1WithRaceGem[raceGemIndex] += _num;
 			}
 		}
 	}
