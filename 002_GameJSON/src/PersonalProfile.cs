@@ -108,7 +108,7 @@ public class PersonalProfile : MonoBehaviour {
 			levelAndSkillMax_TC.Text = Locale.t("LABEL_974", "@num", displayInfo.monsterDualMax);
 			diamondDrawCard_TC.Text = Locale.t("LABEL_169", "@num", displayInfo.luckyDrawCount);
 			int progress = displayInfo.mainStoryProgress;
-			string progress2 = progress.ToString();
+			string progressText = progress.ToString();
 			
 			if(isForDialog){
 				objectParent_T.localPosition = new Vector3(0, -285, 0);
@@ -125,7 +125,7 @@ public class PersonalProfile : MonoBehaviour {
 			string createtime = Common.GetDateTimeString_Day(time) + " " + time.ToString("MMM ") + time.ToString("yyyy ");
 			accountCreate_TC.Text = createtime;
 			
-			sealProgress_TC.Text = Locale.t("LABEL_975", "@num", progress2);
+			sealProgress_TC.Text = Locale.t("LABEL_975", "@num", progressText);
 			
 			this.editBtn.onTap	= delegate {
 				ViewController.SwitchView(ViewIndex.PREFERENCES_TITLE_CHANGE, null, null);
