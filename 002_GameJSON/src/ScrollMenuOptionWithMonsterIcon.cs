@@ -379,14 +379,14 @@ public class ScrollMenuOptionWithMonsterIcon : ScrollMenuOption {
 			// it.
 			waveTxtList.Add(Common.ColorText(Locale.t("LABEL_17_1", new object[] {
 				"@num",     Common.number(Game.runtimeData.selectedMerchandise.price)
-			}), new Color((float)1, (float)1, (float)0)));
+			}), new Color(1f, 1f, 0f)));
 
 			if (!Game.runtimeData.selectedMerchandise.isInfiniteAmount)
 			{
 				waveTxtList.Add(Common.ColorText(Locale.t("LABEL_1169", new object[]
 				{
 					"@num",	Game.runtimeData.selectedMerchandise.remaining
-				}), new Color((float)1, (float)1, (float)0)));
+				}), new Color(1f, 1f, 0f)));
 			}
 		}
 		else
@@ -395,8 +395,8 @@ public class ScrollMenuOptionWithMonsterIcon : ScrollMenuOption {
 			waveTxtList.Add(Common.ColorText(Locale.t("LABEL_1169", new object[]
 			{
 				"@num",		Game.runtimeData.selectedMerchandise.remaining + data.enterCount
-			}), new Color((float)1, (float)1, (float)0)));
-			waveTxtList.Add(Common.ColorText(Common.GetTimeLeftString(Common.timeDifference(Watchdog.GetDateTime(data.endTime), Common.UtcNow)), new Color((float) 1, (float) 1, (float) 0)));
+			}), new Color(1f, 1f, 0f)));
+			waveTxtList.Add(Common.ColorText(Common.GetTimeLeftString(Common.timeDifference(Watchdog.GetDateTime(data.endTime), Common.UtcNow)), new Color(1f, 1f, 0f)));
 		}
 
 		staminaTxts.Add(Common.ColorText(Locale.t("LABEL_27_1", new object[]
