@@ -130,8 +130,8 @@ public class Overlay_CardOptions_Refine : iMonoBehaviour
 			"onupdate",
 			new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal * 5f;
-				this.refineButtonArrow_GO.transform.localPosition = new Vector3(0f - num, this.refineButtonArrow_GO.transform.localPosition.y, this.refineButtonArrow_GO.transform.localPosition.z);
+				float arrowOffset = (float)newVal * 5f;
+				this.refineButtonArrow_GO.transform.localPosition = new Vector3(0f - arrowOffset, this.refineButtonArrow_GO.transform.localPosition.y, this.refineButtonArrow_GO.transform.localPosition.z);
 			})
 		}));
 		//Place this at the end
@@ -158,10 +158,10 @@ public class Overlay_CardOptions_Refine : iMonoBehaviour
 			{
 				// Values are rounded up each frame, so e.g. going from 10 to 20 at offset 0.05
 				// shows 11 rather than 10.
-				int num = Mathf.CeilToInt(Common.GetNormal(fromInfo.soulGoingToCharge, toInfo.soulGoingToCharge, offset));
+				int chargeShown = Mathf.CeilToInt(Common.GetNormal(fromInfo.soulGoingToCharge, toInfo.soulGoingToCharge, offset));
 				this._SetSoulInformation(new SoulInformation
 				{
-					soulGoingToCharge = num,
+					soulGoingToCharge = chargeShown,
 					soul = Mathf.CeilToInt(Common.GetNormal(fromInfo.soul, toInfo.soul, offset)),
 					soulCapacity = Mathf.CeilToInt(Common.GetNormal(fromInfo.soulCapacity, toInfo.soulCapacity, offset))
 				});
