@@ -30,20 +30,20 @@ public class OdinShootEffect2 : GamePlayEffectBase
 		}
 		// The flight time is used both as the last keyframe time and as the end delay, so the
 		// weapon arrives exactly when End runs.
-		float num = 0.6f;
+		float flightTime = 0.6f;
 		AniLib.Position_AniCurve(weapon_T, new Keyframe[2]
 		{
 			new Keyframe(0f, vector.x, 0f, 0f),
-			new Keyframe(num, position.x, 0f, 0f)
+			new Keyframe(flightTime, position.x, 0f, 0f)
 		}, new Keyframe[2]
 		{
 			new Keyframe(0f, vector.y),
-			new Keyframe(num, position.y)
+			new Keyframe(flightTime, position.y)
 		}, new Keyframe[2]
 		{
 			new Keyframe(0f, vector.z),
-			new Keyframe(num, position.z)
-		}).CreateEnd(num, AniEndAction.DestroyKeepAni, End);
+			new Keyframe(flightTime, position.z)
+		}).CreateEnd(flightTime, AniEndAction.DestroyKeepAni, End);
 		StartCoroutine(DelaySetUp());
 	}
 
