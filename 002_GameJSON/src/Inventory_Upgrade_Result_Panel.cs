@@ -69,9 +69,9 @@ public class Inventory_Upgrade_Result_Panel : ContainerObject
 				this.expBar.Setup(this.expBarContainer, new Rect(24f, 10f, 180f, 22f), new Vector2(230f, 42f));
 				// The percentage is floored, e.g. 45 of 60 gives 75%, so it never shows 100%
 				// before the level is reached.
-				int num = Mathf.FloorToInt((float)card.currentLevelExp / (float)card.currentLevelMaxExp * 100f);
-				this.expBar.ChangeTo(num, true, 0.4f);
-				this.expPercentage_TC.Text = num + "%";
+				int expPercent = Mathf.FloorToInt((float)card.currentLevelExp / (float)card.currentLevelMaxExp * 100f);
+				this.expBar.ChangeTo(expPercent, true, 0.4f);
+				this.expPercentage_TC.Text = expPercent + "%";
 			}
 		}
 	}
