@@ -124,14 +124,14 @@ public class FloorAttribute_TimedFloor : FloorAttribute
 		instance = this;
 
 
-		GameObject obj = (GameObject) GameObject.Instantiate(
+		GameObject roundTextObject = (GameObject) GameObject.Instantiate(
 			Resources.Load("GameplayResources/BattleRoundText"), 
 			new Vector3(2.113729f, -0.024f, GUILib.getLayerZPos(GUIDepthLayer.textLayer)),
 			Quaternion.identity);
-		obj.transform.localScale = new Vector3(0.18f, 0.18f, 0.18f);
-		obj.transform.parent = RestoreGameplay.skillEffectDestoryWhenDeactivateT;
+		roundTextObject.transform.localScale = new Vector3(0.18f, 0.18f, 0.18f);
+		roundTextObject.transform.parent = RestoreGameplay.skillEffectDestoryWhenDeactivateT;
 
-		battleRoundText = obj.GetComponent<DisplayText_Briviria>();
+		battleRoundText = roundTextObject.GetComponent<DisplayText_Briviria>();
 		
 		string waveStr = string.Empty;
 		
