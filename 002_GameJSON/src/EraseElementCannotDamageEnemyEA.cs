@@ -93,21 +93,21 @@ public class EraseElementCannotDamageEnemyEA : NewEnemyAttribute
         {
             return;
         }
-        var flag = false;
+        var comboCounts = false;
         // A combo counts while first detection is on only if _isCountFirstDetect is set. After the
         // first new gem falls, it counts only if _isCountDropCombo is set.
         if (_isDuringFirstDetect)
         {
             if (_isCountFirstDetect)
             {
-                flag = true;
+                comboCounts = true;
             }
         }
         else if (_isCountDropCombo)
         {
-            flag = true;
+            comboCounts = true;
         }
-        if (flag)
+        if (comboCounts)
         {
             for (var i = 0; i < _element.Length; i++)
             {
