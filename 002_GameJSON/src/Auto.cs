@@ -520,12 +520,12 @@ public class AutoMoveGemController : MonoBehaviour
         return tmpArray;
     }
 
-    bool HaveNextTo(List<int> list1, List<int> list2)
+    bool HaveNextTo(List<int> firstCombo, List<int> secondCombo)
     {
-        for (int i = 0; i < list1.Count; i++)
-            for (int j = 0; j < list2.Count; j++)
+        for (int i = 0; i < firstCombo.Count; i++)
+            for (int j = 0; j < secondCombo.Count; j++)
             {
-                if (Puzzle._IsNextTo(list1[i], list2[j]))
+                if (Puzzle._IsNextTo(firstCombo[i], secondCombo[j]))
                     return true;
             }
         return false;
