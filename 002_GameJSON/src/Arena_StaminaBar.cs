@@ -55,12 +55,12 @@ public class Arena_StaminaBar : MonoBehaviour
         crystals = new List<EnergyCrystal>((int)_maxStamina);
         for (int i = 0; i < _maxStamina; i++)
         {
-            var obj = ResourcesManager.PrefabLoader.Load<EnergyCrystal>(ResourcesManager.PrefabLoader.ID.Arena_ChallengeTimesCrystal_Prefab, crystalRoot_T);
-            obj.Setup(true);
+            var crystal = ResourcesManager.PrefabLoader.Load<EnergyCrystal>(ResourcesManager.PrefabLoader.ID.Arena_ChallengeTimesCrystal_Prefab, crystalRoot_T);
+            crystal.Setup(true);
             // Each crystal sits 17 units right of the previous one, so crystal 3 is at x+51 from
             // the root.
-            obj.transform.localPosition += new Vector3(17 * i, 0, 0);
-            crystals.Add(obj);
+            crystal.transform.localPosition += new Vector3(17 * i, 0, 0);
+            crystals.Add(crystal);
         }
         if (parentTransform != null)
         {
@@ -168,7 +168,7 @@ public class Arena_StaminaBar : MonoBehaviour
         var energy = (int)currrentEnergy;
         for (var i = 0; i < crystals.Count; i++)
         {
-            var crystal = (EnergyCrystal)crystals[i];
+            var crystal = crystals[i];
             // Crystals with index below the whole stamina are shown; e.g. stamina 2.7 shows
             // crystals 0 and 1.
             if (i <= energy - 1)
