@@ -13,8 +13,6 @@ public class WorldMap_Snow_TowerLight : MonoBehaviour
 
     void Start()
     {
-        float num = 0;
-
         StartCoroutine(StartAnimation());
     }
 
@@ -35,12 +33,12 @@ public class WorldMap_Snow_TowerLight : MonoBehaviour
 
     void ActualStartAnimation(int index)
     {
-        float num = 0;
+        float alpha = 0;
         // Ping-pong loops the alpha between 0 and 1 forever; only OnDestroy stops it.
         iTween.ValueTo(litSprite[index].gameObject, iTween.Hash("delay", 0.0f, "from", 0.0f, "to", 1.0f, "time", animationDuration, "easetype", iTween.EaseType.easeInOutQuart, "looptype", iTween.LoopType.pingPong, "onupdate", (Action<object>)((newVal) =>
         {
-            num = (float)newVal;
-            litSprite[index].color = new Color(litSprite[index].color.r, litSprite[index].color.g, litSprite[index].color.b, num);
+            alpha = (float)newVal;
+            litSprite[index].color = new Color(litSprite[index].color.r, litSprite[index].color.g, litSprite[index].color.b, alpha);
         })));
     }
 
