@@ -54,8 +54,8 @@ public class TwoPhaseAS : PlayerStatusActiveSkill
     {
         // A missing extra check counts as passing, so only the base rules and the monster's skill
         // permission apply.
-        bool flag = _checkCanUseDeleglate == null || _checkCanUseDeleglate();
-        return flag && base.CheckCanUse() && _defaultPlayerMonsterInstance.playerCanUseSkill.isTrue;
+        bool extraCheckPassed = _checkCanUseDeleglate == null || _checkCanUseDeleglate();
+        return extraCheckPassed && base.CheckCanUse() && _defaultPlayerMonsterInstance.playerCanUseSkill.isTrue;
     }
 
     //=============================================
