@@ -288,12 +288,12 @@ public class Team_SetTeam_View : Inventory_Selection_View, IMPViewListener, IMPW
             if (Game.runtimeData.selectionGridView.selectedIds.Contains(data.card.cardId))
             {
                 prefab.addOn.midText_TC.gameObject.SetActive(false);
-                var num = Common.GetIndexOf(Game.runtimeData.selectionGridView.selectedIds, data.card.cardId);
+                var slotIndex = Common.GetIndexOf(Game.runtimeData.selectionGridView.selectedIds, data.card.cardId);
                 prefab.addOn.selected_GO.SetActive(true);
                 prefab.addOn.topText_TC.gameObject.SetActive(true);
                 // Slot 0 is the leader and is shown as "L"; other slots show their 1-based
                 // position, so index 3 reads "4".
-                prefab.addOn.topText_TC.Text = num == 0 ? "L" : ("" + ((int)(num + 1)));
+                prefab.addOn.topText_TC.Text = slotIndex == 0 ? "L" : ("" + (slotIndex + 1));
                 prefab.Dim(true);
                 prefab.canSelect = true;
             }
