@@ -214,8 +214,8 @@ public class StoryItemInfo_Prefab : MonoBehaviour {
 		bot_line_sprite.color = new Color (1, 1, 1, alpha);
 		if (isShowing) {
 			background_TC.textmesh.color = new Color (background_TC.textmesh.color.r, background_TC.textmesh.color.g, background_TC.textmesh.color.b, alpha);
-			foreach (SubStoryInfo_Prefab obj in substorys) {
-				obj.SetAlphaToAllComponents (alpha);
+			foreach (SubStoryInfo_Prefab substory in substorys) {
+				substory.SetAlphaToAllComponents (alpha);
 			}
 		}
 	}
@@ -223,8 +223,8 @@ public class StoryItemInfo_Prefab : MonoBehaviour {
 	public void SetAlphaToAllComponents(float alpha){
 		background_TC.textmesh.color = new Color (background_TC.textmesh.color.r, background_TC.textmesh.color.g, background_TC.textmesh.color.b, alpha);
 
-		foreach (var obj in substorys) {
-			obj.SetAlphaToAllComponents (alpha);
+		foreach (var substory in substorys) {
+			substory.SetAlphaToAllComponents (alpha);
 		}
 	}
 
