@@ -27,12 +27,12 @@ public class ScreenRecord : MonoBehaviour
         // Unity's == treats a destroyed component as null, so if the hidden object is destroyed,
         // the next call builds a new one with every flag reset to false.
         if (_instance == null) {
-            GameObject obj = new GameObject("[ScreenRecord]");
-            obj.hideFlags = HideFlags.HideInHierarchy |   //object would not be displayed in scene.
+            GameObject recorderObject = new GameObject("[ScreenRecord]");
+            recorderObject.hideFlags = HideFlags.HideInHierarchy |   //object would not be displayed in scene.
                             HideFlags.HideInInspector |   //object wouldn't be displayed in inspector panel.
                             HideFlags.NotEditable;        //object can't be changed in the Unity editor.
 
-            _instance = obj.AddComponent<ScreenRecord>();
+            _instance = recorderObject.AddComponent<ScreenRecord>();
         }
         return _instance;
     }
