@@ -152,9 +152,9 @@ namespace ResourcesManager
 		{
 			if (_instance == null)
 			{
-				GameObject obj = new GameObject("[Patcher]");
-				obj.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector | HideFlags.NotEditable;
-				_instance = obj.AddComponent<PatchManager>();
+				GameObject patcherObject = new GameObject("[Patcher]");
+				patcherObject.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector | HideFlags.NotEditable;
+				_instance = patcherObject.AddComponent<PatchManager>();
 			}
 			return _instance;
 		}
