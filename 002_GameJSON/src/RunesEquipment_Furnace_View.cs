@@ -434,13 +434,13 @@ public class RunesEquipment_Furnace_View : View {
             {
                 break;
             }
-            int num = Game.runtimeData.idForRuneFurnaceMaterials[j];
+            int materialRuneId = Game.runtimeData.idForRuneFurnaceMaterials[j];
             if (Game.runtimeData.runeFuranceMaterialType == RunesFurnaceViewMaterialType.RUNE) {
                 materialTextureSlotContainer.transform.localPosition = materialTextureSlotContainerRuneNormalPosition;
                 // A rune id is matched by scanning the sorted inventory; an id that no longer
                 // exists leaves its slot empty and _setMaterialCount below 2.
                 foreach (Rune a in Game.runtimeData.sortedRuneInventory) {
-                    if (num == a.runeId) {
+                    if (materialRuneId == a.runeId) {
                         _setMaterialCount++;
                         dataCardIcon = new DataCardIcon(a);
                         dataCardIcon.SetInitAction(delegate (DataCardIcon data, GridViewDataCardIcon prefab) {
