@@ -14,13 +14,13 @@ public class Preferences_GameManual_Sub_View : ListView
 
 		ListViewAdapter listViewAdapter = new ListViewAdapter();
 		int manual_Sub_Type = Game.runtimeData.manual_Sub_Type;
-		int num = 1;
+		int topicNumber = 1;
 		// Topics are read as HELP_<type>_1, HELP_<type>_2, ... until the first missing key, so a
 		// gap ends the list; if HELP_<type>_1 is absent the list is empty.
-		while (SimpleLocale.dict.ContainsKey("HELP_" + manual_Sub_Type + "_" + num))
+		while (SimpleLocale.dict.ContainsKey("HELP_" + manual_Sub_Type + "_" + topicNumber))
 		{
-			AddItemToAdapter(listViewAdapter, "HELP_" + manual_Sub_Type + "_" + num);
-			num++;
+			AddItemToAdapter(listViewAdapter, "HELP_" + manual_Sub_Type + "_" + topicNumber);
+			topicNumber++;
 		}
 		listPrefab = ListPrefab.Create(base.transform, delegate(float position)
 		{
