@@ -33,24 +33,24 @@ public class HaveEnoughElementAttack_EA : NewEnemyAttribute
 	private void PerformPlayerAttack3Func()
 	{
 		numAttackedThisRound = 0;
-		bool[] array = new bool[7];
+		bool[] attackingElements = new bool[7];
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			if (Labyrinth.LevelPlayerMonster[i].mData.mAimPower > 0.01f)
 			{
-				array[Labyrinth.LevelPlayerMonster[i].mData.mElement] = true;
+				attackingElements[Labyrinth.LevelPlayerMonster[i].mData.mElement] = true;
 				if (Labyrinth.LevelPlayerMonster[i].haveExtraAttack.isTrue)
 				{
 					for (int j = 0; j < Labyrinth.LevelPlayerMonster[i].extraAttackElement.Count; j++)
 					{
-						array[Labyrinth.LevelPlayerMonster[i].extraAttackElement[j].element] = true;
+						attackingElements[Labyrinth.LevelPlayerMonster[i].extraAttackElement[j].element] = true;
 					}
 				}
 			}
 		}
 		for (int k = 1; k <= 6; k++)
 		{
-			if (array[k])
+			if (attackingElements[k])
 			{
 				numAttackedThisRound++;
 			}
