@@ -617,21 +617,21 @@ public class AutoMoveGem_DetectShape : MonoBehaviour {
                 }
             }
 
-            bool s = true, v = true;
+            bool inOneRow = true, inOneColumn = true;
             for (int i = 1; i < newSelfPath.Length; i++) {
                 if (newSelfPath[i] / 6 != newSelfPath[i - 1] / 6) {
-                    s = false;
+                    inOneRow = false;
                     break;
                 }
             }
             for (int i = 1; i < newSelfPath.Length; i++) {
                 if (newSelfPath[i] % 6 != newSelfPath[i - 1] % 6) {
-                    v = false;
+                    inOneColumn = false;
                     break;
                 }
             }
-            // A one-cell shape counts as a row, since s is tested before v.
-            if (s) {//horizontal
+            // A one-cell shape counts as a row, since inOneRow is tested before inOneColumn.
+            if (inOneRow) {//horizontal
                 int line = newSelfPath[0] / 6;
                 for (int i = 0; i < 6; i++) {
                     int ind = (line * 6 + i);
@@ -662,7 +662,7 @@ public class AutoMoveGem_DetectShape : MonoBehaviour {
                         }
                     }
                 }
-            } else if (v) {//v
+            } else if (inOneColumn) {//v
                 int line = newSelfPath[0] % 6;
                 for (int i = 0; i < Puzzle.vertLineCount; i++) {
                     int ind = (i * 6 + line);
