@@ -239,11 +239,11 @@ public partial class View : iMonoBehaviour {
 
     protected void _ContinueOwlDialog(string message, bool destoryOnComplete, Action onComplete)
     {
-        var b = new DialogBuilder();
-        b.Title = message;
+        var dialogBuilder = new DialogBuilder();
+        dialogBuilder.Title = message;
         // The dialog has one button. When destoryOnComplete is set, it removes the owl and the
         // tutorial mask before running onComplete.
-        b.AddButton(string.Empty, () => {
+        dialogBuilder.AddButton(string.Empty, () => {
             if (destoryOnComplete)
             {
                 Owl.instance.Kill();
@@ -254,7 +254,7 @@ public partial class View : iMonoBehaviour {
                 onComplete();
             }
         }, false, true, 500);
-        b.Show();
+        dialogBuilder.Show();
     }
 
     public virtual void Setup(ViewData data)
