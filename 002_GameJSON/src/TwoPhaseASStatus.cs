@@ -89,11 +89,11 @@ public class TwoPhaseASStatusFor1862 : PlayerStatus
 				// of this record.
 				if(id == 825)
 				{
-					int length2 = saveArray[saveArrayCounter++];
-					if(length2 > 0)
+					int monsterAttackCount = saveArray[saveArrayCounter++];
+					if(monsterAttackCount > 0)
 					{
-						float[] monsterAttackToSet = new float[length2];
-						for(int i = 0; i < length2; ++i)
+						float[] monsterAttackToSet = new float[monsterAttackCount];
+						for(int i = 0; i < monsterAttackCount; ++i)
 						{
 							// The attack values come back as whole numbers, because Save cast each
 							// float to int.
@@ -400,11 +400,11 @@ public class TwoPhaseASStatus : PlayerStatus
 				_phase2Turn = instance._phase2Turn;
 				if(id == 825)
 				{
-					int length2 = saveArray[saveArrayCounter++];
-					if(length2 > 0)
+					int monsterAttackCount = saveArray[saveArrayCounter++];
+					if(monsterAttackCount > 0)
 					{
-						float[] monsterAttackToSet = new float[length2];
-						for(int i = 0; i < length2; ++i)
+						float[] monsterAttackToSet = new float[monsterAttackCount];
+						for(int i = 0; i < monsterAttackCount; ++i)
 						{
 							monsterAttackToSet[i] = saveArray[saveArrayCounter++];
 						}
