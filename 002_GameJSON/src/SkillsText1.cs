@@ -247,7 +247,7 @@ public class RecoverWhenAttack : PlayerStatusActiveSkill
             originalFirstGrouping = 173;
             _grouping[0] = 04;
         }
-        bool b = false;
+        bool canUse = false;
 
         // An empty grouping, or a single 0, means the skill can always be used; this early return
         // leaves the swapped value unrestored.
@@ -255,12 +255,12 @@ public class RecoverWhenAttack : PlayerStatusActiveSkill
             return true;
         else
         {
-            b = Status.CanUseThisPlayerStatus(_grouping, _canCombineNum);
+            canUse = Status.CanUseThisPlayerStatus(_grouping, _canCombineNum);
         }
         
         if (originalFirstGrouping != 0)
             _grouping[0] = originalFirstGrouping;
-        return b;
+        return canUse;
     }
 }
 
@@ -303,16 +303,16 @@ public class RecoverWhenAttackedActiveSkill : PlayerStatusActiveSkill
 
     public override bool CheckCanUse()
     {
-        bool b = false;
+        bool canUse = false;
 
         // With no grouping the status stacks freely and is never checked against others.
         if (_grouping == null || _grouping.Length == 0 || (_grouping.Length == 1 && _grouping[0] == 0))
             return true;
         else
         {
-            b = Status.CanUseThisPlayerStatus(_grouping, _canCombineNum);
+            canUse = Status.CanUseThisPlayerStatus(_grouping, _canCombineNum);
         }
-        return b;
+        return canUse;
     }
 }
 
@@ -472,15 +472,15 @@ public class ChangeElementWhenAttackedActiveSkill : PlayerStatusActiveSkill
 
     public override bool CheckCanUse()
     {
-        bool b = false;
+        bool canUse = false;
 
         if (_grouping == null || _grouping.Length == 0 || (_grouping.Length == 1 && _grouping[0] == 0))
             return true;
         else
         {
-            b = Status.CanUseThisPlayerStatus(_grouping, _canCombineNum);
+            canUse = Status.CanUseThisPlayerStatus(_grouping, _canCombineNum);
         }
-        return b;
+        return canUse;
     }
 }
 
