@@ -172,21 +172,21 @@ public class ScrollMenuOptionMusicNoteMerchandise : ScrollMenuOption
         requiredCounts = requiredCounts < 999 ? requiredCounts : 999;
 
         int needValue = merchandise.requireValueContentCount[index];
-        string text;
+        string ownedCountText;
         if (requiredCounts < needValue)
         {
             // The icon is darkened only when none are owned; a partial count just shows red.
             cardIcon.SetDarken(requiredCounts == 0);
 
-            text = "<color=red>" + requiredCounts.ToString() + "</color>";
+            ownedCountText = "<color=red>" + requiredCounts.ToString() + "</color>";
             isMissingRequired = true;
         }
         else
         {
-            text = requiredCounts.ToString();
+            ownedCountText = requiredCounts.ToString();
         }
 
-        requiredMonsters_TC[index].Text = text + "/" + needValue.ToString();
+        requiredMonsters_TC[index].Text = ownedCountText + "/" + needValue.ToString();
     }
 
     /// <summary>
