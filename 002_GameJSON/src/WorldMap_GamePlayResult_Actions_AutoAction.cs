@@ -732,8 +732,8 @@ public partial class WorldMap_GamePlayResult_Actions : iMonoBehaviour, TOSProfil
 
         Common.iTweenTo(gameObject, 0.4f, offset =>
         {
-            float val = 100 * (ArenaManager.GetInstance().selectedArenaHpRemain + damaged * (1 - offset)) / ArenaManager.GetInstance().selectedArenaFloor.maxHp;
-            resultPanel_CO.GymHp.ChangeTo(val, false, 0.4f);
+            float hpPercent = 100 * (ArenaManager.GetInstance().selectedArenaHpRemain + damaged * (1 - offset)) / ArenaManager.GetInstance().selectedArenaFloor.maxHp;
+            resultPanel_CO.GymHp.ChangeTo(hpPercent, false, 0.4f);
         },
             () =>
             {
