@@ -637,7 +637,7 @@ public class EraseGemAfterDropGemStopPS : EraseGemBasePS
         yield return new WaitForSeconds(0.5f);
         for (int m = 0; m < Labyrinth.BattleZoneEnemy.Count; m++)
         {
-            Labyrinth.DoSingleAttackPredit(Labyrinth.BattleZoneEnemy[m].Hurt(playerMonster.mData.mAttack * damagePercent, (int)playerMonster.mData.mElement, playerMonster, true, SkillInstance.lab.GetEffect2(playerMonster.mData.mElement)), Labyrinth.BattleZoneEnemy[m]);
+            Labyrinth.DoSingleAttackPredit(Labyrinth.BattleZoneEnemy[m].Hurt(playerMonster.mData.mAttack * damagePercent, playerMonster.mData.mElement, playerMonster, true, SkillInstance.lab.GetEffect2(playerMonster.mData.mElement)), Labyrinth.BattleZoneEnemy[m]);
             if (Labyrinth.BattleZoneEnemy[m].waitingToDie)
             {
                 CoroutineControl.instance.StartCoroutine(Labyrinth.BattleZoneEnemy[m].Die(1));
