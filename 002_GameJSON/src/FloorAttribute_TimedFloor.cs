@@ -380,7 +380,7 @@ public class FloorAttribute_TimedFloor : FloorAttribute
 	{
 		// Indexed by the current wave and the enemy's index within the wave; both must fall inside
 		// the sizes set from the floor's wave data.
-		enemiesDamageInEachWaves[RestoreGameplay.protectedData.currentWaveIndex1][enemyInstance.mData.monsterIndex] += (float)damage;
+		enemiesDamageInEachWaves[RestoreGameplay.protectedData.currentWaveIndex1][enemyInstance.mData.monsterIndex] += damage;
 	}
 
 	void ActualExitGameplayEvent()
