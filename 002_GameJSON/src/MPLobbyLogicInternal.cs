@@ -325,7 +325,7 @@ public class MPLobbyLogicInternal {
 	/// </summary>
 	private string [] _GetFriendAndGuildMemberPids()
 	{
-		List<MPPlayer> tmp = new List<MPPlayer>(_players.Count);
+		List<MPPlayer> friendOrGuildPlayers = new List<MPPlayer>(_players.Count);
 		
 		// 依照 Lobby 內玩家的資料取得 Pid
 		// 必須具有好友關係, 或者是公會關係的玩家才可以
@@ -333,17 +333,17 @@ public class MPLobbyLogicInternal {
 		{
 			if (player.isFriend || player.isGuild)
 			{
-				tmp.Add(player);
+				friendOrGuildPlayers.Add(player);
 			}
 		}
 		
-		if (tmp.Count > 0)
+		if (friendOrGuildPlayers.Count > 0)
 		{
 			// 重新轉成 Pids
-			string [] pids = new string[tmp.Count];
-			for (int i=0; i<tmp.Count; i++)
+			string [] pids = new string[friendOrGuildPlayers.Count];
+			for (int i=0; i<friendOrGuildPlayers.Count; i++)
 			{
-				pids[i] = tmp[i].Pid;
+				pids[i] = friendOrGuildPlayers[i].Pid;
 			}
 			return pids;
 		}
