@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// One card (a monster the user owns, or a card built only to show or compare a monster), built
 /// from the server's GameJSON.Card or from a monster id and its growth. What a card is (element,
-/// race, star, version) comes from its monster; see 002_GameJSON/pending/Card.Monster.cs.
+/// race, star, version) comes from its monster; see Card.Monster.cs.
 /// </summary>
 public partial class Card {
 	/// <summary>

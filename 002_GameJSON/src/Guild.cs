@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A guild as the game keeps it (the user's guild, runtimeData.guildList), built from the
-/// server's GameJSON.Guild. Whether it is the signed-in user's guild is in 002_GameJSON/pending/Guild.Game.cs.
+/// server's GameJSON.Guild. Whether it is the signed-in user's guild is in Guild.Game.cs.
 /// </summary>
 public partial class Guild {
 	/// <summary>

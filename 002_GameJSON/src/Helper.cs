@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Another player as a helper, friend or mail contact, with the card they lend (helperCard).
-/// The player fields and the guild check are in 002_GameJSON/pending/Helper.BaseUser.cs.
+/// The player fields and the guild check are in Helper.BaseUser.cs.
 /// </summary>
 public partial class Helper {
 	public Card helperCard;

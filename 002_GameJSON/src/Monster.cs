@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A monster's fixed data as the game keeps it (database.monsters), built from the server's
 /// GameJSON.Monster. Cards (Card) read their element, race, star and growth from it. The lookup
-/// by id is in 002_GameJSON/pending/Monster.Lookup.cs.
+/// by id is in Monster.Lookup.cs.
 /// </summary>
 public partial class Monster {
 	// Race ids as the server sends them in racialType, in the order of their label ids

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The signed-in user (runtimeData.user). The player fields shared with other players, the
-/// inventories and the guild are in 002_GameJSON/pending/User.BaseUser.cs.
+/// inventories and the guild are in User.BaseUser.cs.
 /// </summary>
 public partial class User {
 	/// <summary>
