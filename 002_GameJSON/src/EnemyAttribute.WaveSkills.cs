@@ -324,99 +324,99 @@ public abstract partial class EnemyAttribute
 		// always sum to 2. For example, 0.8 and 1.2, or 0.6 and 1.4, down to 0 and 2. The weakened
 		// group is listed first.
 		case 10144:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 0.8f, 0.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.8f, 0.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					1
-				}, 1.2f, 1.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.2f, 1.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1012);
 		case 10145:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 0.6f, 0.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.6f, 0.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					1
-				}, 1.4f, 1.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.4f, 1.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1012);
 		case 10146:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 0.4f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.4f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					1
-				}, 1.6f, 1.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.6f, 1.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1012);
 		case 10147:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 0.2f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.2f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					1
-				}, 1.8f, 1.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.8f, 1.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1012);
 		case 10148:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					1
-				}, 2f, 2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 2f, 2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1012);
 		case 10149:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					3
-				}, 0.8f, 0.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.8f, 0.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 1.2f, 1.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.2f, 1.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1013);
 		case 10150:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					3
-				}, 0.6f, 0.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.6f, 0.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 1.4f, 1.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.4f, 1.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1013);
 		case 10151:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					3
-				}, 0.4f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.4f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 1.6f, 1.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.6f, 1.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1013);
 		case 10152:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					3
-				}, 0.2f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.2f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 1.8f, 1.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.8f, 1.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1013);
 		case 10153:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					3
-				}, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_ELEMENT, new int[] {
 					2
-				}, 2f, 2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 2f, 2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1013);
 		// The race list 1, 2, 4, 5, 6, 8, 11, 10 is every race in this group except 3, which
 		// receives the matching boost.
 		case 10154:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					2,
@@ -426,13 +426,13 @@ public abstract partial class EnemyAttribute
 					8,
 					11,
 					10
-				}, 0.8f, 0.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.8f, 0.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 1.2f, 1.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.2f, 1.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1014);
 		case 10155:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					2,
@@ -442,13 +442,13 @@ public abstract partial class EnemyAttribute
 					8,
 					11,
 					10
-				}, 0.6f, 0.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.6f, 0.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 1.4f, 1.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.4f, 1.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1014);
 		case 10156:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					2,
@@ -458,13 +458,13 @@ public abstract partial class EnemyAttribute
 					8,
 					11,
 					10
-				}, 0.4f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.4f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 1.6f, 1.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.6f, 1.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1014);
 		case 10157:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					2,
@@ -474,13 +474,13 @@ public abstract partial class EnemyAttribute
 					8,
 					11,
 					10
-				}, 0.2f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0.2f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 1.8f, 1.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 1.8f, 1.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 0);
 		case 10158:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					2,
@@ -490,10 +490,10 @@ public abstract partial class EnemyAttribute
 					8,
 					11,
 					10
-				}, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 2f, 2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
+				}, 2f, 2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0)
 			}, true, true, false, false, 1014);
 		// Cases 10159–10163 take the per-turn heal amount as the integer argument.
 		case 10159:
@@ -510,99 +510,99 @@ public abstract partial class EnemyAttribute
 		// and 0.25 tiers share the last argument 1016–1021. The 0.1 and 0.05 tiers share
 		// 1022–1027.
 		case 10164:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (1, 0.2f, -9999, 0)
 			}, true, true, true, true, 1016);
 		case 10165:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (2, 0.2f, -9999, 0)
 			}, true, true, true, true, 1017);
 		case 10166:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (3, 0.2f, -9999, 0)
 			}, true, true, true, true, 1018);
 		case 10167:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (4, 0.2f, -9999, 0)
 			}, true, true, true, true, 1019);
 		case 10168:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (5, 0.2f, -9999, 0)
 			}, true, true, true, true, 1020);
 		case 10169:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (6, 0.2f, -9999, 0)
 			}, true, true, true, true, 1021);
 		case 10170:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (1, 0.25f, -9999, 0)
 			}, true, true, true, true, 1016);
 		case 10171:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (2, 0.25f, -9999, 0)
 			}, true, true, true, true, 1017);
 		case 10172:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (3, 0.25f, -9999, 0)
 			}, true, true, true, true, 1018);
 		case 10173:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (4, 0.25f, -9999, 0)
 			}, true, true, true, true, 1019);
 		case 10174:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (5, 0.25f, -9999, 0)
 			}, true, true, true, true, 1020);
 		case 10175:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (6, 0.25f, -9999, 0)
 			}, true, true, true, true, 1021);
 		case 10176:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (1, 0.1f, -9999, 0)
 			}, true, true, true, true, 1022);
 		case 10177:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (2, 0.1f, -9999, 0)
 			}, true, true, true, true, 1023);
 		case 10178:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (3, 0.1f, -9999, 0)
 			}, true, true, true, true, 1024);
 		case 10179:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (4, 0.1f, -9999, 0)
 			}, true, true, true, true, 1025);
 		case 10180:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (5, 0.1f, -9999, 0)
 			}, true, true, true, true, 1026);
 		case 10181:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (6, 0.1f, -9999, 0)
 			}, true, true, true, true, 1027);
 		case 10182:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (1, 0.05f, -9999, 0)
 			}, true, true, true, true, 1022);
 		case 10183:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (2, 0.05f, -9999, 0)
 			}, true, true, true, true, 1023);
 		case 10184:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (3, 0.05f, -9999, 0)
 			}, true, true, true, true, 1024);
 		case 10185:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (4, 0.05f, -9999, 0)
 			}, true, true, true, true, 1025);
 		case 10186:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (5, 0.05f, -9999, 0)
 			}, true, true, true, true, 1026);
 		case 10187:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseElementDropChance (6, 0.05f, -9999, 0)
 			}, true, true, true, true, 1027);
 		// Cases 10188–10193 pass false to SO_CanNotEraseElement with trailing flags true, true.
@@ -623,77 +623,77 @@ public abstract partial class EnemyAttribute
 		// In these SO_IncreaseAbility groups, both of the first two multipliers step together from
 		// 0.1 to 0.5, and the hp bar effect is GREEN.
 		case 10194:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					4
-				}, 0.1f, 0.1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.1f, 0.1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10195:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					4
-				}, 0.2f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.2f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10196:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					4
-				}, 0.3f, 0.3f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.3f, 0.3f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10197:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					4
-				}, 0.4f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.4f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10198:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					1,
 					4
-				}, 0.5f, 0.5f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.5f, 0.5f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		// Here only the first multiplier steps from 1.5 to 4 in steps of 0.5, and the second stays
 		// at 1. The same pattern repeats for races 3, 5 and 2 further down.
 		case 10199:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					8
-				}, 1.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 1.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10200:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					8
-				}, 2f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10201:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					8
-				}, 2.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10202:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					8
-				}, 3f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10203:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					8
-				}, 3.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10204:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					8
-				}, 4f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 4f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		// The first argument steps from 0.05 to 0.25 in steps of 0.05.
 		case 10205:
@@ -725,40 +725,40 @@ public abstract partial class EnemyAttribute
 		case 10218:
 			return new LimitedMoveGemTime (10f, true, true, 2);
 		case 10219:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 1.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 1.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10220:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 2f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10221:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 2.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10222:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 3f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10223:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 3.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10224:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3
-				}, 4f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 4f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 
 		// EatGemHurtPlayer cases use five tiers per element: 0.03, 0.06, 0.08, 0.16 and 0.33. The
@@ -891,146 +891,146 @@ public abstract partial class EnemyAttribute
 				4
 			}, null, GetPlayersOption.None), true, true, true, false);
 		case 10249:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5
-				}, 1.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 1.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10250:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5
-				}, 2f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10251:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5
-				}, 2.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10252:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5
-				}, 3f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10253:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5
-				}, 3.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10254:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5
-				}, 4f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 4f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10255:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					2
-				}, 1.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 1.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10256:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					2
-				}, 2f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10257:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					2
-				}, 2.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 2.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10258:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					2
-				}, 3f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10259:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					2
-				}, 3.5f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 3.5f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10260:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					2
-				}, 4f, 1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
+				}, 4f, 1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.RED, false, 0)
 			}, true, true, false, false, 1039);
 		case 10261:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5,
 					8
-				}, 0.1f, 0.1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.1f, 0.1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10262:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5,
 					8
-				}, 0.2f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.2f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10263:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5,
 					8
-				}, 0.3f, 0.3f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.3f, 0.3f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10264:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5,
 					8
-				}, 0.4f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.4f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10265:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					5,
 					8
-				}, 0.5f, 0.5f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.5f, 0.5f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10266:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3,
 					2
-				}, 0.1f, 0.1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.1f, 0.1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10267:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3,
 					2
-				}, 0.2f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.2f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10268:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3,
 					2
-				}, 0.3f, 0.3f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.3f, 0.3f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10269:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3,
 					2
-				}, 0.4f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.4f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 		case 10270:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					3,
 					2
-				}, 0.5f, 0.5f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
+				}, 0.5f, 0.5f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.RED, SO_IncreaseAbility.SpecialHpBarEffect.GREEN, false, 0)
 			}, true, true, false, false, 1038);
 			
 		case 10271:
@@ -1087,121 +1087,121 @@ public abstract partial class EnemyAttribute
 		// 10 by the mirrored amount, from 1.1 up to 2, so each pair sums to 2. They also block
 		// active skills for all races except 10.
 		case 10296:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.9f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.9f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10297:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10298:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.7f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.7f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.3f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.3f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10299:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10300:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.5f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.5f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.5f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.5f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10301:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.4f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.4f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.6f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.6f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10302:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.3f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.3f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.7f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.7f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10303:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.8f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.8f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10304:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0.1f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0.1f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 1.9f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 1.9f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
 			}, true, true, false, false, 1042);
 		case 10305:
-			return new GenericEA (IconIndex.NONE, (SkillCondition[])null, new SkillOutcome[] {
+			return new GenericEA (IconIndex.NONE, null, new SkillOutcome[] {
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
-				}, true), 1f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, true), 1f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_IncreaseAbility (PlayerMonsterGetType.BASE_ON_RACE, new int[] {
 					10
-				}, 1f, 2f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
+				}, 1f, 2f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 0),
 				new SO_EnemyAttribute (new BlockSomeActiveSkillEA (5, 6, true, 0, 6, null, new GetPlayersObj (PlayerMonsterGetType.BASE_ON_RACE, SkillInstance.GetAllRaceInIntArray (new int[] {
 					10
 				}, true), null, GetPlayersOption.None), true, true, true, false), SkillActiviateTime.None)
@@ -1309,51 +1309,51 @@ public abstract partial class EnemyAttribute
 		// 10324–10329 use element 6 only.
 		case 10318:
 			return new FixedColShapeEA_WS (new int[1], new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 1, 2, 3, 4, 5 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10319:
 			return new FixedColShapeEA_WS (new int[]{ 1 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 1, 2, 3, 4, 5 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10320:
 			return new FixedColShapeEA_WS (new int[]{ 2 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 1, 2, 3, 4, 5 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10321:
 			return new FixedColShapeEA_WS (new int[]{ 3 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 1, 2, 3, 4, 5 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10322:
 			return new FixedColShapeEA_WS (new int[]{ 4 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 1, 2, 3, 4, 5 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10323:
 			return new FixedColShapeEA_WS (new int[]{ 5 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 1, 2, 3, 4, 5 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10324:
 			return new FixedColShapeEA_WS (new int[1], new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 6 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10325:
 			return new FixedColShapeEA_WS (new int[]{ 1 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 6 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10326:
 			return new FixedColShapeEA_WS (new int[]{ 2 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 6 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10327:
 			return new FixedColShapeEA_WS (new int[]{ 3 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 6 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10328:
 			return new FixedColShapeEA_WS (new int[]{ 4 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 6 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10329:
 			return new FixedColShapeEA_WS (new int[]{ 5 }, new ElementGetType (ElementGetType.Type.SPECIFIC_ELEMENT, new int[]{ 6 }, null, false, null), new SkillOutcome[] {
-				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, (int[])null, 0f, 0f, 1f, (GetPlayersObj)null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
+				new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, 0f, 0f, 1f, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, 2)
 			}, false, true);
 		case 10330:
 			return new LimitedMoveGemTime (2f, true, false, -21);
