@@ -138,25 +138,25 @@ public abstract partial class EnemyAttribute
 		// (0.5f for 10056–10060, 0.1f for 10061–10065). Element 1 shares the last argument 1004,
 		// while elements 2–5 use 1034–1037.
 		case 10056:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 1 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1004);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 1 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1004);
 		case 10057:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 2 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1034);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 2 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1034);
 		case 10058:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 3 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1035);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 3 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1035);
 		case 10059:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 4 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1036);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 4 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1036);
 		case 10060:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 5 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1037);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 5 }, true, true, true, true, new float[]{ 1f, 0.5f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1037);
 		case 10061:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 1 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1004);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 1 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1004);
 		case 10062:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 2 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1034);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 2 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1034);
 		case 10063:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 3 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1035);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 3 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1035);
 		case 10064:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 4 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1036);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 4 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1036);
 		case 10065:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 5 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1037);
+			return new GenericEA (IconIndex.NONE, new SO_IncreaseAbility (PlayerMonsterGetType.WHOLE_TEAM, null, new FloatBaseOnNumElementGemErase (new int[]{ 5 }, true, true, true, true, new float[]{ 1f, 0.1f }, 1f, 0f, 1f), null, null, null, -1, 0, false, SO_IncreaseAbility.SpeicalCardIconEffect.NONE, SO_IncreaseAbility.SpecialHpBarEffect.NONE, false, false, 0), true, -1, false, true, false, false, 1037);
 		// For BombGemV2EA, the first argument repeats the case id. Keep the two in step when
 		// copying an entry. The element in SO_ChangeElementToBombGem runs 1–6 across 10066–10071.
 		case 10066:
@@ -609,17 +609,17 @@ public abstract partial class EnemyAttribute
 		// Cases 10230–10235 pass true with trailing flags false, false. Both groups use the same
 		// last argument, 1028–1033, for elements 1–6.
 		case 10188:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 1 }, false), true, -1, false, true, true, true, 1028);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 1 }, false), true, -1, false, true, true, true, 1028);
 		case 10189:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 2 }, false), true, -1, false, true, true, true, 1029);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 2 }, false), true, -1, false, true, true, true, 1029);
 		case 10190:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 3 }, false), true, -1, false, true, true, true, 1030);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 3 }, false), true, -1, false, true, true, true, 1030);
 		case 10191:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 4 }, false), true, -1, false, true, true, true, 1031);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 4 }, false), true, -1, false, true, true, true, 1031);
 		case 10192:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 5 }, false), true, -1, false, true, true, true, 1032);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 5 }, false), true, -1, false, true, true, true, 1032);
 		case 10193:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 6 }, false), true, -1, false, true, true, true, 1033);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 6 }, false), true, -1, false, true, true, true, 1033);
 		// In these SO_IncreaseAbility groups, both of the first two multipliers step together from
 		// 0.1 to 0.5, and the hp bar effect is GREEN.
 		case 10194:
@@ -775,17 +775,17 @@ public abstract partial class EnemyAttribute
 		case 10229:
 			return new EatGemHurtPlayer(6, 0.33f, 0.33f, 9999f, true, true, 1041);
 		case 10230:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 1 }, true), true, -1, false, true, false, false, 1028);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 1 }, true), true, -1, false, true, false, false, 1028);
 		case 10231:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 2 }, true), true, -1, false, true, false, false, 1029);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 2 }, true), true, -1, false, true, false, false, 1029);
 		case 10232:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 3 }, true), true, -1, false, true, false, false, 1030);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 3 }, true), true, -1, false, true, false, false, 1030);
 		case 10233:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 4 }, true), true, -1, false, true, false, false, 1031);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 4 }, true), true, -1, false, true, false, false, 1031);
 		case 10234:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 5 }, true), true, -1, false, true, false, false, 1032);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 5 }, true), true, -1, false, true, false, false, 1032);
 		case 10235:
-			return new GenericEA (IconIndex.NONE, (SkillOutcome)new SO_CanNotEraseElement (new int[]{ 6 }, true), true, -1, false, true, false, false, 1033);
+			return new GenericEA (IconIndex.NONE, new SO_CanNotEraseElement (new int[]{ 6 }, true), true, -1, false, true, false, false, 1033);
 		// The same column list is given to both the SO_IncreaseAbility and the GetPlayersObj, so
 		// the two must always be edited together.
 		case 10236:
