@@ -120,8 +120,8 @@ public class EatEnoughtElementGemCanAttack : NewEnemyAttribute
 		{
 			// Remaining gems, clamped to 0.._eatGemTarget; e.g. target 10, eaten 13 gives 0, shown
 			// as empty text.
-			int num = Mathf.Clamp(_eatGemTarget - _eatGemCount, 0, _eatGemTarget);
-			_effectTextNumber.text = num <= 0 ? string.Empty : num.ToString();
+			int remainingGems = Mathf.Clamp(_eatGemTarget - _eatGemCount, 0, _eatGemTarget);
+			_effectTextNumber.text = remainingGems <= 0 ? string.Empty : remainingGems.ToString();
 			_effectTextNumber.Commit();
 		}
 	}
