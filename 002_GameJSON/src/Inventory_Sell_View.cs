@@ -308,8 +308,8 @@ public class Inventory_Sell_View : Inventory_Selection_View
     {
         DialogBuilder dialog = new DialogBuilder(); 
         // Counts every used slot, ingredients included, for the title.
-        int num = Game.runtimeData.selectionGridView.selectedIds.Where(id => id > 0).ToList().Count;
-        dialog.SetTitle(Locale.t("LABEL_830", "@num", num)); 
+        int usedSlotCount = Game.runtimeData.selectionGridView.selectedIds.Where(id => id > 0).ToList().Count;
+        dialog.SetTitle(Locale.t("LABEL_830", "@num", usedSlotCount)); 
         bool shouldWarnUser = false;
 
         List<Card> cards = new List<Card>();
