@@ -210,11 +210,11 @@ public class GuildWarfare_SelectSingleAttackTeammate_View : GuildWarfare_Invento
     {
         adapter = new ListViewAdapter();
 
-        foreach (var obj in CreateDataCardList())
+        foreach (var cardIcon in CreateDataCardList())
         {
-            var dynObj = obj;
-            dynObj.SetInitAction(OnItemInit);
-            adapter.Add(dynObj);
+            var icon = cardIcon;
+            icon.SetInitAction(OnItemInit);
+            adapter.Add(icon);
         }
         
         // The filter is applied after the adapter is rebuilt.
