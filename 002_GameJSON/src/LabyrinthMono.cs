@@ -244,11 +244,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 
 				// Any nonzero HP below 2% is shown as 2% so the bar stays visible. Values above
 				// full are capped at 1.
-				float temp = RestoreGameplay.tmpEnemyInfo[i].currentHP / BattleZoneEnemy[i].mData.mMaxHP;
-				if (temp < 0.02f && temp > 0) { temp = 0.02f; }
-				if (temp > 1) { temp = 1; }
+				float hpRatio = RestoreGameplay.tmpEnemyInfo[i].currentHP / BattleZoneEnemy[i].mData.mMaxHP;
+				if (hpRatio < 0.02f && hpRatio > 0) { hpRatio = 0.02f; }
+				if (hpRatio > 1) { hpRatio = 1; }
 
-				BattleZoneEnemy[i].enemyHPBar.ChangeTo(temp, 0.1f);
+				BattleZoneEnemy[i].enemyHPBar.ChangeTo(hpRatio, 0.1f);
 
 				BattleZoneEnemy[i].mData.mReadyRound = RestoreGameplay.tmpEnemyInfo[i].readyRound;
 				BattleZoneEnemy[i].UpdateRoundDisplay();
