@@ -31,8 +31,8 @@ public class LaserBreakEA_V16_1 : NewEnemyAttribute {
         if (column == null) {
             numOfRandomCol = 1;
             _column = new int[numOfRandomCol];
-            for (int tmp1 = 0; tmp1 < _column.Length; tmp1++)
-                _column[tmp1] = RandLib.Range(0, 6, 1); 
+            for (int i = 0; i < _column.Length; i++)
+                _column[i] = RandLib.Range(0, 6, 1); 
         }
         else
             _column = column;
@@ -72,8 +72,8 @@ public class LaserBreakEA_V16_1 : NewEnemyAttribute {
 
     public override void Load(int[] saveArray) {
         if (saveArray != null) {
-            for (int tmp1 = 0; tmp1 < _column.Length; tmp1++)
-                _column[tmp1] = saveArray[tmp1];
+            for (int i = 0; i < _column.Length; i++)
+                _column[i] = saveArray[i];
 
             if (_skillConditionTotiggerLaser != null && !_skillConditionTotiggerLaser.IsValid())
                 return;
