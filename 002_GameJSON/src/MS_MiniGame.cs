@@ -415,8 +415,8 @@ public class MS_MiniGame : CommonSpecialMiniGame
                 }
                 arrowHintTO.myT.localScale = new Vector3(distance2, 0.5f, 1f);
                 float shootTextureWidth = distance2 * arrowHintTO.width;
-                RaycastHit2D temp = Physics2D.Raycast(ally[currentAllyIndex].myT.position, velocity, Mathf.Infinity, 134217728);
-                float distanceUntilReach = (temp.point - (Vector2)ally[currentAllyIndex].myT.position).magnitude + 2.5f;
+                RaycastHit2D wallHit = Physics2D.Raycast(ally[currentAllyIndex].myT.position, velocity, Mathf.Infinity, 134217728);
+                float distanceUntilReach = (wallHit.point - (Vector2)ally[currentAllyIndex].myT.position).magnitude + 2.5f;
                 Vector3 pos = ally[currentAllyIndex].myT.position;
                 // If the half-length of the arrow reaches more than 2.5 units past the first wall
                 // in line, it is pulled back by the excess.
