@@ -381,8 +381,8 @@ public class MixMonstersAnimation : MonoBehaviour
     /// </summary>
     void MagicCycleOn()
     {
-        tk2dSprite tmp = magicPart_tk2ds[0];
-        tmp.color = tmp.color + new Color(0, 0, 0, Time.deltaTime * 5);
+        tk2dSprite circleSprite = magicPart_tk2ds[0];
+        circleSprite.color = circleSprite.color + new Color(0, 0, 0, Time.deltaTime * 5);
 
         if (magicPart_tk2ds[0].color.a >= 1.0f)
         {
@@ -394,8 +394,8 @@ public class MixMonstersAnimation : MonoBehaviour
 
     void MagicCycleOn2()
     {
-        tk2dSprite tmp = magicPart_tk2ds[0];
-        tmp.color = tmp.color - new Color(0, 0, 0, Time.deltaTime * 5);
+        tk2dSprite circleSprite = magicPart_tk2ds[0];
+        circleSprite.color = circleSprite.color - new Color(0, 0, 0, Time.deltaTime * 5);
 
         if (magicPart_tk2ds[0].color.a <= 0)
         {
@@ -407,8 +407,8 @@ public class MixMonstersAnimation : MonoBehaviour
 
     void MagicCycleOn3()
     {
-        tk2dSprite tmp = magicPart_tk2ds[0];
-        tmp.color = tmp.color + new Color(0, 0, 0, Time.deltaTime * 5);
+        tk2dSprite circleSprite = magicPart_tk2ds[0];
+        circleSprite.color = circleSprite.color + new Color(0, 0, 0, Time.deltaTime * 5);
 
         if (magicPart_tk2ds[0].color.a >= 1.0f)
         {
@@ -420,8 +420,8 @@ public class MixMonstersAnimation : MonoBehaviour
 
     void MagicCycleOn4()
     {
-        tk2dSprite tmp = magicPart_tk2ds[0];
-        tmp.color = tmp.color - new Color(0, 0, 0, Time.deltaTime * 5);
+        tk2dSprite circleSprite = magicPart_tk2ds[0];
+        circleSprite.color = circleSprite.color - new Color(0, 0, 0, Time.deltaTime * 5);
 
         if (magicPart_tk2ds[0].color.a <= 0)
         {
@@ -433,8 +433,8 @@ public class MixMonstersAnimation : MonoBehaviour
 
     void MagicCycleOn5()
     {
-        tk2dSprite tmp = magicPart_tk2ds[0];
-        tmp.color = tmp.color + new Color(0, 0, 0, Time.deltaTime * 5);
+        tk2dSprite circleSprite = magicPart_tk2ds[0];
+        circleSprite.color = circleSprite.color + new Color(0, 0, 0, Time.deltaTime * 5);
 
         if (magicPart_tk2ds[0].color.a >= 1.0f)
         {
