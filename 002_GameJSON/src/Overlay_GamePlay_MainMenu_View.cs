@@ -62,10 +62,10 @@ public class Overlay_GamePlay_MainMenu_View : View
 				int currentWaveIndex=0;
 				int totalWaveIndex=0;
 				if(Game.runtimeData.repeatChallengeRecord !=null){
-					foreach(var tmp in Game.runtimeData.repeatChallengeRecord){
+					foreach(var record in Game.runtimeData.repeatChallengeRecord){
 						// If several records share this floor, the last one wins.
-						if(tmp.floorId==Game.runtimeData.currentFloor.floorId){
-							repeatCount=tmp.completeCount;
+						if(record.floorId==Game.runtimeData.currentFloor.floorId){
+							repeatCount=record.completeCount;
 						}
 					}
 				}
@@ -195,9 +195,9 @@ public class Overlay_GamePlay_MainMenu_View : View
 					int repeatCount=0;
 					int currentWaveIndex=0;
 					if(Game.runtimeData.repeatChallengeRecord !=null) {
-						foreach(var tmp in Game.runtimeData.repeatChallengeRecord){
-							if(tmp.floorId==Game.runtimeData.currentFloor.floorId) {
-								repeatCount=tmp.completeCount;
+						foreach(var record in Game.runtimeData.repeatChallengeRecord){
+							if(record.floorId==Game.runtimeData.currentFloor.floorId) {
+								repeatCount=record.completeCount;
 							}
 						}
 					}
