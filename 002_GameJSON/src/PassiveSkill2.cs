@@ -295,7 +295,7 @@ public abstract partial class PassiveSkill2 : SkillInstance
         }
 
         List<int> groupIdInList = new List<int>();
-        PassiveSkill2[] temp;
+        PassiveSkill2[] subSkills;
         int trueCountForDuplicateGroupIdCheck = 0;
         int thisGroupId = (int)groupId;
 
@@ -303,8 +303,8 @@ public abstract partial class PassiveSkill2 : SkillInstance
         // counted by its own groupId.
         if (Labyrinth.leaderPassiveSkill.GetType() == typeof(MultiPassiveSkill))
         {
-            temp = (Labyrinth.leaderPassiveSkill as MultiPassiveSkill)._passiveSkillArray;
-            foreach (var passiveSkill in temp)
+            subSkills = (Labyrinth.leaderPassiveSkill as MultiPassiveSkill)._passiveSkillArray;
+            foreach (var passiveSkill in subSkills)
             {
                 groupIdInList.Add((int)passiveSkill.groupId);
             }
@@ -316,8 +316,8 @@ public abstract partial class PassiveSkill2 : SkillInstance
 
         if (Labyrinth.helperPassiveSkill.GetType() == typeof(MultiPassiveSkill))
         {
-            temp = (Labyrinth.helperPassiveSkill as MultiPassiveSkill)._passiveSkillArray;
-            foreach (var passiveSkill in temp)
+            subSkills = (Labyrinth.helperPassiveSkill as MultiPassiveSkill)._passiveSkillArray;
+            foreach (var passiveSkill in subSkills)
             {
                 groupIdInList.Add((int)passiveSkill.groupId);
             }
