@@ -41,11 +41,11 @@ public class RandomActivateActiveSkill : MultiActiveSkillParent {
 		// Running sums: weights {1,3,6} give {1,4,10} and a total of 10.
 		for (int i=0; i<_probabilityWeight.Length; i++) {
 			_totalProbabilityWeight += _probabilityWeight[i];
-			int temp = 0;
+			int previousSum = 0;
 			if (i>0) {
-				temp = _probabilityWeightAccumulate[i-1];
+				previousSum = _probabilityWeightAccumulate[i-1];
 			}
-			_probabilityWeightAccumulate[i] = temp+_probabilityWeight[i];
+			_probabilityWeightAccumulate[i] = previousSum+_probabilityWeight[i];
 			_hasActivateSkill[i] = false;
 		}
 	}
