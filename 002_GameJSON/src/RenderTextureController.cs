@@ -70,11 +70,11 @@ public class RenderTextureController : MonoBehaviour
 			}
 		}
 		List<string> uv_mark = new List<string>();
-		for(int o = 0; o < renderIconList.Count; o++)
+		for(int i = 0; i < renderIconList.Count; i++)
 		{
-			if(uv_mark.IndexOf(renderIconList[o].monsterId) == -1)
+			if(uv_mark.IndexOf(renderIconList[i].monsterId) == -1)
 			{
-				uv_mark.Add(renderIconList[o].monsterId);
+				uv_mark.Add(renderIconList[i].monsterId);
 			}
 		}
 		// Fewer than 4 distinct monsters use a single 256-wide column. Any other count uses 3
