@@ -68,11 +68,11 @@ public class RuneFurnaceAdsSlidePanel : MonoBehaviour
             // final value.
             int tempCount = i; // You should have been defined the counter as local variable insted of class fields.
             var go = new GameObject("[RuneFurnaceAds]_" + i);
-            var tmp = go.AddComponent<SingleImageDownloader>();
+            var downloader = go.AddComponent<SingleImageDownloader>();
 
 
 
-            tmp.Download(i, Game.runtimeData.furnaceImg[i], fileName, "RuneFurnaceAds", isSave, maxTrys, limitSize, (returnTexture, returnIndex) =>
+            downloader.Download(i, Game.runtimeData.furnaceImg[i], fileName, "RuneFurnaceAds", isSave, maxTrys, limitSize, (returnTexture, returnIndex) =>
             {
 
                 // Any callback, even a failed one, clears the flag and allows a new batch while
