@@ -101,12 +101,12 @@ public class KOFTerrain : RepeatTerrain
 		Light dirLight = Instantiate(DirLight);
 		dirLight.transform.parent = MyTerrain.myT;
 
-		Transform go = Instantiate(this.background1T);
-		Transform _T = GUI3DLib.addGO(-0.0025f, -0.1f, 1f, 1.005f, go);
+		Transform background = Instantiate(this.background1T);
+		Transform _T = GUI3DLib.addGO(-0.0025f, -0.1f, 1f, 1.005f, background);
 		_T.localScale = new Vector3(8f, 8f, 1f);
 		_T.parent = MyTerrain.myT;
 
-		tk2dSprite _tk2ds = go.GetComponent<tk2dSprite>();
+		tk2dSprite _tk2ds = background.GetComponent<tk2dSprite>();
 
 		// Hours 6 to 15 count as morning, 16 to 19 as evening, and 20 to 5 as night. The clock is
 		// read on each check, so the two conditions can see different hours around a boundary.
