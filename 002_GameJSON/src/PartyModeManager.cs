@@ -882,8 +882,8 @@ public class PartyModeManager : MonoBehaviour
 				
 				for (int i = 0; i < splitted.Length; i++)
 				{
-					string str = splitted[i];
-					int monsterId = MParser.ParseToInt(ref str, 0);
+					string idText = splitted[i];
+					int monsterId = MParser.ParseToInt(ref idText, 0);
 							
 					// usedMonsterIds is not cleared, so repeated calls accumulate duplicate ids.
 					usedMonsterIds.Add(monsterId);
