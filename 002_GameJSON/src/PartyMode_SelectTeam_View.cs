@@ -169,8 +169,7 @@ public class PartyMode_SelectTeam_View : PartyMode_View, TOSProfiler.IProfilingD
                 {
                     if (teamInfo[5].dragonId > 0)
                     {
-                        Rune helperRune = new Rune(teamInfo[5].dragonId);
-                        return helperRune;
+                        return new Rune(teamInfo[5].dragonId);
                     }
                     return null;
                 }
