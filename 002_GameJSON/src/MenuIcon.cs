@@ -649,12 +649,12 @@ public partial class MenuIcon : Button
         {
             // Nothing is shown when no spark prefab is assigned, and onComplete is then never
             // called.
-            GameObject temp_GO = GameObject.Instantiate(sparkAnimation_Prefab) as GameObject;
-            CardIcon_SparkAnimation bt = temp_GO.GetComponent<CardIcon_SparkAnimation>() as CardIcon_SparkAnimation;
-            bt.transform.parent = transform;
-            bt.transform.localScale = new Vector3(1.0f, 1.0f, 1f);
-            bt.transform.localPosition = Vector3.zero;
-            bt.Play(onComplete);
+            GameObject spark_GO = GameObject.Instantiate(sparkAnimation_Prefab) as GameObject;
+            CardIcon_SparkAnimation spark = spark_GO.GetComponent<CardIcon_SparkAnimation>() as CardIcon_SparkAnimation;
+            spark.transform.parent = transform;
+            spark.transform.localScale = new Vector3(1.0f, 1.0f, 1f);
+            spark.transform.localPosition = Vector3.zero;
+            spark.Play(onComplete);
         }
     }
     
