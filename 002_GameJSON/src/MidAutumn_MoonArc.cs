@@ -98,45 +98,45 @@ public class MidAutumn_MoonArc : MonoBehaviour {
             "onupdate", (System.Action<object>)((newVal) => {
                 // Each rabbit's progress is clamped to 0..1, so a delayed rabbit holds still until
                 // its turn.
-                float newVal1 = Mathf.Min(1, (float)newVal);
-                float newVal2 = Mathf.Min(1, Mathf.Max(0, (float)newVal - delay2));
-                float newVal3 = Mathf.Min(1, Mathf.Max(0, (float)newVal - delay3));
+                float rabbit1Progress = Mathf.Min(1, (float)newVal);
+                float rabbit2Progress = Mathf.Min(1, Mathf.Max(0, (float)newVal - delay2));
+                float rabbit3Progress = Mathf.Min(1, Mathf.Max(0, (float)newVal - delay3));
                 if(r1_jump) {
                     // 0–0.2 squash (2% wider, 3% shorter), 0.2–0.4 stretch. Each sine returns to
                     // zero at its phase end.
-                    if(newVal1 < 0.2f ){
-                        rabbit1_sprite.transform.localScale = new Vector3( 1f + 0.02f * Mathf.Sin( (newVal1/0.2f) * Mathf.PI), 1f - 0.03f * Mathf.Sin( (newVal1/0.2f) * Mathf.PI), 0);
-                    }else if(newVal1 < 0.4f){
-                        float r = newVal1 - 0.2f;
+                    if(rabbit1Progress < 0.2f ){
+                        rabbit1_sprite.transform.localScale = new Vector3( 1f + 0.02f * Mathf.Sin( (rabbit1Progress/0.2f) * Mathf.PI), 1f - 0.03f * Mathf.Sin( (rabbit1Progress/0.2f) * Mathf.PI), 0);
+                    }else if(rabbit1Progress < 0.4f){
+                        float r = rabbit1Progress - 0.2f;
                         rabbit1_sprite.transform.localScale = new Vector3( 1f - 0.02f * Mathf.Sin( (r/0.2f) * Mathf.PI), 1f + 0.02f * Mathf.Sin( (r/0.2f) * Mathf.PI), 0);
                     }
-                    if(newVal1 > 0.1f) {
+                    if(rabbit1Progress > 0.1f) {
                         // From 0.1 to 1 the height is 10·(1 − cos(2π(p − 0.1)/0.9)), peaking at 20
                         // units at p = 0.55 and landing at 1.
-                        rabbit1_sprite.transform.localPosition = new Vector3(rabbit1_pos.x, rabbit1_pos.y + 10*( 1- Mathf.Cos( ((newVal1 - 0.1f)/0.9f) * 2 * Mathf.PI)), 0);
+                        rabbit1_sprite.transform.localPosition = new Vector3(rabbit1_pos.x, rabbit1_pos.y + 10*( 1- Mathf.Cos( ((rabbit1Progress - 0.1f)/0.9f) * 2 * Mathf.PI)), 0);
                     }
                 }
                 if(r2_jump) {
-                    if(newVal2 < 0.2f ){
-                        rabbit2_sprite.transform.localScale = new Vector3( 1f + 0.02f * Mathf.Sin( (newVal2/0.2f) * Mathf.PI), 1f - 0.03f * Mathf.Sin( (newVal2/0.2f) * Mathf.PI), 0);
-                    }else if(newVal2 < 0.4f){
-                        float r = newVal2 - 0.2f;
+                    if(rabbit2Progress < 0.2f ){
+                        rabbit2_sprite.transform.localScale = new Vector3( 1f + 0.02f * Mathf.Sin( (rabbit2Progress/0.2f) * Mathf.PI), 1f - 0.03f * Mathf.Sin( (rabbit2Progress/0.2f) * Mathf.PI), 0);
+                    }else if(rabbit2Progress < 0.4f){
+                        float r = rabbit2Progress - 0.2f;
                         rabbit2_sprite.transform.localScale = new Vector3( 1f - 0.02f * Mathf.Sin( (r/0.2f) * Mathf.PI), 1f + 0.02f * Mathf.Sin( (r/0.2f) * Mathf.PI), 0);
                     }
-                    if(newVal2 > 0.1f) {
-                        rabbit2_sprite.transform.localPosition = new Vector3(rabbit2_pos.x, rabbit2_pos.y + 10*( 1- Mathf.Cos( ((newVal2 - 0.1f)/0.9f) * 2 * Mathf.PI)), 2);
+                    if(rabbit2Progress > 0.1f) {
+                        rabbit2_sprite.transform.localPosition = new Vector3(rabbit2_pos.x, rabbit2_pos.y + 10*( 1- Mathf.Cos( ((rabbit2Progress - 0.1f)/0.9f) * 2 * Mathf.PI)), 2);
                     }
                 }
 
                 if(r3_jump) {
-                    if(newVal3 < 0.2f ){
-                        rabbit3_sprite.transform.localScale = new Vector3( 1f + 0.02f * Mathf.Sin( (newVal3/0.2f) * Mathf.PI), 1f - 0.03f * Mathf.Sin( (newVal3/0.2f) * Mathf.PI), 0);
-                    }else if(newVal3 < 0.4f){
-                        float r = newVal3 - 0.2f;
+                    if(rabbit3Progress < 0.2f ){
+                        rabbit3_sprite.transform.localScale = new Vector3( 1f + 0.02f * Mathf.Sin( (rabbit3Progress/0.2f) * Mathf.PI), 1f - 0.03f * Mathf.Sin( (rabbit3Progress/0.2f) * Mathf.PI), 0);
+                    }else if(rabbit3Progress < 0.4f){
+                        float r = rabbit3Progress - 0.2f;
                         rabbit3_sprite.transform.localScale = new Vector3( 1f - 0.02f * Mathf.Sin( (r/0.2f) * Mathf.PI), 1f + 0.02f * Mathf.Sin( (r/0.2f) * Mathf.PI), 0);
                     }
-                    if(newVal3 > 0.1f) {
-                        rabbit3_sprite.transform.localPosition = new Vector3(rabbit3_pos.x, rabbit3_pos.y + 10*( 1- Mathf.Cos( ((newVal3 - 0.1f)/0.9f) * 2 * Mathf.PI)),0);
+                    if(rabbit3Progress > 0.1f) {
+                        rabbit3_sprite.transform.localPosition = new Vector3(rabbit3_pos.x, rabbit3_pos.y + 10*( 1- Mathf.Cos( ((rabbit3Progress - 0.1f)/0.9f) * 2 * Mathf.PI)),0);
                     }
                 }
              }))); 
