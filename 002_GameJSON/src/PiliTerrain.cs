@@ -49,15 +49,15 @@ public class PiliTerrain : RepeatTerrain
 
         // With no parent, localPosition is a world position. Setting the parent afterwards keeps
         // it in place.
-        Transform pet = (Transform)Object.Instantiate(fogParticle);
-        pet.parent = null;
-        pet.localPosition = new Vector3(-8.6f, 9.7f, 2.16f);
-        pet.parent = MyTerrain.myT;
+        Transform fog = (Transform)Object.Instantiate(fogParticle);
+        fog.parent = null;
+        fog.localPosition = new Vector3(-8.6f, 9.7f, 2.16f);
+        fog.parent = MyTerrain.myT;
 
         GUI3DLib.changeDepth(150);
         Transform origBG = (Transform)Object.Instantiate(background1T);
-        Transform tempT1 = GUI3DLib.addGO(-0.0025f, -0.1f, 1f, 1.005f, origBG);
-        tempT1.parent = MyTerrain.myT;
+        Transform backgroundT = GUI3DLib.addGO(-0.0025f, -0.1f, 1f, 1.005f, origBG);
+        backgroundT.parent = MyTerrain.myT;
         GUI3DLib.changeDepth(5);
 
         // The zone index is zero-based, so with 3 zones the final one is index 2. The flag stops a
