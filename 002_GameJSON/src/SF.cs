@@ -49,12 +49,12 @@ public class SF
     public static GameObject[] PickObjects(Camera camera, Vector2 screenPos)
     {
         Ray ray = camera.ScreenPointToRay(screenPos);
-        var __hits = Physics.RaycastAll(ray, Mathf.Infinity);
-        if (__hits.Length > 0)
+        var hits = Physics.RaycastAll(ray, Mathf.Infinity);
+        if (hits.Length > 0)
         {
-            var _gos = new GameObject[__hits.Length];
+            var _gos = new GameObject[hits.Length];
             int i = 0;
-            foreach (var hit in __hits)
+            foreach (var hit in hits)
             {
                 _gos[i] = hit.collider.gameObject;
                 i++;
@@ -74,12 +74,12 @@ public class SF
     public static GameObject[] PickObjects(Camera camera, Vector2 screenPos, LayerMask mask)
     {
         Ray ray = camera.ScreenPointToRay(screenPos);
-        var __hits = Physics.RaycastAll(ray, Mathf.Infinity, mask.value);
-        if (__hits.Length > 0)
+        var hits = Physics.RaycastAll(ray, Mathf.Infinity, mask.value);
+        if (hits.Length > 0)
         {
-            var _gos = new GameObject[__hits.Length];
+            var _gos = new GameObject[hits.Length];
             int i = 0;
-            foreach (var hit in __hits)
+            foreach (var hit in hits)
             {
                 _gos[i] = hit.collider.gameObject;
                 i++;
