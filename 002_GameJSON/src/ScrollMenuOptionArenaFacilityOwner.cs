@@ -137,11 +137,11 @@ public class ScrollMenuOptionArenaFacilityOwner : ScrollMenuOption
 				GameJSON.ArenaRanking arenaRanking = content.arenaRanking;
 				progressBarContainer.gameObject.SetActive(false);
 				_SetIcon(new Card(arenaRanking.masterIcon, 1, 1), content.sortType);
-				int num = ArenaManager.GetInstance().GetClassByRank(arenaRanking.masterRank);
-				string className2 = ArenaManager.GetInstance().GetClassSpriteName(num);
-				if (className2 != string.Empty)
+				int @class = ArenaManager.GetInstance().GetClassByRank(arenaRanking.masterRank);
+				string className = ArenaManager.GetInstance().GetClassSpriteName(@class);
+				if (className != string.Empty)
 				{
-					class_Sprite.SetSprite(className2);
+					class_Sprite.SetSprite(className);
 				}
 				else
 				{
@@ -193,9 +193,9 @@ public class ScrollMenuOptionArenaFacilityOwner : ScrollMenuOption
 	public void UpdateTimer(int expiry)
 	{
 		TimeSpan timeSpan = Common.timeDifference(Watchdog.GetDateTime(expiry), Common.UtcNow);
-		int val = (int)timeSpan.TotalSeconds;
-		val = Mathf.Max(val, 0);
-		rightText_TC.Text = Locale.t("LABEL_1215", "@time", Common.second2TimeString(val));
+		int remainingSeconds = (int)timeSpan.TotalSeconds;
+		remainingSeconds = Mathf.Max(remainingSeconds, 0);
+		rightText_TC.Text = Locale.t("LABEL_1215", "@time", Common.second2TimeString(remainingSeconds));
 	}
 
 	private void OnDestroy()
