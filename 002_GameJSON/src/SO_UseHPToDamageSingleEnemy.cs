@@ -406,13 +406,13 @@ public class SO_UseHPToDamageSingleEnemy : SkillOutcome
             Labyrinth.instance.MinusPlayerHP(-_consumeHPPercent * PlayerData.mCurrentHP, false, false);
         }
 
-        GameObject bomb2 = null;
+        GameObject bombGroup = null;
         SkillInstance.AddBlock(this);
         for (int i = 0; i < _attackTime; i++)
         {
             if (_element == (int)SoulType.Fire)
             {
-                bomb2 = Instantiate(Resources.Load("LaserBean/LifeBombGroup_Fire"),
+                bombGroup = Instantiate(Resources.Load("LaserBean/LifeBombGroup_Fire"),
                     BriviriaParticleBank.instance.EffectPos_T.position,
                     Quaternion.Euler(BriviriaParticleBank.instance.EffectPos_T.eulerAngles.x,
                     BriviriaParticleBank.instance.EffectPos_T.eulerAngles.y,
@@ -420,17 +420,17 @@ public class SO_UseHPToDamageSingleEnemy : SkillOutcome
             }
             else if (_overrideElement == (int)SoulType.Dark)
             {
-                bomb2 = Instantiate(Resources.Load("LaserBean/LifeBombGroup_Fire"),
+                bombGroup = Instantiate(Resources.Load("LaserBean/LifeBombGroup_Fire"),
                                       BriviriaParticleBank.instance.EffectPos_T.position,
                                       Quaternion.Euler(BriviriaParticleBank.instance.EffectPos_T.eulerAngles.x,
                                                        BriviriaParticleBank.instance.EffectPos_T.eulerAngles.y,
                                                        BriviriaParticleBank.instance.EffectPos_T.eulerAngles.z)) as GameObject;
-                bomb2.GetComponentsInChildren<ParticleSystem>().ToList().ForEach(p => p.startColor = new Color(93f / 255f, 0f, 255f / 255f, 255f / 255f));
+                bombGroup.GetComponentsInChildren<ParticleSystem>().ToList().ForEach(p => p.startColor = new Color(93f / 255f, 0f, 255f / 255f, 255f / 255f));
 
             }
             else
             {
-                bomb2 = Instantiate(Resources.Load("LaserBean/LifeBombGroup"),
+                bombGroup = Instantiate(Resources.Load("LaserBean/LifeBombGroup"),
                       BriviriaParticleBank.instance.EffectPos_T.position,
                       Quaternion.Euler(BriviriaParticleBank.instance.EffectPos_T.eulerAngles.x,
                                        BriviriaParticleBank.instance.EffectPos_T.eulerAngles.y,
@@ -439,8 +439,8 @@ public class SO_UseHPToDamageSingleEnemy : SkillOutcome
 
            
 
-            bomb2.transform.Translate(0, 0.3f, 0.15f);
-            Destroy(bomb2, 1.95f);
+            bombGroup.transform.Translate(0, 0.3f, 0.15f);
+            Destroy(bombGroup, 1.95f);
 
             float tmpDamage = _enemyInstance.mData.mCurrentHP * _damagePercent;
 
