@@ -92,8 +92,8 @@ public class TapCard_OptionPart_CrashFever : TapCard_OptionPart
 			"easetype", iTween.EaseType.linear,
 			"onupdate", new Action<object>(delegate(object newVal)
 			{
-				float num = (float)newVal;
-				blackBG.color = new Color(1f, 1f, 1f, num);
+				float alpha = (float)newVal;
+				blackBG.color = new Color(1f, 1f, 1f, alpha);
 			})
 		}));
 	}
