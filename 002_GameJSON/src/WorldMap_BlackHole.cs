@@ -53,8 +53,8 @@ public class WorldMap_BlackHole : Button
 			"time", duration,
 			"onupdate", (System.Action<object>)((newVal) => {
 
-				float val = (float)newVal;
-				sprite.color = new Color(1, 1, 1, val);
+				float alpha = (float)newVal;
+				sprite.color = new Color(1, 1, 1, alpha);
 			})
 		));
 	}
