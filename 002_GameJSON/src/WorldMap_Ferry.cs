@@ -83,8 +83,8 @@ public class WorldMap_Ferry : Button {
 			"to", toAlpha,
 			"time", duration,
 			"onupdate", (System.Action<object>)((newVal) => {
-				float val = (float)newVal;
-				this.sprite.color = new Color(1f, 1f, 1f, val);
+				float alpha = (float)newVal;
+				this.sprite.color = new Color(1f, 1f, 1f, alpha);
 			})
 		));
 	}
