@@ -491,13 +491,13 @@ public class UpgradeResult_Prefab : ContainerObject
         if (thisLevelGain > 0)
         {
             _ValueChange(_thisCard.currentLevelExp, _thisCard.currentLevelExp + thisLevelGain, true,
-            (val) =>
+            (levelExp) =>
             {
                 // Gain text is the gain already counted before this step plus progress within it.
-                _gainExp = thisGainExp + ((int)val - _thisCard.currentLevelExp);
-                _expBar.ChangeTo(CountPercentage((int)val), false, 0.4f);
+                _gainExp = thisGainExp + ((int)levelExp - _thisCard.currentLevelExp);
+                _expBar.ChangeTo(CountPercentage((int)levelExp), false, 0.4f);
 
-                percentage_TC.Text = CountPercentage((int)val) + "%";
+                percentage_TC.Text = CountPercentage((int)levelExp) + "%";
             },
             () =>
             {
