@@ -377,10 +377,10 @@ public class WeakenGemEA_V2 : NewEnemyAttribute
         {
             // An explicit index counts from the start of the bottom 30 cells; the element filter
             // is not applied here.
-            var tMPG1 = Puzzle.protectedInstance.puzzleGems[index + Puzzle.numOfPuzzleGem - 30];
-            if (!tMPG1.HaveAppendIcon() && tMPG1.cannotBeErased.isFalse)
+            var indexedGem = Puzzle.protectedInstance.puzzleGems[index + Puzzle.numOfPuzzleGem - 30];
+            if (!indexedGem.HaveAppendIcon() && indexedGem.cannotBeErased.isFalse)
             {
-                elementDownCells[0] = tMPG1;
+                elementDownCells[0] = indexedGem;
                 randSelect = 0;
             }
         }
