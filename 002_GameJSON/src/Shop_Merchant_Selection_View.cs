@@ -80,8 +80,7 @@ public abstract class Shop_Merchant_Selection_View : Shop_Merchant_BasicGrid_Vie
 
 	protected override List<SortingOptions.Option> _CreateSortingOptions ()
 	{
-		var options = new List<SortingOptions.Option>();
-		return options;
+		return new List<SortingOptions.Option>();
 	}
 
 	protected abstract void _SingleSelected(DataCardIcon data, GridViewDataCardIcon prefab);
