@@ -216,7 +216,7 @@ public class Arena_SelfDefenseTeamDetail_View : Arena_ListPrefab_View
 		{
 			backView = ViewIndex.ARENA_DEFENSE_FACILITY_LIST;
 		}
-		ViewController.SwitchView(backView, (Action)null, (View.ViewData)null);
+		ViewController.SwitchView(backView, null, null);
 		base.BackPressed();
 	}
 

@@ -210,7 +210,7 @@ public class Arena_SelfDefenseTeamSetting_View : Arena_ListPrefab_View
 		{
 			backView = ViewIndex.ARENA_SELF_DEFENSE_TEAM_DETAIL;
 		}
-		ViewController.SwitchView(backView, (Action)null, (View.ViewData)null);
+		ViewController.SwitchView(backView, null, null);
 		base.BackPressed();
 	}
 

@@ -153,7 +153,7 @@ public class Arena_Setting_View : Arena_ListPrefab_View
 	public override void BackPressed()
 	{
 		AudioController.sfx.Play(TOS.SfxId.BACK_PRESS);
-		ViewController.SwitchView(ViewIndex.ARENA_MENU, (Action)null, (View.ViewData)null);
+		ViewController.SwitchView(ViewIndex.ARENA_MENU, null, null);
 		base.BackPressed();
 	}
 
