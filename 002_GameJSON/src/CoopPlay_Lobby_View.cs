@@ -344,7 +344,7 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 		// abandoned for the world map.
 		default:
 			UnityEngine.Debug.LogError("[Coop mode] Wrong number of player");
-			ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP, (System.Action)null, (View.ViewData)null);
+			ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP, null, null);
 			break;
 		}
 		this.firstInRemind_TC.gameObject.SetActive(true);
@@ -571,7 +571,7 @@ public class CoopPlay_Lobby_View : View, OBDEZA.IMNotificationObserver, IMPViewL
 		if (Game.runtimeData.user.inventory.isAnyOneFull)
 		{
 			MPLobbyLogic.GetInstance().Disconnect();
-			ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP, (System.Action)null, (View.ViewData)null);
+			ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP, null, null);
 			return false;
 		}
 		base.ShouldEnterScene();

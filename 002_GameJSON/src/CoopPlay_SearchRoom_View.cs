@@ -148,7 +148,7 @@ public class CoopPlay_SearchRoom_View : View
 	public override void BackPressed()
 	{
 		AudioController.sfx.Play(TOS.SfxId.BACK_PRESS, string.Empty);
-		ViewController.SwitchView(ViewIndex.COOPPLAY_NORMALMENU, (Action)null, (View.ViewData)null);
+		ViewController.SwitchView(ViewIndex.COOPPLAY_NORMALMENU, null, null);
 		base.BackPressed();
 	}
 
@@ -167,7 +167,7 @@ public class CoopPlay_SearchRoom_View : View
 		if (Game.runtimeData.user.inventory.isAnyOneFull)
 		{
             new InventoryRequire(delegate {
-                ViewController.SwitchView(this.viewIdentifier, (Action)null, (View.ViewData)null);
+                ViewController.SwitchView(this.viewIdentifier, null, null);
             });
             return false;
 		}
