@@ -91,7 +91,7 @@ public class CharacterStoryPanel : MonoBehaviour
 
         scrollMsg.ScrollBarX = 300.0f;
         // Scroll setup must follow Commit so it measures the finished text.
-        scrollMsg.Setup(story_TM, 810.0f, DialogBuilder.ScrollTextAlign.Left, false, true, (Camera)null, false, null);
+        scrollMsg.Setup(story_TM, 810.0f, DialogBuilder.ScrollTextAlign.Left, false, true, null, false, null);
         scrollMsg.lineLength = 610.0f;
 
         iTween.FadeFrom(story_TM.gameObject, iTween.Hash(
