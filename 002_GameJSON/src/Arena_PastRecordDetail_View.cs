@@ -118,7 +118,7 @@ public class Arena_PastRecordDetail_View : Arena_ListPrefab_View {
 
 		// The loaded prefab is copied with Instantiate, and the loaded object is destroyed below
 		// once copied.
-		GameObject gobj = ((MonoBehaviour)ResourcesManager.PrefabLoader.Load<MonoBehaviour>(ResourcesManager.PrefabLoader.ID.ScrollMenuOptionArenaFacilityOwner_Prefab)).gameObject;
+		GameObject gobj = ResourcesManager.PrefabLoader.Load<MonoBehaviour>(ResourcesManager.PrefabLoader.ID.ScrollMenuOptionArenaFacilityOwner_Prefab).gameObject;
 		arenaFacilityOwner = ((GameObject)Instantiate(gobj)).GetComponent<ScrollMenuOptionArenaFacilityOwner>();
 
 		// The owner row is built from the same ranking as the list, with no sorting.
