@@ -127,7 +127,7 @@ public class Arena_SelectSingleDefenseTeammate_View : Arena_Inventory_Selection_
     /// at CHAMPION it needs 99 or higher. Any other rank has no minimum.
     /// </summary>
     public bool ReachLevelRequirement(Card card){
-        int myRank = (int)ArenaManager.GetInstance().arenaUser.rank;
+        int myRank = ArenaManager.GetInstance().arenaUser.rank;
 
         switch(myRank){
 
