@@ -70,7 +70,7 @@ public class AugmentElementToRaceDamage : PassiveSkill2
         {
             // The race is read from the enemy's data type cast to int, so the race list must use
             // the same numbering.
-            if(_increaseWhenAttackingThisRace.IndexOf((int)enemyInstance.mData.mData.type) != -1)
+            if(_increaseWhenAttackingThisRace.IndexOf(enemyInstance.mData.mData.type) != -1)
             {
                 damage *= _multiplier;
             }
