@@ -82,7 +82,7 @@ public partial class Element {
         bool success = false;
 
         switch (comeElement) {
-            case (int) NONE:
+            case NONE:
                 {
 
                     if (welcomeElement == WATER) {
@@ -91,7 +91,7 @@ public partial class Element {
                     break;
                 }
 
-            case (int) WATER:
+            case WATER:
                 {
                     if (welcomeElement == FIRE) {
                         success = true;
@@ -100,7 +100,7 @@ public partial class Element {
                     break;
                 }
 
-            case (int) FIRE:
+            case FIRE:
                 {
                     if (welcomeElement == NONE) {
                         success = true;
@@ -108,7 +108,7 @@ public partial class Element {
 
                     break;
                 }
-            case (int) GRASS:
+            case GRASS:
                 {
                     if (welcomeElement == LIGHT) {
                         success = true;
@@ -116,7 +116,7 @@ public partial class Element {
 
                     break;
                 }
-            case (int) LIGHT:
+            case LIGHT:
                 {
                     if (welcomeElement == GRASS) {
                         success = true;
