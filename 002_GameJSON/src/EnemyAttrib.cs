@@ -124,9 +124,9 @@ public class DamageWithFixedComboA : NewEnemyAttribute {
 		
 		ruinMaterial = new Material(ShaderLib.normalShader);
 		if (_isLv2) {
-			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + (int)3 + "_T64_RGBA4");
+			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + 3 + "_T64_RGBA4");
 		} else {
-			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + (int)3 + "b_T64_RGBA4");
+			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + 3 + "b_T64_RGBA4");
 		}
 		ruinMaterial.color = new Color(1, 1, 1, 0.6f);
 		
@@ -501,9 +501,9 @@ public class DamageWithFixedComboV2A : NewEnemyAttribute {
 		
 		ruinMaterial = new Material(ShaderLib.normalShader);
 		if (_isLv2) {
-			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + (int)3 + "_T64_RGBA4");
+			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + 3 + "_T64_RGBA4");
 		} else {
-			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + (int)3 + "b_T64_RGBA4");
+			ruinMaterial.mainTexture = (Texture) Resources.Load("comboBoss/" + 3 + "b_T64_RGBA4");
 		}
 		ruinMaterial.color = new Color(1, 1, 1, 0.6f);
 		
