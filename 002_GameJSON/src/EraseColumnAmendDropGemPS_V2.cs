@@ -235,7 +235,7 @@ public class EraseColumnAmendDropGemPS_V2 : PassiveSkill2
                                     // another column cannot take it as a donor.
                                     _dropGemsList[_toElement].Remove(gemDropped);
                                 }
-                                if (_toRace != (int)Race.NONE) {
+                                if (_toRace != Race.NONE) {
                                     GemStatus gs = new RaceGemStatus(_toRace);
                                     gemDropped.AddStatus(gs);
                                 }

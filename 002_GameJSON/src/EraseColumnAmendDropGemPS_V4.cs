@@ -209,7 +209,7 @@ public class EraseColumnAmendDropGemPS_V4 : PassiveSkill2
         if (_isDuringFirstDetect) {
             // Covers elements from WATER up to, but not including, HEART. For each, it reserves
             // _dropNum gems for every qualifying column whose team member has that element.
-            for (int i = (int)Element.WATER; i < (int)Element.HEART; i++) {
+            for (int i = Element.WATER; i < Element.HEART; i++) {
                 Puzzle.protectedData.mustDropNumOfLv1[i] += _columnIndices.Count(indice => { for (int j = 0; j < Labyrinth.LevelPlayerMonster.Count; j++) { if (Labyrinth.LevelPlayerMonster[j] != null && Labyrinth.LevelPlayerMonster[j]._team == indice && Labyrinth.LevelPlayerMonster[j].mData.mElement == i) { return true; } } return false; }) * _dropNum;
             }
         }
@@ -227,7 +227,7 @@ public class EraseColumnAmendDropGemPS_V4 : PassiveSkill2
         if (_columnIndices.Count > 0) {
             SetDropGemsList();
             // Stops if no falling gems of any colour are left to swap.
-            if (_dropGemsList[(int)Element.WATER].Count == 0 && _dropGemsList[(int)Element.FIRE].Count == 0 && _dropGemsList[(int)Element.WOOD].Count == 0 && _dropGemsList[(int)Element.DARK].Count == 0 && _dropGemsList[(int)Element.LIGHT].Count == 0 && _dropGemsList[(int)Element.HEART].Count == 0)
+            if (_dropGemsList[Element.WATER].Count == 0 && _dropGemsList[Element.FIRE].Count == 0 && _dropGemsList[Element.WOOD].Count == 0 && _dropGemsList[Element.DARK].Count == 0 && _dropGemsList[Element.LIGHT].Count == 0 && _dropGemsList[Element.HEART].Count == 0)
             {
                 return;
             }
