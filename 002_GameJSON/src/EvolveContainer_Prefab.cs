@@ -348,7 +348,7 @@ public class EvolveContainer_Prefab : ContainerObject
 		// recorded by cardId alone.
 		foreach(var eachSacrificeInfo in sacrificiesIngredients)
 		{
-			sacrificesCardIDOnThisContainer.Add(((int)eachSacrificeInfo.Key).ToString() + "|" + ((int)eachSacrificeInfo.Value).ToString());
+			sacrificesCardIDOnThisContainer.Add(eachSacrificeInfo.Key.ToString() + "|" + eachSacrificeInfo.Value.ToString());
 		}
 
 		// The second pass starts again at row 0 so its indexes match fulfillIndex from the first
