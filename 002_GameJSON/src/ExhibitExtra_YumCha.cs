@@ -149,7 +149,7 @@ public class ExhibitExtra_YumCha : ExhibitExtra_Prefab
     public override string GetSpriteName(int iconId)
     {
         // An icon id of 12 gives sprite name "ICON_12_B".
-        return "ICON_" + (int)(iconId) + "_B";
+        return "ICON_" + iconId + "_B";
     }
 
     public override Vector2 GetSpriteOffset(int item_id)

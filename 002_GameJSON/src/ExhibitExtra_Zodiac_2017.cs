@@ -138,7 +138,7 @@ public class ExhibitExtra_Zodiac_2017 : ExhibitExtra_Prefab
 
     public override string GetSpriteName(int iconId)
     {
-        return "ICON_" + (int)(iconId) + "_B";
+        return "ICON_" + iconId + "_B";
     }
 
     public override Vector2 GetSpriteOffset(int item_id)
