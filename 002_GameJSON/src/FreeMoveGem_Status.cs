@@ -43,11 +43,11 @@ public class FreeMoveGem_Status : PlayerStatus
 		switch(_type)
 		{
 		case 1:
-			_skillOutcome = new SO_IncreaseAbility(PlayerMonsterGetType.BASE_ON_ELEMENT, new int[1]{(int) Element.Work}, 1.5f);
+			_skillOutcome = new SO_IncreaseAbility(PlayerMonsterGetType.BASE_ON_ELEMENT, new int[1]{Element.Work}, 1.5f);
 			iconIndex = IconIndex.ICON257;
 			break;
 		case 2:
-			_skillOutcome = new SO_IncreaseAbility(PlayerMonsterGetType.BASE_ON_ELEMENT, new int[1]{(int) Element.Work}, 1.8f);
+			_skillOutcome = new SO_IncreaseAbility(PlayerMonsterGetType.BASE_ON_ELEMENT, new int[1]{Element.Work}, 1.8f);
 			iconIndex = IconIndex.ICON257;
 			break;
 		}
