@@ -609,7 +609,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                 var coinDiff = json.user.coin - runtimeData.user.coin;
                 SetUser( json );
                 // The difference is narrowed to int for the callback.
-                RunAction( onSuccess, (int) coinDiff );
+                RunAction( onSuccess, coinDiff );
             });
         }, API.Mode.NORMAL);
     }
