@@ -453,7 +453,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
                 data.Add("helperUid", runtimeData.currentSelectedHelper.uid);
                 // Helper card fields are joined with '|' in a fixed order: cardId, monsterId, exp,
                 // level, skillLevel, created, bonus, helperType as an int.
-                data.Add("clientHelperCard", runtimeData.currentSelectedHelper.helperCard.cardId + "|" + runtimeData.currentSelectedHelper.helperCard.monsterId + "|" + runtimeData.currentSelectedHelper.helperCard.exp + "|" + runtimeData.currentSelectedHelper.helperCard.level + "|" + runtimeData.currentSelectedHelper.helperCard.skillLevel + "|" + runtimeData.currentSelectedHelper.helperCard.created + "|" + runtimeData.currentSelectedHelper.helperCard.bonus + "|" + ((int)runtimeData.currentSelectedHelper.helperType));
+                data.Add("clientHelperCard", runtimeData.currentSelectedHelper.helperCard.cardId + "|" + runtimeData.currentSelectedHelper.helperCard.monsterId + "|" + runtimeData.currentSelectedHelper.helperCard.exp + "|" + runtimeData.currentSelectedHelper.helperCard.level + "|" + runtimeData.currentSelectedHelper.helperCard.skillLevel + "|" + runtimeData.currentSelectedHelper.helperCard.created + "|" + runtimeData.currentSelectedHelper.helperCard.bonus + "|" + runtimeData.currentSelectedHelper.helperType);
             }
 
             // With the leader bound as helper, the team leader's card id is sent as well.
@@ -737,7 +737,7 @@ public partial class Game : TOSProfiler.IProfilingDelegate
         if (runtimeData.currentSelectedHelper != null)
         {
             data.Add("helperUid", runtimeData.currentSelectedHelper.uid);
-            data.Add("clientHelperCard", runtimeData.currentSelectedHelper.helperCard.cardId + "|" + runtimeData.currentSelectedHelper.helperCard.monsterId + "|" + runtimeData.currentSelectedHelper.helperCard.exp + "|" + runtimeData.currentSelectedHelper.helperCard.level + "|" + runtimeData.currentSelectedHelper.helperCard.skillLevel + "|" + runtimeData.currentSelectedHelper.helperCard.created + "|" + runtimeData.currentSelectedHelper.helperCard.bonus + "|" + ((int)runtimeData.currentSelectedHelper.helperType));
+            data.Add("clientHelperCard", runtimeData.currentSelectedHelper.helperCard.cardId + "|" + runtimeData.currentSelectedHelper.helperCard.monsterId + "|" + runtimeData.currentSelectedHelper.helperCard.exp + "|" + runtimeData.currentSelectedHelper.helperCard.level + "|" + runtimeData.currentSelectedHelper.helperCard.skillLevel + "|" + runtimeData.currentSelectedHelper.helperCard.created + "|" + runtimeData.currentSelectedHelper.helperCard.bonus + "|" + runtimeData.currentSelectedHelper.helperType);
         }
 
         if (Game.Config.isHelperBindLeader && runtimeData.currentTeamIndex > 0)
