@@ -123,7 +123,7 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
         float HardDelayTime = 0;
 
 		if(theEnemy.mData.mAttack > RestoreGameplay.maxEnemyAttackPerWave[RestoreGameplay.protectedData.currentWaveIndex1])
-			RestoreGameplay.maxEnemyAttackPerWave[RestoreGameplay.protectedData.currentWaveIndex1] = (int)theEnemy.mData.mAttack;
+			RestoreGameplay.maxEnemyAttackPerWave[RestoreGameplay.protectedData.currentWaveIndex1] = theEnemy.mData.mAttack;
 
         if (theEnemy.GetEnemyAttackEffect() == null) {
             attackBall = BriviriaParticleBank.instance.GetMagicBall(theEnemy.mData.mElement).GetComponent<MagicBall>().InitAttackPlayer(HPBarVirtualPos, GUILib.cameraPosToGUICameraPos(theEnemy.GetFace().position), -1 * theEnemy.mData.mAttack, theEnemy.GetElement(), theEnemy);        //cast out the attack which would hurt player

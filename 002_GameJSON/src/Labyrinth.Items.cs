@@ -127,7 +127,7 @@ public partial class Labyrinth : MonoBehaviour, IProfilingDelegate {
         for (int j = 0; j < 4; ++j)
         {   // 4 texture series; 1st has no index
 
-            Texture2D tex = (Texture2D)ResourcesManager.BundleManager.LoadMainAsset<Texture2D>("/GameplayAssetBundleResources/puzzleTex_" + (j == 0 ? "" : j + "_") + "T" + TEXTURE_SIZE + "_RGBA4");
+            Texture2D tex = ResourcesManager.BundleManager.LoadMainAsset<Texture2D>("/GameplayAssetBundleResources/puzzleTex_" + (j == 0 ? "" : j + "_") + "T" + TEXTURE_SIZE + "_RGBA4");
             if (tex == null)
             {
                 Debug.Log("Puzzle Texture NOT FOUND");
