@@ -356,10 +356,10 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 				&& RestoreGameplay.isRestoring && !RestoreGameplay.useNewEnemy)
 			{ continue; }
 
-			BattleZoneEnemy[i].mData.enemyAttribute = EnemyAttribute.SkillInit((int)BattleZoneEnemy[i].mData.mData.characteristic);
+			BattleZoneEnemy[i].mData.enemyAttribute = EnemyAttribute.SkillInit(BattleZoneEnemy[i].mData.mData.characteristic);
 
 			// Only icon ids from 1 to 393 are shown.
-			if ((int)BattleZoneEnemy[i].mData.mData.iconId > 0 && (int)BattleZoneEnemy[i].mData.mData.iconId < 394)
+			if (BattleZoneEnemy[i].mData.mData.iconId > 0 && BattleZoneEnemy[i].mData.mData.iconId < 394)
 			{
 				BattleZoneEnemy[i].DisplayBossIcon((IconIndex)BattleZoneEnemy[i].mData.mData.iconId);
             }
@@ -376,11 +376,11 @@ public partial class Labyrinth : MonoBehaviour, TOSProfiler.IProfilingDelegate
 			// effect for the others.
 			for (int i = 0; i < Game.runtimeData.currentWave.enemies.Count; i++)
 			{
-				if ((int)Game.runtimeData.currentWave.enemies[i].characteristic != 0)
+				if (Game.runtimeData.currentWave.enemies[i].characteristic != 0)
 				{
 					if (!haveThisIndexAlive(i))
 					{
-						EnemyAttribute.SkillInit((int)Game.runtimeData.currentWave.enemies[i].characteristic).ActivateForOther();
+						EnemyAttribute.SkillInit(Game.runtimeData.currentWave.enemies[i].characteristic).ActivateForOther();
 					}
 				}
 			}
