@@ -286,7 +286,7 @@ public class LessBloodMoreAttackStatus_V2 : PlayerStatus
         saveArray[saveArrayCounter++] = (int)_iconIndex;
         if (_attackAndRecoverRates != null)
         {
-            saveArray[saveArrayCounter++] = (int)_attackAndRecoverRates.Length;
+            saveArray[saveArrayCounter++] = _attackAndRecoverRates.Length;
             for (int i = 0; i < _attackAndRecoverRates.Length; i++)
             {
                 // Rounded up so a value like 1.4999 is not truncated below its intended rate.
@@ -295,7 +295,7 @@ public class LessBloodMoreAttackStatus_V2 : PlayerStatus
         }
         else
         {
-            saveArray[saveArrayCounter++] = (int)0;
+            saveArray[saveArrayCounter++] = 0;
         }
     }
 }
