@@ -14,7 +14,7 @@ public partial class MFont
 		{
 
 			// Digit n maps to 131124+n ('7' → 131131); '#' is 131103.
-			Dictionary<char, int> keys = new Dictionary<char, int>(); 		keys.Add('#', (int)(131072+31));		keys.Add('0', (int)(131072+31+21));		keys.Add('1', (int)(131072+31+21+1));		keys.Add('2', (int)(131072+31+21+2));		keys.Add('3', (int)(131072+31+21+3));		keys.Add('4', (int)(131072+31+21+4));		keys.Add('5', (int)(131072+31+21+5));		keys.Add('6', (int)(131072+31+21+6));		keys.Add('7', (int)(131072+31+21+7));		keys.Add('8', (int)(131072+31+21+8));		keys.Add('9', (int)(131072+31+21+9));			return new MFont(keys);
+			Dictionary<char, int> keys = new Dictionary<char, int>(); 		keys.Add('#', 131072+31);		keys.Add('0', 131072+31+21);		keys.Add('1', 131072+31+21+1);		keys.Add('2', 131072+31+21+2);		keys.Add('3', 131072+31+21+3);		keys.Add('4', 131072+31+21+4);		keys.Add('5', 131072+31+21+5);		keys.Add('6', 131072+31+21+6);		keys.Add('7', 131072+31+21+7);		keys.Add('8', 131072+31+21+8);		keys.Add('9', 131072+31+21+9);			return new MFont(keys);
 		}
 
 		public Material GetMat(Shader shader = null)
