@@ -1059,7 +1059,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 		if(localPlayer != null)
 		{
 			localPlayer.completeTime = RestoreGameplay.gameplayTime;
-			localPlayer.maxDamage = (long)RestoreGameplay.maxPlayerDamageToEnemyPerRound;
+			localPlayer.maxDamage = RestoreGameplay.maxPlayerDamageToEnemyPerRound;
 			localPlayer.moveGemRound = RestoreGameplay.moveGemRound;
 			localPlayer.hpPercentage = PlayerData.mCurrentHP / PlayerData.mMaxHP;
 			localPlayer.realTime = this.realTime;
@@ -1108,7 +1108,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 			{
 				localPlayer.gameProgress = 0.0f;
 			}
-			localPlayer.maxDamage = (long)RestoreGameplay.maxPlayerDamageToEnemyPerRound;
+			localPlayer.maxDamage = RestoreGameplay.maxPlayerDamageToEnemyPerRound;
 			localPlayer.moveGemRound = RestoreGameplay.moveGemRound;
 			localPlayer.hpPercentage = PlayerData.mCurrentHP / PlayerData.mMaxHP;
             localPlayer.averageCombo = RestoreGameplay.averageCombo;
@@ -1527,7 +1527,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 			MPRoomPlayer roomPlayer = gameRoom.GetPlayerByUid(playerUid);
 			if(roomPlayer != null)
 			{
-				int skillIndex = (int)BitConverter.ToInt32(content, 0);
+				int skillIndex = BitConverter.ToInt32(content, 0);
 
                 if(GameplayMultiPlayController.instance != null)
                 {
@@ -1632,7 +1632,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 	{
 		if(gameRoom != null)
 		{
-			int lockIndex = (int)BitConverter.ToInt32(content,0);
+			int lockIndex = BitConverter.ToInt32(content,0);
 			Debug.Log("lock index = " + lockIndex);
 			CoopModeController.instance.LockEnemy(lockIndex);
 		}
@@ -1643,7 +1643,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 		if(gameRoom != null)
 		{
 			Debug.Log("Receive coop heal update");
-			int healValue = (int)BitConverter.ToInt32(content,0);
+			int healValue = BitConverter.ToInt32(content,0);
 			CoopModeController.instance.HealValueUpdate(healValue);
 		}
 	}
@@ -1653,7 +1653,7 @@ public class MPGameLogic : MonoBehaviour, IManager, IMNotificationObserver
 		if(gameRoom != null)
 		{
 			Debug.Log("Receive Final !!! coop heal update");
-			int healValue = (int)BitConverter.ToInt32(content,0);
+			int healValue = BitConverter.ToInt32(content,0);
 			CoopModeController.instance.HealFinalValue(healValue);
 		}
 	}
