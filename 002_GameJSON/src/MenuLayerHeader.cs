@@ -895,7 +895,7 @@ public class MenuLayerHeader: iMonoBehaviour
 			Floor floor = null;
 			if(MPLobbyLogic.GetInstance().GetCurrentRoom() != null)
 			{
-				int floorId = (int)MPLobbyLogic.GetInstance().GetCurrentRoom().floorId;
+				int floorId = MPLobbyLogic.GetInstance().GetCurrentRoom().floorId;
 				floor = Game.database.floors[floorId];
 			}
 			

@@ -173,7 +173,7 @@ public class MenuLayerMultiPlayHeader : iMonoBehaviour, MH.IMNotificationObserve
 			// Only the local player's own picture replaces the header icon; other users' downloads
 			// are ignored.
 			if(Game.runtimeData.user.uid == uid){
-				Texture2D tex = (Texture2D)SocialPlatformManager.GetInstance().GetUserImPic(uid,string.Empty);
+				Texture2D tex = SocialPlatformManager.GetInstance().GetUserImPic(uid,string.Empty);
 								
 				if(tex != null && _helperCardIcon!= null){ //玩家自己拿到資料
 					Action action = _helperCardIcon.onTap;
@@ -224,7 +224,7 @@ public class MenuLayerMultiPlayHeader : iMonoBehaviour, MH.IMNotificationObserve
 	};
 
 	public static void SetImPicHeader(){
-		Texture2D tex = (Texture2D)SocialPlatformManager.GetInstance().GetUserImPic(Game.runtimeData.user.uid,string.Empty);
+		Texture2D tex = SocialPlatformManager.GetInstance().GetUserImPic(Game.runtimeData.user.uid,string.Empty);
 		
 		if(tex != null && instance._helperCardIcon!= null){ //玩家自己拿到資料
 			System.Action action = instance._helperCardIcon.onTap;
