@@ -356,8 +356,8 @@ public class PartyModeManager : MonoBehaviour
 
 					int i = 0;
 
-					newHistory.floorId = MParser.ArrayItemParseToInt(ref splitted, i ++, (int)-1);
-					newHistory.score = MParser.ArrayItemParseToInt(ref splitted, i ++, (int)-1);
+					newHistory.floorId = MParser.ArrayItemParseToInt(ref splitted, i ++, -1);
+					newHistory.score = MParser.ArrayItemParseToInt(ref splitted, i ++, -1);
 
 					activityHistoryList.Add(newHistory);
 				}
@@ -375,10 +375,10 @@ public class PartyModeManager : MonoBehaviour
 
 					int i = 0;
 
-					newEntry.partyGpId = MParser.ArrayItemParseToInt(ref splitted, i ++, (int)0);
+					newEntry.partyGpId = MParser.ArrayItemParseToInt(ref splitted, i ++, 0);
 					newEntry.userName = MParser.ArrayItemParseToString(ref splitted, i ++, string.Empty);
-					newEntry.stageCompleteCount = MParser.ArrayItemParseToInt(ref splitted, i ++, (int)0);
-					newEntry.score = MParser.ArrayItemParseToInt(ref splitted, i ++, (int)0);
+					newEntry.stageCompleteCount = MParser.ArrayItemParseToInt(ref splitted, i ++, 0);
+					newEntry.score = MParser.ArrayItemParseToInt(ref splitted, i ++, 0);
 
 					this.activityGpTopList.Add(newEntry);
 				}
