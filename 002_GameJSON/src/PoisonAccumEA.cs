@@ -302,7 +302,7 @@ public class PoisonAccumEAStatus : PlayerStatus
         // constructor.
         saveArray[saveArrayCounter++] = 124;
         saveArray[saveArrayCounter++] = turnLeft;
-        saveArray[saveArrayCounter++] = (int)id;
+        saveArray[saveArrayCounter++] = id;
         saveArray[saveArrayCounter++] = (int)(_currentAccumedValue * 100);
         saveArray[saveArrayCounter++] = _needEnemyInstance ? 1 : 0;
         saveArray[saveArrayCounter++] = (int)(_maxAccumValue * 100);

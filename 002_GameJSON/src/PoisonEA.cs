@@ -334,7 +334,7 @@ public class PoisonEAStatus : PlayerStatus
         if (_useRestore)
         {
             saveArray[saveArrayCounter++] = turnLeft;
-            saveArray[saveArrayCounter++] = (int)id;
+            saveArray[saveArrayCounter++] = id;
             saveArray[saveArrayCounter++] = _damgePercentSave;
             saveArray[saveArrayCounter++] = _needEnemyInstance ? 1 : 0;
             saveArray[saveArrayCounter++] = _useRestore ? 1 : 0;
