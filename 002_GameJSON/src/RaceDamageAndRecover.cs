@@ -42,7 +42,7 @@ public class RaceDamageAndRecover : ActiveSkill
 		yield return new WaitForSeconds(0);
 		// Example: 3 team members of the race and _damage 100 give 300.
 		float finalDamge = countSameRace * _damage;
-		SkillInstance.lab.DamageAllEnemy(finalDamge, playerMonster.mData.mElement, playerMonster, _considerDefence, false, false, true, (int) AttackType.eSkill);
+		SkillInstance.lab.DamageAllEnemy(finalDamge, playerMonster.mData.mElement, playerMonster, _considerDefence, false, false, true, AttackType.eSkill);
 	}
 
 	void Heal (PlayerMonsterInstance attacker, EnemyInstance enemyInstance, float damage, int element, int attackType)
