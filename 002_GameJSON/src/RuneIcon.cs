@@ -121,7 +121,7 @@ public class RuneIcon : Button
                 }
             };
 
-            if (_rune.specialCraftType == (int)Rune.SpecailCraftType.DEMIGOD_EQUIPMENT)
+            if (_rune.specialCraftType == Rune.SpecailCraftType.DEMIGOD_EQUIPMENT)
             {
                 // The overlay is named by the unpadded rune type number, e.g. type 3 gives
                 // "SP_MODE_3".
@@ -136,13 +136,13 @@ public class RuneIcon : Button
 
 
             //####### Diamond #########
-            if (_rune.specialCraftType == (int)Rune.SpecailCraftType.DEMIGOD_EQUIPMENT)
+            if (_rune.specialCraftType == Rune.SpecailCraftType.DEMIGOD_EQUIPMENT)
             {
                 // Equipment type is zero-padded to two digits, e.g. 3 gives "SP_03".
                 diamond_Sprite.SetSprite("SP_" + string.Format("{0:00}", _rune.runeEquipmentType));
                 diamond_Sprite.gameObject.SetActive(true);
             }
-            else if (_rune.specialCraftType == (int)Rune.SpecailCraftType.DEMIGOD_SKILL)
+            else if (_rune.specialCraftType == Rune.SpecailCraftType.DEMIGOD_SKILL)
             {
                 // Unpadded here, e.g. type 3 gives "SP_M_3".
                 diamond_Sprite.SetSprite("SP_M_" + ((int)_rune.runeType).ToString());
@@ -164,7 +164,7 @@ public class RuneIcon : Button
             }
 
             //####### Level #########
-            if (_rune.specialCraftType == (int)Rune.SpecailCraftType.DEMIGOD_EQUIPMENT || _rune.specialCraftType == (int)Rune.SpecailCraftType.DEMIGOD_SKILL)
+            if (_rune.specialCraftType == Rune.SpecailCraftType.DEMIGOD_EQUIPMENT || _rune.specialCraftType == Rune.SpecailCraftType.DEMIGOD_SKILL)
             {
                 // Demigod equipment and skill runes never show a level, and neither do embed
                 // runes.
@@ -180,7 +180,7 @@ public class RuneIcon : Button
                 {
                     level_Sprite.gameObject.SetActive(true);
                     // Example: type 4 at star 3 gives "L04_03".
-                    level_Sprite.SetSprite("L" + string.Format("{0:00}", (int)_rune.runeType) + "_" + string.Format("{0:00}", (int)_rune.star));
+                    level_Sprite.SetSprite("L" + string.Format("{0:00}", (int)_rune.runeType) + "_" + string.Format("{0:00}", _rune.star));
                 }
                 else
                 {

@@ -965,7 +965,7 @@ public class Runes_SetTeam_View : Runes_Selection_View, IMPViewListener, IMPWait
                     if (match >= 0 && Extensions.Contains(r.limitations.monsterIds, _temporaryTeam.cards[i].monsterId))
                     {
                         match += 100;
-                        if (r.specialCraftType == (int)Rune.SpecialCraftType.EXCLUSION_RUNE)
+                        if (r.specialCraftType == Rune.SpecialCraftType.EXCLUSION_RUNE)
                         {
                             match += 150;
                             specialCheckMatch = r.runeId;
@@ -986,7 +986,7 @@ public class Runes_SetTeam_View : Runes_Selection_View, IMPViewListener, IMPWait
                 {
                     // An exclusion rune with a lower id than the exclusion rune already chosen is
                     // skipped, even when its score is at least as high.
-                    if (specialCheckMatch >= 0 && specialCheckMatch < specialCheckIndex && r.specialCraftType == (int)Rune.SpecialCraftType.EXCLUSION_RUNE) continue;
+                    if (specialCheckMatch >= 0 && specialCheckMatch < specialCheckIndex && r.specialCraftType == Rune.SpecialCraftType.EXCLUSION_RUNE) continue;
                     
                     matchIndex = match;
                     runeslist[i] = r.runeId;
