@@ -51,7 +51,7 @@ public class SO_ChargeSkillCD : SkillOutcome {
 
             for (int j = 0; j < pmiList[targetIndex].mData.overrideActiveSkillCD.Length; ++j) {
                 if (pmiList[targetIndex].mData.overrideActiveSkillCD[j] > 0) {
-                    ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(CreateNewLineParticle(pmiList[targetIndex].myT.position + MiniGameHandler.miniGameCameraOffset, pmiList[targetIndex]));
+                    CoroutineControl.instance.StartCoroutine(CreateNewLineParticle(pmiList[targetIndex].myT.position + MiniGameHandler.miniGameCameraOffset, pmiList[targetIndex]));
                     break;
                 }
             }

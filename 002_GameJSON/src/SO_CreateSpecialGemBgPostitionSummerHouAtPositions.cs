@@ -69,7 +69,7 @@ public class SO_CreateSpecialGemBgPostitionSummerHouAtPositions : SkillOutcome {
                 SkillInstance.eventCalledBeforeNewGemMoveDown += FirstGemMoveDownFunc;
                 SkillInstance.eatComboEvent += EatComboFunc;
                 SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
-                ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(DelayActivate());
+                CoroutineControl.instance.StartCoroutine(DelayActivate());
                 break;
             //at every enemy's act
             case 1:
@@ -80,7 +80,7 @@ public class SO_CreateSpecialGemBgPostitionSummerHouAtPositions : SkillOutcome {
                 // effects, so rolling here would overwrite them.
                 if (RestoreGameplay.isRestoring == false) {
                     RandomPosition();
-                    ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(DelayActivate());
+                    CoroutineControl.instance.StartCoroutine(DelayActivate());
                 }
                 break;
         }
@@ -140,7 +140,7 @@ public class SO_CreateSpecialGemBgPostitionSummerHouAtPositions : SkillOutcome {
 
                     RandomPosition();
 
-                    ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(DelayActivate( 0.1f));
+                    CoroutineControl.instance.StartCoroutine(DelayActivate( 0.1f));
                     gemEatenPosition = new List<int>();
                     break;
 
@@ -335,6 +335,6 @@ public class SO_CreateSpecialGemBgPostitionSummerHouAtPositions : SkillOutcome {
             }
         }
 
-        ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(DelayActivate());
+        CoroutineControl.instance.StartCoroutine(DelayActivate());
     }
 }

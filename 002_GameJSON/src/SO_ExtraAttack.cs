@@ -57,7 +57,7 @@ public class SO_ExtraAttack : PlayerMonsterSkillOutcome
         // Holds the round open until the coroutine starts; it is released after the initial wait,
         // not after all attacks.
         Labyrinth.blockEndWholeRoundCounter++;
-        ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(this._abc());
+        CoroutineControl.instance.StartCoroutine(this._abc());
     }
     private IEnumerator _abc()
     {
@@ -104,7 +104,7 @@ public class SO_ExtraAttack : PlayerMonsterSkillOutcome
                 if (tab != null && !tab.waitingToDie && !tab.isDead)
                 {
                     Labyrinth.PlayerMonsterAttack(tab, l_PlayerMonsterInstance, l_PlayerMonsterInstance.mData.mAttack, considerDefence, ignoreElement: _ignoreElement, ignoreAimPower: true, element: _attackElement, attackType: 8);
-                    ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(this.PlayAudio());
+                    CoroutineControl.instance.StartCoroutine(this.PlayAudio());
                 }
             }
             yield return new WaitForSeconds(0.1f);

@@ -15,7 +15,7 @@ public class SO_GEmDropChanceUp : SkillOutcome {
     }
 
     protected override void _Activate() {
-        ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(Activate2());
+        CoroutineControl.instance.StartCoroutine(Activate2());
     }
 
     IEnumerator Activate2() {

@@ -95,7 +95,7 @@ public class SO_RecoverHpByDamage : SkillOutcome {
                 Labyrinth.playerHealingDisplayHandler.GetHeal(recover, false, false, false);
                 Labyrinth.instance.HpERcoverEffectPlay();
                 Labyrinth.instance.ApplyEffectToPlayer(recover, false);
-                ((MonoBehaviour)CoroutineControl.instance).StartCoroutine(CloseDisplay());
+                CoroutineControl.instance.StartCoroutine(CloseDisplay());
             }
         }
     }
