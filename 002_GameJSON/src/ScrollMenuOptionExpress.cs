@@ -30,7 +30,7 @@ public class ScrollMenuOptionExpress : ScrollMenuOption
 		gvdci = ResourcesManager.CachedCardIconManager.GetIcon();
 		// The icon card is built from fixed constructor values, not the user's own card; only the
 		// monster id comes from the data.
-		dci = new DataCardIcon (new Card((int)monster.monsterId, 99, 15, 0, 4, 0, 0, false, 0));
+		dci = new DataCardIcon (new Card(monster.monsterId, 99, 15, 0, 4, 0, 0, false, 0));
 		dci.type = DataCardIcon.Type.GALLERY;
 		gvdci.Init (dci);
 		gvdci.addOn.BotText_TC.SetActive (true);

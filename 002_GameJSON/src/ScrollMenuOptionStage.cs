@@ -415,7 +415,7 @@ public class ScrollMenuOptionStage : ScrollMenuOption
 			}
 			else if (arg >= 1)
 			{
-				return Locale.plural((int)arg, "LABEL_81", "LABEL_81_1");
+				return Locale.plural(arg, "LABEL_81", "LABEL_81_1");
 			}
 			else
 			{
