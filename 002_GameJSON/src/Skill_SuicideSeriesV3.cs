@@ -152,7 +152,7 @@ public class SO_AlterSelfNonCounterElementDamage : SkillOutcome
     {
         // While the linked skill state is valid, the boss takes normal damage.
         if (_skillStateSO != null && _skillStateSO.IsValid()) { return; }
-        if ((enemyInstance == _enemyInstance) && (attackType != (int)PlayerMonsterAttackType.counter))
+        if ((enemyInstance == _enemyInstance) && (attackType != PlayerMonsterAttackType.counter))
         {
             if (element != Element.GetBetterElement(_enemyInstance.GetElement()))
             {
@@ -223,7 +223,7 @@ public class SO_AlterElementDamage : SkillOutcome
         // With isNeedEnemyInstance false the change applies to hits on any enemy.
         if (enemyInstance == _enemyInstance || !_isNeedEnemyInstance)
         {
-            if (attackType != (int)PlayerMonsterAttackType.counter)
+            if (attackType != PlayerMonsterAttackType.counter)
             {
                 if (_alterTheseElements == null || _alterTheseElements.Length == 0)
                 {
