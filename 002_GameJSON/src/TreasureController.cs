@@ -137,7 +137,7 @@ public class TreasureController : MonoBehaviour
 	{
 		// Position is saved as integers scaled by 1,000,000, e.g. x 1.5 becomes 1500000; the
 		// decimals beyond six places are lost.
-		Lib.Save(new Int4((int)(oPos.x * 1000000), (int)(oPos.y * 1000000), (int)GUILib.getLayerZPos(LayerType.TREASUREDENDRISK), money), 
+		Lib.Save(new Int4((int)(oPos.x * 1000000), (int)(oPos.y * 1000000), GUILib.getLayerZPos(LayerType.TREASUREDENDRISK), money), 
 		         "Treasure", 1);
 	}
 }
