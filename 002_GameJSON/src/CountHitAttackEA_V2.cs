@@ -97,8 +97,8 @@ public class CountHitAttackEA_V2 : NewEnemyAttribute
         {
             // Remaining hits, clamped to 0.._hitAmount; zero shows blank text so no "0" stays on
             // screen.
-            Int32 num = Mathf.Clamp(_hitAmount - _hitCount, 0, _hitAmount);
-            _effectTextNumber.text = num <= 0 ? String.Empty : num.ToString();
+            Int32 hitsLeft = Mathf.Clamp(_hitAmount - _hitCount, 0, _hitAmount);
+            _effectTextNumber.text = hitsLeft <= 0 ? String.Empty : hitsLeft.ToString();
             _effectTextNumber.Commit();
         }
 	}
@@ -116,7 +116,7 @@ public class CountHitAttackEA_V2 : NewEnemyAttribute
             Destroy(smokeEffect, 6);
         }
 
-        Int32 b = _hitAmount - _hitCount;
+        Int32 hitsToShare = _hitAmount - _hitCount;
 
         // Shield count is the remaining hits divided per shield, rounded up: 12 remaining with 5
         // per shield gives 2, plus 1 for the remainder, so 3 shields.
@@ -169,8 +169,8 @@ public class CountHitAttackEA_V2 : NewEnemyAttribute
             parentList[i].transform.localEulerAngles = new Vector3(0, 0, 360f / shieldList.Length  * i);
             // Each shield takes up to hitAmountHpCounter hits and the last one takes the
             // remainder; 12 with 5 per shield gives 5, 5, 2.
-            shieldHp[i] = b > _hitAmountHpCounter ? _hitAmountHpCounter : b;
-            b -= shieldHp[i];
+            shieldHp[i] = hitsToShare > _hitAmountHpCounter ? _hitAmountHpCounter : hitsToShare;
+            hitsToShare -= shieldHp[i];
             parentList[i].localScale = new Vector3(effectScale, effectScale, effectScale);
             shieldEnergy[i] = parentList[i].GetComponentsInChildren<ParticleSystem>()[0];
             // Only shield 0's scaled start size is kept in oStartSize, and every shield's energy
