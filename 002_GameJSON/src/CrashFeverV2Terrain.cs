@@ -83,8 +83,8 @@ public class CrashFeverV2Terrain : RepeatTerrain
         // colour on each update.
         iTween.ValueTo(blackSpotInstance.gameObject, iTween.Hash("delay", 0f, "from", 1f, "to", 0.3f, "time", 3f, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.pingPong, "onupdate", (Action<object>)((object newVal) =>
         {
-            float val = (float)newVal;
-            blackSpotInstance.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, val);
+            float alpha = (float)newVal;
+            blackSpotInstance.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, alpha);
         })));
 
         inscriptionsInstance = Instantiate(inscriptions_GO);
