@@ -55,8 +55,8 @@ public class AddMoveGemTime_TSMandatoryBasedOnRace : PartySkill
 
     private void ChangeTimeFunc()
     {
-        float num = _addTimeRate * Labyrinth.LevelPlayerMonster.Count(m => m.mData.race == _race);
-        Puzzle.protectedData.timeBarCountDownTime += _baseAddedTime + num;
+        float raceBonusTime = _addTimeRate * Labyrinth.LevelPlayerMonster.Count(m => m.mData.race == _race);
+        Puzzle.protectedData.timeBarCountDownTime += _baseAddedTime + raceBonusTime;
     }
 
     public override void DeActivate()
