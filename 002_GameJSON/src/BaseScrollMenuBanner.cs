@@ -305,8 +305,8 @@ public class ScrollMenuBannerStore {
 				}
 			}
 		}
-		GameObject obj = new GameObject("[ScrollMenuBannerStore]");
-		SingleImageDownloader downloader = obj.AddComponent<SingleImageDownloader>();
+		GameObject downloaderObject = new GameObject("[ScrollMenuBannerStore]");
+		SingleImageDownloader downloader = downloaderObject.AddComponent<SingleImageDownloader>();
 		
 		// 使用短檔名
 		string md5hex = Crypto.MD5(imgURL);
