@@ -41,8 +41,8 @@ public class BossSkillSwitchInStart : NewEnemyAttribute
 
     protected override void _DeActivate()
     {
-        var flag = false;
-        _enemyAttribute.DeActivate(ref flag);
+        var skipEnd = false;
+        _enemyAttribute.DeActivate(ref skipEnd);
     }
     /// <summary>
     /// Save and Load call the inner attribute, so they work only after _Activate has created it.
