@@ -30,21 +30,21 @@ public class DailyCheckinManager
 
         if (dailyCheckinData.Length >= 1)
         {
-            string[] val1 = dailyCheckinData[0].Split('|');
-            if (val1 != null && val1.Length >= 4)
+            string[] periodFields = dailyCheckinData[0].Split('|');
+            if (periodFields != null && periodFields.Length >= 4)
             {
-                currStartTime = MParser.ParseToInt(ref val1[0], 0);
-                currEndTime = MParser.ParseToInt(ref val1[1], 0);
-                rewardType = (RewardType)MParser.ParseToInt(ref val1[2], 0);
+                currStartTime = MParser.ParseToInt(ref periodFields[0], 0);
+                currEndTime = MParser.ParseToInt(ref periodFields[1], 0);
+                rewardType = (RewardType)MParser.ParseToInt(ref periodFields[2], 0);
                 // Monsters are parsed only for the specific-monster reward type; otherwise the
                 // list stays empty, and the right button's dialog then skips that period.
                 if (rewardType == RewardType.SPECIFIC_MONSTER)
                 {
-                    string[] val2 = val1[3].Split('#');
-                    for (int cnt = 0; cnt < val2.Length; cnt++)
+                    string[] monsterEntries = periodFields[3].Split('#');
+                    for (int cnt = 0; cnt < monsterEntries.Length; cnt++)
                     {
-                        string[] val3 = val2[cnt].Split(',');
-                        Card card = GetCard(val3);
+                        string[] cardFields = monsterEntries[cnt].Split(',');
+                        Card card = GetCard(cardFields);
                         if (card != null)
                         {
                             currMonsters.Add(card);
@@ -56,20 +56,20 @@ public class DailyCheckinManager
 
         if (dailyCheckinData.Length >= 2)
         {
-            string[] val1 = dailyCheckinData[1].Split('|');
-            if (val1 != null && val1.Length >= 4)
+            string[] periodFields = dailyCheckinData[1].Split('|');
+            if (periodFields != null && periodFields.Length >= 4)
             {
-                nextStartTime = MParser.ParseToInt(ref val1[0], 0);
-                nextEndTime = MParser.ParseToInt(ref val1[1], 0);
+                nextStartTime = MParser.ParseToInt(ref periodFields[0], 0);
+                nextEndTime = MParser.ParseToInt(ref periodFields[1], 0);
                 // The next period checks the raw type against 7 and does not store it in
                 // rewardType.
-                if (MParser.ParseToInt(ref val1[2], 0) == 7)
+                if (MParser.ParseToInt(ref periodFields[2], 0) == 7)
                 {
-                    string[] val2 = val1[3].Split('#');
-                    for (int cnt = 0; cnt < val2.Length; cnt++)
+                    string[] monsterEntries = periodFields[3].Split('#');
+                    for (int cnt = 0; cnt < monsterEntries.Length; cnt++)
                     {
-                        string[] val3 = val2[cnt].Split(',');
-                        Card card = GetCard(val3);
+                        string[] cardFields = monsterEntries[cnt].Split(',');
+                        Card card = GetCard(cardFields);
                         if (card != null)
                         {
                             nextMonsters.Add(card);
