@@ -61,9 +61,9 @@ public class DailyCheckinManager
             {
                 nextStartTime = MParser.ParseToInt(ref periodFields[0], 0);
                 nextEndTime = MParser.ParseToInt(ref periodFields[1], 0);
-                // The next period checks the raw type against 7 and does not store it in
-                // rewardType.
-                if (MParser.ParseToInt(ref periodFields[2], 0) == 7)
+                // The next period checks the raw type against SPECIFIC_MONSTER and does not store it
+                // in rewardType.
+                if (MParser.ParseToInt(ref periodFields[2], 0) == (int)RewardType.SPECIFIC_MONSTER)
                 {
                     string[] monsterEntries = periodFields[3].Split('#');
                     for (int cnt = 0; cnt < monsterEntries.Length; cnt++)
