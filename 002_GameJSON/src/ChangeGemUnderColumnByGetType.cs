@@ -125,17 +125,17 @@ public class ChangeGemUnderColumnByGetType : ChangeGemElementActiveSkillParent
 	public int ConvertToActualElement(int colIndex, PuzzleGem gem)
 	{
 		int toActualElement = _toElement;
-		int temp = -1;
+		int memberIndex = -1;
 		for(int i = 0; i < availablePMI.Length; i++)
 		{
 			if(availablePMI[i]._team == colIndex)
 			{
-				temp = i;
+				memberIndex = i;
 				break;
 			}
 		}
 		
-		if(temp != -1)
+		if(memberIndex != -1)
 		{
 			// 0 keeps the gem's element and -1 takes the member's element; any other value is used
 			// as given.
@@ -145,7 +145,7 @@ public class ChangeGemUnderColumnByGetType : ChangeGemElementActiveSkillParent
 					toActualElement = gem.element;
 				break; 
 				case -1:
-					toActualElement = availablePMI[temp].mData.mElement;
+					toActualElement = availablePMI[memberIndex].mData.mElement;
 				break;
 			}
         }
@@ -156,16 +156,16 @@ public class ChangeGemUnderColumnByGetType : ChangeGemElementActiveSkillParent
 	public int ConvertToActualRace(int colIndex)
 	{
 		int toActualRace = _toRace;
-		int temp = -1;
+		int memberIndex = -1;
 		for(int i = 0; i < availablePMI.Length; i++)
 		{
 			if(availablePMI[i]._team == colIndex)
 			{
-				temp = i;
+				memberIndex = i;
 				break;
 			}
 		}
-		if(temp == -1)
+		if(memberIndex == -1)
 		{
 			return toActualRace;
 		}
@@ -174,7 +174,7 @@ public class ChangeGemUnderColumnByGetType : ChangeGemElementActiveSkillParent
 		{
 			// -1 takes the member's race; other values are used as given.
 			case -1:
-				toActualRace = availablePMI[temp].mData.race;
+				toActualRace = availablePMI[memberIndex].mData.race;
 			break;
 		}
 		return toActualRace;
