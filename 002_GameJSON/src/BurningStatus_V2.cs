@@ -59,14 +59,14 @@ public class BurningStatus_V2 : EnemyStatus {
 
 		// The outcome is not saved. It is rebuilt from the skill id, and inside a MultiActiveSkill
 		// the last Burning_V2 found wins.
-		ActiveSkill temp = ActiveSkill.SkillInit(id);
-		if (temp is Burning_V2) {
+		ActiveSkill rebuiltSkill = ActiveSkill.SkillInit(id);
+		if (rebuiltSkill is Burning_V2) {
 			_skillOutcome = ((Burning_V2) ActiveSkill.SkillInit(id))._skillOutcome;
-		} else if (temp is MultiActiveSkill) {
-			MultiActiveSkill temp2 = (MultiActiveSkill) temp;
-			for (int i=0; i<temp2._activeSkillArray.Length; i++) {
-				if (temp2._activeSkillArray[i] is Burning_V2) {
-					_skillOutcome = ((Burning_V2) temp2._activeSkillArray[i])._skillOutcome;
+		} else if (rebuiltSkill is MultiActiveSkill) {
+			MultiActiveSkill multiSkill = (MultiActiveSkill) rebuiltSkill;
+			for (int i=0; i<multiSkill._activeSkillArray.Length; i++) {
+				if (multiSkill._activeSkillArray[i] is Burning_V2) {
+					_skillOutcome = ((Burning_V2) multiSkill._activeSkillArray[i])._skillOutcome;
 				}
 			}
 		}
@@ -98,11 +98,11 @@ public class BurningStatus_V2 : EnemyStatus {
 				GUILib.cameraPosToGUICameraPos(enemyInstance.effectPos-new Vector3(0,enemyInstance.height/4f,0))
 				, Quaternion.Euler(enemyInstance.monsterFaceT.eulerAngles));
 			fireStatic.transform.position = new Vector3(fireStatic.transform.position.x,fireStatic.transform.position.y,GUILib.getLayerZPos(GUIDepthLayer.nonBatched));
-			float temp2 = 0;
-			temp2 = enemyInstance.height*1.4f;
+			float fireHeight = 0;
+			fireHeight = enemyInstance.height*1.4f;
 			fireStatic.startSize = 0.5f * enemyInstance.mData.heightPortion;
 			fireStatic.transform.parent = RestoreGameplay.skillEffectDestoryWhenDeactivateT;
-			fireStatic.transform.localScale = new Vector3(enemyInstance.width+enemyInstance.mData.widthPortion/7f,temp2,1f);
+			fireStatic.transform.localScale = new Vector3(enemyInstance.width+enemyInstance.mData.widthPortion/7f,fireHeight,1f);
 			fireStatic.emissionRate = 6+(0.5f+2*enemyInstance.mData.heightPortion/7f)*enemyInstance.mData.heightPortion;
 
 			// Swapping the material loses the face texture, so the one captured in Activate is put
