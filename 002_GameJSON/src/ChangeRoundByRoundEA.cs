@@ -74,9 +74,9 @@ public class ChangeRoundByRoundEA : NewEnemyAttribute
 
     public override void Save(Int32[] saveArray, ref Int32 saveArrayCounter)
     {
-        // s reserves a slot for the block length, which is filled in after the child attribute
-        // writes its own data.
-        var s = saveArrayCounter;
+        // lengthSlot reserves a slot for the block length, which is filled in after the child
+        // attribute writes its own data.
+        var lengthSlot = saveArrayCounter;
 
 
         saveArray[saveArrayCounter++] = 1;
@@ -87,7 +87,7 @@ public class ChangeRoundByRoundEA : NewEnemyAttribute
         }
         // The length excludes the header itself, so Load sees roundCounter at [0], the child's
         // length at [1] and the child's data after it.
-        saveArray[s] = saveArrayCounter - s - 1;
+        saveArray[lengthSlot] = saveArrayCounter - lengthSlot - 1;
     }
 
     public override void Load(Int32[] saveArray)
