@@ -293,13 +293,13 @@ public class CardView_CardFrame : MonoBehaviour
 
             // x and y are the origin and z and w are skillBG_Bot's offset from skillBG_Top, so the
             // quad spans from the top marker to the bottom marker.
-            Float4 temp = new Float4(0.0f, 0.0f, skillBG_Bot.localPosition.x - skillBG_Top.localPosition.x, skillBG_Bot.localPosition.y - skillBG_Top.localPosition.y);
+            Float4 quadRect = new Float4(0.0f, 0.0f, skillBG_Bot.localPosition.x - skillBG_Top.localPosition.x, skillBG_Bot.localPosition.y - skillBG_Top.localPosition.y);
             Vector3[] vertices = new Vector3[4] 
             {
-                new Vector3(temp.x, temp.w, 0.0f),
-                new Vector3(temp.x, temp.y, 0.0f),
-                new Vector3(temp.z, temp.y, 0.0f),
-                new Vector3(temp.z, temp.w, 0.0f)
+                new Vector3(quadRect.x, quadRect.w, 0.0f),
+                new Vector3(quadRect.x, quadRect.y, 0.0f),
+                new Vector3(quadRect.z, quadRect.y, 0.0f),
+                new Vector3(quadRect.z, quadRect.w, 0.0f)
             };
             // Two triangles that share the 0–2 diagonal cover the rectangle.
             int[] triangles = new int[6] { 0, 1, 2, 0, 2, 3 };
@@ -685,7 +685,7 @@ public class CardView_CardFrame : MonoBehaviour
             _maxStar = value.maxStar;
             _rare = value.rare;
 
-            string temp = value.name;
+            string cardName = value.name;
             RefineSystem.levelIconController(value, frameComponents.refineLevelSprite);
 
             frameComponents.monsterID_TC.Text = value.monsterIdName;
@@ -699,7 +699,7 @@ public class CardView_CardFrame : MonoBehaviour
             }
 
             frameComponents.name_TC.text_TC.textmesh.characterSize = (int)MONSTER_NAME_FONT_SIZE;
-            frameComponents.name_TC.Setup(temp, width);
+            frameComponents.name_TC.Setup(cardName, width);
             //Fix defect id 4441
             // issue #6818 change the threshold from 398 to 460f
             if (Common.GetAccurateBoundWidth(frameComponents.name_TC.text_TM) > 460f &&
