@@ -226,15 +226,15 @@ public class DradazoBuildSetting : ScriptableObject
 		// BuildHash are discarded.
 		this.autoBuildList = new List<AutoBuild> ();
 		if (this.autoBuildHash != string.Empty) {
-			string[] arr = this.autoBuildHash.Split (new char[]{ ',' });
-			for (int i = 0; i < arr.Length; i++) {
+			string[] entries = this.autoBuildHash.Split (new char[]{ ',' });
+			for (int i = 0; i < entries.Length; i++) {
 				// Fields are read by position, so a malformed entry with fewer than four fields
 				// throws, and a non-numeric first field makes int.Parse throw.
-				string[] temp = arr [i].Split (new char[]{ '|' });
+				string[] fields = entries [i].Split (new char[]{ '|' });
 				// The constructor's third argument fills waitForBuild, which is why field 3 goes
 				// here and field 2 is applied separately on the next line.
-				AutoBuild autoBuild = new AutoBuild ((BuildOption)int.Parse (temp [0]), temp [1]=="1"?true:false, temp [3]=="1"?true:false);
-				autoBuild.waitForUpdate = temp [2]=="1"?true:false;
+				AutoBuild autoBuild = new AutoBuild ((BuildOption)int.Parse (fields [0]), fields [1]=="1"?true:false, fields [3]=="1"?true:false);
+				autoBuild.waitForUpdate = fields [2]=="1"?true:false;
 				this.autoBuildList.Add (autoBuild);
 			}
 		}
