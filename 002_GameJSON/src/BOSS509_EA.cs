@@ -64,8 +64,8 @@ public class BOSS509_EA : NewEnemyAttribute
 		fieldAnimate.ChangeColor();
 		fieldEffectGO.transform.Translate(0f, 0f, 1f);
 		fieldEffectGO.transform.parent = RestoreGameplay.skillEffectDestoryWhenDeactivateT;
-		float num = 1f;
-		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * num, alphaPercent + 0.5078125f * num, rate + 3.3f * num, life - num, size + 3.5f * num);
+		float percent = 1f;
+		fieldAnimate.SetSpeedAndAlpha(speed + 0.85f * percent, alphaPercent + 0.5078125f * percent, rate + 3.3f * percent, life - percent, size + 3.5f * percent);
 	}
 
 	private void DeActivateEffect()
