@@ -205,7 +205,7 @@ public class ChangeAttackBaseOnCD : ChangeGemElementActiveSkillParent
 
 	protected override void _DisplayPlayerFaceHint()
 	{
-		// Exact float equality. It holds when the cap clamp applied, because num2 is then set to
+		// Exact float equality. It holds when the cap clamp applied, because damage is then set to
 		// _maxDamage itself.
 		if (this.GetDamageBasedOnRound() == this._maxDamage)
 		{

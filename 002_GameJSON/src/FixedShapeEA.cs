@@ -651,7 +651,7 @@ public class FixedShapeEA : NewEnemyAttribute
 			};
 		}
 		// A 4x4 box with a column and a row that overlap: one of them has 3 cells and the other
-		// has 4, as the flag decides.
+		// has 4, as columnHasFourCells decides.
 		case 4:
 		{
 			bool[] boxCells = new bool[16];
