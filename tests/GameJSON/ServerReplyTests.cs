@@ -57,4 +57,18 @@ public class ServerReplyTests
 		Assert.Equal(new[] { 101, 102 }, manager.FourteenDayRewardMonsters[0].ConvertAll(c => c.monsterId));
 		Assert.Equal(103, manager.TwentyEightDayRewardMonsters[0][0].monsterId);
 	}
+
+	// The arena floor's completion as the game's JSON reader reads it: the floor rank, score and HP
+	// left in its "data" section.
+	[Fact]
+	public void ArenaFloorCompleteReadsItsDataSection()
+	{
+		GameJSON.ArenaFloorComplete read = JsonFx.Json.JsonReader.Deserialize<GameJSON.ArenaFloorComplete>(
+			@"{""data"": {""floorRank"": 3, ""totalScore"": 1200, ""hpRemain"": 450}}");
+
+		Assert.NotNull(read.data);
+		Assert.Equal(3, read.data.floorRank);
+		Assert.Equal(1200, read.data.totalScore);
+		Assert.Equal(450, read.data.hpRemain);
+	}
 }

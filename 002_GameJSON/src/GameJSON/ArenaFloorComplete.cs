@@ -6,6 +6,8 @@ namespace GameJSON
 		// Token: 0x04017F40 RID: 98368
 		public ArenaUser arenauser;
 
+		public ArenaFloorComplete.Data data;
+
 		// Token: 0x02008860 RID: 34912
 		public class Data
 		{
