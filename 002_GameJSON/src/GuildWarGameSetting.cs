@@ -53,9 +53,9 @@ public class GuildWarGameSetting {
 	public void UpdateGameSetting(int difficulty, string battleId, string title, int floorId, int remainingTime, string floorLimitaion, bool canEnter, string playerName, int playerUid)
 	{
 		_newFloorBattles[difficulty] = new GuildWarBattleInfo();
-		// The owner is the current user, progress starts at zero, and remainingTime is stored as
-		// the end timestamp without adding the current time.
-		_newFloorBattles[difficulty].Setup(battleId, title, Game.runtimeData.user.uid, Game.runtimeData.user.name, floorId, 0.0f, 0.0f, remainingTime, string.Empty, difficulty, floorLimitaion, canEnter, playerName, playerUid);
+		// The owner is the current user, progress starts at zero, and the end timestamp is the
+		// current time plus remainingTime.
+		_newFloorBattles[difficulty].Setup(battleId, title, Game.runtimeData.user.uid, Game.runtimeData.user.name, floorId, 0.0f, 0.0f, Common.getTimeStamp() + remainingTime, string.Empty, difficulty, floorLimitaion, canEnter, playerName, playerUid);
 		_floorIds[difficulty] = floorId;
 		_floorLimitation[difficulty] = floorLimitaion;
 	}

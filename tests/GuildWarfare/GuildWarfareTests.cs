@@ -81,4 +81,23 @@ public class GuildWarfareTests
 		finally { Console.SetError(stderr); }
 		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
 	}
+
+	// The guild war's mission list: each mission's remaining time (seconds from now) becomes the battle's end timestamp,
+	// so a battle with ten minutes left ends ten minutes from now, not in 1970.
+	[Fact]
+	public void MissionListRemainingTimeEndsTheBattleThatLongFromNow()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "warfare-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			BattleStartTests.Login(server);
+			GameJSON.GuildWarMissionList missions = JsonFx.Json.JsonReader.Deserialize<GameJSON.GuildWarMissionList>(
+				@"{""respond"": 1, ""data"": {""missionItems"": [{""battleId"": ""b1"", ""floorId"": 2901, ""title"": ""War"", ""remainingTime"": 600, ""canEnter"": true}]}}");
+			int now = Common.getTimeStamp();
+			GuildWarController.GetInstance().SetupAvailableMissionList(missions);
+
+			GuildWarBattleInfo battle = GuildWarController.GetInstance().GetGameSetting().GetFloorBattleInfoList()[0];
+			Assert.InRange(battle.GetEndTimestamp(), now + 600, Common.getTimeStamp() + 600);
+		}
+	}
 }
