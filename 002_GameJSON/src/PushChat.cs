@@ -60,8 +60,8 @@ public class PushChat : MonoBehaviour {
 
 		float s = 1f;
 		
-		// 960 / 640 is integer division and equals 1, so s is just height divided by width.
-		s = iHeight/iWidth / (960 /640); // 固定向下增加。
+		// Height over width against the original 960 / 640 screen ratio, so that screen gives 1.
+		s = iHeight/iWidth / (960f /640f); // 固定向下增加。
 			
 		return s;
 	}

@@ -44,4 +44,14 @@ public class PushTests
 			Assert.Equal(1, Game.runtimeData.user.newMail);
 		}
 	}
+
+	// the push chat's banner on the screen the game was made for (640 x 960, the ratio 960/640 it scales from): scale 1
+	[Fact]
+	public void PushChatScaleIsOneOnTheOriginalScreen()
+	{
+		GameObject banner = new GameObject("PushChat");
+		float scale = banner.AddComponent<PushChat>().ScaleFromOriScreenSize();
+		UnityEngine.Object.Destroy(banner);
+		Assert.Equal(1f, scale, 3);
+	}
 }
