@@ -104,9 +104,8 @@ public static partial class Common
     // out negative, while the X value is positive.
     SCREEN_SAFE_AREA_TO_CENTER_Y = (SCREEN_SAFE_AREA_BOTTOM - SCREEN_SAFE_AREA_TOP) / 2;
 
-    // GetInstance() is dereferenced here before the null check below, so the check only guards the
-    // footer reads.
-    MENULAYER_CONTAINER_SCALE = MenuLayer.GetInstance()._OriCamRect;
+    // Without a menu layer yet the container scale is the menu layer's default, 1.
+    MENULAYER_CONTAINER_SCALE = MenuLayer.OriCamRect;
 
     if (MenuLayer.GetInstance() != null)
     {

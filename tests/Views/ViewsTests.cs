@@ -652,6 +652,33 @@ public class ViewsTests
 		}
 	}
 
+	// the safe area set up before the menu layer is made (the boot's first scene, no MenuLayer yet): the menu camera
+	// falls back to the main camera, the container scale to the menu layer's default 1, and no exception
+	[Fact]
+	public void SafeAreaIsSetBeforeTheMenuLayerExists()
+	{
+		FieldInfo instance = typeof(MenuLayer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+		object menuLayer = instance.GetValue(null);
+		GameObject cameraObject = null;
+		try
+		{
+			instance.SetValue(null, null);
+			if (Camera.main == null)
+			{
+				cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
+				cameraObject.AddComponent<Camera>().orthographic = true;
+			}
+			Common.SetScreenAreaValue();
+			Assert.Equal(1f, Common.MENULAYER_CONTAINER_SCALE);
+			Assert.True(Common.SCREEN_SAFE_AREA_TOP > Common.SCREEN_SAFE_AREA_BOTTOM);
+		}
+		finally
+		{
+			instance.SetValue(null, menuLayer);
+			if (cameraObject != null) UnityEngine.Object.Destroy(cameraObject);
+		}
+	}
+
 	static readonly ViewIndex[] PRIORITY = { ViewIndex.PATCHER, ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM,
 		ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_TAB_LIST,
 		ViewIndex.SHOP_MENU, ViewIndex.SOCIAL_MENU, ViewIndex.PREFERENCES_MAINMENU, ViewIndex.WORLDMAP_ZONE, ViewIndex.WORLDMAP_STAGE,
