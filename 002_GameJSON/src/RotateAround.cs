@@ -20,8 +20,8 @@ public class RotateAround:iMonoBehaviour{
 	public bool isClockwise;
 
 	public void init(float anglePerSecond, float targetAngle, Vector3 axis) {
-		this.axis = axis;
 		init (anglePerSecond, targetAngle);
+		this.axis = axis;
 	}
 
 	public void init(float anglePerSecond, float targetAngle){

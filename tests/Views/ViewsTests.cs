@@ -679,6 +679,24 @@ public class ViewsTests
 		}
 	}
 
+	// a gem turned around its pivot with an axis of its own (RotateAround's three-argument init): a quarter turn about
+	// the y axis moves it in the x-z plane, not in the board's x-y plane (the default axis)
+	[Fact]
+	public void RotateAroundTurnsAboutTheAxisGiven()
+	{
+		GameObject gem = new GameObject("gem");
+		gem.transform.position = new Vector3(1f, 0f, 0f);
+		RotateAround rotate = gem.AddComponent<RotateAround>();
+		rotate.init(90f, 180f, Vector3.up);
+		rotate.pivotPoint = Vector3.zero;
+		rotate.enabled = true;
+		EngineHost.Step(1f);
+		Vector3 position = gem.transform.position;
+		UnityEngine.Object.Destroy(gem);
+		Assert.True(Math.Abs(position.y) < 0.001f, position.ToString());
+		Assert.True(Math.Abs(Math.Abs(position.z) - 1f) < 0.001f, position.ToString());
+	}
+
 	static readonly ViewIndex[] PRIORITY = { ViewIndex.PATCHER, ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM,
 		ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_TAB_LIST,
 		ViewIndex.SHOP_MENU, ViewIndex.SOCIAL_MENU, ViewIndex.PREFERENCES_MAINMENU, ViewIndex.WORLDMAP_ZONE, ViewIndex.WORLDMAP_STAGE,
