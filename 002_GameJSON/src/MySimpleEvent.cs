@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds two separate lists: the myEvent event and _delegates. Each Invoke overload uses only one
-/// of them.
+/// Holds two separate lists: the myEvent event and _delegates. Invoke with one argument fires both
+/// (the call binds to the object overload); other argument counts fire only _delegates.
 /// </summary>
 public class MySimpleEvent {
 	public event VoidDelegateObj myEvent;
@@ -15,6 +15,7 @@ public class MySimpleEvent {
 	
 	public void Invoke(object obj){
 		if(myEvent!=null) myEvent(obj);
+		Invoke(new object[]{obj});
 	}
 	public void Clear(){
 		myEvent=null;

@@ -697,6 +697,17 @@ public class ViewsTests
 		Assert.True(Math.Abs(Math.Abs(position.z) - 1f) < 0.001f, position.ToString());
 	}
 
+	// a one-parameter delegate added to a MySimpleEvent is called by a one-argument Invoke
+	[Fact]
+	public void MySimpleEventCallsItsAddedDelegateWithOneArgument()
+	{
+		MySimpleEvent simpleEvent = new MySimpleEvent();
+		object received = null;
+		simpleEvent.Add(new Action<object>(value => received = value));
+		simpleEvent.Invoke("tapped");
+		Assert.Equal("tapped", received);
+	}
+
 	static readonly ViewIndex[] PRIORITY = { ViewIndex.PATCHER, ViewIndex.WORLDMAP_WORLD_MAP, ViewIndex.TEAM_TAB_TEAM,
 		ViewIndex.INVENTORY_EVOLVE_ANIM, ViewIndex.INVENTORY_TAB_LIST,
 		ViewIndex.SHOP_MENU, ViewIndex.SOCIAL_MENU, ViewIndex.PREFERENCES_MAINMENU, ViewIndex.WORLDMAP_ZONE, ViewIndex.WORLDMAP_STAGE,
