@@ -56,7 +56,7 @@ public class GenericPartySkill_V2 : PartySkill
     /// </summary>
     protected override int[] _Save()
     {
-        int[] data = null;
+        int[] data = new int[256];
         int dataIndex = 0;
 
         if (_skillOutcomes != null)
@@ -74,7 +74,7 @@ public class GenericPartySkill_V2 : PartySkill
             }
         }
 
-        return data;
+        return ArrayLib.Extract(data, 0, dataIndex);
     }
 
     protected override void _Load(int[] saveArray)

@@ -122,6 +122,33 @@ public class RestoreTests
 		Assert.Equal(saved, again);
 	}
 
+	// A party skill's state (here the gem change's turns left and gems changed, an outcome of skill 463's kind) is
+	// saved as it stands: the record the battle's save gives back is the one it was loaded from.
+	[Fact]
+	public void PartySkillStateIsSavedAndKept()
+	{
+		GenericPartySkill_V2 skill = new GenericPartySkill_V2(new SkillCondition[1], new SkillOutcome[] { new SO_ChangeGemDuringMoveGem(new[] { 6 }, 4, true, 999, -1, 9999999, false, true) }, 1);
+		PartySkill[] before = PlayerData.partySkills;
+		PlayerData.partySkills = new PartySkill[] { skill };
+		try
+		{
+			skill.Activate(0, new List<int>(), 463, new TeamSkill(new GameJSON.TeamSkill() { skillId = 463, typeValue = new string[0] }));
+			// one record: id, condition type, no type values, no members, 2 fields (3 turns left, 5 gems changed)
+			int[] record = { 1, 463, (int)TeamSkill.Type.ALL_ID, 0, 0, 2, 3, 5 };
+			int counter = 0;
+			PartySkill.Load(record, ref counter);
+			int[] saved = new int[record.Length];
+			counter = 0;
+			PartySkill.Save(saved, ref counter);
+			Assert.Equal(record, saved);
+		}
+		finally
+		{
+			skill.DeActivate();
+			PlayerData.partySkills = before;
+		}
+	}
+
 	// Frames until done, waited for in real time: the server's replies come over the network (a loaded machine is slow).
 	static void Until(Func<bool> done)
 	{
