@@ -89,6 +89,7 @@ public class LessBloodMoreAbilityStatus : PlayerStatus
 		// Min and max were stored as value*1000 truncated to int, so 1.2345 comes back as 1.234.
 		this._minIncreasePercent = saveArray[saveArrayCounter++] / 1000f;
 		this._maxIncreasePercent = saveArray[saveArrayCounter++] / 1000f;
+		this._curvePowerIndex = OBDEZA.MxByte4.IntToFloat(saveArray[saveArrayCounter++]);
 	}
 
 	public override void Activate()
@@ -190,9 +191,9 @@ public class LessBloodMoreAbilityStatus : PlayerStatus
 
 		saveArray[saveArrayCounter++] = this._isIncreaseRecover?1:0;
 		saveArray[saveArrayCounter++] = (int)this._iconIndex;
-		// Min and max saved as int thousandths; _curvePowerIndex is not written, so a restored
-		// status has it at its default.
+		// Min and max saved as int thousandths; _curvePowerIndex goes last, exactly.
 		saveArray[saveArrayCounter++] = (int)(this._minIncreasePercent * 1000);
 		saveArray[saveArrayCounter++] = (int)(this._maxIncreasePercent * 1000);
+		saveArray[saveArrayCounter++] = OBDEZA.MxByte4.FloatToInt(this._curvePowerIndex);
 	}
 }

@@ -149,6 +149,56 @@ public class RestoreTests
 		}
 	}
 
+	// A player status saved with the battle (its Save) and built back from what it wrote (its save constructor, past
+	// the type tag, as a restore reads it) acts as the saved one did: on a player attack at half HP it raises the
+	// team's attack (100 each) alike.
+	[Fact]
+	public void StatusesBuiltBackFromTheirSaveActAsSaved()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "restore-test-" + Guid.NewGuid().ToString("N")));
+		TextWriter stderr = Console.Error;
+		StringWriter logged = new StringWriter();
+		Console.SetError(logged);
+		try
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				BattleStartTests.Enter(server);
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];   // then the helper, the same card
+				PlayerData.mCurrentHP = PlayerData.mMaxHP / 2;
+				// less HP, more attack: 1x at full HP to 3x at none, on the square of the HP lost
+				Check(new LessBloodMoreAbilityStatus(card, 1f, 3f, 2f, 3, 1, 0, new[] { 7 }, false, IconIndex.None),
+					a => { int c = 1; return new LessBloodMoreAbilityStatus(a, ref c); });
+			}
+		}
+		finally { Console.SetError(stderr); }
+		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+	}
+
+	static void Check(PlayerStatus saved, Func<int[], PlayerStatus> load)
+	{
+		int[] array = new int[64];
+		int counter = 0;
+		saved.Save(array, ref counter);
+		Assert.Equal(Attack(saved), Attack(load(array)));
+	}
+
+	// The team's attack after the status alone raised it on a player attack (as the player's round raises it).
+	static float[] Attack(PlayerStatus status)
+	{
+		VoidDelegate others = SkillInstance.performPlayerAttackEvent;
+		SkillInstance.performPlayerAttackEvent = null;
+		try
+		{
+			foreach (PlayerMonsterInstance monster in Labyrinth.LevelPlayerMonster) monster.mData.mAimPower = 100f;
+			status.Activate();
+			SkillInstance.performPlayerAttackEvent();
+			status.DeActivate();
+			return Labyrinth.LevelPlayerMonster.Select(monster => monster.mData.mAimPower).ToArray();
+		}
+		finally { SkillInstance.performPlayerAttackEvent = others; }
+	}
+
 	// Frames until done, waited for in real time: the server's replies come over the network (a loaded machine is slow).
 	static void Until(Func<bool> done)
 	{
