@@ -65,6 +65,7 @@ public class LessBloodMoreAttackStatus_V2 : PlayerStatus
             attackAndRecoverRates[i] = (float)saveArray[saveArrayCounter++] / 1000f;
         }
         _attackAndRecoverRates = ArrayLib.ToMHMFloatParamArray(attackAndRecoverRates);
+        _increasePercentFactor = OBDEZA.MxByte4.IntToFloat(saveArray[saveArrayCounter++]);
     }
 
     private float _maxIncreasePercentMinusMin
@@ -297,5 +298,6 @@ public class LessBloodMoreAttackStatus_V2 : PlayerStatus
         {
             saveArray[saveArrayCounter++] = 0;
         }
+        saveArray[saveArrayCounter++] = OBDEZA.MxByte4.FloatToInt(_increasePercentFactor);
     }
 }

@@ -169,6 +169,8 @@ public class RestoreTests
 				// less HP, more attack: 1x at full HP to 3x at none, on the square of the HP lost
 				Check(new LessBloodMoreAbilityStatus(card, 1f, 3f, 2f, 3, 1, 0, new[] { 7 }, false, IconIndex.None),
 					a => { int c = 1; return new LessBloodMoreAbilityStatus(a, ref c); });
+				Check(new LessBloodMoreAttackStatus_V2(card, 1f, 3f, 2f, 3, 1, 0, new[] { 7 }, false, IconIndex.NONE, null),
+					a => { int c = 1; return new LessBloodMoreAttackStatus_V2(a, ref c); });
 			}
 		}
 		finally { Console.SetError(stderr); }
