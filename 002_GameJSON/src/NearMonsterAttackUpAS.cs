@@ -120,6 +120,7 @@ public class NearMonsterAttackUpStatus : PlayerStatus
             _elements[i] = saveArray[saveArrayCounter++];
         }
         _specialType = saveArray[saveArrayCounter++];
+        _raceAndElement = saveArray[saveArrayCounter++] == 1 ? true : false;
     }
 
     public override void Activate()
@@ -338,8 +339,8 @@ public class NearMonsterAttackUpStatus : PlayerStatus
 			saveArray[saveArrayCounter++] = element;
 		}
 
-        // specialType goes last. _raceAndElement is not saved, so a restored status loads it as
-        // false.
+        // specialType and _raceAndElement go last.
         saveArray[saveArrayCounter++] = _specialType;
+        saveArray[saveArrayCounter++] = _raceAndElement ? 1 : 0;
 	}
 }

@@ -171,6 +171,9 @@ public class RestoreTests
 					a => { int c = 1; return new LessBloodMoreAbilityStatus(a, ref c); });
 				Check(new LessBloodMoreAttackStatus_V2(card, 1f, 3f, 2f, 3, 1, 0, new[] { 7 }, false, IconIndex.NONE, null),
 					a => { int c = 1; return new LessBloodMoreAttackStatus_V2(a, ref c); });
+				// the card and its neighbour of its race and of another element: the helper, of the card's element, is none
+				Check(new NearMonsterAttackUpStatus(new[] { 7 }, IconIndex.NONE, card, true, 1.5f, 3, 1, new[] { card.mData.race }, new[] { card.mData.mElement % 5 + 1 }, false, 1, -1, true),
+					a => { int c = 1; return new NearMonsterAttackUpStatus(a, ref c); });
 			}
 		}
 		finally { Console.SetError(stderr); }
