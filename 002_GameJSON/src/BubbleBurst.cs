@@ -8,7 +8,7 @@ public class BubbleBurst : EnemyStatusActiveSkill
 	private int attackerElement;
 	PlayerMonsterInstance attacker;
 	private bool _burstEveryTurn;
-	private SkillOutcome _skillOutcome;
+	public SkillOutcome _skillOutcome;
 	public BubbleBurst(int numOfTurn, int id, float damageMultiPlier, SkillOutcome skillOutcome = null, bool burstEveryTurn = false)
 	{
 		_burstEveryTurn = burstEveryTurn;

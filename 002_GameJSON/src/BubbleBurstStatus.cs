@@ -34,6 +34,13 @@ public class BubbleBurstStatus : EnemyStatus
         // 1.2.
         damageMultiPlier = saveArray[saveArrayCounter++] / 10f;
         _playerMonsterInstance = Labyrinth.LevelPlayerMonster[saveArray[saveArrayCounter++]];
+        // The outcome is not in the save; it is rebuilt from the skill definition for this id, and
+        // its own state, which Save writes last, is read into it.
+        BubbleBurst skill = SkillInstance.GetActiveSkillFromMultiActiveSkill<BubbleBurst>(ActiveSkill.SkillInit(id));
+        if (skill != null)
+        {
+            _skillOutcome = skill._skillOutcome;
+        }
         if (_skillOutcome != null)
         {
             _skillOutcome.Load(saveArray, ref saveArrayCounter);
