@@ -333,10 +333,6 @@ public class EraseColumnAmendDropGemPS_V3 : PassiveSkill2
     private void EndWholeRoundFunc() {
         // State resets only after a round in which the player actually moved.
         if (Puzzle.protectedData.haveMoved) {
-            if (_skillCondition != null && !_skillCondition.IsValid())
-            {
-                return;
-            }
             _isDuringFirstDetect = true;
             _columnIndices.Clear();
 

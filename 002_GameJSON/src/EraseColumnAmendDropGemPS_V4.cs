@@ -138,8 +138,8 @@ public class EraseColumnAmendDropGemPS_V4 : PassiveSkill2
     private void EatComboFunc(int numEaten, int numEatenLv2, int element, UnityEngine.Vector3 pos, PuzzleGem[] eatenGem,
                               ref float percent, ref float additonalPercentToMagnitude)
     {
-        // Every handler checks the same gate, so a failed condition also leaves the round state as
-        // it was.
+        // Every handler checks the same gate; the round's end still resets the round state when the
+        // condition has failed.
         if (_dropNum == 0 || (_skillCondition != null && !_skillCondition.IsValid()))
         {
             return;
@@ -338,7 +338,7 @@ public class EraseColumnAmendDropGemPS_V4 : PassiveSkill2
     private void EndWholeRoundFunc()
     {
         if (Puzzle.protectedData.haveMoved) {
-            if (_dropNum == 0 || (_skillCondition != null && !_skillCondition.IsValid()))
+            if (_dropNum == 0)
             {
                 return;
             }

@@ -118,7 +118,8 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
         int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem,
         ref float percent, ref float additonalPercentToMagnitude)
     {
-        // A drop count of 0 or a failed condition makes every handler do nothing.
+        // A drop count of 0 makes every handler do nothing, a failed condition every one but the
+        // round's end.
         if (_dropNum == 0 || (_skillCondition != null && !_skillCondition.IsValid()))
         {
             return;
@@ -418,7 +419,7 @@ public class EraseColumnAmendDropGemPS_V5 : PassiveSkill2
         // Reset only after a real move, so the state carries over through rounds without a move.
         if (Puzzle.protectedData.haveMoved)
         {
-            if (_dropNum == 0 || (_skillCondition != null && !_skillCondition.IsValid()))
+            if (_dropNum == 0)
             {
                 return;
             }

@@ -32,7 +32,8 @@ public class RoundTests
 			Monster(201, 2, 3, 100, 60),       // fire, falls to one combo
 			Monster(202, 1, 3, 100, 60),       // water
 			Monster(203, 1, 1, 90000, 400),    // water, outlasts the team and hits harder than its HP
-			Monster(204, 2, 3, 90000, 60));    // fire, outlasts a move
+			Monster(204, 2, 3, 90000, 60),     // fire, outlasts a move
+			Monster(205, 2, 1, 90000, 60));    // fire, outlasts moves and hits at each round's end
 		_server.SetData("floors", "1|1|1|201|3|" + waves.Length + "||Round|99|0|0|0||||0|0|0||0|0|0|1|5||||0|0||0|0");
 		_server.SetData("waves", waves);
 		BattleStartTests.Login(_server);
@@ -171,6 +172,29 @@ public class RoundTests
 
 		Assert.Equal(1, Game.runtimeData.currentWaveIndex);
 		Assert.Equal(204, Labyrinth.BattleZoneEnemy.Single().mData.mData.monsterId);
+		Done();
+	}
+
+	// Passive skills and enemy attributes over a round.
+
+	// Passive 1260 (2 gems of its member's element dropped into each column where 3 of its elements went) while the
+	// team's HP is 90% or more: the round's hit leaves it at 80% as the round ends; the next round, at full HP again,
+	// the column's line still brings the water card's drops.
+	[Fact]
+	public void ColumnDropPassiveWorksAgainAfterARoundThatEndedWithItsConditionFailed()
+	{
+		Enter("1|205|1");
+		EraseColumnAmendDropGemPS_V4.ResetDropGemsList();
+		new EraseColumnAmendDropGemPS_V4(1260, new[] { Element.WATER }, 3, true, false, new SC_HPHigherThanPercentage(0.9f, true))
+			.Activate(Labyrinth.LevelPlayerMonster[0]);
+		Move();
+		Assert.Equal(240f, PlayerData.mCurrentHP);
+		Assert.Null(EraseColumnAmendDropGemPS_V4._dropGemsList);   // the round's falling gems forgotten
+
+		PlayerData.mCurrentHP = PlayerData.mMaxHP;
+		Move();
+		Assert.Equal(2, Puzzle.instance.puzzleGems.Count(g => g.element == Element.WATER));
+		EraseColumnAmendDropGemPS_V4.ResetDropGemsList();
 		Done();
 	}
 
