@@ -26,16 +26,16 @@ public class IncreaseAttackBasedOnSC : NewEnemyAttribute
         _enemyInstance.DisplayBossIcon(IconIndex.ICON027);
         _floatInterface.Activate(null);
         // Only one damage hook is subscribed, chosen by mode; deactivate removes both so either
-        // mode is cleaned up.
+        // mode is cleaned up. Both go in the first pass, whose flags the later passes read.
         if (_isHPPercentAttack)
             SkillInstance.alterToPlayerDamage0Event += AlterToPlayerDamage0Func;
         else
-            SkillInstance.alterToPlayerDamageEvent += AlterToPlayerDamageFunc;
+            SkillInstance.alterToPlayerDamage0Event += AlterToPlayerDamageFunc;
     }
 
     protected override void _DeActivate()
     {
-        SkillInstance.alterToPlayerDamageEvent -= AlterToPlayerDamageFunc;
+        SkillInstance.alterToPlayerDamage0Event -= AlterToPlayerDamageFunc;
         SkillInstance.alterToPlayerDamage0Event -= AlterToPlayerDamage0Func;
         _floatInterface.DeActivate();
     }
@@ -51,8 +51,8 @@ public class IncreaseAttackBasedOnSC : NewEnemyAttribute
     }
 
     private void AlterToPlayerDamageFunc(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack,
-        int ignoreReduceDamage, bool ignoreIncreaseDamage,
-        bool ignoreSideEffect, bool isTesting)
+        ref int ignoreReduceDamage, ref bool ignoreIncreaseDamage,
+        ref bool ignoreSideEffect, bool isTesting)
     {
         if (enemyInstance == _enemyInstance)
         {

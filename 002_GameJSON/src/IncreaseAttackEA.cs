@@ -33,7 +33,7 @@ public class IncreaseAttackEA : NewEnemyAttribute
 		}
 		else
 		{
-			SkillInstance.alterToPlayerDamageEvent = (VoidDelegateRefFloatMB1)Delegate.Combine(SkillInstance.alterToPlayerDamageEvent, new VoidDelegateRefFloatMB1(AlterToPlayerDamageFunc));
+			SkillInstance.alterToPlayerDamage0Event = (VoidDelegateRefFloatMB0)Delegate.Combine(SkillInstance.alterToPlayerDamage0Event, new VoidDelegateRefFloatMB0(AlterToPlayerDamageFunc));
 		}
 	}
 
@@ -41,7 +41,7 @@ public class IncreaseAttackEA : NewEnemyAttribute
 	{
 		// Both hooks are removed regardless of mode, so deactivation needs no knowledge of which
 		// was added.
-		SkillInstance.alterToPlayerDamageEvent = (VoidDelegateRefFloatMB1)Delegate.Remove(SkillInstance.alterToPlayerDamageEvent, new VoidDelegateRefFloatMB1(AlterToPlayerDamageFunc));
+		SkillInstance.alterToPlayerDamage0Event = (VoidDelegateRefFloatMB0)Delegate.Remove(SkillInstance.alterToPlayerDamage0Event, new VoidDelegateRefFloatMB0(AlterToPlayerDamageFunc));
 		SkillInstance.alterToPlayerDamage0Event = (VoidDelegateRefFloatMB0)Delegate.Remove(SkillInstance.alterToPlayerDamage0Event, new VoidDelegateRefFloatMB0(AlterToPlayerDamage0Func));
 		_floatInterface.DeActivate();
 	}
@@ -57,10 +57,9 @@ public class IncreaseAttackEA : NewEnemyAttribute
 	}
 
 	/// <summary>
-	/// The flag parameters here are passed by value, so the assignments below do not reach the
-	/// caller; only damage changes.
+	/// Runs in the first pass, so the flags set here reach the later passes.
 	/// </summary>
-	private void AlterToPlayerDamageFunc(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, int ignoreReduceDamage, bool ignoreIncreaseDamage, bool ignoreSideEffect, bool isTesting)
+	private void AlterToPlayerDamageFunc(ref float damage, EnemyInstance enemyInstance, int element, bool directAttack, ref int ignoreReduceDamage, ref bool ignoreIncreaseDamage, ref bool ignoreSideEffect, bool isTesting)
 	{
 		if (enemyInstance == _enemyInstance)
 		{

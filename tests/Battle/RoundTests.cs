@@ -198,6 +198,26 @@ public class RoundTests
 		Done();
 	}
 
+	// An enemy attack of x2 set to pass the damage cuts of active skills, on a team whose skill halves the damage:
+	// the hit is the enemy's 60 x 2, not halved; the same by the older attribute of the kind.
+	[Fact]
+	public void EnemyAttackSetToIgnoreDamageCutsIsNotCut()
+	{
+		Enter("1|205|1");
+		EnemyInstance enemy = Labyrinth.BattleZoneEnemy.Single();
+		IncreaseAttackBasedOnSC attribute = new IncreaseAttackBasedOnSC(new GenericFloatInterface(() => 2f), false, true);
+		attribute.Activate(enemy);
+		new SO_PlayerDamageTakenRate(0.5f).Activate(null, Labyrinth.LevelPlayerMonster[0]);
+		Move();
+		Assert.Equal(300f - 120f, PlayerData.mCurrentHP);
+
+		attribute.DeActivate();
+		new IncreaseAttackEA(new GenericFloatInterface(() => 2f), false, true).Activate(enemy);
+		Move();
+		Assert.Equal(300f - 240f, PlayerData.mCurrentHP);
+		Done();
+	}
+
 	static void Tap(string label)
 	{
 		PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == label).Tap();
