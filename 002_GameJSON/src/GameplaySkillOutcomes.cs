@@ -47,8 +47,11 @@ public class SO_EmptiveHideGem : SkillOutcome
 		}
 		this._activated = true;
 		// numActivated is static and shared by every instance, so gems are unhidden only after the
-		// last active instance is deactivated.
-		numActivated++;
+		// last active instance is deactivated. Die-triggered instances are not counted.
+		if (!_isDieActive)
+		{
+			numActivated++;
+		}
 		if (_isDieActive)
 		{
 			_enemyInstance.dieEvent += this.DieFunc;

@@ -39,8 +39,9 @@ public class PreEmptiveHideGemEA : HidedGemEA
         }
 
         // Shared count of active hide effects; gems are unhidden only when the last one
-        // deactivates.
-        HidedGemEA.numActivated++;
+        // deactivates. Die-triggered instances hide as their enemy dies and are not counted.
+        if (!_isDieActive)
+            HidedGemEA.numActivated++;
 
         if (_isDieActive)
         {
@@ -81,7 +82,8 @@ public class PreEmptiveHideGemEA : HidedGemEA
 
         SkillInstance.afterOriPuzzleSizeEvent -= AfterOriPuzzleSizeFunc;
 
-        // Die-triggered instances never decrement the count they added in _Activate.
+        // Die-triggered instances added nothing to the count in _Activate, and leave the gems
+        // their enemy's death hid.
         if (!_isDieActive)
         {
             HidedGemEA.numActivated--;

@@ -218,6 +218,23 @@ public class RoundTests
 		Done();
 	}
 
+	// An enemy that hides gems as it dies (its trait ends with it), then the next wave's enemy hiding gems at once: when
+	// that one's trait ends, no hide effect is left, and the board shows again.
+	[Fact]
+	public void GemsShowAgainWhenTheLastHideEffectEndsAfterOneThatHidAsItsEnemyDied()
+	{
+		Enter("1|201|1", "1|204|1");
+		new PreEmptiveHideGemEA(15, isDieActive: true).Activate(Labyrinth.BattleZoneEnemy.Single());
+		Labyrinth.instance.DamageAllEnemy(1000f, Element.WATER, Labyrinth.LevelPlayerMonster[0]);
+		WaitForWave(1);
+		PreEmptiveHideGemEA hide = new PreEmptiveHideGemEA(11, immidiateActive: true);
+		hide.Activate(Labyrinth.BattleZoneEnemy.Single());
+		Assert.Contains(Puzzle.instance.puzzleGems, g => g.IsAppearanceHided());
+		hide.DeActivate();
+		Assert.DoesNotContain(Puzzle.instance.puzzleGems, g => g.IsAppearanceHided());
+		Done();
+	}
+
 	static void Tap(string label)
 	{
 		PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == label).Tap();
