@@ -45,9 +45,9 @@ public class RandomControl_OnOff : OnOffActiveSkill {
 	
 	#region random cond
 	void EnterBattleZoneFunc() {
-		// Triggers only when the roll is at or above the chance, so a higher chance value makes
-		// triggering less likely.
-		if (RestoreGameplay.useNewEnemy && RandLib.Range(0.0f, 1.0f,4)>=_chance) {
+		// Triggers when the roll is below the chance, so a higher chance value makes triggering
+		// more likely.
+		if (RestoreGameplay.useNewEnemy && RandLib.Range(0.0f, 1.0f,4)<_chance) {
 			_isCanTrigger = true;
 			
 			// Buttons stay disabled from entering the zone until the enemy has appeared.

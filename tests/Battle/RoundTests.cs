@@ -235,6 +235,23 @@ public class RoundTests
 		Done();
 	}
 
+	// Skill "random control" switched on with a sure chance (1): the next wave's enemy has its attack put off.
+	[Fact]
+	public void SureRandomControlPutsOffTheNextWavesEnemy()
+	{
+		Enter("1|201|1", "1|204|1");
+		if (ActiveSkillControl.instance == null) new GameObject("ActiveSkillControl").AddComponent<ActiveSkillControl>();   // the scene's runner of skill steps
+		RandomControl_OnOff skill = new RandomControl_OnOff(0, 1f, 2);
+		skill.ForceActivateToOn(Labyrinth.LevelPlayerMonster[0]);
+		Labyrinth.instance.DamageAllEnemy(1000f, Element.WATER, Labyrinth.LevelPlayerMonster[0]);
+		WaitForWave(1);
+		EnemyInstance enemy = Labyrinth.BattleZoneEnemy.Single();
+		Assert.Contains(enemy.myStatus.Take(enemy.myStatusCounter), s => s is DelayEnemyAttackRoundStatus);
+		Assert.Equal(3 + 2, enemy.mData.mReadyRound);   // its count-down of 3, put off by 2
+		skill.ForceActivateToOff();
+		Done();
+	}
+
 	static void Tap(string label)
 	{
 		PopUpDialog.instance.GetComponentsInChildren<SingleButton>().First(b => b.title_TM.text == label).Tap();
