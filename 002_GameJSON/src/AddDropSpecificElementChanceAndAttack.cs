@@ -65,8 +65,8 @@ public class AddDropSpecificElementChanceAndAttack : PassiveSkill2
 
     public override void DeActivate(PlayerMonsterInstance caster)
     {
-        // Runs the same drop setup again on deactivation instead of clearing it.
-        CoroutineControl.instance.StartCoroutine(Activate2());
+        // Back to the plain drop list: elements 1 to 6 once each.
+        Puzzle.protectedData.canOnlyHaveThisElement.Set(new int[] { 1, 2, 3, 4, 5, 6 });
         SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
     }
 

@@ -170,6 +170,28 @@ public class SkillBattleTests
 		});
 	}
 
+	// A passive that biases the gem drops (two more fire entries in a drop list of twenty), turned off as an enemy's
+	// attribute turns the passives off (PassiveSkill2.DeactivatePassiveSkill): the drop list is the plain one again.
+	[Fact]
+	public void DropBiasPassiveTurnedOffLeavesThePlainDropList()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 1, 1, 0, 1));
+				PlayerMonsterInstance card = Labyrinth.LevelPlayerMonster[0];
+				AddDropSpecificElementChanceAndAttack skill = new AddDropSpecificElementChanceAndAttack(2, 1.5f, 4);
+				skill.Activate(card);
+				EngineHost.RunFrames(2, 0.02f);
+				Assert.Equal(20, Puzzle.protectedData.canOnlyHaveThisElement.Length);
+				skill.DeActivate(card);
+				EngineHost.RunFrames(2, 0.02f);
+				Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Puzzle.protectedData.canOnlyHaveThisElement.GetArray());
+			}
+		});
+	}
+
 	[Fact]
 	public void LeaderSkillDoublesTheTeamsHP()
 	{
