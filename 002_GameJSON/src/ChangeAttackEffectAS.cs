@@ -24,9 +24,9 @@ public class ChangeAttackEffectAS : ActiveSkill {
 	public override void Activate(PlayerMonsterInstance playerMonster)
 	{
 		avaiblePlayerMonsterInstance = SkillInstance.GetPlayerMonstersByType(_type, _args, playerMonster);
-		// Originals are stored per target so each can be restored to its own effect afterwards.
-		playerOriProperty = new MonsterEffectProperty[avaiblePlayerMonsterInstance.Length];
 		if(avaiblePlayerMonsterInstance != null && avaiblePlayerMonsterInstance.Length > 0){
+			// Originals are stored per target so each can be restored to its own effect afterwards.
+			playerOriProperty = new MonsterEffectProperty[avaiblePlayerMonsterInstance.Length];
 			switch(_overrideProperty.GetAttackEffectType()){
 				case MonsterAttackEffectType.Reigan:
 					AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.yuyu_ball_ready),true,false);
