@@ -65,11 +65,10 @@ public class CopyAttack_TS : PartySkill
             {
                 return;
             }
-            // The target is the first monster whose id differs from the source. It is not looked
-            // up by the second parsed id, so monsterID[1] is read but not used for matching.
+            // The target is the first monster with the second parsed id.
             for (int i = 0; i < playerMonsterInstance.Length; i++)
             {
-                if (playerMonsterInstance[i].mData.mData.monsterId != monsterA.mData.mData.monsterId)
+                if (playerMonsterInstance[i].mData.mData.monsterId == monsterID[1])
                 {
                     monsterB = new PlayerMonsterInstance[1];
                     monsterB[0] = playerMonsterInstance[i];

@@ -2,6 +2,7 @@
 // skill used by a tap on the card once charged, a leader skill on the team's HP, an enemy's attribute from the
 // floor data acting at the round's end; and the rules they rest on (the charge, the leader skill's condition).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -188,6 +189,57 @@ public class SkillBattleTests
 				skill.DeActivate(card);
 				EngineHost.RunFrames(2, 0.02f);
 				Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Puzzle.protectedData.canOnlyHaveThisElement.GetArray());
+			}
+		});
+	}
+
+	// Team skill 57 (type 0: the attack of the data's first monster id copied onto the second's) on a team of monsters
+	// 1, 105 and 109 (cards 1, 2 and 3) naming 1 and 109: monster 109 takes monster 1's attack,
+	// monster 105 keeps its own.
+	[Fact]
+	public void CopyAttackTeamSkillCopiesOntoTheNamedMonster()
+	{
+		VoidDelegate before = SkillInstance.performPlayerAttack2Event;
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				server.SetData("monsters", Monster(1, 1, 1, 0, 1), Monster(101, 1, 1, 0, 0), Monster(105, 1, 2, 0, 0), Monster(109, 1, 3, 0, 0));
+				server.SetData("userCards", "2|105|0|1|1|0", "3|109|0|1|1|0");
+				BattleStartTests.Login(server);
+				// cards 2 and 3 in team 1's member slots, as the team screens leave them; then floor 1 entered as
+				// BattleStartTests.Confirm and Enter do
+				Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[2];
+				Game.runtimeData.user.teams[0].cards[2] = Game.runtimeData.user.inventory.cards[3];
+				Floor floor = Game.database.floors[1];
+				Game.SetCurrentZone(floor.stage.zoneId);
+				Game.SetCurrentStage(floor.stage);
+				Game.SetCurrentFloor(floor);
+				Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
+				Game.runtimeData.storedUiTeamIndex = 0;
+				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
+				Program.Run(100, _ => { });
+				Program.Command("tap MENU_21", _ => { });
+				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
+				List<PlayerMonsterInstance> team = Labyrinth.LevelPlayerMonster;
+				Assert.Equal(new[] { 1, 105, 109, 1 }, team.Select(m => m.mData.id).ToArray());
+				try
+				{
+					SkillInstance.performPlayerAttack2Event = null;
+					TeamSkill data = new TeamSkill(new GameJSON.TeamSkill() { skillId = 1, type = 0, typeValue = new[] { "1", "109" }, skillType = 57 });
+					PartySkill.SkillInit(57).Activate(2, new List<int>() { 1, 2, 3 }, 57, data);
+					team[0].mData.mAimPower = 500f;
+					team[1].mData.mAimPower = 100f;
+					team[2].mData.mAimPower = 100f;
+					SkillInstance.performPlayerAttack2Event();
+					Assert.Equal(100f, team[1].mData.mAimPower);
+					Assert.Equal(500f, team[2].mData.mAimPower);
+				}
+				finally
+				{
+					SkillInstance.performPlayerAttack2Event = before;
+					Labyrinth.delayPlayerAttack = false;
+				}
 			}
 		});
 	}
