@@ -50,10 +50,10 @@ public class HealAndAreaDamageSkill : ActiveSkill
             CoroutineControl.instance.StartCoroutine(FullHPRecover());
         }
         {
-            // This block always runs, with or without overflow, and heals max×percent minus
-            // current HP, not plus. For example, 1000×0.5 − 800 gives −300.
-            CoroutineControl.instance.StartCoroutine(HPRecover(PlayerData.mMaxHP * _healPercent - PlayerData.mCurrentHP));
-            Labyrinth.playerHealingDisplayHandler.GetHeal(PlayerData.mMaxHP * _healPercent - PlayerData.mCurrentHP, forceDisplay: false, underDistortion: false, useShortenWord: false);
+            // This block always runs, with or without overflow, and heals max×percent; the HP
+            // stops at max. For example, 1000×0.5 on 800 fills the HP.
+            CoroutineControl.instance.StartCoroutine(HPRecover(PlayerData.mMaxHP * _healPercent));
+            Labyrinth.playerHealingDisplayHandler.GetHeal(PlayerData.mMaxHP * _healPercent, forceDisplay: false, underDistortion: false, useShortenWord: false);
         }
         // Saved immediately, and again after the heal coroutine finishes.
         RestoreGameplay.SaveGame(false);

@@ -193,6 +193,26 @@ public class SkillBattleTests
 		});
 	}
 
+	// A heal of half the max HP at 570 of 600 (the floor's poison took 30): the HP is full (the 270 over go to the
+	// enemies), not lowered.
+	[Fact]
+	public void HealSkillNearFullHPFillsTheHP()
+	{
+		Run(() =>
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				Enter(server, Monster(1, 1, 1, 0, 1), "1|101:10205|1", "1|105|1");
+				Unmatched();
+				Move();
+				Assert.Equal(570f, PlayerData.mCurrentHP);
+				new HealAndAreaDamageSkill(0.5f).Activate(Labyrinth.LevelPlayerMonster[0]);
+				EngineHost.RunFrames(100, 0.02f);
+				Assert.Equal(600f, PlayerData.mCurrentHP);
+			}
+		});
+	}
+
 	// Team skill 57 (type 0: the attack of the data's first monster id copied onto the second's) on a team of monsters
 	// 1, 105 and 109 (cards 1, 2 and 3) naming 1 and 109: monster 109 takes monster 1's attack,
 	// monster 105 keeps its own.
