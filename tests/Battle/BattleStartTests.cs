@@ -31,10 +31,11 @@ public class BattleStartTests
 	// Logged in; stage 1's floor 1 and the helper (the user's own card) chosen, as the floor list and the helper
 	// selection leave them (Flow.EnterFloor, WorldMap_HelperSelection_View.OnItemTapped); the play-confirm view shows the
 	// user's team (team 1: the first, as the team selector leaves it) and its button (MENU_21) confirms it. print gets
-	// what the host prints meanwhile.
-	internal static void Confirm(LocalGameServer server, Action<string> print, int team = 1)
+	// what the host prints meanwhile; chosen, if given, runs once logged in (the team screens' choices).
+	internal static void Confirm(LocalGameServer server, Action<string> print, int team = 1, Action chosen = null)
 	{
 		Login(server);
+		if (chosen != null) chosen();
 		Floor floor = Game.database.floors[1];
 		Game.SetCurrentZone(floor.stage.zoneId);
 		Game.SetCurrentStage(floor.stage);
@@ -47,9 +48,9 @@ public class BattleStartTests
 	}
 
 	// As Confirm, until the first wave stands.
-	internal static void Enter(LocalGameServer server, int team = 1)
+	internal static void Enter(LocalGameServer server, int team = 1, Action chosen = null)
 	{
-		Confirm(server, _ => { }, team);
+		Confirm(server, _ => { }, team, chosen);
 		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || Labyrinth.BattleZoneEnemy[0] == null || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
 		EngineHost.RunFrames(30, 0.02f);
 		Assert.Equal("GamePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -21,20 +21,13 @@ public class NoSkillCardTests
 		{
 			using (LocalGameServer server = LocalGameServer.Start())
 			{
-				BattleStartTests.Login(server);
-				// card 3 in team 1's first member slot, as the team screens leave it
-				Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[3];
-				Assert.True(Game.runtimeData.user.runesInventory.runes[4].usable(Game.runtimeData.user.inventory.cards[3]));
-				Floor floor = Game.database.floors[1];
-				Game.SetCurrentZone(floor.stage.zoneId);
-				Game.SetCurrentStage(floor.stage);
-				Game.SetCurrentFloor(floor);
-				Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
-				Game.runtimeData.storedUiTeamIndex = 0;
 				List<string> printed = new List<string>();
-				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
-				Program.Run(100, printed.Add);
-				Program.Command("tap MENU_21", printed.Add);
+				BattleStartTests.Confirm(server, printed.Add, 1, () =>
+				{
+					// card 3 in team 1's first member slot, as the team screens leave it
+					Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[3];
+					Assert.True(Game.runtimeData.user.runesInventory.runes[4].usable(Game.runtimeData.user.inventory.cards[3]));
+				});
 				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && !printed.Exists(line => line.Contains(": wave 1/")); ) Program.Run(10, printed.Add);
 
 				Assert.Contains(printed, line => line.Contains(": wave 1/2: team HP 1286/1286 (monster 1 HP 300, monster 101 HP 686, monster 1 HP 300)"));

@@ -226,21 +226,12 @@ public class SkillBattleTests
 			{
 				server.SetData("monsters", Monster(1, 1, 1, 0, 1), Monster(101, 1, 1, 0, 0), Monster(105, 1, 2, 0, 0), Monster(109, 1, 3, 0, 0));
 				server.SetData("userCards", "2|105|0|1|1|0", "3|109|0|1|1|0");
-				BattleStartTests.Login(server);
-				// cards 2 and 3 in team 1's member slots, as the team screens leave them; then floor 1 entered as
-				// BattleStartTests.Confirm and Enter do
-				Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[2];
-				Game.runtimeData.user.teams[0].cards[2] = Game.runtimeData.user.inventory.cards[3];
-				Floor floor = Game.database.floors[1];
-				Game.SetCurrentZone(floor.stage.zoneId);
-				Game.SetCurrentStage(floor.stage);
-				Game.SetCurrentFloor(floor);
-				Game.SetCurrentSelectedHelper(new Helper() { helperCard = Game.runtimeData.user.helperCard });
-				Game.runtimeData.storedUiTeamIndex = 0;
-				ViewController.SwitchView(ViewIndex.WORLDMAP_PLAY_CONFIRM, null, new View.ViewData() { backViewIndex = ViewIndex.WORLDMAP_HELPER_SELECTION });
-				Program.Run(100, _ => { });
-				Program.Command("tap MENU_21", _ => { });
-				for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (Labyrinth.BattleZoneEnemy.Count == 0 || !Labyrinth.isDuringBattlePhase); ) EngineHost.Step(0.02f);
+				// cards 2 and 3 in team 1's member slots, as the team screens leave them
+				BattleStartTests.Enter(server, 1, () =>
+				{
+					Game.runtimeData.user.teams[0].cards[1] = Game.runtimeData.user.inventory.cards[2];
+					Game.runtimeData.user.teams[0].cards[2] = Game.runtimeData.user.inventory.cards[3];
+				});
 				List<PlayerMonsterInstance> team = Labyrinth.LevelPlayerMonster;
 				Assert.Equal(new[] { 1, 105, 109, 1 }, team.Select(m => m.mData.id).ToArray());
 				try
