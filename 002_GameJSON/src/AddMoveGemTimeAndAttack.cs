@@ -29,9 +29,7 @@ public class AddMoveGemTimeAndAttack : PassiveSkill2
     public override void DeActivate(PlayerMonsterInstance caster)
     {
         SkillInstance.performPlayerAttackEvent -= PerformPlayerAttackFunc;
-        // Removes the handler from endWholeRoundEvent, although Activate registers it through
-        // Puzzle.AddChangePuzzleTimeFunc.
-        SkillInstance.endWholeRoundEvent -= EndWholeRoundFunc;
+        Puzzle.RemoveChangePuzzleTimeFunc(EndWholeRoundFunc);
         AlreadyHaveThisGroupID(false);
     }
 
