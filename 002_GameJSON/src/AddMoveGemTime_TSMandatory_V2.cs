@@ -40,9 +40,10 @@ public class AddMoveGemTime_TSMandatory_V2 : PartySkill
             _skillCondition.Activate(0);
         if (_floatInterface != null)
             _floatInterface.Activate(null);
-        // Nothing is registered at activation. FingerDownFunc adds or removes the time change, and
-        // no subscription to it appears in this class.
+        // The time change is not registered at activation: FingerDownFunc, hooked here, adds or
+        // removes it as each move starts.
         _activated = false;
+        SkillInstance.fingerDownEvent += FingerDownFunc;
     }
 
 	private void FingerDownFunc(int xIndex, int yIndex)
@@ -94,6 +95,7 @@ public class AddMoveGemTime_TSMandatory_V2 : PartySkill
             _skillCondition.DeActivate();
         if (_floatInterface != null)
             _floatInterface.DeActivate();
+        SkillInstance.fingerDownEvent -= FingerDownFunc;
         if (_activated)
         {
         	_activated = false;
