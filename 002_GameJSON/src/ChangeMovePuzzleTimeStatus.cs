@@ -51,11 +51,11 @@ public class ChangeMovePuzzleTimeStatus : PlayerStatus
         grouping = new int[] { 86 };
 
         Puzzle.AddChangePuzzleTimeFunc(ChangeTimeFunc, 3);
-        SkillInstance.dieEvent += DieFunc;
-        // After a restore past the first round, the round-end handler is not hooked again, so a
-        // kill no longer adds turns.
+        // After a restore past the first round, neither the death nor the round-end handler is
+        // hooked again, so a kill no longer adds turns.
         if (firstTurnPassed == 0)
         {
+            SkillInstance.dieEvent += DieFunc;
             SkillInstance.endWholeRoundEvent += EndWholeRoundFunc;
         }
 
