@@ -30,14 +30,21 @@ public class RemoveGem_Status : PlayerStatus
 	}
 	
 	/// <summary>
-	/// Restores only owner, turns, id and marked gems; amount, type, gem status and outcomes stay
-	/// default after loading.
+	/// Restores owner, turns, id and marked gems; amount, type, gem status and outcomes are not
+	/// saved, they are rebuilt from the team skill with this id.
 	/// </summary>
 	public RemoveGem_Status(int[] saveArray, ref int saveArrayCounter)
 	{
 		_playerMonsterInstance		= Labyrinth.LevelPlayerMonster[saveArray[saveArrayCounter++]];		
 		turnLeft					= saveArray[saveArrayCounter++];
 		id							= saveArray[saveArrayCounter++];
+		
+		SO_EraseGemForOutcome so	= (SO_EraseGemForOutcome)Array.Find(((GenericPartySkill)PartySkill.SkillInit(id))._skillOutcomes, o => o is SO_EraseGemForOutcome);
+		_gemStatus					= so._gemStatus;
+		_amount						= so._amountPerRound;
+		_type						= so._type;
+		_success_SO					= so._success_SO;
+		_fail_SO					= so._fail_SO;
 		
 		_puzzleGems			= new PuzzleGem[saveArray[saveArrayCounter++]];
 		for(int i = 0;i < _puzzleGems.Length;i++)

@@ -6,11 +6,11 @@ using MH = OBDEZA;
 /// </summary>
 public class SO_EraseGemForOutcome : SkillOutcome
 {
-    readonly SkillOutcome _success_SO;
-    readonly SkillOutcome _fail_SO;
-    readonly GemStatus _gemStatus;
-    readonly int _amountPerRound;
-    readonly int _type;
+    public readonly SkillOutcome _success_SO;
+    public readonly SkillOutcome _fail_SO;
+    public readonly GemStatus _gemStatus;
+    public readonly int _amountPerRound;
+    public readonly int _type;
     readonly int _numOfTurn;
     readonly int _id;
     public SO_EraseGemForOutcome(int numOfTurn, GemStatus gemStatus, int amountPerRound, int type, SkillOutcome success_SO, SkillOutcome fail_SO, int id)

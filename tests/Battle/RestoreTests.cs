@@ -180,6 +180,53 @@ public class RestoreTests
 		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
 	}
 
+	// Team skill 508's challenge (2 gems marked for the status's whole time, the team's attack up once they are
+	// cleared) built back from its save marks the board as the saved one does, and a player attack before the marked
+	// gems are cleared leaves it waiting.
+	[Fact]
+	public void GemClearingChallengeBuiltBackFromItsSaveMarksGemsAndWaits()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "restore-test-" + Guid.NewGuid().ToString("N")));
+		TextWriter stderr = Console.Error;
+		StringWriter logged = new StringWriter();
+		Console.SetError(logged);
+		try
+		{
+			using (LocalGameServer server = LocalGameServer.Start())
+			{
+				BattleStartTests.Enter(server);
+				RemoveGem_Status saved = new RemoveGem_Status(Labyrinth.LevelPlayerMonster[0], 999, 508, new PowerGemStatus3(), 2, 1,
+					new SO_IncreaseAbility(PlayerMonsterGetType.WHOLE_TEAM, null, 1.8f, 1.8f), null);
+				int[] array = new int[64];
+				int counter = 0;
+				saved.Save(array, ref counter);
+				counter = 1;
+				Assert.Equal(2, Marked(saved));
+				Assert.Equal(2, Marked(new RemoveGem_Status(array, ref counter)));
+			}
+		}
+		finally { Console.SetError(stderr); }
+		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
+	}
+
+	// The gems the status marked when activated, a player attack then made (its handler before the attack), the marks
+	// taken off again.
+	static int Marked(PlayerStatus status)
+	{
+		VoidDelegate others = SkillInstance.beforePerformPlayerAttackEvent;
+		SkillInstance.beforePerformPlayerAttackEvent = null;
+		try
+		{
+			status.Activate();
+			int marked = Puzzle.allPuzzleGems.Count(gem => gem.HaveStatus<PowerGemStatus3>());
+			SkillInstance.beforePerformPlayerAttackEvent();
+			status.DeActivate();
+			foreach (PuzzleGem gem in Puzzle.allPuzzleGems) gem.RemoveStatus<PowerGemStatus3>();
+			return marked;
+		}
+		finally { SkillInstance.beforePerformPlayerAttackEvent = others; }
+	}
+
 	static void Check(PlayerStatus saved, Func<int[], PlayerStatus> load)
 	{
 		int[] array = new int[64];
