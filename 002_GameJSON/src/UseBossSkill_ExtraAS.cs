@@ -78,9 +78,9 @@ public class UseBossSkill_ExtraAS : ActiveSkill {
     public override void Load(int[] saveArray, ref int saveArrayCounter)
     {
         this.roundPassed = saveArray[saveArrayCounter++];
-        this.isRestored = true;
         // A skill whose rounds already ran out is not re-created on restore.
         if (this.roundPassed < this._maxRoundActivate) {
+            this.isRestored = true;
             this.Activate(null);
         }
     }
