@@ -282,10 +282,7 @@ public class LaserBreakEA_V16_1 : NewEnemyAttribute {
         
         if (laser != null) {
 
-            UpdateControl.myEvent += LaserDestoryUpdate;
-
-            // While the condition still holds the laser is kept, although its fade has already
-            // started above.
+            // While the condition still holds the laser is kept: its fade starts only after this.
             if (_conditionCheckEveryTrun) {
                 if (_skillConditionTotiggerLaser.IsValid())
                     return;
@@ -294,6 +291,8 @@ public class LaserBreakEA_V16_1 : NewEnemyAttribute {
                     Destroy(block, 0.75f);
                 }
             }
+
+            UpdateControl.myEvent += LaserDestoryUpdate;
 
             if (_honrizontalPerRound != null) {
 
