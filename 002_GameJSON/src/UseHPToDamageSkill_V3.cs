@@ -97,6 +97,12 @@ public class UseHPToDamageSkill_V3 : ActiveSkill
 		if(this._element == -1){
 			this._element = _caster.mData.mElement;
 		}
+		// The damage percent is read at each cast, so a value that follows the team is current.
+		if(_overrideDamagePercent != null){
+			_overrideDamagePercent.Activate(_caster);
+			_damagePercent = _overrideDamagePercent.Value;
+			_overrideDamagePercent.DeActivate();
+		}
 		lightBall = UnityEngine.Object.Instantiate(Resources.Load ("LaserBean/LiftBall"), Labyrinth.newHPBar.decor_Sprite.transform.position, Quaternion.identity) as GameObject; 
 		AudioController.sfx.Play(Sound1.instance.LoadSound1(Sound1.Sound1AudioClip.useHPToDamageSkill),true,false);
 		CoroutineControl.instance.StartCoroutine(DamagetoEnemy(_caster));   
