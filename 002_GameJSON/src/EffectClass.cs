@@ -242,10 +242,9 @@ public class FloatBaseOnRaceCount : FloatInterface {
 				return _overrideRate[c2];
 			} else {
 				float rate = _startRate;
-				// The value set from _startRate is overwritten at once. The result is ratePerRace
-				// * (count + 1), so 3 races at 0.1 give 0.4. It is then capped by maxRate and
-				// floored by minRate.
-				rate = _ratePerRace * count + _ratePerRace;
+				// Each distinct race adds ratePerRace to the start rate, so 3 races at 0.1 from 1
+				// give 1.3. It is then capped by maxRate and floored by minRate.
+				rate += _ratePerRace * count;
 				if (rate > _maxRate) {
 					rate = _maxRate;
 				}
