@@ -397,9 +397,8 @@ public class HealEveryTurnSameLeaderDouble : PassiveSkill2
         else 
             Labyrinth.playerHealingDisplayHandler.GetHeal(_caster.mData.mHP / 100f * (_recoverPercent), false, false, false);
 
-        // This effect call is passed recover times percent, not the HP-based amount shown just
-        // above it.
-        SkillInstance.lab.ApplyEffectToPlayer(_caster.mData.mRecover * _recoverPercent);
+        // The heal applied is the HP-based amount shown just above it.
+        SkillInstance.lab.ApplyEffectToPlayer(_caster.mData.mHP / 100f * (SkillInstance.IsSameLeaderHelper() ? _recoverPercent * 2 : _recoverPercent));
         Labyrinth.instance.HpERcoverEffectPlay();
         Labyrinth.playerHealingDisplayHandler.EndDisplay();
     }
