@@ -51,11 +51,13 @@ public class DisplayText : MonoBehaviour {
 			_renderer = value;
 			if (value == true) {
 				for (int n=0; n<letter_R.Length; n++) {
-					letter_R [n].enabled = true;
+					if ( letter_R [n] != null )
+						letter_R [n].enabled = true;
 				}
 			} else {
 				for (int n=0; n<letter_R.Length; n++) {
-					letter_R [n].enabled = false;
+					if ( letter_R [n] != null )
+						letter_R [n].enabled = false;
 				}
 			}
 		} get {
@@ -86,7 +88,8 @@ public class DisplayText : MonoBehaviour {
 	/// </summary>
 	public void ChangeText () {
 		for (int i = 0; i < letter_T.Length; i++) {
-			Destroy (letter_T [i].gameObject);
+			if ( letter_T [i] != null )
+				Destroy (letter_T [i].gameObject);
 		}
 		Create ();
 	}
@@ -172,11 +175,13 @@ public class DisplayText : MonoBehaviour {
 		// x = 0.
 		if (textAnchor == TextAnchor.MiddleCenter) {
 			for (int n=0; n<letter_T.Length; n++) {
-				letter_T [n].localPosition = new Vector3 (
-					letter_T [n].localPosition.x - currentLetterWorldStartX / 2,
-					0,
-					0
-				);
+				if ( letter_T [n] != null ){
+					letter_T [n].localPosition = new Vector3 (
+						letter_T [n].localPosition.x - currentLetterWorldStartX / 2,
+						0,
+						0
+					);
+				}
 			}
 		}
 	}

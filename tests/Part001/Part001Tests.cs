@@ -158,6 +158,29 @@ public class Part001Tests
 	}
 
 	[Fact]
+	public void DisplayTextCentresHidesAndChangesTextWithACharacterAbsentFromItsTemplate()
+	{
+		EngineHost.Reset();
+		GameObject go = new GameObject("display");
+		DisplayText dt = go.AddComponent<DisplayText>();
+		dt.templateString = "01";
+		dt.texture = new Texture2D(100, 50);
+		dt.letterStartX = new float[] { 0, 0.1f, 0.3f };
+		dt.letterHalfHeight = 0.5f;
+		dt.textMaterial = new Material(Shader.Find("x"));
+		dt.textAnchor = TextAnchor.MiddleCenter;
+		dt.letter_T = new Transform[0];
+		dt.ChangeText("1 0");
+		Near(-0.1f, dt.letter_T[0].localPosition.x);
+		Near(0.2f, dt.letter_T[2].localPosition.x);
+		dt.rendererEnabled = false;
+		Assert.False(dt.letter_R[2].enabled);
+		dt.ChangeText("0");
+		EngineHost.Step(0.1f);
+		Assert.Equal(1, go.transform.childCount);
+	}
+
+	[Fact]
 	public void ModifyMeshAndCreateRectBuildTheRightVerticesAndUv()
 	{
 		EngineHost.Reset();
