@@ -334,10 +334,10 @@ public static partial class Common
   public static DateTime Now {
     get
     {
-      // Server time adjusted by the user's time zone; both shifts apply only when an offset is
-      // known and a user exists, otherwise plain UTC is returned.
+      // Server time adjusted by the user's time zone; both shifts apply when a user exists,
+      // otherwise plain UTC is returned.
       DateTime now = DateTime.UtcNow;
-      if (Game.runtimeData != null && Game.runtimeData.serverTimeOffset != 0) {
+      if (Game.runtimeData != null) {
         if (Game.runtimeData != null && Game.runtimeData.user != null) {
           now = now.AddHours(Game.runtimeData.user.timeZone);
           now = now.AddSeconds(Game.runtimeData.serverTimeOffset);

@@ -102,6 +102,8 @@ public class LoginTests
 			Assert.Equal(1, Game.runtimeData.user.uid);   // the same user
 			Assert.Equal(1, Game.runtimeData.user.helperCard.monsterId);   // its starting card: the data set's first monster
 			Assert.Equal("Forest Path", Game.database.stages[1].name);
+			Game.runtimeData.user.timeZone = 8;   // the server's clock as this device's (no offset): Now is still the user's time
+			Assert.InRange((Common.Now - DateTime.UtcNow).TotalHours, 7.99, 8.01);
 			List<string> second = server.Requests.GetRange(firstRun, server.Requests.Count - firstRun).FindAll(p => !p.StartsWith("patch"));
 			Assert.Equal(new[] { "config", "api/user/login", "tosapi/normalSkills", "tosapi/monsters" },
 				second.GetRange(0, 4).ConvertAll(p => p.StartsWith("config/") ? "config" : p).ToArray());
