@@ -266,9 +266,9 @@ public class AmendDropGemOnSelfColunmForEveryXComboPS : PassiveSkill2
 
     private void StartDropGemFunc()
     {
+        _isDuringFirstDetect = false;
         if (_dropNum == 0)
             return;
-        _isDuringFirstDetect = false;
         // All changes are applied while building the list, so it is cleared straight away.
         SetDropGemsList();
         ResetDropGemsList();
