@@ -430,9 +430,9 @@ public class ChangeElementGemMayReActive : ChangeGemElementActiveSkillParent
 
         List<MIntParam> finalFoundArray = new List<MIntParam>();
 
-        // amountTemp aliases the stored amount parameter and is not a copy, so incrementing it
-        // changes _amount as well.
-        MIntParam amountTemp = _e_amount;
+        // amountTemp starts as a copy of the stored amount, so counting into it leaves _amount at 0
+        // until the pass is over.
+        MIntParam amountTemp = new MIntParam(_amount);
 
         for (int i = 0; i < isFounds.Length; i++)
         {
