@@ -309,13 +309,14 @@ public class ChangeElementGemMayReActive : ChangeGemElementActiveSkillParent
         {
             // For type 1, each team monster whose element is in _element lowers that element's
             // order by one, but never below 1. For example, two monsters of an element with order
-            // 3 bring it down to 1. An element not in _element gives index -1 here.
+            // 3 bring it down to 1. A monster whose element is not in _element changes nothing.
             case 1:
                 int[] tempOrderArray = _order.ToIntArray();
                 for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
                 {
                     int index = MIntArray.IndexOf(_element, Labyrinth.LevelPlayerMonster[i].mData.mElement);
-                    tempOrderArray[index] = tempOrderArray[index] <= 1 ? tempOrderArray[index] : tempOrderArray[index] - 1;
+                    if (index != -1)
+                        tempOrderArray[index] = tempOrderArray[index] <= 1 ? tempOrderArray[index] : tempOrderArray[index] - 1;
                 }
                 reOrderArray = tempOrderArray;
                 break;
