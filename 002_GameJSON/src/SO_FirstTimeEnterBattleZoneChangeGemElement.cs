@@ -167,7 +167,7 @@ public partial class SO_FirstTimeEnterBattleZoneChangeGemElement : SkillOutcome
 	
 	/// <summary>
 	/// This runs only on the first entry to a battle zone. _triggered is saved, so it stays
-	/// one-shot after a reload. The amount is read from the condition before the zero check.
+	/// one-shot after a reload. The amount is read from the condition, whose 0 changes nothing.
 	/// </summary>
 	void EnterBattleZoneFunc()
 	{
@@ -181,7 +181,7 @@ public partial class SO_FirstTimeEnterBattleZoneChangeGemElement : SkillOutcome
 		{
 			_amount = _getNumCondition.GetInt();
 		}
-		if(_amount == 0)
+		if(_getNumCondition != null && _amount == 0)
 		{
 			return;
 		}
