@@ -97,7 +97,7 @@ public class Social_Reawrd_V17_View : ListView
 		switch ((RewardPageCategory)keyRewardPage)
 		{
 			case RewardPageCategory.REWARD_PAGE_MISSION:
-				Game.runtimeData.isNewList.newNormalReward = 0;
+				Game.runtimeData.isNewList.newMissionReward = 0;
 				break;
 			
 			case RewardPageCategory.REWARD_PAGE_TIMELIMITED:
@@ -105,7 +105,7 @@ public class Social_Reawrd_V17_View : ListView
 				break;
 			
 			case RewardPageCategory.REWARD_PAGE_NORMAL:
-				Game.runtimeData.isNewList.newMissionReward = 0;
+				Game.runtimeData.isNewList.newNormalReward = 0;
 				break;
 		}
 		

@@ -697,6 +697,34 @@ public class ViewsTests
 		Assert.True(Math.Abs(Math.Abs(position.z) - 1f) < 0.001f, position.ToString());
 	}
 
+	// the reward list opened on its mission tab (as its tab button switches there) clears the mission tab's new-reward
+	// count and keeps the normal tab's
+	[Fact]
+	public void RewardListOnTheMissionTabClearsOnlyTheMissionTabsNewCount()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "views-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			try
+			{
+				BattleStartTests.Login(server);
+				Game.runtimeData.isNewList.newMissionReward = 1;
+				Game.runtimeData.isNewList.newNormalReward = 1;
+				View.ViewData data = new View.ViewData();
+				data.setParamInt(Social_Reawrd_V17_View.KEY_REWARD_PAGE, (int)Social_Reawrd_V17_View.RewardPageCategory.REWARD_PAGE_MISSION);
+				ViewController.SwitchView(ViewIndex.SOCIAL_REWARD_V17_LIST, data);
+				for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.SOCIAL_REWARD_V17_LIST); ) EngineHost.Step(0.02f);
+				Assert.True(_Shown(ViewIndex.SOCIAL_REWARD_V17_LIST));
+				Assert.Equal(0, Game.runtimeData.isNewList.newMissionReward);
+				Assert.Equal(1, Game.runtimeData.isNewList.newNormalReward);
+			}
+			finally
+			{
+				ResourcesManager.PatchManager.Reset();
+			}
+		}
+	}
+
 	// a one-parameter delegate added to a MySimpleEvent is called by a one-argument Invoke
 	[Fact]
 	public void MySimpleEventCallsItsAddedDelegateWithOneArgument()
