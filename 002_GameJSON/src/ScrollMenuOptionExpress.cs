@@ -26,8 +26,10 @@ public class ScrollMenuOptionExpress : ScrollMenuOption
 		gameObject.transform.localScale = Vector3.one;
 		monster = (Game.UserExpressDetail)data;
 
-		// A new pooled icon is fetched on every init; the shown code never returns it.
-		gvdci = ResourcesManager.CachedCardIconManager.GetIcon();
+		// The pooled icon is fetched once and re-inited on later inits. OnDestroy returns it to the pool.
+		if (gvdci == null) {
+			gvdci = ResourcesManager.CachedCardIconManager.GetIcon();
+		}
 		// The icon card is built from fixed constructor values, not the user's own card; only the
 		// monster id comes from the data.
 		dci = new DataCardIcon (new Card(monster.monsterId, 99, 15, 0, 4, 0, 0, false, 0));
@@ -71,5 +73,11 @@ public class ScrollMenuOptionExpress : ScrollMenuOption
 		attributeSprite.SetSprite(Common.Element2Sprite(gvdci.cardIcon.card.element));
 		typeSprite.SetSprite(Common.Race2Sprite(gvdci.cardIcon.card.type,false));
 		raritySprite.SetSprite(Common.Star2Sprite(gvdci.cardIcon.card.star));
+	}
+
+	void OnDestroy() {
+		if (gvdci != null) {
+			ResourcesManager.CachedCardIconManager.ReleaseIcon(gvdci);
+		}
 	}
 }

@@ -725,6 +725,39 @@ public class ViewsTests
 		}
 	}
 
+	// the header's express popup (no reply fills its rankings: two leaders put in its list) lists the leaders with
+	// icons from the card icon pool, and another tab gives them back when their rows go
+	[Fact]
+	public void ExpressRowsGiveTheirCardIconsBackToThePool()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "views-test-" + Guid.NewGuid().ToString("N")));
+		using (LocalGameServer server = LocalGameServer.Start())
+		{
+			try
+			{
+				BattleStartTests.Login(server);
+				ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP);
+				for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end && !_Shown(ViewIndex.WORLDMAP_WORLD_MAP); ) EngineHost.Step(0.02f);
+				Game.runtimeData.userExpressInfo.topLeaderList = new List<Game.UserExpressDetail> {
+					new Game.UserExpressDetail() { rank = 1, prevRank = 2, monsterId = 1 },
+					new Game.UserExpressDetail() { rank = 2, prevRank = -1, monsterId = 5 } };
+				Game.runtimeData.userExpressInfo.topMonsterList = new List<Game.UserExpressDetail>();
+				int pooled = ResourcesManager.CachedCardIconManager.GetInstance().transform.childCount;
+				Program.Command("tap expressBtn", _ => { });
+				Program.Run(30, _ => { });
+				Assert.Equal(pooled - 2, ResourcesManager.CachedCardIconManager.GetInstance().transform.childCount);
+				Program.Command("tap tabsButton1", _ => { });
+				Program.Run(30, _ => { });
+				Assert.Equal(pooled, ResourcesManager.CachedCardIconManager.GetInstance().transform.childCount);
+			}
+			finally
+			{
+				ResourcesManager.PatchManager.Reset();
+				Game.runtimeData.userExpressInfo.topLeaderList = new List<Game.UserExpressDetail>();
+			}
+		}
+	}
+
 	// a one-parameter delegate added to a MySimpleEvent is called by a one-argument Invoke
 	[Fact]
 	public void MySimpleEventCallsItsAddedDelegateWithOneArgument()
