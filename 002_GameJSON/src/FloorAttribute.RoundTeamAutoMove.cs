@@ -400,7 +400,10 @@ public class ChangeTeamMemberFA : FloorAttribute
 	private void CancelChangeMemberSelected()
 	{
 		GUILibObject.EnableGUIButton();
-		UnityEngine.Object.Destroy(selectedIndexHintT.gameObject);
+		if (selectedIndexHintT != null)
+		{
+			UnityEngine.Object.Destroy(selectedIndexHintT.gameObject);
+		}
 	}
 
 	private void ConfirmChangeMember()
