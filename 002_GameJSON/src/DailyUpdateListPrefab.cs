@@ -103,6 +103,8 @@ public class DailyUpdateListPrefab : iMonoBehaviour
         _SetObjectColliderPosition(canvasArea, _canvasAreaRect, -10);
 
         _canvasAreaHeight = canvasArea.GetComponent<Collider>().bounds.size.y;
+        // The template's collider height, the item height RefreshScrollArea counts by.
+        _itemHeight = _GetItemHeight(previewPrefab);
 
         // One item is created per adapter entry, so _itemShowCount ends equal to _adapter.Count
         // and the recycling window spans the whole pool.
@@ -275,7 +277,7 @@ public class DailyUpdateListPrefab : iMonoBehaviour
 
         _canvasAreaHeight = canvasArea.GetComponent<Collider>().bounds.size.y;
         // Enough items to fill the canvas plus one partly shown, e.g. 460 / 100 gives 5 + 1 = 6,
-        // capped at the adapter count; _itemHeight must be non-zero.
+        // capped at the adapter count; _itemHeight is the template's, set in Setup.
         _itemShowCount = Mathf.CeilToInt(_canvasAreaHeight / _itemHeight) + 1;
         if(_itemShowCount > _adapter.Count)
         {
