@@ -174,34 +174,15 @@ public class RestoreTests
 				// the card and its neighbour of its race and of another element: the helper, of the card's element, is none
 				Check(new NearMonsterAttackUpStatus(new[] { 7 }, IconIndex.NONE, card, true, 1.5f, 3, 1, new[] { card.mData.race }, new[] { card.mData.mElement % 5 + 1 }, false, 1, -1, true),
 					a => { int c = 1; return new NearMonsterAttackUpStatus(a, ref c); });
-			}
-		}
-		finally { Console.SetError(stderr); }
-		Assert.True(!logged.ToString().Contains("Exception"), logged.ToString());
-	}
-
-	// Team skill 508's challenge (2 gems marked for the status's whole time, the team's attack up once they are
-	// cleared) built back from its save marks the board as the saved one does, and a player attack before the marked
-	// gems are cleared leaves it waiting.
-	[Fact]
-	public void GemClearingChallengeBuiltBackFromItsSaveMarksGemsAndWaits()
-	{
-		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "restore-test-" + Guid.NewGuid().ToString("N")));
-		TextWriter stderr = Console.Error;
-		StringWriter logged = new StringWriter();
-		Console.SetError(logged);
-		try
-		{
-			using (LocalGameServer server = LocalGameServer.Start())
-			{
-				BattleStartTests.Enter(server);
-				RemoveGem_Status saved = new RemoveGem_Status(Labyrinth.LevelPlayerMonster[0], 999, 508, new PowerGemStatus3(), 2, 1,
+				// team skill 508's challenge (2 gems marked, the team's attack up once they are cleared) marks the board
+				// as the saved one does, and a player attack before the marked gems are cleared leaves it waiting
+				RemoveGem_Status gems = new RemoveGem_Status(card, 999, 508, new PowerGemStatus3(), 2, 1,
 					new SO_IncreaseAbility(PlayerMonsterGetType.WHOLE_TEAM, null, 1.8f, 1.8f), null);
 				int[] array = new int[64];
 				int counter = 0;
-				saved.Save(array, ref counter);
+				gems.Save(array, ref counter);
 				counter = 1;
-				Assert.Equal(2, Marked(saved));
+				Assert.Equal(2, Marked(gems));
 				Assert.Equal(2, Marked(new RemoveGem_Status(array, ref counter)));
 			}
 		}

@@ -155,21 +155,8 @@ public class Part001Tests
 		Near(5.5f, dt.letter_T[1].position.x);
 		Near(0.2f, dt.letter_Mesh[0].vertices[2].x);
 		Assert.Equal(new Vector2(0.3f, 1f), dt.letter_Mesh[0].uv[2]);
-	}
-
-	[Fact]
-	public void DisplayTextCentresHidesAndChangesTextWithACharacterAbsentFromItsTemplate()
-	{
-		EngineHost.Reset();
-		GameObject go = new GameObject("display");
-		DisplayText dt = go.AddComponent<DisplayText>();
-		dt.templateString = "01";
-		dt.texture = new Texture2D(100, 50);
-		dt.letterStartX = new float[] { 0, 0.1f, 0.3f };
-		dt.letterHalfHeight = 0.5f;
-		dt.textMaterial = new Material(Shader.Find("x"));
+		// a character absent from the template (a space) is centred over, hidden and changed past
 		dt.textAnchor = TextAnchor.MiddleCenter;
-		dt.letter_T = new Transform[0];
 		dt.ChangeText("1 0");
 		Near(-0.1f, dt.letter_T[0].localPosition.x);
 		Near(0.2f, dt.letter_T[2].localPosition.x);
@@ -177,7 +164,7 @@ public class Part001Tests
 		Assert.False(dt.letter_R[2].enabled);
 		dt.ChangeText("0");
 		EngineHost.Step(0.1f);
-		Assert.Equal(1, go.transform.childCount);
+		Assert.Equal(1, dgo.transform.childCount);
 	}
 
 	[Fact]
