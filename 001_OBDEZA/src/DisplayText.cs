@@ -175,13 +175,13 @@ public class DisplayText : MonoBehaviour {
 		// x = 0.
 		if (textAnchor == TextAnchor.MiddleCenter) {
 			for (int n=0; n<letter_T.Length; n++) {
-				if ( letter_T [n] != null ){
-					letter_T [n].localPosition = new Vector3 (
-						letter_T [n].localPosition.x - currentLetterWorldStartX / 2,
-						0,
-						0
-					);
-				}
+				if ( letter_T [n] == null )
+					continue;
+				letter_T [n].localPosition = new Vector3 (
+					letter_T [n].localPosition.x - currentLetterWorldStartX / 2,
+					0,
+					0
+				);
 			}
 		}
 	}
