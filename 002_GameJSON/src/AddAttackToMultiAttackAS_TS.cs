@@ -9,8 +9,8 @@ public class AddAttackToMultiAttackAS_TS : PartySkill
 
     protected override void _Activate()
     {
-        // Multiplies by 2.5 the multi-hit skill of the first valid monster that has one, then
-        // stops at once, so at most one skill is boosted.
+        // Multiplies by _attackRate the multi-hit skill of the first valid monster that has one,
+        // then stops at once, so at most one skill is boosted.
         PlayerMonsterInstance[] validMonsters = GetValidPlayerMonster(_cardIDs, true, true);
         for (int i = 0; i < validMonsters.Length; ++i)
         {
@@ -18,12 +18,12 @@ public class AddAttackToMultiAttackAS_TS : PartySkill
             {
                 if (validMonsters[i].overrideActiveSkills[k] is SingleMultipleDamageSkill)
                 {
-                    ((SingleMultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= 2.5f;
+                    ((SingleMultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= _attackRate;
                     return;
                 }
                 else if (validMonsters[i].overrideActiveSkills[k] is MultipleDamageSkill)
                 {
-                    ((MultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= 2.5f;
+                    ((MultipleDamageSkill)validMonsters[i].overrideActiveSkills[k]).multiplyAttackRate *= _attackRate;
                     return;
                 }
             }
