@@ -85,7 +85,8 @@ public class AnimateOnce_Rotation : AnimateEffect
 		this.functionCalledWhenFinish = functionCalledWhenFinish;
 		if(timeUntilDestroy > 0)
 		{
-			StartCoroutine(endBehavior(timeUntilDestroy));
+			// The timed end only switches the script off; OnDisable then runs the end behaviour once.
+			Invoke("pause", timeUntilDestroy);
 		}
 		return this;
 	}
@@ -241,7 +242,8 @@ public class AnimateOnce_Transform : AnimateEffect
 		this.functionCalledWhenFinish = functionCalledWhenFinish;
 		if(timeUntilDestroy > 0)
 		{
-			StartCoroutine(endBehavior(timeUntilDestroy));
+			// The timed end only switches the script off; OnDisable then runs the end behaviour once.
+			Invoke("pause", timeUntilDestroy);
 		}
 		return this;
 	}
