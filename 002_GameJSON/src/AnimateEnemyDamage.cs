@@ -18,6 +18,7 @@ public class AnimateEnemyDamage : MonoBehaviour
 	{
 		myT = transform;
 		mText = GetComponent<JText>();
+		oScale = myT.localScale.x;
 		enabled = false;
 	}
 
@@ -30,7 +31,8 @@ public class AnimateEnemyDamage : MonoBehaviour
 		aimDisplay = aim;
 		currentDisplay = current;
 		changeRate = aimDisplay - currentDisplay;
-		oScale = myT.localScale.x;
+		// Each run starts from the scale read at Init, not from where the last run left it.
+		myT.localScale = new Vector3(oScale,oScale,oScale);
 		timePassed = 0;
 		if (changeRate > 0) {
 			_isEnlarge = true;
