@@ -39,7 +39,7 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
     /// </summary>
     private List<int> _columnIndices = new List<int>();
 
-    public EraseRowAmendDropGemPS(int id, int[] eraseElement, PlayerMonsterGetType type, int[] args, float damagePercentWhenDefence = 1f, float attackRate = 1, float recoverRate = 1, float hpRate = 1, int numPerLine = 4, bool isCountFirstDetect = true, bool isCountDropCombo = false)
+    public EraseRowAmendDropGemPS(int id, int[] eraseElement, int toElement, PlayerMonsterGetType type, int[] args, float damagePercentWhenDefence = 1f, float attackRate = 1, float recoverRate = 1, float hpRate = 1, int numPerLine = 4, bool isCountFirstDetect = true, bool isCountDropCombo = false)
     {
         _id = id;
         _type = type;
@@ -54,6 +54,7 @@ public class EraseRowAmendDropGemPS : PassiveSkill2
             _eraseElement[i] = new MIntParam();
             _eraseElement[i].Value = eraseElement[i];
         }
+        _toElement = toElement;
 		
         _attackRate = attackRate;
         _recoverRate = recoverRate;
