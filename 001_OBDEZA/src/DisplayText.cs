@@ -110,8 +110,8 @@ public class DisplayText : MonoBehaviour {
 					currentLetterWorldStartX += ((letterStartX [m+1] - letterStartX [m]) * _internalScale * textureWidth) / 2;
 					letter_Mesh[n].uv = new Vector2[]{
 						new Vector2((letterStartX [m]),(eachLetterHeight * currentT)/textureHeight),
-						new Vector2((letterStartX [m]),(eachLetterHeight * currentT)/textureHeight + 1),
-						new Vector2((letterStartX [m] + letterStartX [m+1] - letterStartX [m]),(eachLetterHeight * currentT)/textureHeight + 1),
+						new Vector2((letterStartX [m]),(eachLetterHeight * currentT)/textureHeight + eachLetterHeight/textureHeight),
+						new Vector2((letterStartX [m] + letterStartX [m+1] - letterStartX [m]),(eachLetterHeight * currentT)/textureHeight + eachLetterHeight/textureHeight),
 						new Vector2((letterStartX [m] + letterStartX [m+1] - letterStartX [m]),(eachLetterHeight * currentT)/textureHeight)
 					};
 				}
@@ -156,7 +156,7 @@ public class DisplayText : MonoBehaviour {
 						new Float4 (letterStartX [m],
 							(eachLetterHeight * currentT) / textureHeight,
 							letterStartX [m + 1] - letterStartX [m],
-							1),
+							eachLetterHeight / textureHeight),
 						64).transform;
 					letter_T [n].parent = myT;
 					letter_T [n].localPosition = new Vector3 (

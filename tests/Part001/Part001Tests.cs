@@ -154,7 +154,10 @@ public class Part001Tests
 		Near(0.2f, dt.letter_T[0].localPosition.x);
 		Near(5.5f, dt.letter_T[1].position.x);
 		Near(0.2f, dt.letter_Mesh[0].vertices[2].x);
-		Assert.Equal(new Vector2(0.3f, 1f), dt.letter_Mesh[0].uv[2]);
+		// one template row of the six: 8 of the texture's 50 px
+		Assert.Equal(new Vector2(0.3f, 0.16f), dt.letter_Mesh[0].uv[2]);
+		dt.UpdateText();
+		Assert.Equal(new Vector2(0.1f, 0.16f), dt.letter_Mesh[0].uv[1]);
 		// a character absent from the template (a space) is centred over, hidden and changed past
 		dt.textAnchor = TextAnchor.MiddleCenter;
 		dt.ChangeText("1 0");
