@@ -354,6 +354,8 @@ public class ChangeTeamMemberFA : FloorAttribute
 		dialogBuilder.AddButton(Locale.t("LABEL_OK"), ChangeMemberSelected, matchParentSize: false, leftAlign: true, 500f, isLoadEmpty: false, 0, autoCancel: true, autoDestroy: false);
 		dialogBuilder.AddButton(Locale.t("LABEL_CANCEL"), CancelChangeMemberSelected, matchParentSize: false, leftAlign: true, 500f);
 		dialogBuilder.Show();
+		// isEnable is the blocked state: OK waits until a member is tapped
+		PopUpDialog.ModifyButton(0, isEnable: true);
 	}
 
 	private void ChangeMemberSelected()
