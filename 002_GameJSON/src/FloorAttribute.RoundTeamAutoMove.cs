@@ -606,7 +606,7 @@ public class AutoMoveGem : FloorAttribute
 		{
 			blockAutoDisplay = false;
 		}
-		if (!genPath.havePath)
+		if (!genPath.havePath && coroutineInstance != null)
 		{
 			EndCoroutine();
 			coroutineInstance.StartCoroutine(EndWholeRoundFunc2());
