@@ -129,5 +129,8 @@ public class FreeRetry : FloorAttribute
     private void Destroy(ref bool skipEnd)
     {
         _instance = null;
+        isProcessingRetry = false;
+        UpdateControl.myEvent -= ProcessingRetry;
+        SkillInstance.exitGameplayEvent -= Destroy;
     }
 }
