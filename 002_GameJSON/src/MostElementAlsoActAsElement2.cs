@@ -84,6 +84,13 @@ public class MostElementAlsoActAsElement2 : PassiveSkill2
         set { this._e_elementActing.Value = value; }
     }
 
+    private OBDEZA.MFloatParam _e_percentActing = new OBDEZA.MFloatParam();
+    private float _percentActing
+    {
+        get { return this._e_percentActing.Value; }
+        set { this._e_percentActing.Value = value; }
+    }
+
 
     private int[] _actAsElements
     {
@@ -233,14 +240,16 @@ public class MostElementAlsoActAsElement2 : PassiveSkill2
                 this.Total.hadLeader = true;
             }
 
-            // The applied colour is kept apart from _element because a refresh may change _element
-            // before DeActivateContent runs, and the removal must undo exactly what was added.
+            // The applied colour and percent are kept apart from _element and _extraElementPercent
+            // because a refresh may change either before DeActivateContent runs, and the removal
+            // must undo exactly what was added.
             this._elementActing = this._element;
+            this._percentActing = this._extraElementPercent.Value;
             this._ActAsElementIsActivated = true;
             for (int i = 0; i < this._actAsElements.Length; i++)
             {
                 Element1AlsoActAsElementTotal.instance.SetValue(this._elementActing, this._actAsElements[i],
-                    this._extraElementPercent.Value, this._countForActualErased);
+                    this._percentActing, this._countForActualErased);
             }
         }
     }
@@ -259,11 +268,10 @@ public class MostElementAlsoActAsElement2 : PassiveSkill2
             this._ActAsElementIsActivated = false;
             for (int i = 0; i < this._actAsElements.Length; i++)
             {
-                // Same call as in ActivateContent with the percent negated, so an activate
-                // followed by a deactivate leaves the total unchanged, provided
-                // _extraElementPercent returns the same value both times.
+                // Same call as in ActivateContent with the kept percent negated, so an activate
+                // followed by a deactivate leaves the total unchanged.
                 Element1AlsoActAsElementTotal.instance.SetValue(this._elementActing, this._actAsElements[i],
-                    -this._extraElementPercent.Value, this._countForActualErased);
+                    -this._percentActing, this._countForActualErased);
             }
             this._elementActing = 0;
         }
