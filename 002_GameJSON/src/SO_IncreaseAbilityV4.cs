@@ -220,6 +220,9 @@ public class SO_IncreaseAbilityV4 : PlayerMonsterSkillOutcome {
 		}
 		UnMultiplyRecover();
 		SkillInstance.endWholeRoundEvent -= UpdateRecoverDuringEndWholeRound;
+		for(int i = 0; i < availablePlayerMonsterInstance.Length; i++){
+			availablePlayerMonsterInstance[i].mData.mHPMultiplierManager.Remove(this);
+		}
 	}
 
 	private void SetHp() {

@@ -826,6 +826,7 @@ public class SO_IncreaseAbility_V3 : PlayerMonsterSkillOutcome
 			{
 				SkillInstance.UnDisplayPlayerFaceHint(availablePlayerMonsterInstance[i], this);
 			}
+			availablePlayerMonsterInstance[i].mData.mHPMultiplierManager.Remove(this);
 		}
 	}
 
