@@ -1221,12 +1221,12 @@ public class CoopModeController: MonoBehaviour {
         Debug.Log("player disconnet , update count to " + playerCount);
         // Survivors are renumbered 1..n and this client takes its rank among them by original
         // index. The count comes from room statuses, which include the entry updated just above.
-        // A turn pointer past the shorter list wraps to the first, as ShouldStartRound does.
         _playerCount = new MIntParam(playerCount);
         playerIndexs.Clear();
         for (int i = 0; i < playerCount; i++) {
           playerIndexs.Add(i+1);
         }
+        // A turn pointer past the shorter list wraps to the first, as ShouldStartRound does.
         if(_controlPlayerArrayIndex.Value >= playerIndexs.Count){
           _controlPlayerArrayIndex.Value = 0;
         }
